@@ -1,0 +1,16 @@
+namespace Constants.Enumeration
+{
+    /// <summary>
+    /// Purchase order states with fixed numbers. The gap before 4 is intentional, so don't renumber
+    /// them. DescriptionEnum supplies the display text.
+    /// </summary>
+    public enum SituacaoDeOrdemDeCompra
+    {
+        [DescriptionEnum("Aguardando aprovação")]
+        AGUARDANDO_APROVACAO = 0,
+        [DescriptionEnum("Aprovada")]
+        APROVADA = 1,
+        [DescriptionEnum("Cancelada")]
+        CANCELADA = 4
+    }
+}

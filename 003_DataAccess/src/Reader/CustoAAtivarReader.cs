@@ -1,0 +1,14 @@
+using DataAccess.Entity.Summaries;
+using DataTransfer.DTO;
+using Domain.interfaces;
+using MySql.Data.MySqlClient;
+
+namespace DataAccess.Reader
+{
+    /// <summary>
+    /// Declares no members here; everything it exposes comes from BasicReader.
+    /// </summary>
+    public class CustoAAtivarReader : BasicReader, ICustoAAtivarReader
+    {
+    }
+}

@@ -1,0 +1,95 @@
+using System.Linq;
+using DataAccess.Entity;
+using DataAccess.Repository;
+using DataAccess.Context;
+using Domain.interfaces;
+using System.Management.Instrumentation;
+using DataTransfer.DTO;
+using DataTransfer.DTO.Vendas;
+
+namespace DataAccess.Reader
+{
+public class OrdensDeProducaoPackingReader : RepositoryBase
+    {
+        private readonly IRepositorio repositorio = new Repositorio();
+
+        public IQueryable<OrdensDeProducaoPackingDTO.OrdemDTO> QueryOrdens
+        {
+            get
+            {
+                // Inner joins on packing house and client, so orders missing either are never
+                // listed.
+                var ordens =
+                    from ordem in Db.GetTable<OrdemDeProducaoPackingEntity>()
+                    join packing in Db.GetTable<PackingHouseEntity>() on ordem.IdPackingHouse equals packing.Id
+                    join cliente in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdCliente equals cliente.Id
+                    select new OrdensDeProducaoPackingDTO.OrdemDTO
+                    {
+                        Id = ordem.Id,
+                        Data = ordem.DataDeLancamento,
+                        IdCliente = ordem.IdCliente.Value,
+                        NomeDoCliente = cliente.Nome,
+                        IdPackingHouse = packing.Id
+                    };
+
+                return ordens;
+            }
+        }
+
+        /// <summary>
+        /// All orders of one packing house, sorted by date then id so same-day orders keep a stable
+        /// order.
+        /// </summary>
+        public OrdensDeProducaoPackingDTO ListaOrdens(int idPacking)
+        {
+            var ordens = from o in QueryOrdens
+                         where o.IdPackingHouse == idPacking
+                         orderby o.Data, o.Id
+                         select o;
+
+            var relatorio = new OrdensDeProducaoPackingDTO
+            {
+                Ordens = ordens.ToList()
+            };
+
+            return relatorio;
+        }
+
+        /// <summary>
+        /// Limits to one calendar year of the launch date, e.g. ano 2023 covers 1 January to 31
+        /// December.
+        /// </summary>
+        public OrdensDeProducaoPackingDTO ListaOrdens(int idPacking, int ano)
+        {
+            var ordens = from o in QueryOrdens
+                         where o.IdPackingHouse == idPacking && o.Data.Year == ano
+                         orderby o.Data, o.Id
+                         select o;
+
+            var relatorio = new OrdensDeProducaoPackingDTO
+            {
+                Ordens = ordens.ToList()
+            };
+
+            return relatorio;
+        }
+
+        /// <summary>
+        /// Limits to one month; mes is 1 to 12, and any other value returns an empty list.
+        /// </summary>
+        public OrdensDeProducaoPackingDTO ListaOrdens(int idPacking, int ano, int mes)
+        {
+            var ordens = from o in QueryOrdens
+                         where o.IdPackingHouse == idPacking && o.Data.Year == ano && o.Data.Month == mes
+                         orderby o.Data, o.Id
+                         select o;
+
+            var relatorio = new OrdensDeProducaoPackingDTO
+            {
+                Ordens = ordens.ToList()
+            };
+
+            return relatorio;
+        }
+    }
+}

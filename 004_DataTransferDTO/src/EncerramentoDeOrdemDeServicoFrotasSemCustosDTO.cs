@@ -1,0 +1,227 @@
+using System;
+using System.Diagnostics;
+using System.Collections.Generic;
+
+namespace DataTransfer.DTO
+{
+	/// <summary>
+	/// Data for closing a fleet service order without costs: a justification, an authorization
+	/// file, and the billable entries.
+	/// </summary>
+	public class EncerramentoDeOrdemDeServicoFrotasSemCustosDTO : DTOBase
+	{
+		/// <summary>
+		/// One billable entry of the order. Its setters call nwv only on a real change.
+		/// </summary>
+		public class Faturavel : DTOBase
+		{
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private decimal? valorPecas;
+
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private decimal? valorServicos;
+
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private decimal valorTotal;
+
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private string situacao;
+
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private string numeroDaNotaFiscal;
+
+			public decimal? ValorPecas
+			{
+				get
+				{
+					return valorPecas;
+				}
+				set
+				{
+					Faturavel faturavel = this;
+					decimal? num = valorPecas;
+					// A null and a 0 value count as different, so clearing a value to null calls
+					// nwv.
+					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+					{
+						valorPecas = value;
+						faturavel.nwv(kh.ValorPecas);
+					}
+				}
+			}
+
+			public decimal? ValorServicos
+			{
+				get
+				{
+					return valorServicos;
+				}
+				set
+				{
+					Faturavel faturavel = this;
+					decimal? num = valorServicos;
+					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+					{
+						valorServicos = value;
+						faturavel.nwv(kh.ValorServicos);
+					}
+				}
+			}
+
+			public decimal ValorTotal
+			{
+				get
+				{
+					return valorTotal;
+				}
+				set
+				{
+					Faturavel faturavel = this;
+					if (!decimal.Equals(valorTotal, value))
+					{
+						valorTotal = value;
+						faturavel.nwv(kh.ValorTotal);
+					}
+				}
+			}
+
+			public string Situacao
+			{
+				get
+				{
+					return situacao;
+				}
+				set
+				{
+					Faturavel faturavel = this;
+					if (!string.Equals(situacao, value, StringComparison.Ordinal))
+					{
+						situacao = value;
+						faturavel.nwv(kh.Situacao);
+					}
+				}
+			}
+
+			public string NumeroDaNotaFiscal
+			{
+				get
+				{
+					return numeroDaNotaFiscal;
+				}
+				set
+				{
+					Faturavel faturavel = this;
+					if (!string.Equals(numeroDaNotaFiscal, value, StringComparison.Ordinal))
+					{
+						numeroDaNotaFiscal = value;
+						faturavel.nwv(kh.NumeroDaNotaFiscal);
+					}
+				}
+			}
+		}
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int idOrdem;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string justificativa;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private byte[] conteudoDoArquivoDeAutorizacao;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string extensaoDoArquivoDeAutorizacao;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private List<Faturavel> faturaveis;
+
+		public int IdOrdem
+		{
+			get
+			{
+				return idOrdem;
+			}
+			set
+			{
+				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
+				if (idOrdem != value)
+				{
+					idOrdem = value;
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.IdOrdem);
+				}
+			}
+		}
+
+		public string Justificativa
+		{
+			get
+			{
+				return justificativa;
+			}
+			set
+			{
+				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
+				if (!string.Equals(justificativa, value, StringComparison.Ordinal))
+				{
+					justificativa = value;
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.Justificativa);
+				}
+			}
+		}
+
+		public byte[] ConteudoDoArquivoDeAutorizacao
+		{
+			get
+			{
+				return conteudoDoArquivoDeAutorizacao;
+			}
+			set
+			{
+				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
+				// object.Equals on arrays compares references. Changing the bytes inside the same
+				// array never calls nwv; only assigning a different array does.
+				if (!object.Equals(conteudoDoArquivoDeAutorizacao, value))
+				{
+					conteudoDoArquivoDeAutorizacao = value;
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.ConteudoDoArquivoDeAutorizacao);
+				}
+			}
+		}
+
+		public string ExtensaoDoArquivoDeAutorizacao
+		{
+			get
+			{
+				return extensaoDoArquivoDeAutorizacao;
+			}
+			set
+			{
+				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
+				if (!string.Equals(extensaoDoArquivoDeAutorizacao, value, StringComparison.Ordinal))
+				{
+					extensaoDoArquivoDeAutorizacao = value;
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.ExtensaoDoArquivoDeAutorizacao);
+				}
+			}
+		}
+
+		public List<Faturavel> Faturaveis
+		{
+			get
+			{
+				return faturaveis;
+			}
+			set
+			{
+				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
+				// Reference comparison: adding to or removing from the current list does not call
+				// nwv; only assigning another list does.
+				if (!object.Equals(faturaveis, value))
+				{
+					faturaveis = value;
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.Faturaveis);
+				}
+			}
+		}
+	}
+}

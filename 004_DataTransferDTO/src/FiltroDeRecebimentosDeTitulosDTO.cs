@@ -1,0 +1,50 @@
+using PropertyChanged;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DataTransfer.DTO
+{
+    /// <summary>
+    /// Propriedades do filtro
+    /// </summary>
+    [AddINotifyPropertyChangedInterface]
+    public class FiltroDeRecebimentosDeTitulosDTO
+    {
+        public BasicPeriodoDTO Periodo { get; set; }
+        public IEnumerable<int> IdsEmpresas { get; set; }
+        public IEnumerable<int> IdsClientes { get; set; }
+        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDosClientes { get; set; }
+        public bool IsIncluirQualquerEmpresa { get; set; }
+        public bool IsIncluirQualquerCliente { get; set; }
+
+        /// <summary>
+        /// Copia um objeto em outro (clone). Método auxiliar na implementação da clonagem
+        /// </summary>
+        public static void Copia(FiltroDeRecebimentosDeTitulosDTO origem, FiltroDeRecebimentosDeTitulosDTO destino)
+        {
+            // The period goes through Clone, so the two filters don't share one period. Because of
+            // the weaver, each assignment in this method raises PropertyChanged on destino.
+            destino.Periodo = origem.Periodo.Clone();
+            // ToList takes a snapshot of the ids, so changes to the source after copying don't
+            // show in the copy. Null id lists throw ArgumentNullException.
+            destino.IdsEmpresas = origem.IdsEmpresas.ToList();
+            destino.IdsClientes = origem.IdsClientes.ToList();
+            destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
+            destino.IsIncluirQualquerCliente = origem.IsIncluirQualquerCliente;
+            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDosClientes = origem.NomesDosClientes;
+        }
+
+        /// <summary>
+        /// Returns an independent filter; any new property must also be added to Copia or the clone
+        /// leaves it at its default.
+        /// </summary>
+        public FiltroDeRecebimentosDeTitulosDTO Clona()
+        {
+            FiltroDeRecebimentosDeTitulosDTO clone = new FiltroDeRecebimentosDeTitulosDTO();
+            Copia(this, clone);
+            return clone;
+        }
+    }
+}

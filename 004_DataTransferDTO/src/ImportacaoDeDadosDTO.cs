@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+
+namespace DataTransfer.DTO
+{
+    /// <summary>
+    /// One import with its header fields, imported items and errors found.
+    /// </summary>
+    public class ImportacaoDeDadosDTO : DTOBase
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int id;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string tipo;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTime dataEHora;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int idUsuario;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string nomeDoUsuario;
+
+        /// <summary>
+        /// Nullable, unlike the export's unit id, so an import may belong to no business unit;
+        /// Nullable.Equals treats two nulls as equal.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int? idUnidadeDeNegocio;
+
+        /// <summary>
+        /// Always an int, so zero is what an unset account looks like.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int idContaContabil;
+
+        /// <summary>
+        /// DataDaTransacao is the business date of the imported data, kept apart from DataEHora,
+        /// when the import record was made.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTime dataDaTransacao;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string sumario;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Collections.Generic.List<ImportacaoDeDadosDTO.Item> itens;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Collections.Generic.List<ImportacaoDeDadosDTO.Erro> erros;
+
+        public int Id
+        {
+            get { return this.id; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (this.id == value)
+                {
+                    return;
+                }
+                this.id = value;
+                importacaoDeDadosDTO.nwv(kh.Id);
+            }
+        }
+
+        public string Tipo
+        {
+            get { return this.tipo; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (System.String.Equals(this.tipo, value, System.StringComparison.Ordinal))
+                {
+                    return;
+                }
+                this.tipo = value;
+                importacaoDeDadosDTO.nwv(kh.Tipo);
+            }
+        }
+
+        public System.DateTime DataEHora
+        {
+            get { return this.dataEHora; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (System.DateTime.Equals(this.dataEHora, value))
+                {
+                    return;
+                }
+                this.dataEHora = value;
+                importacaoDeDadosDTO.nwv(kh.DataEHora);
+            }
+        }
+
+        public int IdUsuario
+        {
+            get { return this.idUsuario; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (this.idUsuario == value)
+                {
+                    return;
+                }
+                this.idUsuario = value;
+                importacaoDeDadosDTO.nwv(kh.IdUsuario);
+            }
+        }
+
+        public string NomeDoUsuario
+        {
+            get { return this.nomeDoUsuario; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (System.String.Equals(this.nomeDoUsuario, value, System.StringComparison.Ordinal))
+                {
+                    return;
+                }
+                this.nomeDoUsuario = value;
+                importacaoDeDadosDTO.nwv(kh.NomeDoUsuario);
+            }
+        }
+
+        public int? IdUnidadeDeNegocio
+        {
+            get { return this.idUnidadeDeNegocio; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                // Nullable.Equals avoids notifying when null is assigned over null.
+                if (System.Nullable.Equals(this.idUnidadeDeNegocio, value))
+                {
+                    return;
+                }
+                this.idUnidadeDeNegocio = value;
+                importacaoDeDadosDTO.nwv(kh.IdUnidadeDeNegocio);
+            }
+        }
+
+        public int IdContaContabil
+        {
+            get { return this.idContaContabil; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (this.idContaContabil == value)
+                {
+                    return;
+                }
+                this.idContaContabil = value;
+                importacaoDeDadosDTO.nwv(kh.IdContaContabil);
+            }
+        }
+
+        public System.DateTime DataDaTransacao
+        {
+            get { return this.dataDaTransacao; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (System.DateTime.Equals(this.dataDaTransacao, value))
+                {
+                    return;
+                }
+                this.dataDaTransacao = value;
+                importacaoDeDadosDTO.nwv(kh.DataDaTransacao);
+            }
+        }
+
+        public string Sumario
+        {
+            get { return this.sumario; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                if (System.String.Equals(this.sumario, value, System.StringComparison.Ordinal))
+                {
+                    return;
+                }
+                this.sumario = value;
+                importacaoDeDadosDTO.nwv(kh.Sumario);
+            }
+        }
+        
+        public System.Collections.Generic.List<ImportacaoDeDadosDTO.Item> Itens
+        {
+            get { return this.itens; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                // Compared by reference: appending to the current list raises no notification.
+                if (System.Object.Equals(this.itens, value))
+                {
+                    return;
+                }
+                this.itens = value;
+                importacaoDeDadosDTO.nwv(kh.Itens);
+            }
+        }
+
+        public System.Collections.Generic.List<ImportacaoDeDadosDTO.Erro> Erros
+        {
+            get { return this.erros; }
+
+            set
+            {
+                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
+                // Same reference rule as Itens: replace the list to notify bound screens.
+                if (System.Object.Equals(this.erros, value))
+                {
+                    return;
+                }
+                this.erros = value;
+                importacaoDeDadosDTO.nwv(kh.Erros);
+            }
+        }
+
+        /// <summary>
+        /// Contract names differ between Item and Erro ("a" and "b") so the two types stay distinct
+        /// when serialized; do not rename them.
+        /// </summary>
+        [DataContract(Name = "DC268a", Namespace = "")]
+        public class Item
+        {
+            [DataMember(Name = "A", EmitDefaultValue = false)]
+            public int Id { get; set; }
+
+            [DataMember(Name = "B", EmitDefaultValue = false)]
+            public int IdImportacao { get; set; }
+
+            [DataMember(Name = "C", EmitDefaultValue = false)]
+            public int Sequencia { get; set; }
+            
+            [DataMember(Name = "D", EmitDefaultValue = false)]
+            public string Dados { get; set; }
+        }
+
+        /// <summary>
+        /// Error row of an import; several errors may share one item.
+        /// </summary>
+        [DataContract(Name = "DC268b", Namespace = "")]
+        public class Erro
+        {
+            [DataMember(Name = "A", EmitDefaultValue = false)]
+            public int Id { get; set; }
+
+            [DataMember(Name = "B", EmitDefaultValue = false)]
+            public int IdImportacao { get; set; }
+
+            /// <summary>
+            /// Sequencia orders the errors within one import.
+            /// </summary>
+            [DataMember(Name = "C", EmitDefaultValue = false)]
+            public int Sequencia { get; set; }
+
+            /// <summary>
+            /// Points to an item's Sequencia; null for an error not tied to any item. Being
+            /// nullable, a zero is still written while null is omitted.
+            /// </summary>
+            [DataMember(Name = "D", EmitDefaultValue = false)]
+            public int? SequenciaDoItem { get; set; }
+
+            [DataMember(Name = "E", EmitDefaultValue = false)]
+            public string DescricaoDoErro { get; set; }
+        }
+    }
+}

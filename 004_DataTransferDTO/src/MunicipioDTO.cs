@@ -1,0 +1,203 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Runtime.Serialization;
+using ClassLibrary.Constants;
+
+
+namespace DataTransfer.DTO
+{
+    [DataContractAttribute(Name = kh.DC004, Namespace = kh.vazio)]
+    public class MunicipioDTO : INotifyPropertyChanged
+    {
+        #region id
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        Int32 mmy;
+        /// <summary>
+        /// Unlike Movimento, these members are always emitted, including zero and null values.
+        /// </summary>
+        [DataMemberAttribute(Name = kh.A)]
+        public Int32 Id
+        {
+            get { return mmy; }
+            set
+            {
+                if (mmy == value)
+                    return;
+
+                mmy = value;
+                RaisePropertyChanged(kh.Id);
+            }
+        }
+        #endregion
+
+        #region timestamp
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        byte[] mmz;
+        [DataMemberAttribute(Name = kh.B)]
+        public byte[] TimeStamp
+        {
+            get { return mmz; }
+            set
+            {
+                // Arrays compare by reference, so assigning a new array with the same bytes still
+                // notifies.
+                if (object.Equals(mmz, value))
+                    return;
+
+                mmz = value;
+                RaisePropertyChanged(kh.TimeStamp);
+            }
+        }
+        #endregion
+
+        #region nome
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        string mna;
+        [DataMemberAttribute(Name = kh.C)]
+        public string Nome
+        {
+            get { return mna; }
+            set
+            {
+                if (string.Equals(mna, value, StringComparison.Ordinal))
+                    return;
+
+                mna = value;
+                // Raised before Nome itself so bound displays of the combined text refresh too.
+                RaisePropertyChanged(kh.NomeESiglaDoEstado);
+                RaisePropertyChanged(kh.Nome);
+            }
+        }
+        #endregion
+
+        #region codigo do municipio no IBGE
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        string mnb;
+        [DataMemberAttribute(Name = kh.D)]
+        public string CodigoIBGE
+        {
+            get { return mnb; }
+            set
+            {
+                if (string.Equals(mnb, value, StringComparison.Ordinal))
+                    return;
+
+                mnb = value;
+                RaisePropertyChanged(kh.CodigoIBGE);
+            }
+        }
+        #endregion
+
+        #region código de tom
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        string mnc;
+        [DataMemberAttribute(Name = kh.E)]
+        public string CodigoTom
+        {
+            get { return mnc; }
+            set
+            {
+                if (string.Equals(mnc, value, StringComparison.Ordinal))
+                    return;
+
+                mnc = value;
+                RaisePropertyChanged(kh.CodigoTom);
+            }
+        }
+        #endregion
+
+        #region id do estado
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        Int32 mnd;
+        [DataMemberAttribute(Name = kh.F)]
+        public Int32 IdEstado
+        {
+            get { return mnd; }
+            set
+            {
+                if (mnd == value)
+                    return;
+
+                mnd = value;
+                RaisePropertyChanged(kh.IdEstado);
+            }
+        }
+        #endregion
+
+        #region nome do estado
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        string mne;
+        [DataMemberAttribute(Name = kh.G)]
+        public string NomeDoEstado
+        {
+            get { return mne; }
+            set
+            {
+                if (string.Equals(mne, value, StringComparison.Ordinal))
+                    return;
+
+                mne = value;
+                RaisePropertyChanged(kh.NomeDoEstado);
+            }
+        }
+        #endregion
+
+        #region sigla do estado
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        string mnf;
+        [DataMemberAttribute(Name = kh.H)]
+        public string SiglaDoEstado
+        {
+            get { return mnf; }
+            set
+            {
+                if (string.Equals(mnf, value, StringComparison.Ordinal))
+                    return;
+
+                mnf = value;
+                RaisePropertyChanged(kh.NomeESiglaDoEstado);
+                RaisePropertyChanged(kh.SiglaDoEstado);
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Computed, so the Nome and SiglaDoEstado setters raise its notification as well. Example:
+        /// "Campinas" and "SP" give "Campinas - SP". An empty or null Nome gives an empty string
+        /// even when a state is set; a null state gives "Campinas - ".
+        /// </summary>
+        public string NomeESiglaDoEstado { get { return string.IsNullOrEmpty(Nome) ? string.Empty : Nome + " - " + SiglaDoEstado; } }
+
+        /// <summary>
+        /// Subscribers are left out of serialized state.
+        /// </summary>
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void RaisePropertyChanged(PropertyChangedEventArgs eventArgs)
+        {
+            // The local copy keeps a handler removed between the check and the call from causing a
+            // null call.
+            var handler = PropertyChanged;
+            if (handler != null)
+                handler(this, eventArgs);
+        }
+
+        /// <summary>
+        /// Copies field by field, so destino raises notifications only for values that change.
+        /// TimeStamp is shared by reference, not cloned. A null origem or destino throws.
+        /// </summary>
+        public static void Copia(MunicipioDTO origem, MunicipioDTO destino)
+        {
+            destino.CodigoIBGE = origem.CodigoIBGE;
+            destino.CodigoTom = origem.CodigoTom;
+            destino.Id = origem.Id;
+            destino.IdEstado = origem.IdEstado;
+            destino.Nome = origem.Nome;
+            destino.NomeDoEstado = origem.NomeDoEstado;
+            destino.SiglaDoEstado = origem.SiglaDoEstado;
+            destino.TimeStamp = origem.TimeStamp;
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.ComponentModel;
+
+namespace DataTransfer.DTO
+{
+	public class PerfilDTO : INotifyPropertyChanged
+	{
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int id;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private byte[] timeStamp;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string nome;
+
+		[field: NonSerialized]
+		[GeneratedCode("PropertyChanged.Fody", "4.1.0.0")]
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		public int Id
+		{
+			get
+			{
+				return id;
+			}
+			set
+			{
+				PerfilDTO perfilDTO = this;
+				if (id != value)
+				{
+					id = value;
+					perfilDTO.OnPropertyChanged(kh.Id);
+				}
+			}
+		}
+
+		public byte[] TimeStamp
+		{
+			get
+			{
+				return timeStamp;
+			}
+			set
+			{
+				PerfilDTO perfilDTO = this;
+				if (!object.Equals(timeStamp, value))
+				{
+					timeStamp = value;
+					perfilDTO.OnPropertyChanged(kh.TimeStamp);
+				}
+			}
+		}
+
+		public string Nome
+		{
+			get
+			{
+				return nome;
+			}
+			set
+			{
+				PerfilDTO perfilDTO = this;
+				if (!string.Equals(nome, value, StringComparison.Ordinal))
+				{
+					nome = value;
+					perfilDTO.OnPropertyChanged(kh.Nome);
+				}
+			}
+		}
+
+		public static void Copia(PerfilDTO origem, PerfilDTO destino)
+		{
+			destino.Id = origem.Id;
+			destino.Nome = origem.Nome;
+			destino.TimeStamp = origem.TimeStamp;
+		}
+
+		public PerfilDTO Clona()
+		{
+			PerfilDTO perfilDTO = new PerfilDTO();
+			Copia(this, perfilDTO);
+			return perfilDTO;
+		}
+
+		[GeneratedCode("PropertyChanged.Fody", "4.1.0.0")]
+		[DebuggerNonUserCode]
+		protected void OnPropertyChanged(PropertyChangedEventArgs eventArgs)
+		{
+			this.PropertyChanged?.Invoke(this, eventArgs);
+		}
+	}
+}

@@ -1,0 +1,300 @@
+namespace DataTransfer.DTO
+{
+	using System;
+	using System.ComponentModel;
+	using System.Linq;
+	using Constants;
+	using Infra.Type;
+
+	public partial class RazaoRegimeDeCaixaDTO : DTOBase
+    {
+
+		#region Private Fields
+
+		private string _descricaoDaContaContabil;
+		private string _nomesBrirenixEmpresas;
+		private string _nomesBrirenixUnidadesDeNegocios;
+		private string _nomesDosCentrosDeCustos;
+		private string _periodo;
+		private ExtendedBindingList<Detalhe> _detalhes;
+
+		#endregion
+
+		#region Constructors
+
+		public RazaoRegimeDeCaixaDTO()
+		{
+			// Created here so SaldoInicial and bindings have a list from the start; the setter
+			// still accepts null later.
+			Detalhes = new ExtendedBindingList<Detalhe>();
+		}
+
+		#endregion
+
+		#region Public Properties
+
+		public string DescricaoDaContaContabil
+		{
+			get => _descricaoDaContaContabil;
+			set
+			{
+				if (string.Equals(_descricaoDaContaContabil, value, StringComparison.Ordinal)) return;
+
+				_descricaoDaContaContabil = value;
+				OnPropertyChanged(kh.DescricaoDaContaContabil);
+			}
+		}
+
+		public string NomesBrirenixEmpresas
+		{
+			get => _nomesBrirenixEmpresas;
+			set
+			{
+				if (string.Equals(_nomesBrirenixEmpresas, value, StringComparison.Ordinal)) return;
+
+				_nomesBrirenixEmpresas = value;
+				OnPropertyChanged(kh.NomesBrirenixEmpresas);
+			}
+		}
+
+		public string NomesBrirenixUnidadesDeNegocios
+		{
+			get => _nomesBrirenixUnidadesDeNegocios;
+			set
+			{
+				if (string.Equals(_nomesBrirenixUnidadesDeNegocios, value, StringComparison.Ordinal)) return;
+
+				_nomesBrirenixUnidadesDeNegocios = value;
+				OnPropertyChanged(kh.NomesBrirenixUnidadesDeNegocios);
+			}
+		}
+
+		public string NomesDosCentrosDeCustos
+		{
+			get => _nomesDosCentrosDeCustos;
+			set
+			{
+				if (string.Equals(_nomesDosCentrosDeCustos, value, StringComparison.Ordinal)) return;
+
+				_nomesDosCentrosDeCustos = value;
+				OnPropertyChanged(kh.NomesDosCentrosDeCustos);
+			}
+		}
+
+		public string Periodo
+		{
+			get => _periodo;
+			set
+			{
+				if (string.Equals(_periodo, value, StringComparison.Ordinal)) return;
+
+				_periodo = value;
+				OnPropertyChanged(kh.Periodo);
+			}
+		}
+
+		public ExtendedBindingList<Detalhe> Detalhes
+		{
+			get => _detalhes;
+			set
+			{
+				// Reference comparison only: item changes inside the same binding list raise no
+				// notification here.
+				if (!Equals(_detalhes, value))
+				{
+					_detalhes = value;
+					// SaldoInicial derives from Detalhes, so it is refreshed whenever the list is
+					// replaced.
+					OnPropertyChanged(kh.SaldoInicial);
+					OnPropertyChanged(kh.Detalhes);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns null when no detail is flagged as the opening balance; throws if Detalhes has
+		/// been set to null.
+		/// </summary>
+		public Detalhe SaldoInicial => Detalhes.FirstOrDefault(c => c.IsSaldoInicial);
+		
+		#endregion
+	}
+
+	public partial class RazaoRegimeDeCaixaDTO
+    {
+		#region Inner Classes
+
+		public class Detalhe : INotifyPropertyChanged
+        {
+			#region Private Fields
+
+			private DateTime? _data;
+			private Int32 _idLancamento;
+			private string _historico;
+			private decimal? _valorDebito;
+			private decimal? _valorCredito;
+			private decimal? _valorSaldo;
+			private bool _isSaldoInicial;
+			private bool _isSaldoFinal;
+
+			#endregion
+
+			#region Events
+
+			/// <summary>
+			/// Keeps handlers out of any serialized copy of the detail.
+			/// </summary>
+			[field: NonSerialized]
+			public event PropertyChangedEventHandler PropertyChanged;
+
+			#endregion
+
+			#region Data Members
+
+			public DateTime? Data
+			{
+				get => _data;
+				set
+				{
+					if (!(_data).Equals(value))
+					{
+						_data = value;
+						OnPropertyChanged(kh.Data);
+					}
+				}
+			}
+
+			public Int32 IdLancamento
+			{
+				get => _idLancamento;
+				set
+				{
+					if (_idLancamento != value)
+					{
+						_idLancamento = value;
+						OnPropertyChanged(kh.IdLancamento);
+					}
+				}
+			}
+
+			public string Historico
+			{
+				get => _historico;
+				set
+				{
+					if (string.Equals(_historico, value, StringComparison.Ordinal)) return;
+
+					_historico = value;
+					OnPropertyChanged(kh.Historico);
+				}
+			}
+
+			public decimal? ValorDebito
+			{
+				get => _valorDebito;
+				set
+				{
+					if (!(_valorDebito).Equals(value))
+					{
+						_valorDebito = value;
+						// Only Valor depends on the debit; Natureza ignores ValorDebito, so it is
+						// not notified here.
+						OnPropertyChanged(kh.Valor);
+						OnPropertyChanged(kh.ValorDebito);
+					}
+				}
+			}
+
+			public decimal? ValorCredito
+			{
+				get => _valorCredito;
+				set
+				{
+					if (!(_valorCredito).Equals(value))
+					{
+						_valorCredito = value;
+						// Natureza and Valor both read ValorCredito, so each is notified when the
+						// credit changes.
+						OnPropertyChanged(kh.Natureza);
+						OnPropertyChanged(kh.Valor);
+						OnPropertyChanged(kh.ValorCredito);
+					}
+				}
+			}
+
+			public decimal? ValorSaldo
+			{
+				get => _valorSaldo;
+				set
+				{
+					if (!(_valorSaldo).Equals(value))
+					{
+						_valorSaldo = value;
+						OnPropertyChanged(kh.ValorSaldo);
+					}
+				}
+			}
+			
+			public bool IsSaldoInicial
+			{
+				get => _isSaldoInicial;
+				set
+				{
+					if (_isSaldoInicial != value)
+					{
+						_isSaldoInicial = value;
+						OnPropertyChanged(kh.IsSaldoInicial);
+					}
+				}
+			}
+
+			public bool IsSaldoFinal
+			{
+				get => _isSaldoFinal;
+				set
+				{
+					if (_isSaldoFinal != value)
+					{
+						_isSaldoFinal = value;
+						OnPropertyChanged(kh.IsSaldoFinal);
+					}
+				}
+			}
+
+			#endregion
+			
+			#region Public Properties
+
+			/// <summary>
+			/// Any nonzero credit gives "CREDITO"; a null or zero credit gives "DEBITO", even when
+			/// ValorDebito is null too. A credit of -10 still reads "CREDITO".
+			/// </summary>
+			public string Natureza => ValorCredito != null && ValorCredito != 0m ? "CREDITO" : "DEBITO";
+
+			public decimal Valor
+			{
+				get
+				{
+					// Credit wins when it has a value, even 0: credit 0 and debit 80 yield 0.
+					// Natureza would call that entry "DEBITO" while Valor still shows 0.
+					if (ValorCredito.HasValue) return ValorCredito.Value;
+					else if (ValorDebito.HasValue) return ValorDebito.Value;
+					else return 0m;
+				}
+			}
+
+			#endregion
+
+			#region Protected Methods
+
+			protected void OnPropertyChanged(PropertyChangedEventArgs eventArgs)
+			{
+				PropertyChanged?.Invoke(this, eventArgs);
+			}
+
+			#endregion
+		}
+
+		#endregion
+	}
+}

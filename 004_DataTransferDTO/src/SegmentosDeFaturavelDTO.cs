@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+
+namespace DataTransfer.DTO
+{
+	/// <summary>
+	/// Carries one billable item's original due date, status and amounts, and the two segments it
+	/// is split into; the segment totals only count when at least two segments exist.
+	/// </summary>
+	public class SegmentosDeFaturavelDTO : DTOBase
+	{
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int idFaturavel;
+		public int IdFaturavel
+		{
+			get => this.idFaturavel;
+			set
+			{
+				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
+				if (this.idFaturavel == value)
+					return;
+				this.idFaturavel = value;
+				// nwv is called only after the field changes, so setting an equal value raises
+				// nothing.
+				segmentosDeFaturavel.nwv(kh.IdFaturavel);
+			}
+		}
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private byte[] timeStamp;
+		public byte[] TimeStamp
+		{
+			get => this.timeStamp;
+			set
+			{
+				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
+				// object.Equals on arrays compares references, so a new array with the same bytes
+				// still counts as a change.
+				if (object.Equals((object)this.timeStamp, (object)value))
+					return;
+				this.timeStamp = value;
+				segmentosDeFaturavel.nwv(kh.TimeStamp);
+			}
+		}
+
+		private DateTime dataDeVencimento;
+		public DateTime DataDeVencimentoOriginal
+		{
+			get
+			{
+				return this.dataDeVencimento;
+			}
+			set
+			{
+				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
+				// The check compares against the raw incoming value, not the UTC-marked one, and
+				// DateTime.Equals ignores Kind, so the same ticks with another Kind are skipped.
+				if (DateTime.Equals(this.dataDeVencimento, value))
+					return;
+				// SpecifyKind only relabels the value as UTC without shifting the clock, so a
+				// local 10:00 stays 10:00.
+				this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
+				segmentosDeFaturavel.nwv(kh.DataDeVencimentoOriginal);
+			}
+		}
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string situacaoOriginal;
+		public string SituacaoOriginal
+		{
+			get => this.situacaoOriginal;
+			set
+			{
+				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
+				if (string.Equals(this.situacaoOriginal, value, StringComparison.Ordinal))
+					return;
+				this.situacaoOriginal = value;
+				segmentosDeFaturavel.nwv(kh.SituacaoOriginal);
+			}
+		}
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private Decimal valorMateriaisOriginal;
+		public Decimal ValorMateriaisOriginal
+		{
+			get => this.valorMateriaisOriginal;
+			set
+			{
+				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
+				if (Decimal.Equals(this.valorMateriaisOriginal, value))
+					return;
+				this.valorMateriaisOriginal = value;
+				// ValorTotalOriginal is derived from this field, so its change is announced as
+				// well.
+				segmentosDeFaturavel.nwv(kh.ValorTotalOriginal);
+				segmentosDeFaturavel.nwv(kh.ValorMateriaisOriginal);
+			}
+		}
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private Decimal valorServicosOriginal;
+		public Decimal ValorServicosOriginal
+		{
+			get => this.valorServicosOriginal;
+			set
+			{
+				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
+				if (Decimal.Equals(this.valorServicosOriginal, value))
+					return;
+				this.valorServicosOriginal = value;
+				segmentosDeFaturavel.nwv(kh.ValorTotalOriginal);
+				segmentosDeFaturavel.nwv(kh.ValorServicosOriginal);
+			}
+		}
+
+		/// <summary>
+		/// For example, 100.00 in materials and 50.00 in services give 150.00.
+		/// </summary>
+		public Decimal ValorTotalOriginal => this.ValorMateriaisOriginal + this.ValorServicosOriginal;
+
+		/// <summary>
+		/// Only the first two segments are summed; a third one is ignored, and with null or fewer
+		/// than two segments the result is zero.
+		/// </summary>
+		public Decimal ValorTotalMateriais => this.Segmentos != null && this.Segmentos.Count >= 2 ? this.Segmentos[0].ValorMateriais + this.Segmentos[1].ValorMateriais : Decimal.Zero;
+
+		public Decimal ValorTotalServicos => this.Segmentos != null && this.Segmentos.Count >= 2 ? this.Segmentos[0].ValorServicos + this.Segmentos[1].ValorServicos : Decimal.Zero;
+
+		public Decimal ValorTotal => this.Segmentos != null && this.Segmentos.Count >= 2 ? this.Segmentos[0].ValorTotal + this.Segmentos[1].ValorTotal : Decimal.Zero;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private List<SegmentosDeFaturavelDTO.Segmento> segmentos;
+		public List<SegmentosDeFaturavelDTO.Segmento> Segmentos
+		{
+			get => this.segmentos;
+			set
+			{
+				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
+				// This is a reference comparison; changing items inside the same list raises
+				// nothing here.
+				if (object.Equals((object)this.segmentos, (object)value))
+					return;
+				this.segmentos = value;
+				// All three totals read from the list, so replacing it announces each of them.
+				segmentosDeFaturavel.nwv(kh.ValorTotalMateriais);
+				segmentosDeFaturavel.nwv(kh.ValorTotalServicos);
+				segmentosDeFaturavel.nwv(kh.ValorTotal);
+				segmentosDeFaturavel.nwv(kh.Segmentos);
+			}
+		}
+
+		/// <summary>
+		/// One due-date slice of the billable item, with its own status and amounts.
+		/// </summary>
+		public class Segmento : DTOBase
+		{
+			private DateTime dataDeVencimento;
+			public DateTime DataDeVencimento
+			{
+				get
+				{
+					return this.dataDeVencimento;
+				}
+				set
+				{
+					SegmentosDeFaturavelDTO.Segmento segmento = this;
+					if (DateTime.Equals(this.dataDeVencimento, value))
+						return;
+					this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
+					segmento.nwv(kh.DataDeVencimento);
+				}
+			}
+
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private string situacao;
+			public string Situacao
+			{
+				get => this.situacao;
+				set
+				{
+					SegmentosDeFaturavelDTO.Segmento segmento = this;
+					if (string.Equals(this.situacao, value, StringComparison.Ordinal))
+						return;
+					this.situacao = value;
+					segmento.nwv(kh.Situacao);
+				}
+			}
+
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private Decimal valorMateriais;
+			public Decimal ValorMateriais
+			{
+				get => this.valorMateriais;
+				set
+				{
+					SegmentosDeFaturavelDTO.Segmento segmento = this;
+					if (Decimal.Equals(this.valorMateriais, value))
+						return;
+					this.valorMateriais = value;
+					// The segment total depends on this amount, so it is announced first.
+					segmento.nwv(kh.ValorTotal);
+					segmento.nwv(kh.ValorMateriais);
+				}
+			}
+
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+			private Decimal valorServicos;
+			public Decimal ValorServicos
+			{
+				get => this.valorServicos;
+				set
+				{
+					SegmentosDeFaturavelDTO.Segmento segmento = this;
+					if (Decimal.Equals(this.valorServicos, value))
+						return;
+					this.valorServicos = value;
+					segmento.nwv(kh.ValorTotal);
+					segmento.nwv(kh.ValorServicos);
+				}
+			}
+
+			/// <summary>
+			/// A segment's value change is not announced on the parent's totals by this class.
+			/// </summary>
+			public Decimal ValorTotal => this.ValorMateriais + this.ValorServicos;
+		}
+	}
+}

@@ -1,0 +1,295 @@
+using System;
+using System.Diagnostics;
+using Infra;
+using DataTransfer.DTO;
+using VO = Constants.VO;
+
+namespace Domain.Administracao
+{
+    /// <summary>
+    /// Approval request for a sensitive operation. Operation and status are stored as integer
+    /// codes; the Is* properties compare them against the VO constants, so any setter that changes
+    /// a code must also raise change notices for the flags derived from it.
+    /// </summary>
+    public class AprovacaoBO : BasicBO
+    {
+        /// <summary>
+        /// Backing field with no equality attribute; the setter below also discards the cached
+        /// UsuarioSolicitante so the lazy lookup follows the new id.
+        /// </summary>
+        private int idUsuarioSolicitante;
+        private UsuarioBO usuarioSoliciante;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int idEmpresa;
+        public int IdEmpresa
+        {
+            get => idEmpresa;
+            set
+            {
+                AprovacaoBO aBO = this;
+                // Equal values return early so no change notice is raised for a no-op assignment.
+                if (idEmpresa == value) return;
+                idEmpresa = value;
+                aBO.lh(jl.IdEmpresa);
+            }
+        }
+        public int IdUsuarioSolicitante {
+            get {
+                return this.idUsuarioSolicitante;
+            }
+            set {
+                AprovacaoBO aBO = this;
+
+                if (this.idUsuarioSolicitante == value)
+                    return;
+                this.idUsuarioSolicitante = value;
+                // The derived UsuarioSolicitante is announced before the id itself, and the cached
+                // user is cleared only after both notices.
+                aBO.lh(jl.UsuarioSolicitante);
+                aBO.lh(jl.IdUsuarioSolicitante);
+                // Clearing the cache makes the next read of UsuarioSolicitante query the
+                // repository with the new id instead of returning the previous user.
+                this.usuarioSoliciante = (UsuarioBO)null;
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private DateTime dataDaSolicitacao;
+        public DateTime DataDaSolicitacao
+        {
+            get => dataDaSolicitacao;
+            set
+            {
+                AprovacaoBO aBO = this;
+                // DateTime.Equals compares ticks only, so two values that differ only in Kind
+                // count as equal and raise no notice.
+                if (DateTime.Equals(dataDaSolicitacao, value)) return;
+                dataDaSolicitacao = value;
+                aBO.lh(jl.DataDaSolicitacao);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int codigoDaOperacao;
+        public int CodigoDaOperacao
+        {
+            get => codigoDaOperacao;
+            set
+            {
+                AprovacaoBO aBO = this;
+                if (codigoDaOperacao == value) return;
+                codigoDaOperacao = value;
+                // Every Is* flag of the operation depends on this code, so each one is announced
+                // as changed before the code itself.
+                aBO.lh(jl.IsAlteracaoDeVencimentoDeContaAPagar);
+                aBO.lh(jl.IsAlteracaoDeVencimentoDeContaAReceber);
+                aBO.lh(jl.IsAlteracaoDeDuplicatasDeFaturaDeVenda);
+                aBO.lh(jl.IsAlteracaoDeDuplicatasDeNFDeVenda);
+                aBO.lh(jl.IsAjusteDeEstoque);
+                aBO.lh(jl.IsCompraSemOrdem);
+                aBO.lh(jl.IsMedicaoAcimaDaContratada);
+                aBO.lh(jl.IsPagamentoDeTituloComAcrescimo);
+                aBO.lh(jl.CodigoDaOperacao);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int? idOrigem;
+        public int? IdOrigem
+        {
+            get => idOrigem;
+            set
+            {
+                AprovacaoBO aBO = this;
+                // Nullable.Equals treats two nulls as equal, so assigning null over null raises no
+                // notice.
+                if (Nullable.Equals<int>(idOrigem, value)) return;
+                idOrigem = value;
+                aBO.lh(jl.IdOrigem);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string dados;
+        public string Dados
+        {
+            get => dados;
+            set
+            {
+                AprovacaoBO aBO = this;
+                // Ordinal comparison: a change in letter case alone counts as a change and is
+                // notified.
+                if (String.Equals(dados, value, StringComparison.Ordinal)) return;
+                dados = value;
+                aBO.lh(jl.Dados);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int codigoDaSituacao;
+        public int CodigoDaSituacao
+        {
+            get => codigoDaSituacao;
+            set
+            {
+                AprovacaoBO aBO = this;
+                if (codigoDaSituacao == value) return;
+                codigoDaSituacao = value;
+                // The four status flags are derived from this code and are announced before the
+                // code itself.
+                aBO.lh(jl.IsPendente);
+                aBO.lh(jl.IsAprovada);
+                aBO.lh(jl.IsIndeferida);
+                aBO.lh(jl.IsCancelada);
+                aBO.lh(jl.CodigoDaSituacao);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int? idUsuarioAvaliador;
+        public int? IdUsuarioAvaliador
+        {
+            get => idUsuarioAvaliador;
+            set
+            {
+                AprovacaoBO aBO = this;
+                if (Nullable.Equals<int>(idUsuarioAvaliador, value)) return;
+                idUsuarioAvaliador = value;
+                aBO.lh(jl.IdUsuarioAvaliador);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private DateTime? dataDaAvaliacao;
+        public DateTime? DataDaAvaliacao
+        {
+            get => dataDaAvaliacao;
+            set
+            {
+                AprovacaoBO aBO = this;
+                if (Nullable.Equals<DateTime>(dataDaAvaliacao, value)) return;
+                dataDaAvaliacao = value;
+                aBO.lh(jl.DataDaAvaliacao);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string justificativa;
+        public string Justificativa
+        {
+            get => justificativa;
+            set
+            {
+                AprovacaoBO aBO = this;
+                if (String.Equals(justificativa, value, StringComparison.Ordinal)) return;
+                justificativa = value;
+                aBO.lh(jl.Justificativa);
+            }
+        }
+        /// <summary>
+        /// Lazily loads the requesting user and caches it until IdUsuarioSolicitante changes. It
+        /// throws when the repository returns no user, so it never yields null.
+        /// </summary>
+        public UsuarioBO UsuarioSolicitante {
+            get {
+                if (this.usuarioSoliciante != null)
+                    return this.usuarioSoliciante;
+                this.usuarioSoliciante = this.repositorio.Usuarios.Consulta(this.idUsuarioSolicitante);
+                if (this.usuarioSoliciante == null)
+                    throw new Exception(string.Format("Usuário {0} não encontrado!", (object)this.idUsuarioSolicitante));
+                // The loaded user keeps its own repository when it has one and otherwise inherits
+                // this object's.
+                this.usuarioSoliciante.Repositorio = this.usuarioSoliciante.Repositorio ?? this.repositorio;
+                return this.usuarioSoliciante;
+            }
+        }
+        public bool IsPendente
+        {
+            get
+            {
+                return this.CodigoDaSituacao == VO.SituacaoDeAprovacaoVO.Pendente.Codigo;
+            }
+        }
+        public bool IsAprovada
+        {
+            get
+            {
+                return this.CodigoDaSituacao == VO.SituacaoDeAprovacaoVO.Aprovada.Codigo;
+            }
+        }
+        public bool IsIndeferida
+        {
+            get
+            {
+                return this.CodigoDaSituacao == VO.SituacaoDeAprovacaoVO.Indeferida.Codigo;
+            }
+        }
+        public bool IsCancelada
+        {
+            get
+            {
+                return this.CodigoDaSituacao == VO.SituacaoDeAprovacaoVO.Cancelada.Codigo;
+            }
+        }
+        public bool IsAlteracaoDeVencimentoDeContaAPagar {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.AlteracaoDeVencimentoDeContaAPagar.Codigo;
+            }
+        }
+        public bool IsAlteracaoDeVencimentoDeContaAReceber {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.AlteracaoDeVencimentoDeContaAReceber.Codigo;
+            }
+        }
+        public bool IsAlteracaoDeDuplicatasDeFaturaDeVenda {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.AlteracaoDeDuplicatasDeFaturaDeVenda.Codigo;
+            }
+        }
+        public bool IsAlteracaoDeDuplicatasDeNFDeVenda {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.AlteracaoDeDuplicatasDeNFDeVenda.Codigo;
+            }
+        }
+        public bool IsAjusteDeEstoque {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.AjusteDeEstoque.Codigo;
+            }
+        }
+        public bool IsCompraSemOrdem {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.CompraSemOrdem.Codigo;
+            }
+        }
+        public bool IsMedicaoAcimaDaContratada {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.MedicaoAcimaDaContratada.Codigo;
+            }
+        }
+        public bool IsPagamentoDeTituloComAcrescimo {
+            get {
+                return CodigoDaOperacao == VO.OperacaoAAprovarVO.PagamentoDeTituloComAcrescimo.Codigo;
+            }
+        }
+        /// <summary>
+        /// A positive Id means the request already exists, so only the evaluation fields are
+        /// refreshed and the request data stays as first recorded.
+        /// </summary>
+        public void Atualiza(AprovacaoDTO aprovacaoDTO) {
+            if (aprovacaoDTO.Id > 0) {
+                CodigoDaSituacao = aprovacaoDTO.CodigoDaSituacao;
+                DataDaAvaliacao = aprovacaoDTO.DataDaAvaliacao;
+                // Here UsuarioAvaliador is dereferenced without a null check, unlike the branch
+                // below, so the DTO must carry an evaluator when Id > 0.
+                IdUsuarioAvaliador = aprovacaoDTO.UsuarioAvaliador.Id;
+            }
+            else {
+                CodigoDaOperacao = aprovacaoDTO.CodigoDaOperacao;
+                CodigoDaSituacao = aprovacaoDTO.CodigoDaSituacao;
+                Dados = aprovacaoDTO.Dados;
+                DataDaAvaliacao = aprovacaoDTO.DataDaAvaliacao;
+                DataDaSolicitacao = aprovacaoDTO.DataDaSolicitacao;
+                IdEmpresa = aprovacaoDTO.Empresa.Id;
+                IdOrigem = aprovacaoDTO.IdOrigem;
+                IdUsuarioAvaliador = aprovacaoDTO.UsuarioAvaliador?.Id;
+                // Assigns the field directly rather than through IdUsuarioSolicitante, so no
+                // change notice is raised and any cached UsuarioSolicitante is not cleared.
+                idUsuarioSolicitante = aprovacaoDTO.UsuarioSolicitante.Id;
+                Justificativa = aprovacaoDTO.Justificativa;
+            }
+        }
+    }
+}

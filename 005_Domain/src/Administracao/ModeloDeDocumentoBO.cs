@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+
+namespace Domain.Administracao
+{
+    /// <summary>
+    /// Named document template whose body text is kept as one string. Each setter notifies only on
+    /// an ordinal change of value.
+    /// </summary>
+    public class ModeloDeDocumentoBO : BasicBO
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string tipoDeDocumento;
+        public string TipoDeDocumento
+        {
+            get => tipoDeDocumento;
+            set
+            {
+                ModeloDeDocumentoBO mBO = this;
+                // An ordinal comparison treats "x" and "X" as different document types.
+                if (String.Equals(tipoDeDocumento, value, StringComparison.Ordinal)) return;
+                tipoDeDocumento = value;
+                mBO.lh(jl.TipoDeDocumento);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string nome;
+        public string Nome
+        {
+            get => nome;
+            set
+            {
+                ModeloDeDocumentoBO mBO = this;
+                if (String.Equals(nome, value, StringComparison.Ordinal)) return;
+                nome = value;
+                mBO.lh(jl.Nome);
+            }
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string texto;
+        public string Texto
+        {
+            get => texto;
+            set
+            {
+                ModeloDeDocumentoBO mBO = this;
+                if (String.Equals(texto, value, StringComparison.Ordinal)) return;
+                texto = value;
+                mBO.lh(jl.Texto);
+            }
+        }
+    }
+}

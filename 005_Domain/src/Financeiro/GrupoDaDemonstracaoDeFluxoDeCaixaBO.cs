@@ -1,0 +1,60 @@
+using Domain;
+using System;
+
+namespace Domain.Financeiro
+{
+  /// <summary>
+  /// Group of the cash-flow statement that accounts are assigned to through IdGrupo.
+  /// </summary>
+  public class GrupoDaDemonstracaoDeFluxoDeCaixaBO:BasicBO
+  {
+
+    private int id;
+    private byte[] timeStamp;
+    private string nome;
+
+    public override int Id
+    {
+      get
+      {
+        return this.id;
+      }
+      set
+      {
+        if(this.id == value) return;
+        this.id = value;
+        Changed(Prop.Id);
+      }
+    }
+
+    public override byte[] TimeStamp
+    {
+      get
+      {
+        return this.timeStamp;
+      }
+      set
+      {
+        // Reference comparison: an equal-content new array still raises Changed.
+        if(object.Equals((object)this.timeStamp, (object)value)) return;
+        this.timeStamp = value;
+        Changed(Prop.TimeStamp);
+      }
+    }
+
+    public string Nome
+    {
+      get
+      {
+        return this.nome;
+      }
+      set
+      {
+        if(string.Equals(this.nome, value, StringComparison.Ordinal)) return;
+        this.nome = value;
+        Changed(Prop.Nome);
+      }
+    }
+
+  }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Diagnostics;
+using DataTransfer.DTO;
+using System.Data.SqlClient;
+using System.Data.Linq;
+using Constants;
+using DataTransfer;
+using Infra;
+
+namespace Domain.Financeiro
+
+{
+    /// <summary>
+    /// An exchange-rate record for one currency and date, holding buy and sell values.
+    /// </summary>
+    public class ValorDeMoedaBO : BasicBO
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int idMoeda;
+
+        /// <summary>
+        /// Each setter reports a change through lh only when the value actually differs. Assigning
+        /// the same value leaves the object unmarked.
+        /// </summary>
+        public int IdMoeda
+        {
+            get => this.idMoeda;
+            set
+            {
+                ValorDeMoedaBO valorDeMoedaBo = this;
+                int nb = this.idMoeda;
+                int num = value;
+                if (nb == num)
+                    return;
+                this.idMoeda = num;
+                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.IdMoeda);
+            }
+        }
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal valorCompra;
+
+        public decimal ValorCompra
+        {
+            get => this.valorCompra;
+            set
+            {
+                ValorDeMoedaBO valorDeMoedaBo = this;
+                // Decimal.Equals compares numeric value, so 1.0 and 1.00 count as equal and raise
+                // no change.
+                int num = (Decimal.Equals(this.valorCompra, value) ? 1 : 0);
+                decimal num1 = value;
+                if (num != 0)
+                    return;
+                this.valorCompra = num1;
+                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.ValorCompra);
+            }
+        }
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal valorVenda;
+
+      
+        public decimal ValorVenda
+        {
+            get => this.valorVenda;
+            set
+            {
+                ValorDeMoedaBO valorDeMoedaBo = this;
+                int num = (Decimal.Equals(this.valorVenda, value) ? 1 : 0);
+                decimal num1 = value;
+                if (num != 0)
+                    return;
+                this.valorVenda = num1;
+                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.ValorVenda);
+            }
+        }
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private DateTime data;
+
+        public DateTime Data
+        {
+            get => this.data;
+            set
+            {
+                ValorDeMoedaBO valorDeMoedaBo = this;
+                int num = (DateTime.Equals(this.data, value) ? 1 : 0);
+                DateTime dateTime = value;
+                if (num != 0)
+                    return;
+                this.data = dateTime;
+                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.Data);
+            }
+        }
+
+        /// <summary>
+        /// Copies every field from the DTO, including TimeStamp. Only the fields whose values
+        /// differ trigger lh.
+        /// </summary>
+        public void Atualiza(ValorDeMoedaDTO valorDeMoedaDTO)
+        {
+            this.Data = valorDeMoedaDTO.Data;
+            this.IdMoeda = valorDeMoedaDTO.IdMoeda;
+            this.TimeStamp = valorDeMoedaDTO.TimeStamp;
+            this.ValorCompra = valorDeMoedaDTO.ValorCompra;
+            this.ValorVenda = valorDeMoedaDTO.ValorVenda;
+        }
+    }
+}

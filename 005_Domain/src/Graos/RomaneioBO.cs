@@ -1,0 +1,1169 @@
+using System;
+using Infra;
+using Domain.ContabilidadeGerencial;
+using Domain.Estoques;
+namespace Domain.Graos
+{
+	public partial class RomaneioBO : BasicBO
+	{
+		/// <summary>
+		/// Backing ids for the linked year, item and lot. Their setters also invalidate the
+		/// matching cached objects declared below.
+		/// </summary>
+		private int idAnoAgricola;
+		private int idItemDeEstoque;
+		private int? idLote;
+		/// <summary>
+		/// Lazily filled caches for the extended properties; null means not loaded yet. For the
+		/// lot, null is also the value while IdLote is null.
+		/// </summary>
+		private AnoAgricolaBO anoAgricola;
+		private ItemDeEstoqueBO itemDeEstoque;
+		private LoteDeEstoqueBO lote;
+
+		#region Atributos
+
+		/// <summary>
+		/// Every backing field is hidden from the debugger, so the debugger shows the public
+		/// properties instead of listing each value twice.
+		/// </summary>
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int id;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private byte[] timeStamp;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string safra;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string finalidade;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string tipoDeOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? numeroRomaneioOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? numeroRomaneioDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string numeroNotaFiscalOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string numeroNotaFiscalDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private DateTime dataDaSaida;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private DateTime dataDaEntrada;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idLocalOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idLocalDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string nomeDoLocalDeDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idFazenda;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idLavoura;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal precoDePauta;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idCliente;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string placaDoVeiculo1;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string placaDoVeiculo2;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string nomeDoMotorista;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idTabelaDeClassificacao;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoBrutoOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoBrutoDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int taraOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int taraDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoLiquidoOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoLiquidoDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoDescontadoNaOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoDescontadoNoDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoLiquidoFinalOrigem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoLiquidoFinalDestino;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int idUsuario;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private DateTime dataEHora;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string observacoes;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idContrato;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idTransportadora;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal fretePorTonelada;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string formaDeCalculoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoBaseFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int pesoBaseDescontoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal valorBrutoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal valorDescontoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal valorLiquidoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private DateTime? dataFechamentoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idContaAPagarFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal precoReferenciaDescontoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string numeroDoConhecimento;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string serieDoConhecimento;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idProdutor;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string inscricaoEstadual;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private bool dispensaFatura;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string metodoDePesagem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal alturaParaCubagem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal larguraParaCubagem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private decimal comprimentoParaCubagem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private bool contabilizarFreteSeHouver;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idAutorizacaoDePagamentoDoFrete;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idPesagem;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? idDeterminacaoDeUmidade;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? pmsUmido;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private int? pmsSeco;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private bool declarouSojaIntacta;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private string numeroTesteSojaIntacta;
+		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+		private bool testeSojaIntactaPositivo;
+
+		#endregion
+
+		#region Propriedades
+
+		/// <summary>
+		/// Every setter follows the same rule: a value equal to the current one returns early
+		/// without a notification, so only real changes are reported through OnPropertyValueChanged
+		/// with the matching Cached key.
+		/// </summary>
+		public override int Id
+		{
+			get { return this.id; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.id == value)
+					return;
+				this.id = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.Id);
+			}
+		}
+
+		public override byte[] TimeStamp
+		{
+			get { return this.timeStamp; }
+			set
+			{
+				RomaneioBO entity = this;
+				// object.Equals on arrays compares references, so a new array holding the same
+				// bytes still counts as a change and raises a notification; only the same instance
+				// or null over null is skipped.
+				if (object.Equals((object) this.timeStamp, (object) value))
+					return;
+				this.timeStamp = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.TimeStamp);
+			}
+		}
+
+		public int IdAnoAgricola
+		{
+			get
+			{
+				return idAnoAgricola;
+			}
+			set
+			{
+				RomaneioBO entity = this;
+				if (idAnoAgricola == value)
+					return;
+				idAnoAgricola = value;
+				// Two notifications go out for one change, the navigation property first and then
+				// the id, so listeners bound to either name refresh. The cached year is cleared
+				// only after both fire; a listener that reads AnoAgricola while being notified can
+				// still get the old cached object.
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.AnoAgricola);
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdAnoAgricola);
+				anoAgricola = null;
+			}
+		}
+
+		public string Safra
+		{
+			get { return this.safra; }
+			set
+			{
+				RomaneioBO entity = this;
+				// Strings are compared ordinally, so a change in letter case alone counts as a
+				// change. Null and the empty string differ, so switching between them also
+				// notifies.
+				if (string.Equals(this.safra, value, StringComparison.Ordinal))
+					return;
+				this.safra = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.Safra);
+			}
+		}
+
+		public int IdItemDeEstoque
+		{
+			get
+			{
+				return idItemDeEstoque;
+			}
+			set
+			{
+				RomaneioBO entity = this;
+				if (idItemDeEstoque == value)
+					return;
+				idItemDeEstoque = value;
+				// Same order as IdAnoAgricola: ItemDeEstoque and IdItemDeEstoque are notified
+				// before the cached item is dropped.
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.ItemDeEstoque);
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdItemDeEstoque);
+				itemDeEstoque = null;
+			}
+		}
+
+		public int? IdLote
+		{
+			get
+			{
+				return idLote;
+			}
+			set
+			{
+				RomaneioBO entity = this;
+				// Nullable<int>.Equals treats two nulls as equal, so setting null over null sends
+				// no notification and keeps the cached lot.
+				if (this.idLote.Equals(value))
+					return;
+				idLote = value;
+				// Lote is notified along with IdLote, and the cached lot is dropped after both
+				// notifications.
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.Lote);
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLote);
+				lote = null;
+			}
+		}
+
+		public string Finalidade
+		{
+			get { return this.finalidade; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.finalidade, value, StringComparison.Ordinal))
+					return;
+				this.finalidade = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.Finalidade);
+			}
+		}
+
+		public string TipoDeOrigem
+		{
+			get { return this.tipoDeOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.tipoDeOrigem, value, StringComparison.Ordinal))
+					return;
+				this.tipoDeOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.TipoDeOrigem);
+			}
+		}
+
+		public int? NumeroRomaneioOrigem
+		{
+			get { return this.numeroRomaneioOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.numeroRomaneioOrigem.Equals(value))
+					return;
+				this.numeroRomaneioOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioOrigem);
+			}
+		}
+
+		public int? NumeroRomaneioDestino
+		{
+			get { return this.numeroRomaneioDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.numeroRomaneioDestino.Equals(value))
+					return;
+				this.numeroRomaneioDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioDestino);
+			}
+		}
+
+		public string NumeroNotaFiscalOrigem
+		{
+			get { return this.numeroNotaFiscalOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.numeroNotaFiscalOrigem, value, StringComparison.Ordinal))
+					return;
+				this.numeroNotaFiscalOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalOrigem);
+			}
+		}
+
+		public string NumeroNotaFiscalDestino
+		{
+			get { return this.numeroNotaFiscalDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.numeroNotaFiscalDestino, value, StringComparison.Ordinal))
+					return;
+				this.numeroNotaFiscalDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalDestino);
+			}
+		}
+
+		public DateTime DataDaSaida
+		{
+			get { return this.dataDaSaida; }
+			set
+			{
+				RomaneioBO entity = this;
+				// DateTime.Equals compares ticks only and ignores Kind, so the same instant moved
+				// between Local and Utc with equal ticks is not reported.
+				if (this.dataDaSaida.Equals(value))
+					return;
+				this.dataDaSaida = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataDaSaida);
+			}
+		}
+
+		public DateTime DataDaEntrada
+		{
+			get { return this.dataDaEntrada; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.dataDaEntrada.Equals(value))
+					return;
+				this.dataDaEntrada = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataDaEntrada);
+			}
+		}
+
+		public int? IdLocalOrigem
+		{
+			get { return this.idLocalOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idLocalOrigem.Equals(value))
+					return;
+				this.idLocalOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalOrigem);
+			}
+		}
+
+		public int? IdLocalDestino
+		{
+			get { return this.idLocalDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idLocalDestino.Equals(value))
+					return;
+				this.idLocalDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalDestino);
+			}
+		}
+
+		public string NomeDoLocalDeDestino
+		{
+			get { return this.nomeDoLocalDeDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.nomeDoLocalDeDestino, value, StringComparison.Ordinal))
+					return;
+				this.nomeDoLocalDeDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoLocalDeDestino);
+			}
+		}
+
+		public int? IdFazenda
+		{
+			get { return this.idFazenda; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idFazenda.Equals(value))
+					return;
+				this.idFazenda = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdFazenda);
+			}
+		}
+
+		public int? IdLavoura
+		{
+			get { return this.idLavoura; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idLavoura.Equals(value))
+					return;
+				this.idLavoura = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLavoura);
+			}
+		}
+
+		public decimal PrecoDePauta
+		{
+			get { return this.precoDePauta; }
+			set
+			{
+				RomaneioBO entity = this;
+				// decimal.Equals compares numeric value, so 1.0m over 1.00m is not a change. The
+				// stored scale then stays as before.
+				if (this.precoDePauta.Equals(value))
+					return;
+				this.precoDePauta = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PrecoDePauta);
+			}
+		}
+
+		public int? IdCliente
+		{
+			get { return this.idCliente; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idCliente.Equals(value))
+					return;
+				this.idCliente = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdCliente);
+			}
+		}
+
+		public string PlacaDoVeiculo1
+		{
+			get { return this.placaDoVeiculo1; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.placaDoVeiculo1, value, StringComparison.Ordinal))
+					return;
+				this.placaDoVeiculo1 = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo1);
+			}
+		}
+
+		public string PlacaDoVeiculo2
+		{
+			get { return this.placaDoVeiculo2; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.placaDoVeiculo2, value, StringComparison.Ordinal))
+					return;
+				this.placaDoVeiculo2 = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo2);
+			}
+		}
+
+		public string NomeDoMotorista
+		{
+			get { return this.nomeDoMotorista; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.nomeDoMotorista, value, StringComparison.Ordinal))
+					return;
+				this.nomeDoMotorista = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoMotorista);
+			}
+		}
+
+		public int? IdTabelaDeClassificacao
+		{
+			get { return this.idTabelaDeClassificacao; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idTabelaDeClassificacao.Equals(value))
+					return;
+				this.idTabelaDeClassificacao = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdTabelaDeClassificacao);
+			}
+		}
+
+		/// <summary>
+		/// Weights are plain ints with no check on sign or on how bruto, tara and liquido relate;
+		/// any consistency between them has to be kept by whoever sets them.
+		/// </summary>
+		public int PesoBrutoOrigem
+		{
+			get { return this.pesoBrutoOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoBrutoOrigem == value)
+					return;
+				this.pesoBrutoOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoOrigem);
+			}
+		}
+
+		public int PesoBrutoDestino
+		{
+			get { return this.pesoBrutoDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoBrutoDestino == value)
+					return;
+				this.pesoBrutoDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoDestino);
+			}
+		}
+
+		public int TaraOrigem
+		{
+			get { return this.taraOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.taraOrigem == value)
+					return;
+				this.taraOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.TaraOrigem);
+			}
+		}
+
+		public int TaraDestino
+		{
+			get { return this.taraDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.taraDestino == value)
+					return;
+				this.taraDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.TaraDestino);
+			}
+		}
+
+		public int PesoLiquidoOrigem
+		{
+			get { return this.pesoLiquidoOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoLiquidoOrigem == value)
+					return;
+				this.pesoLiquidoOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoOrigem);
+			}
+		}
+
+		public int PesoLiquidoDestino
+		{
+			get { return this.pesoLiquidoDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoLiquidoDestino == value)
+					return;
+				this.pesoLiquidoDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoDestino);
+			}
+		}
+
+		public int PesoDescontadoNaOrigem
+		{
+			get { return this.pesoDescontadoNaOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoDescontadoNaOrigem == value)
+					return;
+				this.pesoDescontadoNaOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNaOrigem);
+			}
+		}
+
+		public int PesoDescontadoNoDestino
+		{
+			get { return this.pesoDescontadoNoDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoDescontadoNoDestino == value)
+					return;
+				this.pesoDescontadoNoDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNoDestino);
+			}
+		}
+
+		public int PesoLiquidoFinalOrigem
+		{
+			get { return this.pesoLiquidoFinalOrigem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoLiquidoFinalOrigem == value)
+					return;
+				this.pesoLiquidoFinalOrigem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalOrigem);
+			}
+		}
+
+		public int PesoLiquidoFinalDestino
+		{
+			get { return this.pesoLiquidoFinalDestino; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoLiquidoFinalDestino == value)
+					return;
+				this.pesoLiquidoFinalDestino = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalDestino);
+			}
+		}
+
+		public int IdUsuario
+		{
+			get { return this.idUsuario; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idUsuario == value)
+					return;
+				this.idUsuario = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdUsuario);
+			}
+		}
+
+		public DateTime DataEHora
+		{
+			get { return this.dataEHora; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.dataEHora.Equals(value))
+					return;
+				this.dataEHora = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataEHora);
+			}
+		}
+
+		public string Observacoes
+		{
+			get { return this.observacoes; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.observacoes, value, StringComparison.Ordinal))
+					return;
+				this.observacoes = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.Observacoes);
+			}
+		}
+
+		public int? IdContrato
+		{
+			get { return this.idContrato; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idContrato.Equals(value))
+					return;
+				this.idContrato = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdContrato);
+			}
+		}
+
+		public int? IdTransportadora
+		{
+			get { return this.idTransportadora; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idTransportadora.Equals(value))
+					return;
+				this.idTransportadora = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdTransportadora);
+			}
+		}
+
+		public decimal FretePorTonelada
+		{
+			get { return this.fretePorTonelada; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.fretePorTonelada.Equals(value))
+					return;
+				this.fretePorTonelada = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.FretePorTonelada);
+			}
+		}
+
+		public string FormaDeCalculoFrete
+		{
+			get { return this.formaDeCalculoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.formaDeCalculoFrete, value, StringComparison.Ordinal))
+					return;
+				this.formaDeCalculoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.FormaDeCalculoFrete);
+			}
+		}
+
+		public int PesoBaseFrete
+		{
+			get { return this.pesoBaseFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoBaseFrete == value)
+					return;
+				this.pesoBaseFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseFrete);
+			}
+		}
+
+		public int PesoBaseDescontoFrete
+		{
+			get { return this.pesoBaseDescontoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pesoBaseDescontoFrete == value)
+					return;
+				this.pesoBaseDescontoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseDescontoFrete);
+			}
+		}
+
+		public decimal ValorBrutoFrete
+		{
+			get { return this.valorBrutoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.valorBrutoFrete.Equals(value))
+					return;
+				this.valorBrutoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.ValorBrutoFrete);
+			}
+		}
+
+		public decimal ValorDescontoFrete
+		{
+			get { return this.valorDescontoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.valorDescontoFrete.Equals(value))
+					return;
+				this.valorDescontoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.ValorDescontoFrete);
+			}
+		}
+
+		public decimal ValorLiquidoFrete
+		{
+			get { return this.valorLiquidoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.valorLiquidoFrete.Equals(value))
+					return;
+				this.valorLiquidoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.ValorLiquidoFrete);
+			}
+		}
+
+		public DateTime? DataFechamentoFrete
+		{
+			get { return this.dataFechamentoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				// Nullable<DateTime>.Equals is true for two nulls, so clearing an already cleared
+				// closing date sends no notification.
+				if (this.dataFechamentoFrete.Equals(value))
+					return;
+				this.dataFechamentoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataFechamentoFrete);
+			}
+		}
+
+		public int? IdContaAPagarFrete
+		{
+			get { return this.idContaAPagarFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idContaAPagarFrete.Equals(value))
+					return;
+				this.idContaAPagarFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdContaAPagarFrete);
+			}
+		}
+
+		public decimal PrecoReferenciaDescontoFrete
+		{
+			get { return this.precoReferenciaDescontoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.precoReferenciaDescontoFrete.Equals(value))
+					return;
+				this.precoReferenciaDescontoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PrecoReferenciaDescontoFrete);
+			}
+		}
+
+		public string NumeroDoConhecimento
+		{
+			get { return this.numeroDoConhecimento; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.numeroDoConhecimento, value, StringComparison.Ordinal))
+					return;
+				this.numeroDoConhecimento = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroDoConhecimento);
+			}
+		}
+
+		public string SerieDoConhecimento
+		{
+			get { return this.serieDoConhecimento; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.serieDoConhecimento, value, StringComparison.Ordinal))
+					return;
+				this.serieDoConhecimento = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.SerieDoConhecimento);
+			}
+		}
+
+		public int? IdProdutor
+		{
+			get { return this.idProdutor; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idProdutor.Equals(value))
+					return;
+				this.idProdutor = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdProdutor);
+			}
+		}
+
+		public string InscricaoEstadual
+		{
+			get { return this.inscricaoEstadual; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.inscricaoEstadual, value, StringComparison.Ordinal))
+					return;
+				this.inscricaoEstadual = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.InscricaoEstadual);
+			}
+		}
+
+		public bool DispensaFatura
+		{
+			get { return this.dispensaFatura; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.dispensaFatura == value)
+					return;
+				this.dispensaFatura = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.DispensaFatura);
+			}
+		}
+
+		public string MetodoDePesagem
+		{
+			get { return this.metodoDePesagem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.metodoDePesagem, value, StringComparison.Ordinal))
+					return;
+				this.metodoDePesagem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.MetodoDePesagem);
+			}
+		}
+
+		public decimal AlturaParaCubagem
+		{
+			get { return this.alturaParaCubagem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.alturaParaCubagem.Equals(value))
+					return;
+				this.alturaParaCubagem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.AlturaParaCubagem);
+			}
+		}
+
+		public decimal LarguraParaCubagem
+		{
+			get { return this.larguraParaCubagem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.larguraParaCubagem.Equals(value))
+					return;
+				this.larguraParaCubagem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.LarguraParaCubagem);
+			}
+		}
+
+		public decimal ComprimentoParaCubagem
+		{
+			get { return this.comprimentoParaCubagem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.comprimentoParaCubagem.Equals(value))
+					return;
+				this.comprimentoParaCubagem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.ComprimentoParaCubagem);
+			}
+		}
+
+		public bool ContabilizarFreteSeHouver
+		{
+			get { return this.contabilizarFreteSeHouver; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.contabilizarFreteSeHouver == value)
+					return;
+				this.contabilizarFreteSeHouver = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.ContabilizarFreteSeHouver);
+			}
+		}
+
+		public int? IdAutorizacaoDePagamentoDoFrete
+		{
+			get { return this.idAutorizacaoDePagamentoDoFrete; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idAutorizacaoDePagamentoDoFrete.Equals(value))
+					return;
+				this.idAutorizacaoDePagamentoDoFrete = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdAutorizacaoDePagamentoDoFrete);
+			}
+		}
+
+		public int? IdPesagem
+		{
+			get { return this.idPesagem; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idPesagem.Equals(value))
+					return;
+				this.idPesagem = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdPesagem);
+			}
+		}
+
+		public int? IdDeterminacaoDeUmidade
+		{
+			get { return this.idDeterminacaoDeUmidade; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.idDeterminacaoDeUmidade.Equals(value))
+					return;
+				this.idDeterminacaoDeUmidade = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdDeterminacaoDeUmidade);
+			}
+		}
+
+		public int? PMSUmido
+		{
+			get { return this.pmsUmido; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pmsUmido.Equals(value))
+					return;
+				this.pmsUmido = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PMSUmido);
+			}
+		}
+
+		public int? PMSSeco
+		{
+			get { return this.pmsSeco; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.pmsSeco.Equals(value))
+					return;
+				this.pmsSeco = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.PMSSeco);
+			}
+		}
+
+		public bool DeclarouSojaIntacta
+		{
+			get { return this.declarouSojaIntacta; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.declarouSojaIntacta == value)
+					return;
+				this.declarouSojaIntacta = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.DeclarouSojaIntacta);
+			}
+		}
+
+		public string NumeroTesteSojaIntacta
+		{
+			get { return this.numeroTesteSojaIntacta; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (string.Equals(this.numeroTesteSojaIntacta, value, StringComparison.Ordinal))
+					return;
+				this.numeroTesteSojaIntacta = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroTesteSojaIntacta);
+			}
+		}
+
+		public bool TesteSojaIntactaPositivo
+		{
+			get { return this.testeSojaIntactaPositivo; }
+			set
+			{
+				RomaneioBO entity = this;
+				if (this.testeSojaIntactaPositivo == value)
+					return;
+				this.testeSojaIntactaPositivo = value;
+				entity.OnPropertyValueChanged(RomaneioBO.Cached.TesteSojaIntactaPositivo);
+			}
+		}
+
+		#endregion
+
+		#region Propriedades Extendidas
+
+		/// <summary>
+		/// Loaded on first read from repositorio.AnosAgricolas and cached; the IdAnoAgricola setter
+		/// clears the cache so the next read reloads for the new id. It throws instead of returning
+		/// null when no year exists for the id, so callers can rely on a non-null result.
+		/// </summary>
+		public AnoAgricolaBO AnoAgricola
+		{
+			get
+			{
+				if (anoAgricola != null)
+					return anoAgricola;
+
+				anoAgricola = repositorio.AnosAgricolas.ConsultaAno(idAnoAgricola);
+				if (anoAgricola == null)
+					throw new Exception("Ano agrícola não encontrado!");
+				// The loaded object keeps its own Repositorio when it already has one and only
+				// falls back to this record's repositorio, so reads on it go through a repository.
+				anoAgricola.Repositorio = anoAgricola.Repositorio ?? repositorio;
+
+				return anoAgricola;
+			}
+		}
+
+		/// <summary>
+		/// Same cache-and-reload rule as AnoAgricola, keyed by IdItemDeEstoque. A missing item also
+		/// throws, with the same message text as the year lookup, so the message alone does not
+		/// tell which lookup failed.
+		/// </summary>
+		public ItemDeEstoqueBO ItemDeEstoque
+		{
+			get
+			{
+				if (itemDeEstoque != null)
+					return itemDeEstoque;
+
+				itemDeEstoque = repositorio.ItensDeEstoque.Consulta(idItemDeEstoque);
+				if (itemDeEstoque == null)
+					throw new Exception("Ano agrícola não encontrado!");
+				itemDeEstoque.Repositorio = itemDeEstoque.Repositorio ?? repositorio;
+
+				return itemDeEstoque;
+			}
+		}
+
+		/// <summary>
+		/// Unlike the year and the item, the lot is optional: a null IdLote gives null and no query
+		/// runs. A lot that is loaded stays cached until IdLote changes.
+		/// </summary>
+		public LoteDeEstoqueBO Lote
+		{
+			get
+			{
+				if (lote != null)
+					return lote;
+
+				// This test comes after the cache check. While idLote is null the cache is never
+				// filled, because the IdLote setter clears it on every change.
+				if (idLote == null)
+					return null;
+
+				// Only the null id is handled here. The next line dereferences the result
+				// directly, so the lookup must return a lot for every non-null IdLote.
+				lote = repositorio.LotesDeEstoque.ConsultaLote(idLote.Value);
+				lote.Repositorio = lote.Repositorio ?? repositorio;
+
+				return lote;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,552 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System;
+using System.ComponentModel;
+using Infra.Helper;
+using DataTransfer.DTO;
+using Infra;
+using System.Linq;
+using DataTransfer;
+using Constants;
+using jl = Constants.Enums.JsonLabels;
+
+namespace Domain.Graos
+{
+   /// <summary> Database table representation: [TabelaDeClassificacaoDeGraos]. </summary>
+   public class TabelaDeClassificacaoDeGraosBO : BasicBO
+   {
+      #region "Implements Mock Up"
+
+      /// <summary> Backing field for property IdCultura. </summary> 
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnl;
+   
+      /// <summary> Backing field for property Nome. </summary> 
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bnm;
+   
+      /// <summary> Backing field for property Ativa. </summary> 
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool bnn;
+   
+      /// <summary>
+      /// Child variables in table order; Atualiza rebuilds this list and renumbers Sequencia from 1
+      /// in list order.
+      /// </summary>
+      public List<Variavel> Variaveis { get; } = new List<Variavel>();
+
+      #endregion "Implements Mock Up"
+
+      #region "Constructors"
+
+      #endregion "Constructors"
+
+      #region "Properties"
+
+      /// <summary>
+      /// Like every setter here, assigning the current value is a no-op and raises no change
+      /// notification through lh.
+      /// </summary>
+      public int IdCultura
+      {
+         get => bnl;
+         set {
+            if (bnl == value) { return ; }
+            bnl = value;
+            lh(jl.IdCultura);
+         }
+      } //IdCultura
+
+      public string Nome
+      {
+         get => bnm;
+         set {
+            // Ordinal comparison, so a change in letter case alone counts as a change and is
+            // notified.
+            if (string.Equals(bnm, value, StringComparison.Ordinal)) { return ; }
+            bnm = value;
+            lh(jl.Nome);
+         }
+      } //Nome
+
+      public bool Ativa
+      {
+         get => bnn;
+         set {
+            if (bnn == value) { return ; }
+            bnn = value;
+            lh(jl.Ativa);
+         }
+      } //Ativa
+
+   #endregion "Properties"
+
+   #region "Methods"
+
+      /// <summary>
+      /// Links the variable to this table: it follows later Id and Repositorio changes through
+      /// TabelaChanged and takes the current Id and repositorio now. Adding the same variable twice
+      /// puts it in the list twice and subscribes its handler twice.
+      /// </summary>
+      public void AdicionaVariavel(Variavel variavel)
+      {
+         Variaveis.Add(variavel);
+         PropertyChanged += variavel.TabelaChanged;
+         variavel.IdTabela = Id;
+         variavel.Repositorio = repositorio;
+         variavel.Tabela = this;
+      }
+
+      public void AdicionaVariaveis(IEnumerable<Variavel> variaveis)
+      {
+         foreach (Variavel variavel in variaveis)
+         {
+            AdicionaVariavel(variavel);
+         }
+      }
+
+      /// <summary>
+      /// Removes the entry and unsubscribes the handler. IdTabela, Repositorio and Tabela keep
+      /// their old values on the removed variable, and any exception is swallowed.
+      /// </summary>
+      public void RemoveVariavel(Variavel variavel)
+      {
+         try
+         {
+            Variaveis.Remove(variavel);
+            PropertyChanged -= variavel.TabelaChanged;
+         }
+         catch {}
+      }
+
+      public void RemoveVariaveis(IEnumerable<Variavel> variaveis)
+      {
+         foreach (Variavel variavel in variaveis)
+         {
+            RemoveVariavel(variavel);
+         }
+      }
+
+      /// <summary>
+      /// Replaces header fields and children with the DTO's contents, reusing existing objects
+      /// matched by Id so their state and subscriptions carry over. Children absent from the DTO
+      /// are dropped from the lists without being unsubscribed.
+      /// </summary>
+      public void Atualiza(TabelaDeClassificacaoDeGraosDTO tabelaDTO)
+      {
+         Ativa = tabelaDTO.Ativa;
+         IdCultura = tabelaDTO.IdCultura;
+         Nome = tabelaDTO.Nome;
+         TimeStamp = tabelaDTO.TimeStamp;
+         // ToDictionary throws on duplicate Ids, so two unsaved variables that both have Id 0 make
+         // this call fail.
+         Dictionary<int, Variavel> variaveisExistentes = Variaveis.ToDictionary(v => v.Id);
+         Variaveis.Clear();
+         foreach (var varDTO in tabelaDTO.Variaveis)
+         {
+            // An Id not already held, including 0 for a new row, gets a fresh Variavel.
+            Variavel varNoBD = variaveisExistentes.ContainsKey(varDTO.Id)
+                                   ? variaveisExistentes[varDTO.Id]
+                                   : new Variavel();
+            // Adding first sets IdTabela from this table, and the next line then overwrites it
+            // with the DTO value.
+            AdicionaVariavel(varNoBD);
+            varNoBD.IdTabela = varDTO.IdTabela;
+            varNoBD.Nome = varDTO.Nome;
+            varNoBD.Sequencia = varDTO.Sequencia;
+            varNoBD.MetodoDeArredondamento = varDTO.MetodoDeArredondamento;
+            varNoBD.DeduzirTolerancia = varDTO.DeduzirTolerancia;
+            varNoBD.Tolerancia = varDTO.Tolerancia;
+            varNoBD.ToleranciaConjunta = varDTO.ToleranciaConjunta;
+            // This assigns the variable's own TimeStamp back to itself, so the DTO timestamp is
+            // not copied.
+            varNoBD.TimeStamp = varNoBD.TimeStamp;
+            Dictionary<int, Parametro> parametrosExistentes = varNoBD.Parametros.ToDictionary(p => p.Id);
+            varNoBD.Parametros.Clear();
+            foreach (var parametroDTO in varDTO.Parametros)
+            {
+               // Parameters are matched by Id in the same way. The DTO Id is written after
+               // AdicionaParametro, so a reused object keeps its original Id.
+               Parametro parametro = parametrosExistentes.ContainsKey(parametroDTO.Id)
+                                         ? parametrosExistentes[parametroDTO.Id]
+                                         : new Parametro();
+               varNoBD.AdicionaParametro(parametro);
+               parametro.Desconto = parametroDTO.Desconto;
+               parametro.Id = parametroDTO.Id;
+               parametro.IdVariavel = parametroDTO.IdVariavel;
+               parametro.Tolerancia = parametroDTO.Tolerancia;
+            }
+            Dictionary<int, Deducao> deducoesExistentes = varNoBD.Deducoes.ToDictionary(d => d.Id);
+            varNoBD.Deducoes.Clear();
+            foreach (var deducaoDTO in varDTO.Deducoes)
+            {
+               // Deductions are matched by Id in the same way as variables and parameters.
+               Deducao deducao = deducoesExistentes.ContainsKey(deducaoDTO.Id)
+                                     ? deducoesExistentes[deducaoDTO.Id]
+                                     : new Deducao();
+               varNoBD.AdicionaDeducao(deducao);
+               deducao.Id = deducaoDTO.Id;
+               deducao.IdVariavel = deducaoDTO.IdVariavel;
+               deducao.IdVariavelDeducao = deducaoDTO.IdVariavelDeducao;
+               deducao.NomeVariavel = deducaoDTO.NomeVariavel;
+               deducao.NomeVariavelDeducao = deducaoDTO.NomeVariavelDeducao;
+            }
+         }
+         // Renumbers after the rebuild, so Sequencia values taken from the DTO are replaced by the
+         // list position: three variables become 1, 2 and 3.
+         renumeraVariaveis();
+      }
+
+      private void renumeraVariaveis()
+      {
+         int seq = 0;
+         foreach (Variavel variavel in Variaveis)
+          {
+             seq++;
+             variavel.Sequencia = seq;
+          }
+      }
+
+
+      #endregion "Methods"
+
+      #region "Database Relationship Methods"
+
+
+      #endregion "Database Relationship Methods"
+
+      public class Variavel : BasicBO
+      {
+         /// <summary> Backing field for property IdTabela. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bno;
+
+         /// <summary> Backing field for property Sequencia. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnp;
+
+         /// <summary> Backing field for property Nome. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bnq;
+
+         /// <summary> Backing field for property Tolerancia. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal bnr;
+
+         /// <summary> Backing field for property MetodoDeArredondamento. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bns;
+
+         /// <summary> Backing field for property DeduzirTolerancia. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool bnt;
+
+         /// <summary> Backing field for property ToleranciaConjunta. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool bnu;
+
+         /// <summary> Backing field for property Tabela. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private TabelaDeClassificacaoDeGraosBO bnv;
+
+         public List<Parametro> Parametros { get; } = new List<Parametro>();
+
+         public List<Deducao> Deducoes { get; } = new List<Deducao>();
+
+         /// <summary>
+         /// Read-only override; the value comes from the base class.
+         /// </summary>
+         public override int Id
+         {
+            get => base.Id;
+         } //Id
+
+         public int IdTabela
+         {
+            get => bno;
+            set {
+               if (bno == value) { return ; }
+               bno = value;
+               lh(jl.IdTabela);
+            }
+         } //IdTabela
+
+         public int Sequencia
+         {
+            get => bnp;
+            set {
+               if (bnp == value) { return ; }
+               bnp = value;
+               lh(jl.Sequencia);
+            }
+         } //Sequencia
+
+         public string Nome
+         {
+            get => bnq;
+            set {
+               if (string.Equals(bnq, value, StringComparison.Ordinal)) { return ; }
+               bnq = value;
+               lh(jl.Nome);
+            }
+         } //Nome
+
+         public decimal Tolerancia
+         {
+            get => bnr;
+            set {
+               if (decimal.Equals(bnr, value)) { return ; }
+               bnr = value;
+               lh(jl.Tolerancia);
+            }
+         } //Tolerancia
+
+         public string MetodoDeArredondamento
+         {
+            get => bns;
+            set {
+               if (string.Equals(bns, value, StringComparison.Ordinal)) { return ; }
+               bns = value;
+               lh(jl.MetodoDeArredondamento);
+            }
+         } //MetodoDeArredondamento
+
+         public bool DeduzirTolerancia
+         {
+            get => bnt;
+            set {
+               if (bnt == value) { return ; }
+               bnt = value;
+               lh(jl.DeduzirTolerancia);
+            }
+         } //DeduzirTolerancia
+
+         public bool ToleranciaConjunta
+         {
+            get => bnu;
+            set {
+               if (bnu == value) { return ; }
+               bnu = value;
+               lh(jl.ToleranciaConjunta);
+            }
+         } //ToleranciaConjunta
+
+         public TabelaDeClassificacaoDeGraosBO Tabela
+         {
+            get => bnv;
+            set {
+               if (Equals(bnv, value)) { return ; }
+               bnv = value;
+               lh(jl.Tabela);
+            }
+         } //Tabela
+
+         /// <summary>
+         /// Same linking rules as AdicionaVariavel, applied to a parameter under this variable.
+         /// </summary>
+         public void AdicionaParametro(Parametro parametro)
+         {
+            Parametros.Add(parametro);
+            PropertyChanged += parametro.VariavelChanged;
+            parametro.IdVariavel = Id;
+            parametro.Repositorio = repositorio;
+         }
+
+         public void AdicionaDeducao(Deducao deducao)
+         {
+            Deducoes.Add(deducao);
+            PropertyChanged += deducao.VariavelChanged;
+            deducao.IdVariavel = Id;
+            deducao.Repositorio = repositorio;
+         }
+
+         public void AdicionaParametros(IEnumerable<Parametro> parametros)
+         {
+            foreach (Parametro parametro in parametros)
+            {
+               AdicionaParametro(parametro);
+            }
+         }
+
+         public void AdicionaDeducoes(IEnumerable<Deducao> deducoes)
+         {
+            foreach (Deducao deducao in deducoes)
+            {
+               AdicionaDeducao(deducao);
+            }
+         }
+
+         public void RemoveParametro(Parametro parametro)
+         {
+            try
+            {
+               Parametros.Remove(parametro);
+               PropertyChanged -= parametro.VariavelChanged;
+            }
+            catch {}
+         }
+
+         public void RemoveDeducao(Deducao deducao)
+         {
+            try
+            {
+               Deducoes.Remove(deducao);
+               PropertyChanged -= deducao.VariavelChanged;
+            }
+            catch {}
+         }
+
+         public void RemoveParametros(IEnumerable<Parametro> parametros)
+         {
+            foreach (Parametro parametro in parametros)
+            {
+               RemoveParametro(parametro);
+            }
+         }
+
+         public void RemoveDeducoes(IEnumerable<Deducao> deducoes)
+         {
+            foreach (Deducao deducao in deducoes)
+            {
+               RemoveDeducao(deducao);
+            }
+         }
+
+         /// <summary>
+         /// Keeps IdTabela and repositorio in step with the owning table. The cast gives null for
+         /// any other sender, which would throw here.
+         /// </summary>
+         public void TabelaChanged(object sender, PropertyChangedEventArgs e)
+         {
+            switch (e.PropertyName)
+            {
+               case "Id":
+                  IdTabela = (sender as TabelaDeClassificacaoDeGraosBO).Id;
+                  break;
+               case "Repositorio":
+                  repositorio = (sender as TabelaDeClassificacaoDeGraosBO).Repositorio;
+                  break;
+            }
+         }
+      } // Variavel
+
+      public class Parametro : BasicBO
+      {
+         /// <summary> Backing field for property IdVariavel. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnw;
+
+         /// <summary> Backing field for property Tolerancia. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal bnx;
+
+         /// <summary> Backing field for property Desconto. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal bny;
+
+         public int IdVariavel
+         {
+            get => bnw;
+            set {
+               if (bnw == value) { return ; }
+               bnw = value;
+               lh(jl.IdVariavel);
+            }
+         } //IdVariavel
+
+         public decimal Tolerancia
+         {
+            get => bnx;
+            set {
+               if (decimal.Equals(bnx, value)) { return ; }
+               bnx = value;
+               lh(jl.Tolerancia);
+            }
+         } //Tolerancia
+
+         public decimal Desconto
+         {
+            get => bny;
+            set {
+               if (decimal.Equals(bny, value)) { return ; }
+               bny = value;
+               lh(jl.Desconto);
+            }
+         } //Desconto
+
+         /// <summary>
+         /// Keeps IdVariavel and repositorio in step with the owning Variavel.
+         /// </summary>
+         public void VariavelChanged(object sender, PropertyChangedEventArgs e)
+         {
+            switch (e.PropertyName)
+            {
+               case "Id":
+                  IdVariavel = (sender as Variavel).Id;
+                  break;
+               case "Repositorio":
+                  repositorio = (sender as Variavel).Repositorio;
+                  break;
+            }
+         }
+      } // Parametro
+
+      public class Deducao : BasicBO
+      {
+         /// <summary> Backing field for property IdVariavel. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnz;
+
+         /// <summary> Backing field for property IdVariavelDeducao. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int boa;
+
+         /// <summary> Backing field for property NomeVariavel. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bob;
+
+         /// <summary> Backing field for property NomeVariavelDeducao. </summary> 
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string boc;
+
+         public int IdVariavel
+         {
+            get => bnz;
+            set {
+               if (bnz == value) { return ; }
+               bnz = value;
+               lh(jl.IdVariavel);
+            }
+         } //IdVariavel
+
+         public int IdVariavelDeducao
+         {
+            get => boa;
+            set {
+               if (boa == value) { return ; }
+               boa = value;
+               lh(jl.IdVariavelDeducao);
+            }
+         } //IdVariavelDeducao
+
+         public string NomeVariavel
+         {
+            get => bob;
+            set {
+               if (string.Equals(bob, value, StringComparison.Ordinal)) { return ; }
+               bob = value;
+               lh(jl.NomeVariavel);
+            }
+         } //NomeVariavel
+
+         public string NomeVariavelDeducao
+         {
+            get => boc;
+            set {
+               if (string.Equals(boc, value, StringComparison.Ordinal)) { return ; }
+               boc = value;
+               lh(jl.NomeVariavelDeducao);
+            }
+         } //NomeVariavelDeducao
+
+         /// <summary>
+         /// Same propagation as Parametro.VariavelChanged.
+         /// </summary>
+         public void VariavelChanged(object sender, PropertyChangedEventArgs e)
+         {
+            switch (e.PropertyName)
+            {
+               case "Id":
+                  IdVariavel = (sender as Variavel).Id;
+                  break;
+               case "Repositorio":
+                  repositorio = (sender as Variavel).Repositorio;
+                  break;
+            }
+         }
+      } // Deducao
+   } // TabelaDeClassificacaoDeGraosBO
+
+} //Domain.Graos

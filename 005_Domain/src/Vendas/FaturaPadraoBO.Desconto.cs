@@ -1,0 +1,116 @@
+using Domain.Constants.Vendas;
+using System.ComponentModel;
+using System.Diagnostics;
+
+namespace Domain.Vendas
+{
+    public partial class FaturaPadraoBO
+    {
+        public class Desconto : BasicBO
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            private string nome;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            private int idFaturaPadrao;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            private int idContaContabil;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            private decimal percentagem;
+            public string Nome
+            {
+                get
+                {
+                    return nome;
+                }
+                set
+                {
+                    Desconto desconto = this;
+                    if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
+                    {
+                        nome = value;
+                        desconto.lh(jl.Nome);
+                    }
+                }
+            }
+
+            public int IdFaturaPadrao
+            {
+                get
+                {
+                    return idFaturaPadrao;
+                }
+                set
+                {
+                    Desconto desconto = this;
+                    if (idFaturaPadrao != value)
+                    {
+                        idFaturaPadrao = value;
+                        desconto.lh(jl.IdFaturaPadrao);
+                    }
+                }
+            }
+
+            public int IdContaContabil
+            {
+                get
+                {
+                    return idContaContabil;
+                }
+                set
+                {
+                    Desconto desconto = this;
+                    if (idContaContabil != value)
+                    {
+                        idContaContabil = value;
+                        desconto.lh(jl.IdContaContabil);
+                    }
+                }
+            }
+
+            public decimal Percentagem
+            {
+                get
+                {
+                    return percentagem;
+                }
+                set
+                {
+                    Desconto desconto = this;
+                    if (!decimal.Equals(percentagem, value))
+                    {
+                        percentagem = value;
+                        desconto.lh(jl.Percentagem);
+                    }
+                }
+            }
+            /// <summary>
+            /// Keeps a discount linked to its template: when the template's Id or Repositorio
+            /// changes, the discount copies the new value. Other property names are ignored.
+            /// </summary>
+            public void faturaPadraoPropertyChanged(object sender, PropertyChangedEventArgs e)
+            {
+                string propertyName = e.PropertyName;
+                switch (propertyName)
+                {
+                    case "Id":
+                        // The sender is expected to be a BasicBO; any other sender makes the cast
+                        // yield null and the access throw.
+                        IdFaturaPadrao = (sender as BasicBO).Id;
+                        break;
+                    case "Repositorio":
+                        // The repository is copied by reference from the template, so both share
+                        // the same object.
+                        Repositorio = (sender as BasicBO).Repositorio;
+                        break;
+                }
+            }
+
+            public Desconto()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,168 @@
+using Domain.Constants.Vendas;
+using System.Collections.Generic;
+using System.Diagnostics;
+
+namespace Domain.Vendas
+{
+    public partial class FaturaPadraoBO : BasicBO
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string nome;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string situacao;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int idContaReceita;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int idContaDescontoComercial;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int? idContaReceitaFrete;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int? idUnidadeDeNegocioFrete;
+        public string Nome
+        {
+            get
+            {
+                return nome;
+            }
+            set
+            {
+                FaturaPadraoBO faturaPadraoBO = this;
+                // Ordinal comparison means a change in letter case alone counts as a new value and
+                // raises a notification.
+                if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
+                {
+                    nome = value;
+                    faturaPadraoBO.lh(jl.Nome);
+                }
+            }
+        }
+
+        public string Situacao
+        {
+            get
+            {
+                return situacao;
+            }
+            set
+            {
+                FaturaPadraoBO faturaPadraoBO = this;
+                if (!string.Equals(situacao, value, global::System.StringComparison.Ordinal))
+                {
+                    situacao = value;
+                    faturaPadraoBO.lh(jl.Situacao);
+                }
+            }
+        }
+
+        public int IdContaReceita
+        {
+            get
+            {
+                return idContaReceita;
+            }
+            set
+            {
+                FaturaPadraoBO faturaPadraoBO = this;
+                if (idContaReceita != value)
+                {
+                    idContaReceita = value;
+                    faturaPadraoBO.lh(jl.IdContaReceita);
+                }
+            }
+        }
+
+        public int IdContaDescontoComercial
+        {
+            get
+            {
+                return idContaDescontoComercial;
+            }
+            set
+            {
+                FaturaPadraoBO faturaPadraoBO = this;
+                if (idContaDescontoComercial != value)
+                {
+                    idContaDescontoComercial = value;
+                    faturaPadraoBO.lh(jl.IdContaDescontoComercial);
+                }
+            }
+        }
+
+        public int? IdContaReceitaFrete
+        {
+            get
+            {
+                return idContaReceitaFrete;
+            }
+            set
+            {
+                FaturaPadraoBO faturaPadraoBO = this;
+                // Nullable.Equals treats two nulls as equal, so clearing an already empty freight
+                // account raises nothing.
+                if (!global::System.Nullable.Equals(idContaReceitaFrete, value))
+                {
+                    idContaReceitaFrete = value;
+                    faturaPadraoBO.lh(jl.IdContaReceitaFrete);
+                }
+            }
+        }
+
+        public int? IdUnidadeDeNegocioFrete
+        {
+            get
+            {
+                return idUnidadeDeNegocioFrete;
+            }
+            set
+            {
+                FaturaPadraoBO faturaPadraoBO = this;
+                if (!global::System.Nullable.Equals(idUnidadeDeNegocioFrete, value))
+                {
+                    idUnidadeDeNegocioFrete = value;
+                    faturaPadraoBO.lh(jl.IdUnidadeDeNegocioFrete);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The list is created once and only exposed through a getter, so callers add to it but can
+        /// never swap it for another list.
+        /// </summary>
+        private readonly List<Desconto> descontos = new List<Desconto>();
+
+        public List<Desconto> Descontos
+        {
+            get
+            {
+                return descontos;
+            }
+        }
+
+        public FaturaPadraoBO()
+        {
+        }
+
+        /// <summary>
+        /// Each discount subscribes to this template's change event before it is added, so it
+        /// follows later Id and Repositorio changes. Adding the same discount twice subscribes it
+        /// twice and stores it twice. Values already set on the template are not copied at this
+        /// point.
+        /// </summary>
+        public void AdicionaDescontos(IEnumerable<Desconto> novosDescontos)
+        {
+            foreach (Desconto item in novosDescontos)
+            {
+                // The handler is never removed in the shown code, so a discount dropped from the
+                // list still receives the template's changes.
+                PropertyChanged += item.faturaPadraoPropertyChanged;
+                descontos.Add(item);
+            }
+        }
+    }
+
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+using Constants.VO;
+
+using DataAccess.Context;
+using DataAccess.IxverencaoFrotasReader;
+using DataAccess.Reader;
+
+using DataTransfer.DTO;
+using DataTransfer.IxverencaoFrotas;
+
+using Domain.Domains.Clientes;
+using Domain.Domains.Indice;
+using Domain.Domains.OrdemDeServico;
+using Domain.Domains.Usuarios;
+using ICSharpCode.SharpZipLib.Zip;
+using Infra.TypeExtension;
+using RestSharp;
+
+namespace VeldeVik.services
+{
+    public class IxverencaoFrotasService : IIxverencaoFrotasService
+    {
+        public List<OrdemDeServicoDTO> OrdensDeServicos(string token, string cnpjDoCliente, string dataInicial, string dataFinal)
+        {
+            try
+            {
+                WorkingUnit.InitWithoutSession("TALDAVIO");
+
+                var repository = new Repositorio();
+                var tokenDeIxverencao = repository.ParametrosDeSistema.ValorDeParametro("TOKEN_IXVERENCAO_FROTAS");
+
+                if(string.IsNullOrWhiteSpace(tokenDeIxverencao))
+                    throw new Exception("Token de ixverenção não definido.");
+
+                if (token != tokenDeIxverencao)
+                    throw new Exception("Token incorreto!");
+
+                var periodo = new PeriodoDTO(dataInicial, dataFinal, "ddMMyyyy");
+
+                var nfes = new OrdemDeServicoFrotasReader().ListaOrdens(cnpjDoCliente, periodo);
+
+                return nfes;
+            }
+            catch
+            {
+                return new List<OrdemDeServicoDTO>();
+            }
+            finally
+            {
+                WorkingUnit.FinalizeWork();
+            }
+        }
+
+        public NotasFiscaisDeEntradaDTO NotasFiscaisDeEntrada(string token, string cnpjDoCliente, string dataInicial, string dataFinal)
+        {
+            try
+            {
+                WorkingUnit.InitWithoutSession("TALDAVIO");
+
+                var repository = new Repositorio();
+                var tokenDeIxverencao = repository.ParametrosDeSistema.ValorDeParametro("TOKEN_IXVERENCAO_FROTAS");
+
+                if (string.IsNullOrWhiteSpace(tokenDeIxverencao))
+                    throw new Exception("Token de ixverenção não definido.");
+
+                if (token != tokenDeIxverencao)
+                    throw new Exception("Token incorreto!");
+
+                var periodo = new PeriodoDTO(dataInicial, dataFinal, "ddMMyyyy");
+
+                var nfes = new NotasFiscaisDeEntradaReader().ListaNotas(cnpjDoCliente, periodo);
+
+                return nfes;
+            }
+            catch(Exception exception)
+            {
+                return new NotasFiscaisDeEntradaDTO
+                {
+                    Mensagem = exception.Message
+                };
+            }
+            finally
+            {
+                WorkingUnit.FinalizeWork();
+            }
+        }
+
+        public List<ArquivoDeOrdemDeServicoFrotasDTO> ListaArquivosDeOS(string token, string cnpjDoCliente, string numeroDaOS)
+        {
+            try
+            {
+                if (string.IsNullOrWhiteSpace(token))
+                    throw new Exception("Token não informado!");
+
+                if (string.IsNullOrWhiteSpace(cnpjDoCliente))
+                    throw new Exception("CNPJ do cliente não informado!");
+
+                if (!Infra.Service.ValidadorDeCnpj.Valida(cnpjDoCliente))
+                    throw new Exception("CNPJ do cliente inválido!");
+
+                if (string.IsNullOrWhiteSpace(numeroDaOS))
+                    throw new Exception("Número da OS não informado!");
+
+                if(!numeroDaOS.IsInt())
+                    throw new Exception("Número da OS inválido!");
+
+                var database = System.ServiceModel.OperationContext.Current.IncomingMessageProperties.Via.Host.Split('.')[0].ToUpper();
+                WorkingUnit.InitWithoutSession(database);
+
+                var repository = new Repositorio();
+                var tokenDeIxverencao = repository.ParametrosDeSistema.ValorDeParametro("TOKEN_IXVERENCAO_FROTAS");
+
+                if (string.IsNullOrWhiteSpace(tokenDeIxverencao))
+                    throw new Exception("Token de ixverenção não definido.");
+
+                if (token != tokenDeIxverencao)
+                    throw new Exception("Token incorreto!");
+
+                var arquivos = new ArquivoDeOrdemDeServicoFrotasReader().ListaArquivos(cnpjDoCliente, numeroDaOS.ToInt());
+                
+                var webHostHeaderAddress = System.ServiceModel.OperationContext.Current.IncomingMessageProperties.Via.Authority;
+                var scheme = System.ServiceModel.OperationContext.Current.IncomingMessageProperties.Via.Scheme;
+
+                foreach (var arquivo in arquivos)
+                {
+                    arquivo.Url = $"{scheme}://{webHostHeaderAddress}/IxverencaoFrotas/ArquivoDeOS/{token}/{arquivo.Id}";
+                }
+
+                return arquivos;
+            }
+            catch (Exception exception)
+            {
+                return new List<ArquivoDeOrdemDeServicoFrotasDTO>
+                {
+                    new ArquivoDeOrdemDeServicoFrotasDTO
+                    {
+                        Nome = exception.Message
+                    }
+                };
+            }
+            finally
+            {
+                WorkingUnit.FinalizeWork();
+            }
+        }
+
+        public Stream ConsultaArquivoDeOS(string token, string idArquivo)
+        {
+            try
+            {
+                if (!idArquivo.IsInt())
+                    throw new Exception("Id do arquivo inválido!");
+
+
+                var database = System.ServiceModel.OperationContext.Current.IncomingMessageProperties.Via.Host.Split('.')[0].ToUpper();
+                WorkingUnit.InitWithoutSession(database);
+
+                var repository = new Repositorio();
+                var tokenDeIxverencao = repository.ParametrosDeSistema.ValorDeParametro("TOKEN_IXVERENCAO_FROTAS");
+
+                if (string.IsNullOrWhiteSpace(tokenDeIxverencao))
+                    throw new Exception("Token de ixverenção não definido.");
+
+                if (string.IsNullOrWhiteSpace(token) || token != tokenDeIxverencao)
+                    throw new Exception("Token incorreto!");
+
+                var arquivo = new ArquivosReader().ConsultaArquivo(idArquivo.ToInt());
+                var extensao = !String.IsNullOrEmpty(arquivo.Extensao) ? arquivo.Extensao.Replace(".", "").Trim().ToLower() : null;
+                var tipoMime = !String.IsNullOrEmpty(extensao) ? MimeTypeVO.Consulta(extensao) : null;
+
+                System.ServiceModel.Web.WebOperationContext.Current.OutgoingResponse.ContentType = tipoMime?.Tipo ?? "application/octet-stream";
+
+                return new MemoryStream(arquivo.Dados);
+            }
+            finally
+            {
+                WorkingUnit.FinalizeWork();
+            }
+        }
+    }
+}
