@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using Infra.Filters;
 using PropertyChanged;
-using Infra.Helpers;
 
 namespace DataTransfer.DTO
 {

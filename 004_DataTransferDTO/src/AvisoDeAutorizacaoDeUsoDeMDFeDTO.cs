@@ -10,7 +10,7 @@ namespace DataTransfer.DTO
     /// PropertyChanged.Fody weaves change notification into these auto-properties so bound views
     /// refresh.
     /// </summary>
-    [ImplementPropertyChanged]
+    [AddINotifyPropertyChangedInterface]
     [Serializable]
     public class AvisoDeAutorizacaoDeUsoDeMDFeDTO
     {

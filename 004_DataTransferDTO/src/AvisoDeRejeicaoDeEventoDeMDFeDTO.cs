@@ -6,7 +6,7 @@ namespace DataTransfer.DTO
     /// <summary>
     /// Notice of a rejected event on a manifest, carrying the event and the reason.
     /// </summary>
-    [ImplementPropertyChanged]
+    [AddINotifyPropertyChangedInterface]
     [Serializable]
     public class AvisoDeRejeicaoDeEventoDeMDFeDTO
     {

@@ -6,7 +6,7 @@ namespace DataTransfer.DTO
     /// <summary>
     /// Notice that a manifest itself was rejected, with the reason.
     /// </summary>
-    [ImplementPropertyChanged]
+    [AddINotifyPropertyChangedInterface]
     [Serializable]
     public class AvisoDeRejeicaoDeMDFeDTO
     {

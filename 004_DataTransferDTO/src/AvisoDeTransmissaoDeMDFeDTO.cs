@@ -7,7 +7,7 @@ namespace DataTransfer.DTO
     /// Notice that a manifest was sent to the tax authority, keeping the receipt number it
     /// returned.
     /// </summary>
-    [ImplementPropertyChanged]
+    [AddINotifyPropertyChangedInterface]
     [Serializable]
     public class AvisoDeTransmissaoDeMDFeDTO
     {

@@ -1,6 +1,5 @@
 #region using
 
-using Constants.CLIENTEFORNECEDOR;
 using Constants.VO;
 using Infra.TypeExtension;
 using PropertyChanged;
@@ -25,6 +24,7 @@ namespace DataTransfer.DTO
     [DataContractAttribute(IsReference = false, Namespace = "", Name = "DC001")]
     public class ClienteFornecedorDTO : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
         #region Properties
 
         /// <summary>
@@ -498,6 +498,7 @@ namespace DataTransfer.DTO
         [DataContractAttribute(IsReference = false, Namespace = "", Name = "DC001a")]
         public class ContaCorrenteDTO : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             #region Properties
 
             [DataMember(IsRequired = false, Name = "A", EmitDefaultValue = false)]
@@ -574,6 +575,7 @@ namespace DataTransfer.DTO
         [DataContractAttribute(IsReference = false, Namespace = "", Name = "DC001b")]
         public class DadosPixDTO : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             #region Properties
 
             [DataMember(IsRequired = false, Name = "A", EmitDefaultValue = false)]
@@ -622,6 +624,7 @@ namespace DataTransfer.DTO
         [DataContractAttribute(IsReference = false, Namespace = "", Name = "DC001c")]
         public class ContaAReceberDTO : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             #region Properties
 
             [DataMember(IsRequired = false, Name = "A", EmitDefaultValue = false)]

@@ -1,5 +1,4 @@
 using Infra;
-using Infra.CustomCollections;
 using Infra.TypeExtension;
 using System;
 using System.Collections.Generic;

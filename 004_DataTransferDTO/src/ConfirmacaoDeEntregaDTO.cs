@@ -89,6 +89,7 @@ namespace DataTransfer.DTO
         /// </summary>
         public class Item : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int Id { get; set; }
             public int IdConfirmacao { get; set; }
             public int IdNota { get; set; }
@@ -119,6 +120,7 @@ namespace DataTransfer.DTO
 
         public class ItemDeEstoque : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int Id { get; set; }
             public String Nome { get; set; }
             public String AbreviaturaDaUnidadeDeMedida { get; set; }
@@ -131,6 +133,7 @@ namespace DataTransfer.DTO
         /// </summary>
         public class Classificacao : INotifyPropertyChanged, IResultadoDeClassificacaoDeGraos
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int IdTabela { get; set; }
             public int? QuantidadeBase { get; set; }
             public List<ItemDeClassificacao> Itens { get; set; }
@@ -138,6 +141,7 @@ namespace DataTransfer.DTO
 
         public class ItemDeClassificacao : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int Id { get; set; }
             public int IdNota { get; set; }
             public int IdItemDeNota { get; set; }
@@ -154,6 +158,7 @@ namespace DataTransfer.DTO
 
         public class ApropriacaoPorContrato : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int Id { get; set; }
             public int IdNota { get; set; }
             public int IdItemDeNota { get; set; }
@@ -171,6 +176,7 @@ namespace DataTransfer.DTO
 
         public class Volume : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int Id { get; set; }
             public int IdConfirmacao { get; set; }
             public int IdNota { get; set; }
@@ -197,6 +203,7 @@ namespace DataTransfer.DTO
         /// </summary>
         public class Pesagem : INotifyPropertyChanged
         {
+            public event PropertyChangedEventHandler PropertyChanged;
             public int IdNota { get; set; }
             public int IdItemDeNota { get; set; }
             public int IdItemDeConfirmacaoDeEntrega { get; set; }

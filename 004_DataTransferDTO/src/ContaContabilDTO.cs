@@ -4,11 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Data.Common;
 using System.Runtime.Serialization.Json;
-using Constants.Constants.System_;
-using Constants.Constants.Nfe_;
-using Constants.Constants.DataBinding;
-using Constants.Constants.Database;
-using Constants.Constants.Razao_;
 using Infra;
 using Infra.TypeExtension;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using static Constants.Constants;
+using Constants.Constants;
 
 namespace DataTransfer.DTO
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using static Constants.Constants;
+using Constants.Constants;
 
 namespace DataTransfer.DTO
 {

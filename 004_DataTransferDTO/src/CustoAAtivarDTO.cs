@@ -1,4 +1,3 @@
-using Constants.Negocios;
 using System;
 using System.Diagnostics;
 

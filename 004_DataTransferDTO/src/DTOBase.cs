@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace DataTransfer.DTO
@@ -69,6 +70,54 @@ namespace DataTransfer.DTO
             {
                 notify(propriedade.Name);
             }
+        }
+
+        // The other names under which the DTOs raise PropertyChanged, all joined to notify.
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null) => notify(propertyName);
+        protected void OnPropertyChanged(PropertyChangedEventArgs e) => notify(e.PropertyName);
+        protected void OnPropertyChanged(Enum propertyName) => notify(propertyName.ToString());
+        protected void nwv(string propertyName) => notify(propertyName);
+        protected void nwv(PropertyChangedEventArgs e) => notify(e.PropertyName);
+        protected void NotifyPropertyChanged(string propertyName) => notify(propertyName);
+        protected void NotifyPropertyChanged(PropertyChangedEventArgs e) => notify(e.PropertyName);
+        protected void RaisePropertyChanged(string propertyName) => notify(propertyName);
+        protected void RaisePropertyChanged(PropertyChangedEventArgs e) => notify(e.PropertyName);
+        protected void Alterou(PropertyChangedEventArgs e) => notify(e.PropertyName);
+        protected void InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgs e) => notify(e.PropertyName);
+        protected void Changed(string propertyName) => notify(propertyName);
+        protected void NotifyChanged(string propertyName) => notify(propertyName);
+        protected void NotificarModificacaoDaPropriedade(string propertyName) => notify(propertyName);
+        protected void NotifyOfPropertyChange(string propertyName) => notify(propertyName);
+        protected void OnRaisePropertyChanged(string propertyName) => notify(propertyName);
+        protected void SendPropertyChanged(string propertyName) => notify(propertyName);
+        protected void SendPropertyChanging(string propertyName) => notify(propertyName);
+        protected void Alterar(string propertyName) => notify(propertyName);
+        protected void NotificaChange(string propertyName) => notify(propertyName);
+        protected void NotificaAlteracao(string propertyName) => notify(propertyName);
+        protected void NotificaAlteracaoDePropriedade(string propertyName) => notify(propertyName);
+        protected void NotificarMudancaDePropriedade(string propertyName) => notify(propertyName);
+        protected void PropriedadeFoiAlterada(string propertyName) => notify(propertyName);
+        protected void onPropertyChanged<T>(Expression<Func<object, T>> property) => notify(((MemberExpression)property.Body).Member.Name);
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged for each of the given names; the callers
+        /// compare the old and new value first.
+        /// </summary>
+        protected void Set<T>(ref T field, T value, params PropertyChangedEventArgs[] changes)
+        {
+            field = value;
+            foreach (var change in changes) notify(change.PropertyName);
+        }
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged for the property the lambda names, only when
+        /// the value differs.
+        /// </summary>
+        protected void SetField<T>(ref T field, T value, Expression<Func<object, T>> property)
+        {
+            if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(field, value)) return;
+            field = value;
+            onPropertyChanged(property);
         }
 
         protected bool observing = false;

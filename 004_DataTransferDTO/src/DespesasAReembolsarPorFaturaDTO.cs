@@ -7,8 +7,6 @@ namespace DataTransfer.DTO
 	using System.Collections.Generic;
 	using System.Linq;
 
-	using Sif.Framework.Service.Contracts;
-	using Sif.Framework.Service.Contracts.Core;
 	using System.ServiceModel;
 	using System.Data;
 	using Infra.TypeExtension;

@@ -1,4 +1,3 @@
-using Infra.Extensions;
 using Infra.TypeExtension;
 using PropertyChanged;
 using System;

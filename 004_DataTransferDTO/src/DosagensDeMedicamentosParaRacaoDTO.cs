@@ -4,7 +4,6 @@ using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using System.Data.Common;
 using PropertyChanged;
-using Constants.Atributos;
 using Constants;
 using Infra.TypeExtension;
 

@@ -255,7 +255,7 @@ namespace DataTransfer.DTO
             {
                 get
                 {
-                    return ValorEquivalente.ToDateTime();
+                    return ValorEquivalente.ToDateTime().Value;
                 }
             }
 

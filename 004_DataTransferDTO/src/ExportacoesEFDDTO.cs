@@ -10,13 +10,13 @@ namespace DataTransfer.DTO
     /// </summary>
     public class ExportacoesEFDDTO : DTOBase
     {
-        public List<Item> Itens { get { return _Itens; } set { SetField(ref _Itens, value, field => Itens); } }
+        public List<Item> Itens { get { return _Itens; } set { SetField(ref _Itens, value, @field => Itens); } }
         List<Item> _Itens;
 
-        public Dictionary<int, InscricaoEstadual> InscricoesEstaduais { get { return _InscricoesEstaduais; } set { SetField(ref _InscricoesEstaduais, value, field => InscricoesEstaduais); } }
+        public Dictionary<int, InscricaoEstadual> InscricoesEstaduais { get { return _InscricoesEstaduais; } set { SetField(ref _InscricoesEstaduais, value, @field => InscricoesEstaduais); } }
         Dictionary<int, InscricaoEstadual> _InscricoesEstaduais;
 
-        public Dictionary<int, Empresa> Empresas { get { return _Empresas; } set { SetField(ref _Empresas, value, field => Empresas); } }
+        public Dictionary<int, Empresa> Empresas { get { return _Empresas; } set { SetField(ref _Empresas, value, @field => Empresas); } }
         Dictionary<int, Empresa> _Empresas;
 
         /// <summary>

@@ -6,7 +6,7 @@ using PropertyChanged;
 
 namespace DataTransfer.DTO
 {
-    [ImplementPropertyChanged]
+    [AddINotifyPropertyChangedInterface]
     [Serializable]
     public class FiltroDeCTesDTO
     {

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Constants.Strings;
 using System.Collections.Generic;
 using Infra.TypeExtension;
 

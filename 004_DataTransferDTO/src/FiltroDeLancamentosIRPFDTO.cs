@@ -1,5 +1,4 @@
 using System;
-using Constants.Strings;
 using System.ComponentModel;
 using Infra.TypeExtension;
 using System.Linq;

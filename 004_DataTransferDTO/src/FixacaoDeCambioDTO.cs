@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Contracts;
-using Infra.Validation;
 
 namespace DataTransfer.DTO
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
 using Constants;
-using Infra.Constants;
 
 namespace DataTransfer.DTO
 {

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.Serialization;
-using Constants.Controles;
-using Constants.Excecoes;
 using Constants.VO;
 using Infra;
-using Infra.Excecoes;
-using Infra.Modelo;
 using Infra.TypeExtension;
 
 namespace DataTransfer.DTO

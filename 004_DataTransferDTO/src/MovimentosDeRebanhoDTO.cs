@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.Serialization;
-using ClassLibrary.Constants;
 
 
 namespace DataTransfer.DTO

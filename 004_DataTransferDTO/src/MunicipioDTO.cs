@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.Serialization;
-using ClassLibrary.Constants;
 
 
 namespace DataTransfer.DTO

@@ -1,6 +1,4 @@
 using System;
-using DataTransfer.Constants;
-using Infra.Extensions;
 using System.Diagnostics;
 
 namespace DataTransfer.DTO {

@@ -1,5 +1,3 @@
-using DataTransfer.Constants;
-using DataTransfer.Infra;
 using System;
 using System.Collections.Generic;
 using System.Linq;

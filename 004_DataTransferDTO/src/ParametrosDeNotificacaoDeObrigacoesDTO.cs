@@ -1,4 +1,3 @@
-using DataTransfer.Estoque.Armazenagem.Instrucao;
 using Infra;
 
 namespace DataTransfer.DTO

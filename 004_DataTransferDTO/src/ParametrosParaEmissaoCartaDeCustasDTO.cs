@@ -5,8 +5,6 @@ namespace DataTransfer.DTO
 {
 	using PropertyChanged;
 
-	using Sif.Framework.Service.Contracts;
-	using Sif.Framework.Service.Contracts.Core;
 	using System.ServiceModel;
 	using Infra;
 

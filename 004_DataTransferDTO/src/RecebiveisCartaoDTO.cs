@@ -1,4 +1,3 @@
-using DataTransfer.Extensao.Interface;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

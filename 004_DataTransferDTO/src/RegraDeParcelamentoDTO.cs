@@ -29,22 +29,22 @@ namespace DataTransfer.DTO
         /// those three values.
         /// </summary>
         [IgnoreDataMember]
-        public bool IsAnteciparDiasNaoUteis => FormaDeTratamentoDeDiasNaoUteis == FormasDeTratamentoDeDiasNaoUteisEnum.AntecipacaoDoVencimento;
+        public bool IsAnteciparDiasNaoUteis => FormaDeTratamentoDeDiasNaoUteis == FormasDeTratamentoDeDiasNaoUteisEnum.Antecipar;
 
         [IgnoreDataMember]
-        public bool IsPosteciparDiasNaoUteis => FormaDeTratamentoDeDiasNaoUteis == FormasDeTratamentoDeDiasNaoUteisEnum.PosteciparVencimento;
+        public bool IsPosteciparDiasNaoUteis => FormaDeTratamentoDeDiasNaoUteis == FormasDeTratamentoDeDiasNaoUteisEnum.Postecipar;
 
         [IgnoreDataMember]
-        public bool IsManterDiasNaoUteis => FormaDeTratamentoDeDiasNaoUteis == FormasDeTratamentoDeDiasNaoUteisEnum.ManterVencimento;
+        public bool IsManterDiasNaoUteis => FormaDeTratamentoDeDiasNaoUteis == FormasDeTratamentoDeDiasNaoUteisEnum.Manter;
 
         /// <summary>
         /// Both remainder flags are false for any other adjustment value.
         /// </summary>
         [IgnoreDataMember]
-        public bool IsAjustarRestoNaPrimeiraParcela => FormaDeAjusteDeRestoDeDivisao == FormasDeAjusteDeRestoDeDivisaoEnum.PrimeiraParcela;
+        public bool IsAjustarRestoNaPrimeiraParcela => FormaDeAjusteDeRestoDeDivisao == FormasDeAjusteDeRestoDeDivisaoEnum.AjustarPrimeiraParcela;
 
         [IgnoreDataMember]
-        public bool IsAjustarRestoNaUltimaParcela => FormaDeAjusteDeRestoDeDivisao == FormasDeAjusteDeRestoDeDivisaoEnum.UltimaParcela;
+        public bool IsAjustarRestoNaUltimaParcela => FormaDeAjusteDeRestoDeDivisao == FormasDeAjusteDeRestoDeDivisaoEnum.AjustarUltimaParcela;
 
         /// <summary>
         /// Copies every stored field; the derived flags follow automatically.

@@ -6,9 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.Serialization;
 using PropertyChanged;
-using Infra.Helpers;
-using Infra.Filters;
-using Infra.Authentication;
 
 namespace DataTransfer.DTO
 {

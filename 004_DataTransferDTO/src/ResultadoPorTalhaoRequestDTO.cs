@@ -5,6 +5,7 @@ namespace DataTransfer.DTO
 {
     public partial class ResultadoPorTalhaoRequestDTO : INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
         /// Fody weaves change notification into these setters; replacing the object raises
         /// PropertyChanged.

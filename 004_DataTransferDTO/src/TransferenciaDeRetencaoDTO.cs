@@ -7,8 +7,6 @@ namespace DataTransfer.DTO
 	using System;
 	using System.Collections.Generic;
 
-	using Sif.Framework.Service.Contracts;
-	using Sif.Framework.Service.Contracts.Core;
 	using System.ServiceModel;
 	using Infra;
 

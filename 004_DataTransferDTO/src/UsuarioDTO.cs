@@ -1,4 +1,3 @@
-using Infra.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

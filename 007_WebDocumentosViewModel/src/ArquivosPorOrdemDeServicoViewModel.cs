@@ -1,4 +1,3 @@
-using DataAccess.Connection;
 using DataAccess.Reader;
 using DataAccess.Repository;
 using DataTransfer.DTO;

@@ -11,6 +11,13 @@ namespace Constants.Enumeration
         [DescriptionEnum("Aprovada")]
         APROVADA = 1,
         [DescriptionEnum("Cancelada")]
-        CANCELADA = 4
+        CANCELADA = 4,
+        // The same states under the names the purchase orders read them by.
+        [DescriptionEnum("Aguardando aprovação")]
+        AguardandoAprovacao = AGUARDANDO_APROVACAO,
+        [DescriptionEnum("Aprovada")]
+        Aprovada = APROVADA,
+        [DescriptionEnum("Cancelada")]
+        Cancelada = CANCELADA
     }
 }

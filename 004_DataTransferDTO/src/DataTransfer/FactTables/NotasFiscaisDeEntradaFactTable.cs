@@ -1,4 +1,3 @@
-using Constants.Negocios;
 using DataTransfer.DTO;
 using System;
 using System.Collections.Generic;

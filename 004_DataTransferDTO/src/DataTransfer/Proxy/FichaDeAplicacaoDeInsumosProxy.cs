@@ -1,6 +1,4 @@
-using Constants.ro;
 using System;
-using static Constants.ro.Enums;
 
 namespace DataTransfer.Proxy
 {

@@ -1,7 +1,5 @@
-using Constants.ro;
 using Infra.TypeExtension;
 using System;
-using static Constants.ro.Enums;
 
 namespace DataTransfer.Proxy
 {

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using PropertyChanged;
+
+namespace DataTransfer.DTO
+{
+    [AddINotifyPropertyChangedInterface]
+    public class DocumentosVinculadosDTO
+    {
+        [AddINotifyPropertyChangedInterface]
+        public class Item
+        {
+        }
+    }
+}

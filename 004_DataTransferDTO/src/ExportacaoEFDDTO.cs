@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using PropertyChanged;
+
+namespace DataTransfer.DTO
+{
+    [AddINotifyPropertyChangedInterface]
+    public class ExportacaoEFDDTO
+    {
+        public int Id { get; set; }
+    }
+}

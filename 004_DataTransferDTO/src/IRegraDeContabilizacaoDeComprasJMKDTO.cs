@@ -1,0 +1,9 @@
+namespace DataTransfer.DTO
+{
+    /// <summary>
+    /// Marks the rules that say how purchases are posted to accounting.
+    /// </summary>
+    public interface IRegraDeContabilizacaoDeComprasJMKDTO
+    {
+    }
+}

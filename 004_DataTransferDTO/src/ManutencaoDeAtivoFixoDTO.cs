@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using PropertyChanged;
+
+namespace DataTransfer.DTO
+{
+    [AddINotifyPropertyChangedInterface]
+    public class ManutencaoDeAtivoFixoDTO
+    {
+        [AddINotifyPropertyChangedInterface]
+        public class Item
+        {
+            public string Descricao { get; set; }
+            public int Id { get; set; }
+            public int IdManutencao { get; set; }
+            public decimal Quantidade { get; set; }
+            public string Unidade { get; set; }
+            public decimal Valor { get; set; }
+        }
+
+        public DateTime DataReferencia { get; set; }
+        public string Fornecedor { get; set; }
+        public int? HorimetroOdometro { get; set; }
+        public int Id { get; set; }
+        public int IdAnoAgricola { get; set; }
+        public string ItemDeImobilizado { get; set; }
+        public List<Item> Itens { get; set; } = new List<Item>();
+        public string Notas { get; set; }
+        public byte[] TimeStamp { get; set; }
+        public string Tipo { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using PropertyChanged;
+
+namespace DataTransfer.DTO
+{
+    [AddINotifyPropertyChangedInterface]
+    public class PrescricaoDeMedicamentosParaRacaoDTO
+    {
+        [AddINotifyPropertyChangedInterface]
+        public class MedicamentoPrescritoDTO
+        {
+            public decimal DoseMgPorKgPV { get; set; }
+            public int Id { get; set; }
+            public int IdPrescricao { get; set; }
+            public decimal InclusaoKgPorTon { get; set; }
+            public ItemDeEstoqueDTO Medicamento { get; set; }
+            public int Sequencia { get; set; }
+        }
+
+        public DateTime DataDeEmissao { get; set; }
+        public int DiasDeValidade { get; set; }
+        public string Granja { get; set; }
+        public int Id { get; set; }
+        public List<MedicamentoPrescritoDTO> MedicamentosPrescritos { get; set; } = new List<MedicamentoPrescritoDTO>();
+        public decimal QuantidadeDeRacao { get; set; }
+        public string Racao { get; set; }
+        public string Veterinario { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using PropertyChanged;
+
+namespace DataTransfer.DTO
+{
+    [AddINotifyPropertyChangedInterface]
+    public class TransferenciaEntreContasDTO
+    {
+        public DateTime Data { get; set; }
+        public DateTime DataVencimento { get; set; }
+        public string Descricao { get; set; }
+        public int Id { get; set; }
+        public int IdTipoDeTransferencia { get; set; }
+        public string MovimentacaoDeDestino { get; set; }
+        public string MovimentacaoDeOrigem { get; set; }
+        public string NumeroDoDocumento { get; set; }
+        public byte[] TimeStamp { get; set; }
+        public decimal Valor { get; set; }
+    }
+}
