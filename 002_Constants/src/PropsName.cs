@@ -21,6 +21,7 @@ namespace Constants
         public const string AliquotaIpi = "AliquotaIpi";
         public const string AliquotaPis = "AliquotaPis";
         public const string AliquotaPisSt = "AliquotaPisSt";
+        public const string AlturaParaCubagem = "AlturaParaCubagem";
         public const string AmbienteCTe = "AmbienteCTe";
         public const string AmbienteMDFe = "AmbienteMDFe";
         public const string AmbienteNFe = "AmbienteNFe";
@@ -202,6 +203,7 @@ namespace Constants
         public const string Complemento = "Complemento";
         public const string ComplementoDoEndereco = "ComplementoDoEndereco";
         public const string ComplementoDoEnderecoDoSacado = "ComplementoDoEnderecoDoSacado";
+        public const string ComprimentoParaCubagem = "ComprimentoParaCubagem";
         public const string Comunicacao = "Comunicacao";
         public const string Conferencia = "Conferencia";
         public const string ConferenciaMedicamentosKg = "ConferenciaMedicamentosKg";
@@ -238,6 +240,7 @@ namespace Constants
         public const string ContaDoDRE = "ContaDoDRE";
         public const string ContaFavorecida = "ContaFavorecida";
         public const string Contabilizacao = "Contabilizacao";
+        public const string ContabilizarFreteSeHouver = "ContabilizarFreteSeHouver";
         public const string ContasAPagar = "ContasAPagar";
         public const string ContasContabeis = "ContasContabeis";
         public const string ContasCorrentes = "ContasCorrentes";
@@ -474,6 +477,7 @@ namespace Constants
         public const string Fazendas = "Fazendas";
         public const string Finalidade = "Finalidade";
         public const string FormaDeBaixa = "FormaDeBaixa";
+        public const string FormaDeCalculoFrete = "FormaDeCalculoFrete";
         public const string FormaDeCobranca = "FormaDeCobranca";
         public const string FormaDeLancamentoDosRebates = "FormaDeLancamentoDosRebates";
         public const string FormaDeOrganizacao = "FormaDeOrganizacao";
@@ -538,6 +542,7 @@ namespace Constants
         public const string IdConsumoDeRacoes = "IdConsumoDeRacoes";
         public const string IdConta = "IdConta";
         public const string IdContaAPagar = "IdContaAPagar";
+        public const string IdContaAPagarFrete = "IdContaAPagarFrete";
         public const string IdContaAReceber = "IdContaAReceber";
         public const string IdContaCliente = "IdContaCliente";
         public const string IdContaCmv = "IdContaCmv";
@@ -658,6 +663,8 @@ namespace Constants
         public const string IdLocalDeDestino = "IdLocalDeDestino";
         public const string IdLocalDeOrigem = "IdLocalDeOrigem";
         public const string IdLocalDePecuaria = "IdLocalDePecuaria";
+        public const string IdLocalDestino = "IdLocalDestino";
+        public const string IdLocalOrigem = "IdLocalOrigem";
         public const string IdLote = "IdLote";
         public const string IdLoteDeMateriaPrima = "IdLoteDeMateriaPrima";
         public const string IdManutencao = "IdManutencao";
@@ -929,6 +936,7 @@ namespace Constants
         public const string KmRealizado = "KmRealizado";
         public const string LancamentoContabil = "LancamentoContabil";
         public const string Lancamentos = "Lancamentos";
+        public const string LarguraParaCubagem = "LarguraParaCubagem";
         public const string Lavoura = "Lavoura";
         public const string LayoutTicket = "LayoutTicket";
         public const string Leitura = "Leitura";
@@ -966,6 +974,7 @@ namespace Constants
         public const string Metodo = "Metodo";
         public const string MetodoDeArredondamento = "MetodoDeArredondamento";
         public const string MetodoDeCalculoVencimentoFaturas = "MetodoDeCalculoVencimentoFaturas";
+        public const string MetodoDePesagem = "MetodoDePesagem";
         public const string Mg = "Mg";
         public const string Mo = "Mo";
         public const string ModalidadeBcIcms = "ModalidadeBcIcms";
@@ -1310,9 +1319,13 @@ namespace Constants
         public const string PesoBaseDescontoFrete = "PesoBaseDescontoFrete";
         public const string PesoBaseFrete = "PesoBaseFrete";
         public const string PesoBruto = "PesoBruto";
+        public const string PesoBrutoDestino = "PesoBrutoDestino";
+        public const string PesoBrutoOrigem = "PesoBrutoOrigem";
         public const string PesoCarcaca = "PesoCarcaca";
         public const string PesoCarunchados = "PesoCarunchados";
         public const string PesoDescontadoDestino = "PesoDescontadoDestino";
+        public const string PesoDescontadoNaOrigem = "PesoDescontadoNaOrigem";
+        public const string PesoDescontadoNoDestino = "PesoDescontadoNoDestino";
         public const string PesoDescontadoOrigem = "PesoDescontadoOrigem";
         public const string PesoDesconto = "PesoDesconto";
         public const string PesoDestino = "PesoDestino";
@@ -1363,6 +1376,7 @@ namespace Constants
         public const string PrecoBruto = "PrecoBruto";
         public const string PrecoCBOT = "PrecoCBOT";
         public const string PrecoDeCompra = "PrecoDeCompra";
+        public const string PrecoDePauta = "PrecoDePauta";
         public const string PrecoDeVenda = "PrecoDeVenda";
         public const string PrecoFlat = "PrecoFlat";
         public const string PrecoFlatUS = "PrecoFlatUS";
@@ -1471,6 +1485,7 @@ namespace Constants
         public const string SequenciaDoItem = "SequenciaDoItem";
         public const string Serie = "Serie";
         public const string SerieCTe = "SerieCTe";
+        public const string SerieDoConhecimento = "SerieDoConhecimento";
         public const string SerieMDFe = "SerieMDFe";
         public const string SerieNF = "SerieNF";
         public const string SerieNFServicos = "SerieNFServicos";
@@ -1500,12 +1515,15 @@ namespace Constants
         public const string Situacoes = "Situacoes";
         public const string Status = "Status";
         public const string Sumario = "Sumario";
+        public const string Tabela = "Tabela";
         public const string Tag1 = "Tag1";
         public const string Tag2 = "Tag2";
         public const string Talhao = "Talhao";
         public const string Talhoes = "Talhoes";
         public const string Tamanho = "Tamanho";
         public const string Tara = "Tara";
+        public const string TaraDestino = "TaraDestino";
+        public const string TaraOrigem = "TaraOrigem";
         public const string TaxaAnualDeJuros = "TaxaAnualDeJuros";
         public const string TaxaDeAdministracao = "TaxaDeAdministracao";
         public const string TaxaDeCambio = "TaxaDeCambio";
@@ -1610,6 +1628,7 @@ namespace Constants
         public const string ValorCofins = "ValorCofins";
         public const string ValorCofinsSt = "ValorCofinsSt";
         public const string ValorComissao = "ValorComissao";
+        public const string ValorCompra = "ValorCompra";
         public const string ValorContasAReceber = "ValorContasAReceber";
         public const string ValorCredito = "ValorCredito";
         public const string ValorDaAmortizacao = "ValorDaAmortizacao";
@@ -1780,6 +1799,7 @@ namespace Constants
         public const string ValorTotalPago = "ValorTotalPago";
         public const string ValorTotalServicos = "ValorTotalServicos";
         public const string ValorUnitario = "ValorUnitario";
+        public const string ValorVenda = "ValorVenda";
         public const string Variacao = "Variacao";
         public const string Variaveis = "Variaveis";
         public const string VariaveisEmOrdemDePrecedencia = "VariaveisEmOrdemDePrecedencia";

@@ -9,7 +9,7 @@ namespace DataTransfer.DTO
     {
         public int IdUsuario { get; set; }
         public string Motivo { get; set; }
-        public string PeriodoDeReferencia { get; set; }
-        public string PeriodoDeVigencia { get; set; }
+        public BasicPeriodoDTO PeriodoDeReferencia { get; set; }
+        public BasicPeriodoDTO PeriodoDeVigencia { get; set; }
     }
 }

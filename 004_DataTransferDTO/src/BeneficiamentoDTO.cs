@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
 
         public DateTime Data { get; set; }
         public int Id { get; set; }
-        public string MateriaPrima { get; set; }
+        public Produto MateriaPrima { get; set; }
         public List<Produto> Produtos { get; set; } = new List<Produto>();
         public byte[] TimeStamp { get; set; }
     }

@@ -34,6 +34,6 @@ namespace DataTransfer.DTO
             public string TipoDeCultura { get; set; }
         }
 
-        public string Lavoura { get; set; }
+        public LavouraDTO Lavoura { get; set; }
     }
 }

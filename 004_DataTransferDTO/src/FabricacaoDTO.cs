@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
         public int Id { get; set; }
         public List<MateriaPrima> MateriasPrimas { get; set; } = new List<MateriaPrima>();
         public string NumeroProducao { get; set; }
-        public string Produto { get; set; }
+        public MateriaPrima Produto { get; set; }
         public byte[] TimeStamp { get; set; }
     }
 }

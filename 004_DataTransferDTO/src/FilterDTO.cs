@@ -7,5 +7,7 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FilterDTO
     {
+        /// <summary>Caption/value pairs describing the active filter (none by default).</summary>
+        public virtual Dictionary<string, string> Descriptions() => new Dictionary<string, string>();
     }
 }

@@ -7,8 +7,8 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroDoDemonstrativoDeResultadoAnualDTO
     {
-        public string ApenasDemaisCentrosDeCusto { get; set; }
-        public string ApenasDemaisProjetos { get; set; }
+        public bool ApenasDemaisCentrosDeCusto { get; set; }
+        public bool ApenasDemaisProjetos { get; set; }
         public string CriterioDeApuracao { get; set; }
         public DateTime DataFinal { get; set; }
         public DateTime DataInicial { get; set; }
@@ -20,9 +20,9 @@ namespace DataTransfer.DTO
         public List<int> IdsEmpresas { get; set; } = new List<int>();
         public List<int> IdsProjetos { get; set; } = new List<int>();
         public List<int> IdsUnidadesDeNegocio { get; set; } = new List<int>();
-        public string IncluirLancamentosDeFechamento { get; set; }
+        public bool IncluirLancamentosDeFechamento { get; set; }
         public bool IncluirLancamentosSemUnidadeDefinida { get; set; }
-        public string IncluirLancamentosTransitorios { get; set; }
+        public bool IncluirLancamentosTransitorios { get; set; }
         public bool IncluirProjecaoDeResultadosAgricolas { get; set; }
         public string Ordem { get; set; }
     }

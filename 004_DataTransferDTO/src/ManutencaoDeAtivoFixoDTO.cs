@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Constants.VO;
 using PropertyChanged;
 
 namespace DataTransfer.DTO
@@ -19,11 +20,11 @@ namespace DataTransfer.DTO
         }
 
         public DateTime DataReferencia { get; set; }
-        public string Fornecedor { get; set; }
+        public GenericoVO Fornecedor { get; set; }
         public int? HorimetroOdometro { get; set; }
         public int Id { get; set; }
         public int IdAnoAgricola { get; set; }
-        public string ItemDeImobilizado { get; set; }
+        public GenericoVO ItemDeImobilizado { get; set; }
         public List<Item> Itens { get; set; } = new List<Item>();
         public string Notas { get; set; }
         public byte[] TimeStamp { get; set; }

@@ -12,6 +12,7 @@ namespace DataTransfer.DTO
         {
             public string Discriminacao { get; set; }
             public int Id { get; set; }
+            public int IdMapa { get; set; }
             public int? IdItemDeEstoque { get; set; }
             public int? IdItemDeRequisicao { get; set; }
             public int IdUnidadeDeMedida { get; set; }

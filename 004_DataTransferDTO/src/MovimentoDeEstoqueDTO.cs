@@ -18,7 +18,7 @@ namespace DataTransfer.DTO
 
         public decimal CustoMedio { get; set; }
         public DateTime DataEHora { get; set; }
-        public DateTime DataReferencia { get; set; }
+        public DateTime? DataReferencia { get; set; }
         public string Historico { get; set; }
         public int Id { get; set; }
         public int IdItem { get; set; }

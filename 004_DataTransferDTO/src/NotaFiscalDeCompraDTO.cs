@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Constants.VO;
 using PropertyChanged;
 
 namespace DataTransfer.DTO
@@ -14,6 +15,32 @@ namespace DataTransfer.DTO
         }
 
         [AddINotifyPropertyChangedInterface]
+        public class ItemDeImobilizado
+        {
+            public string CodigoDeFrota { get; set; }
+            public string Descricao { get; set; }
+            public string Especialidade { get; set; }
+            public int Id { get; set; }
+            public decimal? LeituraHorimetro { get; set; }
+        }
+
+        [AddINotifyPropertyChangedInterface]
+        public class MesDeReferencia
+        {
+            public int Ano { get; set; }
+            public int Mes { get; set; }
+        }
+
+        [AddINotifyPropertyChangedInterface]
+        public class RetencoesDeImpostos
+        {
+            public List<Retencao> Itens { get; set; } = new List<Retencao>();
+            public decimal PercentagemTotal { get; set; }
+            public decimal ValorDaBaseDeCalculo { get; set; }
+            public decimal ValorTotal { get; set; }
+        }
+
+        [AddINotifyPropertyChangedInterface]
         public class Item
         {
             public decimal AliquotaCofins { get; set; }
@@ -25,8 +52,8 @@ namespace DataTransfer.DTO
             public string Cest { get; set; }
             public int? CfopEntrada { get; set; }
             public int? CfopSaida { get; set; }
-            public string ClassificacaoContabil { get; set; }
-            public string ClassificacaoDoProduto { get; set; }
+            public ClassificacaoContabilDTO ClassificacaoContabil { get; set; }
+            public GenericoVO ClassificacaoDoProduto { get; set; }
             public string CodigoDoProduto { get; set; }
             public string CodigoExcecaoIpiDoProduto { get; set; }
             public string CodigoNcmDoProduto { get; set; }
@@ -52,9 +79,9 @@ namespace DataTransfer.DTO
             public int? IdOrdemDeCompra { get; set; }
             public int? IdUnidade { get; set; }
             public int? IdUnidadeDeMedidaDaOrdemDeCompra { get; set; }
-            public string ItemDeImobilizado { get; set; }
-            public string Lote { get; set; }
-            public string MesDeReferencia { get; set; }
+            public ItemDeImobilizado ItemDeImobilizado { get; set; }
+            public GenericoVO Lote { get; set; }
+            public MesDeReferencia MesDeReferencia { get; set; }
             public string NomeDoLocalDeArmazenagem { get; set; }
             public string NumeroDoPedido { get; set; }
             public string NumeroESerieDaNotaFiscal { get; set; }
@@ -139,14 +166,14 @@ namespace DataTransfer.DTO
         public List<NotaReferenciada> NotasReferenciadas { get; set; } = new List<NotaReferenciada>();
         public int NumeroNotaFiscal { get; set; }
         public string Observacao { get; set; }
-        public string Retencoes { get; set; }
+        public RetencoesDeImpostos Retencoes { get; set; }
         public string SerieNotaFiscal { get; set; }
         public string SiglaDoEstadoDeDestino { get; set; }
         public string SiglaDoEstadoDeOrigem { get; set; }
         public int? SituacaoDeCompraSemOrdem { get; set; }
         public string Tag1 { get; set; }
         public byte[] TimeStamp { get; set; }
-        public string TipoDeEntrada { get; set; }
+        public TipoDeEntradaVO TipoDeEntrada => TipoDeEntradaVO.Tipo(IdTipoDeEntrada);
         public string TipoDeOperacao { get; set; }
         public decimal ValorDoDesconto { get; set; }
         public decimal ValorImpostosARecuperar { get; set; }

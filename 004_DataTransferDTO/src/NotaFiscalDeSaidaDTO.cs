@@ -166,7 +166,7 @@ namespace DataTransfer.DTO
         public string SerieNotaFiscal { get; set; }
         public string SituacaoNFe { get; set; }
         public byte[] TimeStamp { get; set; }
-        public string Tipo { get; set; }
+        public GenericoVO Tipo { get; set; }
         public int TipoDeNotaFiscal { get; set; }
         public decimal ValorAcrescimosEDescontos { get; set; }
         public decimal ValorLiquido { get; set; }

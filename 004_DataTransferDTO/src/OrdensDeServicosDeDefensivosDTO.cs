@@ -33,6 +33,8 @@ namespace DataTransfer.DTO
         [AddINotifyPropertyChangedInterface]
         public class AnoAgricolaDTO
         {
+            public string AnoFormatado { get; set; }
+            public int Id { get; set; }
         }
 
         [AddINotifyPropertyChangedInterface]
@@ -45,6 +47,8 @@ namespace DataTransfer.DTO
         [AddINotifyPropertyChangedInterface]
         public class CulturaDTO
         {
+            public int Id { get; set; }
+            public string Nome { get; set; }
         }
 
         [AddINotifyPropertyChangedInterface]
@@ -52,6 +56,13 @@ namespace DataTransfer.DTO
         {
             public int Id { get; set; }
             public string Nome { get; set; }
+        }
+
+        [AddINotifyPropertyChangedInterface]
+        public class EquipamentoDTO
+        {
+            public int Id { get; set; }
+            public string Descricao { get; set; }
         }
 
         [AddINotifyPropertyChangedInterface]
@@ -64,7 +75,10 @@ namespace DataTransfer.DTO
         [AddINotifyPropertyChangedInterface]
         public class ItemDeEstoqueDTO
         {
+            public string Grupo { get; set; }
             public int Id { get; set; }
+            public int IdUnidadeDeMedida { get; set; }
+            public string Nome { get; set; }
             public List<IndicacaoDeUsoDTO> IndicacoesDeUso { get; set; } = new List<IndicacaoDeUsoDTO>();
             public List<PrincipioAtivoDTO> PrincipiosAtivos { get; set; } = new List<PrincipioAtivoDTO>();
         }
@@ -72,6 +86,11 @@ namespace DataTransfer.DTO
         [AddINotifyPropertyChangedInterface]
         public class LavouraDTO
         {
+            public decimal Area { get; set; }
+            public int Id { get; set; }
+            public int IdEmpresa { get; set; }
+            public int IdTalhao { get; set; }
+            public int? IdVariedade { get; set; }
         }
 
         [AddINotifyPropertyChangedInterface]
@@ -104,7 +123,7 @@ namespace DataTransfer.DTO
             public decimal AreaTotal { get; set; }
             public decimal CapacidadeDoTanque { get; set; }
             public DateTime DataDeEmissao { get; set; }
-            public DateTime? DataExecucaoFinal { get; set; }
+            public DateTime DataExecucaoFinal { get; set; }
             public DateTime? DataExecucaoInicial { get; set; }
             public int Id { get; set; }
             public int IdAnoAgricola { get; set; }
@@ -127,6 +146,7 @@ namespace DataTransfer.DTO
             public string TipoDeBico { get; set; }
             public string UnidadeDePressao { get; set; }
             public decimal Vazao { get; set; }
+            public List<int> IdsEquipamentos { get; set; } = new List<int>();
             public List<int> IdsOperadores { get; set; } = new List<int>();
             public List<InsumoDTO> Insumos { get; set; } = new List<InsumoDTO>();
             public List<LavouraDeOrdemDTO> Lavouras { get; set; } = new List<LavouraDeOrdemDTO>();
@@ -150,17 +170,22 @@ namespace DataTransfer.DTO
         [AddINotifyPropertyChangedInterface]
         public class UnidadeDeMedidaDTO
         {
+            public string Abreviatura { get; set; }
+            public int Id { get; set; }
         }
 
         [AddINotifyPropertyChangedInterface]
         public class VariedadeDTO
         {
+            public int Id { get; set; }
+            public string Nome { get; set; }
         }
 
         public Dictionary<int, AnoAgricolaDTO> AnosAgricolas { get; set; } = new Dictionary<int, AnoAgricolaDTO>();
         public Dictionary<int, CoordenadorDeCampoDTO> CoordenadoresDeCampo { get; set; } = new Dictionary<int, CoordenadorDeCampoDTO>();
         public Dictionary<int, CulturaDTO> Culturas { get; set; } = new Dictionary<int, CulturaDTO>();
         public Dictionary<int, FaseDeCulturaDTO> FasesDaCulturas { get; set; } = new Dictionary<int, FaseDeCulturaDTO>();
+        public Dictionary<int, EquipamentoDTO> Equipamentos { get; set; } = new Dictionary<int, EquipamentoDTO>();
         public Dictionary<int, FazendaDTO> Fazendas { get; set; } = new Dictionary<int, FazendaDTO>();
         public Dictionary<int, ItemDeEstoqueDTO> ItensDeEstoque { get; set; } = new Dictionary<int, ItemDeEstoqueDTO>();
         public Dictionary<int, LavouraDTO> Lavouras { get; set; } = new Dictionary<int, LavouraDTO>();

@@ -49,6 +49,13 @@ namespace DataTransfer.DTO
         }
 
         [AddINotifyPropertyChangedInterface]
+        public class EquipamentoDTO
+        {
+            public int Id { get; set; }
+            public string Descricao { get; set; }
+        }
+
+        [AddINotifyPropertyChangedInterface]
         public class FazendaDTO
         {
             public int Id { get; set; }
@@ -155,7 +162,7 @@ namespace DataTransfer.DTO
             public decimal AreaTotal { get; set; }
             public decimal CapacidadeDoTanque { get; set; }
             public DateTime DataDeEmissao { get; set; }
-            public DateTime? DataExecucaoFinal { get; set; }
+            public DateTime DataExecucaoFinal { get; set; }
             public DateTime? DataExecucaoInicial { get; set; }
             public int Id { get; set; }
             public int IdAnoAgricola { get; set; }
@@ -178,6 +185,7 @@ namespace DataTransfer.DTO
             public string TipoDeBico { get; set; }
             public decimal Vazao { get; set; }
             public DateTime DataPermitidaColheita { get; set; }
+            public List<int> IdsEquipamentos { get; set; } = new List<int>();
             public List<int> IdsOperadores { get; set; } = new List<int>();
             public List<InsumoDTO> Insumos { get; set; } = new List<InsumoDTO>();
             public List<LavouraDeOrdemDTO> Lavouras { get; set; } = new List<LavouraDeOrdemDTO>();
@@ -232,6 +240,7 @@ namespace DataTransfer.DTO
         public Dictionary<int, CoordenadorDeCampoDTO> CoordenadoresDeCampo { get; set; } = new Dictionary<int, CoordenadorDeCampoDTO>();
         public Dictionary<int, CulturaDTO> Culturas { get; set; } = new Dictionary<int, CulturaDTO>();
         public Dictionary<int, FaseDeCulturaDTO> FasesDaCulturas { get; set; } = new Dictionary<int, FaseDeCulturaDTO>();
+        public Dictionary<int, EquipamentoDTO> Equipamentos { get; set; } = new Dictionary<int, EquipamentoDTO>();
         public Dictionary<int, FazendaDTO> Fazendas { get; set; } = new Dictionary<int, FazendaDTO>();
         public Dictionary<int, ItemDeEstoqueDTO> ItensDeEstoque { get; set; } = new Dictionary<int, ItemDeEstoqueDTO>();
         public Dictionary<int, LavouraDTO> Lavouras { get; set; } = new Dictionary<int, LavouraDTO>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Constants.VO;
 using PropertyChanged;
 
 namespace DataTransfer.DTO
@@ -18,13 +19,15 @@ namespace DataTransfer.DTO
             public int Sequencia { get; set; }
         }
 
+        public List<AnexoDTO> Anexos { get; set; } = new List<AnexoDTO>();
         public DateTime DataDeEmissao { get; set; }
         public int DiasDeValidade { get; set; }
-        public string Granja { get; set; }
+        public List<DosagemDTO> Dosagens { get; set; } = new List<DosagemDTO>();
+        public GenericoVO Granja { get; set; }
         public int Id { get; set; }
         public List<MedicamentoPrescritoDTO> MedicamentosPrescritos { get; set; } = new List<MedicamentoPrescritoDTO>();
         public decimal QuantidadeDeRacao { get; set; }
-        public string Racao { get; set; }
-        public string Veterinario { get; set; }
+        public GenericoVO Racao { get; set; }
+        public GenericoVO Veterinario { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Constants.VO;
 using PropertyChanged;
 
 namespace DataTransfer.DTO
@@ -11,8 +12,8 @@ namespace DataTransfer.DTO
         public class Item
         {
             public string Aplicacao { get; set; }
-            public string CentroDeCusto { get; set; }
-            public string ContaDebito { get; set; }
+            public GenericoVO CentroDeCusto { get; set; }
+            public GenericoVO ContaDebito { get; set; }
             public string Destino { get; set; }
             public int Id { get; set; }
             public int? IdItemDeEstoque { get; set; }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Constants.Constants;
+using Constants.VO;
 using PropertyChanged;
 
 namespace DataTransfer.DTO
@@ -21,7 +22,7 @@ namespace DataTransfer.DTO
             public int IdRequisicaoDeMaterial { get; set; }
             public int IdUnidadeDeMedida { get; set; }
             public decimal LeituraHorimetro { get; set; }
-            public string Lote { get; set; }
+            public GenericoVO Lote { get; set; }
             public decimal Quantidade { get; set; }
             public string Gtin { get; set; }
             public bool IsAssociarGtin { get; set; }

@@ -11,7 +11,7 @@ namespace DataTransfer.DTO
         public int IdItem { get; set; }
         public int IdLocal { get; set; }
         public int IdUnidadeDeMedida { get; set; }
-        public string AnoDeBalanco { get; set; }
+        public int AnoDeBalanco { get; set; }
         public decimal Saldo { get; set; }
     }
 }

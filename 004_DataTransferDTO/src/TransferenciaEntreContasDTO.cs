@@ -12,8 +12,8 @@ namespace DataTransfer.DTO
         public string Descricao { get; set; }
         public int Id { get; set; }
         public int IdTipoDeTransferencia { get; set; }
-        public string MovimentacaoDeDestino { get; set; }
-        public string MovimentacaoDeOrigem { get; set; }
+        public MovimentacaoFinanceiraDTO MovimentacaoDeDestino { get; set; }
+        public MovimentacaoFinanceiraDTO MovimentacaoDeOrigem { get; set; }
         public string NumeroDoDocumento { get; set; }
         public byte[] TimeStamp { get; set; }
         public decimal Valor { get; set; }

@@ -116,6 +116,32 @@ namespace Constants.VO
             return TiposDic.ContainsKey(id) ? TiposDic[id] : null;
         }
 
+        /// <summary>
+        /// Entries that follow a purchase already billed or paid (advance billing, receipt of an
+        /// invoiced purchase, invoices covering fiscal coupons) may fall due before their issue or
+        /// entry date.
+        /// </summary>
+        public bool IsIntervalaAVencer()
+        {
+            return this == FaturamentoAntecipado || this == RecebimentoDeCompraJaFaturada || this == CompraComCFePosteriorEmissaoDeNF || this == AcobertamentoDeCF;
+        }
+
+        /// <summary>
+        /// Entries that move goods come with an invoice naming the supplier's CNPJ/CPF.
+        /// </summary>
+        public bool RequerCnpjPreenchidoParaFornecedor()
+        {
+            return IsMovimentacaoFisicaDeProduto;
+        }
+
+        /// <summary>
+        /// Fleet-management entries are booked for a business unit.
+        /// </summary>
+        public bool RequerUnidadeDeNegocioParaFornecedor()
+        {
+            return IsGestaoDeFrotas;
+        }
+
         private TipoDeEntradaVO(int id, string nome, bool isDebitoAutomatico, bool isMovimentacaoFisicaDeProduto, bool isGestaoDeFrotas, bool isCompativelComOrdemDeCompra)
         {
             Id = id;

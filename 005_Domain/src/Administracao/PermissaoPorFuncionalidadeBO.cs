@@ -1,5 +1,4 @@
 using DataTransfer.DTO;
-using Domain.RepositoryPattern;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

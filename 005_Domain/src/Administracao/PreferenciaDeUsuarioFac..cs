@@ -1,5 +1,4 @@
 using DataTransfer.DTO;
-using DataTransfer.EntityGeneric;
 using System;
 
 namespace Domain.Administracao

@@ -3,7 +3,7 @@ using Constants.VO;
 using System;
 using System.Linq;
 using DataTransfer.DTO;
-using static Constants.Constants;
+using Constants.Constants;
 using Domain.ContabilidadeGerencial;
 
 namespace Domain.Compras {

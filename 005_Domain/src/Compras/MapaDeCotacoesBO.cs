@@ -1,7 +1,6 @@
 using DataTransfer.DTO;
 using Domain.Estoques;
 using Domain.Financeiro;
-using Persistence;
 using System;
 using System.Collections.Generic;
 using System.Linq;

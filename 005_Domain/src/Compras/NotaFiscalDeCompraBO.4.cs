@@ -16,6 +16,30 @@ namespace Domain.Compras
 {
     public partial class NotaFiscalDeCompraBO : BasicBO
     {
+        // ContabilizaNota names each group of postings by its rule; the postings themselves are built
+        // under other names in NotaFiscalDeCompraBO.5.cs and NotaFiscalDeCompraBO.hz.cs.
+        private List<LancamentoContabilBO.Partida> ContabilizaItensClassificadosPeloUsuario() => PartidasDebitoParaItensClassificados();
+        private List<LancamentoContabilBO.Partida> ContabilizaItensAEstocar() => PartidasDebitoParaItensAEstocar();
+        private LancamentoContabilBO.Partida ContabilizaDespesasReembolsaveisRef() => GeraDebitoDeDespesa();
+        private List<LancamentoContabilBO.Partida> ContabilizaDevolucaoDeVenda() => ApropriaCredito(IdEmpresa.Value);
+        private LancamentoContabilBO.Partida ContabilizaCompraDeItensDeGestaoDeFrotas() => PartidaDebitoUmParaUm();
+        private LancamentoContabilBO.Partida ContabilizaDespesasParaClienteRef() => PartidaCreditoFaturamentoAntecipado();
+        private LancamentoContabilBO.Partida ContabilizaDespesasNaoReembolsaveisDeGestaoDeFrotas() => GeraDebitoDaDespesaNaoReembolsavel();
+        private List<LancamentoContabilBO.Partida> ContabilizaFaturamentoAntecipado() => PartidasDebitoFaturamentoAntecipado();
+        private LancamentoContabilBO.Partida ContabilizaAcobertamentoDeCF() => GeraCreditoFornecedorComCCF();
+        private List<LancamentoContabilBO.Partida> ContabilizaICMSARecuperar() => GeraCreditosDeICMSARecuperarNaCompra();
+        private List<LancamentoContabilBO.Partida> ContabilizaIPIARecuperar() => GeraCreditosDeIPIARecuperarNaCompra();
+        private LancamentoContabilBO.Partida ContabilizaContasAPagarRef() => GeraCreditoFornecedor();
+        private LancamentoContabilBO.Partida ContabilizaAdiantamentoDeFornecedor() => ApropriaCreditoDeRecebimentoAntecipado();
+        private LancamentoContabilBO.Partida ContabilizaCustoBrirenixMercadoriasVendidas() => GeraCreditoDaDevolucaoDaVenda();
+        private LancamentoContabilBO.Partida ContabilizaEntradaDeMercadoriaParaRevenda() => GeraDebitoFornecedor();
+        private List<LancamentoContabilBO.Partida> ContabilizaBonificacao() => AppropriarCreditoDeBonificacaoOuDesconto();
+        private LancamentoContabilBO.Partida ContabilizaCompraComCFePosteriorEmissaoDeNF() => GeraCreditoDoEstornoDaCompra();
+        private List<LancamentoContabilBO.Partida> ContabilizaDesconto() => ApropriaCreditoDeDesconto();
+        private LancamentoContabilBO.Partida ContabilizaRebates() => GeraCreditoRebates();
+        private List<LancamentoContabilBO.Partida> ContabilizaRetencoes() => AjustaCreditoDeRetencao();
+        private ContaAPagarBO CriaContaAPagarDeImpostoRetido(Retencao retencao, ParametrosBrirenixRetencoesDeImpostosDTO.Parametro parametro, string origem, int idAnoAgricola, string formaDeCobranca) => GeraContaAPagarRetencao(retencao, parametro, origem, idAnoAgricola, formaDeCobranca);
+
         public List<MovimentoDeEstoqueBO> GeraMovimentosDeDevolucaoParaEstoque(int idUsuario)
         {
             var idsBrirenixNotasFiscaisDeSaidaReferenciadas = NotasReferenciadas.Where(n => n.IdNotaDeSaidaReferenciada.HasValue).Select(n => n.IdNotaDeSaidaReferenciada.Value);
@@ -193,7 +217,7 @@ namespace Domain.Compras
             if (Retencoes.Itens.Any() && TipoDeEntrada != TipoDeEntradaVO.DespesasReembolsaveisGestaoDeFrotas)
                 lancamento.AdicionaPartidas(ContabilizaRetencoes());
             if (Retencoes.Itens.Any() && TipoDeEntrada == TipoDeEntradaVO.DespesasReembolsaveisGestaoDeFrotas)
-                lancamento.AdicionaPartidas(ContabilizaRetencoesDespesasReembolsaveis());
+                lancamento.AdicionaPartidas(AjustaCreditoNoDebitoOriginal(lancamento));
 
             lancamento.Valor = lancamento.Debitos.Sum(l => l.ValorDebito.Value);
 

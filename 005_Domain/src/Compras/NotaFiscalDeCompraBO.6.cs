@@ -1,40 +1,14 @@
 using System.Collections.Generic;
 using Domain.ContabilidadeGerencial;
 using DataTransfer.DTO;
-using DataTransfer.Responses;
-using Domain.Compras.Base;
-using Domain.Compras.DTO;
-using Domain.Compras.Exceptions;
-using Domain.Compras.BLL;
-using Infra.Helpers;
 using Domain.Estoques;
-using Domain.Fiscal;
-using Domain.MapaDeProduto;
-using Domain.Services;
-using Domain.Setup;
 using Domain.Vendas;
-using Infra.Extensions;
-using Infra.Localization;
 using Infra.Utils;
 using Domain.Imobilizado;
-using Domain.ControleDeAbastecimento;
-using Domain.Rh;
-using Domain.ControleDeManutencao;
-using Infra.Services;
 using Constants;
-using DataTransfer.DTO.Entradas;
-using DataTransfer.DTO.GestaoDeConsignacao;
-using DataTransfer.DTO.Imobilizados;
 using Infra.Pdf;
 using Newtonsoft.Json;
-using DataTransfer.DTO.Ocorrencias;
-using MobileDataTransfer.DataAggregator.Queries.DTO;
-using DataTransfer.DTO.Frota;
-using Infra.Exceptions;
 using Domain.Compras;
-using DataTransfer.DTO.Almoxarifado;
-using Domain.Compras.BLL.Historico;
-using Domain.Compras.BLL.Consultas;
 
 namespace Domain.Compras
 {
@@ -55,7 +29,7 @@ namespace Domain.Compras
             private Domain.Estoques.UnidadeDeMedidaBO unidadeDeMedida;
             private Domain.Imobilizado.ItemDeImobilizadoBO itemDeImobilizado;
             private Domain.ContabilidadeGerencial.CfopBO cfopEntradaBO;
-            private Domain.ContabilidadeGerencial.LoteDeEstoqueBO lote;
+            private Domain.Estoques.LoteDeEstoqueBO lote;
 
             public int IdNota { get; set; }
 

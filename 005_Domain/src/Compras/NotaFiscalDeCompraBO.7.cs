@@ -24,6 +24,37 @@ namespace Domain.Compras
         /// </summary>
         public partial class Item : BasicBO, IEqualityComparer<Item>
         {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime ibf; // DataDaNotaFiscal
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? ibg; // IdMoedaDaOrdemDeCompra
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibh; // ValorUnitarioMedioDaOrdemDeCompra
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal? ibi; // ValorLiquidoEmMoedaEstrangeira
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibj; // NumeroDoPedido
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? ibk; // IdCliente
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? ibl; // IdUnidadeDeMedidaDaOrdemDeCompra
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibm; // ValorNaoReembolsavel
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibn; // ValorPis
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibo; // ValorPisSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibp; // ValorCofins
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibq; // ValorCofinsSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibr; // CstIcmsOrigem
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibs; // CstIcmsDestino
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibt; // CstPis
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibu; // CstCofins
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibv; // ValorBcIcms
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibw; // ValorBcIcmsSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibx; // ValorBcPis
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal iby; // ValorBcPisSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibz; // ValorBcCofins
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ica; // ValorBcCofinsSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icb; // AliquotaIcms
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icc; // AliquotaIcmsSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icd; // AliquotaPis
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ice; // AliquotaPisSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icf; // AliquotaCofins
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icg; // AliquotaCofinsSt
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ich; // CodigoDoProduto
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private NotaFiscalDeCompraBO ici; // NotaFiscal
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private ClassificacaoContabilDTO icj; // ClassificacaoContabil
             /// <summary>
             /// Recupera a data do item conforme a data de emissão da nota fiscal
             /// Usada na nota de débito / crédito
@@ -580,6 +611,12 @@ namespace Domain.Compras
                     return itemDeImobilizado;
                 }
             }
+
+            /// <summary>
+            /// Recupera o item da ordem de compra a que este item se refere (null sem vínculo)
+            /// </summary>
+            public OrdemDeCompraBO.ItemBO ItemDeOrdemDeCompra => IdItemDeOrdemDeCompra == null ? null
+                : repositorio.OrdensDeCompras.ConsultaOrdemPeloIdDoItem(IdItemDeOrdemDeCompra.Value)?.Itens.FirstOrDefault(i => i.Id == IdItemDeOrdemDeCompra.Value);
 
             /// <summary>
             /// Recupera a unidade de medida em que foi adquirido este item

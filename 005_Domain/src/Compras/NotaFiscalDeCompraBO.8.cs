@@ -159,6 +159,8 @@ namespace Domain.Compras
 
             [global::System.CodeDom.Compiler.GeneratedCode("PropertyChanged.Fody", "4.1.0.0")]
             [global::System.Diagnostics.DebuggerNonUserCode]
+            protected void OnPropertyChanged(string propertyName) => OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(propertyName));
+
             protected void OnPropertyChanged(global::System.ComponentModel.PropertyChangedEventArgs eventArgs)
             {
                 // The handler is copied to a local first so that an unsubscribe on another thread

@@ -7,7 +7,6 @@ using Domain.ContabilidadeGerencial;
 using Domain.entity;
 using Domain.Financeiro;
 using Domain.interfaces;
-using Domain.Patrimonio;
 using Domain.Vendas;
 using Infra;
 using Infra.TypeExtension;
@@ -393,7 +392,7 @@ namespace Domain.Compras
             };
         }
 
-        private ContaAPagar GeraContaAPagarRetencao(Retencao retencao, ParametrosBrirenixRetencoesDeImpostosDTO.Parametro parametro, string origem, int idAnoAgricola, string formaDeCobranca)
+        private ContaAPagarBO GeraContaAPagarRetencao(Retencao retencao, ParametrosBrirenixRetencoesDeImpostosDTO.Parametro parametro, string origem, int idAnoAgricola, string formaDeCobranca)
         {
             // All three parameters are required before a bill is created. Zero means not
             // configured.
@@ -426,7 +425,7 @@ namespace Domain.Compras
                 vencimento = vencimento.AddDays(-1);
             }
 
-            var conta = new ContaAPagar
+            var conta = new ContaAPagarBO
             {
                 DataEmissao = DataDeEmissao,
                 DataFluxoDeCaixa = vencimento,

@@ -22,6 +22,9 @@ namespace Domain.Compras
     /// <seealso cref="BasicBO" />
     public class OrdemDeCompraBO : BasicBO
     {
+        /// <summary> Situation codes that other documents give a new order; an order generated from a quotation map waits for approval. </summary>
+        public static class Situacoes { public const int Gerada = (int)SituacaoDeOrdemDeCompra.AguardandoAprovacao; }
+
         #region ItemBO
         /// <summary>
         /// Class ItemBO.
@@ -161,6 +164,9 @@ namespace Domain.Compras
             /// </summary>
             /// <value>The identifier item de estoque.</value>
             public int? IdItemDeEstoque { get => idItemDeEstoque; set { if (idItemDeEstoque == value) return; idItemDeEstoque = value; OnPropertyChanged(new PropertyChangedEventArgs(nameof(IdItemDeEstoque))); } }
+
+            /// <summary> A standalone (avulso) line names its item only by text, with no stock item behind it. </summary>
+            public bool EhItemAvulso => !IdItemDeEstoque.HasValue;
 
             /// <summary>
             /// Gets or sets the name of the nome do item.

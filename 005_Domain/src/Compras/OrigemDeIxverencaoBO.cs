@@ -3,11 +3,7 @@ using System.Diagnostics;
 using Constants.VO;
 using Domain.Financeiro;
 using Domain.Frotas;
-using Domain.Frotas.VO;
 using Infra;
-using Domain.Financeiro.BO;
-using Domain.Financeiro.Validator;
-using Domain.CRM.BO;
 
 
 namespace Domain.Compras

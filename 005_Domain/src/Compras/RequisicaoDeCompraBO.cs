@@ -12,6 +12,9 @@ namespace Domain.Compras
 {
     public class RequisicaoDeCompraBO : BasicBO
     {
+        // Change is also the name of a property-name class (Domain.Change), so this alias of notify lives here, not in BasicBO.
+        private void Change(string propertyName) => notify(propertyName);
+
         private Int32 idUsuario;
         private Int32 idEmpresa;
         private Int32? idCentroDeCusto;
@@ -688,6 +691,8 @@ namespace Domain.Compras
 
         public class Item : BasicBO
         {
+            private void Change(string propertyName) => notify(propertyName);
+
             private Int32? idItemDeEstoque;
             private Int32 idUnidadeDeMedida;
             private Int32? idItemDeImobilizado;

@@ -3,13 +3,9 @@ using System.Diagnostics;
 
 using DataTransfer.DTO;
 
-using Domain.ConfiguracoesDoSistema;
 using Domain.entity;
 using Domain.Financeiro;
-using Domain.Fiscal;
-using Domain.Hierarchy;
 using Domain.interfaces;
-using Domain.Util;
 
 using Infra;
 

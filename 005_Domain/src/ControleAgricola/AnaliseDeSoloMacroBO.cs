@@ -3,7 +3,6 @@ namespace Domain.ControleAgricola
     using System;
     using Constants;
     using DataTransfer.DTO;
-    using Infra.DataContext;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 

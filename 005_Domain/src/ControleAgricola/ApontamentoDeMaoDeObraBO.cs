@@ -5,7 +5,6 @@ namespace Domain.ControleAgricola
     using System.Linq;
     using Constants;
     using DataTransfer.DTO;
-    using Infra.DataContext;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 

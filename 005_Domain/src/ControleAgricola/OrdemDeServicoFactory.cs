@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Domain.Financeiro;
 using DataTransfer.DTO;
-using DataTransfer.Constants;
 using Domain.ContabilidadeGerencial;
-using DataTransfer.Auxiliares;
 
 namespace Domain.ControleAgricola
 {

@@ -3,7 +3,6 @@ using DataTransfer.DTO;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Utilities;
 using Constants;
 using Domain.Vendas;
 

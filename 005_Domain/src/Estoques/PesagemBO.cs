@@ -3,7 +3,6 @@ using DataTransfer.DTO;
 using System;
 using System.Diagnostics;
 using System.Linq;
-using Utilities;
 
 namespace Domain.Estoques
 {

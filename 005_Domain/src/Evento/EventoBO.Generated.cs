@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System;
-using Infra.Helper;
 using DataTransfer.DTO;
 using Infra;
 using DataTransfer;

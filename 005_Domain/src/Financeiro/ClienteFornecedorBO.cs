@@ -5,7 +5,6 @@ using Domain.interfaces;
 using Domain.ContabilidadeGerencial;
 using System.ComponentModel;
 using System.Diagnostics;
-using Constants.Session;
 using DataTransfer.DTO;
 using Infra.TypeExtension;
 

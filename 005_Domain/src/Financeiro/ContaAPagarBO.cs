@@ -2,7 +2,6 @@ using DataTransfer.DTO;
 using Domain.Compras;
 using Domain.ContabilidadeGerencial;
 using Domain.entity;
-using Infra.CCRepositories;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -133,6 +132,7 @@ namespace Domain.Financeiro
         /// <summary>
         /// Balance is Valor less all payments made; reading it loads the payments on first use.
         /// </summary>
+        public decimal ValorPago => this.Pagamentos.Sum(p => p.ValorPago);
         public decimal SaldoAPagar { get { return Valor - this.Pagamentos.Sum(p => p.ValorPago); } }
         public decimal ValorDaVariacaoCambialARealizar { get { return this.ValorDaVariacaoCambialDoPrincipalARealizar + this.ValorDaVariacaoCambialDosJurosARealizar; } }
         #endregion

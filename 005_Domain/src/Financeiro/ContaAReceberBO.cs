@@ -3,7 +3,6 @@ namespace Domain.Financeiro {
     using DataTransfer.DTO;
     using Domain.Vendas;
     using entity;
-    using Infra.BoletoBancario;
     using Infra.TypeExtension;
     using System;
     using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Domain.service;
 using DataTransfer.DTO;
 using Domain.Financeiro;
 using Infra;
-using Infra.Cache;
 using Infra.TypeExtension;
 using System;
 using System.Collections.Generic;

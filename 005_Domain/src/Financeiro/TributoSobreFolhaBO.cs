@@ -1,7 +1,6 @@
 namespace Domain.Financeiro
 {
     using Domain.ContabilidadeGerencial;
-    using Domain.Quantities;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Dynamic;
-using Constants.Enumeradores;
-using DataTransfer.Base;
 
 namespace Domain.Financeiro
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Domain.interfaces;
-using Infra.DTO.Filtros;
 
 namespace Domain.Frota
 {

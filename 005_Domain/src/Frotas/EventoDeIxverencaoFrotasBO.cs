@@ -9,7 +9,6 @@ using Domain.Vendas;
 using Domain.interfaces;
 using DataTransfer.DTO;
 using System.Linq.Expressions;
-using Domain.Ixverencoes;
 
 namespace Domain.Frotas
 {

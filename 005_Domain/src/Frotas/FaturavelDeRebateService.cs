@@ -6,7 +6,6 @@ using Domain.Compras;
 using Domain.Frotas;
 using Domain.entity;
 using Domain.interfaces;
-using Infra.Administracao;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,10 +10,6 @@ using System.Diagnostics;
 using System.Linq;
 
 using MovimentoDeEstoqueBO = Domain.Estoques.MovimentoDeEstoqueBO;
-using Constants.Contabilidade;
-using Domain.ContabilidadeGerencial.PlanoDeContas;
-using Domain.Agronegocio;
-using Infra.Database;
 
 namespace Domain.Graos
 {

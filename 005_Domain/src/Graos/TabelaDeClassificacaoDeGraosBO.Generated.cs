@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System;
 using System.ComponentModel;
-using Infra.Helper;
 using DataTransfer.DTO;
 using Infra;
 using System.Linq;

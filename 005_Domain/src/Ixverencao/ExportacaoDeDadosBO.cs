@@ -2,7 +2,6 @@ using Constants;
 using DataTransfer.DTO;
 using Domain.Financeiro;
 using Infra;
-using Infra.Exceptions;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using Domain.Financeiro;
 using Domain.service;
-using Infra.Exceptions;
-using Infra.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;
 using Domain.interfaces;
-using Domain.Seguranca;
 using Infra;
 using Infra.Service;
 using Infra.TypeExtension;

@@ -220,6 +220,23 @@ namespace Domain.Nuntec
         };
 
         /// <summary>
+        /// The change notices of this class's properties, made once and raised by RaisePropertiesChanged.
+        /// </summary>
+        private static class Property
+        {
+            public static readonly PropertyChangedEventArgs Repositorio = new PropertyChangedEventArgs(nameof(Repositorio));
+            public static readonly PropertyChangedEventArgs IsIxverencaoAtiva = new PropertyChangedEventArgs(nameof(IsIxverencaoAtiva));
+            public static readonly PropertyChangedEventArgs EnderecoDoServidor = new PropertyChangedEventArgs(nameof(EnderecoDoServidor));
+            public static readonly PropertyChangedEventArgs NomeDoUsuario = new PropertyChangedEventArgs(nameof(NomeDoUsuario));
+            public static readonly PropertyChangedEventArgs Senha = new PropertyChangedEventArgs(nameof(Senha));
+            public static readonly PropertyChangedEventArgs IdContaContabilConsumo = new PropertyChangedEventArgs(nameof(IdContaContabilConsumo));
+            public static readonly PropertyChangedEventArgs IdCentroDeCustosConsumo = new PropertyChangedEventArgs(nameof(IdCentroDeCustosConsumo));
+            public static readonly PropertyChangedEventArgs DataEHoraDoUltimoAbastecimento = new PropertyChangedEventArgs(nameof(DataEHoraDoUltimoAbastecimento));
+            public static readonly PropertyChangedEventArgs ContaContabilConsumo = new PropertyChangedEventArgs(nameof(ContaContabilConsumo));
+            public static readonly PropertyChangedEventArgs CentroDeCustosConsumo = new PropertyChangedEventArgs(nameof(CentroDeCustosConsumo));
+        }
+
+        /// <summary>
         /// Events are raised in the order given, once per argument.
         /// </summary>
         protected void RaisePropertiesChanged(params PropertyChangedEventArgs[] eventArgs)

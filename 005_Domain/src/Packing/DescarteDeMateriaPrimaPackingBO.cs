@@ -1,4 +1,3 @@
-using Domain.Validacoes.ValidacoesDoDominio;
 using System.Diagnostics;
 
 namespace Domain.Packing

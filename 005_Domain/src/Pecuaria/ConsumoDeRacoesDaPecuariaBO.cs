@@ -3,7 +3,6 @@ using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
 using DataTransfer.DTO;
 using Domain.Evento;
-using Domain.Exceptions;
 using Domain.interfaces;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Infra.interfaces;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,6 +1,5 @@
 using Domain.ContabilidadeGerencial;
 using Domain.ControleAgricola;
-using Domain.Validacoes.ValidacoesDoDominio;
 using System;
 using System.Diagnostics;
 

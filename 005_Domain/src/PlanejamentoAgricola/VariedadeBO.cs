@@ -1,4 +1,3 @@
-using Domain.Validacoes.ValidacoesDoDominio;
 using System;
 using System.Diagnostics;
 

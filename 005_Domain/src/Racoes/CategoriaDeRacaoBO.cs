@@ -1,4 +1,3 @@
-using Infra.Repositorio.Interfaces;
 using System;
 using DataTransfer.DTO;
 

@@ -1,6 +1,5 @@
 using System;
 using DataTransfer.DTO;
-using Infra.Mapeamento;
 
 
 namespace Domain.Racoes

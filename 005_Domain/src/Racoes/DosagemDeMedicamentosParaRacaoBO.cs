@@ -1,11 +1,5 @@
 using Domain.Administracao;
-using Domain.Granjas;
 using Domain.interfaces;
-using Domain.Reproducao.Exaustao;
-using Domain.Reproducao.Maternidade;
-using Domain.Reproducao.PrevisaoDeParto;
-using Domain.Sanitario;
-using Domain.SinaisRepositorios.Racoes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

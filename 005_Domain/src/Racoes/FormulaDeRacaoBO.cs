@@ -1,4 +1,3 @@
-using Constants.Enumeradores.Estoque;
 using DataTransfer.DTO;
 using Domain.Estoques;
 using System;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using static Infra.TypeExtension.StringExtension;
-using Constants.Enumeradores;
 
 namespace Domain.Racoes
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
-using Infra.Repositorio.Interfaces;
 
 namespace Domain.Racoes
 {

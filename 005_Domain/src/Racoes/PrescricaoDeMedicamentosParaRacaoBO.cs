@@ -1,4 +1,3 @@
-using Constants.Enumeradores;
 using DataTransfer.DTO;
 using Domain.Estoques;
 using Domain.Financeiro;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Domain.Administracao;
 using Domain.Racoes;
-using Domain.SinaisRepositorios.Racoes;
 using PropertyChanged;
 using System.Runtime.Serialization;
 using Domain.interfaces;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DataTransfer.BAB;
 using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;

@@ -1,6 +1,5 @@
 using System;
 using DataTransfer.DTO;
-using Infra.Repositorio;
 using Infra.TypeExtension;
 using Domain.Vendas;
 using Domain.Compras;

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using DataTransfer.DTO;
-using Infra.Repositorio;
-using Infra.Extensoes;
 using Infra.Service;
 using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;

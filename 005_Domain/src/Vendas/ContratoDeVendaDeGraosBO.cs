@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MobileDataTransfer.DTOConverters;
 using Domain.Financeiro;
 using Domain.ContabilidadeGerencial;
 using System.Data.Linq.Mapping;

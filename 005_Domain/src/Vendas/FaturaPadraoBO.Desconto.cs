@@ -1,4 +1,3 @@
-using Domain.Constants.Vendas;
 using System.ComponentModel;
 using System.Diagnostics;
 

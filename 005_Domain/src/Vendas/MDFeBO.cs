@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using DataTransfer.DTO;
-using Domain.IE;
-using Lordetix.Infra;
-using Lordetix.Infra.Conventions;
 
 namespace Domain.Vendas
 {

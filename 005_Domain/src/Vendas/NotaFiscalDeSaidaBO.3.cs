@@ -10,66 +10,6 @@ namespace Domain.Vendas
 {
     public partial class NotaFiscalDeSaidaBO : BasicBO
     {
-        #region Propriedades
-        public DateTime? DataDeCarregamento { get; set; }
-        public DateTime DataDeEmissao { get; set; }
-        public DateTime DataDeSaida { get; set; }
-        public string NumeroNotaFiscal { get; set; }
-        public string SerieNotaFiscal { get; set; }
-        public int IdEmpresa { get; set; }
-        public int IdCliente { get; set; }
-        public decimal ValorTotalDosProdutos { get; set; }
-        public decimal ValorAcrescimosEDescontos { get; set; }
-        public decimal ValorLiquido { get; set; }
-        public string ChaveDeAcesso { get; set; }
-        public int IdNaturezaDeOperacao { get; set; }
-        public string Observacoes { get; set; }
-        public int? IdAnoAgricola { get; set; }
-        public int? IdInscricaoEstadual { get; set; }
-        public int? IdPesagem { get; set; }
-        public int IdTipo { get; set; }
-        public bool DispensaConfirmacao { get; set; }
-        public string ArquivoXml { get; set; }
-        public string NumeroReciboSefaz { get; set; }
-        public string CodigoSituacaoSefaz { get; set; }
-        public string MotivoRejeicaoSefaz { get; set; }
-        public int TipoDeNotaFiscal { get; set; }
-        public int? Finalidade { get; set; }
-        public int? IsConsumidorFinal { get; set; }
-        public string InformacoesAdicionaisFisco { get; set; }
-        public string InformacoesComplementares { get; set; }
-        public int? IdTransportadora { get; set; }
-        public string PlacaDoVeiculo { get; set; }
-        public int? IdUnidadeDaFederacaoDoVeiculo { get; set; }
-        public string PlacaDoReboque { get; set; }
-        public int? IdUnidadeDaFederacaoDoReboque { get; set; }
-        public int? ModalidadeFrete { get; set; }
-        public string SituacaoNFe { get; set; }
-        public int? IdPedido { get; set; }
-        public int? IdLocalDeEntrega { get; set; }
-
-        /// <summary>
-        /// Looked up in the configuration list on every access. The result is null when IdTipo
-        /// matches no configured type.
-        /// </summary>
-        public TipoDeNotaFiscalDeSaidaVO Tipo => repositorio.Configuracoes.BuscaTiposDeNotaFiscal.FirstOrDefault(f => f.Id == IdTipo);
-        public PedidoDeVendaBO Pedido => IdPedido != null ? repositorio.Pedidos.BuscaPedidoPorID(IdPedido.Value) : null;
-        /// <summary>
-        /// The sum of principals only. Surcharges and discounts on the installments are not
-        /// included.
-        /// </summary>
-        public decimal ValorTotalBrirenixDuplicatas { get => Duplicatas.Sum(d => d.ValorPrincipal); }
-        /// <summary>
-        /// Depends on Tipo and on the current item count, so it can change when items are rebuilt.
-        /// </summary>
-        public bool IsNotaFiscalFatura { get => Tipo.IsNotaFiscalDaFatura(Itens.Count()); }
-        /// <summary>
-        /// Union removes duplicate ids, so each receivable is queried once even when both an
-        /// installment and an item point to it.
-        /// </summary>
-        public List<int> IdsContasAReceber { get => Duplicatas.Select(d => d.IdContaAReceber).Union(Itens.SelectMany(i => i.BuscaIdsBrirenixContasAReceberDoItem())).ToList(); }
-        #endregion Propriedades
-
         /// <summary>
         /// Overwrites header fields and replaces every child collection from the DTO. notaDTO.Tipo,
         /// Itens, Volumes and Eventos must not be null. Duplicatas must not be null when

@@ -22,6 +22,19 @@ namespace Domain.Vendas
     {
         public partial class Item : BasicBO
         {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgm; // MotivoDesoneracaoIcms
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal dgn; // PercDiferimentoIcms
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgo; // CodigoBeneficioFiscalUF
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? dgp; // IdImovelRural
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool dgq; // IsIsentoDeRetencoes
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal dgr; // PercReducaoBcIcms
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgs; // CEnqIpi
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgt; // CstIpi
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal dgu; // AliquotaIpi
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private CodificacaoContabilBO dgv; // CodificacaoDoDebito
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private CodificacaoContabilBO dgw; // CodificacaoDoCredito
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private NotaFiscalDeSaidaBO dgx; // Nota
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private MovimentoDeEstoqueBO dgy; // MovimentoDeEstoque
             public string MotivoDesoneracaoIcms
             {
                 get { return dgm; }
@@ -193,13 +206,13 @@ namespace Domain.Vendas
                     // Lazy load: an unset id gives null, a loaded object is reused, and an id that
                     // is not found throws. The loaded object's Repositorio is set only when it is
                     // empty.
-                    if (idItem == null) return null;
-                    if (itemDeEstoque != null) return itemDeEstoque;
-                    itemDeEstoque = repositorio.ItensDeEstoque.Consulta(idItem.Value);
-                    if (itemDeEstoque == null)
-                        throw new Exception($"Item de estoque {idItem.Value} não encontrado!");
-                    itemDeEstoque.Repositorio = itemDeEstoque.Repositorio ?? repositorio;
-                    return itemDeEstoque;
+                    if (_idItem == null) return null;
+                    if (_itemDeEstoque != null) return _itemDeEstoque;
+                    _itemDeEstoque = repositorio.ItensDeEstoque.Consulta(_idItem.Value);
+                    if (_itemDeEstoque == null)
+                        throw new Exception($"Item de estoque {_idItem.Value} não encontrado!");
+                    _itemDeEstoque.Repositorio = _itemDeEstoque.Repositorio ?? repositorio;
+                    return _itemDeEstoque;
                 }
             }
 
@@ -207,13 +220,13 @@ namespace Domain.Vendas
             {
                 get
                 {
-                    if (idContratoDeVendaDeGraos == null) return null;
-                    if (contratoDeVendaDeGraos != null) return contratoDeVendaDeGraos;
-                    contratoDeVendaDeGraos = repositorio.ContratosDeVendaDeGraos.Consulta(idContratoDeVendaDeGraos.Value);
-                    if (contratoDeVendaDeGraos == null)
-                        throw new Exception($"Contrato de venda {idContratoDeVendaDeGraos.Value} não encontrado!");
-                    contratoDeVendaDeGraos.Repositorio = contratoDeVendaDeGraos.Repositorio ?? repositorio;
-                    return contratoDeVendaDeGraos;
+                    if (_idContratoDeVendaDeGraos == null) return null;
+                    if (_contratoDeVendaDeGraos != null) return _contratoDeVendaDeGraos;
+                    _contratoDeVendaDeGraos = repositorio.ContratosDeVendaDeGraos.Consulta(_idContratoDeVendaDeGraos.Value);
+                    if (_contratoDeVendaDeGraos == null)
+                        throw new Exception($"Contrato de venda {_idContratoDeVendaDeGraos.Value} não encontrado!");
+                    _contratoDeVendaDeGraos.Repositorio = _contratoDeVendaDeGraos.Repositorio ?? repositorio;
+                    return _contratoDeVendaDeGraos;
                 }
             }
 
@@ -221,13 +234,13 @@ namespace Domain.Vendas
             {
                 get
                 {
-                    if (idUnidadeDeMedida == null) return null;
-                    if (unidadeDeMedida != null) return unidadeDeMedida;
-                    unidadeDeMedida = repositorio.UnidadesDeMedida.ConsultaUnidade(idUnidadeDeMedida.Value);
-                    if (unidadeDeMedida == null)
-                        throw new Exception($"Unidade de medida {idUnidadeDeMedida.Value} não encontrada!");
-                    unidadeDeMedida.Repositorio = unidadeDeMedida.Repositorio ?? repositorio;
-                    return unidadeDeMedida;
+                    if (_idUnidadeDeMedida == null) return null;
+                    if (_unidadeDeMedida != null) return _unidadeDeMedida;
+                    _unidadeDeMedida = repositorio.UnidadesDeMedida.ConsultaUnidade(_idUnidadeDeMedida.Value);
+                    if (_unidadeDeMedida == null)
+                        throw new Exception($"Unidade de medida {_idUnidadeDeMedida.Value} não encontrada!");
+                    _unidadeDeMedida.Repositorio = _unidadeDeMedida.Repositorio ?? repositorio;
+                    return _unidadeDeMedida;
                 }
             }
 
@@ -249,12 +262,12 @@ namespace Domain.Vendas
                     // Unlike the other lookups, an unknown storage location id gives null instead
                     // of throwing. Because the cache is checked first, a location set earlier is
                     // returned even after the id is cleared.
-                    if (localDeArmazenagem != null) return localDeArmazenagem;
-                    if (idLocalDeArmazenagem == null) return null;
-                    localDeArmazenagem = repositorio.LocaisDeArmazenagem.ConsultaLocal(idLocalDeArmazenagem.Value);
-                    if (localDeArmazenagem != null)
-                        localDeArmazenagem.Repositorio = localDeArmazenagem.Repositorio ?? repositorio;
-                    return localDeArmazenagem;
+                    if (_localDeArmazenagem != null) return _localDeArmazenagem;
+                    if (_idLocalDeArmazenagem == null) return null;
+                    _localDeArmazenagem = repositorio.LocaisDeArmazenagem.ConsultaLocal(_idLocalDeArmazenagem.Value);
+                    if (_localDeArmazenagem != null)
+                        _localDeArmazenagem.Repositorio = _localDeArmazenagem.Repositorio ?? repositorio;
+                    return _localDeArmazenagem;
                 }
             }
 
@@ -264,13 +277,13 @@ namespace Domain.Vendas
                 {
                     // Only a found item is cached. When no confirmation item matches this Id the
                     // result is null, and the search runs again on the next read.
-                    if (itemDeConfirmacaoDeEntrega == null)
+                    if (_itemDeConfirmacaoDeEntrega == null)
                     {
                         // A note without a delivery confirmation throws instead of returning null.
                         if (Nota.ConfirmacaoDeEntrega == null) throw new Exception("Confirmação de entrega não encontrada!");
-                        itemDeConfirmacaoDeEntrega = Nota.ConfirmacaoDeEntrega.Itens.FirstOrDefault(i => i.IdItemDeNota == Id);
+                        _itemDeConfirmacaoDeEntrega = Nota.ConfirmacaoDeEntrega.Itens.FirstOrDefault(i => i.IdItemDeNota == Id);
                     }
-                    return itemDeConfirmacaoDeEntrega;
+                    return _itemDeConfirmacaoDeEntrega;
                 }
             }
 
@@ -278,11 +291,11 @@ namespace Domain.Vendas
             {
                 get
                 {
-                    if (lote != null) return lote;
-                    if (idLote == null) return null;
-                    lote = repositorio.LotesDeEstoque.ConsultaLote(idLote.Value);
-                    lote.Repositorio = lote.Repositorio ?? repositorio;
-                    return lote;
+                    if (_lote != null) return _lote;
+                    if (_idLote == null) return null;
+                    _lote = repositorio.LotesDeEstoque.ConsultaLote(_idLote.Value);
+                    _lote.Repositorio = _lote.Repositorio ?? repositorio;
+                    return _lote;
                 }
             }
 

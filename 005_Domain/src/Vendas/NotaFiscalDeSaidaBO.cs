@@ -5,7 +5,6 @@ using Infra;
 using Constants;
 using Constants.VO;
 using Domain.Financeiro;
-using Domain.Contratos;
 using Domain.Estoques;
 using Domain.ContabilidadeGerencial;
 using Newtonsoft.Json;

@@ -20,6 +20,10 @@ namespace Domain.entity
         {
         }
 
+        // The setters raise their change notice under this name; outside the class the name
+        // still stands for the PropertyChanged event.
+        private new void PropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
+
         #endregion
 
         #region Fields
@@ -99,7 +103,6 @@ namespace Domain.entity
         /// </summary>
         [global::System.Data.Linq.Mapping.ColumnAttribute(IsPrimaryKey = true, IsDbGenerated = true)]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public override int Id
         {
             get
@@ -156,7 +159,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int IdAnoAgricola
         {
             get
@@ -182,7 +184,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public string Safra
         {
             get
@@ -210,7 +211,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int IdFazenda
         {
             get
@@ -236,7 +236,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int IdTalhao
         {
             get
@@ -262,7 +261,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int IdCentroDeCusto
         {
             get
@@ -290,7 +288,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public decimal Area
         {
             get
@@ -321,7 +318,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int OrdemDePlantio
         {
             get
@@ -347,7 +343,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public string TipoDeCultura
         {
             get
@@ -373,7 +368,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int IdCultura
         {
             get
@@ -399,7 +393,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute(CanBeNull = true)]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int? IdVariedade
         {
             get
@@ -428,7 +421,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int Populacao
         {
             get
@@ -454,7 +446,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int Pms
         {
             get
@@ -480,7 +471,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute(CanBeNull = true)]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int? Germinacao
         {
             get
@@ -506,7 +496,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public decimal CoeficienteDeAjuste
         {
             get
@@ -532,7 +521,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public decimal QuantidadeUnitariaDeSementes
         {
             get
@@ -558,7 +546,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public decimal QuantidadeTotalDeSementes
         {
             get
@@ -584,7 +571,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public decimal Produtividade
         {
             get
@@ -610,7 +596,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public int IdEmpresa
         {
             get
@@ -640,7 +625,6 @@ namespace Domain.entity
         /// </summary>
         [global::System.Data.Linq.Mapping.ColumnAttribute(DbType = "int")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public bool Situacao
         {
             get
@@ -667,7 +651,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public decimal PercentagemColhida
         {
             get
@@ -695,7 +678,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public System.Nullable<DateTime> DataDePlantioInicial
         {
             get
@@ -727,7 +709,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public System.Nullable<DateTime> DataDePlantioFinal
         {
             get
@@ -757,7 +738,6 @@ namespace Domain.entity
 
         [global::System.Data.Linq.Mapping.ColumnAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public System.Nullable<DateTime> DataMedia
         {
             get
@@ -825,7 +805,6 @@ namespace Domain.entity
         /// code that loads the entity.
         /// </summary>
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string CodigoDoTalhao
         {
             get
@@ -849,7 +828,6 @@ namespace Domain.entity
         }
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string NomeDoTalhao
         {
             get
@@ -871,7 +849,6 @@ namespace Domain.entity
         }
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string NomeDaFazenda
         {
             get
@@ -893,7 +870,6 @@ namespace Domain.entity
         }
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string NomeDaCultura
         {
             get
@@ -913,7 +889,6 @@ namespace Domain.entity
         }
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string NomeDaVariedade
         {
             get
@@ -932,7 +907,6 @@ namespace Domain.entity
             }
         }
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string UnidadeDeArea
         {
             get
@@ -953,7 +927,6 @@ namespace Domain.entity
         }
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string NomeDaEmpresa
         {
             get
@@ -971,7 +944,6 @@ namespace Domain.entity
         }
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public int IdUnidadeDeNegocio
         {
             get
@@ -989,7 +961,6 @@ namespace Domain.entity
         }
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public string NomeDaUnidadeDeNegocio
         {
             get
@@ -1008,7 +979,6 @@ namespace Domain.entity
 
 
         [DebuggerNonUserCode()]
-        [DebuggerStepThrough()]
         public int Producao
         {
             get

@@ -1,5 +1,3 @@
-using Context;
-using Infra.Data;
 using Infra.TypeExtension;
 using System;
 using System.Data.Linq.Mapping;

@@ -1,5 +1,3 @@
-using Context;
-using Infra.Data;
 using System;
 using System.CodeDom.Compiler;
 using System.Data.Linq;

@@ -1,5 +1,4 @@
 using System;
-using Infra.Attributes;
 using Infra.Type;
 using Infra;
 using System.Data.Linq.Mapping;

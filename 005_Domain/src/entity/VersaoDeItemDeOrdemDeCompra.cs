@@ -1,13 +1,3 @@
-using Context;
-using Domain.entity.Automation;
-using Domain.entity.Automation.Automators;
-using Domain.entity.Automation.PurchaseNegotiations;
-using Domain.entity.OrdemDeCompra;
-using Domain.entity.Organization;
-using Domain.entity.Warehouse;
-using Domain.policy;
-using Infra.Data;
-using Infra.Principal;
 using System;
 using System.CodeDom.Compiler;
 using System.ComponentModel;

@@ -7,7 +7,7 @@ namespace MobileDataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class LoginRequestMDTO
     {
-        public DateTime DatabaseName { get; set; }
+        public string DatabaseName { get; set; }
         public string DeviceName { get; set; }
         public string Password { get; set; }
         public string UserName { get; set; }

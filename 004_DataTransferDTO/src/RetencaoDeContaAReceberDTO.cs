@@ -1,0 +1,23 @@
+namespace DataTransfer.DTO
+{
+    public class RetencaoDeContaAReceberDTO
+    {
+        public int IdContaContabil
+        {
+            get;
+            set;
+        }
+
+        public string NomeDoDesconto
+        {
+            get;
+            set;
+        }
+
+        public decimal ValorDaRetencao
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class Campo : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class Change : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class ENTITY : global::Constants.PropsName { }
+}

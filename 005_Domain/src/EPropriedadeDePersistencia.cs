@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class EPropriedadeDePersistencia : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class EntityProperty : global::Constants.PropsName { }
+}

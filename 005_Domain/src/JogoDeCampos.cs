@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class JogoDeCampos : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class NomesBrirenixPropriedades : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class NomesDePropriedades : global::Constants.PropsName { }
+}

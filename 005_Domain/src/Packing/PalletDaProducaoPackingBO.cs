@@ -1,0 +1,18 @@
+using DataTransfer.DTO;
+
+namespace Domain.Packing
+{
+    /// <summary> A pallet of the packing production, made to a technical sheet. </summary>
+    public class PalletDaProducaoPackingBO : BasicBO
+    {
+        public int IdFichaTecnica { get; set; }
+        public int IdOrdemDeProducao { get; set; }
+        public int Caixas { get; set; }
+
+        public void Atualiza(PalletDaProducaoPackingDTO dto)
+        {
+            IdFichaTecnica = dto.IdFichaTecnica;
+            Caixas = dto.Caixas;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class Prop : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class PropertiesNames : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class Property : global::Constants.PropsName { }
+}

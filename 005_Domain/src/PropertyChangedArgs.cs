@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class PropertyChangedArgs : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class PropertyName : global::Constants.PropsName { }
+}

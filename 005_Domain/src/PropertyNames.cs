@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class PropertyNames : global::Constants.PropsName { }
+}

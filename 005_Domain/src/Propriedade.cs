@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class Propriedade : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class PropriedadeMonitorada : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class TipoPropriedade : global::Constants.PropsName { }
+}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class __p : global::Constants.PropsName { }
+}

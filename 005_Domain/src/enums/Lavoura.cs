@@ -1,0 +1,4 @@
+namespace Domain.enums
+{
+    public class Lavoura : global::Constants.PropsName { }
+}

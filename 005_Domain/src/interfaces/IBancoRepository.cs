@@ -1,0 +1,10 @@
+using Domain.Financeiro;
+
+namespace Domain.interfaces
+{
+    public interface IBancoRepository
+    {
+        BancoBO Consulta(int idBanco);
+        void CriaPool();
+    }
+}

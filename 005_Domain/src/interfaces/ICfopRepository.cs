@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Domain.ContabilidadeGerencial;
+
+namespace Domain.interfaces
+{
+    public interface ICfopRepository
+    {
+        CfopBO Consulta(int cfopEntrada);
+        List<CfopBO> ListaCfopsUtilizaveisEmNFSe();
+    }
+}

@@ -1,0 +1,10 @@
+using Domain.Financeiro;
+
+namespace Domain.interfaces
+{
+    public interface IConciliacaoDeSaldoRepository
+    {
+        void ExcluiConciliacao(int idConciliacao);
+        void SalvaConciliacao(ConciliacaoDeSaldoBO conciliacao);
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Domain.Vendas;
+
+namespace Domain.interfaces
+{
+    public interface IConfirmacaoDeEntregaRepository
+    {
+        ConfirmacaoDeEntregaBO ConsultaConfirmacao(int idConfirmacao);
+        ConfirmacaoDeEntregaBO ConsultaConfirmacaoDaNota(int id);
+        void ExcluiConfirmacao(int idConfirmacao);
+        List<ConfirmacaoDeEntregaBO> ListaConfirmacoesBrirenixNotas(IEnumerable<int> idsNotasFiscais);
+        void SalvaConfirmacao(ConfirmacaoDeEntregaBO confirmacao);
+    }
+}

@@ -1,0 +1,9 @@
+using Domain.Financeiro;
+
+namespace Domain.interfaces
+{
+    public interface IContratoDeMutuoRepository
+    {
+        ContratoDeMutuoBO ConsultaContrato(int idEmpresaDeOrigem, int idEmpresaDeDestino);
+    }
+}

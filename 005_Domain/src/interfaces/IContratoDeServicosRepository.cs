@@ -1,0 +1,10 @@
+using Domain.Servicos;
+
+namespace Domain.interfaces
+{
+    public interface IContratoDeServicosRepository
+    {
+        ContratoDeServicosBO ConsultaContrato(int idContrato);
+        void Exclui(int idContrato);
+    }
+}

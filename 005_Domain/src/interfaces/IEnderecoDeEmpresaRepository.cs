@@ -1,0 +1,9 @@
+using Domain.ContabilidadeGerencial;
+
+namespace Domain.interfaces
+{
+    public interface IEnderecoDeEmpresaRepository
+    {
+        EnderecoDeEmpresaBO ConsultaEndereco(int idEndereco);
+    }
+}

@@ -1,0 +1,10 @@
+using Domain.Packing;
+
+namespace Domain.interfaces
+{
+    public interface IExpedicaoPackingRepository
+    {
+        ExpedicaoPackingBO ConsultaExpedicao(int idExpedicao);
+        void SalvaExpedicao(ExpedicaoPackingBO expedicaoBO);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Domain.ContabilidadeGerencial;
+
+namespace Domain.interfaces
+{
+    public interface IExportacaoContabilRepository
+    {
+        void ExcluiExportacoes(IEnumerable<int> idsExportacoes);
+        void SalvaExportacao(ExportacaoContabilBO exportacao);
+    }
+}

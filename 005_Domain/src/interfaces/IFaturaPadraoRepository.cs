@@ -1,0 +1,9 @@
+using Domain.Vendas;
+
+namespace Domain.interfaces
+{
+    public interface IFaturaPadraoRepository
+    {
+        FaturaPadraoBO Consulta(int idFaturaPadrao);
+    }
+}

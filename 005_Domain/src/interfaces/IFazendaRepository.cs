@@ -1,0 +1,10 @@
+using Domain.PlanejamentoAgricola;
+
+namespace Domain.interfaces
+{
+    public interface IFazendaRepository
+    {
+        FazendaBO ConsultaFazenda(int idFazenda);
+        void CriaPool();
+    }
+}

@@ -1,0 +1,11 @@
+using Domain.Racoes;
+
+namespace Domain.interfaces
+{
+    public interface IInventarioDeRacoesEmGranjaRepository
+    {
+        InventarioDeRacoesEmGranjaBO Consulta(int idOrigem);
+        void Exclui(int idInventario);
+        void Salva(InventarioDeRacoesEmGranjaBO inventariosDeRacoesEmGranjaBO);
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using Domain.Obrigacoes;
+
+namespace Domain.interfaces
+{
+    public interface IObrigacaoRepository
+    {
+        ObrigacaoBO Consulta(int idObrigacao);
+        void Exclui(int idObrigacao);
+        List<ObrigacaoBO> ListaObrigacoesRecorrentesAtivas();
+    }
+}

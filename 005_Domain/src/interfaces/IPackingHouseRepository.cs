@@ -1,0 +1,9 @@
+using Domain.Packing;
+
+namespace Domain.interfaces
+{
+    public interface IPackingHouseRepository
+    {
+        PackingHouseBO ConsultaPackingHouse(int idPackingHouse);
+    }
+}

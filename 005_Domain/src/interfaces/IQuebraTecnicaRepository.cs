@@ -1,0 +1,9 @@
+using Domain.Estoques;
+
+namespace Domain.interfaces
+{
+    public interface IQuebraTecnicaRepository
+    {
+        void SalvaQuebraTecnica(QuebraTecnicaBO quebraTecnica);
+    }
+}

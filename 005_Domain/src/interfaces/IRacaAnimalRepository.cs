@@ -1,0 +1,9 @@
+using Domain.Pecuaria;
+
+namespace Domain.interfaces
+{
+    public interface IRacaAnimalRepository
+    {
+        RacaAnimalBO Consulta(int idRaca);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Domain.Frota;
+
+namespace Domain.interfaces
+{
+    public interface IRegraDeManutencaoRepository
+    {
+        RegraDeManutencaoBO Consulta(int idRegraDeManutencao);
+        void Exclui(IEnumerable<int> idsManutencoes);
+        List<RegraDeManutencaoBO> ListaRegrasAtivas();
+        void Salva(RegraDeManutencaoBO regraDeManutencao);
+    }
+}

@@ -1,0 +1,10 @@
+using Domain.Graos;
+
+namespace Domain.interfaces
+{
+    public interface IRomaneioDeEntradaRepository
+    {
+        RomaneioDeEntradaBO ConsultaRomaneio(int idRomaneio);
+        void SalvaRomaneio(RomaneioDeEntradaBO rom);
+    }
+}

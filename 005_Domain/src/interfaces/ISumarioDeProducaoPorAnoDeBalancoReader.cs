@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using DataTransfer.DTO;
+
+namespace Domain.interfaces
+{
+    public interface ISumarioDeProducaoPorAnoDeBalancoReader
+    {
+        List<SumarioDeProducaoPorAnoDeBalancoDTO> ListaSumarios(int idEmpresa, int idAnoAgricola, int idCultura);
+    }
+}

@@ -1,0 +1,10 @@
+using Domain.PlanejamentoAgricola;
+
+namespace Domain.interfaces
+{
+    public interface ITalhaoRepository
+    {
+        TalhaoBO ConsultaTalhao(int idTalhao);
+        void CriaPool();
+    }
+}

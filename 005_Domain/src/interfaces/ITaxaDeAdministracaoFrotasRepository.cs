@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Domain.Compras;
+using Domain.Servicos;
+
+namespace Domain.interfaces
+{
+    public interface ITaxaDeAdministracaoFrotasRepository
+    {
+        TaxaDeAdministracaoFrotasBO ConsultaTaxa(int idTaxa);
+        void IncluiTaxas(IEnumerable<TaxaDeAdministracaoFrotasBO> taxas);
+        List<TaxaDeAdministracaoFrotasBO> ListaTaxas(OrigemDeIxverencaoBO origem);
+    }
+}
