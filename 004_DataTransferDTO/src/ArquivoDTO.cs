@@ -25,5 +25,7 @@ namespace DataTransfer.DTO
         /// </summary>
         public string NomeEExtensao => string.IsNullOrEmpty(Extensao) ? Nome : Nome + (Extensao.StartsWith(".") ? "" : ".") + Extensao;
         public string NomeTipoDeDocumento { get; set; }
+        public string NumeroDoDocumentoDeOrigem { get; set; }
+        public int NumeroDoDocumentoDeOrigemAsInt => int.TryParse(NumeroDoDocumentoDeOrigem, out var numero) ? numero : 0;
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
-using DataAccess.Base;
 
 namespace DataAccess.Entity
 {

@@ -1,6 +1,5 @@
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
-using DataAccess.Base;
 
 namespace DataAccess.Entity
 {

@@ -5,7 +5,7 @@ namespace DataAccess.Reader
     using System.Collections.Generic;
     using System.Linq;
 
-    public class BateladasDeRacaoReader : BasicReader
+    public partial class BateladasDeRacaoReader : BasicReader
     {
         readonly Domain.interfaces.IRepositorio repositorio = new Context.Repositorio();
 

@@ -1,8 +1,6 @@
 using System.Data;
 using System.Linq;
-using DataAccess.Entity.Summaries;
 using System.ComponentModel;
-using DataTransfer.Constants;
 using DataTransfer.DTO;
 using MySql.Data.MySqlClient;
 using Domain.interfaces;

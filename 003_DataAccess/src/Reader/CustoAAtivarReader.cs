@@ -1,4 +1,3 @@
-using DataAccess.Entity.Summaries;
 using DataTransfer.DTO;
 using Domain.interfaces;
 using MySql.Data.MySqlClient;
@@ -8,7 +7,7 @@ namespace DataAccess.Reader
     /// <summary>
     /// Declares no members here; everything it exposes comes from BasicReader.
     /// </summary>
-    public class CustoAAtivarReader : BasicReader, ICustoAAtivarReader
+    public partial class CustoAAtivarReader : BasicReader, ICustoAAtivarReader
     {
     }
 }

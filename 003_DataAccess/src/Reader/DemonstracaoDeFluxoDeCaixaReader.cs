@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DataTransfer.DataTableCriteria;
 using DataTransfer.DTO;
-using DataTransfer.Search;
 
 namespace DataAccess.Reader
 {

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace DataAccess.Reader {
-  public class DemonstrativoDeResultadoAnualReader : BasicReader {
+  public partial class DemonstrativoDeResultadoAnualReader : BasicReader {
     /// <summary>
     /// The VERTICAL system parameter is read once and cached in isVerticalServicos for the lifetime
     /// of this reader.
@@ -160,16 +160,16 @@ namespace DataAccess.Reader {
         // The dimensional query is used only when a project or cost-center filter is given.
         bool naoHaFiltrosDimensionais = !filtro.IdsProjetos.Any() && !filtro.IdsCentrosDeCusto.Any();
         if (naoHaFiltrosDimensionais)
-          return repositorio.LancamentosContabeisPeriodicos.ConsultaPartidasDebitoOuCredito(filtro.IdAnoAgricola, filtro.IdsEmpresas, filtro.IdsUnidadesDeNegocio, filtro.IncluirLancamentosSemUnidadeDefinida, filtro.IdCenario, filtro.DataInicial, filtro.DataFinal, filtro.IncluirLancamentosDeFechamento, filtro.IncluirLancamentosTransitorios);
+          return ConsultaPartidasDebitoOuCredito(filtro.IdAnoAgricola, filtro.IdsEmpresas, filtro.IdsUnidadesDeNegocio, filtro.IncluirLancamentosSemUnidadeDefinida, filtro.IdCenario, filtro.DataInicial, filtro.DataFinal, filtro.IncluirLancamentosDeFechamento, filtro.IncluirLancamentosTransitorios);
         else
-          return repositorio.LancamentosContabeisPeriodicos.ConsultaPartidasDebitoOuCreditoComFiltroDimensional(filtro.IdAnoAgricola, filtro.IdsEmpresas, filtro.IdsUnidadesDeNegocio, filtro.IncluirLancamentosSemUnidadeDefinida, filtro.IdCenario, filtro.DataInicial, filtro.DataFinal, filtro.IdsProjetos, filtro.IdsCentrosDeCusto, filtro.ApenasDemaisProjetos, filtro.ApenasDemaisCentrosDeCusto, filtro.IncluirLancamentosDeFechamento, filtro.IncluirLancamentosTransitorios);
+          return ConsultaPartidasDebitoOuCreditoComFiltroDimensional(filtro.IdAnoAgricola, filtro.IdsEmpresas, filtro.IdsUnidadesDeNegocio, filtro.IncluirLancamentosSemUnidadeDefinida, filtro.IdCenario, filtro.DataInicial, filtro.DataFinal, filtro.IdsProjetos, filtro.IdsCentrosDeCusto, filtro.ApenasDemaisProjetos, filtro.ApenasDemaisCentrosDeCusto, filtro.IncluirLancamentosDeFechamento, filtro.IncluirLancamentosTransitorios);
       }
       ILookup<int, Fatura> listaFaturas() {
         List<int> idsFaturas = partidas
           .Where(r => r.IdFatura.HasValue)
           .Select(r => r.IdFatura.Value)
           .ToList();
-        List<Fatura> faturas = repositorio.Faturas.ListaFaturasDoFinanceiro(idsFaturas);
+        List<Fatura> faturas = ListaFaturasDoFinanceiro(idsFaturas);
         return faturas.ToLookup(c => c.IdFatura);
       }
       void Converte(ILookup<int, Fatura> faturas) {

@@ -2,9 +2,7 @@ using System;
 using DataTransfer.DTO;
 using Domain.interfaces;
 using DataAccess.Context;
-using Domain.Industria;
 using Domain.Racoes;
-using Domain.Requisicoes;
 
 namespace DataAccess.Reader
 { 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DataAccess.Entity;
-using DataAccess.Entity.Summaries;
 using DataTransfer.DTO;
 using MySql.Data.MySqlClient;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DataAccess.Entity;
 using DataTransfer.DTO;
-using Domain.Requisicoes;
-using Domain.Estoque;
 using DataAccess.Repository;
 
 namespace DataAccess.Reader

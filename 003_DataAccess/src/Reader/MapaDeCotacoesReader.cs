@@ -1,4 +1,3 @@
-using Constants.Enum;
 using DataAccess.Entity;
 using DataAccess.Repository;
 using DataTransfer.DTO;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DataTransfer.Utils;
 using DataTransfer;
 using DataTransfer.DTO;
 using DataAccess.Entity;

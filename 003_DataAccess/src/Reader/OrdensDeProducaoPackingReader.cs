@@ -5,7 +5,6 @@ using DataAccess.Context;
 using Domain.interfaces;
 using System.Management.Instrumentation;
 using DataTransfer.DTO;
-using DataTransfer.DTO.Vendas;
 
 namespace DataAccess.Reader
 {

@@ -6,6 +6,12 @@ using DataTransfer.DTO;
 using Domain.interfaces;
 using DataAccess.Context;
 using static DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO;
+using AnoAgricolaDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.AnoAgricolaDTO;
+using CulturaDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.CulturaDTO;
+using LavouraDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.LavouraDTO;
+using VariedadeDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.VariedadeDTO;
+using ItemDeEstoqueDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.ItemDeEstoqueDTO;
+using UnidadeDeMedidaDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.UnidadeDeMedidaDTO;
 
 namespace DataAccess.Reader
 {

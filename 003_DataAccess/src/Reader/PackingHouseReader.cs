@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Data.Linq.SqlClient;
 using System.Linq;
 using DataAccess.Entity;
-using DataAccess.Entity.Summaries;
-using DataTransfer.Constants;
 using DataTransfer.DTO;
 using MySql.Data.MySqlClient;
 

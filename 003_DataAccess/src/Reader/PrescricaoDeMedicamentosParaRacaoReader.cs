@@ -1,11 +1,9 @@
 using DataAccess.Context;
 using DataAccess.Entity;
 using DataTransfer.DTO;
-using Domain.ExtensionMethods;
 using Domain.Racoes;
 using Domain.interfaces;
 using Infra;
-using Infra.Constants;
 using System;
 using System.Collections.Generic;
 using System.Data.Linq.SqlClient;

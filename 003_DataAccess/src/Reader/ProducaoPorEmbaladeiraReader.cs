@@ -3,7 +3,6 @@ using DataAccess.Entity;
 using DataTransfer.DTO;
 
 using Domain.interfaces;
-using Domain.Industria;
 
 namespace DataAccess.Reader
 { 

@@ -1,14 +1,10 @@
 using Domain.interfaces;
 using DataAccess.Context;
 using DataAccess.Entity;
-using DataTransfer.Criteria;
 using DataTransfer.DTO;
-using Domain.Agricolas;
 using Domain.Compras;
-using Domain.Requisicoes;
 using System.Management.Instrumentation;
 using Constants;
-using Domain.Sistema;
 
 namespace DataAccess.Reader
 {

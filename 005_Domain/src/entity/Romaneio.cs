@@ -46,6 +46,7 @@ namespace Domain.entity
         private BindingList<DescontoEmRomaneio> _descontosNaOrigem;
         private BindingList<DescontoEmRomaneio> _descontosNoDestino;
         private List<LancamentoContabilDTO.Partida> _debitosDoFrete;
+        private int? _idAutorizacaoDePagamentoDoFrete;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -343,6 +344,19 @@ namespace Domain.entity
                     return;
                 _valorLiquidoFrete = value;
                 OnPropertyChanged(nameof(ValorLiquidoFrete));
+            }
+        }
+
+        [Column]
+        public int? IdAutorizacaoDePagamentoDoFrete
+        {
+            get => _idAutorizacaoDePagamentoDoFrete;
+            set
+            {
+                if (_idAutorizacaoDePagamentoDoFrete == value)
+                    return;
+                _idAutorizacaoDePagamentoDoFrete = value;
+                OnPropertyChanged(nameof(IdAutorizacaoDePagamentoDoFrete));
             }
         }
 

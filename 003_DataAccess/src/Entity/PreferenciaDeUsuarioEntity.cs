@@ -1,0 +1,109 @@
+using Domain.entity;
+using System.Data.Linq.Mapping;
+using System.Diagnostics;
+
+namespace DataAccess.Entity
+{
+    /// <summary>
+    /// Maps the PreferenciaDeUsuario table. Setters raise the change only when the value differs.
+    /// </summary>
+    [Table(Name = "PreferenciaDeUsuario")]
+    public class PreferenciaDeUsuarioEntity : BasicEntity
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _id;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private byte[] _timeStamp;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idUsuario;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _nomeDaVariavel;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _valorDaVariavel;
+
+        [Column(IsPrimaryKey = true, IsDbGenerated = true)]
+        public override int Id
+        {
+            get
+            {
+                return this._id;
+            }
+            set
+            {
+                if (this._id != value)
+                {
+                    this._id = value;
+                    this.SendPropertyChanged("Id");
+                }
+            }
+        }
+
+        [Column(IsVersion = true)]
+        public override byte[] TimeStamp
+        {
+            get
+            {
+                return this._timeStamp;
+            }
+            set
+            {
+                if (!object.Equals(this._timeStamp, value))
+                {
+                    this._timeStamp = value;
+                    this.SendPropertyChanged("TimeStamp");
+                }
+            }
+        }
+
+        [Column]
+        public int IdUsuario
+        {
+            get
+            {
+                return this._idUsuario;
+            }
+            set
+            {
+                if (this._idUsuario != value)
+                {
+                    this._idUsuario = value;
+                    this.SendPropertyChanged("IdUsuario");
+                }
+            }
+        }
+
+        [Column(CanBeNull = false)]
+        public string NomeDaVariavel
+        {
+            get
+            {
+                return this._nomeDaVariavel;
+            }
+            set
+            {
+                if (this._nomeDaVariavel != value)
+                {
+                    this._nomeDaVariavel = value;
+                    this.SendPropertyChanged("NomeDaVariavel");
+                }
+            }
+        }
+
+        [Column]
+        public string ValorDaVariavel
+        {
+            get
+            {
+                return this._valorDaVariavel;
+            }
+            set
+            {
+                if (this._valorDaVariavel != value)
+                {
+                    this._valorDaVariavel = value;
+                    this.SendPropertyChanged("ValorDaVariavel");
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,109 @@
+using Domain.entity;
+using System.Data.Linq.Mapping;
+using System.Diagnostics;
+
+namespace DataAccess.Entity
+{
+    /// <summary>
+    /// Maps the RequisicaoDeCompra table. Setters raise the change only when the value differs.
+    /// </summary>
+    [Table(Name = "RequisicaoDeCompra")]
+    public class RequisicaoDeCompraEntity : BasicEntity
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _id;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private byte[] _timeStamp;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTime _data;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idEmpresa;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _nomeDoSolicitante;
+
+        [Column(IsPrimaryKey = true, IsDbGenerated = true)]
+        public override int Id
+        {
+            get
+            {
+                return this._id;
+            }
+            set
+            {
+                if (this._id != value)
+                {
+                    this._id = value;
+                    this.SendPropertyChanged("Id");
+                }
+            }
+        }
+
+        [Column(IsVersion = true)]
+        public override byte[] TimeStamp
+        {
+            get
+            {
+                return this._timeStamp;
+            }
+            set
+            {
+                if (!object.Equals(this._timeStamp, value))
+                {
+                    this._timeStamp = value;
+                    this.SendPropertyChanged("TimeStamp");
+                }
+            }
+        }
+
+        [Column]
+        public System.DateTime Data
+        {
+            get
+            {
+                return this._data;
+            }
+            set
+            {
+                if (this._data != value)
+                {
+                    this._data = value;
+                    this.SendPropertyChanged("Data");
+                }
+            }
+        }
+
+        [Column]
+        public int IdEmpresa
+        {
+            get
+            {
+                return this._idEmpresa;
+            }
+            set
+            {
+                if (this._idEmpresa != value)
+                {
+                    this._idEmpresa = value;
+                    this.SendPropertyChanged("IdEmpresa");
+                }
+            }
+        }
+
+        [Column]
+        public string NomeDoSolicitante
+        {
+            get
+            {
+                return this._nomeDoSolicitante;
+            }
+            set
+            {
+                if (this._nomeDoSolicitante != value)
+                {
+                    this._nomeDoSolicitante = value;
+                    this.SendPropertyChanged("NomeDoSolicitante");
+                }
+            }
+        }
+    }
+}

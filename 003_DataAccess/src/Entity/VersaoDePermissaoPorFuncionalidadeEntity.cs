@@ -1,0 +1,90 @@
+using Domain.entity;
+using System.Data.Linq.Mapping;
+using System.Diagnostics;
+
+namespace DataAccess.Entity
+{
+    /// <summary>
+    /// Maps the VersaoDePermissaoPorFuncionalidade table. Setters raise the change only when the value differs.
+    /// </summary>
+    [Table(Name = "VersaoDePermissaoPorFuncionalidade")]
+    public class VersaoDePermissaoPorFuncionalidadeEntity : BasicEntity
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _id;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private byte[] _timeStamp;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTime _dataEHora;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<int> _idUsuario;
+
+        [Column(IsPrimaryKey = true, IsDbGenerated = true)]
+        public override int Id
+        {
+            get
+            {
+                return this._id;
+            }
+            set
+            {
+                if (this._id != value)
+                {
+                    this._id = value;
+                    this.SendPropertyChanged("Id");
+                }
+            }
+        }
+
+        [Column(IsVersion = true)]
+        public override byte[] TimeStamp
+        {
+            get
+            {
+                return this._timeStamp;
+            }
+            set
+            {
+                if (!object.Equals(this._timeStamp, value))
+                {
+                    this._timeStamp = value;
+                    this.SendPropertyChanged("TimeStamp");
+                }
+            }
+        }
+
+        [Column]
+        public System.DateTime DataEHora
+        {
+            get
+            {
+                return this._dataEHora;
+            }
+            set
+            {
+                if (this._dataEHora != value)
+                {
+                    this._dataEHora = value;
+                    this.SendPropertyChanged("DataEHora");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<int> IdUsuario
+        {
+            get
+            {
+                return this._idUsuario;
+            }
+            set
+            {
+                if (this._idUsuario != value)
+                {
+                    this._idUsuario = value;
+                    this.SendPropertyChanged("IdUsuario");
+                }
+            }
+        }
+    }
+}
