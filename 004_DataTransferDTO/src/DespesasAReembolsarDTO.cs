@@ -7,5 +7,6 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class DespesasAReembolsarDTO
     {
+        public List<DespesasAReembolsarPorFaturaDTO.Lancamento> Lancamentos { get; set; }
     }
 }

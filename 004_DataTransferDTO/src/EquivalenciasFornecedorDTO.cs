@@ -7,6 +7,8 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class EquivalenciasFornecedorDTO
     {
+        public List<Item> Itens { get; set; }
+
         [AddINotifyPropertyChangedInterface]
         public class Item
         {

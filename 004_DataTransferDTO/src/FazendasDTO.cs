@@ -7,6 +7,8 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FazendasDTO
     {
+        public List<FazendaDTO> Fazendas { get; set; }
+
         [AddINotifyPropertyChangedInterface]
         public class FazendaDTO
         {

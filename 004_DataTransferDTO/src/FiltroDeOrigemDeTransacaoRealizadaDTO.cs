@@ -7,5 +7,7 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroDeOrigemDeTransacaoRealizadaDTO
     {
+        public string Tela { get; set; }
+        public int IdOrigem { get; set; }
     }
 }

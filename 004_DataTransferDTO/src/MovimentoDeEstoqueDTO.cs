@@ -36,6 +36,6 @@ namespace DataTransfer.DTO
         public string Origem { get; set; }
         public decimal Quantidade { get; set; }
         public byte[] TimeStamp { get; set; }
-        public decimal? Valor { get; set; }
+        public decimal Valor { get; set; }
     }
 }

@@ -56,5 +56,14 @@ namespace Infra.TypeExtension
         /// 29/02/2024.
         /// </summary>
         public static DateTime UltimoDiaDoMes(this int mes, int ano) => MyDate.UltimoDiaDoMes(mes, ano);
+
+        /// <summary>
+        /// Whether the day of this date falls within the days of inicio and termino, both
+        /// included; a missing bound leaves that side open.
+        /// </summary>
+        public static bool Between(this DateTime data, DateTime? inicio, DateTime? termino)
+        {
+            return (inicio == null || data.Date >= inicio.Value.Date) && (termino == null || data.Date <= termino.Value.Date);
+        }
     }
 }

@@ -13,5 +13,14 @@ namespace Infra.TypeExtension
         {
             return Convert.ToDecimal(valor, CultureInfo.CurrentCulture);
         }
+
+        /// <summary>
+        /// Cuts the value to the given number of decimals without rounding: 1.239 gives 1.23.
+        /// </summary>
+        public static decimal Truncate(this decimal valor, int casas)
+        {
+            var fator = (decimal)Math.Pow(10, casas);
+            return Math.Truncate(valor * fator) / fator;
+        }
     }
 }

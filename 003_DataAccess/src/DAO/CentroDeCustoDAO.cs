@@ -30,6 +30,14 @@ namespace DataAccess.DAO
             return db.GetTable<CentroDeCusto>().Where(c => idsCentros.Contains(c.Id)).OrderBy(c => c.Nome).ToList();
         }
 
+        /// <summary>
+        /// The active cost centres, the inactive ones, or both, by name.
+        /// </summary>
+        public List<CentroDeCusto> Lista(bool ativos, bool inativos)
+        {
+            return WorkingUnit.GetDb().GetTable<CentroDeCusto>().Where(c => (ativos && c.Ativo) || (inativos && !c.Ativo)).OrderBy(c => c.Nome).ToList();
+        }
+
         public CentroDeCusto Salva(CentroDeCusto centroDeCusto)
         {
             var db = WorkingUnit.GetDb();

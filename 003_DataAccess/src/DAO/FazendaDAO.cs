@@ -1,4 +1,5 @@
 using DataAccess.Context;
+using DataTransfer.Proxy;
 using Domain.entity;
 using System;
 using System.Collections.Generic;
@@ -29,9 +30,9 @@ namespace DataAccess.DAO
         /// <summary>
         /// Ativa is stored as 1 for active farms.
         /// </summary>
-        public List<Fazenda> ListaFazendasAtivas()
+        public List<FazendaProxy> ListaFazendasAtivas()
         {
-            return WorkingUnit.GetDb().GetTable<Fazenda>().Where(f => f.Ativa == 1).OrderBy(f => f.Nome).ToList();
+            return WorkingUnit.GetDb().GetTable<Fazenda>().Where(f => f.Ativa == 1).OrderBy(f => f.Nome).Select(f => new FazendaProxy { Id = f.Id, Nome = f.Nome }).ToList();
         }
 
         /// <summary>

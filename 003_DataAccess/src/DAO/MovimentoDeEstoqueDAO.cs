@@ -57,5 +57,25 @@ namespace DataAccess.DAO
             Remove(db, movimento);
             db.SubmitChanges();
         }
+
+        /// <summary>
+        /// Writes all the movements in one submit.
+        /// </summary>
+        public void Salva(List<MovimentoDeEstoque> movimentos)
+        {
+            var db = WorkingUnit.GetDb();
+            foreach (var movimento in movimentos) Grava(db, movimento);
+            db.SubmitChanges();
+        }
+
+        /// <summary>
+        /// Deletes all the movements in one submit.
+        /// </summary>
+        public void Exclui(List<MovimentoDeEstoque> movimentos)
+        {
+            var db = WorkingUnit.GetDb();
+            foreach (var movimento in movimentos) Remove(db, movimento);
+            db.SubmitChanges();
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace DataAccess.Entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _idAnoAgricola;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private System.Nullable<System.DateTime> _dataReferencia;
+        private System.DateTime _dataReferencia;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private System.Nullable<System.DateTime> _dataReferenciaOriginal;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -37,7 +37,7 @@ namespace DataAccess.Entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private System.Nullable<decimal> _quantidadeTotal;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private System.Nullable<decimal> _valor;
+        private decimal _valor;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -108,7 +108,7 @@ namespace DataAccess.Entity
         }
 
         [Column]
-        public System.Nullable<System.DateTime> DataReferencia
+        public System.DateTime DataReferencia
         {
             get
             {
@@ -261,7 +261,7 @@ namespace DataAccess.Entity
         }
 
         [Column]
-        public System.Nullable<decimal> Valor
+        public decimal Valor
         {
             get
             {

@@ -46,7 +46,9 @@ namespace DataAccess.Reader
                              UsuarioSolicitante = new AprovacoesDTO.UsuarioDTO { Id = solicitante.Id, Nome = solicitante.Nome },
                              UsuarioAvaliador = avaliador == null ? null : new AprovacoesDTO.UsuarioDTO { Id = avaliador.Id, Nome = avaliador.Nome }
                          }).ToList();
-            return new AprovacoesDTO { Aprovacoes = lista };
+            var dto = new AprovacoesDTO { Aprovacoes = lista };
+            dto.Normaliza();
+            return dto;
         }
     }
 }

@@ -17,6 +17,8 @@ namespace DataAccess.Reader
             get
             {
                 return from arquivo in Db.GetTable<ArquivoEntity>()
+                       join tipo in Db.GetTable<TipoDeDocumento>() on arquivo.IdTipoDeDocumento equals tipo.Id into tipos
+                       from tipo in tipos.DefaultIfEmpty()
                        select new ArquivoDTO
                        {
                            Id = arquivo.Id,
@@ -24,6 +26,7 @@ namespace DataAccess.Reader
                            Nome = arquivo.Nome,
                            IdPasta = arquivo.IdPasta,
                            IdTipoDeDocumento = arquivo.IdTipoDeDocumento,
+                           NomeTipoDeDocumento = tipo.Tipo,
                            Tamanho = arquivo.Tamanho,
                            IdUsuario = arquivo.IdUsuario,
                            ArquivadoEm = arquivo.ArquivadoEm,
@@ -54,17 +57,18 @@ namespace DataAccess.Reader
 
         /// <summary>
         /// The files of the folder; with isAplicarFiltros, only those of the given extensions and
-        /// document types.
+        /// document types. An empty or null list does not filter on its field, as the page's filter
+        /// boxes show it (all checked).
         /// </summary>
         public List<ArquivoDTO> ListaArquivos(int idPasta, bool isAplicarFiltros, IEnumerable<string> extensoes, IEnumerable<int> idsTipos)
         {
             var query = QueryArquivos.Where(a => a.IdPasta == idPasta);
-            if (isAplicarFiltros)
-            {
-                var listaDeExtensoes = (extensoes ?? Enumerable.Empty<string>()).ToList();
-                var listaDeTipos = (idsTipos ?? Enumerable.Empty<int>()).ToList();
-                query = query.Where(a => listaDeExtensoes.Contains(a.Extensao) && listaDeTipos.Contains(a.IdTipoDeDocumento));
-            }
+            var listaDeExtensoes = (extensoes ?? Enumerable.Empty<string>()).ToList();
+            var listaDeTipos = (idsTipos ?? Enumerable.Empty<int>()).ToList();
+            if (isAplicarFiltros && listaDeExtensoes.Any())
+                query = query.Where(a => listaDeExtensoes.Contains(a.Extensao));
+            if (isAplicarFiltros && listaDeTipos.Any())
+                query = query.Where(a => listaDeTipos.Contains(a.IdTipoDeDocumento));
             return query.OrderBy(a => a.Nome).ToList();
         }
 

@@ -56,7 +56,7 @@ namespace DataAccess.Reader {
                IdVinculo = partida.IdVinculo,
                IdCentroDeCusto = partida.IdCentroDeCusto,
                Partida = new Partida {
-                 DataReferencia = lancamento.DataReferencia.Value,
+                 DataReferencia = lancamento.DataReferencia,
                  IdConta = partida.IdContaContabil,
                  IdFatura = partida.TipoDeVinculo == "Fatura" ? partida.IdVinculo : null,
                  Origem = lancamento.Origem,

@@ -12,6 +12,14 @@ using LavouraDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.LavouraDTO;
 using VariedadeDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.VariedadeDTO;
 using ItemDeEstoqueDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.ItemDeEstoqueDTO;
 using UnidadeDeMedidaDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.UnidadeDeMedidaDTO;
+using CoordenadorDeCampoDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.CoordenadorDeCampoDTO;
+using FaseDeCulturaDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.FaseDeCulturaDTO;
+using FazendaDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.FazendaDTO;
+using OperacaoDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.OperacaoDTO;
+using OrdemDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.OrdemDTO;
+using ResponsavelTecnicoDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.ResponsavelTecnicoDTO;
+using TalhaoDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.TalhaoDTO;
+using VerificacoesDTO = DataTransfer.DTO.OrdensDeServicosDeDefensivosDTO.VerificacoesDTO;
 
 namespace DataAccess.Reader
 {

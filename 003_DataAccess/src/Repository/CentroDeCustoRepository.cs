@@ -69,6 +69,14 @@ namespace DataAccess.Repository
             return id.HasValue ? QueryCentros.FirstOrDefault(c => c.Id == id.Value) : null;
         }
 
+        /// <summary>
+        /// Every cost centre, by name.
+        /// </summary>
+        public List<CentroDeCustoBO> Lista()
+        {
+            return QueryCentros.OrderBy(c => c.Nome).ToList();
+        }
+
         public List<CentroDeCustoBO> Lista(IEnumerable<int> idsCentrosDeCustos)
         {
             var ids = idsCentrosDeCustos.ToList();

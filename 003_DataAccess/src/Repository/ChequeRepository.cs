@@ -9,7 +9,7 @@ namespace DataAccess.Repository
 {
     public class ChequeRepository : RepositoryBase, IChequeRepository
     {
-        public List<ChequeBO> Consulta(int idCheque)
+        public ChequeBO Consulta(int idCheque)
         {
             throw new NotImplementedException();
         }
@@ -22,6 +22,11 @@ namespace DataAccess.Repository
         public List<int> ListaNumeros(int idContaCorrente)
         {
             throw new NotImplementedException();
+        }
+
+        public void Salva(ChequeBO cheque)
+        {
+            Salva(new[] { cheque });
         }
 
         public void Salva(IEnumerable<ChequeBO> cheques)

@@ -34,24 +34,14 @@ namespace DataAccess.Repository
         {
             get
             {
-                var pagamentos = from pagamento in Db.GetTable<PagamentoDeTitulo>()
-                                 group pagamento by pagamento.IdContaAPagar into g
-                                 select new
-                                 {
-                                     IdContaAPagar = g.Key,
-                                     ValorDosJuros = g.Sum(p => p.ValorDosJuros),
-                                     ValorDaMulta = g.Sum(p => p.ValorDaMulta),
-                                     ValorDeOutrosAcrescimos = g.Sum(p => p.ValorDeOutrosAcrescimos),
-                                     ValorDosDescontos = g.Sum(p => p.ValorDosDescontos)
-                                 };
-
+                // Correlated sums rather than a left join on a grouped query: LINQ to SQL writes
+                // the latter as OUTER APPLY, which MariaDB does not take.
                 return from e in Db.GetTable<ContaAPagar>()
-                       join pago in pagamentos on e.Id equals pago.IdContaAPagar into pagos
-                       from pago in pagos.DefaultIfEmpty()
-                       let juros = (decimal?)pago.ValorDosJuros ?? 0
-                       let multa = (decimal?)pago.ValorDaMulta ?? 0
-                       let acrescimos = (decimal?)pago.ValorDeOutrosAcrescimos ?? 0
-                       let descontos = (decimal?)pago.ValorDosDescontos ?? 0
+                       let pagos = Db.GetTable<PagamentoDeTitulo>().Where(p => p.IdContaAPagar == e.Id)
+                       let juros = pagos.Sum(p => (decimal?)p.ValorDosJuros) ?? 0
+                       let multa = pagos.Sum(p => (decimal?)p.ValorDaMulta) ?? 0
+                       let acrescimos = pagos.Sum(p => (decimal?)p.ValorDeOutrosAcrescimos) ?? 0
+                       let descontos = pagos.Sum(p => (decimal?)p.ValorDosDescontos) ?? 0
                        select new ContaAPagarBO
                        {
                            Id = e.Id,
@@ -221,9 +211,10 @@ namespace DataAccess.Repository
         /// </summary>
         public List<ContaAPagarBO> ListaContasAPagarComCambioEmAberto(int idMoeda)
         {
+            var idEmAberto = Constants.VO.SituacaoDeCambioVO.EmAberto.Id;
             var idsEmAberto = Db.GetTable<DocumentoEmMoedaEstrangeiraEntity>()
-                .Where(d => d.TipoDeDocumento == "Conta a Pagar" && d.IdMoeda == idMoeda && d.IdSituacaoDoCambio == Constants.VO.SituacaoDeCambioVO.EmAberto.Id)
-                .Select(d => d.IdDocumento);
+                .Where(d => d.TipoDeDocumento == "Conta a Pagar" && d.IdMoeda == idMoeda && d.IdSituacaoDoCambio == idEmAberto)
+                .Select(d => d.IdDocumento).ToList();
             return Query.Where(c => c.IdMoeda == idMoeda && idsEmAberto.Contains(c.Id)).ToList();
         }
 

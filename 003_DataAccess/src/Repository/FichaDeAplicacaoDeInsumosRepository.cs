@@ -29,6 +29,21 @@ namespace DataAccess.Repository
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Books the entries of each sheet (its stock exits by crop) and writes them at once.
+        /// </summary>
+        public void Contabiliza(IEnumerable<FichaDeAplicacaoDeInsumosBO> fichas)
+        {
+            var repositorio = new DataAccess.Context.Repositorio();
+            var lancamentos = new LancamentoContabilRepository();
+            foreach (var ficha in fichas)
+            {
+                ficha.Repositorio = ficha.Repositorio ?? repositorio;
+                lancamentos.Salva(ficha.Contabiliza());
+            }
+            Db.SubmitChanges();
+        }
+
         public void SalvaFicha(FichaDeAplicacaoDeInsumosBO ficha)
         {
             throw new NotImplementedException();

@@ -39,6 +39,23 @@ namespace DataAccess.Repository
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Writes the recalculated values of the card's lines to their stock movements: an exit
+        /// takes ValorSaida, an entry ValorEntrada, and both the line's average cost.
+        /// </summary>
+        public void SalvaFicha(Domain.dto.FichaDeEstoqueDTO ficha)
+        {
+            var table = Db.GetTable<Domain.entity.MovimentoDeEstoque>();
+            foreach (var detalhe in ficha.Detalhes.Where(d => d.Movimento != null))
+            {
+                var movimento = detalhe.Movimento;
+                if (movimento.Id != 0 && table.GetOriginalEntityState(movimento) == null) table.Attach(movimento);
+                movimento.Valor = (movimento.Natureza == "SAIDA" ? detalhe.ValorSaida : detalhe.ValorEntrada).GetValueOrDefault();
+                movimento.CustoMedio = detalhe.CustoMedio.GetValueOrDefault();
+            }
+            Db.SubmitChanges();
+        }
+
         public void SalvaFichas(IEnumerable<FichaDeEstoqueBO> fichas)
         {
             throw new NotImplementedException();

@@ -9,6 +9,14 @@ namespace DataAccess.Repository
 {
     public class FolhaDePagamentoRepository : RepositoryBase, IFolhaDePagamentoRepository
     {
+        /// <summary>
+        /// The payroll commitments settled by the account payable.
+        /// </summary>
+        public List<CompromissoDeFolhaDePagamentoEntity> ListaCompromissos(Domain.entity.ContaAPagar titulo)
+        {
+            return Db.GetTable<CompromissoDeFolhaDePagamentoEntity>().Where(c => c.IdContaAPagar == titulo.Id).ToList();
+        }
+
         public FolhaDePagamentoBO ConsultaFolha(int idFolha)
         {
             throw new NotImplementedException();

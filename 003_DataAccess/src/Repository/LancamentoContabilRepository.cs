@@ -288,8 +288,14 @@ namespace DataAccess.Repository
                 })
                 .ToLookup(p => p.IdLancamento);
 
+            // The lines are added through the entry, so they reach accounts, cost centres and the
+            // like through its repository.
+            var repositorio = new DataAccess.Context.Repositorio();
             foreach (var lancamento in lancamentos)
-                lancamento.Partidas = partidas[lancamento.Id].ToList();
+            {
+                lancamento.Repositorio = lancamento.Repositorio ?? repositorio;
+                lancamento.AdicionaPartidas(partidas[lancamento.Id]);
+            }
             return lancamentos;
         }
 
@@ -297,7 +303,7 @@ namespace DataAccess.Repository
         {
             entity.IdEmpresa = bo.IdEmpresa;
             entity.IdAnoAgricola = bo.IdAnoAgricola;
-            entity.DataReferencia = bo.DataReferencia;
+            entity.DataReferencia = bo.DataReferencia.GetValueOrDefault();
             entity.DataReferenciaOriginal = bo.DataReferenciaOriginal;
             entity.Historico = bo.Historico;
             entity.NumeroDocumento = bo.NumeroDocumento;
@@ -306,7 +312,7 @@ namespace DataAccess.Repository
             entity.IsPrevisao = bo.IsPrevisao;
             entity.IsTransferenciaDeSaldo = bo.IsTransferenciaDeSaldo;
             entity.QuantidadeTotal = bo.QuantidadeTotal;
-            entity.Valor = bo.Valor;
+            entity.Valor = bo.Valor.GetValueOrDefault();
             Copia(bo.TimeStamp, entity.TimeStamp);
         }
 

@@ -204,6 +204,45 @@ namespace DataAccess.Repository
             Valida(new[] { novoMov });
         }
 
+        /// <summary>
+        /// Refuses a change to the movements given (saved or deleted just before) that leaves the
+        /// balance of their local, item and batch below zero at the end of any day from the
+        /// earliest of their dates on.
+        /// </summary>
+        public void Valida(IEnumerable<MovimentoDeEstoqueDTO> movimentosAlterados)
+        {
+            var grupos = movimentosAlterados.GroupBy(m => new { m.IdLocal, m.IdItem, IdLote = m.Lote == null ? (int?)null : m.Lote.Id });
+            foreach (var grupo in grupos)
+            {
+                var inicio = grupo.Min(m => (m.DataReferencia ?? m.DataEHora).Date);
+                var doGrupo = Db.GetTable<MovimentoDeEstoque>().Where(m => m.IdLocal == grupo.Key.IdLocal && m.IdItem == grupo.Key.IdItem
+                                                                         && (grupo.Key.IdLote == null || m.IdLote == grupo.Key.IdLote))
+                                .Select(m => new { m.DataReferencia, m.Natureza, m.Quantidade }).ToList();
+                var saldo = 0m;
+                foreach (var dia in doGrupo.GroupBy(m => m.DataReferencia.GetValueOrDefault().Date).OrderBy(d => d.Key))
+                {
+                    saldo += dia.Sum(m => m.Natureza == Entrada ? m.Quantidade : -m.Quantidade);
+                    if (dia.Key >= inicio && saldo < 0)
+                        throw new Exception(string.Format("Estoque insuficiente em {0:dd/MM/yyyy}! Saldo: {1:N4}", dia.Key, saldo));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The same check for stock movement entities saved or deleted just before.
+        /// </summary>
+        public void Valida(IEnumerable<MovimentoDeEstoque> movimentosAlterados)
+        {
+            Valida(movimentosAlterados.Select(m => new MovimentoDeEstoqueDTO
+            {
+                IdLocal = m.IdLocal,
+                IdItem = m.IdItem,
+                Lote = m.IdLote == null ? null : new MovimentoDeEstoqueDTO.LoteDTO { Id = m.IdLote.Value },
+                DataEHora = m.DataEHora,
+                DataReferencia = m.DataReferencia
+            }).ToList());
+        }
+
         private List<SaldoDeEstoqueBO> lista(int idLocalDeArmazenagem, IEnumerable<int> idsItens, DateTime? data)
         {
             var itens = idsItens.ToList();

@@ -39,6 +39,24 @@ namespace Domain.ContabilidadeGerencial
             Periodo = dto.Periodo;
         }
 
+        /// <summary>
+        /// The productive cost centre of a livestock location, found again by its origin
+        /// ("Local de pecuária") and the location's Id, so local.Id must already be set.
+        /// </summary>
+        public void Atualiza(Domain.Pecuaria.LocalDePecuariaBO local)
+        {
+            Nome = local.Nome;
+            Tipo = "Produtivo";
+            Ativo = local.Ativo;
+            IdUnidade = local.IdUnidadeDeNegocio;
+            IdUnidadeDeMedida = local.IdUnidadeDeMedidaDaCapacidade;
+            Capacidade = local.Capacidade;
+            Origem = "Local de pecuária";
+            IdOrigem = local.Id;
+            IdEmpresa = local.IdEmpresa;
+            IdItemDeEstoque = local.IdItemDeEstoque;
+        }
+
         public UnidadeDeNegocioBO UnidadeDeNegocio
         {
             get

@@ -13,6 +13,7 @@ namespace Domain.entity
         private byte[] _timeStamp;
         private string _nome;
         private int? _idUnidade;
+        private bool _ativo;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -63,6 +64,19 @@ namespace Domain.entity
                     return;
                 _idUnidade = value;
                 OnPropertyChanged(nameof(IdUnidade));
+            }
+        }
+
+        [Column]
+        public bool Ativo
+        {
+            get => _ativo;
+            set
+            {
+                if (_ativo == value)
+                    return;
+                _ativo = value;
+                OnPropertyChanged(nameof(Ativo));
             }
         }
     }

@@ -22,6 +22,7 @@ namespace Domain.entity
         private int _idUsuario;
         private DateTime _dataEHora;
         private string _tipoDeOrigem;
+        private string _finalidade;
         private int? _idLocalOrigem;
         private int? _idLocalDestino;
         private int? _idProdutor;
@@ -47,6 +48,7 @@ namespace Domain.entity
         private BindingList<DescontoEmRomaneio> _descontosNoDestino;
         private List<LancamentoContabilDTO.Partida> _debitosDoFrete;
         private int? _idAutorizacaoDePagamentoDoFrete;
+        private int? _idDeterminacaoDeUmidade;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -149,6 +151,19 @@ namespace Domain.entity
                     return;
                 _tipoDeOrigem = value;
                 OnPropertyChanged(nameof(TipoDeOrigem));
+            }
+        }
+
+        [Column]
+        public string Finalidade
+        {
+            get => _finalidade;
+            set
+            {
+                if (string.Equals(_finalidade, value, StringComparison.Ordinal))
+                    return;
+                _finalidade = value;
+                OnPropertyChanged(nameof(Finalidade));
             }
         }
 
@@ -357,6 +372,19 @@ namespace Domain.entity
                     return;
                 _idAutorizacaoDePagamentoDoFrete = value;
                 OnPropertyChanged(nameof(IdAutorizacaoDePagamentoDoFrete));
+            }
+        }
+
+        [Column]
+        public int? IdDeterminacaoDeUmidade
+        {
+            get => _idDeterminacaoDeUmidade;
+            set
+            {
+                if (_idDeterminacaoDeUmidade == value)
+                    return;
+                _idDeterminacaoDeUmidade = value;
+                OnPropertyChanged(nameof(IdDeterminacaoDeUmidade));
             }
         }
 

@@ -5,9 +5,10 @@ namespace Domain.interfaces
 {
     public interface IChequeRepository
     {
-        List<ChequeBO> Consulta(int idCheque);
+        ChequeBO Consulta(int idCheque);
         List<ChequeBO> Lista(int idContaCorrente, int numeroDoPrimeiroChequeDisponivel, int count);
         List<int> ListaNumeros(int idContaCorrente);
         void Salva(IEnumerable<ChequeBO> cheques);
+        void Salva(ChequeBO cheque);
     }
 }

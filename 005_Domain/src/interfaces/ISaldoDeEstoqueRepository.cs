@@ -16,5 +16,6 @@ namespace Domain.interfaces
         List<SaldoDeEstoqueDTO> ListaSaldosAtuaisDoLocal(int idLocalDeArmazenagem, IEnumerable<int> idsItens);
         void Valida(IEnumerable<MovimentoDeEstoqueBO> todosOsMovimentos);
         void Valida(MovimentoDeEstoqueBO novoMov);
+        void Valida(IEnumerable<MovimentoDeEstoqueDTO> movimentosAlterados);
     }
 }

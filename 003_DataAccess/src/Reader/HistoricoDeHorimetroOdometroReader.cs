@@ -1,0 +1,41 @@
+using System.Linq;
+using DataAccess.Entity;
+using DataTransfer.DTO;
+
+namespace DataAccess.Reader
+{
+    /// <summary>
+    /// Reads the hour-meter / odometer readings of a fixed asset, taken from its fuel fillings,
+    /// newest first.
+    /// </summary>
+    public class HistoricoDeHorimetroOdometroReader : BasicReader
+    {
+        public HistoricoDeHorimetroOdometroDTO ConsultaHistorico(int idItemDeImobilizado)
+        {
+            var leituras = from abastecimento in Db.GetTable<AbastecimentoDeCombustivelEntity>()
+                           join combustivel in Db.GetTable<ItemDeEstoqueEntity>() on abastecimento.IdItemDeEstoque equals combustivel.Id
+                           where abastecimento.IdItemDeImobilizado == idItemDeImobilizado
+                           orderby abastecimento.DataReferencia descending, abastecimento.Id descending
+                           select new
+                           {
+                               abastecimento.DataReferencia,
+                               abastecimento.Id,
+                               NomeDoCombustivel = combustivel.Nome,
+                               abastecimento.HorimetroOdometro
+                           };
+            return new HistoricoDeHorimetroOdometroDTO
+            {
+                Item = new HistoricoDeHorimetroOdometroDTO.ItemDeImobilizado { Id = idItemDeImobilizado },
+                Leituras = leituras.ToList().Select(l => new HistoricoDeHorimetroOdometroDTO.Leitura
+                {
+                    IdItemDeImobilizado = idItemDeImobilizado,
+                    DataDeReferencia = l.DataReferencia,
+                    Origem = "AbastecimentoDeCombustivel",
+                    IdOrigem = l.Id,
+                    Detalhes = l.NomeDoCombustivel,
+                    Valor = l.HorimetroOdometro
+                }).ToList()
+            };
+        }
+    }
+}
