@@ -152,9 +152,10 @@ namespace DataAccess.Repository
         /// </summary>
         public List<ContaAReceberBO> ListaContasAReceberComCambioEmAberto(int idMoeda)
         {
+            var idEmAberto = Constants.VO.SituacaoDeCambioVO.EmAberto.Id;
             var idsEmAberto = Db.GetTable<DocumentoEmMoedaEstrangeiraEntity>()
-                .Where(d => d.TipoDeDocumento == "Conta a Receber" && d.IdMoeda == idMoeda && d.IdSituacaoDoCambio == Constants.VO.SituacaoDeCambioVO.EmAberto.Id)
-                .Select(d => d.IdDocumento);
+                .Where(d => d.TipoDeDocumento == "Conta a Receber" && d.IdMoeda == idMoeda && d.IdSituacaoDoCambio == idEmAberto)
+                .Select(d => d.IdDocumento).ToList();
             return Query.Where(c => c.IdMoeda == idMoeda && idsEmAberto.Contains(c.Id)).ToList();
         }
 
