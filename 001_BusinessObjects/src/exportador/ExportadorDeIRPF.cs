@@ -6,12 +6,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
 using DataAccess.Context;
-using DataAccess.Mapper;
 using DataAccess.Repository;
 using DataAccess.Entity;
 using DataAccess.DAO;
-using Domain.Util;
-using DataAccess.Exceptions;
 using Domain.interfaces;
 using Domain.ContabilidadeGerencial;
 using Domain.entity;
@@ -148,6 +145,27 @@ namespace BusinessObjects.exportador
             exportacao.Lancamentos.Add(finalizador);
 
             return exportacao;
+        }
+
+        /// <summary>
+        /// One row per debit or credit line of the company's IRPF entries in the period, ordered
+        /// by date and then by entry.
+        /// </summary>
+        private List<Partida> recuperaPartidas(int idEmpresa, DateTime dataInicial, DateTime dataFinal)
+        {
+            var lancamentos = repositorio.LancamentosIRPF.Lista(idEmpresa, dataInicial, dataFinal).OrderBy(l => l.DataReferencia).ThenBy(l => l.Id).ToList();
+            repositorio.Associa(lancamentos);
+
+            return lancamentos.SelectMany(lancamento => lancamento.Partidas.Select(partida => new Partida
+            {
+                IdLancamento = lancamento.Id,
+                DataReferencia = lancamento.DataReferencia.Date,
+                Natureza = partida.ValorDebito.HasValue ? "DEBITO" : "CREDITO",
+                CodigoReduzido = partida.Conta.CodigoReduzido,
+                ClassificacaoDestino = partida.Conta.ClassificacaoDestino,
+                Valor = partida.ValorDebito ?? partida.ValorCredito ?? decimal.Zero,
+                Historico = (lancamento.Historico + " " + partida.Historico).Trim()
+            })).ToList();
         }
 
         private string montaCabecalhoDoArquivo(ExportacaoIRPFDTO exportacao)

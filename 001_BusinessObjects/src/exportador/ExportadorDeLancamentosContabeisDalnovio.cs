@@ -1,6 +1,5 @@
 using PartidaContabil = Domain.entity.PartidaContabil;
 using LancamentoContabilEntity = DataAccess.Entity.LancamentoContabilEntity;
-using LancamentoContabilDAO = DataAccess.DAO.LancamentoContabilDAO;
 using PartidaContabilDAO = DataAccess.DAO.PartidaContabilDAO;
 using Infra.TypeExtension;
 using System;
@@ -8,12 +7,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DataTransfer.DTO;
 using DataAccess.Context;
-using DataAccess.Mapper;
 using DataAccess.Repository;
 using DataAccess.Entity;
 using DataAccess.DAO;
-using Domain.Util;
-using DataAccess.Exceptions;
 using Domain.interfaces;
 using Domain.ContabilidadeGerencial;
 

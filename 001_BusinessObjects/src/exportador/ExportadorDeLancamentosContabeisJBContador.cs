@@ -23,6 +23,7 @@ namespace BusinessObjects.exportador
 
             Repositorio repositorio = new Repositorio();
             List<LancamentoContabilBO> lancamentos = repositorio.LancamentosContabeis.Lista(exportacao.IdEmpresa, exportacao.DataInicial, exportacao.DataFinal);
+            repositorio.Associa(lancamentos);
 
             foreach (LancamentoContabilBO lancamento in lancamentos)
             {

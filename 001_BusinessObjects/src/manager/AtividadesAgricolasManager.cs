@@ -17,7 +17,6 @@ using Domain.Administracao;
 using Constants;
 using Constants.VO;
 using Domain.ContabilidadeGerencial;
-using DataAccess.ProductionContext;
 
 namespace BusinessObjects.manager
 {
@@ -212,14 +211,14 @@ namespace BusinessObjects.manager
         private static void loadDatas(FiltroAtividadesAgricolasDTO.FiltroDTO filtroDto, AtividadesAgricolasDTO dto)
         {
             var preferenciaInicio = new PreferenciaDeUsuarioRepository().ConsultaPreferencia(filtroDto.IdUsuario, "ATIVIDADES_AGRICOLAS_DATA_INICIAL");
-            // The preference key contains a space after the underscore, and it must match the key
-            // under which the end date is stored.
-            var preferenciaTermino = new PreferenciaDeUsuarioRepository().ConsultaPreferencia(filtroDto.IdUsuario, "ATIVIDADES_AGRICOLAS_ DATA_FINAL");
+            // The key must match the one under which PreferenciasDeAtividadesAgricolasManager
+            // stores the end date.
+            var preferenciaTermino = new PreferenciaDeUsuarioRepository().ConsultaPreferencia(filtroDto.IdUsuario, "ATIVIDADES_AGRICOLAS_DATA_FINAL");
 
-            DateTime dataInicio = preferenciaInicio == null ? DateTime.Today : preferenciaInicio.ValorDaVariavel.ToDateTime();
+            DateTime dataInicio = preferenciaInicio == null ? DateTime.Today : preferenciaInicio.ValorDaVariavel.ToDateTime().Value;
             // With no stored preferences the window runs from today to ten days later, giving 11
             // daily columns with both ends included.
-            DateTime dataTermino = preferenciaTermino == null ? dataInicio.AddDays(10) : preferenciaTermino.ValorDaVariavel.ToDateTime();
+            DateTime dataTermino = preferenciaTermino == null ? dataInicio.AddDays(10) : preferenciaTermino.ValorDaVariavel.ToDateTime().Value;
 
             var data = dataInicio;
 
@@ -227,6 +226,62 @@ namespace BusinessObjects.manager
             for (; data <= dataTermino; data =data.AddDays(1))
             {
                 dto.Datas.Add(data);
+            }
+        }
+
+        /// <summary>
+        /// The fields of the selected farm, crop year and season become the top-level items, each
+        /// holding its tree of activities: root activities (no parent) at level 1, their children
+        /// below them.
+        /// </summary>
+        private static void loadLavouras(FiltroAtividadesAgricolasDTO.FiltroDTO filtro, AtividadesAgricolasDTO dto)
+        {
+            var db = WorkingUnit.GetDb();
+            var lavouras = new LavouraDAO().Lista(db)
+                .Where(lavoura => lavoura.IdFazenda == filtro.IdFazenda &&
+                    lavoura.IdAnoAgricola == filtro.IdAnoAgricola &&
+                    lavoura.Safra == filtro.Safra)
+                .OrderBy(lavoura => lavoura.Caption)
+                .ToList();
+
+            var atividades = getAtividades(filtro).Select(atividade => new AtividadesAgricolasDTO.ItemDTO()
+            {
+                IdAtividade = atividade.Id,
+                IdLavoura = atividade.IdLavoura,
+                IdAtividadeMae = atividade.IdAtividadeMae,
+                Descricao = atividade.Nome,
+                Ordem = atividade.Ordem,
+                DataInicio = atividade.DataInicio,
+                DataTermino = atividade.DataTermino,
+                Duracao = atividade.Duracao,
+                RecursoProprio = atividade.RecursoProprio,
+                IdOperador = atividade.IdOperador,
+                IdItemDeImobilizado = atividade.IdItemDeImobilizado,
+                IdItemDeImobilizado2 = atividade.IdItemDeImobilizado2,
+                Itens = new List<AtividadesAgricolasDTO.ItemDTO>()
+            }).ToList();
+
+            dto.Itens = new List<AtividadesAgricolasDTO.ItemDTO>();
+            foreach (var lavoura in lavouras)
+            {
+                var itemLavoura = new AtividadesAgricolasDTO.ItemDTO()
+                {
+                    IsLavoura = true,
+                    IdLavoura = lavoura.Id,
+                    Descricao = lavoura.Caption,
+                    Nivel = 0,
+                    Itens = new List<AtividadesAgricolasDTO.ItemDTO>()
+                };
+                dto.Itens.Add(itemLavoura);
+
+                foreach (var atividade in atividades.Where(c => c.IdLavoura == lavoura.Id && c.IdAtividadeMae == null))
+                {
+                    atividade.Nivel = 1;
+                    atividade.ItemMae = itemLavoura;
+                    itemLavoura.Itens.Add(atividade);
+
+                    loadAtividadesFilhas(atividade, 2, atividade.IdAtividade.Value, atividades);
+                }
             }
         }
 

@@ -150,5 +150,27 @@ namespace BusinessObjects.manager
 
             return getItens(idCenario);
         }
+
+        private IEnumerable<ItemDeCenarioDePrecosAgricolas> getItens(int idCenario)
+        {
+            AppDataContext db = WorkingUnit.GetDb();
+
+            var itensReturn = new List<ItemDeCenarioDePrecosAgricolas>();
+            var itens =
+                from itemDeCenario in db.GetTable<ItemDeCenarioDePrecosAgricolas>()
+                join itemDeEstoque in db.GetTable<DataAccess.Entity.ItemDeEstoqueEntity>() on itemDeCenario.IdItemDeEstoque equals itemDeEstoque.Id
+                where itemDeCenario.IdCenario == idCenario
+                orderby itemDeEstoque.Nome
+                select new { itemDeCenario, itemDeEstoque };
+
+            foreach (var item in itens)
+            {
+                // NomeDoItemDeEstoque is not stored; it is filled from the joined stock item.
+                item.itemDeCenario.NomeDoItemDeEstoque = item.itemDeEstoque.Nome;
+                itensReturn.Add(item.itemDeCenario);
+            }
+
+            return itensReturn;
+        }
     }
 }

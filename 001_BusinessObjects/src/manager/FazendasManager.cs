@@ -2,6 +2,7 @@ using DataAccess.DAO;
 using DataAccess.Reader;
 using DataAccess.Repository;
 using DataTransfer.DTO;
+using System.Linq;
 
 namespace BusinessObjects.manager
 {
@@ -27,6 +28,14 @@ namespace BusinessObjects.manager
             retorno.Ativa = fazenda.Ativa == 1 ? "Sim" : "Não";
 
             return retorno;
+        }
+
+        /// <summary>
+        /// The rows of every farm, built as ConsultaFazendaDTO builds one.
+        /// </summary>
+        public FazendasDTO ListaFazendasDTO()
+        {
+            return new FazendasDTO { Fazendas = new FazendaDAO().Lista().Select(f => ConsultaFazendaDTO(f.Id)).ToList() };
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace BusinessObjects.manager
                 // With no quantities, the split falls back to each debit's share of the old value;
                 // a zero old total gives every debit the full new value.
                 if (quantidade > 0)
-                    Pct = debito.Quantidade / quantidade;
+                    Pct = (debito.Quantidade ?? 0) / quantidade.Value;
                 else
                     Pct = valorTotalAnterior == 0 ? 1 : (Decimal) debito.ValorDebito / valorTotalAnterior;
 
@@ -113,6 +113,25 @@ namespace BusinessObjects.manager
         /// An item in a location may get only one opening balance, dated on or before its earliest
         /// existing movement.
         /// </summary>
+        /// <summary>
+        /// The movement with this Id; null when there is none.
+        /// </summary>
+        public MovimentoDeEstoque Consulta(int id)
+        {
+            return WorkingUnit.GetDb().GetTable<MovimentoDeEstoque>().FirstOrDefault(m => m.Id == id);
+        }
+
+        /// <summary>
+        /// The withdrawals of the item from the location made without a material requisition
+        /// (origin "RetiradaSemRequisicao"), by reference date.
+        /// </summary>
+        public List<MovimentoDeEstoque> ListaRetiradasSemRequisicao(int idItem, int idLocal)
+        {
+            return WorkingUnit.GetDb().GetTable<MovimentoDeEstoque>()
+                              .Where(m => m.Origem == "RetiradaSemRequisicao" && m.IdItem == idItem && m.IdLocal == idLocal)
+                              .OrderBy(m => m.DataReferencia).ThenBy(m => m.Id).ToList();
+        }
+
         private ImplantacaoDeEstoqueDTO salvaImplantacaoDeEstoque(ImplantacaoDeEstoqueDTO implantacao)
         {
             var db = WorkingUnit.GetDb();
@@ -359,6 +378,37 @@ namespace BusinessObjects.manager
                     IdUnidadeDeMedida = itemDeEstoque.IdUnidade,
                     Multiplo = 1,
                     NumeroDeVolumes = implantacao.Quantidade,
+                    IdUnidadeDeVolume = itemDeEstoque.IdUnidade
+                };
+        }
+
+        /// <summary>
+        /// An advance paid in goods takes them out of the advance's storage location at the
+        /// current average cost, as AdiantamentoAFornecedorBO.BaixaEstoqueDeCombustivel does.
+        /// </summary>
+        private MovimentoDeEstoque montaMovimento(Adiantamento adiantamento)
+        {
+            var itemDeEstoque = repositorio.ItensDeEstoque.Consulta(adiantamento.IdItemDeEstoque.Value);
+            var saldo = repositorio.SaldosDeEstoque.ConsultaSaldoAtual(adiantamento.IdLocalArmazenagem.Value, adiantamento.IdItemDeEstoque.Value, null) ?? new SaldoDeEstoqueBO();
+            return new MovimentoDeEstoque
+                {
+                    IdItem = adiantamento.IdItemDeEstoque.Value,
+                    IdLocal = adiantamento.IdLocalArmazenagem.Value,
+                    IdUsuario = adiantamento.IdUsuario,
+                    Natureza = "SAIDA",
+                    NomeDoItem = adiantamento.NomeDoItemDeEstoque,
+                    NumeroDocumento = adiantamento.NumeroDocumento,
+                    DataEHora = adiantamento.DataEHora,
+                    DataReferencia = adiantamento.Data,
+                    Quantidade = adiantamento.Quantidade,
+                    CustoMedio = saldo.CustoMedio,
+                    Historico = adiantamento.Historico,
+                    Valor = Math.Round(adiantamento.Quantidade * saldo.CustoMedio, 2),
+                    Origem = "Adiantamento",
+                    IdOrigem = adiantamento.Id,
+                    IdUnidadeDeMedida = itemDeEstoque.IdUnidade,
+                    Multiplo = 1,
+                    NumeroDeVolumes = adiantamento.Quantidade,
                     IdUnidadeDeVolume = itemDeEstoque.IdUnidade
                 };
         }

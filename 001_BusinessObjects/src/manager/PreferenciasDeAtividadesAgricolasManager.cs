@@ -21,8 +21,8 @@ namespace BusinessObjects.manager
                 new PreferenciaDeUsuarioRepository().ConsultaPreferencia(idUsuario, "ATIVIDADES_AGRICOLAS_DATA_FINAL");
             // Without a saved preference the range defaults to today through ten days later; the
             // end default is based on the resolved start, saved or not.
-            preferenciasDTO.Preferencia.DataInicial = dataInicialDTO == null ? DateTime.Today : dataInicialDTO.ValorDaVariavel.ToDateTime();
-            preferenciasDTO.Preferencia.DataFinal = dataFinalDTO == null ? preferenciasDTO.Preferencia.DataInicial.AddDays(10) : dataFinalDTO.ValorDaVariavel.ToDateTime();
+            preferenciasDTO.Preferencia.DataInicial = dataInicialDTO == null ? DateTime.Today : dataInicialDTO.ValorDaVariavel.ToDateTime().Value;
+            preferenciasDTO.Preferencia.DataFinal = dataFinalDTO == null ? preferenciasDTO.Preferencia.DataInicial.AddDays(10) : dataFinalDTO.ValorDaVariavel.ToDateTime().Value;
 
             var apenasDatasAcionadasDTO =
                 new PreferenciaDeUsuarioRepository().ConsultaPreferencia(idUsuario,

@@ -1,19 +1,14 @@
-using BCBClient.Service.SGS;
 using Constants.VO;
 using DataAccess.Context;
 using DataAccess.DAO;
 using DataAccess.Reader;
 using DataTransfer.DTO;
-using DataTransfer.Util;
 using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;
 using Domain.interfaces;
-using Domain.servico;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DataTransfer.DTOReport;
-using BCBClient.Service.Olinda;
 using DataAccess.Entity;
 
 namespace BusinessObjects.service

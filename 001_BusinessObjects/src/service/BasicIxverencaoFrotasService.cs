@@ -5,7 +5,6 @@ using System.Net;
 
 using Constants;
 using Constants.VO;
-using Infra.UnidadeDeTrabalho;
 using Domain;
 using Domain.service;
 using Domain.Financeiro;
@@ -16,7 +15,6 @@ using Domain.Frotas;
 using Domain.Servicos;
 using Domain.Administracao;
 using Domain.interfaces;
-using Infra.extensoes;
 
 namespace BusinessObjects.service
 {

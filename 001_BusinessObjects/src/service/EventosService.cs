@@ -3,7 +3,6 @@ using Domain;
 using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
 using Domain.Evento;
-using Domain.Facilites;
 using Domain.interfaces;
 using Domain.IRPF;
 using Infra.Email;

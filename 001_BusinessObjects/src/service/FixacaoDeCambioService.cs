@@ -7,7 +7,6 @@ using DataAccess.DAO;
 using DataAccess.Entity;
 using DataAccess.Repository;
 using DataTransfer.DTO;
-using DataTransfer.Enums;
 using Domain.ContabilidadeGerencial;
 using Domain.entity;
 using Domain.interfaces;

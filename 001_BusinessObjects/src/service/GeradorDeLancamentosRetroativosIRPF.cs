@@ -5,7 +5,6 @@ using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;
 using Domain.interfaces;
 using Domain.IRPF;
-using Infra.UnidadeDeTrabalho;
 using DataAccess.Context;
 using Constants;
 

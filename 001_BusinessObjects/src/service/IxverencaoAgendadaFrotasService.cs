@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Mail;
-using BasicoBusiness;
-using BusinessObjects.interfaces.Leituras;
 using Constants;
 using DataAccess.Context;
 using DataAccess.DAO;

@@ -1,6 +1,3 @@
-using BasicoBusiness;
-using BCBClient.Domain.Objetos;
-using BusinessObjects.ideia.PesquisaDePrecos;
 using Constants;
 using DataAccess.Repository;
 using DataTransfer.Proxy;

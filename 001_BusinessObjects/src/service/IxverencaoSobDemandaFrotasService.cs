@@ -1,4 +1,3 @@
-using BusinessObjects.interfaces.Leituras;
 using DataAccess.Repository;
 using DataTransfer.DTO;
 using Domain.Compras;

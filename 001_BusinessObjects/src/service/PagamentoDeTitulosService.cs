@@ -1,24 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BusinessObjects.service.validator;
 using Constants.VO;
 using DataAccess.Context;
-using DataAccess.Patterns;
 using DataAccess.Reader;
 using DataAccess.Repository;
 using DataTransfer.DTO;
 using Domain;
-using Domain.Agricola;
 using Domain.ContabilidadeGerencial;
-using Domain.ContabilidadeGerencial.LancamentoFactories;
 using Domain.dto;
 using Domain.entity;
 using Domain.Financeiro;
-using Domain.Financeiro.Repository;
 using Domain.interfaces;
 using Domain.IRPF;
-using Domain.Patrimonial;
 using DataAccess.Cache;
 using Infra.TypeExtension;
 

@@ -7,12 +7,9 @@ using DataAccess.Entity;
 using Domain.ContabilidadeGerencial;
 using Domain.dto;
 using Domain.Estoques;
-using Domain.OrdensDeServico;
 using Domain.Racoes;
 using Domain.singleton;
-using Domain.validator;
 using System.Linq;
-using BusinessObjects.factory;
 using DataAccess.Reader;
 using DataAccess.Repository;
 using DataTransfer.DTO;
@@ -492,6 +489,74 @@ namespace BusinessObjects.service
                 fichaAAtualizar.CalculaSaldos();
                 new FichaDeEstoqueRepository().SalvaFicha(fichaAAtualizar);
             }
+        }
+
+        /// <summary>
+        /// Feeds the revaluation of feed exits loaded on delivery orders into the matching entries
+        /// of the same item on each farm's storage location, replacing the old exit value by the
+        /// new one, as for the feed produced above.
+        /// </summary>
+        private void recalculaValorBrirenixOrdensDeCarregamentoDeRacoes(FichaDeEstoqueDTO ficha)
+        {
+            // Keyed by location only, since the item is always the current card's.
+            var fichasIndexadasPorLocal = new Dictionary<int, FichaDeEstoqueDTO>();
+
+            var saidasDeOrdens = ficha.Detalhes.Where(detalhe => detalhe.Movimento != null
+                                                                 && detalhe.Movimento.Natureza == "SAIDA"
+                                                                 && detalhe.Movimento.Origem == "OrdemDeCarregamentoDeRacao"
+                                                                 && detalhe.ValorOriginalSaida.HasValue
+                                                                 && detalhe.ValorSaida != detalhe.ValorOriginalSaida).ToList();
+
+            foreach (var saida in saidasDeOrdens)
+            {
+                var ordem = repositorio.OrdensDeCarregamentoDeRacoes.ConsultaOrdem(saida.Movimento.IdOrigem);
+
+                if (ordem == null)
+                    throw new Exception(string.Format("Ordem de carregamento número {0} não encontrada para reprocessamento!", saida.Movimento.IdOrigem));
+
+                ordem.Repositorio = repositorio;
+                var idLocalDaGranja = ordem.Granja.IdLocalDeArmazenagem.Value;
+
+                FichaDeEstoqueDTO fichaDaGranja;
+
+                if (fichasIndexadasPorLocal.ContainsKey(idLocalDaGranja))
+                    fichaDaGranja = fichasIndexadasPorLocal[idLocalDaGranja];
+                else
+                {
+                    fichaDaGranja = new FichasDeEstoqueReader().ConsultaFicha(ficha.Periodo.DataInicial, ficha.Periodo.DataFinal, idLocalDaGranja, ficha.ItemDeEstoque.Id, null, true);
+
+                    fichasIndexadasPorLocal.Add(idLocalDaGranja, fichaDaGranja);
+                }
+
+                var entradaNaGranja = fichaDaGranja.Detalhes.FirstOrDefault(detalhe => detalhe.Movimento != null
+                                                                                      && detalhe.Movimento.Natureza == "ENTRADA"
+                                                                                      && detalhe.Movimento.Origem == "OrdemDeCarregamentoDeRacao"
+                                                                                      && detalhe.Movimento.IdOrigem == saida.Movimento.IdOrigem);
+
+                if (entradaNaGranja == null)
+                    throw new Exception(string.Format("O movimento de entrada de ração referente à ordem de carregamento {0} não foi encontrado para reprocessamento!", saida.Movimento.IdOrigem));
+
+                entradaNaGranja.ValorEntrada = ((entradaNaGranja.ValorEntrada - saida.ValorOriginalSaida.Value) + saida.ValorSaida.Value);
+
+                entradaNaGranja.Movimento.Valor = (entradaNaGranja.Movimento.Valor - saida.ValorOriginalSaida.Value) + saida.ValorSaida.Value;
+            }
+
+            foreach (var fichaAAtualizar in fichasIndexadasPorLocal.Values)
+            {
+                fichaAAtualizar.CalculaSaldos();
+                new FichaDeEstoqueRepository().SalvaFicha(fichaAAtualizar);
+            }
+        }
+
+        /// <summary>
+        /// Loads once the cost centres, crops and farms that the entries rebuilt by recontabiliza
+        /// look up line after line.
+        /// </summary>
+        private void criaCache(FichaDeEstoqueDTO ficha)
+        {
+            repositorio.CentrosDeCustos.CriaPool();
+            repositorio.Culturas.CriaPool();
+            repositorio.Granjas.CriaPool();
         }
 
         /// <summary>

@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
-using Domain.helper;
 using DataAccess.Context;
-using DataAccess.Mapping;
 using ContextParametersService = DataAccess.Context.ContextParametersService;
 using WorkingUnit = DataAccess.Context.WorkingUnit;
 

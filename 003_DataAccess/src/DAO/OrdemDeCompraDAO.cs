@@ -21,9 +21,10 @@ namespace DataAccess.DAO
         public List<OrdemDeCompraEntity> ListaOrdensEmMoedaEstrangeiraComSaldoAReceber(int idMoeda)
         {
             var db = WorkingUnit.GetDb();
+            var idEmAberto = SituacaoDeCambioVO.EmAberto.Id;
             var idsEmAberto = db.GetTable<DocumentoEmMoedaEstrangeiraEntity>()
-                .Where(d => d.TipoDeDocumento == "Ordem de Compra" && d.IdMoeda == idMoeda && d.IdSituacaoDoCambio == SituacaoDeCambioVO.EmAberto.Id)
-                .Select(d => d.IdDocumento);
+                .Where(d => d.TipoDeDocumento == "Ordem de Compra" && d.IdMoeda == idMoeda && d.IdSituacaoDoCambio == idEmAberto)
+                .Select(d => d.IdDocumento).ToList();
             return db.GetTable<OrdemDeCompraEntity>().Where(o => o.IdMoeda == idMoeda && idsEmAberto.Contains(o.Id)).ToList();
         }
     }

@@ -7,21 +7,57 @@ using System.Linq;
 
 namespace DataAccess.Repository
 {
+    /// <summary>
+    /// The cheques of the accounts' sequences, one row per cheque number.
+    /// </summary>
     public class ChequeRepository : RepositoryBase, IChequeRepository
     {
+        private IQueryable<ChequeBO> QueryCheques
+        {
+            get
+            {
+                return from cheque in Db.GetTable<ChequeEntity>()
+                       select new ChequeBO
+                       {
+                           Id = cheque.Id,
+                           TimeStamp = cheque.TimeStamp,
+                           IdSequencia = cheque.IdSequencia,
+                           IdContaCorrente = cheque.IdContaCorrente,
+                           Numero = cheque.Numero,
+                           Situacao = cheque.Situacao,
+                           IdClienteFornecedor = cheque.IdClienteFornecedor,
+                           NomeDoFavorecido = cheque.NomeDoFavorecido,
+                           DataDeEmissao = cheque.DataDeEmissao,
+                           Valor = cheque.Valor
+                       };
+            }
+        }
+
+        /// <summary>
+        /// Null when there is no such cheque.
+        /// </summary>
         public ChequeBO Consulta(int idCheque)
         {
-            throw new NotImplementedException();
+            return QueryCheques.FirstOrDefault(c => c.Id == idCheque);
         }
 
+        /// <summary>
+        /// The account's cheques numbered from the first given, count numbers on; a number with no
+        /// cheque is simply missing from the list.
+        /// </summary>
         public List<ChequeBO> Lista(int idContaCorrente, int numeroDoPrimeiroChequeDisponivel, int count)
         {
-            throw new NotImplementedException();
+            var ultimo = numeroDoPrimeiroChequeDisponivel + count - 1;
+            return QueryCheques.Where(c => c.IdContaCorrente == idContaCorrente && c.Numero >= numeroDoPrimeiroChequeDisponivel && c.Numero <= ultimo)
+                .OrderBy(c => c.Numero).ToList();
         }
 
+        /// <summary>
+        /// Every cheque number the account has, in order.
+        /// </summary>
         public List<int> ListaNumeros(int idContaCorrente)
         {
-            throw new NotImplementedException();
+            return Db.GetTable<ChequeEntity>().Where(c => c.IdContaCorrente == idContaCorrente).Select(c => c.Numero).OrderBy(n => n).ToList();
         }
 
         public void Salva(ChequeBO cheque)
@@ -31,7 +67,39 @@ namespace DataAccess.Repository
 
         public void Salva(IEnumerable<ChequeBO> cheques)
         {
-            throw new NotImplementedException();
+            var table = Db.GetTable<ChequeEntity>();
+            var lista = cheques.ToList();
+            var ids = lista.Where(c => c.Id != 0).Select(c => c.Id).ToList();
+            var gravados = table.Where(c => ids.Contains(c.Id)).ToDictionary(c => c.Id);
+
+            foreach (var cheque in lista)
+            {
+                ChequeEntity entity;
+                if (cheque.Id == 0)
+                {
+                    entity = new ChequeEntity(); adapta(cheque, entity);
+                    table.InsertOnSubmit(entity);
+                }
+                else
+                {
+                    if (!gravados.TryGetValue(cheque.Id, out entity)) throw new Exception("Cheque não encontrado!");
+                    adapta(cheque, entity);
+                }
+                entity.PropertyChanged += cheque.EntityChanged;
+            }
+        }
+
+        private void adapta(ChequeBO bo, ChequeEntity entity)
+        {
+            entity.IdSequencia = bo.IdSequencia;
+            entity.IdContaCorrente = bo.IdContaCorrente;
+            entity.Numero = bo.Numero;
+            entity.Situacao = bo.Situacao;
+            entity.IdClienteFornecedor = bo.IdClienteFornecedor;
+            entity.NomeDoFavorecido = bo.NomeDoFavorecido;
+            entity.DataDeEmissao = bo.DataDeEmissao;
+            entity.Valor = bo.Valor;
+            Copia(bo.TimeStamp, entity.TimeStamp);
         }
     }
 }

@@ -22,23 +22,10 @@ namespace DataAccess.Repository
         {
             get
             {
-                var recebimentos = from recebimento in Db.GetTable<RecebimentoDeTitulo>()
-                                   group recebimento by recebimento.IdContaAReceber into g
-                                   select new
-                                   {
-                                       IdContaAReceber = g.Key,
-                                       Data = g.Max(r => r.DataRecebimento),
-                                       ValorPrincipal = g.Sum(r => r.ValorPrincipal),
-                                       ValorDosJuros = g.Sum(r => r.ValorDosJuros),
-                                       ValorDaMulta = g.Sum(r => r.ValorDaMulta),
-                                       ValorDeOutrosAcrescimos = g.Sum(r => r.ValorDeOutrosAcrescimos),
-                                       ValorDaVariacaoCambial = g.Sum(r => r.ValorDaVariacaoCambial),
-                                       ValorDosDescontos = g.Sum(r => r.ValorDosDescontos)
-                                   };
-
+                // Correlated sums rather than a left join on a grouped query: LINQ to SQL writes
+                // the latter as OUTER APPLY, which MariaDB does not take.
                 return from e in Db.GetTable<ContaAReceber>()
-                       join recebido in recebimentos on e.Id equals recebido.IdContaAReceber into recebidos
-                       from recebido in recebidos.DefaultIfEmpty()
+                       let recebidos = Db.GetTable<RecebimentoDeTitulo>().Where(r => r.IdContaAReceber == e.Id)
                        select new ContaAReceberBO
                        {
                            Id = e.Id,
@@ -75,13 +62,13 @@ namespace DataAccess.Repository
                            IsProtestar = e.IsProtestar,
                            DiasProtesto = e.DiasProtesto,
                            IdPrevisao = e.IdPrevisao,
-                           DataDoUltimoRecebimento = (DateTime?)recebido.Data,
-                           ValorPrincipalRecebido = (decimal?)recebido.ValorPrincipal ?? 0,
-                           ValorDosJurosRecebidos = (decimal?)recebido.ValorDosJuros ?? 0,
-                           ValorDaMultaRecebida = (decimal?)recebido.ValorDaMulta ?? 0,
-                           ValorDeOutrosAcrescimosRecebidos = (decimal?)recebido.ValorDeOutrosAcrescimos ?? 0,
-                           ValorDaVariacaoCambialRecebida = (decimal?)recebido.ValorDaVariacaoCambial ?? 0,
-                           ValorDosDescontosAplicados = (decimal?)recebido.ValorDosDescontos ?? 0
+                           DataDoUltimoRecebimento = recebidos.Max(r => (DateTime?)r.DataRecebimento),
+                           ValorPrincipalRecebido = recebidos.Sum(r => (decimal?)r.ValorPrincipal) ?? 0,
+                           ValorDosJurosRecebidos = recebidos.Sum(r => (decimal?)r.ValorDosJuros) ?? 0,
+                           ValorDaMultaRecebida = recebidos.Sum(r => (decimal?)r.ValorDaMulta) ?? 0,
+                           ValorDeOutrosAcrescimosRecebidos = recebidos.Sum(r => (decimal?)r.ValorDeOutrosAcrescimos) ?? 0,
+                           ValorDaVariacaoCambialRecebida = recebidos.Sum(r => (decimal?)r.ValorDaVariacaoCambial) ?? 0,
+                           ValorDosDescontosAplicados = recebidos.Sum(r => (decimal?)r.ValorDosDescontos) ?? 0
                        };
             }
         }

@@ -34,7 +34,8 @@ namespace DataAccess.Repository
         /// </summary>
         public List<PastaProxy> ListaPastas(int idUsuario, int? idPasta)
         {
-            return QueryPastasDoUsuario(idUsuario).Where(p => p.IdPasta == idPasta).ToList();
+            // object.Equals makes LINQ to SQL compare a null folder with IS NULL.
+            return QueryPastasDoUsuario(idUsuario).Where(p => object.Equals(p.IdPasta, idPasta)).ToList();
         }
 
         /// <summary>
