@@ -13,7 +13,6 @@ using VeldeVik.services;
 using Domain.Frota;
 using System.Linq;
 using BusinessObjects.service;
-using DataTransfer.Nuntec;
 using Newtonsoft.Json;
 using RestSharp.Authenticators;
 
@@ -31,7 +30,7 @@ namespace VeldeVik
         public static void Main()
         {
             // The log file sits in the service's base directory.
-            LoggerWriter.Init(AppDomain.CurrentDomain.BaseDirectory + "selleZa.log");
+            LoggerWriter.Init(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "selleZa.log"));
             Run(new Service());
         }
 
@@ -73,7 +72,7 @@ namespace VeldeVik
                 NotificacoesDeObrigacoesService.Inicializa();
                 IxverencaoOSFrotasService.Inicializa();
                 EventosService.Inicializa();
-                scheduled.AgendaDeManutencoesService.Inicializa(TimeSpan.FromHours(1), TimeSpan.FromHours(1));
+                scheduled.SincronizacaoNuntecService.Schedule(TimeSpan.FromHours(1), TimeSpan.FromHours(1));
             }
             catch (CommunicationException ex)
             {

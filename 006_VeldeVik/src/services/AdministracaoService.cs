@@ -11,9 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataAccess.Cache;
-using Contains = Constants.Service.Contains;
 using DataTransfer.Proxy;
-using BusinessObjects.Adapters;
 namespace VeldeVik.services
 {
     public class AdministracaoService : IAdministracaoService

@@ -170,7 +170,7 @@ namespace VeldeVik.services
                 repo.FichasDeEstoque.SalvaFichas(fichas);
                 repo.SubmitChanges();
 
-                lockControl.DesbloqueiaFichas(idsLocaisEstoque, bo.IdItemDeEstoque, bo.Lote?.Numero);
+                lockControl.DesbloqueiaFichas(idsLocaisEstoque, bo.IdItemDeEstoque, bo.Lote?.Id);
 
                 if (eventos.Any())
                 {

@@ -11,21 +11,16 @@ namespace VeldeVik.services
     using DataAccess.Context;
     using DataAccess.Reader;
     using Domain;
-    using VeldeVik.services.utils;
     using Domain.Administracao;
     using Domain.Financeiro;
     using Domain.Frotas;
     using Domain.dto;
-    using Domain.Contabilidade;
     using Domain.ContabilidadeGerencial;
     using Repositorio = DataAccess.Context.Repositorio;
     using System.Text;
-    using Domain.Monetarios;
-    using Domain.Patrimonial;
     using BusinessObjects.service;
     using ICSharpCode.SharpZipLib.Zip;
     using System.ServiceModel;
-    using DataAccess.DAOs.DAOImp;
 
     public partial class FinanceiroAPIService : IFinanceiroAPIService
     {

@@ -5,7 +5,6 @@ using DataAccess.Repository;
 using DataTransfer.DTO;
 using DataTransfer.Proxy;
 using Domain.ContabilidadeGerencial;
-using Domain.Core;
 using Domain.Estoques;
 using Domain.Graos;
 using Infra.TypeExtension;
@@ -13,7 +12,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Domain.Contabeis;
 
 namespace VeldeVik.services {
 

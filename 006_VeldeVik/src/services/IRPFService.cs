@@ -8,7 +8,6 @@ using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;
 using Domain.IRPF;
-using Domain.SeguroProduto;
 using System;
 using System.Collections.Generic;
 using System.Linq;

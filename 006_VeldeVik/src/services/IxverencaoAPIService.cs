@@ -1,9 +1,7 @@
-using Constants.Enumerators;
 using DataAccess.Context;
 using DataAccess.Reader;
 using DataAccess.Repository;
 using DataTransfer.DTO;
-using DataTransfer.DTO.Apurador;
 using VeldeVik.localServices;
 using Infra.TypeExtension;
 using Newtonsoft.Json;

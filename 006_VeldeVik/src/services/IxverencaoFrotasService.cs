@@ -10,11 +10,9 @@ using DataAccess.Reader;
 
 using DataTransfer.DTO;
 using DataTransfer.IxverencaoFrotas;
+using OrdemDeServicoDTO = DataTransfer.IxverencaoFrotas.OrdemDeServicoDTO;
+using NotasFiscaisDeEntradaDTO = DataTransfer.IxverencaoFrotas.NotasFiscaisDeEntradaDTO;
 
-using Domain.Domains.Clientes;
-using Domain.Domains.Indice;
-using Domain.Domains.OrdemDeServico;
-using Domain.Domains.Usuarios;
 using ICSharpCode.SharpZipLib.Zip;
 using Infra.TypeExtension;
 using RestSharp;

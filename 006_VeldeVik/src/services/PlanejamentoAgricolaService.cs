@@ -15,7 +15,6 @@ using EditaFazendaDTO = DataTransfer.DTO.EditaFazendaDTO;
 using EditaTalhaoDTO = DataTransfer.DTO.EditaTalhaoDTO;
 using Domain.entity;
 using Domain.ControleAgricola.Views;
-using Domain.ControleAgricola.filter;
 using Domain.ContabilidadeGerencial;
 
 namespace VeldeVik.services

@@ -13,7 +13,6 @@ using Domain;
 using Domain.dto;
 using Domain.Racoes;
 using System.Data;
-using DataTransfer.AdapterObserver;
 using Domain.Estoques;
 using Domain.ContabilidadeGerencial;
 using Domain.Graos;

@@ -6,28 +6,18 @@ using Infra.TypeExtension;
 using Newtonsoft.Json;
 using DataTransfer.DTO;
 using WebDocumentos;
-using DataTransfer.Util;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using MobileDataTransfer.DTO;
 using DataAccess.Context;
 using DataTransfer.Proxy;
-using DataAccess.Reader.Vendas;
 using Domain.Vendas;
 using DataAccess.Reader;
-using DataTransfer.DTO.Vendas;
-using BusinessObjects.Services.Financeiro.Calculos;
 using Constants.VO;
-using Domain.Abstracts;
 using Domain.Administracao;
 using Domain.Financeiro;
-using Constants.VO.Administracao;
-using BusinessObjects.Resources;
 using Domain.Estoques;
 using System.Data.Linq;
-using Constants.VO.Financas;
-using BusinessObjects.Services.Estoques;
-using Domain.Almoxarifado;
 using BusinessObjects.service;
 
 namespace VeldeVik.services {

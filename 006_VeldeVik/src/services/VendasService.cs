@@ -11,7 +11,6 @@ using DataAccess.Reader;
 using DataAccess.DAO;
 using DataTransfer.DTO;
 using Domain;
-using DataTransfer.DTO.FaturasDTO;
 using DataTransfer.Proxy;
 using BusinessObjects.service;
 using Domain.Financeiro;
