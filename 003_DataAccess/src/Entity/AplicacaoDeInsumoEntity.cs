@@ -16,6 +16,20 @@ namespace DataAccess.Entity
         private byte[] _timeStamp;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _idFicha;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Guid _uid;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idItemDeEstoque;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idLavoura;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _dose;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _area;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _quantidadeTotal;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _valorTotal;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -64,6 +78,125 @@ namespace DataAccess.Entity
                 {
                     this._idFicha = value;
                     this.SendPropertyChanged("IdFicha");
+                }
+            }
+        }
+
+        [Column]
+        public System.Guid Uid
+        {
+            get
+            {
+                return this._uid;
+            }
+            set
+            {
+                if (this._uid != value)
+                {
+                    this._uid = value;
+                    this.SendPropertyChanged("Uid");
+                }
+            }
+        }
+
+        [Column]
+        public int IdItemDeEstoque
+        {
+            get
+            {
+                return this._idItemDeEstoque;
+            }
+            set
+            {
+                if (this._idItemDeEstoque != value)
+                {
+                    this._idItemDeEstoque = value;
+                    this.SendPropertyChanged("IdItemDeEstoque");
+                }
+            }
+        }
+
+        [Column]
+        public int IdLavoura
+        {
+            get
+            {
+                return this._idLavoura;
+            }
+            set
+            {
+                if (this._idLavoura != value)
+                {
+                    this._idLavoura = value;
+                    this.SendPropertyChanged("IdLavoura");
+                }
+            }
+        }
+
+        [Column]
+        public decimal Dose
+        {
+            get
+            {
+                return this._dose;
+            }
+            set
+            {
+                if (this._dose != value)
+                {
+                    this._dose = value;
+                    this.SendPropertyChanged("Dose");
+                }
+            }
+        }
+
+        [Column]
+        public decimal Area
+        {
+            get
+            {
+                return this._area;
+            }
+            set
+            {
+                if (this._area != value)
+                {
+                    this._area = value;
+                    this.SendPropertyChanged("Area");
+                }
+            }
+        }
+
+        [Column]
+        public decimal QuantidadeTotal
+        {
+            get
+            {
+                return this._quantidadeTotal;
+            }
+            set
+            {
+                if (this._quantidadeTotal != value)
+                {
+                    this._quantidadeTotal = value;
+                    this.SendPropertyChanged("QuantidadeTotal");
+                }
+            }
+        }
+
+        [Column]
+        public decimal ValorTotal
+        {
+            get
+            {
+                return this._valorTotal;
+            }
+            set
+            {
+                if (this._valorTotal != value)
+                {
+                    this._valorTotal = value;
+                    this.SendPropertyChanged("ValorTotal");
                 }
             }
         }

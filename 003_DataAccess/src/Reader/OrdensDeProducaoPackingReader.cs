@@ -90,5 +90,33 @@ public class OrdensDeProducaoPackingReader : RepositoryBase
 
             return relatorio;
         }
+
+        /// <summary>
+        /// The packing houses that have production orders, each with the years and months of its
+        /// orders' launch dates, in order.
+        /// </summary>
+        public ArvoreDeOrdensDeProducaoPackingDTO ListaArvore()
+        {
+            var meses = (from ordem in Db.GetTable<OrdemDeProducaoPackingEntity>()
+                         join packing in Db.GetTable<PackingHouseEntity>() on ordem.IdPackingHouse equals packing.Id
+                         group ordem by new { packing.Id, packing.Nome, ordem.DataDeLancamento.Year, ordem.DataDeLancamento.Month } into grupo
+                         select grupo.Key).ToList();
+
+            var arvore = new ArvoreDeOrdensDeProducaoPackingDTO();
+            foreach (var porPacking in meses.GroupBy(m => new { m.Id, m.Nome }).OrderBy(g => g.Key.Nome))
+            {
+                var nodePacking = new ArvoreDeOrdensDeProducaoPackingDTO.NodePacking { IdPackingHouse = porPacking.Key.Id, NomeDaPackingHouse = porPacking.Key.Nome };
+                foreach (var porAno in porPacking.GroupBy(m => m.Year).OrderBy(g => g.Key))
+                {
+                    var nodeAno = new ArvoreDeOrdensDeProducaoPackingDTO.NodeAno { IdPackingHouse = porPacking.Key.Id, Ano = porAno.Key };
+                    foreach (var mes in porAno.Select(m => m.Month).OrderBy(m => m))
+                        nodeAno.Meses.Add(new ArvoreDeOrdensDeProducaoPackingDTO.NodeMes { IdPackingHouse = porPacking.Key.Id, Ano = porAno.Key, Mes = mes });
+                    nodePacking.Anos.Add(nodeAno);
+                }
+                arvore.Packings.Add(nodePacking);
+            }
+
+            return arvore;
+        }
     }
 }

@@ -7,16 +7,59 @@ using System.Linq;
 
 namespace DataAccess.Repository
 {
+    /// <summary>
+    /// Hour-meter / odometer histories of fixed assets: the readings taken from their fuel
+    /// fillings, newest first.
+    /// </summary>
     public class HistoricoDeHorimetroOdometroRepository : RepositoryBase, IHistoricoDeHorimetroOdometroRepository
     {
+        /// <summary>
+        /// Null when there is no such asset.
+        /// </summary>
         public HistoricoDeHorimetroOdometroBO ConsultaHistorico(int idItemDeImobilizado)
         {
-            throw new NotImplementedException();
+            return ListaHistoricos(new List<int> { idItemDeImobilizado }).FirstOrDefault();
         }
 
+        /// <summary>
+        /// One history for each of the assets that exist among the ids.
+        /// </summary>
         public List<HistoricoDeHorimetroOdometroBO> ListaHistoricos(IEnumerable<int> ids)
         {
-            throw new NotImplementedException();
+            var idsItens = ids.Distinct().ToList();
+            var itens = Db.GetTable<ItemDeImobilizadoEntity>().Where(i => idsItens.Contains(i.Id)).Select(i => new HistoricoDeHorimetroOdometroBO.ItemDeImobilizado
+            {
+                Id = i.Id,
+                CodigoDeFrota = i.CodigoDeFrota,
+                Descricao = i.Descricao
+            }).ToList();
+
+            var leituras = (from abastecimento in Db.GetTable<AbastecimentoDeCombustivelEntity>()
+                            join combustivel in Db.GetTable<ItemDeEstoqueEntity>() on abastecimento.IdItemDeEstoque equals combustivel.Id
+                            where abastecimento.IdItemDeImobilizado != null && idsItens.Contains(abastecimento.IdItemDeImobilizado.Value)
+                            orderby abastecimento.DataReferencia descending, abastecimento.Id descending
+                            select new
+                            {
+                                IdItemDeImobilizado = abastecimento.IdItemDeImobilizado.Value,
+                                abastecimento.DataReferencia,
+                                abastecimento.Id,
+                                NomeDoCombustivel = combustivel.Nome,
+                                abastecimento.HorimetroOdometro
+                            }).ToList().ToLookup(l => l.IdItemDeImobilizado);
+
+            return itens.Select(item => new HistoricoDeHorimetroOdometroBO
+            {
+                Item = item,
+                Leituras = leituras[item.Id].Select(l => new HistoricoDeHorimetroOdometroBO.Leitura
+                {
+                    IdItemDeImobilizado = l.IdItemDeImobilizado,
+                    DataDeReferencia = l.DataReferencia,
+                    Origem = "AbastecimentoDeCombustivel",
+                    IdOrigem = l.Id,
+                    Detalhes = l.NomeDoCombustivel,
+                    Valor = l.HorimetroOdometro
+                }).ToList()
+            }).ToList();
         }
     }
 }

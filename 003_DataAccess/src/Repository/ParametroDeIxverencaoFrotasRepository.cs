@@ -9,9 +9,26 @@ namespace DataAccess.Repository
 {
     public class ParametroDeIxverencaoFrotasRepository : RepositoryBase, IParametroDeIxverencaoFrotasRepository
     {
+        /// <summary>
+        /// The purchase accounting rule kept in the linked client's integration origin; null when
+        /// the client has none.
+        /// </summary>
         public RegraDeContabilizacaoDeComprasJMKDTO ConsultaRegraDeContabilizacaoDeCompras(int idClienteVinculado)
         {
-            throw new NotImplementedException();
+            return (from regra in Db.GetTable<OrigemDeIxverencaoEntity>()
+                    where regra.IdCliente == idClienteVinculado
+                    select new RegraDeContabilizacaoDeComprasJMKDTO
+                    {
+                        IdCliente = regra.IdCliente,
+                        TimeStamp = regra.TimeStamp,
+                        IdContaDebito = regra.IdContaDebito,
+                        IdContaCreditoFornecedores = regra.IdContaCreditoFornecedores,
+                        IdContaCreditoRebates = regra.IdContaCreditoRebates,
+                        IdCentroDeCustos = regra.IdCentroDeCustos,
+                        IdUnidadeDeNegocio = regra.IdUnidadeDeNegocio,
+                        IdContaDebitoValorNaoReembolsavel = regra.IdContaDebitoValorNaoReembolsavel,
+                        IdCentroDeCustoValorNaoReembolsavel = regra.IdCentroDeCustoValorNaoReembolsavel
+                    }).FirstOrDefault();
         }
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using Constants.VO;
 
 using DataAccess.Context;
-using DataAccess.IxverencaoFrotasReader;
 using DataAccess.Reader;
 
 using DataTransfer.DTO;
