@@ -15,7 +15,22 @@ namespace Stubs.SqlServer
 
         public SqlServerConnection(string connectionString)
         {
-            conexao = new MySqlConnection(connectionString);
+            conexao = new MySqlConnection(semAlistamento(connectionString));
+        }
+
+        /// <summary>
+        /// Mono's ServiceHost.Open leaves an ambient System.Transactions transaction on the thread
+        /// that opened the hosts; the program uses its own connection transactions only, so the
+        /// connection joins no ambient one (AutoEnlist off, EnlistTransaction does nothing).
+        /// </summary>
+        private static string semAlistamento(string connectionString)
+        {
+            return string.IsNullOrEmpty(connectionString) ? connectionString
+                : new MySqlConnectionStringBuilder(connectionString) { AutoEnlist = false }.ConnectionString;
+        }
+
+        public override void EnlistTransaction(System.Transactions.Transaction transaction)
+        {
         }
 
         internal MySqlConnection Conexao { get { return conexao; } }
@@ -23,7 +38,7 @@ namespace Stubs.SqlServer
         public override string ConnectionString
         {
             get { return conexao.ConnectionString; }
-            set { conexao.ConnectionString = value; }
+            set { conexao.ConnectionString = semAlistamento(value); }
         }
 
         public override string Database { get { return conexao.Database; } }

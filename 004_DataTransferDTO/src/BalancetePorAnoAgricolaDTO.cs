@@ -5,7 +5,7 @@ using PropertyChanged;
 namespace DataTransfer.DTO
 {
     [AddINotifyPropertyChangedInterface]
-    public class BalancetePorAnoAgricolaDTO
+    public class BalancetePorAnoAgricolaDTO : BalanceteDTO
     {
     }
 }

@@ -7,5 +7,6 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class ClassificacoesDeProdutosDTO
     {
+        public List<ClassificacaoDeProdutoDTO> Classificacoes { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class CustosPorSafraRequestDTO
     {
-        public string Criterios { get; set; }
-        public string Filtro { get; set; }
+        public CriteriosDeCustosPorSafraDTO Criterios { get; set; }
+        public FiltroDeCustosPorSafraDTO Filtro { get; set; }
     }
 }

@@ -11,6 +11,14 @@ namespace DataTransfer.DTO
         [AddINotifyPropertyChangedInterface]
         public class Item
         {
+            public int Id { get; set; }
+            public string Codigo { get; set; }
+            public string Descricao { get; set; }
+            public DateTime DataDeAquisicao { get; set; }
+            public decimal ValorDeAquisicao { get; set; }
+            public string FrequenciaDeDepreciacao { get; set; }
+            public int? VidaUtil { get; set; }
+            public decimal? TaxaDeValorResidual { get; set; }
             public string ClassificacaoDaContaContabilDepreciacao { get; set; }
             public string ClassificacaoDaContaContabilImobilizado { get; set; }
             public int? CodigoReduzidoDaContaContabilDepreciacao { get; set; }

@@ -7,5 +7,8 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class DetalhesBrirenixManutencoesDoAtivoFixoDTO
     {
+        public int IdItemDeImobilizado { get; set; }
+        public List<ManutencaoDeAtivoFixoDTO> Manutencoes { get; set; }
+        public decimal ValorTotal { get; set; }
     }
 }

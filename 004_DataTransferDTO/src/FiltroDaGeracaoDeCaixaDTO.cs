@@ -7,5 +7,7 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroDaGeracaoDeCaixaDTO
     {
+        public BasicPeriodoDTO Periodo { get; set; }
+        public List<int> IdsEmpresas { get; set; }
     }
 }

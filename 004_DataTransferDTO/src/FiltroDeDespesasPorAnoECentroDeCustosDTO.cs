@@ -7,5 +7,8 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroDeDespesasPorAnoECentroDeCustosDTO
     {
+        public List<int> IdsAnosAgricolas { get; set; }
+        public List<int> IdsEmpresas { get; set; }
+        public List<int> IdsCentrosDeCustos { get; set; }
     }
 }

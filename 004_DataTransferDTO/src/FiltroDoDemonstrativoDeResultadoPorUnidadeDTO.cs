@@ -7,5 +7,10 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroDoDemonstrativoDeResultadoPorUnidadeDTO
     {
+        public int IdAnoAgricola { get; set; }
+        public List<int> IdsEmpresas { get; set; }
+        public List<int> IdsUnidadesDeNegocio { get; set; }
+        public bool IncluirLancamentosSemUnidadeDefinida { get; set; }
+        public bool IncluirLancamentosDeFechamento { get; set; }
     }
 }

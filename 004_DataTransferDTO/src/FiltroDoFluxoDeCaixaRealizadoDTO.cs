@@ -7,5 +7,9 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroDoFluxoDeCaixaRealizadoDTO
     {
+        public BasicPeriodoDTO Periodo { get; set; }
+        public string Intervalo { get; set; }
+        public List<int> IdsEmpresas { get; set; }
+        public List<int> IdsContasCorrentes { get; set; }
     }
 }

@@ -7,5 +7,8 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroMovimentacaoFinanceiraConsolidadaDTO
     {
+        public BasicPeriodoDTO Periodo { get; set; }
+        public List<int> IdsEmpresas { get; set; }
+        public List<int> IdsContasCorrentes { get; set; }
     }
 }

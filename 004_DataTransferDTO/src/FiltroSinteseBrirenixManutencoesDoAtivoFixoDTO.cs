@@ -7,5 +7,11 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class FiltroSinteseBrirenixManutencoesDoAtivoFixoDTO
     {
+        public bool IsFiltrarAnosAgricolas { get; set; }
+        public List<int> IdsAnosAgricolas { get; set; }
+        public bool IsFiltrarCategorias { get; set; }
+        public List<int> IdsCategorias { get; set; }
+        public bool IsFiltrarPeriodo { get; set; }
+        public BasicPeriodoDTO Periodo { get; set; }
     }
 }

@@ -28,6 +28,7 @@ namespace DataTransfer.DTO
         public DateTime? DataDeReferenciaInicial { get; set; }
         public int Id { get; set; }
         public int? IdCentroDeCusto { get; set; }
+        public int? IdFatura { get; set; }
         public int IdCliente { get; set; }
         public int IdContaCredito { get; set; }
         public int IdEmpresa { get; set; }

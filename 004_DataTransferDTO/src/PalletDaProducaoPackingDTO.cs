@@ -10,5 +10,7 @@ namespace DataTransfer.DTO
         public int Caixas { get; set; }
         public int Id { get; set; }
         public int IdFichaTecnica { get; set; }
+        public int IdOrdemDeProducao { get; set; }
+        public int Numero { get; set; }
     }
 }

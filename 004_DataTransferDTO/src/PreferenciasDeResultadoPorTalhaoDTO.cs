@@ -7,5 +7,6 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class PreferenciasDeResultadoPorTalhaoDTO
     {
+        public bool IsIncluirContasSemMovimentacao { get; set; }
     }
 }

@@ -47,6 +47,10 @@ namespace DataTransfer.DTO
         /// The items that go to the corrective or preventive maintenance of a fixed asset.
         /// </summary>
         public List<Item> ManutencoesDeAtivoFixo => Itens.Where(i => (i.Destino == DestinosDeMateriais.ManutencaoCorretivaDeAtivoFixo || i.Destino == DestinosDeMateriais.ManutencaoPreventivaDeAtivoFixo) && i.IdItemDeImobilizado.HasValue).ToList();
+        /// <summary>
+        /// The stock withdrawals and returns made against the requisition.
+        /// </summary>
+        public List<MovimentoDeEstoqueDTO> Movimentos { get; set; } = new List<MovimentoDeEstoqueDTO>();
         public string NomeRequisitante { get; set; }
         public string NumeroOS { get; set; }
         public string Observacao { get; set; }

@@ -7,5 +7,11 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class ResumoDeNotasDeDebitosDTO
     {
+        public int IdEmpresa { get; set; }
+        public string NomeDaEmpresa { get; set; }
+        public int Ano { get; set; }
+        public int Mes { get; set; }
+        public int QuantidadeDeNotas { get; set; }
+        public decimal ValorTotal { get; set; }
     }
 }

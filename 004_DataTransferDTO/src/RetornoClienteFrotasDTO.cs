@@ -7,6 +7,11 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class RetornoClienteFrotasDTO
     {
+        public int Id { get; set; }
+        public int IdCliente { get; set; }
+        public string NumeroDaOS { get; set; }
+        public DateTime Data { get; set; }
+        public decimal Valor { get; set; }
         public string CodigoDeVerificacao { get; set; }
         public int IdEmpresa { get; set; }
         public bool IsApenasPecas { get; set; }

@@ -22,6 +22,10 @@ namespace DataAccess.Entity
         private int? _idContaAPagar;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal _valor;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idFornecedor;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<System.DateTime> _vencimento;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -123,6 +127,40 @@ namespace DataAccess.Entity
                 {
                     this._valor = value;
                     this.SendPropertyChanged("Valor");
+                }
+            }
+        }
+
+        [Column]
+        public int IdFornecedor
+        {
+            get
+            {
+                return this._idFornecedor;
+            }
+            set
+            {
+                if (this._idFornecedor != value)
+                {
+                    this._idFornecedor = value;
+                    this.SendPropertyChanged("IdFornecedor");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<System.DateTime> Vencimento
+        {
+            get
+            {
+                return this._vencimento;
+            }
+            set
+            {
+                if (this._vencimento != value)
+                {
+                    this._vencimento = value;
+                    this.SendPropertyChanged("Vencimento");
                 }
             }
         }

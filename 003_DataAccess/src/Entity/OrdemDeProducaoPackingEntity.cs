@@ -17,6 +17,10 @@ namespace DataAccess.Entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private System.DateTime _dataDeLancamento;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<int> _idLavouraDeOrigem;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<int> _idProduto;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private System.Nullable<int> _idCliente;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _idPackingHouse;
@@ -159,6 +163,40 @@ namespace DataAccess.Entity
                 {
                     this._idFichaTecnica3 = value;
                     this.SendPropertyChanged("IdFichaTecnica3");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<int> IdLavouraDeOrigem
+        {
+            get
+            {
+                return this._idLavouraDeOrigem;
+            }
+            set
+            {
+                if (this._idLavouraDeOrigem != value)
+                {
+                    this._idLavouraDeOrigem = value;
+                    this.SendPropertyChanged("IdLavouraDeOrigem");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<int> IdProduto
+        {
+            get
+            {
+                return this._idProduto;
+            }
+            set
+            {
+                if (this._idProduto != value)
+                {
+                    this._idProduto = value;
+                    this.SendPropertyChanged("IdProduto");
                 }
             }
         }

@@ -66,6 +66,26 @@ namespace DataAccess.Entity
         private string _observacao;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private System.Nullable<int> _idAutorizacaoDePagamento;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idUsuario;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<decimal> _valorPorHa;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<System.DateTime> _dataLiquidacao;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<System.DateTime> _dataCancelamento;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _motivoCancelamento;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<int> _idOrdemDeCompra;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<int> _idRequisicaoDeMaterial;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<decimal> _medicao;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<decimal> _precoUnitario;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<decimal> _valorTotal;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -539,6 +559,176 @@ namespace DataAccess.Entity
                 {
                     this._idAutorizacaoDePagamento = value;
                     this.SendPropertyChanged("IdAutorizacaoDePagamento");
+                }
+            }
+        }
+
+        [Column]
+        public int IdUsuario
+        {
+            get
+            {
+                return this._idUsuario;
+            }
+            set
+            {
+                if (this._idUsuario != value)
+                {
+                    this._idUsuario = value;
+                    this.SendPropertyChanged("IdUsuario");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<decimal> ValorPorHa
+        {
+            get
+            {
+                return this._valorPorHa;
+            }
+            set
+            {
+                if (this._valorPorHa != value)
+                {
+                    this._valorPorHa = value;
+                    this.SendPropertyChanged("ValorPorHa");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<System.DateTime> DataLiquidacao
+        {
+            get
+            {
+                return this._dataLiquidacao;
+            }
+            set
+            {
+                if (this._dataLiquidacao != value)
+                {
+                    this._dataLiquidacao = value;
+                    this.SendPropertyChanged("DataLiquidacao");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<System.DateTime> DataCancelamento
+        {
+            get
+            {
+                return this._dataCancelamento;
+            }
+            set
+            {
+                if (this._dataCancelamento != value)
+                {
+                    this._dataCancelamento = value;
+                    this.SendPropertyChanged("DataCancelamento");
+                }
+            }
+        }
+
+        [Column]
+        public string MotivoCancelamento
+        {
+            get
+            {
+                return this._motivoCancelamento;
+            }
+            set
+            {
+                if (this._motivoCancelamento != value)
+                {
+                    this._motivoCancelamento = value;
+                    this.SendPropertyChanged("MotivoCancelamento");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<int> IdOrdemDeCompra
+        {
+            get
+            {
+                return this._idOrdemDeCompra;
+            }
+            set
+            {
+                if (this._idOrdemDeCompra != value)
+                {
+                    this._idOrdemDeCompra = value;
+                    this.SendPropertyChanged("IdOrdemDeCompra");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<int> IdRequisicaoDeMaterial
+        {
+            get
+            {
+                return this._idRequisicaoDeMaterial;
+            }
+            set
+            {
+                if (this._idRequisicaoDeMaterial != value)
+                {
+                    this._idRequisicaoDeMaterial = value;
+                    this.SendPropertyChanged("IdRequisicaoDeMaterial");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<decimal> Medicao
+        {
+            get
+            {
+                return this._medicao;
+            }
+            set
+            {
+                if (this._medicao != value)
+                {
+                    this._medicao = value;
+                    this.SendPropertyChanged("Medicao");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<decimal> PrecoUnitario
+        {
+            get
+            {
+                return this._precoUnitario;
+            }
+            set
+            {
+                if (this._precoUnitario != value)
+                {
+                    this._precoUnitario = value;
+                    this.SendPropertyChanged("PrecoUnitario");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<decimal> ValorTotal
+        {
+            get
+            {
+                return this._valorTotal;
+            }
+            set
+            {
+                if (this._valorTotal != value)
+                {
+                    this._valorTotal = value;
+                    this.SendPropertyChanged("ValorTotal");
                 }
             }
         }

@@ -64,6 +64,38 @@ namespace DataAccess.Entity
         private bool _isExigeAutorizacaoDeServico;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _isFornecedorEmiteBoleto;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _cnpjDoCliente;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _cnpjDoOrgaoDoEmpenho;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _numeroDaNotaDeEmpenho;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _numeroDaDotacao;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTime _dataDeFaturamento;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _valorTotal;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _nomeOrgao;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _nomeDepartamento;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _nomeUnidade;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _nomeCentroDeCusto;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _sequencia;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _valorDescontoContratualPecas;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _valorDescontoContratualServicos;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _percentagemDeRebatePecas;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private decimal _percentagemDeRebateServicos;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _formaDePagamento;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -520,6 +552,278 @@ namespace DataAccess.Entity
                 {
                     this._isFornecedorEmiteBoleto = value;
                     this.SendPropertyChanged("IsFornecedorEmiteBoleto");
+                }
+            }
+        }
+
+        [Column]
+        public string CnpjDoCliente
+        {
+            get
+            {
+                return this._cnpjDoCliente;
+            }
+            set
+            {
+                if (!object.Equals(this._cnpjDoCliente, value))
+                {
+                    this._cnpjDoCliente = value;
+                    this.SendPropertyChanged("CnpjDoCliente");
+                }
+            }
+        }
+
+        [Column]
+        public string CnpjDoOrgaoDoEmpenho
+        {
+            get
+            {
+                return this._cnpjDoOrgaoDoEmpenho;
+            }
+            set
+            {
+                if (!object.Equals(this._cnpjDoOrgaoDoEmpenho, value))
+                {
+                    this._cnpjDoOrgaoDoEmpenho = value;
+                    this.SendPropertyChanged("CnpjDoOrgaoDoEmpenho");
+                }
+            }
+        }
+
+        [Column]
+        public string NumeroDaNotaDeEmpenho
+        {
+            get
+            {
+                return this._numeroDaNotaDeEmpenho;
+            }
+            set
+            {
+                if (!object.Equals(this._numeroDaNotaDeEmpenho, value))
+                {
+                    this._numeroDaNotaDeEmpenho = value;
+                    this.SendPropertyChanged("NumeroDaNotaDeEmpenho");
+                }
+            }
+        }
+
+        [Column]
+        public string NumeroDaDotacao
+        {
+            get
+            {
+                return this._numeroDaDotacao;
+            }
+            set
+            {
+                if (!object.Equals(this._numeroDaDotacao, value))
+                {
+                    this._numeroDaDotacao = value;
+                    this.SendPropertyChanged("NumeroDaDotacao");
+                }
+            }
+        }
+
+        [Column]
+        public System.DateTime DataDeFaturamento
+        {
+            get
+            {
+                return this._dataDeFaturamento;
+            }
+            set
+            {
+                if (this._dataDeFaturamento != value)
+                {
+                    this._dataDeFaturamento = value;
+                    this.SendPropertyChanged("DataDeFaturamento");
+                }
+            }
+        }
+
+        [Column]
+        public decimal ValorTotal
+        {
+            get
+            {
+                return this._valorTotal;
+            }
+            set
+            {
+                if (this._valorTotal != value)
+                {
+                    this._valorTotal = value;
+                    this.SendPropertyChanged("ValorTotal");
+                }
+            }
+        }
+
+        [Column]
+        public string NomeOrgao
+        {
+            get
+            {
+                return this._nomeOrgao;
+            }
+            set
+            {
+                if (!object.Equals(this._nomeOrgao, value))
+                {
+                    this._nomeOrgao = value;
+                    this.SendPropertyChanged("NomeOrgao");
+                }
+            }
+        }
+
+        [Column]
+        public string NomeDepartamento
+        {
+            get
+            {
+                return this._nomeDepartamento;
+            }
+            set
+            {
+                if (!object.Equals(this._nomeDepartamento, value))
+                {
+                    this._nomeDepartamento = value;
+                    this.SendPropertyChanged("NomeDepartamento");
+                }
+            }
+        }
+
+        [Column]
+        public string NomeUnidade
+        {
+            get
+            {
+                return this._nomeUnidade;
+            }
+            set
+            {
+                if (!object.Equals(this._nomeUnidade, value))
+                {
+                    this._nomeUnidade = value;
+                    this.SendPropertyChanged("NomeUnidade");
+                }
+            }
+        }
+
+        [Column]
+        public string NomeCentroDeCusto
+        {
+            get
+            {
+                return this._nomeCentroDeCusto;
+            }
+            set
+            {
+                if (!object.Equals(this._nomeCentroDeCusto, value))
+                {
+                    this._nomeCentroDeCusto = value;
+                    this.SendPropertyChanged("NomeCentroDeCusto");
+                }
+            }
+        }
+
+        [Column]
+        public int Sequencia
+        {
+            get
+            {
+                return this._sequencia;
+            }
+            set
+            {
+                if (this._sequencia != value)
+                {
+                    this._sequencia = value;
+                    this.SendPropertyChanged("Sequencia");
+                }
+            }
+        }
+
+        [Column]
+        public decimal ValorDescontoContratualPecas
+        {
+            get
+            {
+                return this._valorDescontoContratualPecas;
+            }
+            set
+            {
+                if (this._valorDescontoContratualPecas != value)
+                {
+                    this._valorDescontoContratualPecas = value;
+                    this.SendPropertyChanged("ValorDescontoContratualPecas");
+                }
+            }
+        }
+
+        [Column]
+        public decimal ValorDescontoContratualServicos
+        {
+            get
+            {
+                return this._valorDescontoContratualServicos;
+            }
+            set
+            {
+                if (this._valorDescontoContratualServicos != value)
+                {
+                    this._valorDescontoContratualServicos = value;
+                    this.SendPropertyChanged("ValorDescontoContratualServicos");
+                }
+            }
+        }
+
+        [Column]
+        public decimal PercentagemDeRebatePecas
+        {
+            get
+            {
+                return this._percentagemDeRebatePecas;
+            }
+            set
+            {
+                if (this._percentagemDeRebatePecas != value)
+                {
+                    this._percentagemDeRebatePecas = value;
+                    this.SendPropertyChanged("PercentagemDeRebatePecas");
+                }
+            }
+        }
+
+        [Column]
+        public decimal PercentagemDeRebateServicos
+        {
+            get
+            {
+                return this._percentagemDeRebateServicos;
+            }
+            set
+            {
+                if (this._percentagemDeRebateServicos != value)
+                {
+                    this._percentagemDeRebateServicos = value;
+                    this.SendPropertyChanged("PercentagemDeRebateServicos");
+                }
+            }
+        }
+
+        [Column]
+        public string FormaDePagamento
+        {
+            get
+            {
+                return this._formaDePagamento;
+            }
+            set
+            {
+                if (!object.Equals(this._formaDePagamento, value))
+                {
+                    this._formaDePagamento = value;
+                    this.SendPropertyChanged("FormaDePagamento");
                 }
             }
         }

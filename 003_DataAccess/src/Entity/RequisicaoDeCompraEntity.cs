@@ -20,6 +20,22 @@ namespace DataAccess.Entity
         private int _idEmpresa;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _nomeDoSolicitante;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _titulo;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _situacaoDaRequisicao;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idUsuario;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Nullable<int> _idCentroDeCusto;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool _isCompraEncerradaManualmente;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool _isAlteracaoPermitidaAposAprovacao;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _comentariosDoAvaliador;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.Guid _uid;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -102,6 +118,142 @@ namespace DataAccess.Entity
                 {
                     this._nomeDoSolicitante = value;
                     this.SendPropertyChanged("NomeDoSolicitante");
+                }
+            }
+        }
+
+        [Column]
+        public string Titulo
+        {
+            get
+            {
+                return this._titulo;
+            }
+            set
+            {
+                if (this._titulo != value)
+                {
+                    this._titulo = value;
+                    this.SendPropertyChanged("Titulo");
+                }
+            }
+        }
+
+        [Column]
+        public string SituacaoDaRequisicao
+        {
+            get
+            {
+                return this._situacaoDaRequisicao;
+            }
+            set
+            {
+                if (this._situacaoDaRequisicao != value)
+                {
+                    this._situacaoDaRequisicao = value;
+                    this.SendPropertyChanged("SituacaoDaRequisicao");
+                }
+            }
+        }
+
+        [Column]
+        public int IdUsuario
+        {
+            get
+            {
+                return this._idUsuario;
+            }
+            set
+            {
+                if (this._idUsuario != value)
+                {
+                    this._idUsuario = value;
+                    this.SendPropertyChanged("IdUsuario");
+                }
+            }
+        }
+
+        [Column]
+        public System.Nullable<int> IdCentroDeCusto
+        {
+            get
+            {
+                return this._idCentroDeCusto;
+            }
+            set
+            {
+                if (this._idCentroDeCusto != value)
+                {
+                    this._idCentroDeCusto = value;
+                    this.SendPropertyChanged("IdCentroDeCusto");
+                }
+            }
+        }
+
+        [Column]
+        public bool IsCompraEncerradaManualmente
+        {
+            get
+            {
+                return this._isCompraEncerradaManualmente;
+            }
+            set
+            {
+                if (this._isCompraEncerradaManualmente != value)
+                {
+                    this._isCompraEncerradaManualmente = value;
+                    this.SendPropertyChanged("IsCompraEncerradaManualmente");
+                }
+            }
+        }
+
+        [Column]
+        public bool IsAlteracaoPermitidaAposAprovacao
+        {
+            get
+            {
+                return this._isAlteracaoPermitidaAposAprovacao;
+            }
+            set
+            {
+                if (this._isAlteracaoPermitidaAposAprovacao != value)
+                {
+                    this._isAlteracaoPermitidaAposAprovacao = value;
+                    this.SendPropertyChanged("IsAlteracaoPermitidaAposAprovacao");
+                }
+            }
+        }
+
+        [Column]
+        public string ComentariosDoAvaliador
+        {
+            get
+            {
+                return this._comentariosDoAvaliador;
+            }
+            set
+            {
+                if (this._comentariosDoAvaliador != value)
+                {
+                    this._comentariosDoAvaliador = value;
+                    this.SendPropertyChanged("ComentariosDoAvaliador");
+                }
+            }
+        }
+
+        [Column]
+        public System.Guid Uid
+        {
+            get
+            {
+                return this._uid;
+            }
+            set
+            {
+                if (this._uid != value)
+                {
+                    this._uid = value;
+                    this.SendPropertyChanged("Uid");
                 }
             }
         }

@@ -21,6 +21,16 @@ namespace DataAccess.Reader
         }
 
         /// <summary>
+        /// The years of the outgoing invoices that no bill (fatura) includes yet, latest first.
+        /// </summary>
+        public List<AnoAgricolaDTO> ListaAnosComVendasAFaturar()
+        {
+            return QueryAnos.Where(a => Db.GetTable<NotaFiscalDeSaidaEntity>().Any(n => n.IdAnoAgricola == a.Id
+                        && !Db.GetTable<ItemDeFaturaEntity>().Any(i => i.TipoDeOrigem == "NF DE SAÍDA" && i.IdOrigem == n.Id)))
+                .OrderByDescending(a => a.AnoInicial).ThenByDescending(a => a.AnoFinal).ToList();
+        }
+
+        /// <summary>
         /// Null when there is no such year.
         /// </summary>
         public AnoAgricolaDTO Consulta(int idAnoAgricola)

@@ -18,5 +18,18 @@ namespace DataAccess.Reader
 
             return query.ToList();
         }
+
+        /// <summary>
+        /// The clients, by name, with sales invoices of the crop year that no invoice (fatura)
+        /// carries yet.
+        /// </summary>
+        public List<ClienteFornecedorProxy> ListaClientesComVendasAFaturar(int idAnoAgricola)
+        {
+            var faturadas = Db.GetTable<DataAccess.Entity.ItemDeFaturaEntity>().Where(i => i.TipoDeOrigem == VendasAFaturarReader.NotaFiscalDeSaida).Select(i => i.IdOrigem);
+            var idsClientes = Db.GetTable<DataAccess.Entity.NotaFiscalDeSaidaEntity>()
+                .Where(n => n.IdAnoAgricola == idAnoAgricola && !faturadas.Contains(n.Id))
+                .Select(n => n.IdCliente).Distinct().ToList();
+            return QueryClientesFornecedores.Where(c => idsClientes.Contains(c.Id)).OrderBy(c => c.Nome).ToList();
+        }
     }
 }

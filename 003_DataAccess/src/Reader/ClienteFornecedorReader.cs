@@ -31,6 +31,15 @@ namespace DataAccess.Reader
             return QueryClientesFornecedores.FirstOrDefault(c => c.Id == idClienteFornecedor);
         }
 
+        /// <summary>
+        /// The lenders (cedentes) of the financing contracts, by name.
+        /// </summary>
+        public List<ClienteFornecedorDTO> ListaCedentesDeFinanciamentos()
+        {
+            var ids = Db.GetTable<ContratoDeFinanciamentoEntity>().Select(c => c.IdFornecedor).Distinct().ToList();
+            return QueryClientesFornecedores.Where(c => ids.Contains(c.Id)).OrderBy(c => c.Nome).ToList();
+        }
+
         IQueryable<ClienteFornecedorDTO> QueryClientesFornecedores
         {
             get

@@ -1,16 +1,34 @@
 using System.Linq;
-using DataAccess.DBView;
+using DataAccess.Entity;
 using DataTransfer.DTO;
+using Domain.entity;
 
 namespace DataAccess.Reader
 {
     public partial class ContratoDeServicosReader
     {
+        /// <summary>
+        /// Contracts with the names of their customer, business unit, representative and company;
+        /// billed is the net value of the invoice items that bill the contract, received is what
+        /// was received on the receivables of those invoices.
+        /// </summary>
         private IQueryable<ContratoDeServicosDTO> QueryContratos
         {
             get
             {
-                return from contrato in Db.GetTable<ContratoDeServicosDBView>()
+                var itensDeFaturas = Db.GetTable<ItemDeFaturaEntity>();
+                var contas = Db.GetTable<ContaAReceber>();
+                var recebimentos = Db.GetTable<RecebimentoDeTitulo>();
+                return from contrato in Db.GetTable<ContratoDeServicosEntity>()
+                       join cliente in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdCliente equals cliente.Id into clientes
+                       from cliente in clientes.DefaultIfEmpty()
+                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on contrato.IdUnidadeDeNegocio equals unidade.Id into unidades
+                       from unidade in unidades.DefaultIfEmpty()
+                       join representante in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdRepresentante equals (int?)representante.Id into representantes
+                       from representante in representantes.DefaultIfEmpty()
+                       join empresa in Db.GetTable<EmpresaEntity>() on contrato.IdEmpresa equals empresa.Id into empresas
+                       from empresa in empresas.DefaultIfEmpty()
+                       let faturas = itensDeFaturas.Where(i => i.IdContrato == contrato.Id).Select(i => (int?)i.IdFatura)
                        select new ContratoDeServicosDTO
                        {
                            Id = contrato.Id,
@@ -30,25 +48,38 @@ namespace DataAccess.Reader
                            DataDoUltimoReajuste = contrato.DataDoUltimoReajuste,
                            FormaDeCobranca = contrato.FormaDeCobranca,
                            Observacao = contrato.Observacao,
-                           NomeDoCliente = contrato.NomeDoCliente,
-                           NomeDaUnidadeDeNegocio = contrato.NomeDaUnidadeDeNegocio,
-                           NomeDoRepresentante = contrato.NomeDoRepresentante,
-                           NomeDaEmpresa = contrato.NomeDaEmpresa,
-                           ValorFaturado = contrato.ValorFaturado,
-                           ValorRecebido = contrato.ValorRecebido
+                           NomeDoCliente = cliente.Nome,
+                           NomeDaUnidadeDeNegocio = unidade.Nome,
+                           NomeDoRepresentante = representante.Nome,
+                           NomeDaEmpresa = empresa.Nome,
+                           ValorFaturado = itensDeFaturas.Where(i => i.IdContrato == contrato.Id).Sum(i => (decimal?)i.ValorLiquido) ?? 0,
+                           ValorRecebido = (from recebimento in recebimentos
+                                            join conta in contas on recebimento.IdContaAReceber equals conta.Id
+                                            where faturas.Contains(conta.IdFatura)
+                                            select (decimal?)recebimento.ValorRecebido).Sum() ?? 0
                        };
             }
         }
 
         /// <summary>
-        /// Items in the order they were entered. The payer's name is set before its id, as the
-        /// item requires.
+        /// Items in the order they were entered, with the names of their service, payer, revenue
+        /// account and unit, and their contract's project and number. The payer's name is set
+        /// before its id, as the item requires.
         /// </summary>
         private IQueryable<ContratoDeServicosDTO.ItemDTO> QueryItens
         {
             get
             {
-                return from item in Db.GetTable<ItemDeContratoDeServicosDBView>()
+                return from item in Db.GetTable<ItemDeContratoDeServicosEntity>()
+                       join contrato in Db.GetTable<ContratoDeServicosEntity>() on item.IdContrato equals contrato.Id
+                       join servico in Db.GetTable<Servico>() on item.IdServico equals servico.Id into servicos
+                       from servico in servicos.DefaultIfEmpty()
+                       join sacado in Db.GetTable<ClienteFornecedorEntity>() on item.IdSacado equals sacado.Id into sacados
+                       from sacado in sacados.DefaultIfEmpty()
+                       join conta in Db.GetTable<ContaContabilEntity>() on item.IdContaDeReceita equals conta.Id into contas
+                       from conta in contas.DefaultIfEmpty()
+                       join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                       from unidade in unidades.DefaultIfEmpty()
                        orderby item.Id
                        select new ContratoDeServicosDTO.ItemDTO
                        {
@@ -56,30 +87,37 @@ namespace DataAccess.Reader
                            TimeStamp = item.TimeStamp,
                            IdContrato = item.IdContrato,
                            IdServico = item.IdServico,
-                           NomeDoServico = item.NomeDoServico,
+                           NomeDoServico = servico.Nome,
                            DescricaoParaNF = item.DescricaoParaNF,
                            FormaDeRemuneracao = item.FormaDeRemuneracao,
                            ValorTotal = item.ValorTotal,
                            DiaDeVencimento = item.DiaDeVencimento,
                            VencimentoPrimeiraFatura = item.VencimentoPrimeiraFatura,
                            Comissao = item.Comissao,
-                           NomeDoSacado = item.NomeDoSacado,
+                           NomeDoSacado = sacado.Nome,
                            IdSacado = item.IdSacado,
                            IdContaDeReceita = item.IdContaDeReceita,
-                           NomeDaContaDeReceita = item.NomeDaContaDeReceita,
+                           NomeDaContaDeReceita = conta.Nome,
                            IdUnidadeDeMedida = item.IdUnidadeDeMedida,
-                           AbreviaturaDaUnidadeDeMedida = item.AbreviaturaDaUnidadeDeMedida,
-                           NomeDoProjeto = item.NomeDoProjeto,
-                           NumeroContrato = item.NumeroContrato
+                           AbreviaturaDaUnidadeDeMedida = unidade.Abreviatura,
+                           NomeDoProjeto = contrato.NomeDoProjeto,
+                           NumeroContrato = contrato.NumeroContrato
                        };
             }
         }
 
+        /// <summary>
+        /// Instalments by due date, each in the situation of its billable item when it has one,
+        /// with its payer's name.
+        /// </summary>
         private IQueryable<ContratoDeServicosDTO.ParcelaDTO> QueryParcelas
         {
             get
             {
-                return from parcela in Db.GetTable<ParcelaDeContratoDeServicosDBView>()
+                var faturaveis = Db.GetTable<FaturavelEntity>();
+                return from parcela in Db.GetTable<ParcelaDeContratoDeServicosEntity>()
+                       join sacado in Db.GetTable<ClienteFornecedorEntity>() on parcela.IdSacado equals sacado.Id into sacados
+                       from sacado in sacados.DefaultIfEmpty()
                        orderby parcela.DataDeVencimento, parcela.Id
                        select new ContratoDeServicosDTO.ParcelaDTO
                        {
@@ -87,11 +125,11 @@ namespace DataAccess.Reader
                            TimeStamp = parcela.TimeStamp,
                            IdItem = parcela.IdItem,
                            DataDeVencimento = parcela.DataDeVencimento,
-                           Situacao = parcela.Situacao,
+                           Situacao = faturaveis.Where(f => f.Origem == "Item de contrato de serviços" && f.IdOrigem == parcela.Id).Select(f => f.Situacao).Max() ?? parcela.Situacao,
                            NumeroDaNotaFiscal = parcela.NumeroDaNotaFiscal,
                            Valor = parcela.Valor,
                            IdSacado = parcela.IdSacado,
-                           NomeDoSacado = parcela.NomeDoSacado
+                           NomeDoSacado = sacado.Nome
                        };
             }
         }

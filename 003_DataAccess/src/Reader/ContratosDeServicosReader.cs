@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using DataAccess.DBView;
+using DataAccess.Entity;
 using DataTransfer.DTO;
+using Domain.entity;
 
 namespace DataAccess.Reader
 {
@@ -10,9 +11,17 @@ namespace DataAccess.Reader
     /// </summary>
     public class ContratosDeServicosReader : BasicReader
     {
-        private IQueryable<ContratosDeServicosDTO.Item> QueryContratos(IQueryable<ContratoDeServicosDBView> contratos)
+        /// <summary>
+        /// Billed is the net value of the invoice items that bill the contract, received is what
+        /// was received on the receivables of those invoices.
+        /// </summary>
+        private IQueryable<ContratosDeServicosDTO.Item> QueryContratos(IQueryable<ContratoDeServicosEntity> contratos)
         {
+            var itensDeFaturas = Db.GetTable<ItemDeFaturaEntity>();
+            var contas = Db.GetTable<ContaAReceber>();
+            var recebimentos = Db.GetTable<RecebimentoDeTitulo>();
             return from contrato in contratos
+                   let faturas = itensDeFaturas.Where(i => i.IdContrato == contrato.Id).Select(i => (int?)i.IdFatura)
                    orderby contrato.DataContratacao, contrato.NumeroContrato
                    select new ContratosDeServicosDTO.Item
                    {
@@ -31,8 +40,11 @@ namespace DataAccess.Reader
                        NomeDoProjeto = contrato.NomeDoProjeto,
                        SituacaoDoProjeto = contrato.SituacaoDoProjeto,
                        Ativo = contrato.Ativo,
-                       ValorFaturado = contrato.ValorFaturado,
-                       ValorRecebido = contrato.ValorRecebido
+                       ValorFaturado = itensDeFaturas.Where(i => i.IdContrato == contrato.Id).Sum(i => (decimal?)i.ValorLiquido) ?? 0,
+                       ValorRecebido = (from recebimento in recebimentos
+                                        join conta in contas on recebimento.IdContaAReceber equals conta.Id
+                                        where faturas.Contains(conta.IdFatura)
+                                        select (decimal?)recebimento.ValorRecebido).Sum() ?? 0
                    };
         }
 
@@ -41,7 +53,7 @@ namespace DataAccess.Reader
         /// </summary>
         public ContratosDeServicosDTO ListaContratos(bool incluirContratosAtivos, bool incluirContratosInativos)
         {
-            var contratos = Db.GetTable<ContratoDeServicosDBView>()
+            var contratos = Db.GetTable<ContratoDeServicosEntity>()
                 .Where(c => (incluirContratosAtivos && c.Ativo) || (incluirContratosInativos && !c.Ativo));
             return new ContratosDeServicosDTO { Itens = QueryContratos(contratos).ToList() };
         }
@@ -49,7 +61,7 @@ namespace DataAccess.Reader
         public ContratosDeServicosDTO ListaContratosIdentificados(IEnumerable<int> idsContratos)
         {
             var ids = idsContratos.ToList();
-            var contratos = Db.GetTable<ContratoDeServicosDBView>().Where(c => ids.Contains(c.Id));
+            var contratos = Db.GetTable<ContratoDeServicosEntity>().Where(c => ids.Contains(c.Id));
             return new ContratosDeServicosDTO { Itens = QueryContratos(contratos).ToList() };
         }
     }

@@ -34,7 +34,15 @@ namespace DataAccess.Reader
                     IdOrigem = l.Id,
                     Detalhes = l.NomeDoCombustivel,
                     Valor = l.HorimetroOdometro
-                }).ToList()
+                }).Concat(Db.GetTable<ZeramentoDeHorimetroOdometroEntity>().Where(z => z.IdItemDeImobilizado == idItemDeImobilizado).ToList().Select(z => new HistoricoDeHorimetroOdometroDTO.Leitura
+                {
+                    IdItemDeImobilizado = idItemDeImobilizado,
+                    DataDeReferencia = z.DataDeReferencia,
+                    Origem = "ZeramentoDeHorimetroOdometro",
+                    IdOrigem = z.Id,
+                    Detalhes = "Zeramento",
+                    Valor = 0
+                })).OrderByDescending(l => l.DataDeReferencia).ToList()
             };
         }
     }

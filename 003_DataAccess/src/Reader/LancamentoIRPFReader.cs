@@ -28,6 +28,59 @@ namespace DataAccess.Reader
         }
 
         /// <summary>
+        /// The year-end closing entry the company's year calls for, not yet saved: dated 31
+        /// December, it brings to zero the year's balance of each account that names a destination
+        /// classification and carries the sum to the destination account.
+        /// </summary>
+        public LancamentoIRPFDTO ConsultaLancamentoParaEncerramentoDeExercicio(int ano, int idEmpresa)
+        {
+            var inicio = new DateTime(ano, 1, 1);
+            var fim = inicio.AddYears(1);
+            var contas = Db.GetTable<ContaIRPFEntity>().ToList();
+            var saldos = (from partida in Db.GetTable<PartidaIRPFEntity>()
+                          join lancamento in Db.GetTable<LancamentoIRPFEntity>() on partida.IdLancamento equals lancamento.Id
+                          where lancamento.IdEmpresa == idEmpresa && !lancamento.IsEncerramentoDeExercicio
+                                && lancamento.DataReferencia >= inicio && lancamento.DataReferencia < fim
+                          group partida by partida.IdContaIRPF into g
+                          select new { IdConta = g.Key, Saldo = g.Sum(p => (p.ValorDebito ?? 0) - (p.ValorCredito ?? 0)) }).ToList();
+            var partidas = new List<LancamentoIRPFDTO.Partida>();
+            foreach (var saldo in saldos.Where(s => s.Saldo != 0))
+            {
+                var conta = contas.FirstOrDefault(c => c.Id == saldo.IdConta);
+                if (conta == null || string.IsNullOrWhiteSpace(conta.ClassificacaoDestino)) continue;
+                var destino = contas.FirstOrDefault(c => c.Classificacao == conta.ClassificacaoDestino);
+                if (destino == null) throw new Exception($"Conta de destino {conta.ClassificacaoDestino} não encontrada!");
+                partidas.Add(partidaDeEncerramento(conta, -saldo.Saldo));
+                partidas.Add(partidaDeEncerramento(destino, saldo.Saldo));
+            }
+            partidas = partidas.GroupBy(p => p.IdContaIRPF)
+                .Select(g => partidaDeEncerramento(contas.First(c => c.Id == g.Key), g.Sum(p => (p.ValorDebito ?? 0) - (p.ValorCredito ?? 0))))
+                .Where(p => (p.ValorDebito ?? 0) != 0 || (p.ValorCredito ?? 0) != 0).ToList();
+            return new LancamentoIRPFDTO
+            {
+                IdEmpresa = idEmpresa,
+                NomeDaEmpresa = Db.GetTable<EmpresaEntity>().Where(e => e.Id == idEmpresa).Select(e => e.Nome).FirstOrDefault(),
+                DataReferencia = fim.AddDays(-1),
+                Historico = $"Encerramento do exercício de {ano}",
+                IsEncerramentoDeExercicio = true,
+                Valor = partidas.Sum(p => p.ValorDebito ?? 0),
+                Partidas = partidas
+            };
+        }
+
+        private static LancamentoIRPFDTO.Partida partidaDeEncerramento(ContaIRPFEntity conta, decimal valor)
+        {
+            return new LancamentoIRPFDTO.Partida
+            {
+                IdContaIRPF = conta.Id,
+                CodigoReduzidoDaConta = conta.CodigoReduzido,
+                NomeDaConta = conta.Nome,
+                ValorDebito = valor > 0 ? valor : (decimal?)null,
+                ValorCredito = valor < 0 ? -valor : (decimal?)null
+            };
+        }
+
+        /// <summary>
         /// The entries of the filter's companies (all, when it names none) whose reference date falls
         /// within the filter's days; each date bound applies only when its Considerar flag is set.
         /// </summary>

@@ -13,7 +13,7 @@ namespace DataAccess.Reader
     /// </summary>
     public class MovimentoDeRebanhoReader : BasicReader
     {
-        private static List<int> IdsTipos(string natureza)
+        protected static List<int> IdsTipos(string natureza)
         {
             return TipoDeMovimentoDeRebanhoVO.Tipos.Where(t => t.Natureza == natureza).Select(t => t.Id).ToList();
         }
@@ -134,7 +134,7 @@ namespace DataAccess.Reader
             return QueryAnimais.Where(a => idsEmEstoque.Contains(a.Id)).OrderBy(a => a.Codigo).ToList();
         }
 
-        private IQueryable<MovimentosDeRebanhoDTO.Movimento> QueryMovimentos(IQueryable<MovimentoDeRebanhoEntity> movimentos)
+        protected IQueryable<MovimentosDeRebanhoDTO.Movimento> QueryMovimentos(IQueryable<MovimentoDeRebanhoEntity> movimentos)
         {
             return from movimento in movimentos
                    join local in Db.GetTable<LocalDePecuariaEntity>() on movimento.IdLocal equals local.Id into locais
@@ -161,7 +161,7 @@ namespace DataAccess.Reader
         /// Fills the nature from the movement type and the animals, weight and value from the
         /// movement's items, on the entry or the exit side by that nature.
         /// </summary>
-        private List<MovimentosDeRebanhoDTO.Movimento> Completa(List<MovimentosDeRebanhoDTO.Movimento> movimentos)
+        protected List<MovimentosDeRebanhoDTO.Movimento> Completa(List<MovimentosDeRebanhoDTO.Movimento> movimentos)
         {
             var ids = movimentos.Select(m => m.IdMovimento).ToList();
             var totais = (from item in Db.GetTable<ItemDeMovimentoDeRebanhoEntity>()

@@ -151,5 +151,23 @@ namespace DataAccess.Reader
             var ids = idsNotas.ToList();
             return Lista(Db.GetTable<NotaFiscalDeCompraEntity>().Where(n => ids.Contains(n.Id)));
         }
+
+        /// <summary>
+        /// The invoices with an item bought against the parts or the services order item of one
+        /// of the fleet service orders.
+        /// </summary>
+        public List<NotaFiscalDeCompraDTO> ListaNotasRelacionadasAOrdensDeServicosFrotas(List<int> idsOrdensDeServicos)
+        {
+            var ordens = Db.GetTable<OrdemDeServicoFrotasEntity>().Where(os => idsOrdensDeServicos.Contains(os.Id));
+            var idsItens = ordens.Where(os => os.IdItemDeOrdemDeCompraPecas != null).Select(os => os.IdItemDeOrdemDeCompraPecas)
+                .Concat(ordens.Where(os => os.IdItemDeOrdemDeCompraServicos != null).Select(os => os.IdItemDeOrdemDeCompraServicos))
+                .ToList();
+            var idsNotas = Db.GetTable<ItemDeNotaFiscalDeCompraEntity>()
+                .Where(item => idsItens.Contains(item.IdItemDeOrdemDeCompra))
+                .Select(item => item.IdNota)
+                .Distinct()
+                .ToList();
+            return Lista(Db.GetTable<NotaFiscalDeCompraEntity>().Where(n => idsNotas.Contains(n.Id)));
+        }
     }
 }

@@ -40,6 +40,23 @@ namespace DataAccess.Reader
                 .OrderByDescending(n => n.Id).Take(1).ToList()).FirstOrDefault();
         }
 
+        /// <summary>
+        /// The account credited by the accounting entry of the latest sales invoice that has an
+        /// item of this CFOP, or null when there is none.
+        /// </summary>
+        public int? ConsultaUltimaClassificacaoContabilDoCfop(int idCfop)
+        {
+            return (from item in Db.GetTable<ItemDeNotaFiscalDeSaidaEntity>()
+                    join nota in Db.GetTable<NotaFiscalDeSaidaEntity>() on item.IdNota equals nota.Id
+                    join lancamento in Db.GetTable<LancamentoContabilEntity>() on nota.Id equals lancamento.IdOrigem
+                    join partida in Db.GetTable<PartidaContabilEntity>() on lancamento.Id equals partida.IdLancamento
+                    where item.CfopSaida == idCfop
+                          && lancamento.Origem == Constants.Constants.OrigensDeLancamentosContabeis.NotaFiscalDeSaida
+                          && partida.Natureza == "CREDITO"
+                    orderby nota.DataDeEmissao descending, nota.Id descending
+                    select (int?)partida.IdContaContabil).FirstOrDefault();
+        }
+
         public string ConsultaArquivoXml(int idNota)
         {
             return Db.GetTable<NotaFiscalDeSaidaEntity>().Where(n => n.Id == idNota).Select(n => n.ArquivoXml).FirstOrDefault();

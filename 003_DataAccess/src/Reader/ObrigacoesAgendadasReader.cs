@@ -74,6 +74,23 @@ namespace DataAccess.Reader
         }
 
         /// <summary>
+        /// One line per month of the schedule: how many obligations and how many still open.
+        /// </summary>
+        public List<ResumoDeObrigacoesAgendadasDTO> ListaResumos()
+        {
+            var resumos = from obrigacao in Db.GetTable<ObrigacaoAgendadaEntity>()
+                          group obrigacao by new { obrigacao.DataAgendada.Year, obrigacao.DataAgendada.Month } into g
+                          select new ResumoDeObrigacoesAgendadasDTO
+                          {
+                              Ano = g.Key.Year,
+                              Mes = g.Key.Month,
+                              QuantidadeDeObrigacoes = g.Count(),
+                              QuantidadeEmAberto = g.Count(o => o.Situacao == EmAberto)
+                          };
+            return resumos.ToList().OrderByDescending(r => r.Ano).ThenByDescending(r => r.Mes).ToList();
+        }
+
+        /// <summary>
         /// Null when there is no such scheduled obligation.
         /// </summary>
         public ObrigacaoAgendadaDTO ConsultaObrigacaoAgendada(int idObrigacaoAgendada)

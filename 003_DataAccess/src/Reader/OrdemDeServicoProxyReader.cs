@@ -16,9 +16,24 @@ namespace DataAccess.Reader
         /// </summary>
         public List<OrdemDeServicoProxy> ListaOrdens(int idAnoAgricola, string safra, int idFazenda, int idCultura, int idOperacao)
         {
-            var ordens = (from ordem in Db.GetTable<OrdemDeServicoEntity>()
-                          where ordem.IdAnoAgricola == idAnoAgricola && ordem.Safra == safra && ordem.IdFazenda == idFazenda
-                             && ordem.IdCultura == idCultura && ordem.IdOperacaoAgricola == idOperacao
+            return Lista(Db.GetTable<OrdemDeServicoEntity>().Where(ordem => ordem.IdAnoAgricola == idAnoAgricola && ordem.Safra == safra && ordem.IdFazenda == idFazenda
+                             && ordem.IdCultura == idCultura && ordem.IdOperacaoAgricola == idOperacao));
+        }
+
+        /// <summary>
+        /// The orders still open that have inputs and no material requisition linked to them.
+        /// </summary>
+        public List<OrdemDeServicoProxy> ListaOrdensSemRequisicao()
+        {
+            var comRequisicao = Db.GetTable<OrdemDeRequisicaoDeMaterialEntity>().Select(o => o.IdOrdemDeServico);
+            var comInsumos = Db.GetTable<InsumoDeOrdemDeServicoEntity>().Select(i => i.IdOrdemDeServico);
+            return Lista(Db.GetTable<OrdemDeServicoEntity>().Where(ordem => ordem.Situacao == "Em Aberto" && ordem.IdRequisicaoDeMaterial == null
+                && comInsumos.Contains(ordem.Id) && !comRequisicao.Contains(ordem.Id)));
+        }
+
+        private List<OrdemDeServicoProxy> Lista(IQueryable<OrdemDeServicoEntity> query)
+        {
+            var ordens = (from ordem in query
                           join fazenda in Db.GetTable<Fazenda>() on ordem.IdFazenda equals fazenda.Id into fazendas
                           from fazenda in fazendas.DefaultIfEmpty()
                           join cultura in Db.GetTable<CulturaEntity>() on ordem.IdCultura equals cultura.Id into culturas
@@ -64,7 +79,8 @@ namespace DataAccess.Reader
                 Safra = o.ordem.Safra,
                 IdFazenda = o.ordem.IdFazenda,
                 IdCultura = o.ordem.IdCultura,
-                IdOperacao = o.ordem.IdOperacaoAgricola
+                IdOperacao = o.ordem.IdOperacaoAgricola,
+                IdRequisicaoDeMaterial = o.ordem.IdRequisicaoDeMaterial
             }).ToList();
         }
     }

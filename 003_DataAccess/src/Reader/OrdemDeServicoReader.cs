@@ -99,6 +99,114 @@ namespace DataAccess.Reader
                                   NomeDoFuncionario = funcionario.Nome
                               }).ToList();
 
+            var insumos = (from insumo in Db.GetTable<InsumoDeOrdemDeServicoEntity>()
+                           where ids.Contains(insumo.IdOrdemDeServico)
+                           join item in Db.GetTable<ItemDeEstoqueEntity>() on insumo.IdItemDeEstoque equals item.Id into itens
+                           from item in itens.DefaultIfEmpty()
+                           join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidade equals unidade.Id into unidades
+                           from unidade in unidades.DefaultIfEmpty()
+                           join grupo in Db.GetTable<GrupoDeEstoqueEntity>() on item.IdGrupo equals grupo.Id into grupos
+                           from grupo in grupos.DefaultIfEmpty()
+                           join conta in Db.GetTable<ContaContabilEntity>() on grupo.IdCustoDespesa equals (int?)conta.Id into contas
+                           from conta in contas.DefaultIfEmpty()
+                           orderby insumo.Sequencia
+                           select new OrdemDeServicoDTO.Insumo
+                           {
+                               Id = insumo.Id,
+                               TimeStamp = insumo.TimeStamp,
+                               IdOrdemDeServico = insumo.IdOrdemDeServico,
+                               IdItemDeEstoque = insumo.IdItemDeEstoque,
+                               Dose = insumo.DosePorHectare,
+                               QuantidadeTotal = insumo.QuantidadeTotal,
+                               NomeDoItem = item.Nome,
+                               NomeDaUnidade = unidade.Abreviatura,
+                               NomeDoAlvoBiologico = insumo.NomeDoAlvoBiologico,
+                               IdContaDebito = grupo.IdCustoDespesa,
+                               NomeDaContaDebito = conta.Nome,
+                               DosePorTanque = insumo.DosePorTanque,
+                               QuantidadeRetirada = insumo.QuantidadeRetirada,
+                               QuantidadeDevolvida = insumo.QuantidadeDevolvida,
+                               Sequencia = insumo.Sequencia
+                           }).ToList();
+            var maquinas = (from maquina in Db.GetTable<MaquinaDeOrdemDeServicoEntity>()
+                            where ids.Contains(maquina.IdOrdemDeServico)
+                            join item in Db.GetTable<ItemDeImobilizadoEntity>() on maquina.IdItemDeImobilizado equals item.Id into itens
+                            from item in itens.DefaultIfEmpty()
+                            orderby maquina.Id
+                            select new OrdemDeServicoDTO.Maquina
+                            {
+                                Id = maquina.Id,
+                                TimeStamp = maquina.TimeStamp,
+                                IdOrdemDeServico = maquina.IdOrdemDeServico,
+                                IdItemDeImobilizado = maquina.IdItemDeImobilizado,
+                                CodigoDeFrota = item.CodigoDeFrota,
+                                Descricao = item.Descricao,
+                                ConsomeCombustivel = (bool?)item.ConsomeCombustivel ?? false
+                            }).ToList();
+            var apontamentos = (from apontamento in Db.GetTable<ApontamentoDeOrdemDeServicoEntity>()
+                                where ids.Contains(apontamento.IdOrdemDeServico)
+                                join lavoura in Db.GetTable<Lavoura>() on apontamento.IdLavoura equals (int?)lavoura.Id into lavourasDoApontamento
+                                from lavoura in lavourasDoApontamento.DefaultIfEmpty()
+                                join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
+                                from talhao in talhoes.DefaultIfEmpty()
+                                join operador in Db.GetTable<OperadorEntity>() on apontamento.IdOperador equals (int?)operador.Id into operadoresDoApontamento
+                                from operador in operadoresDoApontamento.DefaultIfEmpty()
+                                join maquina in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdMaquina equals (int?)maquina.Id into maquinasDoApontamento
+                                from maquina in maquinasDoApontamento.DefaultIfEmpty()
+                                join implemento1 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento1 equals (int?)implemento1.Id into implementos1
+                                from implemento1 in implementos1.DefaultIfEmpty()
+                                join implemento2 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento2 equals (int?)implemento2.Id into implementos2
+                                from implemento2 in implementos2.DefaultIfEmpty()
+                                orderby apontamento.DataEHoraInicio, apontamento.Id
+                                select new OrdemDeServicoDTO.Apontamento
+                                {
+                                    Id = apontamento.Id,
+                                    IdOrdemDeServico = apontamento.IdOrdemDeServico,
+                                    IdLavoura = apontamento.IdLavoura,
+                                    IdOperador = apontamento.IdOperador,
+                                    IdMaquina = apontamento.IdMaquina,
+                                    IdImplemento1 = apontamento.IdImplemento1,
+                                    IdImplemento2 = apontamento.IdImplemento2,
+                                    DataEHoraInicio = apontamento.DataEHoraInicio,
+                                    DataEHoraTermino = apontamento.DataEHoraTermino,
+                                    HorimetroInicial = apontamento.HorimetroInicial,
+                                    HorimetroFinal = apontamento.HorimetroFinal,
+                                    HorasTrabalhadas = apontamento.HorasTrabalhadas,
+                                    AreaRealizada = apontamento.AreaRealizada,
+                                    PercentagemRealizada = apontamento.PercentagemRealizada,
+                                    Observacoes = apontamento.Observacoes,
+                                    CodigoDoTalhao = talhao.Codigo,
+                                    NomeDoOperador = operador.Nome,
+                                    DescricaoDaMaquina = maquina.Descricao,
+                                    CodigoDeFrotaDaMaquina = maquina.CodigoDeFrota,
+                                    DescricaoDoImplemento1 = implemento1.Descricao,
+                                    CodigoDeFrotaDoImplemento1 = implemento1.CodigoDeFrota,
+                                    DescricaoDoImplemento2 = implemento2.Descricao,
+                                    CodigoDeFrotaDoImplemento2 = implemento2.CodigoDeFrota,
+                                    IdCombustivel = apontamento.IdCombustivel,
+                                    IdLocalDeAbastecimento = apontamento.IdLocalDeAbastecimento,
+                                    QuantidadeDeCombustivel = apontamento.QuantidadeDeCombustivel,
+                                    UmidadeRelativa = apontamento.UmidadeRelativa,
+                                    Temperatura = apontamento.Temperatura,
+                                    VelocidadeDoVento = apontamento.VelocidadeDoVento
+                                }).ToList();
+            var apontamentosDeMaoDeObra = (from apontamento in Db.GetTable<ApontamentoDeMaoDeObraEntity>()
+                                           where ids.Contains(apontamento.IdOrdemDeServico)
+                                           orderby apontamento.DataDeReferencia, apontamento.Id
+                                           select new OrdemDeServicoDTO.ApontamentoDeMaoDeObra
+                                           {
+                                               Id = apontamento.Id,
+                                               IdOrdemDeServico = apontamento.IdOrdemDeServico,
+                                               DataDeReferencia = apontamento.DataDeReferencia,
+                                               Meta = apontamento.Meta,
+                                               RemuneracaoPorUnidade = apontamento.RemuneracaoPorUnidade,
+                                               RemuneracaoPorUnidadeAcimaDaMeta = apontamento.RemuneracaoPorUnidadeAcimaDaMeta,
+                                               NumeroDeFuncionarios = Db.GetTable<ItemDeApontamentoDeMaoDeObraEntity>().Count(i => i.IdApontamento == apontamento.Id),
+                                               HorasTrabalhadas = Db.GetTable<ItemDeApontamentoDeMaoDeObraEntity>().Where(i => i.IdApontamento == apontamento.Id).Sum(i => (decimal?)i.HorasTrabalhadas) ?? 0m,
+                                               ProducaoTotal = Db.GetTable<ItemDeApontamentoDeMaoDeObraEntity>().Where(i => i.IdApontamento == apontamento.Id).Sum(i => (decimal?)i.Producao) ?? 0m,
+                                               RemuneracaoTotal = Db.GetTable<ItemDeApontamentoDeMaoDeObraEntity>().Where(i => i.IdApontamento == apontamento.Id).Sum(i => (decimal?)i.Remuneracao) ?? 0m
+                                           }).ToList();
+
             return ordens.Select(o => new OrdemDeServicoDTO
             {
                 Id = o.ordem.Id,
@@ -134,7 +242,19 @@ namespace DataAccess.Reader
                 Situacao = o.ordem.Situacao,
                 Observacao = o.ordem.Observacao,
                 Lavouras = lavouras.Where(l => l.IdOrdemDeServico == o.ordem.Id).ToList(),
-                Operadores = operadores.Where(op => op.IdOrdemDeServico == o.ordem.Id).ToList()
+                Operadores = operadores.Where(op => op.IdOrdemDeServico == o.ordem.Id).ToList(),
+                Insumos = insumos.Where(i => i.IdOrdemDeServico == o.ordem.Id).ToList(),
+                Maquinas = maquinas.Where(m => m.IdOrdemDeServico == o.ordem.Id).ToList(),
+                Apontamentos = apontamentos.Where(a => a.IdOrdemDeServico == o.ordem.Id).ToList(),
+                ApontamentosDeMaoDeObra = apontamentosDeMaoDeObra.Where(a => a.IdOrdemDeServico == o.ordem.Id).ToList(),
+                TimeStamp = o.ordem.TimeStamp,
+                IdUsuario = o.ordem.IdUsuario,
+                ValorPorHa = o.ordem.ValorPorHa,
+                DataLiquidacao = o.ordem.DataLiquidacao,
+                DataCancelamento = o.ordem.DataCancelamento,
+                MotivoCancelamento = o.ordem.MotivoCancelamento,
+                IdOrdemDeCompra = o.ordem.IdOrdemDeCompra,
+                IdRequisicaoDeMaterial = o.ordem.IdRequisicaoDeMaterial
             }).ToList();
         }
 

@@ -9,6 +9,30 @@ namespace DataAccess.Reader
     public class ReciboDeServicosReader : BasicReader
     {
         /// <summary>
+        /// The receipt with its items, or null when there is none with this id.
+        /// </summary>
+        public ReciboDeServicosDTO ConsultaRecibo(int idRecibo)
+        {
+            return ListaRecibos(new List<int> { idRecibo }).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The receipts billed by the given invoices, with their items.
+        /// </summary>
+        public List<ReciboDeServicosDTO> ListaRecibosVinculadosAFaturas(List<int> idsFaturas)
+        {
+            var faturados = Db.GetTable<ItemDeFaturaEntity>()
+                .Where(i => i.TipoDeOrigem == "RECIBO DE SERVIÇOS" && idsFaturas.Contains(i.IdFatura))
+                .Select(i => i.IdOrigem);
+            var idsRecibos = Db.GetTable<ReciboDeServicosEntity>()
+                .Where(r => (r.IdFatura != null && idsFaturas.Contains(r.IdFatura.Value)) || faturados.Contains(r.Id))
+                .OrderBy(r => r.Id)
+                .Select(r => r.Id)
+                .ToList();
+            return ListaRecibos(idsRecibos);
+        }
+
+        /// <summary>
         /// The receipts with the given ids, with their company, customer and items (the items in
         /// their order of entry). Ids with no receipt are left out.
         /// </summary>
@@ -65,6 +89,19 @@ namespace DataAccess.Reader
                              Valor = item.Valor,
                              IdContrato = item.IdContrato
                          }).ToLookup(i => i.IdRecibo);
+
+            // A receipt is billed by the invoice whose item names it when its own IdFatura is unset.
+            var faturasDosItens = (from item in Db.GetTable<ItemDeFaturaEntity>()
+                           join fatura in Db.GetTable<FaturaEntity>() on item.IdFatura equals fatura.Id
+                           where item.TipoDeOrigem == "RECIBO DE SERVIÇOS" && idsRecibos.Contains(item.IdOrigem)
+                           select new { item.IdOrigem, fatura.Id, fatura.DataDeEmissao }).ToList();
+            foreach (var recibo in recibos.Where(r => r.IdFatura == null))
+            {
+                var fatura = faturasDosItens.FirstOrDefault(f => f.IdOrigem == recibo.Id);
+                if (fatura == null) continue;
+                recibo.IdFatura = fatura.Id;
+                recibo.DataDaFatura = fatura.DataDeEmissao;
+            }
 
             // Setting Itens totals the receipt (ValorTotal and ValorTotalLiquido) from the items.
             foreach (var recibo in recibos)

@@ -35,7 +35,8 @@ namespace DataAccess.Reader
         }
 
         /// <summary>
-        /// Fills the items (with their lots) and the service orders of the given requisitions.
+        /// Fills the items (with their lots), the service orders and the stock movements of the given
+        /// requisitions.
         /// </summary>
         private void CarregaDetalhes(List<RequisicaoDeMaterialDTO> requisicoes)
         {
@@ -77,8 +78,11 @@ namespace DataAccess.Reader
                 })
                 .ToList();
 
+            var movimentos = new MovimentoDeEstoqueReader().Lista("RequisicaoDeMateriais", ids);
+
             foreach (var requisicao in requisicoes)
             {
+                requisicao.Movimentos = movimentos.Where(movimento => movimento.IdOrigem == requisicao.Id).ToList();
                 requisicao.Itens = itens
                     .Where(linha => linha.Item.IdRequisicaoDeMaterial == requisicao.Id)
                     .Select(linha =>

@@ -20,6 +20,14 @@ namespace DataAccess.Reader
             return QueryVariedades.Where(v => v.IdCultura == idCultura).OrderBy(v => v.Nome).ToList();
         }
 
+        /// <summary>
+        /// The variety of this id, or null.
+        /// </summary>
+        public VariedadeDTO ConsultaVariedade(int idVariedade)
+        {
+            return QueryVariedades.FirstOrDefault(v => v.Id == idVariedade);
+        }
+
         IQueryable<VariedadeDTO> QueryVariedades
         {
             get
@@ -28,6 +36,7 @@ namespace DataAccess.Reader
                        select new VariedadeDTO
                        {
                            Id = variedade.Id,
+                           TimeStamp = variedade.TimeStamp,
                            Nome = variedade.Nome,
                            IdCultura = variedade.IdCultura,
                            Ativo = variedade.Ativo,

@@ -103,6 +103,20 @@ namespace DataAccess.Repository
             }
         }
 
+        /// <summary>
+        /// Deletes the scale with its authorized users and farms, and submits.
+        /// </summary>
+        public void ExcluiBalanca(int id)
+        {
+            var usuarios = Db.GetTable<UsuarioAutorizadoABalancaEntity>();
+            usuarios.DeleteAllOnSubmit(usuarios.Where(u => u.IdBalanca == id).ToList());
+            var fazendas = Db.GetTable<FazendaAutorizadaABalancaEntity>();
+            fazendas.DeleteAllOnSubmit(fazendas.Where(f => f.IdBalanca == id).ToList());
+            var balancas = Db.GetTable<BalancaEntity>();
+            balancas.DeleteAllOnSubmit(balancas.Where(b => b.Id == id).ToList());
+            Db.SubmitChanges();
+        }
+
         private void adapta(BalancaBO bo, BalancaEntity entity)
         {
             entity.IdEmpresa = bo.IdEmpresa;

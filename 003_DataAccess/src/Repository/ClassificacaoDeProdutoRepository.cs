@@ -7,26 +7,57 @@ using System.Linq;
 
 namespace DataAccess.Repository
 {
+    /// <summary>
+    /// Product gradings and the weighing each one is linked to. Saving queues the write for the
+    /// caller's SubmitChanges.
+    /// </summary>
     public class ClassificacaoDeProdutoRepository : RepositoryBase, IClassificacaoDeProdutoRepository
     {
+        private IQueryable<ClassificacaoDeProdutoBO> QueryClassificacoes
+        {
+            get
+            {
+                return from c in Db.GetTable<ClassificacaoDeProdutoEntity>()
+                       select new ClassificacaoDeProdutoBO { Id = c.Id, TimeStamp = c.TimeStamp, IdPesagem = c.IdPesagem };
+            }
+        }
+
+        /// <summary> Null when there is no such grading. </summary>
         public ClassificacaoDeProdutoBO Consulta(int idClassificacao)
         {
-            throw new NotImplementedException();
+            return QueryClassificacoes.FirstOrDefault(c => c.Id == idClassificacao);
         }
 
         public void Exclui(IEnumerable<int> idsClassificacoes)
         {
-            throw new NotImplementedException();
+            var ids = idsClassificacoes.Distinct().ToList();
+            var classificacoes = Db.GetTable<ClassificacaoDeProdutoEntity>();
+            classificacoes.DeleteAllOnSubmit(classificacoes.Where(c => ids.Contains(c.Id)).ToList());
         }
 
         public List<ClassificacaoDeProdutoBO> ListaClassificacoesDaPesagem(int idPesagem)
         {
-            throw new NotImplementedException();
+            return QueryClassificacoes.Where(c => c.IdPesagem == idPesagem).ToList();
         }
 
+        /// <summary> A new grading is dated when it is saved. </summary>
         public void Salva(ClassificacaoDeProdutoBO classificacao)
         {
-            throw new NotImplementedException();
+            var classificacoes = Db.GetTable<ClassificacaoDeProdutoEntity>();
+            ClassificacaoDeProdutoEntity entity;
+            if (classificacao.Id == 0)
+            {
+                entity = new ClassificacaoDeProdutoEntity { Data = DateTime.Now };
+                classificacoes.InsertOnSubmit(entity);
+            }
+            else
+            {
+                entity = classificacoes.FirstOrDefault(c => c.Id == classificacao.Id);
+                if (entity == null) throw new Exception("Classificação do produto não encontrada!");
+            }
+            entity.IdPesagem = classificacao.IdPesagem;
+            Copia(classificacao.TimeStamp, entity.TimeStamp);
+            entity.PropertyChanged += classificacao.EntityChanged;
         }
     }
 }

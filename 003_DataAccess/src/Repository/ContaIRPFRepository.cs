@@ -103,6 +103,51 @@ namespace DataAccess.Repository
             cache = null;
         }
 
+        /// <summary>
+        /// Copies the managerial chart of accounts into the IRPF chart: each managerial account whose
+        /// classification the IRPF chart lacks becomes an IRPF account with its code, name, nature,
+        /// grade and DRE group, under the IRPF account of its parent's classification, and the
+        /// managerial account without an IRPF account is linked to it. Grade by grade, so that
+        /// parents have their Ids before their children are written.
+        /// </summary>
+        public void ImportaPlanoDeContasGerencial()
+        {
+            var tabela = Db.GetTable<ContaIRPFEntity>();
+            var idsPorClassificacao = tabela.ToList().GroupBy(c => c.Classificacao).ToDictionary(g => g.Key, g => g.First().Id);
+            var gerenciais = Db.GetTable<ContaContabilEntity>().OrderBy(c => c.Grau).ThenBy(c => c.Classificacao).ToList();
+            var classificacaoPorId = gerenciais.ToDictionary(c => c.Id, c => c.Classificacao);
+            foreach (var grau in gerenciais.GroupBy(c => c.Grau))
+            {
+                var novas = new List<KeyValuePair<ContaContabilEntity, ContaIRPFEntity>>();
+                foreach (var gerencial in grau.Where(c => !idsPorClassificacao.ContainsKey(c.Classificacao)))
+                {
+                    var classificacaoMae = gerencial.IdContaMae.HasValue && classificacaoPorId.ContainsKey(gerencial.IdContaMae.Value) ? classificacaoPorId[gerencial.IdContaMae.Value] : null;
+                    var conta = new ContaIRPFEntity
+                    {
+                        CodigoReduzido = gerencial.CodigoReduzido,
+                        IdContaMae = classificacaoMae != null && idsPorClassificacao.ContainsKey(classificacaoMae) ? idsPorClassificacao[classificacaoMae] : (int?)null,
+                        Natureza = gerencial.Natureza,
+                        Nome = gerencial.Nome,
+                        SequenciaClassificacao = gerencial.SequenciaClassificacao,
+                        Grau = gerencial.Grau,
+                        Ativa = gerencial.Ativa,
+                        GrupoDoDRE = gerencial.GrupoDoDRE,
+                        Classificacao = gerencial.Classificacao,
+                        ClassificacaoDestino = gerencial.ClassificacaoDestino
+                    };
+                    tabela.InsertOnSubmit(conta);
+                    novas.Add(new KeyValuePair<ContaContabilEntity, ContaIRPFEntity>(gerencial, conta));
+                }
+                Db.SubmitChanges();
+                foreach (var nova in novas)
+                {
+                    idsPorClassificacao[nova.Value.Classificacao] = nova.Value.Id;
+                    if (!nova.Key.IdContaIRPF.HasValue) nova.Key.IdContaIRPF = nova.Value.Id;
+                }
+            }
+            cache = null;
+        }
+
         public void Salva(IEnumerable<ContaIRPFBO> contasSubordinadasTodosOsGraus)
         {
             foreach (var conta in contasSubordinadasTodosOsGraus.ToList()) Salva(conta);

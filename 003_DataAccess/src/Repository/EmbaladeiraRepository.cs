@@ -9,24 +9,63 @@ namespace DataAccess.Repository
 {
     public class EmbaladeiraRepository : RepositoryBase, IEmbaladeiraRepository
     {
+        private IQueryable<EmbaladeiraBO> QueryEmbaladeiras
+        {
+            get
+            {
+                return Db.GetTable<EmbaladeiraEntity>().Select(e => new EmbaladeiraBO
+                {
+                    Id = e.Id,
+                    TimeStamp = e.TimeStamp,
+                    Nome = e.Nome,
+                    IdPackingHouse = e.IdPackingHouse,
+                    IdFuncionario = e.IdFuncionario,
+                    IsAtivo = e.IsAtivo
+                });
+            }
+        }
+
+        /// <summary>
+        /// Null when there is no such packing machine.
+        /// </summary>
         public EmbaladeiraBO ConsultaEmbaladeira(int idEmbaladeira)
         {
-            throw new NotImplementedException();
+            return QueryEmbaladeiras.FirstOrDefault(e => e.Id == idEmbaladeira);
         }
 
         public void ExcluiEmbaladeiras(IEnumerable<int> listaIds)
         {
-            throw new NotImplementedException();
+            var ids = listaIds.ToList();
+            var table = Db.GetTable<EmbaladeiraEntity>();
+            table.DeleteAllOnSubmit(table.Where(e => ids.Contains(e.Id)).ToList());
         }
 
         public List<EmbaladeiraBO> ListaEmbaladeiras(IEnumerable<int> listaIds)
         {
-            throw new NotImplementedException();
+            var ids = listaIds.ToList();
+            return QueryEmbaladeiras.Where(e => ids.Contains(e.Id)).OrderBy(e => e.Nome).ToList();
         }
 
         public void SalvaEmbaladeira(EmbaladeiraBO embaladeiraBO)
         {
-            throw new NotImplementedException();
+            var table = Db.GetTable<EmbaladeiraEntity>();
+            EmbaladeiraEntity entity;
+            if (embaladeiraBO.Id == 0)
+            {
+                entity = new EmbaladeiraEntity();
+                table.InsertOnSubmit(entity);
+            }
+            else
+            {
+                entity = table.FirstOrDefault(e => e.Id == embaladeiraBO.Id);
+                if (entity == null) throw new Exception("Embaladeira não encontrada!");
+                Copia(embaladeiraBO.TimeStamp, entity.TimeStamp);
+            }
+            entity.Nome = embaladeiraBO.Nome;
+            entity.IdPackingHouse = embaladeiraBO.IdPackingHouse;
+            entity.IdFuncionario = embaladeiraBO.IdFuncionario;
+            entity.IsAtivo = embaladeiraBO.IsAtivo;
+            entity.PropertyChanged += embaladeiraBO.EntityChanged;
         }
     }
 }

@@ -11,12 +11,37 @@ namespace DataAccess.Repository
     {
         public void ExcluiExportacoes(IEnumerable<int> idsExportacoes)
         {
-            throw new NotImplementedException();
+            var ids = idsExportacoes.ToList();
+            var table = Db.GetTable<ExportacaoContabilEntity>();
+            table.DeleteAllOnSubmit(table.Where(e => ids.Contains(e.Id)).ToList());
         }
 
+        /// <summary>
+        /// Queues the export; its Id reaches the BO when the caller submits.
+        /// </summary>
         public void SalvaExportacao(ExportacaoContabilBO exportacao)
         {
-            throw new NotImplementedException();
+            var table = Db.GetTable<ExportacaoContabilEntity>();
+            ExportacaoContabilEntity entity;
+            if (exportacao.Id == 0)
+            {
+                entity = new ExportacaoContabilEntity();
+                table.InsertOnSubmit(entity);
+            }
+            else
+            {
+                entity = table.FirstOrDefault(e => e.Id == exportacao.Id);
+                if (entity == null) throw new Exception("Exportação não encontrada!");
+            }
+            entity.IdEmpresa = exportacao.IdEmpresa;
+            entity.DataDeRealizacao = exportacao.DataDeRealizacao;
+            entity.DataInicial = exportacao.DataInicial;
+            entity.DataFinal = exportacao.DataFinal;
+            entity.SistemaDeContabilidade = exportacao.SistemaDeContabilidade;
+            entity.NumeroDeLancamentos = exportacao.NumeroDeLancamentos;
+            entity.ValorTotal = exportacao.ValorTotal;
+            Copia(exportacao.TimeStamp, entity.TimeStamp);
+            entity.PropertyChanged += exportacao.EntityChanged;
         }
     }
 }

@@ -7,16 +7,45 @@ using System.Linq;
 
 namespace DataAccess.Repository
 {
+    /// <summary>
+    /// Growth stages of the crops. After CriaPool every stage is read once and the look-ups by id
+    /// answer from memory.
+    /// </summary>
     public class FaseBrirenixCulturaRepository : RepositoryBase, IFaseBrirenixCulturaRepository
     {
+        private Dictionary<int, FaseDeCulturaBO> pool;
+
+        private IQueryable<FaseDeCulturaBO> Query
+        {
+            get
+            {
+                return from e in Db.GetTable<FaseDeCulturaEntity>()
+                       select new FaseDeCulturaBO
+                       {
+                           Id = e.Id,
+                           TimeStamp = e.TimeStamp,
+                           IdCultura = e.IdCultura,
+                           Nome = e.Nome
+                       };
+            }
+        }
+
+        /// <summary>
+        /// Null when there is no such stage.
+        /// </summary>
         public FaseDeCulturaBO ConsultaFase(int idFaseDaCultura)
         {
-            throw new NotImplementedException();
+            if (pool != null)
+            {
+                FaseDeCulturaBO encontrada;
+                return pool.TryGetValue(idFaseDaCultura, out encontrada) ? encontrada : null;
+            }
+            return Query.FirstOrDefault(e => e.Id == idFaseDaCultura);
         }
 
         public void CriaPool()
         {
-            throw new NotImplementedException();
+            pool = Query.ToDictionary(e => e.Id);
         }
     }
 }

@@ -1,4 +1,5 @@
 using DataAccess.Entity;
+using DataTransfer.DTO;
 using Domain.ControleAgricola;
 using Domain.interfaces;
 using System;
@@ -127,6 +128,25 @@ namespace DataAccess.Repository
         public void SalvaFichas(IEnumerable<FichaDeAplicacaoDeInsumosBO> fichasDeAplicacao)
         {
             foreach (var ficha in fichasDeAplicacao) SalvaFicha(ficha);
+        }
+
+        /// <summary>
+        /// Deletes the sheets with their applications, the stock exits of the applications and
+        /// the sheets' accounting entries, and writes it all at once.
+        /// </summary>
+        public void Exclui(List<FichaDeAplicacaoDeInsumosDTO> fichas)
+        {
+            var idsFichas = fichas.Select(f => f.Id).ToList();
+            var aplicacoes = Db.GetTable<AplicacaoDeInsumoEntity>();
+            var aplicacoesDasFichas = aplicacoes.Where(a => idsFichas.Contains(a.IdFicha)).ToList();
+
+            new MovimentoDeEstoqueRepository().ExcluiMovimentos("AplicacaoDeInsumos", aplicacoesDasFichas.Select(a => a.Id));
+            new LancamentoContabilRepository().Exclui("FichaDeAplicacaoDeInsumos", idsFichas);
+
+            aplicacoes.DeleteAllOnSubmit(aplicacoesDasFichas);
+            var tabela = Db.GetTable<FichaDeAplicacaoDeInsumosEntity>();
+            tabela.DeleteAllOnSubmit(tabela.Where(f => idsFichas.Contains(f.Id)).ToList());
+            Db.SubmitChanges();
         }
 
         private FichaDeAplicacaoDeInsumosBO consulta(IQueryable<FichaDeAplicacaoDeInsumosEntity> query)

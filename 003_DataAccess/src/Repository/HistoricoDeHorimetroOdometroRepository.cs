@@ -47,6 +47,8 @@ namespace DataAccess.Repository
                                 abastecimento.HorimetroOdometro
                             }).ToList().ToLookup(l => l.IdItemDeImobilizado);
 
+            var zeramentos = Db.GetTable<ZeramentoDeHorimetroOdometroEntity>().Where(z => idsItens.Contains(z.IdItemDeImobilizado)).ToList().ToLookup(z => z.IdItemDeImobilizado);
+
             return itens.Select(item => new HistoricoDeHorimetroOdometroBO
             {
                 Item = item,
@@ -58,8 +60,26 @@ namespace DataAccess.Repository
                     IdOrigem = l.Id,
                     Detalhes = l.NomeDoCombustivel,
                     Valor = l.HorimetroOdometro
-                }).ToList()
+                }).Concat(zeramentos[item.Id].Select(z => new HistoricoDeHorimetroOdometroBO.Leitura
+                {
+                    IdItemDeImobilizado = z.IdItemDeImobilizado,
+                    DataDeReferencia = z.DataDeReferencia,
+                    Origem = "ZeramentoDeHorimetroOdometro",
+                    IdOrigem = z.Id,
+                    Detalhes = "Zeramento",
+                    Valor = 0
+                })).OrderByDescending(l => l.DataDeReferencia).ToList()
             }).ToList();
+        }
+
+        /// <summary>
+        /// Queues the zeroing of the asset's meter on the date; the readings after it count from
+        /// zero.
+        /// </summary>
+        public void SalvaZeramentoDeHorimetroOdometro(int idItemDeImobilizado, DateTime dataDeReferencia)
+        {
+            Db.GetTable<ZeramentoDeHorimetroOdometroEntity>().InsertOnSubmit(new ZeramentoDeHorimetroOdometroEntity { IdItemDeImobilizado = idItemDeImobilizado, DataDeReferencia = dataDeReferencia });
+            Db.SubmitChanges();
         }
     }
 }

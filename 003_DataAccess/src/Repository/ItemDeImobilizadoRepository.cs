@@ -113,9 +113,13 @@ namespace DataAccess.Repository
         /// </summary>
         public decimal ConsultaUltimaLeituraDeHorimetroOdometro(int idItemDeImobilizado)
         {
-            return Db.GetTable<AbastecimentoDeCombustivelEntity>().Where(a => a.IdItemDeImobilizado == idItemDeImobilizado)
+            var ultima = Db.GetTable<AbastecimentoDeCombustivelEntity>().Where(a => a.IdItemDeImobilizado == idItemDeImobilizado)
                 .OrderByDescending(a => a.DataReferencia).ThenByDescending(a => a.HorimetroOdometro)
-                .Select(a => (decimal?)a.HorimetroOdometro).FirstOrDefault() ?? 0m;
+                .Select(a => new { a.DataReferencia, a.HorimetroOdometro }).FirstOrDefault();
+            if (ultima == null) return 0m;
+            // A zeroing dated after the last fueling brings the meter back to zero.
+            var zerado = Db.GetTable<ZeramentoDeHorimetroOdometroEntity>().Any(z => z.IdItemDeImobilizado == idItemDeImobilizado && z.DataDeReferencia > ultima.DataReferencia);
+            return zerado ? 0m : ultima.HorimetroOdometro;
         }
 
         /// <summary>
@@ -226,6 +230,32 @@ namespace DataAccess.Repository
             entity.NumeroNotaFiscalDeSaida = bo.NumeroNotaFiscalDeSaida;
             entity.SerieNotaFiscalDeSaida = bo.SerieNotaFiscalDeSaida;
             Copia(bo.TimeStamp, entity.TimeStamp);
+        }
+
+        /// <summary>
+        /// Deletes the item and its components.
+        /// </summary>
+        public void ExcluiItem(int idItem)
+        {
+            var table = Db.GetTable<ItemDeImobilizadoEntity>();
+            var entity = table.FirstOrDefault(i => i.Id == idItem);
+            if (entity == null) throw new Exception("Item não encontrado!");
+            table.DeleteAllOnSubmit(table.Where(i => i.IdItemPrincipal == idItem).ToList());
+            table.DeleteOnSubmit(entity);
+            Db.SubmitChanges();
+        }
+
+        public void SalvaFrequenciaDeDepreciacao(IEnumerable<int> idsItens, string frequencia) { atualiza(idsItens, i => i.FrequenciaDeDepreciacao = frequencia); }
+        public void SalvaVidaUtil(IEnumerable<int> idsItens, int? vidaUtil) { atualiza(idsItens, i => i.VidaUtil = vidaUtil); }
+        public void SalvaTaxaDeValorResidual(IEnumerable<int> idsItens, decimal? taxaDeValorResidual) { atualiza(idsItens, i => i.TaxaDeValorResidual = taxaDeValorResidual); }
+        public void SalvaContaContabilDepreciacao(IEnumerable<int> idsItens, int? idContaContabilDepreciacao) { atualiza(idsItens, i => i.IdContaContabilDepreciacao = idContaContabilDepreciacao); }
+        public void SalvaCentroDeCustoDepreciacao(IEnumerable<int> idsItens, int? idCentroDeCustoDepreciacao) { atualiza(idsItens, i => i.IdCentroDeCustoDepreciacao = idCentroDeCustoDepreciacao); }
+
+        private void atualiza(IEnumerable<int> idsItens, Action<ItemDeImobilizadoEntity> altera)
+        {
+            var ids = idsItens.ToList();
+            foreach (var entity in Db.GetTable<ItemDeImobilizadoEntity>().Where(i => ids.Contains(i.Id)).ToList()) altera(entity);
+            Db.SubmitChanges();
         }
     }
 }

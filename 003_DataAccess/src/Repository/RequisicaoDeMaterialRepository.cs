@@ -161,5 +161,69 @@ namespace DataAccess.Repository
             }
             if (ordensGravadas.Any()) ordens.DeleteAllOnSubmit(ordensGravadas.Values);
         }
+
+        /// <summary>
+        /// Deletes the requisition with its items and service orders, and submits.
+        /// </summary>
+        public void ExcluiRequisicao(int idRequisicao)
+        {
+            var itens = Db.GetTable<ItemDeRequisicaoDeMaterialEntity>();
+            itens.DeleteAllOnSubmit(itens.Where(i => i.IdRequisicaoDeMaterial == idRequisicao).ToList());
+            var ordens = Db.GetTable<OrdemDeRequisicaoDeMaterialEntity>();
+            ordens.DeleteAllOnSubmit(ordens.Where(o => o.IdRequisicaoDeMaterial == idRequisicao).ToList());
+            var requisicoes = Db.GetTable<RequisicaoDeMaterialEntity>();
+            requisicoes.DeleteAllOnSubmit(requisicoes.Where(r => r.Id == idRequisicao).ToList());
+            Db.SubmitChanges();
+        }
+
+        /// <summary>
+        /// Deletes the requisition's stock movements (withdrawals and returns) with the given Ids,
+        /// and submits, so the balances can be checked right after.
+        /// </summary>
+        public void ExcluiMovimentos(IEnumerable<int> idsMovimentos)
+        {
+            var ids = idsMovimentos.ToList();
+            var movimentos = Db.GetTable<Domain.entity.MovimentoDeEstoque>();
+            movimentos.DeleteAllOnSubmit(movimentos.Where(m => ids.Contains(m.Id) && m.Origem == "RequisicaoDeMateriais").ToList());
+            Db.SubmitChanges();
+        }
+
+        /// <summary>
+        /// Marks the requisition approved by the given user, and submits.
+        /// </summary>
+        public void AprovaRequisicao(int idRequisicao, int idUsuario)
+        {
+            var requisicao = consulta(idRequisicao);
+            requisicao.Situacao = "Aprovada";
+            requisicao.IdAprovador = idUsuario;
+            Db.SubmitChanges();
+        }
+
+        /// <summary>
+        /// Closes the requisition: nothing more is to be delivered on it. Submits.
+        /// </summary>
+        public void EncerraRequisicao(int idRequisicao)
+        {
+            consulta(idRequisicao).Situacao = "Encerrada";
+            Db.SubmitChanges();
+        }
+
+        /// <summary>
+        /// Reopens a closed requisition: approved again when it had an approver, else awaiting
+        /// approval. Submits.
+        /// </summary>
+        public void ReabreRequisicao(int idRequisicao)
+        {
+            var requisicao = consulta(idRequisicao);
+            requisicao.Situacao = requisicao.IdAprovador.HasValue ? "Aprovada" : "Aguardando aprovação";
+            Db.SubmitChanges();
+        }
+
+        private RequisicaoDeMaterialEntity consulta(int idRequisicao)
+        {
+            var requisicao = Db.GetTable<RequisicaoDeMaterialEntity>().FirstOrDefault(r => r.Id == idRequisicao);
+            if (requisicao == null) throw new Exception("Requisição de material não encontrada!");
+            return requisicao;
+        }
     }
 }

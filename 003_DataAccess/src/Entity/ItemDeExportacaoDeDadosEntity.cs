@@ -1,0 +1,109 @@
+using Domain.entity;
+using System.Data.Linq.Mapping;
+using System.Diagnostics;
+
+namespace DataAccess.Entity
+{
+    /// <summary>
+    /// Maps the ItemDeExportacaoDeDados table: one line of an export, as written.
+    /// </summary>
+    [Table(Name = "ItemDeExportacaoDeDados")]
+    public class ItemDeExportacaoDeDadosEntity : BasicEntity
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _id;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private byte[] _timeStamp;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idExportacao;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _sequencia;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string _dados;
+
+        [Column(IsPrimaryKey = true, IsDbGenerated = true)]
+        public override int Id
+        {
+            get
+            {
+                return this._id;
+            }
+            set
+            {
+                if (this._id != value)
+                {
+                    this._id = value;
+                    this.SendPropertyChanged("Id");
+                }
+            }
+        }
+
+        [Column(IsVersion = true)]
+        public override byte[] TimeStamp
+        {
+            get
+            {
+                return this._timeStamp;
+            }
+            set
+            {
+                if (!object.Equals(this._timeStamp, value))
+                {
+                    this._timeStamp = value;
+                    this.SendPropertyChanged("TimeStamp");
+                }
+            }
+        }
+
+        [Column]
+        public int IdExportacao
+        {
+            get
+            {
+                return this._idExportacao;
+            }
+            set
+            {
+                if (this._idExportacao != value)
+                {
+                    this._idExportacao = value;
+                    this.SendPropertyChanged("IdExportacao");
+                }
+            }
+        }
+
+        [Column]
+        public int Sequencia
+        {
+            get
+            {
+                return this._sequencia;
+            }
+            set
+            {
+                if (this._sequencia != value)
+                {
+                    this._sequencia = value;
+                    this.SendPropertyChanged("Sequencia");
+                }
+            }
+        }
+
+        [Column]
+        public string Dados
+        {
+            get
+            {
+                return this._dados;
+            }
+            set
+            {
+                if (!object.Equals(this._dados, value))
+                {
+                    this._dados = value;
+                    this.SendPropertyChanged("Dados");
+                }
+            }
+        }
+    }
+}

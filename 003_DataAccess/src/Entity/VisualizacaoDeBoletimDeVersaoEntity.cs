@@ -1,0 +1,109 @@
+using Domain.entity;
+using System.Data.Linq.Mapping;
+using System.Diagnostics;
+
+namespace DataAccess.Entity
+{
+    /// <summary>
+    /// Maps the VisualizacaoDeBoletimDeVersao table: a user's seeing of a version bulletin.
+    /// </summary>
+    [Table(Name = "VisualizacaoDeBoletimDeVersao")]
+    public class VisualizacaoDeBoletimDeVersaoEntity : BasicEntity
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _id;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private byte[] _timeStamp;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idBoletim;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int _idUsuario;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTime _dataEHora;
+
+        [Column(IsPrimaryKey = true, IsDbGenerated = true)]
+        public override int Id
+        {
+            get
+            {
+                return this._id;
+            }
+            set
+            {
+                if (this._id != value)
+                {
+                    this._id = value;
+                    this.SendPropertyChanged("Id");
+                }
+            }
+        }
+
+        [Column(IsVersion = true)]
+        public override byte[] TimeStamp
+        {
+            get
+            {
+                return this._timeStamp;
+            }
+            set
+            {
+                if (!object.Equals(this._timeStamp, value))
+                {
+                    this._timeStamp = value;
+                    this.SendPropertyChanged("TimeStamp");
+                }
+            }
+        }
+
+        [Column]
+        public int IdBoletim
+        {
+            get
+            {
+                return this._idBoletim;
+            }
+            set
+            {
+                if (this._idBoletim != value)
+                {
+                    this._idBoletim = value;
+                    this.SendPropertyChanged("IdBoletim");
+                }
+            }
+        }
+
+        [Column]
+        public int IdUsuario
+        {
+            get
+            {
+                return this._idUsuario;
+            }
+            set
+            {
+                if (this._idUsuario != value)
+                {
+                    this._idUsuario = value;
+                    this.SendPropertyChanged("IdUsuario");
+                }
+            }
+        }
+
+        [Column]
+        public System.DateTime DataEHora
+        {
+            get
+            {
+                return this._dataEHora;
+            }
+            set
+            {
+                if (this._dataEHora != value)
+                {
+                    this._dataEHora = value;
+                    this.SendPropertyChanged("DataEHora");
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace DataAccess.Repository
+{
+    public class ParametrosDeIxverencaoFrotasRepository : ParametroDeIxverencaoFrotasRepository { }
+}
