@@ -46,6 +46,42 @@ namespace Tests.BusinessObjects
         }
 
         /// <summary>
+        /// A fleet system's database made anew on the local MariaDB from stubs/DornevoFrotas.sql,
+        /// with the statements given after it; the origins of the tests point at it.
+        /// </summary>
+        public static void BancoDeFrotas(string nome, params string[] comandos)
+        {
+            var pasta = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(pasta.FullName, "stubs", "DornevoFrotas.sql")))
+                pasta = pasta.Parent;
+            var esquema = File.ReadAllLines(Path.Combine(pasta.FullName, "stubs", "DornevoFrotas.sql")).Where(l => !l.StartsWith("--"));
+            using (var conexao = new MySql.Data.MySqlClient.MySqlConnection(Tests.DataAccess.BancoDeTestes.Servidor))
+            {
+                conexao.Open();
+                var comando = conexao.CreateCommand();
+                foreach (var sql in new[] { "DROP DATABASE IF EXISTS " + nome, "CREATE DATABASE " + nome, "USE " + nome }.Concat(esquema).Concat(comandos))
+                {
+                    comando.CommandText = sql;
+                    comando.ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The first column of the first row of a query on a fleet system's database.
+        /// </summary>
+        public static object NoBancoDeFrotas(string nome, string consulta)
+        {
+            using (var conexao = new MySql.Data.MySqlClient.MySqlConnection(Tests.DataAccess.BancoDeTestes.Servidor + ";Database=" + nome))
+            {
+                conexao.Open();
+                var comando = conexao.CreateCommand();
+                comando.CommandText = consulta;
+                return comando.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
         /// Runs the work in a unit of work of its own on the test database and commits it.
         /// </summary>
         public static T NoBanco<T>(Func<AppDataContext, T> trabalho)

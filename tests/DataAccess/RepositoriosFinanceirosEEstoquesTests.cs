@@ -68,8 +68,14 @@ namespace Tests.DataAccess
                 Assert.Equal(350m, noDia5.Valor);
                 Assert.Equal(5m, noDia5.CustoMedio);
                 Assert.Equal(80m, atual.Quantidade);
-                Assert.Throws<Exception>(() => saldos.Valida(new MovimentoDeEstoqueBO { IdLocal = 901, IdItem = 902, Natureza = "SAIDA", DataReferencia = new DateTime(2024, 3, 6), Quantidade = 71m }));
-                saldos.Valida(new MovimentoDeEstoqueBO { IdLocal = 901, IdItem = 902, Natureza = "SAIDA", DataReferencia = new DateTime(2024, 3, 6), Quantidade = 70m });
+                // Exits queued for the submit count; one that its own day covers is still refused when it leaves a later day below zero.
+                var movimentos = new Repositorio().MovimentosDeEstoque;
+                var saida = new MovimentoDeEstoqueBO { IdLocal = 901, IdItem = 902, Natureza = "SAIDA", DataReferencia = new DateTime(2024, 3, 6), DataEHora = new DateTime(2024, 3, 6), Quantidade = 70m };
+                movimentos.SalvaMovimento(saida);
+                saldos.Valida(saida);
+                var anterior = new MovimentoDeEstoqueBO { IdLocal = 901, IdItem = 902, Natureza = "SAIDA", DataReferencia = new DateTime(2024, 3, 2), DataEHora = new DateTime(2024, 3, 2), Quantidade = 5m };
+                movimentos.SalvaMovimento(anterior);
+                Assert.Throws<Exception>(() => saldos.Valida(anterior));
             }
             finally
             {

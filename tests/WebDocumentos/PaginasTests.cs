@@ -35,6 +35,66 @@ namespace Tests.WebDocumentos
             Assert.Contains("<p>" + mensagem + "</p>", new FeedbackAprovacaoDeRequisicaoDeCompraViewModel().GeraHtml("fazenda", acao));
         }
 
+        [Theory]
+        [InlineData(true, "fazenda <sul>", "Logotipo?nomeDoBancoDeDados=fazenda%20%3Csul%3E\"", "Aprovação registrada")]
+        [InlineData(false, null, "Logotipo?nomeDoBancoDeDados=\"", "Anexos recebidos")]
+        public void TheFeedbackPagesOfTheOrderApprovalAndOfTheUploadCarryOnlyTheLogo(bool ordemDeCompra, string nomeDoBancoDeDados, string logotipo, string texto)
+        {
+            var html = ordemDeCompra
+                ? new FeedbackAprovacaoDeOrdemDeCompraViewModel().GeraHtml(nomeDoBancoDeDados)
+                : new FeedbackAnexosDaOrdemDeServicoDORNEVOViewModel().GeraHtml(nomeDoBancoDeDados);
+
+            Assert.Contains(logotipo, html);
+            Assert.Contains("<p>" + texto + "</p>", html);
+        }
+
+        [Fact]
+        public void TheServiceOrderFilesInTheRangeAreListedAndAFilterLeavingNoneHidesTheHeader()
+        {
+            const int idUsuario = 7002;
+            WorkingUnit.InitWithoutSession(BancoDeTestes.Nome);
+            try
+            {
+                var db = WorkingUnit.GetDb();
+                var tipo = new TipoDeDocumento { Tipo = "ORCAMENTO" };
+                db.GetTable<TipoDeDocumento>().InsertOnSubmit(tipo);
+                var pasta = new PastaEntity { Nome = "ANEXOS DE OS" };
+                db.GetTable<PastaEntity>().InsertOnSubmit(pasta);
+                var os12 = new OrdemDeServicoFrotasEntity { Uid = Guid.NewGuid(), Numero = 12, DataDaEntrada = new DateTime(2050, 1, 2) };
+                var os730 = new OrdemDeServicoFrotasEntity { Uid = Guid.NewGuid(), Numero = 730, DataDaEntrada = new DateTime(2050, 1, 3) };
+                db.GetTable<OrdemDeServicoFrotasEntity>().InsertAllOnSubmit(new[] { os12, os730 });
+                db.SubmitChanges();
+                db.GetTable<PermissaoDePastaEntity>().InsertOnSubmit(new PermissaoDePastaEntity { IdPasta = pasta.Id, IdUsuario = idUsuario });
+                db.GetTable<ArquivoEntity>().InsertAllOnSubmit(new[]
+                {
+                    new ArquivoEntity { Nome = "orcamento", Extensao = ".pdf", IdPasta = pasta.Id, IdTipoDeDocumento = tipo.Id, Tamanho = 3, IdUsuario = idUsuario, ArquivadoEm = new DateTime(2050, 1, 4, 9, 30, 0), Dados = new byte[] { 1 }, Origem = "Ordem de Serviço DORNEVO", IdOrigem = os12.Id },
+                    new ArquivoEntity { Nome = "fora da faixa", Extensao = ".pdf", IdPasta = pasta.Id, IdTipoDeDocumento = tipo.Id, Tamanho = 3, IdUsuario = idUsuario, ArquivadoEm = new DateTime(2050, 1, 5), Dados = new byte[] { 2 }, Origem = "Ordem de Serviço DORNEVO", IdOrigem = os730.Id }
+                });
+                db.SubmitChanges();
+
+                var pagina = new ArquivosPorOrdemDeServicoViewModel().GeraHtml("sessao", idUsuario, 0, 0, false, null, null);
+
+                Assert.Contains("name=\"numeroDaOSInicial\" value=\"1\"", pagina);
+                Assert.Contains("name=\"numeroDaOSFinal\" value=\"500\"", pagina);
+                Assert.Contains("Logotipo?nomeDoBancoDeDados=" + BancoDeTestes.Nome, pagina);
+                Assert.Contains("<td>12</td><td>orcamento</td><td>.pdf</td><td>ORCAMENTO</td><td>3 Kb</td><td>04/01/2050 09:30</td>", pagina);
+                Assert.DoesNotContain("fora da faixa", pagina);
+                Assert.Contains("style=\"display: normal\"", pagina);
+                Assert.Contains("value=\".pdf\" checked>", pagina);
+
+                var vazia = new ArquivosPorOrdemDeServicoViewModel().GeraHtml("sessao", idUsuario, 700, 800, true, new[] { ".xml" }, null);
+
+                Assert.DoesNotContain("class=\"Arquivo\"", vazia);
+                Assert.Contains("style=\"display: none\"", vazia);
+                Assert.Contains("value=\".pdf\" >", vazia);
+                Assert.Contains("value=\"" + tipo.Id + "\" checked>", vazia);
+            }
+            finally
+            {
+                WorkingUnit.FinalizeWork();
+            }
+        }
+
         [Fact]
         public void TheOnlyVisibleFolderIsOpenedAndItsSubfoldersAndFilesListedWithTheirFilters()
         {

@@ -22,12 +22,14 @@ namespace DataAccess.Context
         public bool AtualizacaoAutomaticaDeVersao { get; set; }
 
         /// <summary>
-        /// The connection string for one database: ConnectionString with that database.
+        /// The connection string for one database: ConnectionString with that database. A name
+        /// given in other case (the event queues upper-case it) is the configured database, as
+        /// database names on SQL Server ignore case and on MariaDB do not.
         /// </summary>
         public string ConnectionStringDoBanco(string databaseName)
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = ConnectionString };
-            builder["Database"] = databaseName;
+            builder["Database"] = DatabaseNames.Find(n => string.Equals(n, databaseName, System.StringComparison.OrdinalIgnoreCase)) ?? databaseName;
             return builder.ConnectionString;
         }
     }

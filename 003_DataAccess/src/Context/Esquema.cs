@@ -13,7 +13,8 @@ namespace DataAccess.Context
     /// The schema of the mapped entities, read from their mapping attributes: one table for each
     /// class marked [Table] in Domain.entity and DataAccess.Entity, with its mapped columns, and
     /// on each byte[] version column the triggers that give it a new value on every insert and
-    /// update. Atualiza brings a database to it, adding only what is missing.
+    /// update, and the views of DataAccess.DBView. Atualiza brings a database to it, adding only
+    /// what is missing and making the views anew.
     /// </summary>
     internal class Esquema
     {
@@ -26,6 +27,7 @@ namespace DataAccess.Context
         }
 
         private readonly Dictionary<string, List<Coluna>> tabelas = new Dictionary<string, List<Coluna>>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, string> visoes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public Esquema(MetaModel modelo)
         {
@@ -56,6 +58,16 @@ namespace DataAccess.Context
                         IsVersao = membro.IsVersion && isBinario(membro.Type)
                     });
                 }
+            }
+
+            // The views of DataAccess.DBView: each class names its view and holds the SELECT that
+            // makes it in a Definicao constant, in MariaDB's SQL.
+            foreach (var tipo in typeof(AppDataContext).Assembly.GetTypes().Where(t => t.Namespace == "DataAccess.DBView").OrderBy(t => t.FullName))
+            {
+                var atributo = (TableAttribute)tipo.GetCustomAttributes(typeof(TableAttribute), false).FirstOrDefault();
+                var definicao = tipo.GetField("Definicao");
+                if (atributo != null && definicao != null && definicao.IsLiteral)
+                    visoes[atributo.Name ?? tipo.Name] = (string)definicao.GetRawConstantValue();
             }
         }
 
@@ -98,6 +110,9 @@ namespace DataAccess.Context
                         executa(conexao, "CREATE TRIGGER IF NOT EXISTS " + nome(nomeDoGatilho(tabela.Key, "vu")) + " BEFORE UPDATE ON " + nome(tabela.Key) + " FOR EACH ROW " + valor);
                     }
                 }
+
+                foreach (var visao in visoes)
+                    executa(conexao, "CREATE OR REPLACE VIEW " + nome(visao.Key) + " AS " + visao.Value);
             }
         }
 

@@ -71,16 +71,9 @@ namespace DataAccess.DAO
         /// </summary>
         public List<ContaAPagar> ListaContasAIxverenr(DataContext db, int idFornecedor)
         {
-            var ixverencoes = db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>()
-                .Where(i => i.TipoDeIxverencao == "CONTA A PAGAR")
-                .GroupBy(i => i.IdObjeto)
-                .Select(g => new { IdContaAPagar = g.Key, Valor = g.Sum(i => i.Valor) });
-
             var contas = (from conta in db.GetTable<ContaAPagar>()
                           where conta.IdFornecedor == idFornecedor
-                          join ixverencao in ixverencoes on conta.Id equals ixverencao.IdContaAPagar into ixverencoesDaConta
-                          from ixverencao in ixverencoesDaConta.DefaultIfEmpty()
-                          let valorIxverendo = (decimal?)ixverencao.Valor ?? 0
+                          let valorIxverendo = db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>().Where(i => i.TipoDeIxverencao == "CONTA A PAGAR" && i.IdObjeto == conta.Id).Sum(i => (decimal?)i.Valor) ?? 0
                           where conta.ValorPrincipal > valorIxverendo
                           orderby conta.DataVencimento, conta.Id
                           select new { conta, valorIxverendo }).ToList();

@@ -31,13 +31,9 @@ namespace DataAccess.DAO
         public List<ResumoDeFolhaDeServicosDTO> ListaResumo()
         {
             var db = WorkingUnit.GetDb();
-            var totais = db.GetTable<ItemDeFolhaDeServicos>().GroupBy(i => i.IdFolhaDeServicos).Select(g => new { IdFolha = g.Key, Valor = g.Sum(i => i.Valor) });
-
             var folhas = from folha in db.GetTable<FolhaDeServicos>()
                          join empresa in db.GetTable<EmpresaEntity>() on folha.IdEmpresa equals empresa.Id
-                         join total in totais on folha.Id equals total.IdFolha into totaisDaFolha
-                         from total in totaisDaFolha.DefaultIfEmpty()
-                         select new { folha.IdEmpresa, empresa.Nome, folha.DataDeAbertura.Year, folha.DataDeAbertura.Month, Valor = (decimal?)total.Valor };
+                         select new { folha.IdEmpresa, empresa.Nome, folha.DataDeAbertura.Year, folha.DataDeAbertura.Month, Valor = db.GetTable<ItemDeFolhaDeServicos>().Where(i => i.IdFolhaDeServicos == folha.Id).Sum(i => (decimal?)i.Valor) };
 
             return folhas.ToList()
                 .GroupBy(f => new { f.IdEmpresa, f.Nome, f.Year, f.Month })

@@ -9,6 +9,14 @@ namespace DataAccess.DBView
     [Table(Name = "FaturaDoFinanceiroDBView")]
     public class FaturaDoFinanceiroDBView
     {
+        /// <summary>
+        /// Each bill whose items name a grain sale contract, with the earliest date of those contracts.
+        /// </summary>
+        public const string Definicao = @"SELECT i.IdFatura, MIN(c.DataDoContrato) AS DataDoContrato
+            FROM ItemDeFatura i
+            JOIN ContratoDeVendaDeGraos c ON c.Id = i.IdContrato
+            GROUP BY i.IdFatura";
+
         [Column] public int IdFatura { get; set; }
         [Column] public System.DateTime DataDoContrato { get; set; }
     }

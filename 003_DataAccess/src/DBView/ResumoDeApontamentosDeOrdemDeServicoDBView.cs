@@ -9,6 +9,14 @@ namespace DataAccess.DBView
     [Table(Name = "ResumoDeApontamentosDeOrdemDeServicoDBView")]
     public class ResumoDeApontamentosDeOrdemDeServicoDBView
     {
+        /// <summary>
+        /// One row per service order with time entries.
+        /// </summary>
+        public const string Definicao = @"
+            SELECT a.IdOrdemDeServico, MIN(a.DataEHoraInicio) AS DataEHoraInicio, MAX(a.DataEHoraTermino) AS DataEHoraTermino
+            FROM ApontamentoDeOrdemDeServico a
+            GROUP BY a.IdOrdemDeServico";
+
         [Column] public int IdOrdemDeServico { get; set; }
         [Column] public System.Nullable<System.DateTime> DataEHoraInicio { get; set; }
         [Column] public System.Nullable<System.DateTime> DataEHoraTermino { get; set; }

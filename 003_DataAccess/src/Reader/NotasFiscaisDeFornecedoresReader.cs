@@ -22,7 +22,7 @@ namespace DataAccess.Reader
             var ids = (idsNotasFiscaisDeSaida ?? Enumerable.Empty<int>()).ToList();
             var idsNotas = Db.GetTable<NotaReferenciadaEntity>()
                 .Where(r => r.IdNotaDeSaidaReferenciada != null && ids.Contains(r.IdNotaDeSaidaReferenciada.Value))
-                .Select(r => r.IdNota);
+                .Select(r => r.IdNota).ToList();
             return Lista(Db.GetTable<NotaFiscalDeCompraEntity>().Where(n => idsNotas.Contains(n.Id)));
         }
 

@@ -33,7 +33,7 @@ namespace DataAccess.Reader
                            PlacaOuIdentificacao = ordem.PlacaOuIdentificacao,
                            ValorBrutoOS = (ordem.ValorBrutoPecas ?? 0m) + (ordem.ValorBrutoServicos ?? 0m),
                            ValorLiquidoOS = (ordem.ValorLiquidoPecas ?? 0m) + (ordem.ValorLiquidoServicos ?? 0m),
-                           NumeroDePendencias = Db.GetTable<ExcecaoFrotasEntity>().Count(e => e.NumeroDaOS == ordem.Numero && Db.GetTable<LeituraFrotasEntity>().Any(l => l.Id == e.IdLeitura && l.IdCliente == ordem.IdCliente)),
+                           NumeroDePendencias = Db.GetTable<ExcecaoFrotasEntity>().Where(e => e.NumeroDaOS == ordem.Numero && Db.GetTable<LeituraFrotasEntity>().Any(l => l.Id == e.IdLeitura && l.IdCliente == ordem.IdCliente)).Count(),
                            DataEHoraDaAnexacao = Db.GetTable<ArquivoEntity>().Where(a => a.Origem == "Ordem de Serviço DORNEVO" && a.IdOrigem == ordem.Id).Max(a => (System.DateTime?)a.ArquivadoEm),
                            PercentagemDeRebatePecas = fornecedor == null ? 0m : fornecedor.PercentagemDeRebateMateriais,
                            PercentagemDeRebateServicos = fornecedor == null ? 0m : fornecedor.PercentagemDeRebateServicos,

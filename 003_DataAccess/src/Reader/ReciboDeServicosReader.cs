@@ -23,7 +23,7 @@ namespace DataAccess.Reader
         {
             var faturados = Db.GetTable<ItemDeFaturaEntity>()
                 .Where(i => i.TipoDeOrigem == "RECIBO DE SERVIÇOS" && idsFaturas.Contains(i.IdFatura))
-                .Select(i => i.IdOrigem);
+                .Select(i => i.IdOrigem).ToList();
             var idsRecibos = Db.GetTable<ReciboDeServicosEntity>()
                 .Where(r => (r.IdFatura != null && idsFaturas.Contains(r.IdFatura.Value)) || faturados.Contains(r.Id))
                 .OrderBy(r => r.Id)

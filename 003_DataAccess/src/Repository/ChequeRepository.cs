@@ -71,6 +71,8 @@ namespace DataAccess.Repository
             var lista = cheques.ToList();
             var ids = lista.Where(c => c.Id != 0).Select(c => c.Id).ToList();
             var gravados = table.Where(c => ids.Contains(c.Id)).ToDictionary(c => c.Id);
+            // The factory leaves a new sequence's cheques without account and sequence: they take its account, and its Id once it is inserted.
+            var sequenciasNovas = Db.GetChangeSet().Inserts.OfType<SequenciaDeChequesEntity>().ToList();
 
             foreach (var cheque in lista)
             {
@@ -79,6 +81,10 @@ namespace DataAccess.Repository
                 {
                     entity = new ChequeEntity(); adapta(cheque, entity);
                     table.InsertOnSubmit(entity);
+                    var sequencia = cheque.IdSequencia != 0 ? null : sequenciasNovas.FirstOrDefault(s => (cheque.IdContaCorrente == 0 || s.IdContaCorrente == cheque.IdContaCorrente) && s.NumeroInicial <= cheque.Numero && cheque.Numero <= s.NumeroFinal);
+                    var registro = entity;
+                    if (sequencia != null) registro.IdContaCorrente = sequencia.IdContaCorrente;
+                    if (sequencia != null) sequencia.PropertyChanged += (sender, e) => { if (e.PropertyName == "Id") registro.IdSequencia = sequencia.Id; };
                 }
                 else
                 {

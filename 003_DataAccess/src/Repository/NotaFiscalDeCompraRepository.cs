@@ -8,7 +8,7 @@ using System.Linq;
 namespace DataAccess.Repository
 {
     /// <summary>
-    /// Supplier invoices with their items. Saving queues the writes for the caller's
+    /// Supplier invoices with their items and referenced invoices. Saving queues the writes for the caller's
     /// SubmitChanges: a new invoice's Id reaches its items through the change events.
     /// </summary>
     public class NotaFiscalDeCompraRepository : RepositoryBase, INotaFiscalDeCompraRepository
@@ -40,12 +40,14 @@ namespace DataAccess.Repository
         }
 
         /// <summary>
-        /// Deletes the invoice with its items, and unlinks the receipts it covered.
+        /// Deletes the invoice with its items and referenced invoices, and unlinks the receipts it covered.
         /// </summary>
         public void ExcluiNota(int idNota)
         {
             var itens = Db.GetTable<ItemDeNotaFiscalDeCompraEntity>();
             itens.DeleteAllOnSubmit(itens.Where(i => i.IdNota == idNota).ToList());
+            var referenciadas = Db.GetTable<NotaReferenciadaEntity>();
+            referenciadas.DeleteAllOnSubmit(referenciadas.Where(r => r.IdNota == idNota).ToList());
             foreach (var cupom in Db.GetTable<NotaFiscalDeCompraEntity>().Where(n => n.IdNotaMae == idNota).ToList())
                 cupom.IdNotaMae = null;
             var notas = Db.GetTable<NotaFiscalDeCompraEntity>();
@@ -113,6 +115,33 @@ namespace DataAccess.Repository
                 itemEntity.PropertyChanged += item.EntityChanged;
             }
             if (gravados.Any()) itens.DeleteAllOnSubmit(gravados.Values);
+
+            // The referenced invoices likewise become exactly the BO's.
+            var referenciadas = Db.GetTable<NotaReferenciadaEntity>();
+            var referenciadasGravadas = nota.Id == 0 ? new Dictionary<int, NotaReferenciadaEntity>() : referenciadas.Where(r => r.IdNota == nota.Id).ToDictionary(r => r.Id);
+            foreach (var referenciada in nota.NotasReferenciadas)
+            {
+                NotaReferenciadaEntity registro;
+                if (referenciada.Id == 0)
+                {
+                    registro = new NotaReferenciadaEntity();
+                    referenciadas.InsertOnSubmit(registro);
+                }
+                else
+                {
+                    if (!referenciadasGravadas.TryGetValue(referenciada.Id, out registro)) throw new Exception(string.Format("Nota referenciada {0} da nota fiscal não encontrada!", referenciada.Id));
+                    referenciadasGravadas.Remove(referenciada.Id);
+                }
+                registro.IdNota = nota.Id;
+                registro.IdNotaDeSaidaReferenciada = referenciada.IdNotaDeSaidaReferenciada;
+                registro.IdNotaDeFornecedorReferenciada = referenciada.IdNotaDeFornecedorReferenciada;
+                Copia(referenciada.TimeStamp, registro.TimeStamp);
+
+                var linha = registro;
+                nota.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(nota.Id)) linha.IdNota = nota.Id; };
+                registro.PropertyChanged += referenciada.EntityChanged;
+            }
+            if (referenciadasGravadas.Any()) referenciadas.DeleteAllOnSubmit(referenciadasGravadas.Values);
         }
 
         private List<NotaFiscalDeCompraBO> monta(List<NotaFiscalDeCompraEntity> entities, IRepositorio repositorio)
@@ -121,6 +150,9 @@ namespace DataAccess.Repository
             var itens = ids.Any()
                 ? Db.GetTable<ItemDeNotaFiscalDeCompraEntity>().Where(i => ids.Contains(i.IdNota)).OrderBy(i => i.Id).ToList().ToLookup(i => i.IdNota)
                 : Enumerable.Empty<ItemDeNotaFiscalDeCompraEntity>().ToLookup(i => i.IdNota);
+            var referenciadas = ids.Any()
+                ? Db.GetTable<NotaReferenciadaEntity>().Where(r => ids.Contains(r.IdNota)).OrderBy(r => r.Id).ToList().ToLookup(r => r.IdNota)
+                : Enumerable.Empty<NotaReferenciadaEntity>().ToLookup(r => r.IdNota);
             var notas = new List<NotaFiscalDeCompraBO>();
             foreach (var entity in entities)
             {
@@ -164,6 +196,7 @@ namespace DataAccess.Repository
                 nota.SituacaoDeCompraSemOrdem = entity.SituacaoDeCompraSemOrdem;
                 if (repositorio != null) nota.Repositorio = repositorio;
                 nota.AdicionaItens(itens[entity.Id].Select(monta).ToList());
+                nota.AdicionaNotasReferenciadas(referenciadas[entity.Id].Select(r => new NotaFiscalDeCompraBO.NotaReferenciada { Id = r.Id, TimeStamp = r.TimeStamp, IdNota = r.IdNota, IdNotaDeSaidaReferenciada = r.IdNotaDeSaidaReferenciada, IdNotaDeFornecedorReferenciada = r.IdNotaDeFornecedorReferenciada }).ToList());
                 notas.Add(nota);
             }
             return notas;

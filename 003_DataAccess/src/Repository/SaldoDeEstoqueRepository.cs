@@ -179,24 +179,18 @@ namespace DataAccess.Repository
         }
 
         /// <summary>
-        /// Refuses exits that take more than the balance of their local, item and batch at their
-        /// date; exits of one local, item and batch are checked together.
+        /// The check below, for stock movements saved or deleted just before.
         /// </summary>
         public void Valida(IEnumerable<MovimentoDeEstoqueBO> todosOsMovimentos)
         {
-            var saidas = todosOsMovimentos.Where(m => m.IsSaida).GroupBy(m => new { m.IdLocal, m.IdItem, m.IdLote });
-            foreach (var grupo in saidas)
+            Valida(todosOsMovimentos.Select(m => new MovimentoDeEstoqueDTO
             {
-                var ids = grupo.Where(m => m.Id != 0).Select(m => m.Id).ToList();
-                var data = grupo.Max(m => m.DataReferencia);
-                var limite = data.Date.AddDays(1);
-                var saldo = soma(Db.GetTable<MovimentoDeEstoque>().Where(m => m.IdLocal == grupo.Key.IdLocal && m.IdItem == grupo.Key.IdItem
-                                                                            && (grupo.Key.IdLote == null || m.IdLote == grupo.Key.IdLote)
-                                                                            && m.DataReferencia < limite && !ids.Contains(m.Id)))
-                            .Sum(s => s.Quantidade);
-                if (saldo - grupo.Sum(m => m.Quantidade) < 0)
-                    throw new Exception(string.Format("Estoque insuficiente em {0:dd/MM/yyyy}! Saldo: {1:N4}", data, saldo));
-            }
+                IdLocal = m.IdLocal,
+                IdItem = m.IdItem,
+                Lote = m.IdLote == null ? null : new MovimentoDeEstoqueDTO.LoteDTO { Id = m.IdLote.Value },
+                DataEHora = m.DataEHora,
+                DataReferencia = m.DataReferencia
+            }).ToList());
         }
 
         public void Valida(MovimentoDeEstoqueBO novoMov)
@@ -207,17 +201,22 @@ namespace DataAccess.Repository
         /// <summary>
         /// Refuses a change to the movements given (saved or deleted just before) that leaves the
         /// balance of their local, item and batch below zero at the end of any day from the
-        /// earliest of their dates on.
+        /// earliest of their dates on. Changes still queued for the next submit count as made.
         /// </summary>
         public void Valida(IEnumerable<MovimentoDeEstoqueDTO> movimentosAlterados)
         {
+            var pendentes = Db.GetChangeSet();
+            var idsPendentes = pendentes.Deletes.Concat(pendentes.Updates).OfType<MovimentoDeEstoque>().Select(m => m.Id).ToList();
             var grupos = movimentosAlterados.GroupBy(m => new { m.IdLocal, m.IdItem, IdLote = m.Lote == null ? (int?)null : m.Lote.Id });
             foreach (var grupo in grupos)
             {
                 var inicio = grupo.Min(m => (m.DataReferencia ?? m.DataEHora).Date);
                 var doGrupo = Db.GetTable<MovimentoDeEstoque>().Where(m => m.IdLocal == grupo.Key.IdLocal && m.IdItem == grupo.Key.IdItem
+                                                                         && (grupo.Key.IdLote == null || m.IdLote == grupo.Key.IdLote) && !idsPendentes.Contains(m.Id))
+                                .Select(m => new { m.DataReferencia, m.Natureza, m.Quantidade }).ToList()
+                                .Concat(pendentes.Inserts.Concat(pendentes.Updates).OfType<MovimentoDeEstoque>().Where(m => m.IdLocal == grupo.Key.IdLocal && m.IdItem == grupo.Key.IdItem
                                                                          && (grupo.Key.IdLote == null || m.IdLote == grupo.Key.IdLote))
-                                .Select(m => new { m.DataReferencia, m.Natureza, m.Quantidade }).ToList();
+                                .Select(m => new { m.DataReferencia, m.Natureza, m.Quantidade }));
                 var saldo = 0m;
                 foreach (var dia in doGrupo.GroupBy(m => m.DataReferencia.GetValueOrDefault().Date).OrderBy(d => d.Key))
                 {

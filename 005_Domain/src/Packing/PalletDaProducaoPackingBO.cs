@@ -12,6 +12,7 @@ namespace Domain.Packing
         public void Atualiza(PalletDaProducaoPackingDTO dto)
         {
             IdFichaTecnica = dto.IdFichaTecnica;
+            IdOrdemDeProducao = dto.IdOrdemDeProducao;
             Caixas = dto.Caixas;
         }
     }

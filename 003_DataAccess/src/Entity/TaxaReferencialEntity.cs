@@ -5,17 +5,20 @@ using System.Diagnostics;
 namespace DataAccess.Entity
 {
     /// <summary>
-    /// Maps the NotaFiscalDeFornecedor table. Setters raise the change only when the value differs.
+    /// Maps the TaxaReferencial table: a reference rate (whose values ValorDeTaxaReferencial holds
+    /// by date) with its name and whether it is active. Setters raise the change only when the value differs.
     /// </summary>
-    [Table(Name = "NotaFiscalDeFornecedor")]
-    public class NotaFiscalDeFornecedorEntity : BasicEntity
+    [Table(Name = "TaxaReferencial")]
+    public class TaxaReferencialEntity : BasicEntity
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _id;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private byte[] _timeStamp;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int _numeroNotaFiscal;
+        private string _nome;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool _isAtiva;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -52,18 +55,35 @@ namespace DataAccess.Entity
         }
 
         [Column]
-        public int NumeroNotaFiscal
+        public string Nome
         {
             get
             {
-                return this._numeroNotaFiscal;
+                return this._nome;
             }
             set
             {
-                if (this._numeroNotaFiscal != value)
+                if (this._nome != value)
                 {
-                    this._numeroNotaFiscal = value;
-                    this.SendPropertyChanged("NumeroNotaFiscal");
+                    this._nome = value;
+                    this.SendPropertyChanged("Nome");
+                }
+            }
+        }
+
+        [Column]
+        public bool IsAtiva
+        {
+            get
+            {
+                return this._isAtiva;
+            }
+            set
+            {
+                if (this._isAtiva != value)
+                {
+                    this._isAtiva = value;
+                    this.SendPropertyChanged("IsAtiva");
                 }
             }
         }
