@@ -38,14 +38,16 @@ namespace Tests.VeldeVik
 
             var trava = Path.Combine(pasta, "veldevik.lock");
             var log = Path.Combine(pasta, "selleZa.log");
-            Process.Start(new ProcessStartInfo("mono-service", $"-d:{pasta} -l:{trava} {Path.Combine(pasta, "VeldeVik.exe")}") { UseShellExecute = false }).WaitForExit();
+            var inicio = new ProcessStartInfo("mono-service", $"-d:{pasta} -l:{trava} {Path.Combine(pasta, "VeldeVik.exe")}") { UseShellExecute = false };
+            inicio.EnvironmentVariables["MONO_THREADS_PER_CPU"] = "50";
+            Process.Start(inicio).WaitForExit();
             try
             {
                 esperaNoLog(log, "Serviço iniciado.");
                 Assert.Contains("Hosts Ok.", File.ReadAllText(log));
 
-                // Under Mono the first request after the start waits a minute and a half or so (the
-                // thread pool is held by the forty hosts' listeners until it grows).
+                // The first request after the start waits while Mono's thread pool grows past the
+                // threads the forty hosts' listeners hold (seconds with the README's setting).
                 using (var http = new HttpClient { Timeout = TimeSpan.FromMinutes(5) })
                 {
                     var soap = new StringContent(string.Format(Envelope, $"<ListaUsuarios xmlns=\"http://tempuri.org/\"><sessionId>{sessao.SessionId}</sessionId></ListaUsuarios>"), Encoding.UTF8, "text/xml");
