@@ -5,6 +5,7 @@ using System.Linq;
 using DataAccess.Reader;
 using DataAccess.Context;
 using DataTransfer.DTO;
+using Infra.TypeExtension;
 
 namespace BusinessObjects.service
 {
@@ -29,25 +30,25 @@ namespace BusinessObjects.service
             var endereco = inscricao.IdEndereco.HasValue ? repositorio.EnderecosDeEmpresas.ConsultaEndereco(inscricao.IdEndereco.Value) : null;
             var municipio = endereco == null ? null : repositorio.Municipios.ConsultaMunicipio(endereco.IdMunicipio);
             var documentos = new ExportacaoEFDReader().ListaDocumentos(inscricao.Id, exportacao.DataInicial, exportacao.DataFinal);
-            var cnpjCpf = somenteDigitos(empresa.CnpjCpf);
+            var cnpjCpf = empresa.CnpjCpf.RemoveNonNumericChars() ?? "";
 
             escreve("0000", "017", exportacao.CodigoFinalidade ?? "0", data(exportacao.DataInicial), data(exportacao.DataFinal), empresa.RazaoSocial,
-                cnpjCpf.Length == 14 ? cnpjCpf : "", cnpjCpf.Length == 11 ? cnpjCpf : "", municipio?.Estado?.Sigla, somenteDigitos(inscricao.Numero),
+                cnpjCpf.Length == 14 ? cnpjCpf : "", cnpjCpf.Length == 11 ? cnpjCpf : "", municipio?.Estado?.Sigla, inscricao.Numero.RemoveNonNumericChars(),
                 municipio?.CodigoIBGE, "", "", inscricao.PerfilEFD, (inscricao.IndicadorAtividadeSped ?? 1).ToString());
             escreve("0001", "0");
-            escreve("0005", empresa.Nome, somenteDigitos(endereco?.Cep), endereco?.Logradouro, endereco?.Numero, endereco?.Complemento, endereco?.Bairro,
-                somenteDigitos(empresa.Telefone), "", empresa.Email);
+            escreve("0005", empresa.Nome, endereco?.Cep.RemoveNonNumericChars(), endereco?.Logradouro, endereco?.Numero, endereco?.Complemento, endereco?.Bairro,
+                empresa.Telefone.RemoveNonNumericChars(), "", empresa.Email);
             if (inscricao.IdContabilista.HasValue)
             {
                 var contabilista = repositorio.Contabilistas.ConsultaContabilista(inscricao.IdContabilista.Value);
                 var municipioDoContabilista = repositorio.Municipios.ConsultaMunicipio(contabilista.IdMunicipio);
-                escreve("0100", contabilista.Nome, somenteDigitos(contabilista.Cpf), contabilista.Crc, somenteDigitos(contabilista.Cnpj), somenteDigitos(contabilista.Cep),
-                    contabilista.Logradouro, contabilista.NumeroDoImovel, contabilista.ComplementoDoEndereco, contabilista.Bairro, somenteDigitos(contabilista.Telefone),
-                    somenteDigitos(contabilista.Fax), contabilista.Email, municipioDoContabilista?.CodigoIBGE);
+                escreve("0100", contabilista.Nome, contabilista.Cpf.RemoveNonNumericChars(), contabilista.Crc, contabilista.Cnpj.RemoveNonNumericChars(), contabilista.Cep.RemoveNonNumericChars(),
+                    contabilista.Logradouro, contabilista.NumeroDoImovel, contabilista.ComplementoDoEndereco, contabilista.Bairro, contabilista.Telefone.RemoveNonNumericChars(),
+                    contabilista.Fax.RemoveNonNumericChars(), contabilista.Email, municipioDoContabilista?.CodigoIBGE);
             }
             foreach (var participante in documentos.GroupBy(d => d.IdParticipante).Select(g => g.First()).OrderBy(d => d.IdParticipante))
-                escreve("0150", participante.IdParticipante.ToString(), participante.NomeDoParticipante, "01058", somenteDigitos(participante.CnpjDoParticipante),
-                    somenteDigitos(participante.CpfDoParticipante), somenteDigitos(participante.InscricaoEstadualDoParticipante), participante.CodigoIbgeDoParticipante, "", "", "", "", "");
+                escreve("0150", participante.IdParticipante.ToString(), participante.NomeDoParticipante, "01058", participante.CnpjDoParticipante.RemoveNonNumericChars(),
+                    participante.CpfDoParticipante.RemoveNonNumericChars(), participante.InscricaoEstadualDoParticipante.RemoveNonNumericChars(), participante.CodigoIbgeDoParticipante, "", "", "", "", "");
             escreve("0990", (linhas.Count + 1).ToString());
 
             escreve("C001", documentos.Any() ? "0" : "1");
@@ -93,11 +94,6 @@ namespace BusinessObjects.service
         private static string valor(decimal valor)
         {
             return valor.ToString("0.00", CultureInfo.InvariantCulture).Replace(".", ",");
-        }
-
-        private static string somenteDigitos(string texto)
-        {
-            return texto == null ? "" : new string(texto.Where(char.IsDigit).ToArray());
         }
     }
 }

@@ -58,7 +58,7 @@ namespace DataAccess.Reader
                 conta.SaldoAtual = conta.SaldoAnterior + conta.ValorDebito - conta.ValorCredito;
             return new BalanceteIRPFDTO
             {
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 Contas = contas
             };
         }

@@ -44,7 +44,7 @@ namespace DataAccess.Reader
 
             return new DemonstrativoDeResultadoDeContratosDTO
             {
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 Contratos = contratos.Select(c => new DemonstrativoDeResultadoDeContratosDTO.Contrato
                 {
                     IdContrato = c.Id,

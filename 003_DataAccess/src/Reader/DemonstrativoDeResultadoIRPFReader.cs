@@ -33,8 +33,8 @@ namespace DataAccess.Reader
                           }).ToList();
             return new DemonstrativoDeResultadoIRPFDTO
             {
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
-                NomesDasEmpresas = todasEmpresas ? "TODAS" : string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).Select(e => e.Nome).ToList()),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
+                NomesDasEmpresas = DescreveEmpresas(idsEmpresas),
                 Linhas = linhas,
                 Resultado = linhas.Sum(l => l.Valor)
             };

@@ -15,7 +15,7 @@ namespace DataAccess.Reader
         {
             return new DiarioContabilDTO
             {
-                Periodo = dataInicial.ToString("dd/MM/yyyy") + " a " + dataFinal.ToString("dd/MM/yyyy"),
+                Periodo = DescrevePeriodo(dataInicial, dataFinal),
                 Lancamentos = ListaLancamentos(dataInicial, dataFinal, new List<int>(), incluirRateios)
             };
         }

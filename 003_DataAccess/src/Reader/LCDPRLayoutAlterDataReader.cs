@@ -13,7 +13,7 @@ namespace DataAccess.Reader
     {
         public LCDPRLayoutAlterDataDTO Lista(FiltroDoLCDPRDTO filtro)
         {
-            var itens = new LCDPRReader().Consulta(filtro).Itens;
+            var itens = new LCDPRReader().ListaItens(filtro);
             var idsLancamentos = itens.Select(i => i.IdLancamento).ToList();
             var partidas = (from partida in Db.GetTable<PartidaIRPFEntity>()
                             join conta in Db.GetTable<ContaIRPFEntity>() on partida.IdContaIRPF equals conta.Id

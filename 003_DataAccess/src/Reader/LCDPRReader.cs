@@ -21,6 +21,37 @@ namespace DataAccess.Reader
             var idsEmpresas = filtro.IdsEmpresas ?? new List<int>();
             var inicio = filtro.Periodo.DataInicial.Date;
             var fimExclusivo = filtro.Periodo.DataFinal.Date.AddDays(1);
+            var itens = ListaItens(filtro);
+
+            var lcdpr = new LCDPRDTO
+            {
+                Itens = itens,
+                Empresas = empresas(idsEmpresas),
+                ImoveisRurais = imoveis(idsEmpresas, inicio, fimExclusivo)
+            };
+            lcdpr.CalculaSaldos();
+            decimal saldo = 0;
+            lcdpr.ResumosDosMeses = itens.GroupBy(i => new { i.DataReferencia.Year, i.DataReferencia.Month }).OrderBy(g => g.Key.Year).ThenBy(g => g.Key.Month)
+                .Select(g =>
+                {
+                    var resumo = new LCDPRDTO.ResumoDeMes { Ano = g.Key.Year, Mes = g.Key.Month, ValorEntrada = g.Sum(i => i.ValorEntrada ?? 0), ValorSaida = g.Sum(i => i.ValorSaida ?? 0) };
+                    saldo += resumo.ValorEntrada - resumo.ValorSaida;
+                    resumo.Saldo = saldo;
+                    return resumo;
+                }).ToList();
+            lcdpr.Normaliza();
+            return lcdpr;
+        }
+
+        /// <summary>
+        /// The cash-book entries of the filter's companies and period, in date order, without the
+        /// running balance.
+        /// </summary>
+        public List<LCDPRDTO.Item> ListaItens(FiltroDoLCDPRDTO filtro)
+        {
+            var idsEmpresas = filtro.IdsEmpresas ?? new List<int>();
+            var inicio = filtro.Periodo.DataInicial.Date;
+            var fimExclusivo = filtro.Periodo.DataFinal.Date.AddDays(1);
 
             var linhas = (from lancamento in Db.GetTable<LancamentoIRPFEntity>()
                           join movimento in Db.GetTable<MovimentacaoFinanceiraEntity>() on lancamento.IdOrigem equals (int?)movimento.Id
@@ -77,25 +108,7 @@ namespace DataAccess.Reader
                 ValorEntrada = l.movimento.Natureza == "ENTRADA" ? l.lancamento.Valor : (decimal?)null,
                 ValorSaida = l.movimento.Natureza == "ENTRADA" ? (decimal?)null : l.lancamento.Valor
             }).ToList();
-
-            var lcdpr = new LCDPRDTO
-            {
-                Itens = itens,
-                Empresas = empresas(idsEmpresas),
-                ImoveisRurais = imoveis(idsEmpresas, inicio, fimExclusivo)
-            };
-            lcdpr.CalculaSaldos();
-            decimal saldo = 0;
-            lcdpr.ResumosDosMeses = itens.GroupBy(i => new { i.DataReferencia.Year, i.DataReferencia.Month }).OrderBy(g => g.Key.Year).ThenBy(g => g.Key.Month)
-                .Select(g =>
-                {
-                    var resumo = new LCDPRDTO.ResumoDeMes { Ano = g.Key.Year, Mes = g.Key.Month, ValorEntrada = g.Sum(i => i.ValorEntrada ?? 0), ValorSaida = g.Sum(i => i.ValorSaida ?? 0) };
-                    saldo += resumo.ValorEntrada - resumo.ValorSaida;
-                    resumo.Saldo = saldo;
-                    return resumo;
-                }).ToList();
-            lcdpr.Normaliza();
-            return lcdpr;
+            return itens;
         }
 
         private List<LCDPRDTO.Empresa> empresas(List<int> idsEmpresas)

@@ -71,8 +71,8 @@ namespace DataAccess.Reader
             }
             return new LivroCaixaDTO
             {
-                NomesBrirenixEmpresas = todasEmpresas ? "TODAS" : string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).Select(e => e.Nome).ToList()),
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
+                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 Detalhes = detalhes
             };
         }

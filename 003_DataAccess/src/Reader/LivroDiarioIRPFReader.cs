@@ -32,8 +32,8 @@ namespace DataAccess.Reader
             }
             return new LivroDiarioIRPFDTO
             {
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
-                NomesDasEmpresas = !idsEmpresas.Any() ? "TODAS" : string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).Select(e => e.Nome).ToList()),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
+                NomesDasEmpresas = DescreveEmpresas(idsEmpresas),
                 Lancamentos = lancamentos
             };
         }

@@ -21,8 +21,8 @@ namespace DataAccess.Reader
             var reader = new RazaoContabilReader();
             return new LivroRazaoDTO
             {
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
-                NomesDasEmpresas = !idsEmpresas.Any() ? "TODAS" : string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).Select(e => e.Nome).ToList()),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
+                NomesDasEmpresas = DescreveEmpresas(idsEmpresas),
                 IncluirTermosDeAberturaEEncerramento = filtro.IncluirTermosDeAberturaEEncerramento,
                 Razoes = contas.Select(idConta => reader.Lista(new FiltroDoRazaoContabilDTO
                 {

@@ -96,11 +96,11 @@ namespace DataAccess.Reader
             return new RazaoContabilDTO
             {
                 DescricaoDaContaContabil = conta.CodigoReduzido + " - " + conta.Classificacao + " - " + conta.Nome,
-                NomesBrirenixEmpresas = todasEmpresas ? "TODAS" : string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).Select(e => e.Nome).ToList()),
+                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
                 NomesDosCentrosDeCustos = todosCentros ? "TODOS" : string.Join(", ", Db.GetTable<CentroDeCustoEntity>().Where(c => idsCentros.Contains(c.Id)).Select(c => c.Nome).ToList()),
                 NomesBrirenixUnidadesDeNegocios = todasUnidades ? "TODAS" : string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).Select(u => u.Nome).ToList()),
                 NomesDosAnosAgricolas = todosAnos ? "TODOS" : string.Join(", ", Db.GetTable<AnoAgricolaEntity>().Where(a => idsAnos.Contains(a.Id)).Select(a => a.AnoFormatado).ToList()),
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 IncluirPrevisoes = incluirPrevisoes ? "SIM" : "NÃO",
                 ContaExigeCentroDeCustos = regras.ExigeCentroDeCustos,
                 ContaExigeUnidadeDeNegocios = regras.ExigeUnidadeDeNegocios,

@@ -79,8 +79,8 @@ namespace DataAccess.Reader
             return new RazaoIRPFDTO
             {
                 DescricaoDaContaContabil = porGrupo ? filtro.ContaDoDRE : conta == null ? null : conta.CodigoReduzido + " - " + conta.Classificacao + " - " + conta.Nome,
-                NomesBrirenixEmpresas = todasEmpresas ? "TODAS" : string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).Select(e => e.Nome).ToList()),
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy"),
+                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 Partidas = resultado
             };
         }

@@ -43,10 +43,10 @@ namespace DataAccess.Reader
             {
                 DescricaoDaContaContabil = Db.GetTable<ContaContabilEntity>().Where(c => c.Id == filtro.IdContaContabil)
                     .Select(c => new { c.Nome, c.CodigoReduzido }).ToList().Select(c => c.Nome + " (" + c.CodigoReduzido + ")").FirstOrDefault(),
-                NomesBrirenixEmpresas = todasEmpresas ? "TODAS" : string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).Select(e => e.Nome).ToList()),
+                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
                 NomesBrirenixUnidadesDeNegocios = todasUnidades ? "TODAS" : string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).Select(u => u.Nome).ToList()),
                 NomesDosCentrosDeCustos = todosCentros ? "TODOS" : string.Join(", ", Db.GetTable<CentroDeCustoEntity>().Where(c => idsCentros.Contains(c.Id)).Select(c => c.Nome).ToList()),
-                Periodo = filtro.DataInicial.ToString("dd/MM/yyyy") + " a " + filtro.DataFinal.ToString("dd/MM/yyyy")
+                Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal)
             };
             var saldo = partidas.Where(p => p.DataReferencia < inicio).Sum(p => p.Natureza == "DEBITO" ? p.Valor : -p.Valor);
             razao.Detalhes.Add(new RazaoRegimeDeCaixaDTO.Detalhe { Data = filtro.DataInicial, Historico = "SALDO INICIAL", ValorSaldo = saldo, IsSaldoInicial = true });
