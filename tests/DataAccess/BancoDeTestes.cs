@@ -11,7 +11,8 @@ namespace Tests.DataAccess
     /// </summary>
     public class BancoDeTestes
     {
-        public const string Nome = "veldevik_testes_dataaccess";
+        /// <summary>The test database; VELDEVIK_TESTDB names another, so that two checkouts can test at once.</summary>
+        public static readonly string Nome = Environment.GetEnvironmentVariable("VELDEVIK_TESTDB") ?? "veldevik_testes_dataaccess";
         public const string Servidor = "Server=localhost;Uid=veldevik;Pwd=veldevik;SslMode=None";
 
         public BancoDeTestes()

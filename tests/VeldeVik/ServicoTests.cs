@@ -79,7 +79,7 @@ namespace Tests.VeldeVik
         /// <summary>
         /// An active user with a profile in the test database, and a session for it.
         /// </summary>
-        private static global::Domain.dto.Session criaSessaoNoBanco()
+        internal static global::Domain.dto.Session criaSessaoNoBanco()
         {
             WorkingUnit.InitWithoutSession(BancoDeTestes.Nome);
             try
