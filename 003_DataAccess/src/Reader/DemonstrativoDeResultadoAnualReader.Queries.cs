@@ -49,7 +49,7 @@ namespace DataAccess.Reader {
                    lancamento.DataReferencia >= inicio && lancamento.DataReferencia < fimExclusivo &&
                    (partida.IdUnidadeDeNegocio == null ? incluirLancamentosSemUnidadeDefinida : idsUnidadesDeNegocio.Contains(partida.IdUnidadeDeNegocio.Value)) &&
                    (incluirLancamentosDeFechamento || !lancamento.IsTransferenciaDeSaldo) &&
-                   (incluirLancamentosTransitorios || lancamento.Origem != "Transferência") &&
+                   (incluirLancamentosTransitorios || lancamento.Origem == null || lancamento.Origem != "Transferência") &&
                    (partida.Natureza == "DEBITO" || partida.Natureza == "CREDITO")
              select new PartidaComDimensoes {
                TipoDeVinculo = partida.TipoDeVinculo,

@@ -28,7 +28,7 @@ namespace DataAccess.Reader
                               where partida.IdCentroDeCusto != null && idsCentros.Contains(partida.IdCentroDeCusto.Value)
                                     && idsEmpresas.Contains(lancamento.IdEmpresa) && lancamento.IdAnoAgricola == idAno
                                     && lancamento.DataReferencia < fim && !lancamento.IsPrevisao && !partida.IsPrevisao
-                                    && (incluirRateios || (lancamento.Origem != "Rateio" && lancamento.Origem != "RateioPorCapacidade"))
+                                    && (incluirRateios || lancamento.Origem == null || (lancamento.Origem != "Rateio" && lancamento.Origem != "RateioPorCapacidade"))
                               group partida by new { partida.IdContaContabil, IdCentroDeCusto = partida.IdCentroDeCusto.Value } into partidas
                               select new { partidas.Key.IdContaContabil, partidas.Key.IdCentroDeCusto, Valor = partidas.Sum(p => p.Natureza == "DEBITO" ? p.Valor : -p.Valor) }).ToList();
 

@@ -34,7 +34,7 @@ namespace DataAccess.Reader
                                from empresa in empresas.DefaultIfEmpty()
                                where lancamento.DataReferencia >= inicio && lancamento.DataReferencia < fim && !lancamento.IsPrevisao
                                      && (todasEmpresas || idsEmpresas.Contains(lancamento.IdEmpresa))
-                                     && (incluirRateios || (lancamento.Origem != "Rateio" && lancamento.Origem != "RateioPorCapacidade"))
+                                     && (incluirRateios || lancamento.Origem == null || (lancamento.Origem != "Rateio" && lancamento.Origem != "RateioPorCapacidade"))
                                orderby lancamento.DataReferencia, lancamento.Id
                                select new DiarioContabilDTO.Lancamento
                                {

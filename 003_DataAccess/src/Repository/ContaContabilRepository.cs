@@ -101,11 +101,11 @@ namespace DataAccess.Repository
         }
 
         /// <summary>
-        /// 0 when there are no accounts.
+        /// The deepest grade defined for the chart; 0 when none is.
         /// </summary>
         public int ConsultaMaiorGrau()
         {
-            return Pool.Values.Select(c => c.Grau).DefaultIfEmpty(0).Max();
+            return new GrauDeContaContabilRepository().ConsultaMaiorGrau();
         }
 
         public int ConsultaMaiorCodigoReduzido()

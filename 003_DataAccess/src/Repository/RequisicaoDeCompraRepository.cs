@@ -50,7 +50,7 @@ namespace DataAccess.Repository
         public List<RequisicaoDeCompraBO> ListaRequisicoesContendo(IEnumerable<int> idsDeItensDeRequisicao)
         {
             var lista = idsDeItensDeRequisicao.ToList();
-            var idsRequisicoes = Db.GetTable<ItemDeRequisicaoDeCompraEntity>().Where(i => lista.Contains(i.Id)).Select(i => i.IdRequisicaoDeCompra);
+            var idsRequisicoes = Db.GetTable<ItemDeRequisicaoDeCompraEntity>().Where(i => lista.Contains(i.Id)).Select(i => i.IdRequisicaoDeCompra).ToList();
             return Monta(Db.GetTable<RequisicaoDeCompraEntity>().Where(r => idsRequisicoes.Contains(r.Id)));
         }
 
