@@ -7,5 +7,6 @@ namespace DataTransfer.DTO
     [AddINotifyPropertyChangedInterface]
     public class HistoricoDeTransacoesDTO
     {
+        public List<TransacaoRealizadaDTO> Transacoes { get; set; }
     }
 }

@@ -25,7 +25,8 @@ namespace DataAccess.Reader
                            };
             return new HistoricoDeHorimetroOdometroDTO
             {
-                Item = new HistoricoDeHorimetroOdometroDTO.ItemDeImobilizado { Id = idItemDeImobilizado },
+                Item = Db.GetTable<ItemDeImobilizadoEntity>().Where(i => i.Id == idItemDeImobilizado)
+                    .Select(i => new HistoricoDeHorimetroOdometroDTO.ItemDeImobilizado { Id = i.Id, CodigoDeFrota = i.CodigoDeFrota, Descricao = i.Descricao }).FirstOrDefault(),
                 Leituras = leituras.ToList().Select(l => new HistoricoDeHorimetroOdometroDTO.Leitura
                 {
                     IdItemDeImobilizado = idItemDeImobilizado,

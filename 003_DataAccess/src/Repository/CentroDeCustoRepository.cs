@@ -31,7 +31,12 @@ namespace DataAccess.Repository
                            IdUnidade = centro.IdUnidadeDeNegocio,
                            IdUnidadeDeMedida = centro.IdUnidadeDeMedida,
                            Capacidade = centro.Capacidade,
-                           QuantidadeProduzida = centro.QuantidadeProduzida
+                           QuantidadeProduzida = centro.QuantidadeProduzida,
+                           Origem = centro.Origem,
+                           IdOrigem = centro.IdOrigem,
+                           IdEmpresa = centro.IdEmpresa,
+                           IdItemDeEstoque = centro.IdItemDeEstoque,
+                           Periodo = centro.Periodo
                        };
             }
         }
@@ -127,6 +132,11 @@ namespace DataAccess.Repository
             entity.IdUnidadeDeMedida = bo.IdUnidadeDeMedida;
             entity.Capacidade = bo.Capacidade;
             entity.QuantidadeProduzida = bo.QuantidadeProduzida;
+            entity.Origem = bo.Origem;
+            entity.IdOrigem = bo.IdOrigem;
+            entity.IdEmpresa = bo.IdEmpresa;
+            entity.IdItemDeEstoque = bo.IdItemDeEstoque;
+            entity.Periodo = bo.Periodo;
             Copia(bo.TimeStamp, entity.TimeStamp);
         }
     }

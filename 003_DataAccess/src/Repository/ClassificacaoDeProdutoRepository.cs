@@ -18,7 +18,7 @@ namespace DataAccess.Repository
             get
             {
                 return from c in Db.GetTable<ClassificacaoDeProdutoEntity>()
-                       select new ClassificacaoDeProdutoBO { Id = c.Id, TimeStamp = c.TimeStamp, IdPesagem = c.IdPesagem };
+                       select new ClassificacaoDeProdutoBO { Id = c.Id, TimeStamp = c.TimeStamp, IdPesagem = c.IdPesagem, IdTabela = c.IdTabela, Data = c.Data, Tipo = c.Tipo, IdFazenda = c.IdFazenda };
             }
         }
 
@@ -40,14 +40,13 @@ namespace DataAccess.Repository
             return QueryClassificacoes.Where(c => c.IdPesagem == idPesagem).ToList();
         }
 
-        /// <summary> A new grading is dated when it is saved. </summary>
         public void Salva(ClassificacaoDeProdutoBO classificacao)
         {
             var classificacoes = Db.GetTable<ClassificacaoDeProdutoEntity>();
             ClassificacaoDeProdutoEntity entity;
             if (classificacao.Id == 0)
             {
-                entity = new ClassificacaoDeProdutoEntity { Data = DateTime.Now };
+                entity = new ClassificacaoDeProdutoEntity();
                 classificacoes.InsertOnSubmit(entity);
             }
             else
@@ -56,6 +55,10 @@ namespace DataAccess.Repository
                 if (entity == null) throw new Exception("Classificação do produto não encontrada!");
             }
             entity.IdPesagem = classificacao.IdPesagem;
+            entity.IdTabela = classificacao.IdTabela;
+            entity.Data = classificacao.Data;
+            entity.Tipo = classificacao.Tipo;
+            entity.IdFazenda = classificacao.IdFazenda;
             Copia(classificacao.TimeStamp, entity.TimeStamp);
             entity.PropertyChanged += classificacao.EntityChanged;
         }

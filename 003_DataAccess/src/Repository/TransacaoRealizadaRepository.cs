@@ -137,11 +137,41 @@ namespace DataAccess.Repository
         }
 
         /// <summary>
-        /// HistoricoDeTransacoesDTO carries no members, so there is nothing to fill.
+        /// The transactions of the filter's period (each date only when its Has flag is set), screen,
+        /// transaction and user (each only when given), oldest first.
         /// </summary>
         public HistoricoDeTransacoesDTO ListaHistorico(FiltroTransacaoRealizadaDTO filtro)
         {
-            return new HistoricoDeTransacoesDTO();
+            var query = Db.GetTable<TransacaoRealizada>().AsQueryable();
+            if (filtro.HasDataInicial)
+            {
+                var inicio = filtro.DataInicial.Date;
+                query = query.Where(t => t.DataEHora >= inicio);
+            }
+            if (filtro.HasDataFinal)
+            {
+                var fim = filtro.DataFinal.Date.AddDays(1);
+                query = query.Where(t => t.DataEHora < fim);
+            }
+            if (!string.IsNullOrEmpty(filtro.Tela)) query = query.Where(t => t.Tela == filtro.Tela);
+            if (!string.IsNullOrEmpty(filtro.Transacao)) query = query.Where(t => t.Transacao == filtro.Transacao);
+            if (!string.IsNullOrEmpty(filtro.NomeUsuario)) query = query.Where(t => t.NomeDoUsuario == filtro.NomeUsuario);
+            return new HistoricoDeTransacoesDTO
+            {
+                Transacoes = query.OrderBy(t => t.DataEHora).ThenBy(t => t.Id).Select(t => new TransacaoRealizadaDTO
+                {
+                    Id = t.Id,
+                    Ip = t.Ip,
+                    Transacao = t.Transacao,
+                    NomeDoComputador = t.NomeDoComputador,
+                    NomeDoUsuario = t.NomeDoUsuario,
+                    DataEHora = t.DataEHora,
+                    Tela = t.Tela,
+                    IdOrigem = t.IdOrigem,
+                    Descricao = t.Descricao,
+                    Duracao = t.Duracao
+                }).ToList()
+            };
         }
     }
 }
