@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using BusinessObjects.service;
+using DataAccess.Context;
+using DataAccess.Entity;
+using DataAccess.Reader;
+using DataAccess.Repository;
+using Domain.Financeiro;
+using Tests.BusinessObjects;
+using Xunit;
+
+namespace Tests.VeldeVik
+{
+    [Collection("MariaDB")]
+    public class Issue15Tests
+    {
+        [Fact]
+        public void TheFoldersPageDeclaresTheCharsetItIsWrittenInAndOpensFoldersAndSendsTheCheckedFiles()
+        {
+            var idUsuario = SessionController.GetSession(SessaoDeTestes.Id).Usuario.Id;
+            var idPasta = Ambiente.NoBanco(db =>
+            {
+                var pastas = new[] { new PastaEntity { Nome = "CONTRATOS" }, new PastaEntity { Nome = "NOTAS" } };
+                db.GetTable<PastaEntity>().InsertAllOnSubmit(pastas);
+                db.SubmitChanges();
+                db.GetTable<PermissaoDePastaEntity>().InsertAllOnSubmit(pastas.Select(p => new PermissaoDePastaEntity { IdPasta = p.Id, IdUsuario = idUsuario }));
+                db.SubmitChanges();
+                return pastas[0].Id;
+            });
+
+            var html = new global::VeldeVik.services.CompartilhamentoDeDocumentosService().ListaPastasEArquivos(SessaoDeTestes.Id, idUsuario, null);
+
+            // The service writes the page in ISO-8859-1.
+            var latin1 = Encoding.GetEncoding("ISO-8859-1");
+            Assert.Equal(html, latin1.GetString(latin1.GetBytes(html)));
+            Assert.Contains("<meta charset=\"ISO-8859-1\"><base href=\"/Documentos/\">", html);
+            Assert.Contains("class=\"Pasta\" data-id=\"" + idPasta + "\"", html);
+            Assert.Contains("f.action = tr.className == \"Pasta\" ? \"Lista\" : \"ConsultaArquivo\";", html);
+            Assert.Contains("formaction=\"CompactaArquivos\"", html);
+            Assert.Contains("formaction=\"ConsolidaArquivosPdf\"", html);
+        }
+
+        [Fact]
+        public void TheDollarQuoteIsStoredFromTheQuotesFileShippedBesideTheService()
+        {
+            var cotacoes = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "006_VeldeVik", "bin", "Release", "cotacoes.txt"));
+            int? criada = null;
+            var idDolar = Ambiente.NoBanco(db =>
+            {
+                db.GetTable<ContaContabilEntity>().InsertOnSubmit(new ContaContabilEntity { CodigoReduzido = 9111, Classificacao = "9.1.11", Nome = "VARIAÇÃO CAMBIAL PASSIVA A REALIZAR", Natureza = "DEVEDORA", Grau = 3, Ativa = true });
+                db.GetTable<ContaContabilEntity>().InsertOnSubmit(new ContaContabilEntity { CodigoReduzido = 9112, Classificacao = "9.1.12", Nome = "VARIAÇÃO CAMBIAL ATIVA A REALIZAR", Natureza = "CREDORA", Grau = 3, Ativa = true });
+                var parametros = new ParametroDeSistemaRepository();
+                parametros.AtualizaParametro("CONTA_CONTABIL_DESPESAS_A_REALIZAR_VARIACAO_CAMBIAL", "9111");
+                parametros.AtualizaParametro("CONTA_CONTABIL_RECEITAS_A_REALIZAR_VARIACAO_CAMBIAL", "9112");
+                parametros.AtualizaParametro("OPERA_EM_MOEDAS_ESTRANGEIRAS", "1");
+                var dolar = new MoedaReader().ListaMoedas().FirstOrDefault(m => m.Nome == "Dólar");
+                if (dolar != null) return dolar.Id;
+                var nova = new MoedaBO { Nome = "Dólar", Simbolo = "US$" };
+                new Repositorio().Moedas.SalvaMoeda(nova);
+                db.SubmitChanges();
+                return (criada = nova.Id).Value;
+            });
+            try
+            {
+                Ambiente.ComConfiguracao("BcbCotacoes", cotacoes, () => new AtualizadorDoDolar().Executa(null));
+
+                var cotacao = Ambiente.NoBanco(db => new ValorDeMoedaReader().ConsultaValor(idDolar, new DateTime(2026, 12, 11)));
+                Assert.Equal(new DateTime(2026, 12, 11), cotacao.Data);
+                Assert.Equal(5.4321m, cotacao.ValorCompra);
+                Assert.Equal(5.4327m, cotacao.ValorVenda);
+            }
+            finally
+            {
+                // A currency made here goes, so that the job finds only the dollar of the next test.
+                if (criada != null)
+                    Ambiente.NoBanco(db => db.ExecuteCommand("DELETE FROM ValorDeMoeda WHERE IdMoeda = {0}; DELETE FROM Moeda WHERE Id = {0}", criada));
+            }
+        }
+    }
+}
