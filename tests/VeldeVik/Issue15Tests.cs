@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using BusinessObjects.service;
 using DataAccess.Context;
@@ -76,6 +79,36 @@ namespace Tests.VeldeVik
                 // A currency made here goes, so that the job finds only the dollar of the next test.
                 if (criada != null)
                     Ambiente.NoBanco(db => db.ExecuteCommand("DELETE FROM ValorDeMoeda WHERE IdMoeda = {0}; DELETE FROM Moeda WHERE Id = {0}", criada));
+            }
+        }
+
+        [Fact]
+        public void ANuntecSyncReadsTheFuelingsOfTheStandInStartedAsTheReadmeSays()
+        {
+            var stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "stubs"));
+            var livre = new TcpListener(IPAddress.Loopback, 0);
+            livre.Start();
+            var endereco = "http://localhost:" + ((IPEndPoint)livre.LocalEndpoint).Port + "/";
+            livre.Stop();
+            var inicio = new ProcessStartInfo("mono", $"{stubs}/bin/Release/Stubs.exe 0 {Path.GetTempPath()}stubs-emails {endereco} nuntec nuntec {stubs}/abastecimentos.xml") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var processo = Process.Start(inicio))
+            {
+                try
+                {
+                    processo.StandardOutput.ReadLine();
+                    Ambiente.NoBanco(db => db.ExecuteCommand("DELETE FROM ParametrosDeIxverencaoNuntec; INSERT INTO ParametrosDeIxverencaoNuntec (IsIxverencaoAtiva, EnderecoDoServidor, NomeDoUsuario, Senha, DataEHoraDoUltimoAbastecimento) VALUES (1, {0}, 'nuntec', 'nuntec', '2026-11-30')", endereco));
+
+                    var resposta = new global::VeldeVik.services.FrotaAPIService().SincronizaNuntec(SessaoDeTestes.Id, null);
+
+                    // The run's event holds the fuelings read (the codes unmatched in this database go to Excecoes).
+                    var dados = Ambiente.NoBanco(db => db.ExecuteQuery<string>("SELECT Dados FROM EventoNuntec ORDER BY Id DESC").First());
+                    Assert.True(resposta.IsSucesso, resposta.Mensagem);
+                    Assert.Contains("<amount>120.5</amount>", dados);
+                }
+                finally
+                {
+                    processo.Kill();
+                }
             }
         }
     }
