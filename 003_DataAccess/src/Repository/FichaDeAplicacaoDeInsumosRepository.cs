@@ -122,6 +122,8 @@ namespace DataAccess.Repository
                 entityAplicacao.ValorTotal = aplicacao.ValorTotal;
                 Copia(aplicacao.TimeStamp, entityAplicacao.TimeStamp);
                 entityAplicacao.PropertyChanged += aplicacao.EntityChanged;
+                // The cost, set when the stock is posted after the save, reaches the row at the next SubmitChanges.
+                aplicacao.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(aplicacao.ValorTotal)) entityAplicacao.ValorTotal = aplicacao.ValorTotal; };
             }
         }
 

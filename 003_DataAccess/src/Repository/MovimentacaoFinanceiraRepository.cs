@@ -11,8 +11,8 @@ namespace DataAccess.Repository
 {
     /// <summary>
     /// Cash movements of the bank accounts. Payments and receipts are saved by their own
-    /// repositories. After CarregaPool the look-ups by id answer from memory. Saving queues the
-    /// writes for the caller's SubmitChanges.
+    /// repositories. After CarregaPool the look-ups by id answer from memory. Saving queues a
+    /// change for the caller's SubmitChanges and writes a new movement at once.
     /// </summary>
     public class MovimentacaoFinanceiraRepository : RepositoryBase, IMovimentacaoFinanceiraRepository
     {
@@ -197,6 +197,9 @@ namespace DataAccess.Repository
             entity.IdTransferencia = movimentacao.IdTransferencia;
             entity.CodigoDoTipoDeDocumento = movimentacao.CodigoDoTipoDeDocumento;
             entity.PropertyChanged += movimentacao.EntityChanged;
+            // A new movement is written at once, in the caller's transaction: its id reaches the
+            // payments, entries and transfer that the caller saves after it.
+            if (movimentacao.Id == 0) Db.SubmitChanges();
         }
 
         public void SalvaMovimentacoes(IEnumerable<MovimentacaoFinanceiraBO> movimentacoesFinanceiras)

@@ -59,6 +59,11 @@ namespace DataAccess.Repository
             {
                 var entity = new TransferenciaEntreContasEntity(); adapta(bo, entity);
                 table.InsertOnSubmit(entity); entity.PropertyChanged += bo.EntityChanged;
+                // Written at once, so that its id reaches the movements saved after it; their ids,
+                // given when they are saved, reach its row at the caller's SubmitChanges.
+                Db.SubmitChanges();
+                bo.MovimentacaoFinanceiraDeOrigem.PropertyChanged += (sender, e) => { if (e.PropertyName == "Id") entity.IdMovimentacaoFinanceiraDeOrigem = bo.IdMovimentacaoFinanceiraDeOrigem = bo.MovimentacaoFinanceiraDeOrigem.Id; };
+                bo.MovimentacaoFinanceiraDeDestino.PropertyChanged += (sender, e) => { if (e.PropertyName == "Id") entity.IdMovimentacaoFinanceiraDeDestino = bo.IdMovimentacaoFinanceiraDeDestino = bo.MovimentacaoFinanceiraDeDestino.Id; };
             }
             else
             {

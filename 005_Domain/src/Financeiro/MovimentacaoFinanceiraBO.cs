@@ -42,6 +42,17 @@ namespace Domain.Financeiro
         public bool IsEntrada => Natureza == "ENTRADA";
         public bool IsSaida => Natureza == "SAIDA";
 
+        /// <summary> The id a new movement gets when it is saved goes to its title payments and its entry. </summary>
+        protected override void notify(string propertyName)
+        {
+            if (propertyName == nameof(Id))
+            {
+                PagamentosDeTitulos?.ForEach(p => p.IdMovimentacaoFinanceira = Id);
+                if (LancamentoContabil != null) LancamentoContabil.IdOrigem = Id;
+            }
+            base.notify(propertyName);
+        }
+
         public ContaCorrenteBO ContaCorrente
         {
             get
