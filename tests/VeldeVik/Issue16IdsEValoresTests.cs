@@ -22,7 +22,7 @@ namespace Tests.VeldeVik
     {
         /// <summary>
         /// Three ledger accounts, bank accounts of company 1 on the first two, a parameter and the
-        /// accounting closing date; gives the bank accounts' ids and the third ledger account's.
+        /// closing date; gives the bank accounts' ids and the third ledger account's.
         /// </summary>
         private static int[] criaContas(int codigo, string parametro, string valor)
         {
@@ -31,8 +31,7 @@ namespace Tests.VeldeVik
                 var contabeis = Enumerable.Range(0, 3).Select(i => new ContaContabilEntity { CodigoReduzido = codigo + i, Classificacao = "1.6." + codigo + i, Nome = "CONTA " + (codigo + i), Natureza = "DEBITO", Grau = 3, Ativa = true }).ToList();
                 db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(contabeis);
                 db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = parametro, Valor = valor ?? (codigo + 2).ToString() });
-                if (!db.GetTable<ParametroDeSistemaEntity>().Any(p => p.Nome == "DATA_FECHAMENTO_CONTABIL"))
-                    db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "31/12/2025" });
+                fechamentoContabil(db);
                 db.SubmitChanges();
                 var bancos = contabeis.Take(2).Select(c => new ContaCorrenteEntity { IdEmpresa = 1, TipoDeConta = "BANCO CONTA MOVIMENTO", Nome = c.Nome, IdContaContabil = c.Id, Situacao = "ATIVA" }).ToList();
                 db.GetTable<ContaCorrenteEntity>().InsertAllOnSubmit(bancos);
@@ -41,6 +40,13 @@ namespace Tests.VeldeVik
             });
             CacheProvider.RemoveCache(BancoDeTestes.Nome);
             return ids;
+        }
+
+        /// <summary> The entries' checks ask for the accounting closing date. </summary>
+        private static void fechamentoContabil(global::DataAccess.Context.AppDataContext db)
+        {
+            if (!db.GetTable<ParametroDeSistemaEntity>().Any(p => p.Nome == "DATA_FECHAMENTO_CONTABIL"))
+                db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "31/12/2025" });
         }
 
         [Fact]
@@ -93,6 +99,45 @@ namespace Tests.VeldeVik
                 Assert.Equal(movimentacao.Id, db.GetTable<LancamentoContabilEntity>().Single(l => l.NumeroDocumento == "P16").IdOrigem);
                 return 0;
             });
+        }
+        [Fact]
+        public void AFichaDeAplicacaoDeInsumosGravaOValorDeCadaAplicacao()
+        {
+            var ids = Ambiente.NoBanco(db =>
+            {
+                var estoque = new ContaContabilEntity { CodigoReduzido = 16300, Classificacao = "1.6.300", Nome = "ESTOQUE", Natureza = "DEBITO", Grau = 3, Ativa = true };
+                var custo = new ContaContabilEntity { CodigoReduzido = 16301, Classificacao = "1.6.301", Nome = "CUSTO", Natureza = "DEBITO", Grau = 3, Ativa = true };
+                var ano = new AnoAgricolaEntity { AnoInicial = 2026, AnoFinal = 2027, AnoFormatado = "2026/2027", Ativo = true, DataInicial = new DateTime(2026, 1, 1), DataFinal = new DateTime(2027, 12, 31) };
+                var fazenda = new Fazenda { IdEmpresa = 1, Nome = "FAZENDA 16" };
+                var cultura = new CulturaEntity { Nome = "SOJA", Ativo = true };
+                var centro = new CentroDeCustoEntity { Nome = "LAVOURA 16", Ativo = true };
+                db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(new[] { estoque, custo });
+                db.GetTable<AnoAgricolaEntity>().InsertOnSubmit(ano);
+                db.GetTable<Fazenda>().InsertOnSubmit(fazenda);
+                db.GetTable<CulturaEntity>().InsertOnSubmit(cultura);
+                db.GetTable<CentroDeCustoEntity>().InsertOnSubmit(centro);
+                fechamentoContabil(db);
+                db.SubmitChanges();
+                var grupo = new GrupoDeEstoqueEntity { Nome = "DEFENSIVOS 16", Ativo = true, IdContaContabil = estoque.Id, IdCustoDespesa = custo.Id };
+                var talhao = new Talhao { IdFazenda = fazenda.Id, IdAnoAgricola = ano.Id, Codigo = "T16", Nome = "T16" };
+                db.GetTable<GrupoDeEstoqueEntity>().InsertOnSubmit(grupo);
+                db.GetTable<Talhao>().InsertOnSubmit(talhao);
+                db.SubmitChanges();
+                var item = new ItemDeEstoqueEntity { Nome = "HERBICIDA 16", Ativo = true, IdGrupo = grupo.Id, IdUnidade = 1 };
+                var lavoura = new Lavoura { IdAnoAgricola = ano.Id, IdFazenda = fazenda.Id, IdTalhao = talhao.Id, IdCultura = cultura.Id, IdCentroDeCusto = centro.Id, IdEmpresa = 1, Area = 10m };
+                db.GetTable<ItemDeEstoqueEntity>().InsertOnSubmit(item);
+                db.GetTable<Lavoura>().InsertOnSubmit(lavoura);
+                db.SubmitChanges();
+                db.GetTable<MovimentoDeEstoque>().InsertOnSubmit(new MovimentoDeEstoque { IdItem = item.Id, IdLocal = 16, Natureza = "ENTRADA", Quantidade = 100m, Valor = 1000m, Origem = "Compra", DataReferencia = new DateTime(2026, 3, 1), DataEHora = new DateTime(2026, 3, 1), Multiplo = 1 });
+                return new[] { ano.Id, fazenda.Id, item.Id, lavoura.Id };
+            });
+            var ficha = $@"{{""IdAnoAgricola"":{ids[0]},""IdFazenda"":{ids[1]},""IdLocalDeArmazenagem"":16,""DataDaAplicacao"":""2026-03-05T00:00:00"",""NomeDoAutor"":""SERVICO"",
+                ""Aplicacoes"":[{{""IdItemDeEstoque"":{ids[2]},""IdLavoura"":{ids[3]},""Dose"":0.5,""Area"":10,""QuantidadeTotal"":5}}]}}";
+
+            var resposta = new global::VeldeVik.services.ControleAgricolaAPIService().SalvaFichaDeAplicacaoDeInsumos(SessaoDeTestes.Id, new MemoryStream(Encoding.UTF8.GetBytes(ficha)));
+
+            Assert.True(resposta.IsSucesso, resposta.Mensagem);
+            Assert.Equal(50m, Ambiente.NoBanco(db => db.GetTable<AplicacaoDeInsumoEntity>().Single(a => a.IdLavoura == ids[3]).ValorTotal));
         }
     }
 }
