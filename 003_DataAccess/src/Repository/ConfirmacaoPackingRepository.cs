@@ -53,7 +53,7 @@ namespace DataAccess.Repository
             ConfirmacaoPackingEntity entity;
             if (confirmacaoBO.Id == 0)
             {
-                entity = new ConfirmacaoPackingEntity { Id = (table.Max(c => (int?)c.Id) ?? 0) + 1 };
+                entity = new ConfirmacaoPackingEntity { Id = ProximoId<ConfirmacaoPackingEntity>() };
                 table.InsertOnSubmit(entity);
                 confirmacaoBO.Id = entity.Id;
             }
@@ -80,13 +80,12 @@ namespace DataAccess.Repository
         {
             var table = Db.GetTable<PalletDaConfirmacaoPackingEntity>();
             var gravados = table.Where(p => p.IdConfirmacao == confirmacaoBO.Id).ToDictionary(p => p.Id);
-            var proximoId = (table.Max(p => (int?)p.Id) ?? 0) + 1;
             foreach (var pallet in confirmacaoBO.Pallets)
             {
                 PalletDaConfirmacaoPackingEntity entity;
                 if (pallet.Id == 0)
                 {
-                    entity = new PalletDaConfirmacaoPackingEntity { Id = proximoId++ };
+                    entity = new PalletDaConfirmacaoPackingEntity { Id = ProximoId<PalletDaConfirmacaoPackingEntity>() };
                     table.InsertOnSubmit(entity);
                     pallet.Id = entity.Id;
                 }

@@ -33,8 +33,9 @@ namespace DataAccess.Repository
 
             if (descarte.Id == 0)
             {
-                var entity = new DescarteDeMateriaPrimaPackingEntity(); adapta(descarte, entity);
+                var entity = new DescarteDeMateriaPrimaPackingEntity { Id = ProximoId<DescarteDeMateriaPrimaPackingEntity>() }; adapta(descarte, entity);
                 table.InsertOnSubmit(entity); entity.PropertyChanged += descarte.EntityChanged;
+                descarte.Id = entity.Id;
             }
             else
             {

@@ -38,8 +38,9 @@ namespace DataAccess.Repository
             EntradaDeMateriaPrimaPackingEntity entity;
             if (entradaBO.Id == 0)
             {
-                entity = new EntradaDeMateriaPrimaPackingEntity();
+                entity = new EntradaDeMateriaPrimaPackingEntity { Id = ProximoId<EntradaDeMateriaPrimaPackingEntity>() };
                 table.InsertOnSubmit(entity);
+                entradaBO.Id = entity.Id;
             }
             else
             {

@@ -35,8 +35,9 @@ namespace DataAccess.Repository
 
             if (expedicao.Id == 0)
             {
-                var entity = new ExpedicaoPackingEntity(); adapta(expedicao, entity);
+                var entity = new ExpedicaoPackingEntity { Id = ProximoId<ExpedicaoPackingEntity>() }; adapta(expedicao, entity);
                 table.InsertOnSubmit(entity); entity.PropertyChanged += expedicao.EntityChanged;
+                expedicao.Id = entity.Id;
             }
             else
             {

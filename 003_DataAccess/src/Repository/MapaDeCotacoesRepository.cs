@@ -114,8 +114,9 @@ namespace DataAccess.Repository
 
             if (mapa.Id == 0)
             {
-                entity = new MapaDeCotacoesEntity();
+                entity = new MapaDeCotacoesEntity { Id = ProximoId<MapaDeCotacoesEntity>() };
                 table.InsertOnSubmit(entity);
+                mapa.Id = entity.Id;
             }
             else
             {

@@ -92,8 +92,8 @@ namespace DataAccess.Repository
             var ids = (idsNotasFiscaisDeSaida ?? new List<int>()).Distinct().ToList();
             var gravadas = table.Where(r => r.IdOrdemDeProducao == idOrdem).ToList();
             table.DeleteAllOnSubmit(gravadas.Where(r => !ids.Contains(r.IdNotaFiscalDeSaida)));
-            table.InsertAllOnSubmit(ids.Where(id => !gravadas.Any(r => r.IdNotaFiscalDeSaida == id))
-                .Select(id => new RelacaoNotaFiscalDeSaidaPackingEntity { IdOrdemDeProducao = idOrdem, IdNotaFiscalDeSaida = id }));
+            foreach (var id in ids.Where(id => !gravadas.Any(r => r.IdNotaFiscalDeSaida == id)))
+                table.InsertOnSubmit(new RelacaoNotaFiscalDeSaidaPackingEntity { Id = ProximoId<RelacaoNotaFiscalDeSaidaPackingEntity>(), IdOrdemDeProducao = idOrdem, IdNotaFiscalDeSaida = id });
         }
     }
 }

@@ -1,6 +1,7 @@
 using DataAccess.Context;
 using DataAccess.Entity;
 using DataTransfer.Proxy;
+using Domain.entity;
 using System.Linq;
 
 namespace DataAccess.Repository
@@ -43,6 +44,16 @@ namespace DataAccess.Repository
                            IsAtivo = clienteFornecedor.Ativo
                        };
             }
+        }
+
+        /// <summary>
+        /// The key of a new row of a table whose key the database does not generate: one after the
+        /// highest stored or already queued for insert in this unit of work.
+        /// </summary>
+        protected int ProximoId<T>() where T : BasicEntity
+        {
+            var naFila = Db.GetChangeSet().Inserts.OfType<T>().Select(e => e.Id).DefaultIfEmpty().Max();
+            return System.Math.Max(Db.GetTable<T>().Max(e => (int?)e.Id) ?? 0, naFila) + 1;
         }
 
         /// <summary>

@@ -20,7 +20,6 @@ namespace DataAccess.Repository
                             where r.Id == idRomaneio
                             select new RomaneioDeEntradaBO
                             {
-                               Id = r.Id,
                                TimeStamp = r.TimeStamp,
                                 DataDaEntrada = r.DataDaEntrada,
                                 HoraDaEntrada = r.HoraDaEntrada,
@@ -72,6 +71,8 @@ namespace DataAccess.Repository
                                 IdAutorizacaoDePagamentoDoFrete = r.IdAutorizacaoDePagamentoDoFrete
                             }).FirstOrDefault();
             if (romaneio == null) return null;
+            // The BO overrides Id with a getter only, which a projection cannot assign.
+            romaneio.Id = idRomaneio;
 
             romaneio.AdicionaDescontos((from d in Db.GetTable<DescontoDeRomaneioDeEntradaEntity>()
                                         where d.IdRomaneio == idRomaneio

@@ -11,12 +11,12 @@ namespace DataAccess.Repository
 {
     public class RomaneioRepository : RepositoryBase, IRomaneioRepository
     {
-        /// <summary> Deletes the load with its discounts. </summary>
+        /// <summary> Deletes the grain reception ticket (the one GraosAPI's ExcluiRomaneio reads) with its discounts. </summary>
         public void ExcluiRomaneio(int idRomaneio)
         {
-            var descontos = Db.GetTable<DescontoEmRomaneio>();
+            var descontos = Db.GetTable<DescontoDeRomaneioDeEntradaEntity>();
             descontos.DeleteAllOnSubmit(descontos.Where(d => d.IdRomaneio == idRomaneio).ToList());
-            var romaneios = Db.GetTable<Romaneio>();
+            var romaneios = Db.GetTable<RomaneioDeEntradaEntity>();
             romaneios.DeleteAllOnSubmit(romaneios.Where(r => r.Id == idRomaneio).ToList());
         }
 
