@@ -178,10 +178,13 @@ namespace DataAccess.Repository
             var ids = lancamentos.Select(l => l.Id).ToList();
             var partidas = Db.GetTable<PartidaIRPFEntity>().Where(p => ids.Contains(p.IdLancamento)).OrderBy(p => p.Id).ToList().ToLookup(p => p.IdLancamento);
 
+            // The lines reach their IRPF accounts through their repository.
+            var repositorio = new DataAccess.Context.Repositorio();
             foreach (var lancamento in lancamentos)
                 lancamento.Partidas = partidas[lancamento.Id].Select(p => new LancamentoIRPFBO.Partida
                 {
                     Id = p.Id,
+                    Repositorio = repositorio,
                     TimeStamp = p.TimeStamp,
                     IdLancamento = p.IdLancamento,
                     IdLancamentoProvisao = p.IdLancamentoProvisao,

@@ -46,6 +46,7 @@ namespace DataAccess.Repository
                            }).ToList();
             var notas = Db.GetTable<RelacaoNotaFiscalDeSaidaPackingEntity>().Where(r => ids.Contains(r.IdOrdemDeProducao)).ToList().ToLookup(r => r.IdOrdemDeProducao, r => r.IdNotaFiscalDeSaida);
             foreach (var ordem in ordens) ordem.IdsNotasFiscaisDeSaida = notas[ordem.Id].ToList();
+            new DataAccess.Context.Repositorio().Associa(ordens);
             return ordens;
         }
 

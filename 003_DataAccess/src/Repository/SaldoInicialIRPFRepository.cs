@@ -30,8 +30,11 @@ namespace DataAccess.Repository
                           }).ToList();
             var nomeDaEmpresa = Db.GetTable<EmpresaEntity>().Where(e => e.Id == idEmpresa).Select(e => e.Nome).FirstOrDefault();
             var dataDeReferencia = saldos.Any() ? saldos.Max(s => s.DataDeReferencia) : new DateTime(DateTime.Today.Year, 1, 1);
-            return new SaldosIniciaisIRPFFactory().CriaContainer(idEmpresa, nomeDaEmpresa, dataDeReferencia,
-                new ContaIRPFRepository().ListaContas(), saldos);
+            // The accounts reach their subordinates through their repository.
+            var repositorio = new DataAccess.Context.Repositorio();
+            var contas = repositorio.ContasIRPF.ListaContas();
+            repositorio.Associa(contas);
+            return new SaldosIniciaisIRPFFactory().CriaContainer(idEmpresa, nomeDaEmpresa, dataDeReferencia, contas, saldos);
         }
 
         /// <summary>

@@ -189,9 +189,8 @@ namespace Domain.Packing
             foreach (FichaTecnicaPackingDTO.ItemDTO item in ficha.Itens)
             {
                 // packing.IdLocalDeArmazenagem.Value throws when the packing house has no storage
-                // location. The balance is looked up by item.Id while the movement uses
-                // item.ItemDeEstoque.Id.
-                var saldoDeEstoqueAtual = ordem.repositorio.SaldosDeEstoque.ConsultaSaldoAtual(packing.IdLocalDeArmazenagem.Value, item.Id, null);
+                // location.
+                var saldoDeEstoqueAtual = ordem.repositorio.SaldosDeEstoque.ConsultaSaldoAtual(packing.IdLocalDeArmazenagem.Value, item.ItemDeEstoque.Id, null);
                 // Example: 120 boxes times 0.35 per box gives 42.00, rounded to 2 decimals.
                 var quantidadeCalculada = decimal.Round((Decimal)pallet.Caixas * item.Quantidade, 2);
                 var movimento = new Domain.Estoques.MovimentoDeEstoqueBO

@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DataAccess.Context;
+using DataAccess.Entity;
+using DataTransfer.DTO;
+using Domain.entity;
+using Newtonsoft.Json;
+using Tests.BusinessObjects;
+using Xunit;
+
+namespace Tests.VeldeVik
+{
+    /// <summary>
+    /// Jobs whose first-commit code reads through the Repositorio of the business objects that the
+    /// repositories hand back, called in-process as the host calls them.
+    /// </summary>
+    [Collection("MariaDB")]
+    public class ObjetosComRepositorioTests
+    {
+        [Fact]
+        public void TheIRPFOpeningBalancesShowTheSubordinateAccounts()
+        {
+            var idRaiz = Ambiente.NoBanco(db =>
+            {
+                var raiz = contaIRPF(db, null, "7", "RAIZ SALDOS", 1);
+                contaIRPF(db, raiz.Id, "7.1", "FILHA SALDOS", 2);
+                return raiz.Id;
+            });
+
+            var container = new global::VeldeVik.services.IRPFService().ListaSaldosIniciaisIRPF(SessaoDeTestes.Id, 1);
+
+            Assert.Equal("FILHA SALDOS", container.Saldos.Single(s => s.IdConta == idRaiz).Saldos.Single().Nome);
+        }
+
+        [Fact]
+        public void TheIRPFBookIsExportedWithItsAccounts()
+        {
+            Ambiente.NoBanco(db =>
+            {
+                var caixa = contaIRPF(db, null, "6.1", "CAIXA EXPORTADO", 2);
+                var receita = contaIRPF(db, null, "6.2", "RECEITA EXPORTADA", 2);
+                var lancamento = new LancamentoIRPFEntity { IdEmpresa = 61, DataReferencia = new DateTime(2053, 2, 3), Historico = "VENDA", NumeroDocumento = "1", Valor = 80m };
+                db.GetTable<LancamentoIRPFEntity>().InsertOnSubmit(lancamento);
+                db.SubmitChanges();
+                db.GetTable<PartidaIRPFEntity>().InsertAllOnSubmit(new[]
+                {
+                    new PartidaIRPFEntity { IdLancamento = lancamento.Id, IdContaIRPF = caixa.Id, ValorDebito = 80m },
+                    new PartidaIRPFEntity { IdLancamento = lancamento.Id, IdContaIRPF = receita.Id, ValorCredito = 80m }
+                });
+                return 0;
+            });
+
+            var exportacao = new global::VeldeVik.services.IRPFService().ExportaLancamentos(SessaoDeTestes.Id, new ExportacaoIRPFDTO
+            {
+                IdEmpresa = 61, DataInicial = new DateTime(2053, 1, 1), DataFinal = new DateTime(2053, 12, 31), SistemaDeContabilidade = "Dalnovio"
+            });
+
+            Assert.StartsWith("0302" + "61".PadLeft(16) + "62".PadLeft(16), exportacao.Lancamentos.Single());
+        }
+
+        [Fact]
+        public void AProductionPalletTakesItsBoxesOutAtTheirAverageCost()
+        {
+            var ids = Ambiente.NoBanco(db =>
+            {
+                var unidade = new UnidadeDeMedidaEntity { Abreviatura = "UN", IsAtiva = true, Multiplo = 1 };
+                db.GetTable<UnidadeDeMedidaEntity>().InsertOnSubmit(unidade);
+                db.SubmitChanges();
+                var produto = item(db, "MANGA", unidade.Id, 0);
+                var caixa = item(db, "CAIXA", unidade.Id, 0);
+                var deposito = local(db);
+                var packing = new PackingHouseEntity { Nome = "PACKING", Sigla = "PK", Ativa = true, IdEmpresa = 1, IdUnidadeDeNegocio = 1, IdLocalDeArmazenagem = deposito.Id };
+                db.GetTable<PackingHouseEntity>().InsertOnSubmit(packing);
+                db.SubmitChanges();
+                var ordem = new OrdemDeProducaoPackingEntity { IdPackingHouse = packing.Id, DataDeLancamento = DateTime.Today };
+                var ficha = new FichaTecnicaPackingEntity { Descricao = "MANGA 4KG", IdProduto = produto.Id, PesoLiquido = 4 };
+                db.GetTable<OrdemDeProducaoPackingEntity>().InsertOnSubmit(ordem);
+                db.GetTable<FichaTecnicaPackingEntity>().InsertOnSubmit(ficha);
+                db.SubmitChanges();
+                db.GetTable<ItemDeFichaTecnicaPackingEntity>().InsertOnSubmit(new ItemDeFichaTecnicaPackingEntity { IdFichaTecnica = ficha.Id, IdItemDeEstoque = caixa.Id, Quantidade = 1 });
+                entrada(db, deposito.Id, caixa.Id, 100, 250);
+                return new[] { ordem.Id, ficha.Id, caixa.Id };
+            });
+
+            var resposta = new global::VeldeVik.services.PackingAPIService().SalvaPalletDaProducao(SessaoDeTestes.Id,
+                json(new PalletDaProducaoPackingDTO { IdOrdemDeProducao = ids[0], IdFichaTecnica = ids[1], Caixas = 40 }));
+
+            Assert.True(resposta.IsSucesso, resposta.Mensagem);
+            Assert.Equal(100m, Ambiente.NoBanco(db => db.GetTable<MovimentoDeEstoque>().Single(m => m.IdItem == ids[2] && m.Natureza == "SAIDA").Valor));
+        }
+
+        internal static Stream json(object dto) => new MemoryStream(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dto)));
+
+        private static ContaIRPFEntity contaIRPF(AppDataContext db, int? idContaMae, string classificacao, string nome, int grau)
+        {
+            var conta = new ContaIRPFEntity { IdContaMae = idContaMae, CodigoReduzido = int.Parse(classificacao.Replace(".", "")), Classificacao = classificacao, SequenciaClassificacao = 1, Nome = nome, Natureza = "DEVEDORA", Grau = grau, Ativa = true };
+            db.GetTable<ContaIRPFEntity>().InsertOnSubmit(conta);
+            db.SubmitChanges();
+            return conta;
+        }
+
+        internal static ItemDeEstoqueEntity item(AppDataContext db, string nome, int idUnidade, int idGrupo)
+        {
+            var item = new ItemDeEstoqueEntity { Nome = nome, Ativo = true, IdUnidade = idUnidade, IdGrupo = idGrupo };
+            db.GetTable<ItemDeEstoqueEntity>().InsertOnSubmit(item);
+            db.SubmitChanges();
+            return item;
+        }
+
+        internal static LocalDeArmazenagemEntity local(AppDataContext db)
+        {
+            var local = new LocalDeArmazenagemEntity { IdEmpresa = 1, Nome = "DEPOSITO", ArmazenaInsumos = true };
+            db.GetTable<LocalDeArmazenagemEntity>().InsertOnSubmit(local);
+            db.SubmitChanges();
+            return local;
+        }
+
+        internal static void entrada(AppDataContext db, int idLocal, int idItem, decimal quantidade, decimal valor)
+        {
+            db.GetTable<MovimentoDeEstoque>().InsertOnSubmit(new MovimentoDeEstoque
+            {
+                IdLocal = idLocal, IdItem = idItem, Natureza = "ENTRADA", Quantidade = quantidade, Valor = valor, CustoMedio = valor / quantidade,
+                DataEHora = DateTime.Today.AddDays(-10), DataReferencia = DateTime.Today.AddDays(-10), Origem = "Teste", Historico = "ENTRADA"
+            });
+            db.SubmitChanges();
+        }
+    }
+}
