@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using DataAccess.Context;
 using DataAccess.Entity;
+using Constants.VO;
 using DataTransfer.DTO;
 using Domain.entity;
 using Newtonsoft.Json;
@@ -91,6 +92,57 @@ namespace Tests.VeldeVik
             Assert.Equal(100m, Ambiente.NoBanco(db => db.GetTable<MovimentoDeEstoque>().Single(m => m.IdItem == ids[2] && m.Natureza == "SAIDA").Valor));
         }
 
+        [Fact]
+        public void AFabricationIsPostedToItsItemsStockGroups()
+        {
+            var e = Ambiente.NoBanco(db => Estoque.Cria(db, "FABRICACAO"));
+
+            var resposta = new global::VeldeVik.services.EstoquesAPIService().SalvaFabricacao(SessaoDeTestes.Id, json(new FabricacaoDTO
+            {
+                Data = DateTime.Today, NumeroProducao = "1",
+                Produto = new FabricacaoDTO.MateriaPrima { ItemDeEstoque = new GenericoVO(e.IdProduto, ""), LocalDeArmazenagem = new GenericoVO(e.IdLocal, ""), Quantidade = 5 },
+                MateriasPrimas = { new FabricacaoDTO.MateriaPrima { ItemDeEstoque = new GenericoVO(e.IdItem, ""), LocalDeArmazenagem = new GenericoVO(e.IdLocal, ""), Quantidade = 10 } }
+            }));
+
+            Assert.True(resposta.IsSucesso, resposta.Mensagem);
+        }
+
+        [Fact]
+        public void AFeedConsumptionIsPostedToItsItemsCostAccount()
+        {
+            var e = Ambiente.NoBanco(db => Estoque.Cria(db, "RACAO"));
+
+            var id = new global::VeldeVik.services.RacaoService().SalvaConsumoDeRacao(SessaoDeTestes.Id, new ConsumoDeRacaoDTO
+            {
+                IdAnoAgricola = e.IdAnoAgricola, IdCentroDeCusto = e.IdCentroDeCusto, DataDeReferencia = DateTime.Today,
+                IdItemDeEstoque = e.IdItem, IdLocalDeArmazenagem = e.IdLocal, Quantidade = 10, NomeDoItemDeEstoque = "RACAO", NomeDoCentroDeCusto = "CC"
+            });
+
+            Assert.Equal(25m, Ambiente.NoBanco(db => db.GetTable<LancamentoContabilEntity>().Single(l => l.Origem == "ConsumoDiarioDeRacao" && l.IdOrigem == id.Id).Valor));
+        }
+
+        [Fact]
+        public void AMaterialWithdrawalIsPostedToTheDebitAccountAndItsCostCentre()
+        {
+            var e = Ambiente.NoBanco(db => Estoque.Cria(db, "REQUISITADO"));
+            var idRequisicao = Ambiente.NoBanco(db =>
+            {
+                var requisicao = new RequisicaoDeMaterialEntity { IdLocalDeArmazenagem = e.IdLocal, IdCentroDeCusto = e.IdCentroDeCusto, IdAnoAgricola = e.IdAnoAgricola, DataDeEmissao = DateTime.Today, Situacao = "Aprovada", NomeRequisitante = "R" };
+                db.GetTable<RequisicaoDeMaterialEntity>().InsertOnSubmit(requisicao);
+                db.SubmitChanges();
+                db.GetTable<ItemDeRequisicaoDeMaterialEntity>().InsertOnSubmit(new ItemDeRequisicaoDeMaterialEntity { IdRequisicaoDeMaterial = requisicao.Id, IdItemDeEstoque = e.IdItem, IdUnidadeDeMedida = e.IdUnidade, Quantidade = 10, IdContaDebito = e.IdContaCusto });
+                return requisicao.Id;
+            });
+
+            var resposta = new global::VeldeVik.services.EstoquesAPIService().SalvaRetiradaDeMaterial(SessaoDeTestes.Id, json(new RetiradaDeMaterialDTO
+            {
+                Data = DateTime.Today, IdRequisicaoDeMaterial = idRequisicao,
+                Movimentos = { new RetiradaDeMaterialDTO.Movimento { IdItem = e.IdItem, Quantidade = 10, IdContaDebito = e.IdContaCusto, NomeDoItem = "REQUISITADO" } }
+            }));
+
+            Assert.True(resposta.IsSucesso, resposta.Mensagem);
+        }
+
         internal static Stream json(object dto) => new MemoryStream(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dto)));
 
         private static ContaIRPFEntity contaIRPF(AppDataContext db, int? idContaMae, string classificacao, string nome, int grau)
@@ -115,6 +167,42 @@ namespace Tests.VeldeVik
             db.GetTable<LocalDeArmazenagemEntity>().InsertOnSubmit(local);
             db.SubmitChanges();
             return local;
+        }
+
+        /// <summary>
+        /// A stock group with its stock and cost accounts, an item of it with 100 units worth 250
+        /// at a location of company 1, a product of the group, the current agricultural year and
+        /// a cost centre.
+        /// </summary>
+        internal class Estoque
+        {
+            public int IdLocal, IdItem, IdProduto, IdUnidade, IdAnoAgricola, IdCentroDeCusto, IdContaEstoque, IdContaCusto;
+
+            public static Estoque Cria(AppDataContext db, string nome)
+            {
+                var e = new Estoque();
+                var contas = new[] { new ContaContabilEntity { Nome = "ESTOQUE " + nome, Grau = 1, Ativa = true }, new ContaContabilEntity { Nome = "CUSTO " + nome, Grau = 1, Ativa = true } };
+                var unidade = new UnidadeDeMedidaEntity { Abreviatura = "KG", IsAtiva = true, Multiplo = 1 };
+                var ano = db.GetTable<AnoAgricolaEntity>().FirstOrDefault(a => a.DataInicial <= DateTime.Today && a.DataFinal >= DateTime.Today)
+                          ?? new AnoAgricolaEntity { AnoInicial = DateTime.Today.Year, AnoFinal = DateTime.Today.Year, AnoFormatado = DateTime.Today.Year.ToString(), Ativo = true, DataInicial = new DateTime(DateTime.Today.Year, 1, 1), DataFinal = new DateTime(DateTime.Today.Year, 12, 31) };
+                var centro = new CentroDeCustoEntity { Nome = "CC " + nome, IdUnidadeDeNegocio = 1, Tipo = "A", Ativo = true };
+                db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(contas);
+                db.GetTable<UnidadeDeMedidaEntity>().InsertOnSubmit(unidade);
+                if (ano.Id == 0) db.GetTable<AnoAgricolaEntity>().InsertOnSubmit(ano);
+                db.GetTable<CentroDeCustoEntity>().InsertOnSubmit(centro);
+                if (!db.GetTable<ParametroDeSistemaEntity>().Any(p => p.Nome == "DATA_FECHAMENTO_CONTABIL"))
+                    db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "2000-01-01" });
+                db.SubmitChanges();
+                var grupo = new GrupoDeEstoqueEntity { Nome = "GRUPO " + nome, Ativo = true, IdContaContabil = contas[0].Id, IdCustoDespesa = contas[1].Id };
+                db.GetTable<GrupoDeEstoqueEntity>().InsertOnSubmit(grupo);
+                db.SubmitChanges();
+                e.IdItem = item(db, nome, unidade.Id, grupo.Id).Id;
+                e.IdProduto = item(db, "PRODUTO " + nome, unidade.Id, grupo.Id).Id;
+                e.IdLocal = local(db).Id;
+                entrada(db, e.IdLocal, e.IdItem, 100, 250);
+                e.IdUnidade = unidade.Id; e.IdAnoAgricola = ano.Id; e.IdCentroDeCusto = centro.Id; e.IdContaEstoque = contas[0].Id; e.IdContaCusto = contas[1].Id;
+                return e;
+            }
         }
 
         internal static void entrada(AppDataContext db, int idLocal, int idItem, decimal quantidade, decimal valor)

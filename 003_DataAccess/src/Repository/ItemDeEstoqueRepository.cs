@@ -61,12 +61,20 @@ namespace DataAccess.Repository
             }
         }
 
+        private readonly Dictionary<int, ItemDeEstoqueBO> cache = new Dictionary<int, ItemDeEstoqueBO>();
+
         /// <summary>
-        /// Null when there is no such item.
+        /// Null when there is no such item. The item read is kept for the life of this repository
+        /// (the same object on every call, so the repository a caller hands it stays with it);
+        /// saving or deleting it drops it.
         /// </summary>
         public ItemDeEstoqueBO Consulta(int idItemDeEstoque)
         {
-            return Query.FirstOrDefault(e => e.Id == idItemDeEstoque);
+            if (cache.ContainsKey(idItemDeEstoque)) return cache[idItemDeEstoque];
+
+            var item = ConsultaSemUsarCache(idItemDeEstoque);
+            if (item != null) cache[idItemDeEstoque] = item;
+            return item;
         }
 
         public ItemDeEstoqueBO ConsultaSemUsarCache(int id)
@@ -80,6 +88,7 @@ namespace DataAccess.Repository
             var entity = table.FirstOrDefault(e => e.Id == id);
             if (entity == null) throw new Exception("Item de estoque não encontrado!");
             table.DeleteOnSubmit(entity);
+            cache.Remove(id);
         }
 
         public List<ItemDeEstoqueBO> Lista()
@@ -90,6 +99,7 @@ namespace DataAccess.Repository
         public void Salva(ItemDeEstoqueBO itemDeEstoque)
         {
             var table = Db.GetTable<ItemDeEstoqueEntity>();
+            cache.Remove(itemDeEstoque.Id);
             if (itemDeEstoque.Id == 0)
             {
                 var entity = new ItemDeEstoqueEntity(); adapta(itemDeEstoque, entity);

@@ -48,7 +48,11 @@ namespace Domain.Estoques
             get
             {
                 if (itemDeEstoque == null && repositorio != null)
+                {
                     itemDeEstoque = repositorio.ItensDeEstoque.Consulta(IdItem);
+                    if (itemDeEstoque != null)
+                        itemDeEstoque.Repositorio = itemDeEstoque.Repositorio ?? repositorio;
+                }
                 return itemDeEstoque;
             }
         }
@@ -58,7 +62,11 @@ namespace Domain.Estoques
             get
             {
                 if (localDeArmazenagem == null && repositorio != null)
+                {
                     localDeArmazenagem = repositorio.LocaisDeArmazenagem.ConsultaLocal(IdLocal);
+                    if (localDeArmazenagem != null)
+                        localDeArmazenagem.Repositorio = localDeArmazenagem.Repositorio ?? repositorio;
+                }
                 return localDeArmazenagem;
             }
         }
@@ -69,7 +77,11 @@ namespace Domain.Estoques
             get
             {
                 if (localDePecuaria == null && repositorio != null && IdLocalDePecuaria.HasValue)
+                {
                     localDePecuaria = repositorio.LocaisDePecuaria.Consulta(IdLocalDePecuaria.Value);
+                    if (localDePecuaria != null)
+                        localDePecuaria.Repositorio = localDePecuaria.Repositorio ?? repositorio;
+                }
                 return localDePecuaria;
             }
             set
