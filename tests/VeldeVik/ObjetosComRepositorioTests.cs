@@ -143,6 +143,35 @@ namespace Tests.VeldeVik
             Assert.True(resposta.IsSucesso, resposta.Mensagem);
         }
 
+        [Fact]
+        public void AnInputWithdrawalOnAServiceOrderIsPostedToItsFields()
+        {
+            var e = Ambiente.NoBanco(db => Estoque.Cria(db, "INSUMO"));
+            var idOrdem = Ambiente.NoBanco(db =>
+            {
+                var cultura = new CulturaEntity { Nome = "SOJA", Ativo = true, IdUnidadeDeMedida = e.IdUnidade };
+                var talhao = new Talhao { IdFazenda = 1, IdAnoAgricola = e.IdAnoAgricola, Codigo = "T1", Nome = "T1", AreaUtil = 10 };
+                db.GetTable<CulturaEntity>().InsertOnSubmit(cultura);
+                db.GetTable<Talhao>().InsertOnSubmit(talhao);
+                db.SubmitChanges();
+                var lavoura = new Lavoura { IdAnoAgricola = e.IdAnoAgricola, Safra = "S", IdFazenda = 1, IdTalhao = talhao.Id, IdCentroDeCusto = e.IdCentroDeCusto, Area = 10, IdCultura = cultura.Id, IdEmpresa = 1, TipoDeCultura = "T", Situacao = true };
+                var ordem = new OrdemDeServicoEntity { Numero = 1, DataDeEmissao = DateTime.Today.AddDays(-1), DataExecucaoInicial = DateTime.Today, DataExecucaoFinal = DateTime.Today, IdAnoAgricola = e.IdAnoAgricola, Safra = "S", IdFazenda = 1, IdCultura = cultura.Id, IdOperacaoAgricola = 1, Situacao = "Aberta", IdUsuario = 1 };
+                db.GetTable<Lavoura>().InsertOnSubmit(lavoura);
+                db.GetTable<OrdemDeServicoEntity>().InsertOnSubmit(ordem);
+                db.SubmitChanges();
+                db.GetTable<LavouraDeOrdemDeServicoEntity>().InsertOnSubmit(new LavouraDeOrdemDeServicoEntity { IdOrdemDeServico = ordem.Id, IdLavoura = lavoura.Id, Area = 10, Sequencia = 1 });
+                db.GetTable<InsumoDeOrdemDeServicoEntity>().InsertOnSubmit(new InsumoDeOrdemDeServicoEntity { IdOrdemDeServico = ordem.Id, IdItemDeEstoque = e.IdItem, QuantidadeTotal = 20, Sequencia = 1 });
+                return ordem.Id;
+            });
+
+            var resposta = new global::VeldeVik.services.MobileAPIService().SalvaRetiradaDeInsumo(SessaoDeTestes.Id, json(new MobileDataTransfer.Events.RetiradaDeInsumoIncluida
+            {
+                IdOrdem = idOrdem, IdItemDeEstoque = e.IdItem, IdLocalDeArmazenagem = e.IdLocal, Quantidade = 10, DataReferencia = DateTime.Today
+            }));
+
+            Assert.True(resposta.IsSucesso, resposta.Mensagem);
+        }
+
         internal static Stream json(object dto) => new MemoryStream(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dto)));
 
         private static ContaIRPFEntity contaIRPF(AppDataContext db, int? idContaMae, string classificacao, string nome, int grau)
