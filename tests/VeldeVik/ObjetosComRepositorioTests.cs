@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Constants.VO;
 using DataAccess.Context;
 using DataAccess.Entity;
-using Constants.VO;
 using DataTransfer.DTO;
 using Domain.entity;
 using Newtonsoft.Json;
@@ -172,7 +172,7 @@ namespace Tests.VeldeVik
             Assert.True(resposta.IsSucesso, resposta.Mensagem);
         }
 
-        internal static Stream json(object dto) => new MemoryStream(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dto)));
+        private static Stream json(object dto) => new MemoryStream(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dto)));
 
         private static ContaIRPFEntity contaIRPF(AppDataContext db, int? idContaMae, string classificacao, string nome, int grau)
         {
@@ -182,7 +182,7 @@ namespace Tests.VeldeVik
             return conta;
         }
 
-        internal static ItemDeEstoqueEntity item(AppDataContext db, string nome, int idUnidade, int idGrupo)
+        private static ItemDeEstoqueEntity item(AppDataContext db, string nome, int idUnidade, int idGrupo)
         {
             var item = new ItemDeEstoqueEntity { Nome = nome, Ativo = true, IdUnidade = idUnidade, IdGrupo = idGrupo };
             db.GetTable<ItemDeEstoqueEntity>().InsertOnSubmit(item);
@@ -190,7 +190,7 @@ namespace Tests.VeldeVik
             return item;
         }
 
-        internal static LocalDeArmazenagemEntity local(AppDataContext db)
+        private static LocalDeArmazenagemEntity local(AppDataContext db)
         {
             var local = new LocalDeArmazenagemEntity { IdEmpresa = 1, Nome = "DEPOSITO", ArmazenaInsumos = true };
             db.GetTable<LocalDeArmazenagemEntity>().InsertOnSubmit(local);
@@ -203,9 +203,9 @@ namespace Tests.VeldeVik
         /// at a location of company 1, a product of the group, the current agricultural year and
         /// a cost centre.
         /// </summary>
-        internal class Estoque
+        private class Estoque
         {
-            public int IdLocal, IdItem, IdProduto, IdUnidade, IdAnoAgricola, IdCentroDeCusto, IdContaEstoque, IdContaCusto;
+            public int IdLocal, IdItem, IdProduto, IdUnidade, IdAnoAgricola, IdCentroDeCusto, IdContaCusto;
 
             public static Estoque Cria(AppDataContext db, string nome)
             {
@@ -229,12 +229,12 @@ namespace Tests.VeldeVik
                 e.IdProduto = item(db, "PRODUTO " + nome, unidade.Id, grupo.Id).Id;
                 e.IdLocal = local(db).Id;
                 entrada(db, e.IdLocal, e.IdItem, 100, 250);
-                e.IdUnidade = unidade.Id; e.IdAnoAgricola = ano.Id; e.IdCentroDeCusto = centro.Id; e.IdContaEstoque = contas[0].Id; e.IdContaCusto = contas[1].Id;
+                e.IdUnidade = unidade.Id; e.IdAnoAgricola = ano.Id; e.IdCentroDeCusto = centro.Id; e.IdContaCusto = contas[1].Id;
                 return e;
             }
         }
 
-        internal static void entrada(AppDataContext db, int idLocal, int idItem, decimal quantidade, decimal valor)
+        private static void entrada(AppDataContext db, int idLocal, int idItem, decimal quantidade, decimal valor)
         {
             db.GetTable<MovimentoDeEstoque>().InsertOnSubmit(new MovimentoDeEstoque
             {
