@@ -7,6 +7,8 @@ using DataTransfer.DTO;
 using Domain.Administracao;
 using Domain.dto;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using System.Runtime.Serialization;
 
 namespace DataAccess.Context
 {
@@ -18,6 +20,25 @@ namespace DataAccess.Context
     public static class SessionController
     {
         private static readonly ConcurrentDictionary<string, Session> sessoes = new ConcurrentDictionary<string, Session>();
+
+        // Every operation checks its session here first, and the service reads its sessions at
+        // start: from then on JsonConvert writes and reads all the members of a DTO that derives
+        // from DTOBase without a [DataContract] of its own. Newtonsoft would otherwise take
+        // DTOBase's [DataContract] for the DTO's and keep only [DataMember]s, which it has none of.
+        static SessionController()
+        {
+            var contratos = new ContratosDosDTOs();
+            JsonConvert.DefaultSettings = () => new JsonSerializerSettings { ContractResolver = contratos };
+        }
+
+        private class ContratosDosDTOs : DefaultContractResolver
+        {
+            protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
+            {
+                var semContratoProprio = typeof(DTOBase).IsAssignableFrom(type) && !type.IsDefined(typeof(DataContractAttribute), false);
+                return base.CreateProperties(type, semContratoProprio ? MemberSerialization.OptOut : memberSerialization);
+            }
+        }
 
         private static string arquivo
         {

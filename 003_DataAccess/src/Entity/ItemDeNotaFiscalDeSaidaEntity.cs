@@ -1131,5 +1131,14 @@ namespace DataAccess.Entity
                 }
             }
         }
+
+        // The item's credit and debit codings (account, cost centre, business unit); no account
+        // means no coding.
+        [Column] public int? IdContaContabilDoCredito { get; set; }
+        [Column] public int? IdCentroDeCustoDoCredito { get; set; }
+        [Column] public int? IdUnidadeDeNegocioDoCredito { get; set; }
+        [Column] public int? IdContaContabilDoDebito { get; set; }
+        [Column] public int? IdCentroDeCustoDoDebito { get; set; }
+        [Column] public int? IdUnidadeDeNegocioDoDebito { get; set; }
     }
 }

@@ -72,12 +72,12 @@ namespace DataAccess.Repository
 
         public EmpresaBO ConsultaEmpresaSemUsarCache(int idEmpresa)
         {
-            return QueryEmpresas.FirstOrDefault(e => e.Id == idEmpresa);
+            return comEnderecos(QueryEmpresas.Where(e => e.Id == idEmpresa)).FirstOrDefault();
         }
 
         public List<EmpresaBO> ListaEmpresas()
         {
-            return QueryEmpresas.OrderBy(e => e.Nome).ToList();
+            return comEnderecos(QueryEmpresas.OrderBy(e => e.Nome));
         }
 
         /// <summary>
@@ -85,13 +85,13 @@ namespace DataAccess.Repository
         /// </summary>
         public List<EmpresaBO> ListaEmpresasPeloCnpjCpf(string cnpjCpfSemFormatacao)
         {
-            return QueryEmpresas.Where(e => e.CnpjCpf.Replace(".", "").Replace("/", "").Replace("-", "") == cnpjCpfSemFormatacao).OrderBy(e => e.Nome).ToList();
+            return comEnderecos(QueryEmpresas.Where(e => e.CnpjCpf.Replace(".", "").Replace("/", "").Replace("-", "") == cnpjCpfSemFormatacao).OrderBy(e => e.Nome));
         }
 
         public List<EmpresaBO> ListaEmpresasPermitidas()
         {
             var ids = ListaIdsBrirenixEmpresasPermitidas();
-            return QueryEmpresas.Where(e => ids.Contains(e.Id)).OrderBy(e => e.Nome).ToList();
+            return comEnderecos(QueryEmpresas.Where(e => ids.Contains(e.Id)).OrderBy(e => e.Nome));
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace DataAccess.Repository
         public List<EmpresaBO> ListaEmpresasPermitidas(IEnumerable<int> idsEmpresas)
         {
             var ids = ListaIdsBrirenixEmpresasPermitidas().Intersect(idsEmpresas).ToList();
-            return QueryEmpresas.Where(e => ids.Contains(e.Id)).OrderBy(e => e.Nome).ToList();
+            return comEnderecos(QueryEmpresas.Where(e => ids.Contains(e.Id)).OrderBy(e => e.Nome));
         }
 
         /// <summary>
@@ -111,6 +111,39 @@ namespace DataAccess.Repository
             var usuario = new UsuarioRepository().ConsultaUsuarioDaSessao();
             if (usuario == null) return new List<int>();
             return Db.GetTable<PermissaoDeAcessoAEmpresaEntity>().Where(p => p.IdUsuario == usuario.Id).Select(p => p.IdEmpresa).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The companies with their addresses.
+        /// </summary>
+        private List<EmpresaBO> comEnderecos(IQueryable<EmpresaBO> query)
+        {
+            var empresas = query.ToList();
+            var ids = empresas.Select(e => e.Id).ToList();
+            var enderecos = (from e in Db.GetTable<EnderecoDeEmpresaEntity>()
+                             where ids.Contains(e.IdEmpresa)
+                             orderby e.Id
+                             select new EmpresaBO.Endereco
+                             {
+                                 Id = e.Id,
+                                 TimeStamp = e.TimeStamp,
+                                 IdEmpresa = e.IdEmpresa,
+                                 Logradouro = e.Logradouro,
+                                 Numero = e.Numero,
+                                 Complemento = e.Complemento,
+                                 Bairro = e.Bairro,
+                                 Cep = e.Cep,
+                                 IsCorrespondencia = e.IsCorrespondencia,
+                                 IsEntrega = e.IsEntrega,
+                                 IsCobranca = e.IsCobranca,
+                                 IsFaturamento = e.IsFaturamento,
+                                 IsSede = e.IsSede,
+                                 InscricaoEstadual = e.InscricaoEstadual,
+                                 Roteiro = e.Roteiro,
+                                 IdMunicipio = e.IdMunicipio
+                             }).ToList().ToLookup(e => e.IdEmpresa);
+            foreach (var empresa in empresas) empresa.AdicionaEnderecos(enderecos[empresa.Id]);
+            return empresas;
         }
 
         public void SalvaEmpresa(EmpresaBO empresa)

@@ -1,4 +1,5 @@
 using DataAccess.Entity;
+using Domain.ContabilidadeGerencial;
 using Domain.Vendas;
 using Domain.interfaces;
 using System;
@@ -262,7 +263,9 @@ namespace DataAccess.Repository
                 PercReducaoBcIcms = e.PercReducaoBcIcms,
                 CEnqIpi = e.CEnqIpi,
                 CstIpi = e.CstIpi,
-                AliquotaIpi = e.AliquotaIpi
+                AliquotaIpi = e.AliquotaIpi,
+                CodificacaoDoCredito = e.IdContaContabilDoCredito == null ? null : new CodificacaoContabilBO { IdContaContabil = e.IdContaContabilDoCredito.Value, IdCentroDeCusto = e.IdCentroDeCustoDoCredito, IdUnidadeDeNegocio = e.IdUnidadeDeNegocioDoCredito },
+                CodificacaoDoDebito = e.IdContaContabilDoDebito == null ? null : new CodificacaoContabilBO { IdContaContabil = e.IdContaContabilDoDebito.Value, IdCentroDeCusto = e.IdCentroDeCustoDoDebito, IdUnidadeDeNegocio = e.IdUnidadeDeNegocioDoDebito }
             };
         }
 
@@ -365,6 +368,12 @@ namespace DataAccess.Repository
             entity.CEnqIpi = bo.CEnqIpi;
             entity.CstIpi = bo.CstIpi;
             entity.AliquotaIpi = bo.AliquotaIpi;
+            entity.IdContaContabilDoCredito = bo.CodificacaoDoCredito?.IdContaContabil;
+            entity.IdCentroDeCustoDoCredito = bo.CodificacaoDoCredito?.IdCentroDeCusto;
+            entity.IdUnidadeDeNegocioDoCredito = bo.CodificacaoDoCredito?.IdUnidadeDeNegocio;
+            entity.IdContaContabilDoDebito = bo.CodificacaoDoDebito?.IdContaContabil;
+            entity.IdCentroDeCustoDoDebito = bo.CodificacaoDoDebito?.IdCentroDeCusto;
+            entity.IdUnidadeDeNegocioDoDebito = bo.CodificacaoDoDebito?.IdUnidadeDeNegocio;
         }
     }
 }
