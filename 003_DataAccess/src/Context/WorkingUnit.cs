@@ -118,9 +118,10 @@ namespace DataAccess.Context
             }
             finally
             {
-                // The context leaves alone a connection it was given, so it is closed here.
-                db.Connection.Dispose();
-                db.Dispose();
+                // The context leaves alone a connection it was given, so it is closed here. The
+                // context itself is not disposed: a deferred query the unit's work returned reopens
+                // the connection when it is enumerated and closes it after the read.
+                db.Connection.Close();
             }
         }
     }
