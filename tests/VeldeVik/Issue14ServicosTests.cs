@@ -1,5 +1,6 @@
 using System.Linq;
 using BusinessObjects.manager;
+using DataTransfer.DTO;
 using Domain.entity;
 using Tests.BusinessObjects;
 using Xunit;
@@ -20,6 +21,16 @@ namespace Tests.VeldeVik
             var bancos = new global::VeldeVik.services.FinanceiroService().ListaBancos(SessaoDeTestes.Id);
 
             Assert.Contains(bancos.ToList(), b => b.Nome == "BANCO LISTADO");
+        }
+
+        [Fact]
+        public void SalvaGrauDeContaContabilCreatesANewGrade()
+        {
+            var servico = new global::VeldeVik.services.ContabilidadeGerencialService();
+            var grau = servico.SalvaGrauDeContaContabil(SessaoDeTestes.Id, new GrauDeContaContabilDTO { Grau = 9, Digitos = 3 });
+
+            Assert.True(grau.Id > 0);
+            Assert.Equal(3, servico.ConsultaGrauDeContaContabil(SessaoDeTestes.Id, grau.Id).Digitos);
         }
     }
 }

@@ -12,10 +12,15 @@ namespace BusinessObjects.manager
     /// </summary>
     public static class GenericService<TContext, TEntity>
         where TContext : DataContext
-        where TEntity : class
+        where TEntity : class, new()
     {
+        /// <summary>
+        /// The stored entity with the key; for key 0, a new entity, which the callers fill and save.
+        /// </summary>
         public static TEntity GetEntityById(TContext db, int id)
         {
+            if (id == 0)
+                return new TEntity();
             var chave = db.Mapping.GetMetaType(typeof(TEntity)).IdentityMembers.Single();
             var entidade = Expression.Parameter(typeof(TEntity), "e");
             var igualAoId = Expression.Lambda<Func<TEntity, bool>>(
