@@ -20,6 +20,11 @@ namespace Infra.Type
         [DataMember(Name = "C")]
         public int Numero { get; private set; }
 
+        /// <summary>
+        /// For the JSON reader, which fills the members.
+        /// </summary>
+        private Quinzena() { }
+
         public Quinzena(int ano, int mes, int numero)
         {
             if (mes < 1 || mes > 12) throw new ArgumentOutOfRangeException(nameof(mes));

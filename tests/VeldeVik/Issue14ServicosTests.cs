@@ -1,7 +1,10 @@
+using System.IO;
 using System.Linq;
+using System.Text;
 using BusinessObjects.manager;
 using DataTransfer.DTO;
 using Domain.entity;
+using Newtonsoft.Json;
 using Tests.BusinessObjects;
 using Xunit;
 
@@ -31,6 +34,25 @@ namespace Tests.VeldeVik
 
             Assert.True(grau.Id > 0);
             Assert.Equal(3, servico.ConsultaGrauDeContaContabil(SessaoDeTestes.Id, grau.Id).Digitos);
+        }
+
+        [Fact]
+        public void CalculaCustosDeArmazenagemReadsTheFortnightsOfTheRequest()
+        {
+            var servico = new global::VeldeVik.services.GraosAPIService();
+            var tabela = servico.SalvaTabelaDeCustosDeRecepcao(SessaoDeTestes.Id, corpo("{\"A\":0,\"C\":1,\"D\":\"TABELA\",\"E\":true,\"F\":[]}"));
+
+            var resposta = servico.CalculaCustosDeArmazenagem(SessaoDeTestes.Id, corpo("{\"IdItemDeEstoque\":1,\"IdsLocaisDeArmazenagem\":[1],"
+                + "\"QuinzenaInicial\":{\"A\":2024,\"B\":3,\"C\":1},\"QuinzenaFinal\":{\"A\":2024,\"B\":3,\"C\":2},"
+                + "\"IdTabelaDeCustosDeRecepcao\":" + JsonConvert.DeserializeObject<IdentificadorDTO>(tabela.Dados).Id + ",\"TaxaDeArmazenagem\":1,\"FormaDeCobrancaDosCustosDeRecepcao\":\"Monetária\"}"));
+
+            Assert.True(resposta.IsSucesso, resposta.Mensagem);
+            Assert.Equal(2, Ambiente.NoBanco(db => db.GetTable<global::DataAccess.Entity.CustoDeArmazenagemEntity>().Count(c => c.Ano == 2024 && c.Mes == 3)));
+        }
+
+        private static Stream corpo(string json)
+        {
+            return new MemoryStream(Encoding.UTF8.GetBytes(json));
         }
     }
 }
