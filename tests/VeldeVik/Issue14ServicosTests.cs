@@ -50,6 +50,23 @@ namespace Tests.VeldeVik
             Assert.Equal(2, Ambiente.NoBanco(db => db.GetTable<global::DataAccess.Entity.CustoDeArmazenagemEntity>().Count(c => c.Ano == 2024 && c.Mes == 3)));
         }
 
+        [Fact]
+        public void AStockAdjustmentIsSavedAndDeleted()
+        {
+            var servico = new global::VeldeVik.services.EstoquesAPIService();
+            var salva = servico.SalvaAjusteDeEstoque(SessaoDeTestes.Id, corpo("{\"DataReferencia\":\"2024-03-05T00:00:00\",\"Historico\":\"AJUSTE\",\"IdItem\":9141,"
+                + "\"IdLocal\":9141,\"IdUnidadeDeMedida\":1,\"Natureza\":\"ENTRADA\",\"NumeroDocumento\":\"AJ14\",\"Quantidade\":10,\"Valor\":100,"
+                + "\"LancamentoContabil\":{\"DataReferencia\":\"2024-03-05T00:00:00\",\"Historico\":\"AJUSTE\",\"IdEmpresa\":1,\"IsPrevisao\":true,"
+                + "\"Origem\":\"MovimentoDeEstoque\",\"Valor\":100,\"Partidas\":[{\"IdContaContabil\":1,\"ValorDebito\":100},{\"IdContaContabil\":2,\"ValorCredito\":100}]}}"));
+            Assert.True(salva.IsSucesso, salva.Mensagem);
+            var id = Ambiente.NoBanco(db => db.GetTable<MovimentoDeEstoque>().Single(m => m.IdItem == 9141).Id);
+
+            var exclui = servico.ExcluiAjusteDeEstoque(SessaoDeTestes.Id, corpo(id.ToString()));
+
+            Assert.True(exclui.IsSucesso, exclui.Mensagem);
+            Assert.False(Ambiente.NoBanco(db => db.GetTable<MovimentoDeEstoque>().Any(m => m.IdItem == 9141)));
+        }
+
         private static Stream corpo(string json)
         {
             return new MemoryStream(Encoding.UTF8.GetBytes(json));

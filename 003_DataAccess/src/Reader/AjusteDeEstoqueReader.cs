@@ -16,13 +16,13 @@ namespace DataAccess.Reader
         }
 
         /// <summary>
-        /// A manual stock adjustment (a stock movement of origin "AjusteDeEstoque") with the
+        /// A manual stock adjustment (a stock movement of origin "Ajuste") with the
         /// accounting entry posted for it; null when no adjustment has the Id.
         /// </summary>
         public AjusteDeEstoqueDTO Consulta(int idAjuste)
         {
             var ajuste = (from movimento in Db.GetTable<MovimentoDeEstoque>()
-                          where movimento.Id == idAjuste && movimento.Origem == "AjusteDeEstoque"
+                          where movimento.Id == idAjuste && movimento.Origem == OrigensDeMovimentosDeEstoque.Ajuste
                           select new AjusteDeEstoqueDTO
                           {
                               Id = movimento.Id,

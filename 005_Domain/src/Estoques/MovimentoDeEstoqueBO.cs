@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Constants.Constants;
 using DataTransfer.DTO;
 using Domain.Pecuaria;
 
@@ -89,7 +90,7 @@ namespace Domain.Estoques
             DataEHora = DateTime.Now;
             Historico = dto.Historico;
             NumeroDocumento = dto.NumeroDocumento;
-            Origem = "AjusteDeEstoque";
+            Origem = OrigensDeMovimentosDeEstoque.Ajuste;
             Natureza = dto.Natureza;
             IdItem = dto.IdItem;
             IdLocal = dto.IdLocal;
