@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using BusinessObjects.manager;
+using Constants.VO;
+using DataAccess.Entity;
 using DataTransfer.DTO;
 using Domain.entity;
 using Newtonsoft.Json;
@@ -65,6 +69,45 @@ namespace Tests.VeldeVik
 
             Assert.True(exclui.IsSucesso, exclui.Mensagem);
             Assert.False(Ambiente.NoBanco(db => db.GetTable<MovimentoDeEstoque>().Any(m => m.IdItem == 9141)));
+        }
+
+        [Fact]
+        public void AnOrdinarySupplierInvoiceIsSavedPostedToPayablesAndDeleted()
+        {
+            var fornecedor = Ambiente.NoBanco(db =>
+            {
+                var contas = new[] { new ContaContabilEntity { CodigoReduzido = 9401, Nome = "FORNECEDORES", Ativa = true }, new ContaContabilEntity { CodigoReduzido = 9402, Nome = "DESPESAS", Ativa = true } };
+                db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(contas);
+                db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "2000-01-01" });
+                db.SubmitChanges();
+                var entidade = new ClienteFornecedorEntity { Nome = "FORNECEDOR COMUM", Cnpj = "11222333000181", Juridica = true, IsFornecedor = true, Ativo = true, IdContaFornecedor = contas[0].Id };
+                db.GetTable<ClienteFornecedorEntity>().InsertOnSubmit(entidade);
+                db.SubmitChanges();
+                return new { entidade.Id, IdContaFornecedor = contas[0].Id, IdContaDespesa = contas[1].Id };
+            });
+            var nota = new NotaFiscalDeCompraDTO
+            {
+                DataDeEmissao = new DateTime(2024, 5, 2), DataDeEntrada = new DateTime(2024, 5, 2), IdAnoAgricola = 1, IdEmpresa = 1, IdFornecedor = fornecedor.Id,
+                IdTipoDeEntrada = TipoDeEntradaVO.Compra.Id, NumeroNotaFiscal = 1414, SerieNotaFiscal = "1", SituacaoDeCompraSemOrdem = 1, ValorLiquido = 80m, ValorTotalDosProdutos = 80m,
+                Retencoes = new NotaFiscalDeCompraDTO.RetencoesDeImpostos()
+            };
+            nota.Itens.Add(new NotaFiscalDeCompraDTO.Item
+            {
+                Destino = "Consumo", Especificacoes = "MATERIAL DE ESCRITORIO", Quantidade = 1m, ValorUnitario = 80m, Valor = 80m, ValorLiquido = 80m,
+                ClassificacaoContabil = new ClassificacaoContabilDTO { IdEmpresa = 1, Itens = { new ClassificacaoContabilDTO.Item { IdContaContabil = fornecedor.IdContaDespesa, Valor = 80m } } }
+            });
+            var servico = new global::VeldeVik.services.ComprasService();
+
+            nota.Id = servico.SalvaNotaFiscalDeCompra(SessaoDeTestes.Id, nota).Id;
+            Assert.Equal(fornecedor.IdContaFornecedor, Ambiente.NoBanco(db => db.GetTable<PartidaContabilEntity>().Single(p => p.IdClienteFornecedor == fornecedor.Id).IdContaContabil));
+            servico.LancaNotasFiscaisDeComprasEmContasAPagar(SessaoDeTestes.Id, new List<NotaFiscalDeCompraDTO> { nota }, new LancamentoDeContasAPagarDTO
+            {
+                DataEmissao = nota.DataDeEmissao, IdAnoAgricola = 1, IdEmpresa = 1, IdFornecedor = fornecedor.Id, ValorTotal = 80m, NumeroDocumento = "1414", NumeroDeParcelas = 1, IdMoeda = 1,
+                Parcelas = new List<LancamentoDeContasAPagarDTO.ParcelaDTO> { new LancamentoDeContasAPagarDTO.ParcelaDTO { Numero = 1, DataVencimento = new DateTime(2024, 6, 2), ValorPrincipal = 80m } }
+            });
+            servico.ExcluiNotaFiscalDeCompra(SessaoDeTestes.Id, nota, false);
+
+            Assert.False(Ambiente.NoBanco(db => db.GetTable<NotaFiscalDeCompraEntity>().Any(n => n.Id == nota.Id)));
         }
 
         private static Stream corpo(string json)

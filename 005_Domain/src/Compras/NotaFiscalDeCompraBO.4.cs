@@ -29,7 +29,7 @@ namespace Domain.Compras
         private LancamentoContabilBO.Partida ContabilizaAcobertamentoDeCF() => GeraCreditoFornecedorComCCF();
         private List<LancamentoContabilBO.Partida> ContabilizaICMSARecuperar() => GeraCreditosDeICMSARecuperarNaCompra();
         private List<LancamentoContabilBO.Partida> ContabilizaIPIARecuperar() => GeraCreditosDeIPIARecuperarNaCompra();
-        private LancamentoContabilBO.Partida ContabilizaContasAPagarRef() => GeraCreditoFornecedor();
+        private LancamentoContabilBO.Partida ContabilizaContasAPagarRef() => PossuiVinculoComClienteDORNEVO ? GeraCreditoFornecedor() : GeraDebitoFornecedor();
         private LancamentoContabilBO.Partida ContabilizaAdiantamentoDeFornecedor() => ApropriaCreditoDeRecebimentoAntecipado();
         private LancamentoContabilBO.Partida ContabilizaCustoBrirenixMercadoriasVendidas() => GeraCreditoDaDevolucaoDaVenda();
         private LancamentoContabilBO.Partida ContabilizaEntradaDeMercadoriaParaRevenda() => GeraDebitoFornecedor();
