@@ -51,7 +51,7 @@ namespace Tests.VeldeVik
                 + "\"IdTabelaDeCustosDeRecepcao\":" + JsonConvert.DeserializeObject<IdentificadorDTO>(tabela.Dados).Id + ",\"TaxaDeArmazenagem\":1,\"FormaDeCobrancaDosCustosDeRecepcao\":\"Monetária\"}"));
 
             Assert.True(resposta.IsSucesso, resposta.Mensagem);
-            Assert.Equal(2, Ambiente.NoBanco(db => db.GetTable<global::DataAccess.Entity.CustoDeArmazenagemEntity>().Count(c => c.Ano == 2024 && c.Mes == 3)));
+            Assert.Equal(2, Ambiente.NoBanco(db => db.GetTable<CustoDeArmazenagemEntity>().Count(c => c.Ano == 2024 && c.Mes == 3)));
         }
 
         [Fact]
