@@ -58,7 +58,11 @@ namespace Domain.Financeiro
             get
             {
                 if (contaCorrente == null && repositorio != null)
+                {
                     contaCorrente = repositorio.ContasCorrentes.ConsultaConta(IdContaCorrente);
+                    if (contaCorrente != null)
+                        contaCorrente.Repositorio = contaCorrente.Repositorio ?? repositorio;
+                }
                 return contaCorrente;
             }
         }
