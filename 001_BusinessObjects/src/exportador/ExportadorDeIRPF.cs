@@ -71,7 +71,7 @@ namespace BusinessObjects.exportador
             var valor = debito.ValorDebito.Value.ToString("0.00").PadLeft(14);
             // Only 10 characters of the document number are kept, then padded to a 20-column
             // field.
-            var documento = lancamento.NumeroDocumento.Truncate(10).PadRight(20);
+            var documento = (lancamento.NumeroDocumento ?? "").Truncate(10).PadRight(20);
             // The index is the count of pairs already written, so the first pair gets zero; it is
             // read before the count is incremented in Exporta.
             var indicie = exportacao.NumeroDeLancamentos.ToString("000000000000000000000000000000");

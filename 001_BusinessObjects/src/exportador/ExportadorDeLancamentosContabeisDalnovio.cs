@@ -125,7 +125,7 @@ namespace BusinessObjects.exportador
             // longer than 150 characters makes the line longer.
             var historicos = lancamento.Historico.PadRight(150);
             var valor = lancamento.Valor.ToString("0.00").PadLeft(14);
-            var documento = lancamento.NumeroDocumento.Truncate(20).PadRight(20);
+            var documento = (lancamento.NumeroDocumento ?? "").Truncate(20).PadRight(20);
             var indicie = exportacao.NumeroDeLancamentos.ToString("000000000000000000000000000000");
 
             var partida = string.Empty;
@@ -152,7 +152,7 @@ namespace BusinessObjects.exportador
             var consts = new string(' ', 20);
             var historicos = lancamento.Historico.PadRight(150);
             var valor = partida.Valor.ToString("0.00").PadLeft(14);
-            var documento = lancamento.NumeroDocumento.Truncate(20).PadRight(20);
+            var documento = (lancamento.NumeroDocumento ?? "").Truncate(20).PadRight(20);
             var indicie = exportacao.NumeroDeLancamentos.ToString("000000000000000000000000000000");
 
             var sql = string.Empty;

@@ -26,11 +26,11 @@ namespace Constants.VO
         }
 
         /// <summary>
-        /// The municipality of the code, or null when it is not listed.
+        /// The municipality of the code; an unlisted code gives a municipality with no platform.
         /// </summary>
         public static MunicipioNFSeVO Municipio(string codigo)
         {
-            return municipios.FirstOrDefault(m => m.Codigo == codigo);
+            return municipios.FirstOrDefault(m => m.Codigo == codigo) ?? new MunicipioNFSeVO(codigo, null, null);
         }
     }
 }

@@ -18,12 +18,20 @@ namespace DataAccess.DAO
         }
 
         /// <summary>
-        /// The lines of the given entries.
+        /// The lines of the given entries, with their accounts' classifications.
         /// </summary>
         public List<PartidaContabil> Lista(IEnumerable<int> idsLancamentos)
         {
             var ids = idsLancamentos.ToList();
-            return WorkingUnit.GetDb().GetTable<PartidaContabil>().Where(p => ids.Contains(p.IdLancamento)).OrderBy(p => p.IdLancamento).ThenBy(p => p.Id).ToList();
+            var partidas = WorkingUnit.GetDb().GetTable<PartidaContabil>().Where(p => ids.Contains(p.IdLancamento)).OrderBy(p => p.IdLancamento).ThenBy(p => p.Id).ToList();
+            var idsContas = partidas.Select(p => p.IdContaContabil).Distinct().ToList();
+            var contas = WorkingUnit.GetDb().GetTable<ContaContabilEntity>().Where(c => idsContas.Contains(c.Id)).ToDictionary(c => c.Id);
+            foreach (var partida in partidas)
+            {
+                partida.ClassificacaoDaContaContabil = contas[partida.IdContaContabil].Classificacao;
+                partida.ClassificacaoDaContaContabilDeDestino = contas[partida.IdContaContabil].ClassificacaoDestino;
+            }
+            return partidas;
         }
 
         /// <summary>
