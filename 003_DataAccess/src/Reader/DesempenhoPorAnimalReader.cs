@@ -9,8 +9,8 @@ namespace DataAccess.Reader
     /// <summary>
     /// The performance of the animals moved in a period: each animal's first entry (not by
     /// transfer) with its weight, value, freight and commission, its last exit (not by transfer),
-    /// its last weighing, the place of its last movement, and the vaccines and medicines given
-    /// to it valued at the average cost of their stock exits.
+    /// its last weighing, the place of its last movement with its cost centre, and the vaccines
+    /// and medicines given to it valued at the average cost of their stock exits.
     /// </summary>
     public class DesempenhoPorAnimalReader : BasicReader
     {
@@ -37,8 +37,10 @@ namespace DataAccess.Reader
                               from local in locais.DefaultIfEmpty()
                               join empresa in Db.GetTable<EmpresaEntity>() on local.IdEmpresa equals empresa.Id into empresas
                               from empresa in empresas.DefaultIfEmpty()
+                              join centro in Db.GetTable<CentroDeCustoEntity>().Where(c => c.Origem == "Local de pecuária") on (int?)movimento.IdLocal equals centro.IdOrigem into centros
+                              from centro in centros.DefaultIfEmpty()
                               orderby movimento.Data, movimento.Id
-                              select new { item, movimento.Data, movimento.IdTipoDeMovimento, NomeDoLocal = local.Nome, NomeDaEmpresa = empresa.Nome })
+                              select new { item, movimento.Data, movimento.IdTipoDeMovimento, NomeDoLocal = local.Nome, NomeDaEmpresa = empresa.Nome, IdCentroDeCusto = centro == null ? 0 : centro.Id })
                              .ToList().ToLookup(m => m.item.IdAnimal);
             var pesagens = (from item in Db.GetTable<ItemDePesagemVacinacaoEntity>()
                             join pesagem in Db.GetTable<PesagemVacinacaoEntity>() on item.IdPesagemVacinacao equals pesagem.Id
@@ -81,6 +83,7 @@ namespace DataAccess.Reader
                     IdAnimal = a.animal.Id,
                     NomeDaEmpresa = ultimo?.NomeDaEmpresa,
                     NomeDoLocal = ultimo?.NomeDoLocal,
+                    IdCentroDeCusto = ultimo?.IdCentroDeCusto ?? 0,
                     Codigo = a.animal.Codigo,
                     Codigo2 = a.animal.Codigo2,
                     Codigo3 = a.animal.Codigo3,

@@ -185,7 +185,9 @@ namespace DataAccess.Reader
                     ValorPisSt = i.ValorPisSt,
                     ValorCofins = i.ValorCofins,
                     ValorCofinsSt = i.ValorCofinsSt,
-                    ValorIpi = i.ValorIpi
+                    ValorIpi = i.ValorIpi,
+                    CodificacaoDoCredito = i.IdContaContabilDoCredito == null ? null : new CodificacaoContabilDTO { IdContaContabil = i.IdContaContabilDoCredito.Value, IdCentroDeCusto = i.IdCentroDeCustoDoCredito, IdUnidadeDeNegocio = i.IdUnidadeDeNegocioDoCredito },
+                    CodificacaoDoDebito = i.IdContaContabilDoDebito == null ? null : new CodificacaoContabilDTO { IdContaContabil = i.IdContaContabilDoDebito.Value, IdCentroDeCusto = i.IdCentroDeCustoDoDebito, IdUnidadeDeNegocio = i.IdUnidadeDeNegocioDoDebito }
                 }).ToList()
             }).ToList();
         }
