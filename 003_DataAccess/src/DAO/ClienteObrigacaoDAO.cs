@@ -1,4 +1,5 @@
 using DataAccess.Context;
+using DataAccess.Entity;
 using Domain.entity;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,12 +10,24 @@ namespace DataAccess.DAO
     {
         public List<ClienteObrigacao> Lista()
         {
-            return WorkingUnit.GetDb().GetTable<ClienteObrigacao>().ToList();
+            return comNomes(WorkingUnit.GetDb().GetTable<ClienteObrigacao>().ToList());
         }
 
         public List<ClienteObrigacao> Lista(int idObrigacao)
         {
-            return WorkingUnit.GetDb().GetTable<ClienteObrigacao>().Where(c => c.IdObrigacao == idObrigacao).ToList();
+            return comNomes(WorkingUnit.GetDb().GetTable<ClienteObrigacao>().Where(c => c.IdObrigacao == idObrigacao).ToList());
+        }
+
+        /// <summary>
+        /// The links with their clients' names, which the obligation's screen and the notices show.
+        /// </summary>
+        private static List<ClienteObrigacao> comNomes(List<ClienteObrigacao> lista)
+        {
+            var ids = lista.Select(c => c.IdCliente).Distinct().ToList();
+            var nomes = WorkingUnit.GetDb().GetTable<ClienteFornecedorEntity>().Where(c => ids.Contains(c.Id)).ToDictionary(c => c.Id, c => c.Nome);
+            foreach (var cliente in lista)
+                cliente.NomeDoCliente = nomes.ContainsKey(cliente.IdCliente) ? nomes[cliente.IdCliente] : null;
+            return lista;
         }
 
         /// <summary>
