@@ -131,6 +131,8 @@ namespace DataAccess.Repository
             entity.IdOrdemDeCompra = adiantamentoBO.IdOrdemDeCompra;
             Copia(adiantamentoBO.TimeStamp, entity.TimeStamp);
             entity.PropertyChanged += adiantamentoBO.EntityChanged;
+            // The fuel's average cost, set when the stock is lowered after the save, reaches the row at the next SubmitChanges.
+            adiantamentoBO.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(adiantamentoBO.CustoMedio)) entity.CustoMedio = adiantamentoBO.CustoMedio; };
         }
 
         /// <summary>

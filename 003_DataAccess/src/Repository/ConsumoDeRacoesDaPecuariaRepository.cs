@@ -121,6 +121,8 @@ namespace DataAccess.Repository
                 entityItem.ConsumoTotal = item.ConsumoTotal;
                 Copia(item.TimeStamp, entityItem.TimeStamp);
                 entityItem.PropertyChanged += item.EntityChanged;
+                // The value, set when the stock is lowered after the save, reaches the row at the next SubmitChanges.
+                item.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(item.Valor)) entityItem.Valor = item.Valor; };
             }
         }
 

@@ -113,6 +113,8 @@ namespace DataAccess.Repository
                 var itemDoInventario = item;
                 inventario.PropertyChanged += (sender, e) => { if (e.PropertyName == "Id") { itemDoInventario.IdInventario = inventario.Id; registro.IdInventario = inventario.Id; } };
                 linha.PropertyChanged += item.EntityChanged;
+                // The value, set when the stock is lowered after the save, reaches the row at the next SubmitChanges.
+                item.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(item.Valor)) registro.Valor = itemDoInventario.Valor; };
             }
 
             if (gravados.Any()) itens.DeleteAllOnSubmit(gravados.Values);

@@ -134,6 +134,8 @@ namespace DataAccess.Repository
                 var itemDoPedido = item;
                 item.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(itemDoPedido.IdPedido)) registro.IdPedido = itemDoPedido.IdPedido; };
                 linha.PropertyChanged += item.EntityChanged;
+                // The stock issue's value, set when the stock is lowered after the save, reaches the row at the next SubmitChanges.
+                item.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(itemDoPedido.ValorDaBaixaDeEstoque)) registro.ValorDaBaixaDeEstoque = itemDoPedido.ValorDaBaixaDeEstoque; };
             }
 
             if (gravados.Any()) itens.DeleteAllOnSubmit(gravados.Values);
