@@ -127,7 +127,7 @@ namespace BusinessObjects.exportador
             String aliquotaPis = (iss == null) ? new String('0', 4) : iss.Aliquota.ToString("00.00").Replace(",", "");                     //4
             String valorPis = (iss == null) ? new String('0', 12) : iss.ValorDevido.ToString("0000000000.00").Replace(",", "");             //12
             String ValorPisRetido = new String('0', 12);                                                                                 //12
-            String valorRetidoCsll = (irpj == null) ? new String('0', 12) : irpj.ValorRetido.ToString("0000000000.00").Replace(",", ""); //12
+            String valorRetidoCsll = (csll == null) ? new String('0', 12) : csll.ValorRetido.ToString("0000000000.00").Replace(",", ""); //12
             String observacao = new string(' ', 50);                                                                                    //50
             String tipoDocumento = "NF".PadRight(5);                                                                                     //5
             String Reservado = new String('0', 4);                                                                                       //4
