@@ -93,9 +93,9 @@ namespace BusinessObjects.manager
             // Total rows are left out of the count, so a sheet holding only total rows has qtItens
             // zero and never becomes "Faturado".
             var qtItens = folha.Itens.Where(i => !i.IsTotal).Count();
-            // Unlike qtItens this count does not exclude total rows, so a billed or compensated
-            // total row also counts towards qtItens.
-            var qtFaturados = folha.Itens.Where(i => i.Situacao == "Faturado" || i.Situacao == "Compensado").Count();
+            // Like qtItens this count leaves out total rows, so a billed or compensated total row
+            // is not counted.
+            var qtFaturados = folha.Itens.Where(i => !i.IsTotal && (i.Situacao == "Faturado" || i.Situacao == "Compensado")).Count();
 
             // A sheet is "Faturado" only when every non-total item is billed or compensated; with
             // no such items it falls through to the other rules.
