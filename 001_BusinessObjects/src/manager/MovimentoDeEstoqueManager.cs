@@ -334,9 +334,9 @@ namespace BusinessObjects.manager
                     saida.Add(movimentoOriginal);
                     ValidaDataDaMovimentacao(db, saida);
                     new MovimentoDeEstoqueDAO().Exclui(saida);
-                    // The list passed here is empty in this branch; only saida holds the removed
-                    // movement.
-                    new SaldoDeEstoqueRepository().Valida(entrada);
+                    // The balance check runs on saida, the list that holds the removed movement in
+                    // this branch.
+                    new SaldoDeEstoqueRepository().Valida(saida);
 
                     /*** exclui dependências do movimento ****/
                     var lancamento1 = repositorio.LancamentosContabeis.Consulta("MovimentoDeEstoque", movimento.Id);
