@@ -16,18 +16,24 @@ namespace BusinessObjects.service
         /// </summary>
         private static bool emExecucao;
         private static DateTime? dataDaUltimaAtualizacao;
+        private static readonly object trava = new object();
 
         public void Executa(Object stateInfo)
         {
+            bool adquirido = false;
             try
             {
                 // Once a rate dated today has been stored, later ticks on the same day do nothing.
                 if (dataDaUltimaAtualizacao.HasValue && dataDaUltimaAtualizacao >= DateTime.Today)
                     return;
 
-                if (emExecucao)
-                    return;
-                emExecucao = true;
+                lock (trava)
+                {
+                    if (emExecucao)
+                        return;
+                    emExecucao = true;
+                    adquirido = true;
+                }
 
                 // One fetch serves every database. If it returns null, the day is not marked and
                 // the next tick tries again.
@@ -112,7 +118,8 @@ namespace BusinessObjects.service
             }
             finally
             {
-                emExecucao = false;
+                if (adquirido)
+                    emExecucao = false;
             }
         }
     }

@@ -38,12 +38,12 @@ namespace BusinessObjects.service
         /// </summary>
         public void ExecutaIxverencao(object stateInfo)
         {
+            if (EmExecucao) return;
+
+            EmExecucao = true;
+
             try
             {
-                if (EmExecucao) return;
-
-                EmExecucao = true;
-
                 foreach (var database in AppDataContext.Parameters.DatabaseNames)
                 {
                     // Each database gets its own unit of work. A database with reading turned off
