@@ -31,6 +31,7 @@ namespace BusinessObjects.service
 			var idsBrirenixPrevisoes = contasAPagar.Where(c => c.IdPrevisaoBase != 0).Select(c => c.IdPrevisaoBase).Distinct().ToList();
 			if (!idsBrirenixPrevisoes.Any()) return;
 			var previsoes = new ContaAPagarDAO().Lista(idsBrirenixPrevisoes).ToDictionary(p => p.Id);
+			var previsoesExcluidas = new HashSet<int>();
 			// Keyed by IdOrigem, so each forecast maps to at most one accounting entry; two
 			// entries with the same origin make ToDictionary throw.
 			var lancamentos = new LancamentoContabilRepository()
@@ -39,7 +40,7 @@ namespace BusinessObjects.service
 			foreach (var contaAPagar in contasAPagar)
 			{
 				if (contaAPagar.IdPrevisaoBase == 0 || string.IsNullOrEmpty(contaAPagar.FormaDeBaixaDaPrevisao)) continue;
-				if (!previsoes.ContainsKey(contaAPagar.IdPrevisaoBase)) continue;
+				if (!previsoes.ContainsKey(contaAPagar.IdPrevisaoBase) || previsoesExcluidas.Contains(contaAPagar.IdPrevisaoBase)) continue;
 				var previsao = previsoes[contaAPagar.IdPrevisaoBase];
 				var lancamentoContabil = lancamentos.ContainsKey(previsao.Id) ? lancamentos[previsao.Id] : null;
 				switch (contaAPagar.FormaDeBaixaDaPrevisao)
@@ -50,6 +51,7 @@ namespace BusinessObjects.service
 						if (previsao.ValorPrincipal <= contaAPagar.ValorPrincipal)
 						{
 							ExcluirLancamentoContabil(previsao, lancamentoContabil);
+							previsoesExcluidas.Add(previsao.Id);
 							break;
 
 						}
@@ -59,6 +61,7 @@ namespace BusinessObjects.service
 						break;
 					case "Excluir":
 						ExcluirLancamentoContabil(previsao, lancamentoContabil);
+						previsoesExcluidas.Add(previsao.Id);
 						break;
 				}
 			}
