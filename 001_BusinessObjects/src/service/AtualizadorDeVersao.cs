@@ -43,10 +43,10 @@ namespace BusinessObjects.service
                 LoggerWriter.Write("Recuperando o número da versão de: " + url);
                 string versaoAtualizada = new WebClient().DownloadString(url);
 
-                long novaVersao = Convert.ToInt64(versaoAtualizada.Replace(".", string.Empty));
+                Version novaVersao = Version.Parse(versaoAtualizada.Trim());
 
                 string versaoServidor = Assembly.GetExecutingAssembly().GetName().Version.ToString().Trim();
-                long versaoBusinessObject = Convert.ToInt64(versaoServidor.Replace(".", string.Empty));
+                Version versaoBusinessObject = Assembly.GetExecutingAssembly().GetName().Version;
                 if (novaVersao <= versaoBusinessObject)
                 {
                     LoggerWriter.Write("Versão em execução: " + versaoServidor);
@@ -74,6 +74,11 @@ namespace BusinessObjects.service
 
         private void webClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Cancelled || e.Error != null)
+            {
+                LoggerWriter.Write("Falha ao baixar o instalador: " + (e.Error != null ? e.Error.Message : "cancelado"));
+                return;
+            }
             string arguments = msiPath + " " + logPath;
             LoggerWriter.Write("Iniciando script: " + arguments);
             Process.Start(getBatFilePath(), arguments);
