@@ -43,6 +43,7 @@ namespace BusinessObjects.service
 
                 // Each database gets its own transaction. A failure rolls back and logs only that
                 // database, and the loop moves on.
+                bool falhou = false;
                 foreach (string databaseName in AppDataContext.Parameters.DatabaseNames)
                 {
                     try
@@ -99,13 +100,15 @@ namespace BusinessObjects.service
                     }
                     catch (Exception exc)
                     {
+                        falhou = true;
                         WorkingUnit.RollbackTransaction();
                         LoggerWriter.Write("Falha na atualização de cotação de moeda - " + exc.Message);
                     }
                 }
                 // The day is marked with the fetched rate's date. An older bank rate leaves the
                 // top check open, so the next tick runs again.
-                dataDaUltimaAtualizacao = ultimoValor.Data.Date;
+                if (!falhou)
+                    dataDaUltimaAtualizacao = ultimoValor.Data.Date;
             }
             catch (Exception e)
             {

@@ -17,15 +17,20 @@ namespace BusinessObjects.service
     {
         /// <summary>
         /// The static fields are shared by all instances, so overlapping timer ticks skip the run
-        /// while one is in progress. The flag is not synchronised.
+        /// while one is in progress. The flag is checked and set under a lock.
         /// </summary>
         private static bool emExecucao;
         private static DateTime? dataDaUltimaAtualizacao;
+        private static readonly object trava = new object();
 
         public void Executa(object stateInfo)
         {
-            if (emExecucao)
-                return;
+            lock (trava)
+            {
+                if (emExecucao)
+                    return;
+                emExecucao = true;
+            }
 
             try
             {
@@ -34,15 +39,12 @@ namespace BusinessObjects.service
                 if (dataDaUltimaAtualizacao != null && dataDaUltimaAtualizacao >= DateTime.Today)
                     return;
 
-                // The flag is set inside the try, so the finally block always clears it, including
-                // after the early return above.
-                emExecucao = true;
-
                 var valorDeMoedaDTO = new ValorDeMoedaClient().UltimaCotacaoDolar();
                 if (valorDeMoedaDTO == null)
                     return;
 
                 var nomesDeCadastros = AppDataContext.Parameters.DatabaseNames;
+                bool falhou = false;
 
                 foreach (var database in nomesDeCadastros)
                 {
@@ -109,6 +111,7 @@ namespace BusinessObjects.service
                     }
                     catch (Exception error)
                     {
+                        falhou = true;
                         // A failure in one database rolls back only that database and the loop
                         // moves on to the rest.
                         WorkingUnit.RollbackTransaction();
@@ -116,9 +119,9 @@ namespace BusinessObjects.service
                     }
                 }
 
-                // Set even if some databases failed, so those are not retried until a quote with a
-                // later date arrives.
-                dataDaUltimaAtualizacao = valorDeMoedaDTO.Data.Date;
+                // Set only when no database failed, so a failed one is retried on the next tick.
+                if (!falhou)
+                    dataDaUltimaAtualizacao = valorDeMoedaDTO.Data.Date;
             }
             catch (Exception error)
             {

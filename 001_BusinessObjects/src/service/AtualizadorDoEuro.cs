@@ -20,6 +20,7 @@ namespace BusinessObjects.service
         /// </summary>
         private static bool emExecucao;
         private static DateTime? dataDaUltimaAtualizacao;
+        private static readonly object bloqueio = new object();
 
         /// <summary>
         /// Atualiza a cotação do euro.
@@ -27,15 +28,20 @@ namespace BusinessObjects.service
         /// <param name="stateInfo">Parâmetro obrigatório na chamada.</param>
         public void Executa(Object stateInfo)
         {
+            bool adquiriu = false;
             try
             {
                 // Once a rate dated today has been stored, later ticks on the same day do nothing.
                 if (dataDaUltimaAtualizacao.HasValue && dataDaUltimaAtualizacao >= DateTime.Today)
                     return;
 
-                if (emExecucao)
-                    return;
-                emExecucao = true;
+                lock (bloqueio)
+                {
+                    if (emExecucao)
+                        return;
+                    emExecucao = true;
+                    adquiriu = true;
+                }
 
                 // One fetch serves every database. If it returns null, the day is not marked and
                 // the next tick tries again.
@@ -45,6 +51,7 @@ namespace BusinessObjects.service
 
                 // Each database gets its own transaction. A failure rolls back and logs only that
                 // database, and the loop moves on to the next one.
+                bool falhou = false;
                 foreach (string databaseName in AppDataContext.Parameters.DatabaseNames)
                 {
                     try
@@ -101,6 +108,7 @@ namespace BusinessObjects.service
                     }
                     catch (Exception exc)
                     {
+                        falhou = true;
                         WorkingUnit.RollbackTransaction();
                         LoggerWriter.Write("Falha na atualização de cotação de moeda - " + exc.Message);
                     }
@@ -108,7 +116,8 @@ namespace BusinessObjects.service
                 // The day is marked with the fetched rate's date, not today's. If the bank's
                 // latest rate is from yesterday, the check at the top does not skip, and the job
                 // runs again on the next tick.
-                dataDaUltimaAtualizacao = ultimoValor.Data.Date;
+                if (!falhou)
+                    dataDaUltimaAtualizacao = ultimoValor.Data.Date;
             }
             catch (Exception e)
             {
@@ -121,7 +130,8 @@ namespace BusinessObjects.service
             }
             finally
             {
-                emExecucao = false;
+                if (adquiriu)
+                    emExecucao = false;
             }
         }
 
