@@ -115,6 +115,8 @@ namespace BusinessObjects.service
             {
                 if (ordemDeServico.SituacaoOS != "Faturada" && ordemDeServico.SituacaoOS != "Enviado para Financeiro") continue;
                 leitura.NumeroDeOrdensDeServico++;
+                var faturavelGerado = false;
+                var faturavelDeRebateGerado = false;
                 foreach (var orcamento in ordemDeServico.Orcamentos)
                 {
                     leitura.NumeroDeOrcamentos++;
@@ -168,17 +170,19 @@ namespace BusinessObjects.service
                         continue;
                     }
                     orgaoDoEmpenho.Repositorio = orgaoDoEmpenho.Repositorio ?? repositorio;
-                    if (ordemDeServico.SituacaoOS == "Faturada")
+                    if (ordemDeServico.SituacaoOS == "Faturada" && !faturavelGerado)
                     {
                         var faturavel = ordemDeServico.CriaFaturavel(origem);
                         faturaveisGerados.Add(faturavel);
+                        faturavelGerado = true;
                     }
                     var ordemDeCompra = ordemDeServico.CriaOrdemDeCompra(origem, orcamento, IdEmpresa, ItemDeEstoquePecas, ItemDeEstoqueServicos, prazos);
                     ordensDeCompraGerados.Add(ordemDeCompra);
-                    if (fornecedor.FormaDeLancamentoDosRebates == Constants.Constants.FormasDeLancamentoDeRebates.Faturamento)
+                    if (fornecedor.FormaDeLancamentoDosRebates == Constants.Constants.FormasDeLancamentoDeRebates.Faturamento && !faturavelDeRebateGerado)
                     {
                         var faturavelDeRebate = ordemDeServico.CriaFaturavelDeRebate(origem, IdEmpresa);
                         faturaveisGerados.Add(faturavelDeRebate);
+                        faturavelDeRebateGerado = true;
                     }
                     if (!string.IsNullOrWhiteSpace(orcamento.UrlNotaFiscalPecas))
                     {
