@@ -123,11 +123,11 @@ namespace BusinessObjects.service
 						throw new Exception($"Título {baixa.IdContaAPagar} não encontrado!");
 
 					// Bills from a financing use the interest provision of that financing. Any
-					// other bill takes the first "ProvisaoDeJuros" entry from the list loaded for
+					// other bill takes its own "ProvisaoDeJuros" entry from the list loaded for
 					// all the bills in the form.
 					var provisaoDeJuros = titulo.Origem == "Financiamento"
 													? provisoesDeJuros.FirstOrDefault(p => p.Origem == "Financiamento - Provisão Juros" && p.IdOrigem == titulo.IdOrigem)
-													: provisoesDeJuros.FirstOrDefault(p => p.Origem == "ProvisaoDeJuros");
+													: provisoesDeJuros.FirstOrDefault(p => p.Origem == "ProvisaoDeJuros" && p.IdOrigem == titulo.Id);
 					if (provisaoDeJuros == null)
 						throw new Exception($"Provisão contábil dos juros do título {titulo.Id} não encontrada!");
 
