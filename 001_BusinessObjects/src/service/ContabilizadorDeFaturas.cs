@@ -276,10 +276,8 @@ namespace BusinessObjects.service
                 if (rateado != recibo.ValorDoDesconto)
                 {
                     decimal diferenca = recibo.ValorDoDesconto - rateado;
-                    // The rounding remainder is added to the last item's credit value, not to its
-                    // discount debit line. This changes the in-memory receipt DTO, which the
-                    // credit loop below then reads.
-                    recibo.Itens.Last().Valor += diferenca;
+                    // The rounding remainder is added to the last discount debit line.
+                    p.ValorDebito += diferenca;
                 }
             }
 
