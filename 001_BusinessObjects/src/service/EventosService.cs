@@ -170,14 +170,16 @@ namespace BusinessObjects.service
 
                processaEvento(contexto.DatabaseName, evento);
             }
-            // Reached only when the loop ends normally. If an exception escapes, the flag stays
-            // true and no new thread is started for this database until something resets it.
-            contexto.IsProcessando = false;
-
          }
          catch (Exception ex)
          {
             LoggerWriter.Write(" - EventosService.processaEventos - " + ex.Message);
+         }
+         finally
+         {
+            // Cleared whether the loop ends normally or an exception escapes, so a later event
+            // can start a new thread for this database.
+            contexto.IsProcessando = false;
          }
       }
 
