@@ -59,16 +59,17 @@ namespace BusinessObjects.service
 
       /// <summary>
       /// Synchronized locks on the type, so enqueueing and the flag check are serialised among
-      /// callers; the worker reads the queue and flag without that lock.
+      /// callers; the worker reads the queue and clears the flag under that same lock.
       /// </summary>
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
       public static void IncluiEvento(EventoDeIxverencaoFrotasBO evento)
       {
          filaDeEventosAProcessar.Enqueue(evento);
-         // The flag is set only inside the worker, so calls arriving before the new thread sets it
-         // can start extra threads over the same queue.
+         // The flag is set here before the new thread starts, so later calls do not start extra
+         // threads over the same queue.
          if (processandoEventos)
             return;
+         processandoEventos = true;
 
             // Inicia a thread de processamento
             Thread thread = new Thread(processaEventos);
@@ -78,6 +79,7 @@ namespace BusinessObjects.service
 
       private static void processaEventos()
       {
+         bool filaEsvaziada = false;
          try
          {
             // Inicializa o WorkingUnit para este databaseName
@@ -90,9 +92,19 @@ namespace BusinessObjects.service
 
             processandoEventos = true;
 
-            while (filaDeEventosAProcessar.Count > 0)
+            while (true)
             {
-               var evento = filaDeEventosAProcessar.Dequeue();
+               EventoDeIxverencaoFrotasBO evento;
+               lock (typeof(IxverencaoOSFrotasService))
+               {
+                  if (filaDeEventosAProcessar.Count == 0)
+                  {
+                     filaEsvaziada = true;
+                     processandoEventos = false;
+                     break;
+                  }
+                  evento = filaDeEventosAProcessar.Dequeue();
+               }
 
                // Any other Classe is dequeued and dropped without a processing date.
                if (evento.Classe == "OrdemDeServicoFrotasFaturada")
@@ -102,7 +114,6 @@ namespace BusinessObjects.service
             }
             // The flag is cleared before SubmitChanges, so a new worker can start while this batch
             // is still committing.
-            processandoEventos = false;
             repositorio.SubmitChanges();
 
             WorkingUnit.CommitTransaction();
@@ -111,7 +122,9 @@ namespace BusinessObjects.service
          {
             // Cleared on failure too, so the next enqueued event starts a new worker; events
             // dequeued in the failed batch are not re-queued until Inicializa runs again.
-            processandoEventos = false;
+            if (!filaEsvaziada)
+               lock (typeof(IxverencaoOSFrotasService))
+                  processandoEventos = false;
             WorkingUnit.RollbackTransaction();
             LoggerWriter.Write(" - IxverencaoOSFrotasService.processaEventos - " + ex.Message);
          }
