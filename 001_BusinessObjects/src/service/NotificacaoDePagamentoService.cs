@@ -91,8 +91,8 @@ namespace BusinessObjects.service
                 EmpresaBO empresa = repositorio.Empresas.ConsultaEmpresa(lote.IdEmpresa);
                 empresa.Repositorio = empresa.Repositorio ?? repositorio;
 
-                // Fails early only when the template uses the address placeholder, since the
-                // Replace below dereferences EnderecoDaSede.
+                // Fails early only when the template uses the address placeholder; otherwise a
+                // missing address is allowed.
                 if (modeloDeEmail.Texto.Contains("[Endereco do Emitente]") && empresa.EnderecoDaSede == null) throw new Exception("Endereço da sede não consta no cadastro da empresa " + empresa.Nome);
 
                 var conversorParaExtenso = new ConversorParaExtenso();
@@ -110,7 +110,7 @@ namespace BusinessObjects.service
                 texto = texto.Replace("[Cnpj/Cpf do Favorecido]", formatador.Formata(notificacao.CnpjCpfDoFavorecido));
                 texto = texto.Replace("[Valor Total]", $"<b>{notificacao.ValorTotal:#,##0.00}</b>");
                 texto = texto.Replace("[Valor Total por Extenso]", conversorParaExtenso.Converte(notificacao.ValorTotal) ?? "");
-                texto = texto.Replace("[Endereco do Emitente]", empresa.EnderecoDaSede.EnderecoComMunicipioEstadoECep);
+                texto = texto.Replace("[Endereco do Emitente]", empresa.EnderecoDaSede?.EnderecoComMunicipioEstadoECep);
                 // Lowercased inside bold, e.g. "Cheque 123" becomes "cheque 123".
                 texto = texto.Replace("[Forma de Pagamento]", "<b>" + notificacao.FormaDePagamento.ToLower() + "</b>");
 
@@ -313,7 +313,7 @@ namespace BusinessObjects.service
             texto = texto.Replace("[Cnpj/Cpf do Favorecido]", formatador.Formata(notificacao.CnpjCpfDoFavorecido));
             texto = texto.Replace("[Valor Total]", $"<b>{notificacao.ValorTotal:#,##0.00}</b>");
             texto = texto.Replace("[Valor Total por Extenso]", conversorParaExtenso.Converte(notificacao.ValorTotal) ?? "");
-            texto = texto.Replace("[Endereco do Emitente]", empresa.EnderecoDaSede.EnderecoComMunicipioEstadoECep);
+            texto = texto.Replace("[Endereco do Emitente]", empresa.EnderecoDaSede?.EnderecoComMunicipioEstadoECep);
             texto = texto.Replace("[Forma de Pagamento]", "<b>" + notificacao.FormaDePagamento.ToLower() + "</b>");
             if (texto.Contains("[Detalhes dos Titulos Pagos]"))
                 texto = texto.Replace("[Detalhes dos Titulos Pagos]", textoDoDetalhamentoDePagamentos);
