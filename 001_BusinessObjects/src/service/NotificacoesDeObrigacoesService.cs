@@ -248,9 +248,10 @@ namespace BusinessObjects.service
                WorkingUnit.FinalizeWork();
             }
          }
-         catch (Exception)
+         catch (Exception e)
          {
             WorkingUnit.RollbackTransaction();
+            LoggerWriter.Write("Notificação de clientes falhou: " + e.Message);
          }
          finally
          {
