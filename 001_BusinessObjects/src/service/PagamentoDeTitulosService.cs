@@ -433,22 +433,20 @@ namespace BusinessObjects.service
 
                     foreach (var parcela in pagamento.Parcelas)
                     {
-                        var totalDeFornecedoresDiversos = lote.Pagamentos.Select(p => p.IdFornecedor).Distinct().Count();
-
                         var movimentacao = new MovimentacaoFinanceiraBO
                         {
                             IdContaCorrente = idContaCorrente,
-                            IdAnoAgricola = lote.Pagamentos.First().IdAnoAgricola,
+                            IdAnoAgricola = pagamento.IdAnoAgricola,
                             Data = lote.DataDePagamento,
                             DataVencimento = lote.Parcelamento.Parcelas[i].Vencimento,
                             NumeroDoDocumento = string.IsNullOrEmpty(lote.NumeroDoCheque) ? lote.NumeroDoComprovante : "CHEQUE " + lote.NumeroDoCheque,
                             Natureza = "SAIDA",
                             IdOperacao = OperacaoFinanceiraVO.Pagamento.Id,
                             Valor = parcela.ValorParaPagamento,
-                            NomeFavorecido = totalDeFornecedoresDiversos > 1 ? "FORNECEDORES DIVERSOS" : lote.Pagamentos.First().NomeDoFornecedor,
+                            NomeFavorecido = pagamento.NomeDoFornecedor,
                             Origem = "Contas a pagar",
                             Situacao = "N",
-                            IdClienteFornecedor = totalDeFornecedoresDiversos > 1 ? 0 : lote.Pagamentos.First().IdFornecedor,
+                            IdClienteFornecedor = pagamento.IdFornecedor,
                             PagamentosDeTitulos = new List<PagamentoDeTituloBO>
                             {
                                 criaPagamento(parcela, lote.DataDePagamento, lote.FormaDePagamento, lote.IdContaSacada, lote.NumeroDoCheque, lote.NumeroDoComprovante, repositorio)
