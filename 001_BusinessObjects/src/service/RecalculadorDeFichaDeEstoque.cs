@@ -84,6 +84,8 @@ namespace BusinessObjects.service
                     {
                         string databaseName = WorkingUnit.GetDb().Connection.Database;
                         LoggerWriter.Write(string.Format("{0} - Recalculador de custo médio de estoque, local {1}, item {2}: {3}",databaseName, log.IdLocal, log.IdItem, e.Message));
+                        WorkingUnit.RollbackTransaction();
+                        WorkingUnit.StartTransaction();
                     }
                     finally
                     {
