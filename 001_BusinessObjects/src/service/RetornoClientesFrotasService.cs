@@ -68,8 +68,8 @@ namespace BusinessObjects.service
 
                     registraNotasFiscais(parametros);
                     registraNotasDeDebito(parametros);
-                    // Receipts are listed using the new maximum receipt id, not the stored
-                    // DORNEVO_ID_ULTIMO_RECEBIMENTO_CLIENTE_RETORNADO.
+                    // Receipts are listed up to the new maximum receipt id; the reader starts after
+                    // the stored DORNEVO_ID_ULTIMO_RECEBIMENTO_CLIENTE_RETORNADO.
                     registraRecebimentosDeNotasFiscais(parametros, novoIdUltimoRecebimento);
                     registraRecebimentosDeNotasDeDebito(parametros, novoIdUltimoRecebimento);
                     registraCancelamentosDeNotasFiscais(parametros, idUltimaTransacao);
@@ -100,12 +100,13 @@ namespace BusinessObjects.service
                     catch
                     {
                     }
-                }
-                finally
-                {
-                    // The flag is cleared after every database, not only at the end. This lets a
-                    // concurrent tick start while later databases are still being processed.
-                    EmExecucao = false;
+                    try
+                    {
+                        WorkingUnit.FinalizeWork();
+                    }
+                    catch
+                    {
+                    }
                 }
             }
 

@@ -43,10 +43,8 @@ namespace BusinessObjects.service {
                 {
                     WorkingUnit.FinalizeWork();
                 }
-                finally {
-                    emExecucao = false;
-                }
             }
+            emExecucao = false;
         }
     }
 }
