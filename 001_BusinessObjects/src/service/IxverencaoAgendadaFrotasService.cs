@@ -46,6 +46,8 @@ namespace BusinessObjects.service
             {
                 foreach (var database in AppDataContext.Parameters.DatabaseNames)
                 {
+                    try
+                    {
                     // Each database gets its own unit of work. A database with reading turned off
                     // is closed before any transaction is opened.
                     WorkingUnit.InitWithoutSession(database);
@@ -96,11 +98,16 @@ namespace BusinessObjects.service
 
                     WorkingUnit.CommitTransaction();
                     WorkingUnit.FinalizeWork();
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerWriter.Write($"{DateTime.Now:dd/MM/yyyy HH:mm}: Falha na ixverenção frotas - {ex.Message}");
+                        WorkingUnit.FinalizeWork();
+                    }
                 }
             }
             catch (Exception ex)
             {
-                // An error outside the per-origin try stops the remaining databases too.
                 LoggerWriter.Write($"{DateTime.Now:dd/MM/yyyy HH:mm}: Falha na ixverenção frotas - {ex.Message}");
             }
             finally

@@ -26,12 +26,14 @@ namespace BusinessObjects.service
 
             EmExecucao = true;
 
-            // The try block wraps the whole loop, so an exception in one database stops the
-            // remaining databases for this run.
+            // Each database runs in its own try block, so an exception in one database does not
+            // stop the remaining databases for this run.
             try
             {
                 foreach (var bancoDeDados in AppDataContext.Parameters.DatabaseNames)
                 {
+                    try
+                    {
                     WorkingUnit.InitWithoutSession(bancoDeDados);
                     repositorio = new Repositorio();
 
@@ -52,6 +54,12 @@ namespace BusinessObjects.service
 
                     WorkingUnit.CommitTransaction();
                     WorkingUnit.FinalizeWork();
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerWriter.Write("Falha no retorno fornecedores frotas - " + ex.Message);
+                        WorkingUnit.FinalizeWork();
+                    }
                 }
             }
             catch (Exception ex)
@@ -62,9 +70,7 @@ namespace BusinessObjects.service
             finally
             {
                 EmExecucao = false;
-                // Rolls back any transaction still open with a live connection. This is needed
-                // because the catch block does not roll back the database where the failure
-                // happened.
+                // Rolls back any transaction still open with a live connection.
                 var transaction = WorkingUnit.GetDb();
 
                 if (transaction != null)
