@@ -137,7 +137,7 @@ namespace BusinessObjects.service
         {
             // The row is matched by logical file name against the database name, so First throws
             // if no such file is registered.
-            var query = "select substring(physical_name, 1,(len(physical_name) - charindex('', reverse(physical_name))+1)) from sys.master_files where name = {0}";
+            var query = "select substring(physical_name, 1,(len(physical_name) - charindex('\\', reverse(physical_name))+1)) from sys.master_files where name = {0}";
             var res = db.ExecuteQuery<string>(query, databaseName);
             return res.First();
         }
