@@ -43,6 +43,7 @@ namespace Constants.Constants
                     Pix,
                     BoletoBancario,
                     GerenciadorFinanceiro,
+                    Adiantamento,
                     DebitoEmConta,
                     CartaoDeCredito,
                     CartaoDeDebito,
