@@ -127,7 +127,7 @@ namespace Constants.Constants
                    origem == OrigensDeLancamentosContabeis.ContasAReceber ||
                    origem == OrigensDeLancamentosContabeis.Fatura ||
                    origem == OrigensDeLancamentosContabeis.NotaFiscalDeFornecedor ||
-                   origem == "NotaFiscalDeSaida";
+                   origem == OrigensDeLancamentosContabeis.NotaFiscalDeSaida;
         }
     }
 }
