@@ -135,7 +135,10 @@ namespace Constants.VO
         }; }
         public static List<NaturezaTributacaoMunicipalVO> NaturezasNacional { get => new List<NaturezaTributacaoMunicipalVO>()
         {
-            NacionalOperacaoTributavel
+            NacionalOperacaoTributavel,
+            NacionalOperacaoImunidade,
+            NacionalOperacaoExportacao,
+            NacionalOperacaoNaoIncidencia
         }; }
         /// <summary>
         /// Codigo alone is not unique across platforms. Pair it with Plataforma to identify a
