@@ -22,7 +22,9 @@ namespace Constants.VO
             {
                 Normal,
                 ComplementoDeValores,
-                Substituicao
+                Substituicao,
+                Simplificado,
+                SimplificadoSubstituicao
             };
         /// <summary>
         /// Throws on a duplicate Codigo during static initialization.
