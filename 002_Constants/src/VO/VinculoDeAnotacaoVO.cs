@@ -17,7 +17,7 @@ namespace Constants.VO {
         /// Static fields initialize in textual order. This list must follow the instances it names,
         /// and the dictionary must follow the list.
         /// </summary>
-        private static readonly List<VinculoDeAnotacaoVO> vinculos = new List<VinculoDeAnotacaoVO> { NotaFiscalDeFornecedor, ContaAPagar, OrdemDeCompra, RequisicaoDeCompra };
+        private static readonly List<VinculoDeAnotacaoVO> vinculos = new List<VinculoDeAnotacaoVO> { NotaFiscalDeFornecedor, ContaAPagar, OrdemDeCompra, RequisicaoDeCompra, ContaAReceber };
         private static readonly Dictionary<int, VinculoDeAnotacaoVO> dicionario = vinculos.ToDictionary(t => t.Id);
 
         public int Id { get; set; }
