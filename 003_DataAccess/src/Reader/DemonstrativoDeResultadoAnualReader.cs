@@ -297,14 +297,12 @@ namespace DataAccess.Reader {
 
       //----Injeta as novas contas no detalhamento da receita bruta
       Domain.Financeiro.MoedaBO moeda = repositorio.Moedas.ConsultaMoeda(filtro.IdMoeda);
-      DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO detalheDeDeducoes =
-        demonstrativo.Detalhes.FirstOrDefault(d => d.NomeDaConta == "DEDUÇÕES DA RECEITA BRUTA" && d.Grau == 0);
-      // Projected revenue lines are inserted just before the deductions section. The index is
-      // incremented after each insert so that the lines keep the item-name order.
-      int indiceDetalheDeDeducoes = demonstrativo.Detalhes.IndexOf(detalheDeDeducoes);
+      // Each projected line is added under a synthetic line of its own at the end of its
+      // section's child list, so that it counts in the section's total and the lines keep the
+      // item-name order.
       foreach (ProjecaoDeValorDeEstoqueDBView receita in receitas) {
         DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO contaReceitaBrutaEstimada;
-        demonstrativo.Detalhes.Insert(indiceDetalheDeDeducoes++, contaReceitaBrutaEstimada = new DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO {
+        adicionaNaSecao(contaReceitaBrutaEstimada = new DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO {
           IdConta = 0,
           Grau = maiorGrau,
           Natureza ="CREDORA",
@@ -315,12 +313,9 @@ namespace DataAccess.Reader {
       }
 
       //----Injeta as novas contas no detalhamento da dedução
-      DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO detalheDaReceitaLiquida =
-        demonstrativo.Detalhes.FirstOrDefault(d => d.NomeDaConta == "RECEITA LÍQUIDA" && d.Grau == 0);
-      int indiceDetalheDaReceitaLiquida = demonstrativo.Detalhes.IndexOf(detalheDaReceitaLiquida);
       foreach (ProjecaoDeValorDeEstoqueDBView receita in receitas) {
         DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO contaDescontoEstimado;
-        demonstrativo.Detalhes.Insert(indiceDetalheDaReceitaLiquida++, contaDescontoEstimado = new DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO {
+        adicionaNaSecao(contaDescontoEstimado = new DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO {
           IdConta = 0,
           Grau = maiorGrau,
           Natureza = "DEVEDORA",
@@ -332,12 +327,9 @@ namespace DataAccess.Reader {
 
       //----Injeta as novas contas no detalhamento do custo
       if (filtro.CriterioDeApuracao == "Custos dos Produtos Vendidos") {
-        DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO detalheDoLucroBruto =
-          demonstrativo.Detalhes.FirstOrDefault(d => d.NomeDaConta == "LUCRO BRUTO" && d.Grau == 0);
-        int indiceDetalheDoLucroBruto = demonstrativo.Detalhes.IndexOf(detalheDoLucroBruto);
         foreach (ProjecaoDeValorDeEstoqueDBView receita in receitas) {
           DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO contaCustoEstimado;
-          demonstrativo.Detalhes.Insert(indiceDetalheDoLucroBruto++, contaCustoEstimado = new DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO {
+          adicionaNaSecao(contaCustoEstimado = new DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO {
             IdConta = 0,
             Grau = maiorGrau,
             Natureza = "DEVEDORA",
@@ -347,6 +339,19 @@ namespace DataAccess.Reader {
           });
         }
       }
+    }
+
+    void adicionaNaSecao(DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO conta) {
+      DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO secao =
+        demonstrativo.Detalhes.First(d => d.NomeDaConta == conta.GrupoDoDRE && d.Grau == 0);
+      secao.Detalhes.Add(new DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO {
+        IdConta = conta.IdConta,
+        Grau = conta.Grau - 1,
+        Natureza = conta.Natureza,
+        NomeDaConta = conta.NomeDaConta,
+        GrupoDoDRE = conta.GrupoDoDRE,
+        Detalhes = new List<DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO> { conta }
+      });
     }
 
     void calcula() {
