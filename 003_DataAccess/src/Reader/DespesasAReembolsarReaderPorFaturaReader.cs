@@ -76,6 +76,9 @@ namespace DataAccess.Reader
             var adiantamentos = lista.Where(l => l.IsAdiantamento).ToList();
             foreach (var l in adiantamentos)
             {
+                if (despesasAReembolsar.Faturas.Count == 0)
+                    break;
+
                 // An advance dated before the earliest entry of the first invoice goes into that
                 // invoice. The first invoice holds the earliest non-advance entry, so this catches
                 // every advance that precedes all invoices.
@@ -85,12 +88,17 @@ namespace DataAccess.Reader
                     continue;
                 }
 
+                var alocado = false;
                 foreach (var f in despesasAReembolsar.Faturas)
-                    if (f.IdFatura == null || (l.DataDoDocumento >= f.MenorData && l.DataDoDocumento < f.MaiorData))
+                    if (f.IdFatura == null || (l.DataDoDocumento >= f.MenorData && l.DataDoDocumento <= f.MaiorData))
                     {
                         f.Lancamentos.Add(l);
+                        alocado = true;
                         break;
                     }
+
+                if (!alocado && l.DataDoDocumento > despesasAReembolsar.Faturas.Max(fa => fa.MaiorData))
+                    despesasAReembolsar.Faturas.Last().Lancamentos.Add(l);
             }
 
             // Advances were appended after the invoice entries were sorted, so each list is sorted
