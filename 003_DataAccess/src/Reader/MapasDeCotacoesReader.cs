@@ -35,7 +35,7 @@ namespace DataAccess.Reader
             var datas = Db.GetTable<MapaDeCotacoesEntity>().OrderBy(mapa => mapa.DataDeCriacao).Select(mapa => mapa.DataDeCriacao);
             // Distinct runs on full creation timestamps, so several dates can fall in the same
             // month; the loop below collapses them.
-            var listaDatas = datas.Distinct().ToList();
+            var listaDatas = datas.Distinct().OrderBy(data => data).ToList();
             var arvore = new ArvoreDeMapasDeCotacoesDTO() { Anos = new List<ArvoreDeMapasDeCotacoesDTO.NodeAno>() };
             ArvoreDeMapasDeCotacoesDTO.NodeAno nodeAno = null;
             ArvoreDeMapasDeCotacoesDTO.NodeMes nodeMes = null;
