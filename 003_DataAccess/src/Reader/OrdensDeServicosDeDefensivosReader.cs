@@ -203,13 +203,14 @@ namespace DataAccess.Reader
 			{
 				//Busca o item de estoque
 				var item = repositorio.ItensDeEstoque.Consulta(itemDeEstoque.Id);
-				// Items without active ingredients keep the empty lists created in normaliza.
-				// Their indications are then never loaded, even if the item has some.
-				if (item?.InfoInsumo?.PrincipiosAtivos == null || !item.InfoInsumo.PrincipiosAtivos.Any())
+				// Items without active ingredients keep the empty list created in normaliza.
+				// Their indications are still loaded.
+				if (item?.InfoInsumo == null)
 					continue;
 
 				//Preenche os principios ativos
-				itemDeEstoque.PrincipiosAtivos	= item.InfoInsumo.PrincipiosAtivos.Select(p => new PrincipioAtivoDTO() { Concentracao = p.Concentracao, Nome = p.Nome }).ToList();
+				if (item.InfoInsumo.PrincipiosAtivos != null)
+					itemDeEstoque.PrincipiosAtivos	= item.InfoInsumo.PrincipiosAtivos.Select(p => new PrincipioAtivoDTO() { Concentracao = p.Concentracao, Nome = p.Nome }).ToList();
 
 				//Preenche as indicacoes de uso
 				itemDeEstoque.IndicacoesDeUso	= item.InfoInsumo.IndicacoesDeUso.Where(i => i.NomeComumDoAlvoBiologico != null).Select(i => new IndicacaoDeUsoDTO()

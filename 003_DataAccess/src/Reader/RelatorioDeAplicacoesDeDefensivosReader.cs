@@ -103,19 +103,18 @@ namespace DataAccess.Reader
             {
                 var itemDeEstoque = repositorio.ItensDeEstoque.Consulta(itemDeEstoqueRelatorio.Id);
 
-                // Items with no active ingredients are skipped whole, so their usage indications
-                // are not loaded either.
-                if (itemDeEstoque?.InfoInsumo?.PrincipiosAtivos == null || !itemDeEstoque.InfoInsumo.PrincipiosAtivos.Any())
+                // Items with no active ingredients still have their usage indications loaded.
+                if (itemDeEstoque?.InfoInsumo == null)
                     continue;
 
-                var principiosAtivos = itemDeEstoque.InfoInsumo.PrincipiosAtivos
+                var principiosAtivos = itemDeEstoque.InfoInsumo.PrincipiosAtivos?
                     .Select(p => new RelatorioDeAplicacoesDeDefensivosDTO.PrincipioAtivoDTO
                     {
                         Concentracao = p.Concentracao,
                         Nome = p.Nome
                     });
 
-                itemDeEstoqueRelatorio.PrincipiosAtivos = principiosAtivos.ToList();
+                itemDeEstoqueRelatorio.PrincipiosAtivos = principiosAtivos?.ToList();
 
                 var indicacoesDeUsoItemDeEstoque = itemDeEstoque.InfoInsumo.IndicacoesDeUso
                     .Where(i => i.NomeComumDoAlvoBiologico != null)
