@@ -552,7 +552,7 @@ namespace DataAccess.Reader
 							var variedadeDTO = new VariedadeDTO()
 							{
 								Id = lavouraDTO.IdVariedade.Value,
-								Nome = variedade.Nome
+								Nome = variedade?.Nome
 							};
 							relatorio.Variedades.Add(lavouraDTO.IdVariedade.Value, variedadeDTO);
 						}
@@ -566,10 +566,10 @@ namespace DataAccess.Reader
 						var itemDeEstoque			= repositorio.ItensDeEstoque.Consulta(insumo.IdItemDeEstoque);
 						// The item keeps its own repository if it already has one. Otherwise it
 						// gets this reader's repository.
-						itemDeEstoque.Repositorio	= itemDeEstoque.Repositorio ?? repositorio;
+						if (itemDeEstoque != null) itemDeEstoque.Repositorio	= itemDeEstoque.Repositorio ?? repositorio;
 						var itemDeEstoqueDTO		= new ItemDeEstoqueDTO()
 						{
-							Grupo					= itemDeEstoque.GrupoDeEstoque.Nome,
+							Grupo					= itemDeEstoque?.GrupoDeEstoque?.Nome,
 
 							Id						= insumo.IdItemDeEstoque,
 

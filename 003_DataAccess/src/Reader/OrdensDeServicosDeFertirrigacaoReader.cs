@@ -525,7 +525,7 @@ namespace DataAccess.Reader
 							var dtoVariedade = new OrdensDeServicosDeFertirrigacaoDTO.VariedadeDTO
 							                   {
 								                   Id = (int)dtoLavoura.IdVariedade,
-								                   Nome = variedade.Nome
+								                   Nome = variedade?.Nome
 							                   };
 
 							relatorio.Variedades.Add((int)dtoLavoura.IdVariedade, dtoVariedade);
@@ -539,12 +539,12 @@ namespace DataAccess.Reader
 					{
 						var item      = repositorio.ItensDeEstoque.Consulta(insumo.IdItemDeEstoque);
 						// The repository is attached to the item when the item has none.
-						item.Repositorio = item.Repositorio ?? repositorio;
+						if (item != null) item.Repositorio = item.Repositorio ?? repositorio;
 
 						var dtoItem = new OrdensDeServicosDeFertirrigacaoDTO.ItemDeEstoqueDTO
 						              {
-										  Classe = item.GrupoDeEstoque.Classe,
-							              Grupo = item.GrupoDeEstoque.Nome,
+										  Classe = item?.GrupoDeEstoque?.Classe,
+							              Grupo = item?.GrupoDeEstoque?.Nome,
 							              Id    = insumo.IdItemDeEstoque,
 							              IdUnidadeDeMedida = item?.IdUnidade ?? 0,
 							              Nome = item?.Nome,
