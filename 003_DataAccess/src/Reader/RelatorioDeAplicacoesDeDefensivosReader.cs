@@ -116,7 +116,7 @@ namespace DataAccess.Reader
 
                 itemDeEstoqueRelatorio.PrincipiosAtivos = principiosAtivos?.ToList();
 
-                var indicacoesDeUsoItemDeEstoque = itemDeEstoque.InfoInsumo.IndicacoesDeUso
+                var indicacoesDeUsoItemDeEstoque = itemDeEstoque.InfoInsumo.IndicacoesDeUso?
                     .Where(i => i.NomeComumDoAlvoBiologico != null)
                     .Select(i => new RelatorioDeAplicacoesDeDefensivosDTO.IndicacaoDeUsoDTO
                     {
@@ -124,7 +124,7 @@ namespace DataAccess.Reader
                         NomeDoAlvoBiologico = i.NomeComumDoAlvoBiologico
                     });
 
-                itemDeEstoqueRelatorio.IndicacoesDeUso = indicacoesDeUsoItemDeEstoque.ToList();
+                itemDeEstoqueRelatorio.IndicacoesDeUso = indicacoesDeUsoItemDeEstoque?.ToList() ?? itemDeEstoqueRelatorio.IndicacoesDeUso;
 
             }
         }
