@@ -65,9 +65,10 @@ namespace DataAccess.Reader
         private void carregaOrdensDeCompra()
         {
             // Min and Max throw on an empty sequence, so this step and the two date loaders after
-            // it assume carregaRequisicoes left at least one item. The view is fetched over the
+            // it return early when carregaRequisicoes left no items. The view is fetched over the
             // whole id range, which can include requisitions outside the list; unmatched rows are
             // simply ignored.
+            if (!requisicoes.Itens.Any()) return;
             var menorIdRequisicao = requisicoes.Itens.Min(i => i.IdRequisicao);
             var maiorIdRequisicao = requisicoes.Itens.Max(i => i.IdRequisicao);
             // ToDictionary throws if the view returns two rows for one requisition, so it must
@@ -84,6 +85,7 @@ namespace DataAccess.Reader
 
         private void carregaEntregas()
         {
+            if (!requisicoes.Itens.Any()) return;
             var menorIdRequisicao = requisicoes.Itens.Min(i => i.IdRequisicao);
             var maiorIdRequisicao = requisicoes.Itens.Max(i => i.IdRequisicao);
             // Same one-row-per-requisition rule as the order view; a duplicate here throws.
@@ -99,6 +101,7 @@ namespace DataAccess.Reader
 
         private void carregaDatasDeAprovacaoAlteracao()
         {
+            if (!requisicoes.Itens.Any()) return;
             var menorIdRequisicao = requisicoes.Itens.Min(i => i.IdRequisicao);
             var maiorIdRequisicao = requisicoes.Itens.Max(i => i.IdRequisicao);
             // The screen and transaction names must match the stored text exactly, accents
