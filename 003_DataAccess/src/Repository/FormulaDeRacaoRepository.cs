@@ -78,7 +78,7 @@ namespace DataAccess.Repository
             if (poolDeFormulasVigentes != null)
                 return poolDeFormulasVigentes.ContainsKey(idProduto) ? poolDeFormulasVigentes[idProduto] : null;
 
-            var q = from f in QueryFormulas where f.IdProduto == idProduto && f.DataDaAtivacao != null && f.DataDaAtivacao <= DateTime.Today && f.DataDaInativacao == null orderby f.Id descending select f;
+            var q = from f in QueryFormulas where f.IdProduto == idProduto && f.DataDaAtivacao != null && f.DataDaAtivacao <= DateTime.Today && (f.DataDaInativacao == null || f.DataDaInativacao > DateTime.Today) orderby f.Id descending select f;
             var formula = q.FirstOrDefault(); if (formula == null) return null;
 
             var q1 = from i in QueryItens where i.IdFormulaDeRacao == formula.Id select i;
