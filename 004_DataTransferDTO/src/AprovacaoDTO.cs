@@ -164,7 +164,7 @@ namespace DataTransfer.DTO
 						- ValorDosDescontosAAplicar
 						- ValorDosDescontosAplicados
 
-						- ValorDosJurosAReceber
+						+ ValorDosJurosAReceber
 						+ ValorDosJurosRecebidos
 
 						+ ValorDaMultaAReceber
