@@ -147,17 +147,17 @@ public class AutorizacaoDePagamentoDTO : DTOBase
     }
 
     /// <summary>
-    /// The totals are summed from the items on every read. Reading them while Itens is null throws,
-    /// since Sum on a null source throws.
+    /// The totals are summed from the items on every read. Reading them while Itens is null yields
+    /// zero.
     /// </summary>
-    public decimal ValorTotal => Itens.Sum(i => i.ValorTotal);
+    public decimal ValorTotal => Itens?.Sum(i => i.ValorTotal) ?? 0m;
 
     /// <summary>
     /// Example: items of 100 paid 40 and 50 paid 0 give a pending balance of 60 + 50 = 110.
     /// </summary>
-    public decimal SaldoAPagar => Itens.Sum(i => i.SaldoAPagar);
+    public decimal SaldoAPagar => Itens?.Sum(i => i.SaldoAPagar) ?? 0m;
 
-    public decimal ValorAutorizado => Itens.Sum(i => i.ValorAutorizado);
+    public decimal ValorAutorizado => Itens?.Sum(i => i.ValorAutorizado) ?? 0m;
 
     /// <summary>
     /// A payable bill inside the authorization. Its SaldoAPagar is derived from ValorTotal and
