@@ -127,9 +127,9 @@ public class AutorizacaoDePagamentoDeServicosDTO
         destino.Id = origem.Id;
         destino.IdEmpresa = origem.IdEmpresa;
         destino.IdFornecedor = origem.IdFornecedor;
-        // Throws when the source has no IdsOrigens list, for example when it was absent from the
+        // Stays null when the source has no IdsOrigens list, for example when it was absent from the
         // message.
-        destino.IdsOrigens = origem.IdsOrigens.ToList();
+        destino.IdsOrigens = origem.IdsOrigens?.ToList();
         destino.IdUnidadeDeNegocio = origem.IdUnidadeDeNegocio;
         destino.NomeDaEmpresa = origem.NomeDaEmpresa;
         destino.NomeDaUnidadeDeNegocio = origem.NomeDaUnidadeDeNegocio;
@@ -141,7 +141,8 @@ public class AutorizacaoDePagamentoDeServicosDTO
         destino.ValorAutorizado = origem.ValorAutorizado;
 
         destino.Parcelas = new List<Parcela>();
-        // Also throws when origem.Parcelas is null.
+        // Left empty when origem.Parcelas is null.
+        if (origem.Parcelas != null)
         foreach (var parcela in origem.Parcelas)
             destino.Parcelas.Add(parcela.Clona());
     }
