@@ -286,9 +286,9 @@ namespace DataTransfer.DTO
             GeracaoDeCaixaPorContaContabil.CalculaTotaisDosGrupos();
             GeracaoDeCaixaPorContaContabil.CalculaResultado();
 
-            // Only final balances are computed here, so ContasAReceber.Sumario is left as it was
-            // loaded, unlike the other two balances.
+            // Final balances must be computed before the summary, as for the other two balances.
             ContasAReceber.CalculaSaldosFinais();
+            ContasAReceber.CalculaSumario();
 
             // Every section used here must be non-null, or Calcula throws at that point and leaves
             // the later sections uncalculated.
