@@ -177,7 +177,7 @@ namespace DataTransfer.DTO
                     }
                     indicador.ValorSaldoInicial += v.ValorSaldoInicial;
                 }
-                indicador.ValorOrcadoTotal = indicador.ValorOrcado.Sum();
+                indicador.ValorOrcadoTotal = indicador.ValorSaldoInicial + indicador.ValorOrcado.Sum();
                 indicador.ValorOrcadoAteAData = m == 0 ? 0 : indicador.ValorOrcado.Take(m).Sum();
                 indicador.ValorRealizadoTotal = indicador.ValorSaldoInicial + indicador.ValorRealizado.Sum();
             }
