@@ -286,7 +286,7 @@ namespace DataTransfer.DTO
                 // The trade name is appended only when it is not already part of Nome. Contains is
                 // ordinal and case-sensitive, e.g. Nome "Acme Ltda" with NomeFantasia "Acme" and
                 // Id 42 gives "Acme Ltda - 042", while "ACME" would be appended.
-                if (!Nome.Contains(NomeFantasia))
+                if (!string.IsNullOrEmpty(NomeFantasia) && !Nome.Contains(NomeFantasia))
                     ret += $" ({NomeFantasia})";
 
                 return ret;
@@ -354,7 +354,7 @@ namespace DataTransfer.DTO
             {
                 // The country counts as foreign when its ISO code differs from Brazil's code in
                 // PaisVO.
-                return Pais.CodigoIso != PaisVO.Brasil.CodigoIso;
+                return Pais != null && Pais.CodigoIso != PaisVO.Brasil.CodigoIso;
             }
         }
 
@@ -444,13 +444,13 @@ namespace DataTransfer.DTO
             // New lists are created so that adding to or removing from destino's lists does not
             // touch origem. Bank accounts are also cloned item by item.
             destino.IdsCategorias = new List<int>();
-            foreach (var idCategoria in origem.IdsCategorias)
+            foreach (var idCategoria in origem.IdsCategorias ?? new List<int>())
             {
                 destino.IdsCategorias.Add(idCategoria);
             }
 
             destino.ContasCorrentes = new List<ContaCorrenteDTO>();
-            foreach (var contaCorrente in origem.ContasCorrentes)
+            foreach (var contaCorrente in origem.ContasCorrentes ?? new List<ContaCorrenteDTO>())
             {
                 destino.ContasCorrentes.Add(contaCorrente.Clona());
             }
