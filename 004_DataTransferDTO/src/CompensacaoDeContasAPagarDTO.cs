@@ -224,8 +224,8 @@ namespace DataTransfer.DTO
 
         /// <summary>
         /// Collects the cost centers of the five classifications, skipping null ones, with
-        /// duplicates removed. All five classifications must be set before this is read, since each
-        /// is dereferenced without a null check. Example: discount and fine on center 7, interest
+        /// duplicates removed. Classifications not yet set are skipped as well.
+        /// Example: discount and fine on center 7, interest
         /// on 9, the rest null, gives [7, 9].
         /// </summary>
         public List<int> IdsCentrosDeCustos
@@ -233,15 +233,15 @@ namespace DataTransfer.DTO
             get
             {
                 var centrosDeCustos = new List<int>();
-                if (ClassificacaoDesconto.IdCentroDeCusto != null)
+                if (ClassificacaoDesconto?.IdCentroDeCusto != null)
                     centrosDeCustos.Add(ClassificacaoDesconto.IdCentroDeCusto.Value);
-                if (ClassificacaoMulta.IdCentroDeCusto != null)
+                if (ClassificacaoMulta?.IdCentroDeCusto != null)
                     centrosDeCustos.Add(ClassificacaoMulta.IdCentroDeCusto.Value);
-                if (ClassificacaoJuros.IdCentroDeCusto != null)
+                if (ClassificacaoJuros?.IdCentroDeCusto != null)
                     centrosDeCustos.Add(ClassificacaoJuros.IdCentroDeCusto.Value);
-                if (ClassificacaoOutrosAcrescimos.IdCentroDeCusto != null)
+                if (ClassificacaoOutrosAcrescimos?.IdCentroDeCusto != null)
                     centrosDeCustos.Add(ClassificacaoOutrosAcrescimos.IdCentroDeCusto.Value);
-                if (ClassificacaoVariacaoCambial.IdCentroDeCusto != null)
+                if (ClassificacaoVariacaoCambial?.IdCentroDeCusto != null)
                     centrosDeCustos.Add(ClassificacaoVariacaoCambial.IdCentroDeCusto.Value);
 
                 // Distinct keeps the first occurrence, so the order follows discount, fine,

@@ -137,18 +137,17 @@ namespace Domain.dto
         {
             get
             {
-                // Every classification is read directly, so all five must be set before this is
-                // read, or it throws NullReferenceException.
+                // Classifications not yet set are skipped.
                 var lista = new List<int>();
-                if (ClassificacaoDesconto.IdCentroDeCusto.HasValue)
+                if (ClassificacaoDesconto?.IdCentroDeCusto != null)
                     lista.Add(ClassificacaoDesconto.IdCentroDeCusto.Value);
-                if (ClassificacaoMulta.IdCentroDeCusto.HasValue)
+                if (ClassificacaoMulta?.IdCentroDeCusto != null)
                     lista.Add(ClassificacaoMulta.IdCentroDeCusto.Value);
-                if (ClassificacaoJuros.IdCentroDeCusto.HasValue)
+                if (ClassificacaoJuros?.IdCentroDeCusto != null)
                     lista.Add(ClassificacaoJuros.IdCentroDeCusto.Value);
-                if (ClassificacaoOutrosAcrescimos.IdCentroDeCusto.HasValue)
+                if (ClassificacaoOutrosAcrescimos?.IdCentroDeCusto != null)
                     lista.Add(ClassificacaoOutrosAcrescimos.IdCentroDeCusto.Value);
-                if (ClassificacaoVariacaoCambial.IdCentroDeCusto.HasValue)
+                if (ClassificacaoVariacaoCambial?.IdCentroDeCusto != null)
                     lista.Add(ClassificacaoVariacaoCambial.IdCentroDeCusto.Value);
 
                 // Several classifications may point to the same cost centre; each id appears only
