@@ -142,8 +142,8 @@ namespace DataTransfer.DTO
 		public decimal Valor
 		{
 			// Worked example: principal 100, discounts to apply 10, interest receivable 2 and fine
-			// receivable 5, everything else 0, gives 100 - 10 - 2 + 5 = 93. Interest receivable is
-			// subtracted and interest received is added, exactly as written below.
+			// receivable 5, everything else 0, gives 100 - 10 + 2 + 5 = 97. Interest receivable and
+			// interest received are both added, exactly as written below.
 			get
 			{
 				// The result is computed on every read and never stored, so it always follows the
@@ -153,7 +153,7 @@ namespace DataTransfer.DTO
 					this.ValorPrincipal
 						- this.ValorDosDescontosAAplicar
 						- this.ValorDosDescontosAplicados
-						- this.ValorDosJurosAReceber
+						+ this.ValorDosJurosAReceber
 
 					// mais
 					+ this.ValorDosJurosRecebidos
