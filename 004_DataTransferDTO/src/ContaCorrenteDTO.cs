@@ -81,6 +81,10 @@ namespace DataTransfer.DTO
 			destino.CodigoDoConvenioDePagamentos = origem.CodigoDoConvenioDePagamentos;
 			destino.CodigoReduzidoDaContaContabil = origem.CodigoReduzidoDaContaContabil;
 			destino.CodigoTransmissaoCobranca = origem.CodigoTransmissaoCobranca;
+			destino.CobrancaRegistrada = origem.CobrancaRegistrada;
+			destino.AceitarRepeticaoDeSequenciaDeRetorno = origem.AceitarRepeticaoDeSequenciaDeRetorno;
+			destino.AceitarRepeticaoDeNomeDeRetorno = origem.AceitarRepeticaoDeNomeDeRetorno;
+			destino.IdsUsuariosAutorizados = origem.IdsUsuariosAutorizados == null ? null : new List<int>(origem.IdsUsuariosAutorizados);
 			destino.DiaDeVencimento = origem.DiaDeVencimento;
 			destino.Id = origem.Id;
 			destino.IdBanco = origem.IdBanco;
@@ -126,11 +130,18 @@ namespace DataTransfer.DTO
 			var diaDeVencimentoEspecifico = DiaDeVencimento <= ultimoDiaDoMes ? DiaDeVencimento.Value : ultimoDiaDoMes;
 			var proximoVencimento = new DateTime(dataBase.Year, dataBase.Month, diaDeVencimentoEspecifico);
 			// A due day already past this month rolls over to next month.
-			if (proximoVencimento < dataBase) proximoVencimento = proximoVencimento.AddMonths(1);
+			if (proximoVencimento < dataBase) proximoVencimento = AdicionaUmMes(proximoVencimento);
 			var diferencaDeDias = MyDate.DiferencaEmDias(dataBase, proximoVencimento);
 			// Too close to the base date skips one more month; for example, base the 10th, due day
 			// 12 and 5 grace days give 2 days, so the 12th of the following month.
-			return diferencaDeDias >= diasDeCarencia ? proximoVencimento : proximoVencimento.AddMonths(1);
+			return diferencaDeDias >= diasDeCarencia ? proximoVencimento : AdicionaUmMes(proximoVencimento);
+		}
+
+		private DateTime AdicionaUmMes(DateTime data)
+		{
+			var mes = data.AddMonths(1);
+			var dia = Math.Min(DiaDeVencimento.Value, DateTime.DaysInMonth(mes.Year, mes.Month));
+			return new DateTime(mes.Year, mes.Month, dia);
 		}
 	}
 }

@@ -711,16 +711,21 @@ namespace Domain.Financeiro
 			int ultimoDiaDoMes = MyDate.UltimoDiaDoMes(dataBase.Month, dataBase.Year).Day;
 			var dia = this.DiaDeVencimento <= ultimoDiaDoMes ? (int)this.DiaDeVencimento : ultimoDiaDoMes;
 			DateTime proximoVencimento = new DateTime(dataBase.Year, dataBase.Month, dia);
-			// AddMonths clamps to the target month's length. It keeps the already clamped day, not
-			// the configured one. For example, a due day of 31 clamped to the 30th of April
-			// becomes the 30th of May, not the 31st.
-			if (proximoVencimento < dataBase) proximoVencimento = proximoVencimento.AddMonths(1);
+			// A month is added with the configured day, clamped to the new month's length. For
+			// example, a due day of 31 clamped to the 30th of April becomes the 31st of May.
+			if (proximoVencimento < dataBase) proximoVencimento = adicionaUmMes(proximoVencimento);
 
 			int diferencaEmDiasDaDataBaseParaVencimento = MyDate.DiferencaEmDias(dataBase, proximoVencimento);
 			// A gap exactly equal to the grace period still counts as enough, because the test is
 			// >=. A grace of 0 or less always keeps proximoVencimento.
-			return diferencaEmDiasDaDataBaseParaVencimento >= diasDeCarencia ? proximoVencimento : proximoVencimento.AddMonths(1);
+			return diferencaEmDiasDaDataBaseParaVencimento >= diasDeCarencia ? proximoVencimento : adicionaUmMes(proximoVencimento);
 
+		}
+
+		private DateTime adicionaUmMes(DateTime data)
+		{
+			var mes = data.AddMonths(1);
+			return new DateTime(mes.Year, mes.Month, Math.Min((int)this.DiaDeVencimento, DateTime.DaysInMonth(mes.Year, mes.Month)));
 		}
 		#region Auto-implemented PropertyType
 		private string tipoDeConta;
