@@ -160,9 +160,12 @@ namespace DataTransfer.DTO
             {
                 // Only monthly frequency yields a date, the first of the reference month;
                 // AnoDeReferencia 2023 with MesDeReferencia 5 gives 2023-05-01. A month outside 1
-                // to 12, or a year of 0, makes the getter throw ArgumentOutOfRangeException, which
-                // can happen while binding before both values are set.
-                return this.IsFrequenciaMensal ? new DateTime(this.AnoDeReferencia, this.MesDeReferencia, 1) : (DateTime?)null;
+                // to 12, or a year outside 1 to 9999, gives null, which can happen while binding
+                // before both values are set.
+                return this.IsFrequenciaMensal
+                    && this.AnoDeReferencia >= 1 && this.AnoDeReferencia <= 9999
+                    && this.MesDeReferencia >= 1 && this.MesDeReferencia <= 12
+                    ? new DateTime(this.AnoDeReferencia, this.MesDeReferencia, 1) : (DateTime?)null;
             }
         }
 
