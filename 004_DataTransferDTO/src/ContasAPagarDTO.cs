@@ -339,6 +339,7 @@ namespace DataTransfer.DTO
 				destino.DataDoUltimoPagamento = origem.DataDoUltimoPagamento;
 				destino.DataEmissao = origem.DataEmissao;
 				destino.DataFluxoDeCaixa = origem.DataFluxoDeCaixa;
+				destino.DataVencimento = origem.DataVencimento;
 				destino.FormaDeCobranca = origem.FormaDeCobranca;
 				destino.HistoricoLCDPR = origem.HistoricoLCDPR;
 				destino.Id = origem.Id;
@@ -655,12 +656,12 @@ namespace DataTransfer.DTO
 		{
 			foreach (var item in Itens)
 			{
-				// Tipo is hashed for every item, with no null guard, before grouping. The Hash
-				// fields must be written here because the grouping below keys on them.
-				item.HashTipo = item.Tipo.GetHashCode();
+				// Tipo is hashed for every item before grouping, and a null Tipo gets hash 0. The
+				// Hash fields must be written here because the grouping below keys on them.
+				item.HashTipo = item.Tipo?.GetHashCode() ?? 0;
 			}
 
-			var campos = Itens.GroupBy(item => new { item.HashTipo, item.Tipo });
+			var campos = Itens.Where(item => item.Tipo != null).GroupBy(item => new { item.HashTipo, item.Tipo });
 
 			var c = campos.Select(grupo => new TipoDeContaAPagar() { Hash = grupo.Key.HashTipo, Nome = grupo.Key.Tipo });
 
