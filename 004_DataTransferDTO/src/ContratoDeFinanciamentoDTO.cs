@@ -2077,10 +2077,10 @@ namespace DataTransfer.DTO
 			/// <param name="destino">O destino dos dados.</param>
 			public static void Copia(ParcelaDTO origem, ParcelaDTO destino)
 			{
-				// Only the fields listed here are carried over. IsPagarAmortizacao and
-				// IsPagarJuros are not assigned, so a clone keeps their default of false whatever
-				// the source holds.
+				// Only the fields listed here are carried over.
 				destino.DataDeVencimento = origem.DataDeVencimento;
+				destino.IsPagarAmortizacao = origem.IsPagarAmortizacao;
+				destino.IsPagarJuros = origem.IsPagarJuros;
 				destino.DiasTranscorridos = origem.DiasTranscorridos;
 				destino.Id = origem.Id;
 				destino.IdContrato = origem.IdContrato;
