@@ -308,7 +308,7 @@ namespace DataTransfer.DTO
             public int? IdUnidadeDeMedida { get; set; }
 
             /// <summary>
-            /// The private setter leaves this to be filled only by deserialization here.
+            /// The private setter leaves this to be filled only by deserialization and Copia here.
             /// </summary>
             [DataMember( Name = "S", EmitDefaultValue = false )]
             public bool FaturamentoPorOrcamento { get; private set; }
@@ -352,12 +352,16 @@ namespace DataTransfer.DTO
                 destino.IdContaDeReceita = origem.IdContaDeReceita;
                 destino.NomeDoSacado = origem.NomeDoSacado;
                 destino.NomeDaContaDeReceita = origem.NomeDaContaDeReceita;
+                destino.IdUnidadeDeMedida = origem.IdUnidadeDeMedida;
+                destino.NomeDoProjeto = origem.NomeDoProjeto;
+                destino.FaturamentoPorOrcamento = origem.FaturamentoPorOrcamento;
                 // The parent reference is shared with the source, not cloned.
                 destino.Contrato = origem.Contrato;
 
                 // Stored instalments in the destination are reused by Id so bindings to those
                 // objects survive the copy. New ones (Id 0) cannot be matched and are recreated.
                 // Duplicate positive Ids would make ToDictionary throw.
+                destino.ParcelasExcluidas = origem.ParcelasExcluidas?.ToList() ?? new List<ParcelaDTO>();
                 var dictParcelas = destino.Parcelas.Where( p => p.Id > 0 ).ToDictionary( p => p.Id );
                 destino.Parcelas.Clear();
                 foreach ( var parcela in origem.Parcelas )
