@@ -165,6 +165,7 @@ namespace DataTransfer.DTO
             destino.CodigoRegimeTributario = origem.CodigoRegimeTributario;
             destino.SenhaWebServiceNFSe = origem.SenhaWebServiceNFSe;
             destino.SerieNFServicos = origem.SerieNFServicos;
+            destino.SiglaDoEstado = origem.SiglaDoEstado;
             // Situacao writes Ativa again from the same source value, so the result matches the
             // Ativa line above.
             destino.Situacao = origem.Situacao;
@@ -187,10 +188,10 @@ namespace DataTransfer.DTO
             {
                 if (!enderecosExistentes.ContainsKey(enderecoOrigem.Id))
                 {
-                    // An address new to the destination is added by reference, not cloned, so the
-                    // two records share that Endereco object afterwards; edits through one show in
-                    // the other.
-                    destino.Enderecos.Add(enderecoOrigem);
+                    // An address new to the destination is added as a clone, so the two records
+                    // do not share that Endereco object afterwards; edits through one do not show
+                    // in the other.
+                    destino.Enderecos.Add(enderecoOrigem.Clona());
                 }
                 else
                 {
@@ -204,7 +205,7 @@ namespace DataTransfer.DTO
         public EmpresaDTO Clona()
         {
             // Copia needs a non-null destination list, so the clone starts with an empty one;
-            // every source address then becomes new to it and is added by reference.
+            // every source address then becomes new to it and is added as a clone.
             var destino = new EmpresaDTO() { Enderecos = new List<Endereco>() };
             Copia(this, destino);
 
