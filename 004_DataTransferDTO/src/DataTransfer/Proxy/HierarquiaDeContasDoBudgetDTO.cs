@@ -33,8 +33,8 @@ namespace DataTransfer.Proxy
         public List<Conta> Contas { get; set; }
 
         /// <summary>
-        /// Collects only level-four accounts; it assumes levels one to three always have a non-null
-        /// Contas list, unlike the index build.
+        /// Collects only level-four accounts; a null Contas list at any level is treated as empty,
+        /// as in the index build.
         /// </summary>
         public List<Conta> ContasAnaliticas
         {
@@ -43,11 +43,11 @@ namespace DataTransfer.Proxy
                 var result = new List<Conta>();
                 foreach (var conta1 in Contas)
                 {
-                    foreach (var conta2 in conta1.Contas)
+                    foreach (var conta2 in conta1.Contas ?? new List<Conta>())
                     {
-                        foreach (var conta3 in conta2.Contas)
+                        foreach (var conta3 in conta2.Contas ?? new List<Conta>())
                         {
-                            result.AddRange(conta3.Contas);
+                            result.AddRange(conta3.Contas ?? new List<Conta>());
                         }
                     }
                 }
@@ -139,6 +139,7 @@ namespace DataTransfer.Proxy
         /// </summary>
         public void AdicionaConta(Conta contaMae, Conta conta)
         {
+            var indice = ContasDic;
             if (contaMae is null)
             {
                 Contas.Add(conta);
@@ -148,9 +149,9 @@ namespace DataTransfer.Proxy
                 contaMae.Contas.Add(conta);
             }
                 
-            // Reading ContasDic here may build the index from a tree that already holds the new
-            // account, and then this Add throws on the duplicate.
-            ContasDic.Add(conta.Id, conta);
+            // The index was built before the tree changed, so it does not yet hold the new
+            // account.
+            indice.Add(conta.Id, conta);
         }
 
         [DataContract(Namespace = "", Name = "DC198")]
