@@ -186,9 +186,11 @@ namespace DataTransfer.DTO
             destino.Id = origem.Id;
             destino.IdOrdemDeProducao = origem.IdOrdemDeProducao;
             destino.IdOrigem = origem.IdOrigem;
+            destino.NomeLavouraDeOrigem = origem.NomeLavouraDeOrigem;
             destino.NumeroDeContentores = origem.NumeroDeContentores;
             destino.PesoMedioPorContentor = origem.PesoMedioPorContentor;
             destino.PesoLiquidoTotal = origem.PesoLiquidoTotal;
+            destino.ValorUnitarioDoProduto = origem.ValorUnitarioDoProduto;
             destino.DataDeLancamento = origem.DataDeLancamento;
             destino.TimeStamp = origem.TimeStamp;
         }
