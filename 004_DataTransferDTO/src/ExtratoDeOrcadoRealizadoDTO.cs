@@ -14,14 +14,17 @@ namespace DataTransfer.DTO {
 		/// </summary>
 		private DateTime dataReferencia;
 
+		[DataMember]
 		public int IdEmpresa { get; set; }
         /// <summary>
         /// Any value set here is normalized with ToUtc before storing.
         /// </summary>
+        [DataMember]
         public DateTime DataReferencia {
             get { return dataReferencia; }
             set { dataReferencia = value.ToUtc(); }
         }
+        [DataMember]
         public List<ItemDTO> Itens { get; set; }
 
         /// <summary>
