@@ -70,6 +70,8 @@ namespace DataTransfer.DTO
             destino.ValorRetencoes = origem.ValorRetencoes;
             destino.Observacoes = origem.Observacoes;
             destino.ValorAjuste = origem.ValorAjuste;
+            destino.NumeroDaOS = origem.NumeroDaOS;
+            destino.DadosParaND = origem.DadosParaND;
         }
 
         [DataMember(Name = "A", EmitDefaultValue = false)] public int Id { get; set; }
