@@ -294,14 +294,14 @@ namespace DataTransfer.DTO
 				}
 				item.ValorCredito += desconto.Valor;
 			}
-			// A zero net pay creates no net-pay line. The event picked is the first "Líquido a
-			// pagar" event whose Categoria matches this sheet.
-			if (this.ValorTotalLiquido != 0)
+			// A zero net pay, or a Categoria with no net-pay event, creates no net-pay line. The
+			// event picked is the first "Líquido a pagar" event whose Categoria matches this sheet.
+			var evento = this.ValorTotalLiquido == 0 ? null : eventos.Eventos
+				.FirstOrDefault(e =>
+					e.Tipo == "Líquido a pagar" &&
+					e.Categoria == this.Categoria);
+			if (evento != null)
 			{
-				var evento = eventos.Eventos
-					.FirstOrDefault(e =>
-						e.Tipo == "Líquido a pagar" &&
-						e.Categoria == this.Categoria);
 				var item = this.Itens
 					.FirstOrDefault(i => i.Natureza == "CREDITO" &&
 						i.IdContaContabil == evento.IdContaCreditoLiquidoAPagar);
