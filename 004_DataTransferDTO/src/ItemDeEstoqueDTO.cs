@@ -1397,6 +1397,7 @@ namespace DataTransfer.DTO
             destino.Unidade = origem.Unidade;
             destino.IdUnidadeDeMedidaTributavel = origem.IdUnidadeDeMedidaTributavel;
             destino.IdClasseDeIngrediente = origem.IdClasseDeIngrediente;
+            destino.CustoUnitarioEstimado = origem.CustoUnitarioEstimado;
             // A null nested object stays null on destino, and a non-null one becomes a fresh
             // instance.
             destino.InfoCombustivel = origem.InfoCombustivel?.Clona();
