@@ -1015,6 +1015,7 @@ namespace DataTransfer.DTO {
             destino.DataDeEntrada = origem.DataDeEntrada;
             destino.DataDeSaida = origem.DataDeSaida;
             destino.Descricao = origem.Descricao;
+            destino.DescricaoDetalhada = origem.DescricaoDetalhada;
             destino.FrequenciaDeDepreciacao = origem.FrequenciaDeDepreciacao;
             destino.Funcao = origem.Funcao;
             destino.Id = origem.Id;
