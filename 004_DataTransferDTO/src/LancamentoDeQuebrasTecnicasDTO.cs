@@ -392,14 +392,14 @@ namespace DataTransfer.DTO
                 destino.Id = origem.Id;
                 destino.Numero = origem.Numero;
                 // ToArray gives the destination its own copy of the row-version bytes, so the two
-                // lots never share one array. It requires origem.TimeStamp to be non-null, because
-                // LINQ's ToArray throws ArgumentNullException on null.
-                destino.TimeStamp = origem.TimeStamp.ToArray();
+                // lots never share one array. A null origem.TimeStamp is copied as null, since
+                // there are no bytes to copy.
+                destino.TimeStamp = origem.TimeStamp?.ToArray();
             }
 
             /// <summary>
-            /// Returns a new lot with the same values and its own TimeStamp array. It carries the
-            /// same non-null TimeStamp requirement as Copia.
+            /// Returns a new lot with the same values and its own TimeStamp array, or a null
+            /// TimeStamp when this lot has none, as in Copia.
             /// </summary>
             public LoteDTO Clona()
             {
