@@ -245,7 +245,7 @@ namespace DataTransfer.DTO
             if (destino.Partidas == null) destino.Partidas = new List<Partida>();
 
             // origem.Partidas must not be null. When destino has more lines than origem, the extra
-            // lines are left in place, so destino may end with stale trailing lines.
+            // lines are removed after the loop.
             for (int i = 0; i < origem.Partidas.Count; i++)
             {
                 var oe = origem.Partidas[i];
@@ -262,6 +262,8 @@ namespace DataTransfer.DTO
                 }
 
             }
+            if (destino.Partidas.Count > origem.Partidas.Count)
+                destino.Partidas.RemoveRange(origem.Partidas.Count, destino.Partidas.Count - origem.Partidas.Count);
 
         }
 
