@@ -188,6 +188,7 @@ namespace DataTransfer.DTO
             normalizaFornecedores();
             normalizaMunicipiosDosFornecedores();
             normalizaInscricoesEstaduais();
+            normalizaLocaisDeArmazenagem();
             normalizaUnidadesDeNegocios();
             normalizaClientes();
         }
@@ -320,6 +321,21 @@ namespace DataTransfer.DTO
                 });
 
             InscricoesEstaduais = inscricoesEstaduais.ToDictionary(i => i.Id);
+        }
+
+        /// <summary>
+        /// Collects the storage locations linked on each note. Notes without a list contribute
+        /// nothing.
+        /// </summary>
+        private void normalizaLocaisDeArmazenagem()
+        {
+            var locaisDeArmazenagem = Notas
+                .Where(n => n.LocaisDeArmazenagem != null)
+                .SelectMany(n => n.LocaisDeArmazenagem)
+                .GroupBy(l => new { Id = l.Id, Nome = l.Nome })
+                .Select(grupo => new LocalDeArmazenagem { Id = grupo.Key.Id, Nome = grupo.Key.Nome });
+
+            LocaisDeArmazenagem = locaisDeArmazenagem.ToDictionary(l => l.Id);
         }
 
         /// <summary>
