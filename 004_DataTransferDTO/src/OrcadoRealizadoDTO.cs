@@ -1114,14 +1114,19 @@ namespace DataTransfer.DTO
 			}
 
 			//CUSTOS
-			Verba custos = verbasEGrupos["CUSTOS"];
-			calculaTotalOrcadoDoGrupo(custos, gruposEVerbas[custos.DescricaoDaConta]);
-			calculaTotalOrcadoDaVerba(custos);
-			calculaTotalRealizadoDoGrupo(custos, gruposEVerbas[custos.DescricaoDaConta]);
-			calculaTotalRealizadoDaVerba(custos);
+			Verba custos = null;
+			if (verbasEGrupos.ContainsKey("CUSTOS") == true)
+			{
+				custos = verbasEGrupos["CUSTOS"];
+				calculaTotalOrcadoDoGrupo(custos, gruposEVerbas[custos.DescricaoDaConta]);
+				calculaTotalOrcadoDaVerba(custos);
+				calculaTotalRealizadoDoGrupo(custos, gruposEVerbas[custos.DescricaoDaConta]);
+				calculaTotalRealizadoDaVerba(custos);
+			}
 
 			//LUCRO BRUTO
 			if (verbasEGrupos.ContainsKey("RECEITA LÍQUIDA") == true &&
+				verbasEGrupos.ContainsKey("CUSTOS") == true &&
 				verbasEGrupos.ContainsKey("LUCRO BRUTO") == true)
 			{
 				Verba receitaLiquida = verbasEGrupos["RECEITA LÍQUIDA"];
@@ -1143,14 +1148,20 @@ namespace DataTransfer.DTO
 			}
 
 			//DESPESAS
-			Verba despesas = verbasEGrupos["DESPESAS"];
-			calculaTotalOrcadoDoGrupo(despesas, gruposEVerbas[despesas.DescricaoDaConta]);
-			calculaTotalOrcadoDaVerba(despesas);
-			calculaTotalRealizadoDoGrupo(despesas, gruposEVerbas[despesas.DescricaoDaConta]);
-			calculaTotalRealizadoDaVerba(despesas);
+			Verba despesas = null;
+			if (verbasEGrupos.ContainsKey("DESPESAS") == true)
+			{
+				despesas = verbasEGrupos["DESPESAS"];
+				calculaTotalOrcadoDoGrupo(despesas, gruposEVerbas[despesas.DescricaoDaConta]);
+				calculaTotalOrcadoDaVerba(despesas);
+				calculaTotalRealizadoDoGrupo(despesas, gruposEVerbas[despesas.DescricaoDaConta]);
+				calculaTotalRealizadoDaVerba(despesas);
+			}
 
 			//TOTAL DOS CUSTOS E DESPESAS
-			if (verbasEGrupos.ContainsKey("TOTAL DOS CUSTOS E DESPESAS") == true)
+			if (verbasEGrupos.ContainsKey("CUSTOS") == true &&
+				verbasEGrupos.ContainsKey("DESPESAS") == true &&
+				verbasEGrupos.ContainsKey("TOTAL DOS CUSTOS E DESPESAS") == true)
 			{
 				Verba totalDosCustosEDespesas = verbasEGrupos["TOTAL DOS CUSTOS E DESPESAS"];
 				totalDosCustosEDespesas.ValorRealizado01 = custos.ValorRealizado01 + despesas.ValorRealizado01;
@@ -1171,6 +1182,7 @@ namespace DataTransfer.DTO
 
 			//RESULTADO OPERACIONAL
 			if (verbasEGrupos.ContainsKey("LUCRO BRUTO") == true &&
+				verbasEGrupos.ContainsKey("DESPESAS") == true &&
 				verbasEGrupos.ContainsKey("RESULTADO OPERACIONAL") == true)
 			{
 				Verba resultadoOperacional = verbasEGrupos["RESULTADO OPERACIONAL"];
