@@ -334,9 +334,9 @@ namespace DataTransfer.DTO
 
             public string NumerosBrirenixRequisicoes
             {
-                // Throws when Origens is null, unlike IdsRequisicoes on the order, which tolerates
-                // missing origins.
-                get { return Origens.Select(o => o.IdRequisicao).Distinct().ToSeparatedString(); }
+                // Returns an empty text when Origens is null, like IdsRequisicoes on the order,
+                // which tolerates missing origins.
+                get { return Origens == null ? "" : Origens.Select(o => o.IdRequisicao).Distinct().ToSeparatedString(); }
             }
             public decimal SaldoAReceber
             {
