@@ -335,6 +335,7 @@ namespace DataTransfer.DTO
                 destino.TimeStamp = origem.TimeStamp;
                 destino.IdOrdemDeServico = origem.IdOrdemDeServico;
                 destino.Area = origem.Area;
+                destino.AreaDaLavoura = origem.AreaDaLavoura;
                 destino.CodigoDoTalhao = origem.CodigoDoTalhao;
                 destino.IdAnoAgricola = origem.IdAnoAgricola;
                 destino.IdCentroDeCusto = origem.IdCentroDeCusto;
@@ -1182,6 +1183,7 @@ namespace DataTransfer.DTO
                 destino.CodigoDeFrotaDaMaquina = origem.CodigoDeFrotaDaMaquina;
                 destino.CodigoDeFrotaDoImplemento1 = origem.CodigoDeFrotaDoImplemento1;
                 destino.CodigoDeFrotaDoImplemento2 = origem.CodigoDeFrotaDoImplemento2;
+                destino.CodigoDoTalhao = origem.CodigoDoTalhao;
                 destino.DataEHoraInicio = origem.DataEHoraInicio;
                 destino.DataEHoraTermino = origem.DataEHoraTermino;
                 destino.DescricaoDaMaquina = origem.DescricaoDaMaquina;
@@ -1323,6 +1325,7 @@ namespace DataTransfer.DTO
             destino.IdUsuario = origem.IdUsuario;
             destino.MotivoCancelamento = origem.MotivoCancelamento;
             destino.NomeDaCultura = origem.NomeDaCultura;
+            destino.NomeDaFaseDaCultura = origem.NomeDaFaseDaCultura;
             destino.NomeDaFazenda = origem.NomeDaFazenda;
             destino.NomeDaOperacao = origem.NomeDaOperacao;
             destino.NomeDoCoordenadorDeCampo = origem.NomeDoCoordenadorDeCampo;
