@@ -134,7 +134,7 @@ namespace DataTransfer.DTO {
             public string CnpjDoFornecedor { get; set; }
             /// <summary>
             /// Copies every field, including the non-serialized names; the date setters on destino
-            /// run ToUtc again on the copied values. NomeDoDepartamento is not among the copied
+            /// run ToUtc again on the copied values. NomeDoDepartamento is among the copied
             /// fields.
             /// </summary>
             public static void Copia(Ordem origem, Ordem destino) {
@@ -146,6 +146,7 @@ namespace DataTransfer.DTO {
                 destino.IdFornecedor = origem.IdFornecedor;
                 destino.IdOrdemDeServico = origem.IdOrdemDeServico;
                 destino.Medicao = origem.Medicao;
+                destino.NomeDoDepartamento = origem.NomeDoDepartamento;
                 destino.NomeDoFornecedor = origem.NomeDoFornecedor;
                 destino.NomeFantasiaDoCliente = origem.NomeFantasiaDoCliente;
                 destino.NomeFantasiaDoFornecedor = origem.NomeFantasiaDoFornecedor;
