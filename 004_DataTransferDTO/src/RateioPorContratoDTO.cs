@@ -139,8 +139,8 @@ namespace DataTransfer.DTO
             if (metodo == "Percentagem" && PercentagemTotal != 100)
                 exceptionMsg.AppendLine("Percentagem total diferente de 100!");
 
-            // The bound stops at Count - 1, so the last contract is not passed to Contrato.Valida.
-            for (var i = 0; i < contratos.Count - 1; i++)
+            // Every contract is passed to Contrato.Valida.
+            for (var i = 0; i < contratos.Count; i++)
             {
                 var contrato = contratos[i];
 
