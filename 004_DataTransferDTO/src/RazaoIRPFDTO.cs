@@ -364,9 +364,9 @@ namespace DataTransfer.DTO
 			{
 				get
 				{
-					// Credit wins over debit: an entry with ValorCredito = 0 and ValorDebito = 150
-					// yields 0, not 150. Both null yields 0.
-					if (ValorCredito.HasValue) return ValorCredito.Value;
+					// A nonzero credit wins over debit: an entry with ValorCredito = 0 and
+					// ValorDebito = 150 yields 150. Both null yields 0.
+					if (ValorCredito.HasValue && ValorCredito.Value != 0m) return ValorCredito.Value;
 					else if (ValorDebito.HasValue) return ValorDebito.Value;
 					else return 0m;
 				}

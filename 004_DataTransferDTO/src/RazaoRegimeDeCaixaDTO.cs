@@ -275,9 +275,9 @@ namespace DataTransfer.DTO
 			{
 				get
 				{
-					// Credit wins when it has a value, even 0: credit 0 and debit 80 yield 0.
-					// Natureza would call that entry "DEBITO" while Valor still shows 0.
-					if (ValorCredito.HasValue) return ValorCredito.Value;
+					// A nonzero credit wins over debit: credit 0 and debit 80 yield 80, as
+					// Natureza calls that entry "DEBITO". Both null yields 0.
+					if (ValorCredito.HasValue && ValorCredito.Value != 0m) return ValorCredito.Value;
 					else if (ValorDebito.HasValue) return ValorDebito.Value;
 					else return 0m;
 				}
