@@ -99,15 +99,14 @@ namespace DataTransfer.DTO
 
         private void normalizaEmpresas()
         {
-            // Groups on the pair of id and name, so one id that shows up with two different names
-            // (including null against a value, or names differing only in case) yields two groups.
-            // ToDictionary then throws ArgumentException on the repeated id. For example, two
-            // entries with IdEmpresa 3 named "A" and "a" produce two groups, and keying both by 3
-            // fails.
-            var empresas = Itens.GroupBy(item => new { item.IdEmpresa, item.NomeDaEmpresa }).Select(grupo => new Empresa
+            // Groups on the id alone and takes the first non-null name found in the group, so one
+            // id that shows up with different names (including null against a value, or names
+            // differing only in case) still yields a single entry. For example, two entries with
+            // IdEmpresa 3 named "A" and "a" produce one group keyed by 3, named "A".
+            var empresas = Itens.GroupBy(item => item.IdEmpresa).Select(grupo => new Empresa
             {
-                Id = grupo.Key.IdEmpresa,
-                Nome = grupo.Key.NomeDaEmpresa
+                Id = grupo.Key,
+                Nome = grupo.Select(item => item.NomeDaEmpresa).FirstOrDefault(nome => nome != null)
             });
             // The table is rebuilt in full, so companies no longer used by any entry drop out.
             Empresas = empresas.ToDictionary(e => e.Id);
@@ -115,20 +114,20 @@ namespace DataTransfer.DTO
 
         private void normalizaOperadoras()
         {
-            var operadoras = Itens.GroupBy(item => new { item.IdOperadora, item.NomeDaOperadora }).Select(grupo => new Operadora
+            var operadoras = Itens.GroupBy(item => item.IdOperadora).Select(grupo => new Operadora
             {
-                Id = grupo.Key.IdOperadora,
-                Nome = grupo.Key.NomeDaOperadora
+                Id = grupo.Key,
+                Nome = grupo.Select(item => item.NomeDaOperadora).FirstOrDefault(nome => nome != null)
             });
             Operadoras = operadoras.ToDictionary(e => e.Id);
         }
 
         private void normalizaClientes()
         {
-            var clientes = Itens.GroupBy(item => new { item.IdCliente, item.NomeDoCliente }).Select(grupo => new Cliente
+            var clientes = Itens.GroupBy(item => item.IdCliente).Select(grupo => new Cliente
             {
-                Id = grupo.Key.IdCliente,
-                Nome = grupo.Key.NomeDoCliente
+                Id = grupo.Key,
+                Nome = grupo.Select(item => item.NomeDoCliente).FirstOrDefault(nome => nome != null)
             });
             Clientes = clientes.ToDictionary(e => e.Id);
         }
