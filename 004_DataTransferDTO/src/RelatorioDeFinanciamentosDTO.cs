@@ -246,7 +246,7 @@ namespace DataTransfer.DTO
       }
 
       [AddINotifyPropertyChangedInterface]
-      [DataContract(Name = "DC275b", Namespace = "")]
+      [DataContract(Name = "DC275g", Namespace = "")]
       public class ContaContabilDTO
       {
          [DataMember(Name = "A", EmitDefaultValue = false)]
