@@ -266,7 +266,7 @@ namespace DataTransfer.DTO
         private void normalizaUnidadesDeNegocios()
         {
             var unidadesDeNegocio = Itens
-                .Where(item => item.IdUnidadeDeNegocio > 0)
+                .Where(item => item.IdUnidadeDeNegocio != null)
                 .GroupBy(
                     item => new { Id = item.IdUnidadeDeNegocio.Value, item.NomeDaUnidadeDeNegocio })
                 .Select((grupo) => new UnidadeDeNegocio
