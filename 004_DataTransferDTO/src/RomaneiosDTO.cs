@@ -949,7 +949,7 @@ namespace DataTransfer.DTO
                         // Example: code "t1" and name "T1 - Norte" become "T1" and "T1 - NORTE",
                         // then " - NORTE", then "  NORTE", then "NORTE", giving "T1 NORTE - Soja
                         // X" with crop "Soja" and variety "X".
-                        nomeDoTalhao = nomeDoTalhao.Replace(codigoDoTalhao, string.Empty);
+                        nomeDoTalhao = string.IsNullOrEmpty(codigoDoTalhao) ? nomeDoTalhao : nomeDoTalhao.Replace(codigoDoTalhao, string.Empty);
                         // Every hyphen is removed, including ones inside the plot name itself, not
                         // only the separator after the code.
                         nomeDoTalhao = nomeDoTalhao.Replace("-", string.Empty);
