@@ -575,6 +575,12 @@ namespace DataTransfer.DTO {
 		/// already present. The Variavel passed in is not added here; the caller adds it.
 		/// </summary>
 		private void incluiPrecedentes(Variavel variavel, Dictionary<int, Variavel> result) {
+			this.incluiPrecedentes(variavel, result, new HashSet<int>());
+		}
+
+		private void incluiPrecedentes(Variavel variavel, Dictionary<int, Variavel> result, HashSet<int> visitados) {
+			if (!visitados.Add(variavel.Id))
+				return;
 			foreach (var deducao in variavel.Deducoes) {
 				// Already placed, so its precedents are in place as well.
 				if (result.ContainsKey(deducao.IdVariavelDeducao))
@@ -584,7 +590,7 @@ namespace DataTransfer.DTO {
 				// and adds nothing to the order.
 				if (variavelDeducao == null)
 					continue;
-				this.incluiPrecedentes(variavelDeducao, result);
+				this.incluiPrecedentes(variavelDeducao, result, visitados);
 				// Checked again because the recursive call just made may have added this variable.
 				if(result.ContainsKey(variavelDeducao.Id))
 					continue;
