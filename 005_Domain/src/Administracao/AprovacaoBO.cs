@@ -44,13 +44,13 @@ namespace Domain.Administracao
                 if (this.idUsuarioSolicitante == value)
                     return;
                 this.idUsuarioSolicitante = value;
-                // The derived UsuarioSolicitante is announced before the id itself, and the cached
-                // user is cleared only after both notices.
-                aBO.lh(jl.UsuarioSolicitante);
-                aBO.lh(jl.IdUsuarioSolicitante);
                 // Clearing the cache makes the next read of UsuarioSolicitante query the
                 // repository with the new id instead of returning the previous user.
                 this.usuarioSoliciante = (UsuarioBO)null;
+                // The cached user is cleared before both notices, and the derived
+                // UsuarioSolicitante is announced before the id itself.
+                aBO.lh(jl.UsuarioSolicitante);
+                aBO.lh(jl.IdUsuarioSolicitante);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -272,9 +272,8 @@ namespace Domain.Administracao
             if (aprovacaoDTO.Id > 0) {
                 CodigoDaSituacao = aprovacaoDTO.CodigoDaSituacao;
                 DataDaAvaliacao = aprovacaoDTO.DataDaAvaliacao;
-                // Here UsuarioAvaliador is dereferenced without a null check, unlike the branch
-                // below, so the DTO must carry an evaluator when Id > 0.
-                IdUsuarioAvaliador = aprovacaoDTO.UsuarioAvaliador.Id;
+                // As in the branch below, a missing evaluator leaves IdUsuarioAvaliador null.
+                IdUsuarioAvaliador = aprovacaoDTO.UsuarioAvaliador?.Id;
             }
             else {
                 CodigoDaOperacao = aprovacaoDTO.CodigoDaOperacao;
@@ -285,9 +284,9 @@ namespace Domain.Administracao
                 IdEmpresa = aprovacaoDTO.Empresa.Id;
                 IdOrigem = aprovacaoDTO.IdOrigem;
                 IdUsuarioAvaliador = aprovacaoDTO.UsuarioAvaliador?.Id;
-                // Assigns the field directly rather than through IdUsuarioSolicitante, so no
-                // change notice is raised and any cached UsuarioSolicitante is not cleared.
-                idUsuarioSolicitante = aprovacaoDTO.UsuarioSolicitante.Id;
+                // Assigns through IdUsuarioSolicitante, so the change notice is raised and any
+                // cached UsuarioSolicitante is cleared.
+                IdUsuarioSolicitante = aprovacaoDTO.UsuarioSolicitante.Id;
                 Justificativa = aprovacaoDTO.Justificativa;
             }
         }
