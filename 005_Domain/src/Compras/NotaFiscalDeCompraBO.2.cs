@@ -221,9 +221,9 @@ namespace Domain.Compras {
         }
 
         /// <summary>
-        /// Rebuilds the withholding list so it holds exactly one new entry per tax name that had no
-        /// withholding before. A name that already had one gets nothing back, because every
-        /// existing withholding is removed first and only names without a match are added.
+        /// Rebuilds the withholding list so it holds one entry per tax name: the existing
+        /// withholding when the name already had one, otherwise a new entry. Every existing
+        /// withholding is removed first and the matching ones are added back.
         /// Duplicate names produce duplicate new entries, and an empty list leaves no withholdings.
         /// </summary>
         public void MergeRetencoes(IEnumerable<string> nomesDosImpostos) {
@@ -238,8 +238,10 @@ namespace Domain.Compras {
 
                 var retencao = retencoesExistentes.FirstOrDefault(r => r.NomeDoImposto == nomeDoImposto);
 
-                if (retencao != null)
+                if (retencao != null) {
+                    AdicionaRetencao(retencao);
                     continue;
+                }
 
                 retencao = new Retencao();
 
