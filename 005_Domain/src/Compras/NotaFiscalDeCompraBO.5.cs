@@ -241,7 +241,7 @@ namespace Domain.Compras
                 historico = historico.Truncate(100);
 
                 var valorIcmsADebitar = item.ValorIcms != decimal.Zero && IsConsiderarIcmsARecuperar && item.GeraCreditoIcms ? item.ValorIcms : decimal.Zero;
-                var valorIpiADebitar = item.ValorIcms != decimal.Zero && IsConsiderarIpiARecuperar && item.GeraCreditoIpi ? item.ValorIpi : decimal.Zero;
+                var valorIpiADebitar = item.ValorIpi != decimal.Zero && IsConsiderarIpiARecuperar && item.GeraCreditoIpi ? item.ValorIpi : decimal.Zero;
                 var debitosDoItem = new List<LancamentoContabilBO.Partida>();
                 foreach (var rateio in item.ClassificacaoContabil.Itens)
                 {
@@ -311,7 +311,7 @@ namespace Domain.Compras
                 historico = historico.Trim().ToUpper().Replace("\n", " ");
 
                 var valorIcmsADebitar = item.ValorIcms != decimal.Zero && IsConsiderarIcmsARecuperar && item.GeraCreditoIcms ? item.ValorIcms : decimal.Zero;
-                var valorIpiADebitar = item.ValorIpi != decimal.Zero && IsConsiderarIpiARecuperar && item.GeraCreditoIcms ? item.ValorIpi : decimal.Zero;
+                var valorIpiADebitar = item.ValorIpi != decimal.Zero && IsConsiderarIpiARecuperar && item.GeraCreditoIpi ? item.ValorIpi : decimal.Zero;
                 // The rural property comes from the first allocation when there is one. Otherwise
                 // it falls back to the state registration's main property.
                 var idImovelRural = item.ClassificacaoContabil?.Itens?.FirstOrDefault()?.IdImovelRural ?? InscricaoEstadual?.ImovelPrincipal?.Id;
