@@ -54,7 +54,7 @@ namespace Domain.Compras
                 IdContaContabil = RegraDeContabilizacaoDORNEVO.IdContaDebitoValorNaoReembolsavel.Value,
                 IdCentroDeCustos = contaDebito.ExigeCentroDeCustos ? RegraDeContabilizacaoDORNEVO.IdCentroDeCustoValorNaoReembolsavel : null,
                 IdUnidadeDeNegocios = centroDeCusto?.IdUnidade,
-                ValorDebito = Itens.Sum(item => item.ValorLiquido + item.ValorDesconto),
+                ValorDebito = Itens.Sum(item => item.ValorNaoReembolsavel),
                 Historico = "DESPESA NÃO REEMBOLSÁVEL PELO CLIENTE"
             };
 
