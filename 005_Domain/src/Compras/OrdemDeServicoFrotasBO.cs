@@ -828,15 +828,16 @@ namespace Domain.Compras
 
             var notaBuilder = new NotaFiscalDeFornecedorBuilder(this, notaFiscal);
            
-            // For 2.00 the net value is loaded before the general data, and no parts item is
-            // added. That leaves Itens empty, so the sums below come out zero and the check
-            // against ValorBrirenixPecas fails unless that value is zero.
+            // For 2.00 the net value is loaded before the general data, and then the parts item is
+            // added as for the other versions. The sums below come from that item and are
+            // checked against ValorBrirenixPecas.
             if (tipoDeNFe == typeof(nfe200.TNFeInfNFe))
             {
                 nfe200.TNFeInfNFe nfe = objNFe as nfe200.TNFeInfNFe;
             
                 notaBuilder.CarregaValorLiquidoDaNota(nfe);
                 notaBuilder.CarregaDadosGerais(nfe);
+                notaBuilder.CarregaItemPecas();
             }
             else if (tipoDeNFe == typeof(nfe310.TNFeInfNFe))
             {
@@ -1229,7 +1230,7 @@ namespace Domain.Compras
                 Situacao = "Aguardando encaminhamento",
                 ValorMateriais = ValorBrirenixPecas - descontoMaterial,
                 ValorServicos = ValorDosServicos - descontoServico,
-                ValorTotal = ValorBrirenixPecas + ValorDosServicos
+                ValorTotal = ValorBrirenixPecas + ValorDosServicos - descontoMaterial - descontoServico
             };
 
             return faturavel;
