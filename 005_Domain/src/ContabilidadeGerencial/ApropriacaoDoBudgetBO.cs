@@ -115,15 +115,15 @@ namespace Domain.ContabilidadeGerencial
             Origem = apropriacaoDTO.Origem;
             Valor = apropriacaoDTO.Valor;
 
-            // ToDictionary throws if two current items share the same IdApropriacao.
-            var itensPorId = Itens.ToDictionary(i => i.IdApropriacao);
+            // Current items sharing the same IdApropriacao are queued and reused one at a time.
+            var itensPorId = Itens.ToLookup(i => i.IdApropriacao).ToDictionary(g => g.Key, g => new Queue<Item>(g));
             // Dropped items are not unsubscribed, and reused items are subscribed again by
             // IncluiItem, so each reuse adds another handler.
             Itens.Clear();
 
             foreach(var itemDTO in apropriacaoDTO.Itens)
             {
-                var item = itensPorId.ContainsKey(itemDTO.IdApropriacao) ? itensPorId[itemDTO.IdApropriacao] : new Item();
+                var item = itensPorId.ContainsKey(itemDTO.IdApropriacao) && itensPorId[itemDTO.IdApropriacao].Count > 0 ? itensPorId[itemDTO.IdApropriacao].Dequeue() : new Item();
                 item.Valor = itemDTO.Valor;
                 item.IdApropriacao = itemDTO.IdApropriacao;
                 // The item's Id is set to the allocation id from the DTO, the same value as
