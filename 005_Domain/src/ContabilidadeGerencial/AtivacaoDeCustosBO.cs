@@ -238,14 +238,22 @@ namespace Domain.ContabilidadeGerencial
 
             lancamento.AdicionaPartida(partida);
 
+            var valorAbsoluto = Math.Abs(valor);
+            var valorDistribuido = 0m;
+            var unidadesRestantes = vendas.Count();
+
             foreach (var v in vendas)
             {
+                // The last unit takes the remainder so the unit lines sum to the formation line.
+                var parcela = --unidadesRestantes == 0 ? valorAbsoluto - valorDistribuido : decimal.Round(valorAbsoluto * v.Quantidade / quantidade, 2);
+                valorDistribuido += parcela;
+
                 partida = new LancamentoContabilBO.Partida
                 {
                     IdContaContabil = (int)Cultura.IdContaCmv,
                     IdUnidadeDeNegocios = v.IdUnidadeDeNegocio,
-                    ValorDebito = valor > 0 ? decimal.Round(valor * v.Quantidade / quantidade, 2) : (decimal?)null,
-                    ValorCredito = valor < 0 ? decimal.Round(-valor * v.Quantidade / quantidade, 2) : (decimal?)null
+                    ValorDebito = valor > 0 ? parcela : (decimal?)null,
+                    ValorCredito = valor < 0 ? parcela : (decimal?)null
                 };
 
                 lancamento.AdicionaPartida(partida);
