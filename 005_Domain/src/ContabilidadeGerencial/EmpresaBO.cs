@@ -590,9 +590,9 @@ namespace Domain.ContabilidadeGerencial
 
             // Snapshot of the current addresses by Id, taken before they are detached. Addresses
             // sent back with a known Id reuse the same instance, so its cached Municipio and other
-            // state survive. Duplicate Ids among the current addresses make ToDictionary throw
-            // before anything is removed.
-            var enderecosDictionary = Enderecos.ToDictionary(e => e.Id);
+            // state survive. Only addresses with a positive Id are indexed. Duplicate positive Ids
+            // among the current addresses make ToDictionary throw before anything is removed.
+            var enderecosDictionary = Enderecos.Where(e => e.Id > 0).ToDictionary(e => e.Id);
             // ToList copies the list first, because RemoveEndereco changes Enderecos while it is
             // being walked. After this step every old address is unsubscribed from
             // PropertyChanged. Any old address whose Id is not in the incoming data is dropped for
@@ -811,11 +811,10 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (idMunicipio == value) return;
                     idMunicipio = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.Municipio, PropertyChangedArgs.EnderecoComMunicipioEEstado, PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.IdMunicipio);
-                    // The cached municipality is cleared after the notification. A handler that
-                    // reads Municipio while reacting to this event can therefore still see the old
-                    // one, and put it back in the cache.
+                    // The cached municipality is cleared before the notification, so a handler that
+                    // reads Municipio while reacting to this event loads the new one.
                     municipio = null;
+                    NotifyPropertyChanged(PropertyChangedArgs.Municipio, PropertyChangedArgs.EnderecoComMunicipioEEstado, PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.IdMunicipio);
                 }
             }
 
