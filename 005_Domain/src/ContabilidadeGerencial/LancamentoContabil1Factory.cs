@@ -758,10 +758,10 @@ namespace Domain.ContabilidadeGerencial
                     throw new Exception($"Título {pagamentoDeTitulo.IdContaAPagar} não encontrado!");
                 var titulo = titulosPagosDict[pagamentoDeTitulo.IdContaAPagar];
                 // A financing title needs a provision with matching IdOrigem. Any other title
-                // takes the first provision with origin ProvisaoDeJuros.
+                // takes the ProvisaoDeJuros provision whose IdOrigem is the title's Id.
                 var provisao = titulo.Origem == "Financiamento" ?
                     provisoes.FirstOrDefault(p => p.Origem == "Financiamento - Provisão Juros" && p.IdOrigem == titulo.IdOrigem) :
-                    provisoes.FirstOrDefault(p => p.Origem == "ProvisaoDeJuros");
+                    provisoes.FirstOrDefault(p => p.Origem == "ProvisaoDeJuros" && p.IdOrigem == titulo.Id);
                 if (provisao == null)
                     throw new Exception($"Provisão contábil dos juros do título {titulo.Id} não encontrada!");
                 var lancamento = new LancamentoContabilBO
