@@ -304,6 +304,7 @@ namespace Domain.ControleAgricola
             // Assignment order decides the order in which change notifications fire. Listeners
             // that depend on several values see them updated one at a time, not all at once.
             Hal = analiseDTO.Hal;
+            Al = analiseDTO.Al;
             C = analiseDTO.C;
             Ca = analiseDTO.Ca;
             N = analiseDTO.N;
