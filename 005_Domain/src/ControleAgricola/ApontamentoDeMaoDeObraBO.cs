@@ -139,9 +139,8 @@ namespace Domain.ControleAgricola
             RemuneracaoPorUnidadeAcimaDaMeta = apontamentoDTO.RemuneracaoPorUnidadeAcimaDaMeta;
 
             // The index must be built before RemoveItens empties Itens, or no existing item could
-            // be reused. ToDictionary throws ArgumentException if two current items share an Id,
-            // for example two unsaved items both at 0.
-            var itensIndexados = Itens.ToDictionary(i => i.Id);
+            // be reused. Only saved items (Id above 0) are indexed, since only those can be reused.
+            var itensIndexados = Itens.Where(i => i.Id > 0).ToDictionary(i => i.Id);
 
             // Every item is detached before the rebuild. Items not listed in the DTO are therefore
             // dropped, and reused items are re-added in DTO order.
