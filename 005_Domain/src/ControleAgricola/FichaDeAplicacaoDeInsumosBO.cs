@@ -326,10 +326,10 @@ namespace Domain.ControleAgricola
             item.Historico = "APLICAÇÃO NA LAVOURA " + aplicacao.Lavoura.Descricao + " SAFRA " + AnoAgricola.AnoFormatado;
             item.IdItemDeEstoque = aplicacao.IdItemDeEstoque;
             item.IdOrigem = aplicacao.Id;
-            // Units come from the original stock record even when the item has been moved to the
-            // new one.
-            item.IdUnidadeDeMedida = fichaDeEstoqueOriginal.ItemDeEstoque.IdUnidade;
-            item.IdUnidadeDeVolume = fichaDeEstoqueOriginal.ItemDeEstoque.IdUnidade;
+            // Units come from the stock record that holds the item, the new one when it has been
+            // moved.
+            item.IdUnidadeDeMedida = (novaFichaDeEstoque ?? fichaDeEstoqueOriginal).ItemDeEstoque.IdUnidade;
+            item.IdUnidadeDeVolume = (novaFichaDeEstoque ?? fichaDeEstoqueOriginal).ItemDeEstoque.IdUnidade;
             item.IdUsuario = usuarioDaSessao.Id;
             item.Multiplo = 1;
             item.Natureza = "SAIDA";
