@@ -39,7 +39,7 @@ namespace Domain.Estoques
             get { return _idGrupo; }
             // The cached group is dropped so the next read of GrupoDeEstoque loads the group for
             // the new id.
-            set { if (_idGrupo == value) return; _idGrupo = value; NotifyChange(nameof(GrupoDeEstoque), nameof(IdGrupo)); _grupoDeEstoque = null; }
+            set { if (_idGrupo == value) return; _idGrupo = value; _grupoDeEstoque = null; NotifyChange(nameof(GrupoDeEstoque), nameof(IdGrupo)); }
         }
 
         public string Codigo
@@ -167,7 +167,7 @@ namespace Domain.Estoques
             get { return _idServicoISS; }
             // Clearing the cached service forces the next read to load it again. CodigoGeneroSped
             // depends on the service, so it is notified too.
-            set { if (_idServicoISS == value) return; _idServicoISS = value; NotifyChange(nameof(ServicoISS), nameof(CodigoGeneroSped), nameof(IdServicoISS)); _servicoISS = null; }
+            set { if (_idServicoISS == value) return; _idServicoISS = value; _servicoISS = null; NotifyChange(nameof(ServicoISS), nameof(CodigoGeneroSped), nameof(IdServicoISS)); }
         }
 
         public decimal? AliquotaIcms
