@@ -613,7 +613,7 @@ namespace Domain.Estoques
 
                 // A net of zero or less means everything taken was already returned. This check
                 // also keeps the division below from dividing by zero.
-                if (quantidadeRetirada <= 0)
+                if (quantidadeRetirada <= 0 || movimentoDTO.Quantidade > quantidadeRetirada)
                 {
                     throw new Exception("Devolução do material " + item.Nome + " excede a quantidade retirada");
                 }
