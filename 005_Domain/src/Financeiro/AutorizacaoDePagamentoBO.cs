@@ -52,13 +52,13 @@ namespace Domain.Financeiro
                 // The lists split by own bank and other banks are announced as changed because
                 // they compare against that account's bank.
                 idContaCorrente = value;
+                contaCorrente = null;
                 Changed(PropertyNames.ContaCorrente);
                 Changed(PropertyNames.DepositosEmContaCorrenteDoProprioBanco);
                 Changed(PropertyNames.DepositosEmContaCorrenteDeOutrosBancos);
                 Changed(PropertyNames.TitulosEmCobrancaNoProprioBanco);
                 Changed(PropertyNames.TitulosEmCobrancaEmOutrosBancos);
                 Changed(PropertyNames.IdContaCorrente);
-                contaCorrente = null;
             }
         }
         public bool PagamentoAutorizado
@@ -162,14 +162,15 @@ namespace Domain.Financeiro
             PagamentoAutorizado = autorizacaoDTO.PagamentoAutorizado;
             TimeStamp = autorizacaoDTO.TimeStamp;
             // Existing items are matched by Id and reused so their cached bills survive the
-            // update. Two current items with the same Id, for example two unsaved ones, make
-            // ToDictionary throw.
-            Dictionary<int, AutorizacaoDePagamentoBO.Item> itensExistentes = Itens.ToDictionary(i => i.Id);
+            // update. Unsaved items (Id 0) are never matched, and for a repeated Id the first
+            // item is kept.
+            Dictionary<int, AutorizacaoDePagamentoBO.Item> itensExistentes = Itens.Where(i => i.Id != 0).GroupBy(i => i.Id).ToDictionary(g => g.Key, g => g.First());
 
             Itens.Clear();
             foreach (AutorizacaoDePagamentoDTO.Item itemDTO in autorizacaoDTO.Itens)
             {
                 AutorizacaoDePagamentoBO.Item item = itensExistentes.ContainsKey(itemDTO.Id) ? itensExistentes[itemDTO.Id] : new AutorizacaoDePagamentoBO.Item();
+                item.Id = itemDTO.Id;
                 item.IdContaAPagar = itemDTO.IdContaAPagar;
                 item.ValorAutorizado = itemDTO.ValorAutorizado;
                 AdicionaItem(item);
@@ -245,13 +246,13 @@ namespace Domain.Financeiro
                     idContaAPagar = value;
                     // Every flag derived from the bill is announced as changed, and the cached
                     // bill is dropped so the next read loads the new one.
+                    contaAPagar = null;
                     Changed(PropertyNames.ContaAPagar);
                     Changed(PropertyNames.IsTituloEmCobranca);
                     Changed(PropertyNames.IsDepositoEmContaCorrente);
                     Changed(PropertyNames.CodigoDoBancoRecebedor);
                     Changed(PropertyNames.IsTransferenciaPix);
                     Changed(PropertyNames.IdContaAPagar);
-                    contaAPagar = null;
                 }
             }
             public decimal ValorAutorizado
