@@ -486,7 +486,7 @@ namespace Domain.Financeiro
                 // Each debit takes the interest in proportion to its classification item. Example:
                 // items 300 and 700 of 1,000 with 10.00 of interest give 3.00 and 7.00.
                 var rateio = itemDaClassificacao.Valor / classificacaoDoDebito.ValorTotal;
-                var debito = debitos.Count > i ? provisao.Debitos[i] : new LancamentoContabilBO.Partida();
+                var debito = debitos.Count > i ? debitos[i] : new LancamentoContabilBO.Partida();
 
                 debito.IdContaContabil = itemDaClassificacao.IdContaContabil.Value;
                 debito.IdCentroDeCustos = itemDaClassificacao.IdCentroDeCustos;
@@ -750,21 +750,20 @@ namespace Domain.Financeiro
                     Valor = Math.Abs(totalVB)
                 };
 
-                // The direction follows the sign of the total variation, while the amount is the
-                // absolute value of totalVB, so the two may come from different figures.
+                // The direction follows the sign of totalVB, and the amount is its absolute value.
                 var baixaDVC = new LancamentoContabilBO.Partida
                 {
-                    IdContaContabil = ValorDaVariacaoCambial > 0 ? contaDespesasARealizar.Id : contaReceitasARealizar.Id,
-                    ValorCredito = ValorDaVariacaoCambial < 0 ? Math.Abs(totalVB) : default(decimal?),
-                    ValorDebito = ValorDaVariacaoCambial > 0 ? Math.Abs(totalVB) : default(decimal?)
+                    IdContaContabil = totalVB > 0 ? contaDespesasARealizar.Id : contaReceitasARealizar.Id,
+                    ValorCredito = totalVB < 0 ? Math.Abs(totalVB) : default(decimal?),
+                    ValorDebito = totalVB > 0 ? Math.Abs(totalVB) : default(decimal?)
                 };
                 lancamento.AdicionaPartida(baixaDVC);
 
                 var baixaCredito = new LancamentoContabilBO.Partida
                 {
                     IdClienteFornecedor = IdFornecedor,
-                    ValorCredito = ValorDaVariacaoCambial > 0 ? Math.Abs(totalVB) : default(decimal?),
-                    ValorDebito = ValorDaVariacaoCambial < 0 ? Math.Abs(totalVB) : default(decimal?)
+                    ValorCredito = totalVB > 0 ? Math.Abs(totalVB) : default(decimal?),
+                    ValorDebito = totalVB < 0 ? Math.Abs(totalVB) : default(decimal?)
                 };
 
                 // The payable account is chosen in order: the account from the source entry, the
