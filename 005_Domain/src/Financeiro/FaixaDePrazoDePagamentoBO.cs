@@ -41,7 +41,7 @@ namespace Domain.Financeiro
             this.ValorLimite = faixaDTO.ValorLimite;
             // Existing installments are kept by Id so that matching DTO entries update them in
             // place; a duplicate Id here makes ToDictionary throw.
-            Dictionary<int, Prazo> prazosDaFaixa = this.Prazos == null ? new Dictionary<int, Prazo>() : this.Prazos.ToDictionary(p => p.Id);
+            Dictionary<int, Prazo> prazosDaFaixa = this.Prazos == null ? new Dictionary<int, Prazo>() : this.Prazos.Where(p => p.Id != 0).ToDictionary(p => p.Id);
             // Clearing first lets the DTO decide both the set and the order of installments;
             // installments missing from the DTO are dropped.
             this.Prazos.Clear();
