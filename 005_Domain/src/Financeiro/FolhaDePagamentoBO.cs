@@ -632,10 +632,9 @@ namespace Domain.Financeiro
             ValorTotalLiquido = folhaDTO.ValorTotalLiquido;
             // Existing children are reused by Id so that their identity and subscriptions survive
             // the refresh. A DTO entry with an Id of 0 or less, or an unknown Id, becomes a new
-            // child. Any original that is not in the DTO is dropped from the list. ToDictionary
-            // throws if two current children share an Id, for example two unsaved children with Id
-            // 0.
-            var proventosOriginais = Proventos.ToDictionary(p => p.Id);
+            // child. Any original that is not in the DTO is dropped from the list. Only children with
+            // a positive Id are indexed, so unsaved children (Id 0) never clash in ToDictionary.
+            var proventosOriginais = Proventos.Where(p => p.Id > 0).ToDictionary(p => p.Id);
             Proventos.Clear();
             foreach (var proventoDTO in folhaDTO.Proventos)
             {
@@ -650,7 +649,7 @@ namespace Domain.Financeiro
                 // gets one more handler for each refresh.
                 AdicionaProvento(provento);
             }
-            var descontosOriginais = Descontos.ToDictionary(d => d.Id);
+            var descontosOriginais = Descontos.Where(d => d.Id > 0).ToDictionary(d => d.Id);
             Descontos.Clear();
             foreach (var descontoDTO in folhaDTO.Descontos)
             {
@@ -661,7 +660,7 @@ namespace Domain.Financeiro
                 desconto.Valor = descontoDTO.Valor;
                 AdicionaDesconto(desconto);
             }
-            var tributosOriginais = Tributos.ToDictionary(t => t.Id);
+            var tributosOriginais = Tributos.Where(t => t.Id > 0).ToDictionary(t => t.Id);
             Tributos.Clear();
             foreach (var tributoDTO in folhaDTO.Tributos)
             {
@@ -672,7 +671,7 @@ namespace Domain.Financeiro
                 tributo.Valor = tributoDTO.Valor;
                 AdicionaTributo(tributo);
             }
-            var itensOriginais = Itens.ToDictionary(i => i.Id);
+            var itensOriginais = Itens.Where(i => i.Id > 0).ToDictionary(i => i.Id);
             Itens.Clear();
             foreach (var itemDTO in folhaDTO.Itens)
             {
@@ -684,7 +683,7 @@ namespace Domain.Financeiro
                 item.Valor = itemDTO.Valor;
                 AdicionaItem(item);
             }
-            var compromissosOriginais = Compromissos.ToDictionary(c => c.Id);
+            var compromissosOriginais = Compromissos.Where(c => c.Id > 0).ToDictionary(c => c.Id);
             Compromissos.Clear();
             foreach (var compromissoDTO in folhaDTO.Compromissos)
             {
@@ -850,10 +849,9 @@ namespace Domain.Financeiro
             var contaEmprestimo = repositorio
                 .ContasContabeis
                 .ConsultaContaParametrizada("CONTA_CONTABIL_EMPRESTIMOS_A_FUNCIONARIOS");
-            // Keyed by ledger account, so two commitments on the same account make ToDictionary
-            // throw an ArgumentException before any posting is built. Each commitment account maps
-            // to exactly one supplier.
-            var clientesFornecedoresPermitidos = Compromissos.ToDictionary(c => c.IdContaContabil);
+            // Keyed by ledger account; when several commitments share an account, the first one is
+            // used. Each commitment account maps to exactly one supplier.
+            var clientesFornecedoresPermitidos = Compromissos.GroupBy(c => c.IdContaContabil).ToDictionary(g => g.Key, g => g.First());
 
             var lancto = new LancamentoContabilBO
             {
