@@ -292,6 +292,7 @@ namespace Domain.Financeiro
                 if (_IdFornecedor != value)
                 {
                     _IdFornecedor = value;
+                    fornecedor = null;
                     OnPropertyChanged(JogoDeCampos.Fornecedor);
                     OnPropertyChanged(JogoDeCampos.IdFornecedor);
                 }
@@ -517,7 +518,7 @@ namespace Domain.Financeiro
         {
             get
             {
-                // Loaded once and cached. Later reads return the same instance.
+                // Loaded once and cached. Later reads return the same instance until IdFornecedor changes.
                 if (fornecedor != null)
                     return fornecedor;
 
