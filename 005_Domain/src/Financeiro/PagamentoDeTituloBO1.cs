@@ -36,6 +36,7 @@ namespace Domain.Financeiro
                 // current value raises no notification.
                 if (idContaAPagar == value) return;
                 this.idContaAPagar = value;
+                this.contaAPagar = null;
                 // Raises ContaAPagar as well as IdContaAPagar, because the linked bill depends on
                 // this id.
                 NotifyPropertyChanged(NomesDePropriedades.ContaAPagar);
