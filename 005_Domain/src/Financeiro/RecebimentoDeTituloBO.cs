@@ -66,6 +66,7 @@ namespace Domain.Financeiro
                 if (_IdContaAReceber != value)
                 {
                     _IdContaAReceber = value;
+                    contaAReceber = null;
                     OnPropertyChanged(JogoDeCampos.ContaAReceber);
                     OnPropertyChanged(JogoDeCampos.IdContaAReceber);
                 }
