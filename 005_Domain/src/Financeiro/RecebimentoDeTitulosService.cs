@@ -67,6 +67,7 @@ namespace Domain.Financeiro
 
             if (formulario.IsConsolidado)
             {
+                if (formulario.Recebimentos.Any(r => !this.provisoesLookup[r.IdContaAReceber].Any(p => p.IsDebito))) throw new Exception("Título não contabilizado!");
                 var movimentacaoFinanceira = this.criaMovimentacaoFinanceiraConsolidada();
                 this.repositorio.MovimentacoesFinanceiras.SalvaMovimentacao(movimentacaoFinanceira);
                 // The movement is submitted before the receipts are built because each receipt
@@ -547,8 +548,8 @@ namespace Domain.Financeiro
                 Repositorio = this.repositorio
             };
 
-            // Unlike the single-receipt path, a title with no debit lines does not raise "Título
-            // não contabilizado!" here.
+            // A title with no debit lines was already rejected with "Título não contabilizado!"
+            // in ExecutaRecebimento, before anything was saved.
             foreach (var recebimento in recebimentos)
             {
                 var contaAReceber = this.contasAReceberDic[recebimento.IdContaAReceber];
