@@ -60,7 +60,7 @@ namespace Domain.Financeiro {
             recibo.Texto = recibo.Texto.Replace("[Descricao]", movimentacao.Descricao);
 
             recibo.Texto = recibo.Texto.Replace("[Nome do Emitente]", movimentacao.IsEntrada ? movimentacao.ContaCorrente.Empresa.RazaoSocial : movimentacao.NomeFavorecido);
-            recibo.Texto = recibo.Texto.Replace("[CNPJ/CPF do Emitente]", movimentacao.IsEntrada ? movimentacao.ContaCorrente.Empresa.CnpjCpfComRotulo : montaCnpjCpfComRotulo(clifor));
+            if (recibo.Texto.Contains("[CNPJ/CPF do Emitente]")) recibo.Texto = recibo.Texto.Replace("[CNPJ/CPF do Emitente]", movimentacao.IsEntrada ? movimentacao.ContaCorrente.Empresa.CnpjCpfComRotulo : montaCnpjCpfComRotulo(clifor));
             // The Contains guard keeps the address argument from being evaluated when the tag is
             // absent. That matters because EnderecoDaSede may be null; the checks above only
             // reject a null address when the tag is present.
@@ -68,7 +68,7 @@ namespace Domain.Financeiro {
 
 
             recibo.Texto = recibo.Texto.Replace("[Nome do Pagador]", movimentacao.IsSaida ? movimentacao.ContaCorrente.Empresa.RazaoSocial : movimentacao.NomeFavorecido);
-            recibo.Texto = recibo.Texto.Replace("[CNPJ/CPF do Pagador]", movimentacao.IsSaida ? movimentacao.ContaCorrente.Empresa.CnpjCpfComRotulo : montaCnpjCpfComRotulo(clifor));
+            if (recibo.Texto.Contains("[CNPJ/CPF do Pagador]")) recibo.Texto = recibo.Texto.Replace("[CNPJ/CPF do Pagador]", movimentacao.IsSaida ? movimentacao.ContaCorrente.Empresa.CnpjCpfComRotulo : montaCnpjCpfComRotulo(clifor));
             // The payer address uses the form without postal code. The issuer address at 53
             // includes it.
             if (recibo.Texto.Contains("[Endereco do Pagador]")) recibo.Texto = recibo.Texto.Replace("[Endereco do Pagador]", movimentacao.IsSaida ? movimentacao.ContaCorrente.Empresa.EnderecoDaSede.EnderecoComMunicipioEEstado : montaEndereco(clifor));
@@ -120,9 +120,9 @@ namespace Domain.Financeiro {
 
             recibo.Texto = recibo.Texto.Replace("[Nome do Pagador]", movimentacao.ContaCorrente.Empresa.RazaoSocial);
             recibo.Texto = recibo.Texto.Replace("[CNPJ/CPF do Pagador]", movimentacao.ContaCorrente.Empresa.CnpjCpfComRotulo);
-            // Unlike 53 and 58, there is no Contains guard here. The null address is instead
-            // rejected at 70 whenever the tag is present.
-            recibo.Texto = recibo.Texto.Replace("[Endereco do Pagador]", movimentacao.ContaCorrente.Empresa.EnderecoDaSede.EnderecoComMunicipioEstadoECep);
+            // As at 53 and 58, a Contains guard skips the address when the tag is absent. The null
+            // address is rejected at 70 whenever the tag is present.
+            if (recibo.Texto.Contains("[Endereco do Pagador]")) recibo.Texto = recibo.Texto.Replace("[Endereco do Pagador]", movimentacao.ContaCorrente.Empresa.EnderecoDaSede.EnderecoComMunicipioEstadoECep);
 
             recibo.Texto = recibo.Texto.Replace("[Valor]", recibo.Valor.ToString("#,##0.00"));
             recibo.Texto = recibo.Texto.Replace("[Valor por Extenso]", new ConversorParaExtenso().Converte(recibo.Valor));
@@ -172,7 +172,7 @@ namespace Domain.Financeiro {
 
             recibo.Texto = recibo.Texto.Replace("[Nome do Pagador]", movimentacao.ContaCorrente.Empresa.RazaoSocial);
             recibo.Texto = recibo.Texto.Replace("[CNPJ/CPF do Pagador]", movimentacao.ContaCorrente.Empresa.CnpjCpfComRotulo);
-            recibo.Texto = recibo.Texto.Replace("[Endereco do Pagador]", movimentacao.ContaCorrente.Empresa.EnderecoDaSede.EnderecoComMunicipioEstadoECep);
+            if (recibo.Texto.Contains("[Endereco do Pagador]")) recibo.Texto = recibo.Texto.Replace("[Endereco do Pagador]", movimentacao.ContaCorrente.Empresa.EnderecoDaSede.EnderecoComMunicipioEstadoECep);
 
             recibo.Texto = recibo.Texto.Replace("[Valor]", recibo.Valor.ToString("#,##0.00"));
             recibo.Texto = recibo.Texto.Replace("[Valor por Extenso]", new ConversorParaExtenso().Converte(recibo.Valor));
