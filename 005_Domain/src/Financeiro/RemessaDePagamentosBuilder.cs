@@ -120,7 +120,7 @@ namespace Domain.Financeiro
                 CodigoDoLote = 9999,
                 TipoDeRegistro = 9,
                 QuantidadeDeLotes = (remessa.LoteDeDepositosProprioBanco == null ? 0 : 1) + (remessa.LoteDeTed == null ? 0 : 1)  + remessa.LotesDeTitulos.Count + (remessa.LoteDePixComChave == null ? 0 : 1) + (remessa.LoteDePixSemChave == null ? 0 : 1),
-                QuantidadeDeRegistros = (remessa.LoteDeDepositosProprioBanco == null ? 0 : remessa.LoteDeDepositosProprioBanco.Rodape.QuantidadeDeRegistros) + 2 + (remessa.LoteDeTed == null ? 0 : remessa.LoteDeTed.Rodape.QuantidadeDeRegistros) + 2 + remessa.LotesDeTitulos.Sum(l => l.Rodape.QuantidadeDeRegistros) + (remessa.LoteDePixComChave == null ? 0 : remessa.LoteDePixComChave.Rodape.QuantidadeDeRegistros) + 2 + (remessa.LoteDePixSemChave == null ? 0 : remessa.LoteDePixSemChave.Rodape.QuantidadeDeRegistros) + 2,
+                QuantidadeDeRegistros = (remessa.LoteDeDepositosProprioBanco == null ? 0 : remessa.LoteDeDepositosProprioBanco.Rodape.QuantidadeDeRegistros) + (remessa.LoteDeTed == null ? 0 : remessa.LoteDeTed.Rodape.QuantidadeDeRegistros) + remessa.LotesDeTitulos.Sum(l => l.Rodape.QuantidadeDeRegistros) + (remessa.LoteDePixComChave == null ? 0 : remessa.LoteDePixComChave.Rodape.QuantidadeDeRegistros) + (remessa.LoteDePixSemChave == null ? 0 : remessa.LoteDePixSemChave.Rodape.QuantidadeDeRegistros) + 2,
                 QuantidadeDeContasParaConciliacao = 0,
             };
 
@@ -266,7 +266,7 @@ namespace Domain.Financeiro
                 CodigoDoBanco = contaCorrente.Banco.Codigo.ToInt(),
                 CodigoDoLote = codigoDoLote,
                 TipoDeRegistro = 5,
-                QuantidadeDeRegistros = lote.Depositos.Count + 2,
+                QuantidadeDeRegistros = lote.Depositos.Count * 2 + 2,
                 ValorDosPagamentos = lote.Depositos.Sum(d => d.SegmentoA.ValorDoPagamento),
             };
             return lote;
@@ -352,7 +352,7 @@ namespace Domain.Financeiro
                     CodigoDoBanco = contaCorrente.Banco.Codigo.ToInt(),
                     CodigoDoLote = codigoDoLote,
                     TipoDeRegistro = 3,
-                    NumeroDoRegistro = numeroDoRegistro,
+                    NumeroDoRegistro = ++numeroDoRegistro,
                     Segmento = "B",
                     TipoDeChave = fornecedor.DadosPix.TipoDeChave,
                     TipoDeInscricaoDoFavorecido = fornecedor.Juridica ? 2 : 1,
