@@ -101,8 +101,8 @@ namespace Domain.Financeiro
         }
 
         /// <summary>
-        /// Every detail line is treated as segment A. Lines of any other segment in the same batch
-        /// are parsed with the segment A offsets as well.
+        /// Only detail lines of segment A are read. Lines of any other segment in the same batch
+        /// are skipped.
         /// </summary>
         private static
             List<RemessaDePagamentosDTO.LoteDeDepositos.Deposito>
@@ -113,7 +113,7 @@ namespace Domain.Financeiro
             {
                 var depositos = new List<RemessaDePagamentosDTO.LoteDeDepositos.Deposito>();
 
-                foreach (var detalhe in lote.Detalhes)
+                foreach (var detalhe in lote.Detalhes.Where(d => d.Substring(13, 1) == "A"))
                     // Segmento A
                     depositos.Add(new RemessaDePagamentosDTO.LoteDeDepositos.Deposito
                     {

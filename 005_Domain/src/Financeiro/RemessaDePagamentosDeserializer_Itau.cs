@@ -149,8 +149,8 @@ namespace Domain.Financeiro
         }
 
         /// <summary>
-        /// Segment A offsets identical to loteDeDepositosDepositos, and every detail line is again
-        /// treated as segment A.
+        /// Segment A offsets identical to loteDeDepositosDepositos, and again only detail lines of
+        /// segment A are read.
         /// </summary>
         private static
             List<RemessaDePagamentosDTO.LoteDeDepositos.Deposito>
@@ -161,7 +161,7 @@ namespace Domain.Financeiro
             {
                 var depositos = new List<RemessaDePagamentosDTO.LoteDeDepositos.Deposito>();
 
-                foreach (var detalhe in lote.Detalhes)
+                foreach (var detalhe in lote.Detalhes.Where(d => d.Substring(13, 1) == "A"))
                     // Segmento A
                     depositos.Add(new RemessaDePagamentosDTO.LoteDeDepositos.Deposito
                     {
