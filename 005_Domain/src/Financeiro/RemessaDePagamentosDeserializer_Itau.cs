@@ -317,8 +317,8 @@ namespace Domain.Financeiro
         }
 
         /// <summary>
-        /// Unlike lotesDeTitulosTitulosEmCobranca, this filters out continuation details before
-        /// mapping, so only the primary bill lines become entries.
+        /// Like lotesDeTitulosTitulosEmCobranca, this skips J-52 details, and it also skips
+        /// segment Z, so only the primary bill lines become entries.
         /// </summary>
         private static
             System.Collections.Generic.List<RemessaDePagamentosDTO.LoteDeTitulos.TituloEmCobranca>
@@ -337,9 +337,8 @@ namespace Domain.Financeiro
                     var haDescricao = detalhe.Substring(14, 1);
                     var tipoDeServico = detalhe.Substring(17, 2);
 
-                    // Skips a detail with a blank column 14 and "52" in columns 17-18. Both checks
-                    // must hold.
-                    if (haDescricao == " " && tipoDeServico == "52")
+                    // Skips a detail with "52" in columns 17-18, whatever column 14 holds.
+                    if (tipoDeServico == "52")
                         continue;
 
                     // Skips any segment Z detail.

@@ -99,8 +99,8 @@ namespace Domain.Financeiro
         }
 
         /// <summary>
-        /// Each detail is read as a bill line. No segment is skipped here, unlike
-        /// lotesDeTitulosTitulosEmCobranca2.
+        /// Each detail is read as a bill line, except a J-52 ("52" in columns 17-18). Segment Z is
+        /// not skipped here, unlike lotesDeTitulosTitulosEmCobranca2.
         /// </summary>
         private static
             List<RemessaDePagamentosDTO.LoteDeTitulos.TituloEmCobranca>
@@ -113,6 +113,9 @@ namespace Domain.Financeiro
 
                 foreach (var detalhe in lote.Detalhes)
                 {
+                    if (detalhe.Substring(17, 2) == "52")
+                        continue;
+
                     titulosEmCobranca.Add(new RemessaDePagamentosDTO.LoteDeTitulos.TituloEmCobranca
                     {
                         CodigoDoBanco = detalhe.Substring(0, 3).ToInt(),
