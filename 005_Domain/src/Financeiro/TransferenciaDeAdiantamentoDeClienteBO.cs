@@ -251,12 +251,12 @@ namespace Domain.Financeiro
                 ValorDebito = Valor
             };
             lancamento.AdicionaPartida(debito);
-            // Uses the contract field, not the property. If the property has not been read yet,
-            // the field is null and the transit account is used. When a contract exists, the
+            // Reads the contract through the property, which also fills the field. If no contract
+            // exists, the transit account is used. When a contract exists, the
             // account is taken from the side opposite the origin company's role in that contract.
             var credito = new Partida
             {
-                IdContaContabil = contratoDeMutuo == null ? ContaTransitoria.Id :
+                IdContaContabil = ContratoDeMutuo == null ? ContaTransitoria.Id :
                     contratoDeMutuo.IdCedente == IdEmpresaDeOrigem ? contratoDeMutuo.IdContaContabilFavorecido :
                     contratoDeMutuo.IdContaContabilCedente,
                 ValorCredito = Valor
