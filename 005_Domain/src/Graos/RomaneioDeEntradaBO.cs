@@ -22,12 +22,12 @@ namespace Domain.Graos
         /// <summary>
         /// Both the Id name and the navigation name are raised, so bindings on either refresh.
         /// </summary>
-        public int IdLocalDeArmazenagem { get => _IdLocalDeArmazenagem; set { if (_IdLocalDeArmazenagem == value) return; _IdLocalDeArmazenagem = value; OnPropertyChanged(NomesDePropriedades.LocalDeArmazenagem); OnPropertyChanged(NomesDePropriedades.IdLocalDeArmazenagem); } }
+        public int IdLocalDeArmazenagem { get => _IdLocalDeArmazenagem; set { if (_IdLocalDeArmazenagem == value) return; _IdLocalDeArmazenagem = value; localDeArmazenagem = null; OnPropertyChanged(NomesDePropriedades.LocalDeArmazenagem); OnPropertyChanged(NomesDePropriedades.IdLocalDeArmazenagem); } }
         public int? IdPesagem { get => _IdPesagem; set { if (Nullable.Equals(_IdPesagem, value)) return; _IdPesagem = value; OnPropertyChanged(NomesDePropriedades.IdPesagem); } }
         public string PlacaDoVeiculo1 { get => _PlacaDoVeiculo1; set { if (string.Equals(_PlacaDoVeiculo1, value)) return; _PlacaDoVeiculo1 = value; OnPropertyChanged(NomesDePropriedades.PlacaDoVeiculo1); } }
         public string PlacaDoVeiculo2 { get => _PlacaDoVeiculo2; set { if (string.Equals(_PlacaDoVeiculo2, value)) return; _PlacaDoVeiculo2 = value; OnPropertyChanged(NomesDePropriedades.PlacaDoVeiculo2); } }
         public string NomeDoMotorista { get => _NomeDoMotorista; set { if (string.Equals(_NomeDoMotorista, value)) return; _NomeDoMotorista = value; OnPropertyChanged(NomesDePropriedades.NomeDoMotorista); } }
-        public int IdItemDeEstoque { get => _IdItemDeEstoque; set { if (_IdItemDeEstoque == value) return; _IdItemDeEstoque = value; OnPropertyChanged(NomesDePropriedades.ItemDeEstoque); OnPropertyChanged(NomesDePropriedades.IdItemDeEstoque); } }
+        public int IdItemDeEstoque { get => _IdItemDeEstoque; set { if (_IdItemDeEstoque == value) return; _IdItemDeEstoque = value; itemDeEstoque = null; OnPropertyChanged(NomesDePropriedades.ItemDeEstoque); OnPropertyChanged(NomesDePropriedades.IdItemDeEstoque); } }
 
         public int? IdLote
         {
@@ -50,7 +50,7 @@ namespace Domain.Graos
         public int IdAnoAgricola { get => _IdAnoAgricola; set { if (_IdAnoAgricola == value) return; _IdAnoAgricola = value; OnPropertyChanged(NomesDePropriedades.IdAnoAgricola); } }
         public string Safra { get => _Safra; set { if (string.Equals(_Safra, value)) return; _Safra = value; OnPropertyChanged(NomesDePropriedades.Safra); } }
         public string TipoDeOrigem { get => _TipoDeOrigem; set { if (string.Equals(_TipoDeOrigem, value)) return; _TipoDeOrigem = value; OnPropertyChanged(NomesDePropriedades.TipoDeOrigem); } }
-        public int? IdLavoura { get => _IdLavoura; set { if (Nullable.Equals(_IdLavoura, value)) return; _IdLavoura = value; OnPropertyChanged(NomesDePropriedades.Lavoura); OnPropertyChanged(NomesDePropriedades.IdLavoura); } }
+        public int? IdLavoura { get => _IdLavoura; set { if (Nullable.Equals(_IdLavoura, value)) return; _IdLavoura = value; lavoura = null; OnPropertyChanged(NomesDePropriedades.Lavoura); OnPropertyChanged(NomesDePropriedades.IdLavoura); } }
         public int? IdFazenda { get => _IdFazenda; set { if (Nullable.Equals(_IdFazenda, value)) return; _IdFazenda = value; OnPropertyChanged(NomesDePropriedades.IdFazenda); } }
         public int? IdProdutor { get => _IdProdutor; set { if (Nullable.Equals(_IdProdutor, value)) return; _IdProdutor = value; OnPropertyChanged(NomesDePropriedades.IdProdutor); } }
         public int? NumeroRomaneioOrigem { get => _NumeroRomaneioOrigem; set { if (Nullable.Equals(_NumeroRomaneioOrigem, value)) return; _NumeroRomaneioOrigem = value; OnPropertyChanged(NomesDePropriedades.NumeroRomaneioOrigem); } }
@@ -78,6 +78,7 @@ namespace Domain.Graos
             {
                 if (Nullable.Equals(_IdTransportadora, value)) return;
                 _IdTransportadora = value;
+                transportadora = null;
                 OnPropertyChanged(NomesDePropriedades.Transportadora);
                 OnPropertyChanged(NomesDePropriedades.IdTransportadora);
             }
@@ -406,8 +407,8 @@ namespace Domain.Graos
 
             // Existing discounts are matched by Id so that the same objects are kept and updated.
             // Discounts absent from the DTO are dropped. DTO entries with an unknown Id become new
-            // objects. Ids in Descontos must be distinct, or ToDictionary throws.
-            var descontosExistentes = Descontos.ToDictionary(d => d.Id);
+            // objects. Where Ids repeat, as with unsaved discounts, only the first one is matched.
+            var descontosExistentes = Descontos.GroupBy(d => d.Id).ToDictionary(g => g.Key, g => g.First());
             Descontos.Clear();
             foreach (var descontoDTO in romaneioDTO.Descontos)
             {
