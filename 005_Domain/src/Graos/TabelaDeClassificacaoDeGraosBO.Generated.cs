@@ -147,6 +147,7 @@ namespace Domain.Graos
             // Adding first sets IdTabela from this table, and the next line then overwrites it
             // with the DTO value.
             AdicionaVariavel(varNoBD);
+            varNoBD.Id = varDTO.Id;
             varNoBD.IdTabela = varDTO.IdTabela;
             varNoBD.Nome = varDTO.Nome;
             varNoBD.Sequencia = varDTO.Sequencia;
@@ -242,7 +243,7 @@ namespace Domain.Graos
          public List<Deducao> Deducoes { get; } = new List<Deducao>();
 
          /// <summary>
-         /// Read-only override; the value comes from the base class.
+         /// Getter-only override; the value comes from the base class.
          /// </summary>
          public override int Id
          {
