@@ -169,15 +169,15 @@ namespace Domain.IRPF
         public bool IsResultado => this.IsReceita || this.IsDespesa;
 
         /// <summary>
-        /// Any repository failure produces an empty list. A caller cannot tell "no children" apart
-        /// from a failed lookup.
+        /// Any repository failure is passed on to the caller, so an empty list always means
+        /// "no children".
         /// </summary>
         public List<ContaIRPFBO> ContasSubordinadas {
             get {
                 try {
                     return this.repositorio.ContasIRPF.ListaContas().Where(c => c.IdContaMae.HasValue && c.IdContaMae.Value == this.Id).ToList();
                 } catch {
-                    return new List<ContaIRPFBO>();
+                    throw;
                 }
             }
         }
@@ -192,12 +192,13 @@ namespace Domain.IRPF
                     var listaFilhos = this.repositorio.ContasIRPF.ListaContas().Where(c => c.IdContaMae == this.Id).ToList();
                     var listaNetos = new List<ContaIRPFBO>();
                     foreach (var contaIRPF in listaFilhos) {
+                        contaIRPF.Repositorio = this.repositorio;
                         listaNetos.AddRange(contaIRPF.ContasSubordinadasTodosOsGraus);
                     }
                     listaFilhos.AddRange(listaNetos);
                     return listaFilhos;
                 } catch {
-                    return new List<ContaIRPFBO>();
+                    throw;
                 }
             }
         }
