@@ -36,6 +36,15 @@ namespace BusinessObjects.service
             }
         }
 
+        public int IdContaDeAdiantamentosAFornecedores
+        {
+            get
+            {
+                var conta = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ADIANTAMENTOS_A_FORNECEDORES");
+                return conta?.Id ?? 0;
+            }
+        }
+
         public bool IsConsiderarCompensacoesDeAdiantamentosAFornecedores
         {
             get
@@ -68,7 +77,7 @@ namespace BusinessObjects.service
                 var isCaixa = contabil.IdsContasAcionadas.Intersect(IdsContasContabeisRelacionadasAoCaixa).Any();
                 var isAdto = contabil.Origem == "RecebimentoDeTitulo" && contabil.IdsContasAcionadas.Contains(IdContaDeAdiantamentosDeClientes);
                 var isForaDosCasos = !isContasAPagar && !isCaixa && !isAdto;
-                if (isForaDosCasos && !IsConsiderarCompensacoesDeAdiantamentosAFornecedores) continue;
+                if (isForaDosCasos && !(IsConsiderarCompensacoesDeAdiantamentosAFornecedores && contabil.IdsContasAcionadas.Contains(IdContaDeAdiantamentosAFornecedores))) continue;
                 var lancamentos = contabil.ContabilizaIRPF();
                 if (lancamentos == null) continue;
                 lancamentosIRPF.AddRange(lancamentos);

@@ -104,14 +104,20 @@ namespace Domain.IRPF
             var ehAdiantamentoDeFaturamentoAntecipado = IdContaDeMercadoriasAReceberFaturamentoAntecipado > 0 && lancamentoGerencial.Creditos.Any(c => c.IdContaContabil == IdContaDeMercadoriasAReceberFaturamentoAntecipado);
 
             // Any single condition is enough to proceed. When the supplier-advance parameter is
-            // on, every entry passes this filter, whatever accounts it touches.
-            if (!ehContasPagar && !envolveCaixa && !consideraAdiantamentoDeCliente && !IsConsiderarCompensacoesDeAdiantamentosAFornecedores && !ehAdiantamentoDeFaturamentoAntecipado)
+            // on, an entry also passes this filter if it touches the supplier-advance account.
+            if (!ehContasPagar && !envolveCaixa && !consideraAdiantamentoDeCliente && !(IsConsiderarCompensacoesDeAdiantamentosAFornecedores && IdContaDeAdiantamentosAFornecedores > 0 && lancamentoGerencial.IdsContasAcionadas.Contains(IdContaDeAdiantamentosAFornecedores)) && !ehAdiantamentoDeFaturamentoAntecipado)
+            {
+                this.repositorio.SubmitChanges();
                 return;
+            }
 
             var lancamentosIRPF = lancamentoGerencial.ContabilizaIRPF();
 
             if (lancamentosIRPF == null)
+            {
+                this.repositorio.SubmitChanges();
                 return;
+            }
 
             foreach (var lancamentoIRPF in lancamentosIRPF)
             {
