@@ -401,11 +401,11 @@ namespace Domain.Imobilizado
             TimeStamp = imovelDTO.TimeStamp;
 
             // The null test can never be true because Contrapartes is a read-only list created
-            // with the object. ToDictionary throws if two current partners share an Id, which
-            // includes two unsaved partners that both still have Id 0.
+            // with the object. Only saved partners, with a positive Id, are keyed, since unsaved
+            // ones are never reused below.
             var contrapartesAtuais = Contrapartes == null
                 ? new Dictionary<int, Contraparte>()
-                : Contrapartes.ToDictionary(p => p.Id);
+                : Contrapartes.Where(p => p.Id > 0).ToDictionary(p => p.Id);
 
             // The snapshot is removed from a copy so that the list can shrink while it is being
             // iterated. Every partner is also unsubscribed here, so partners that are added back
@@ -434,11 +434,11 @@ namespace Domain.Imobilizado
                 AdicionaContraparte(contraparte);
             }
 
-            // As with the partners, the null branch is unreachable, and duplicate Ids in the
-            // current list, such as several 0s, make ToDictionary throw.
+            // As with the partners, the null branch is unreachable, and only explorations with a
+            // positive Id are keyed.
             var exploracoesAtuais = Exploracoes == null
                 ? new Dictionary<int, Exploracao>()
-                : Exploracoes.ToDictionary(p => p.Id);
+                : Exploracoes.Where(p => p.Id > 0).ToDictionary(p => p.Id);
 
             // The explorations are removed and unsubscribed before the DTO list is applied. After
             // this point the list holds only what the DTO sends.
