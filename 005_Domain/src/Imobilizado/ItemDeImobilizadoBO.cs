@@ -180,13 +180,12 @@ namespace Domain.Imobilizado
                     return;
 
                 idContaContabil = value;
+                // The cached account is cleared before the notification is raised, so a handler
+                // that reads ContaContabil while the notification runs loads the new account.
+                contaContabil = null;
                 OnPropertyChanged(
                     nameof(ContaContabil),
                     nameof(IdContaContabil));
-                // The cached account is cleared after the notification is raised. A handler that
-                // reads ContaContabil while the notification runs still gets the previously cached
-                // account; the next read after that loads the new one.
-                contaContabil = null;
             }
         }
 
@@ -476,13 +475,13 @@ namespace Domain.Imobilizado
                     return;
 
                 idCentroDeCustoDepreciacao = value;
-                OnPropertyChanged(
-                    nameof(CentroDeCustoDepreciacao),
-                    nameof(IdCentroDeCustoDepreciacao));
-                // Same order as IdContaContabil: the cached cost centre is dropped after the
+                // Same order as IdContaContabil: the cached cost centre is dropped before the
                 // notification, so the next read of CentroDeCustoDepreciacao looks it up again by
                 // the new Id.
                 centroDeCustoDepreciacao = null;
+                OnPropertyChanged(
+                    nameof(CentroDeCustoDepreciacao),
+                    nameof(IdCentroDeCustoDepreciacao));
             }
         }
 
@@ -695,15 +694,15 @@ namespace Domain.Imobilizado
                 if (NumeroParcelasCiap == null)
                     return null;
 
-                // The count is added to day 1 of the first instalment's month, so month lengths
-                // cannot shift the day. For example, a first instalment in February with 3
-                // instalments gives a month value of May, which is then passed to UltimoDiaDoMes.
+                // The count minus one is added to day 1 of the first instalment's month, so month
+                // lengths cannot shift the day. For example, a first instalment in February with 3
+                // instalments gives a month value of April, which is then passed to UltimoDiaDoMes.
                 var primeiraParcela = new DateTime(
                     DataPrimeiraParcelaCiap.Value.Year,
                     DataPrimeiraParcelaCiap.Value.Month,
                     1);
                 var ultimaParcela = primeiraParcela.AddMonths(
-                    NumeroParcelasCiap.Value);
+                    NumeroParcelasCiap.Value - 1);
                 return (DateTime?)ultimaParcela.Month
                     .UltimoDiaDoMes(ultimaParcela.Year);
             }
@@ -899,9 +898,8 @@ namespace Domain.Imobilizado
 
             // The existing components are indexed before RemoveComponentes empties the list. This
             // lets matching incoming components reuse the same objects instead of new ones.
-            // ToDictionary throws if two components share an Id, and that includes several unsaved
-            // ones that all have Id 0.
-            var componentesExistentes = Componentes.ToDictionary(c => c.Id);
+            // Unsaved components (Id 0) are left out of the index, so they are never reused.
+            var componentesExistentes = Componentes.Where(c => c.Id != 0).ToDictionary(c => c.Id);
             // This detaches every component, which also unsubscribes their handlers. The loop
             // below then re-adds each one, so none ends up subscribed twice to this item.
             RemoveComponentes();
