@@ -1038,16 +1038,16 @@ namespace Domain.Ixverencao
             // Ids that are not positive (missing or non-numeric) are excluded here. They are
             // reported per item inside the loop instead.
             var idsDoTitulo = Itens
-                .Where(i => i.ContaAPagar.IdOrigem.ToInt() > 0)
+                .Where(i => i.ContaAPagar.IdOrigem.IsInt() && i.ContaAPagar.IdOrigem.ToInt() > 0)
                 .Select(i => i.ContaAPagar.IdOrigem.ToInt())
                 .Distinct()
                 .ToList();
 
-            var idDoTituloMínimo = idsDoTitulo.Min();
-            var idDoTituloMáximo = idsDoTitulo.Max();
+            var idDoTituloMínimo = idsDoTitulo.DefaultIfEmpty(0).Min();
+            var idDoTituloMáximo = idsDoTitulo.DefaultIfEmpty(0).Max();
             // Stored titles are fetched once, by origin-id range, for this business unit.
-            // IdUnidadeDeNegocio must have a value here, and at least one item must carry a
-            // positive origin id, so that Min and Max have input. The dictionary requires unique
+            // IdUnidadeDeNegocio must have a value here. When no item carries a positive origin
+            // id, the range falls back to 0. The dictionary requires unique
             // IdOrigin values among the stored titles.
             var contasAPagarAtuais = repositorio.ContasAPagar
                 .ListaContasAPagarPorOrigem(IdUnidadeDeNegocio.Value, "Ixverencao",  idDoTituloMínimo,  idDoTituloMáximo)
@@ -1367,15 +1367,15 @@ namespace Domain.Ixverencao
             decimal valorTotalCalculado = 0;
 
             // The origin ids collected here determine the range of stored receivables fetched
-            // below. Min and Max need at least one positive id.
+            // below. With no positive id, the range falls back to 0.
             var idsDoTitulo = Itens
-                .Where(i => i.ContaAPagar.IdOrigem.ToInt() > 0)
+                .Where(i => i.ContaAPagar.IdOrigem.IsInt() && i.ContaAPagar.IdOrigem.ToInt() > 0)
                 .Select(i => i.ContaAPagar.IdOrigem.ToInt())
                 .Distinct()
                 .ToList();
 
-            var idDoTituloMínimo = idsDoTitulo.Min();
-            var idDoTituloMáximo = idsDoTitulo.Max();
+            var idDoTituloMínimo = idsDoTitulo.DefaultIfEmpty(0).Min();
+            var idDoTituloMáximo = idsDoTitulo.DefaultIfEmpty(0).Max();
             // Stored receivables are fetched by origin-id range for this business unit. The
             // dictionary needs unique origin ids.
             var contasAReceberAtuais = repositorio.ContasAReceber
