@@ -45,10 +45,11 @@ namespace Domain.Packing
             set
             {
                 // Assigning the same date raises no notification. AnoAgricola is notified too
-                // because it depends on this date, although the cached value is kept once loaded.
+                // because it depends on this date, and the cached value is cleared to be reloaded.
                 if (dataDeLancamento != value)
                 {
                     dataDeLancamento = value;
+                    anoAgricola = null;
                     OnPropertyChanged(nameof(AnoAgricola));
                     OnPropertyChanged(nameof(DataDeLancamento));
                 }
@@ -214,7 +215,7 @@ namespace Domain.Packing
                     try
                     {
                         // Looked up by DataDeLancamento, so the date must be set before the first
-                        // access; later date changes keep the year already cached.
+                        // access; a later date change clears the cached year.
                         anoAgricola = repositorio.AnosAgricolas.ConsultaAno(DataDeLancamento);
                         anoAgricola.Repositorio = repositorio;
                     }
@@ -246,8 +247,8 @@ namespace Domain.Packing
         public MovimentoDeEstoqueBO GeraMovimentoDeEstoque()
         {
             // Checked before any value is computed, so an entry is never stocked at zero cost; a
-            // null estimated cost still passes and gives a null product below.
-            if (ItemDeEstoque.CustoUnitarioEstimado == 0) throw new Exception("Valor unitário para o item de estoque não pode ser 0!");
+            // null estimated cost counts as zero.
+            if (ItemDeEstoque.CustoUnitarioEstimado.GetValueOrDefault() == 0) throw new Exception("Valor unitário para o item de estoque não pode ser 0!");
             var pesoLiq = this.PesoLiquidoTotal;
             var custoUnitarioEstimado = ItemDeEstoque.CustoUnitarioEstimado;
             // A null PesoLiquidoTotal makes the product null and .Value throws. Example: 1250 kg
