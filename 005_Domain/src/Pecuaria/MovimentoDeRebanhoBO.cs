@@ -223,9 +223,8 @@ namespace Domain.Pecuaria
 
         /// <summary>
         /// Copies a movement DTO onto this object. Items are matched to the existing ones by
-        /// Item.Id, so objects whose id is still present are reused and keep their state. Duplicate
-        /// existing Item.Id values make ToDictionary throw, which includes several unsaved items
-        /// that all have id 0.
+        /// Item.Id, so objects whose id is still present are reused and keep their state. Unsaved
+        /// items, which all have id 0, are never reused.
         /// </summary>
         public void Atualiza(DTO.MovimentoDeRebanhoDTO movimentoDTO)
         {
@@ -242,7 +241,7 @@ namespace Domain.Pecuaria
             PrecoUnitario = movimentoDTO.PrecoUnitario;
             UnidadeDoPreco = movimentoDTO.UnidadeDoPreco;
             TimeStamp = movimentoDTO.TimeStamp;
-            Dictionary<int, Item> itensDoBanco = Itens.ToDictionary(i => i.Id);
+            Dictionary<int, Item> itensDoBanco = Itens.Where(i => i.Id != 0).ToDictionary(i => i.Id);
             // The list is rebuilt in DTO order, so items absent from the DTO are dropped from this
             // object.
             Itens.Clear();
