@@ -404,7 +404,8 @@ namespace Domain.PlanejamentoAgricola
                 {
                     // Removes the field code and dashes from the name so the code is not shown
                     // twice. Example: code "T1", name "T1 - Norte" gives "T1 NORTE".
-                    nomeTalhao = nomeTalhao.Replace(codigoTalhao, string.Empty);
+                    if (!string.IsNullOrEmpty(codigoTalhao))
+                        nomeTalhao = nomeTalhao.Replace(codigoTalhao, string.Empty);
                     nomeTalhao = nomeTalhao.Replace("-", string.Empty);
                     nomeTalhao = nomeTalhao.Trim();
                 }
@@ -567,9 +568,9 @@ namespace Domain.PlanejamentoAgricola
             this.DataDePlantioInicial = lavouraDTO.DataDePlantioInicial;
             this.DataMedia = lavouraDTO.DataMedia;
             this.Germinacao = lavouraDTO.Germinacao;
-            // Writes the field directly, so no change is recorded for the year and the cached
-            // AnoAgricola is kept, even when the id changes.
-            this.idAnoAgricola = lavouraDTO.IdAnoAgricola;
+            // Goes through the setter, so a change of year is recorded and the cached
+            // AnoAgricola is cleared when the id changes.
+            this.IdAnoAgricola = lavouraDTO.IdAnoAgricola;
             this.IdCultura = lavouraDTO.IdCultura;
             this.IdEmpresa = lavouraDTO.IdEmpresa;
             this.IdFazenda = lavouraDTO.IdFazenda;
