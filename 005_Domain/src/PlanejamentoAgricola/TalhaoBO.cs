@@ -65,6 +65,7 @@ namespace Domain.PlanejamentoAgricola
                 if (idFazenda == value)
                     return;
                 idFazenda = value;
+                fazenda = null;
                 this.AdicionaPropriedadeModificada(Propriedades.Fazenda);
                 this.AdicionaPropriedadeModificada(Propriedades.IdFazenda);
             }
@@ -130,8 +131,8 @@ namespace Domain.PlanejamentoAgricola
         }
 
         /// <summary>
-        /// Loaded once and cached. IdFazenda does not clear this cache, so after an id change the
-        /// old farm is still returned.
+        /// Loaded once and cached. Setting IdFazenda to a new value clears this cache, so the
+        /// farm for the new id is loaded on the next read.
         /// </summary>
         public FazendaBO Fazenda
         {
