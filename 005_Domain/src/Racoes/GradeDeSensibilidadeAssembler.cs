@@ -76,7 +76,7 @@ namespace Domain.Racoes
                 foreach (var seguinte in categorias)
                 {
                     // A pair with no match in the earlier grid, such as one with a new category,
-                    // defaults to not requiring cleaning. This differs from the first version,
+                    // defaults to requiring cleaning. This matches the first version,
                     // which defaults to requiring it.
                     var sensibilidadeAtual = parSensibilidadeEValor.ContainsKey(new Tuple<string, string>(anterior.Nome, seguinte.Nome)) ? parSensibilidadeEValor[new Tuple<string, string>(anterior.Nome, seguinte.Nome)] : null;
                     var sensibilidade = new GradeDeSensibilidadeDTO.SensibilidadeDTO
@@ -91,7 +91,7 @@ namespace Domain.Racoes
                             Id = seguinte.Id,
                             Nome = seguinte.Nome,
                         },
-                        IsExigeLimpezaDeLinha = sensibilidadeAtual?.IsExigeLimpezaDeLinha ?? false,
+                        IsExigeLimpezaDeLinha = sensibilidadeAtual?.IsExigeLimpezaDeLinha ?? true,
                     };
                     grade.Sensibilidades.Add(sensibilidade);
                 }
