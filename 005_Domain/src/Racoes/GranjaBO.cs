@@ -27,6 +27,8 @@ namespace Domain.Racoes
             get => id;
             set { if (id == value) return;
                 id = value;
+                centrosDeCustos = null;
+                centroDeCustoPrincipal = null;
                 // Changing the id marks the cost-centre properties as changed too, because both
                 // are loaded by farm id.
                 lh(jl.CentrosDeCustos);
@@ -115,8 +117,7 @@ namespace Domain.Racoes
             get
             {
                 if (centrosDeCustos != null) return centrosDeCustos;
-                // The list is cached once loaded and is never cleared here, not even when Id
-                // changes.
+                // The list is cached once loaded and is cleared only when Id changes.
                 if (repositorio == null) throw new Exception("Falha ao acessar o repósitorio de centros de custos!");
                 centrosDeCustos = repositorio.Granjas.ListaCentrosDeCustos(Id);
                 repositorio.Associa(centrosDeCustos);
