@@ -99,6 +99,7 @@ namespace Domain.Racoes
         {
             Etapas.Add(etapa);
             etapa.Repositorio = repositorio;
+            etapa.IdWorkflow = Id;
 
             PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(etapa.WorkflowChanged);
         }
