@@ -349,6 +349,7 @@ namespace Domain.Servicos
             // through ContratoChanged.
             this.Itens.Add(item);
             item.Repositorio = this.repositorio;
+            item.IdContrato = this.Id;
 
             // Subscreve o item ao evento de 'OnPropertyChanged' do contrato para que possa ser notificado do Id do contrato
             // e do repositório no momento da inserção
@@ -619,7 +620,7 @@ namespace Domain.Servicos
                 // that list through the setter afterwards drops what was added here.
                 foreach (var parcela in parcelas)
                 {
-                    this.Parcelas.Add(parcela);
+                    this.AdicionaParcela(parcela);
                 }
             }
 
@@ -629,6 +630,8 @@ namespace Domain.Servicos
             /// <param name="parcela">Parcela a ser adicionada ao contrato</param>
             public void AdicionaParcela(Parcela parcela)
             {
+                if (this.Parcelas == null)
+                    this.Parcelas = new List<Parcela>();
                 this.Parcelas.Add(parcela);
             }
 
