@@ -252,8 +252,8 @@ namespace Domain.Servicos
         {
             try
             {
-                // Any failure, including this already-invoiced check, is swallowed by the empty
-                // catch, so this overload never throws and the other overloads do.
+                // Any failure, including this already-invoiced check, reaches the caller, as in
+                // the other overloads.
                 if (Fatura != null) throw new Exception("Nota de débito já faturada!");
 
                 var contaContabil = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_DESPESAS_A_REEMBOLSAR");
@@ -300,7 +300,7 @@ namespace Domain.Servicos
                 item.Valor = valorDespesasAReembolsar;
             }
             catch
-            { }
+            { throw; }
         }
         public void LancaDespesaAReembolsar(entity.ContaAPagar contaAPagar)
         {
@@ -394,9 +394,9 @@ namespace Domain.Servicos
             TimeStamp = notaDTO.TimeStamp;
             ValorDoDesconto = notaDTO.ValorDoDesconto;
 
-            // Duplicate item ids in the current list make ToDictionary throw; several new items
-            // with Id 0 already present would do so.
-            var itensAntigosPorId = Itens.ToDictionary(i => i.Id);
+            // Unsaved items (Id 0) are left out of the lookup, so several of them cannot clash
+            // as duplicate keys.
+            var itensAntigosPorId = Itens.Where(i => i.Id != 0).ToDictionary(i => i.Id);
             Itens.Clear();
 
             foreach (var itemDTO in notaDTO.Itens)
