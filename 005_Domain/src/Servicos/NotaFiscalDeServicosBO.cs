@@ -1028,8 +1028,8 @@ namespace Domain.Servicos
               || receita.ContaContabil.ExigeUnidadeDeNegocios
               ? receita.IdUnidadeDeNegocio : default,
             TipoDeVinculo =
-              receita.ContaContabil.ExigeCentroDeCustos
-              && receita.ContaContabil.ExigeUnidadeDeNegocios
+              !(receita.ContaContabil.ExigeCentroDeCustos
+              || receita.ContaContabil.ExigeUnidadeDeNegocios)
               || receita.IdContrato is null ? null : "Contrato de serviços",
             IdVinculo =
               receita.ContaContabil.ExigeCentroDeCustos
