@@ -371,7 +371,7 @@ namespace Domain.Servicos
             // Only items whose Origem is exactly "Ordem de serviço" count. Null material or
             // service values are treated as 0.
             var faturaveisDeOrdemDeServico = faturaveis
-                .Join(parametros.Faturaveis, f => f.Id, f1 => f1.Id, (f, f1) => new { f, f1 })
+                .Join(parametros.Faturaveis.Select(p => p.Id).Distinct(), f => f.Id, f1 => f1, (f, f1) => new { f, f1 })
                 .Where(a => a.f.Origem == "Ordem de serviço")
                 .Select(a => new { ValorPecas = a.f.ValorMateriais.GetValueOrDefault(), ValorServicos = a.f.ValorServicos.GetValueOrDefault(), ValorAjuste = a.f.ValorAjuste });
 
@@ -414,11 +414,11 @@ namespace Domain.Servicos
             decimal notaResto = notaSoma + notaValorServicosDescontos - notaValorDosReembolsos;
             // Rounding each share to 2 places can leave the parts a cent or so off the total of
             // parts plus services plus adjustments. The difference goes to the last reimbursement
-            // so the sum matches exactly. There is at least one entry here, because the list is
-            // only empty when both parts and services are zero or less, and then the method
-            // returned early. Example: parts 100, services 200, adjustment -10. The shares are 1/3
+            // so the sum matches exactly. The list is empty when both parts and services are zero
+            // or less, and then it is returned as is. Example: parts 100, services 200, adjustment -10. The shares are 1/3
             // and 2/3, giving 100 - 3.33 = 96.67 and 200 - 6.67 = 193.33. These sum to 290.00, so
             // the remainder is 0.
+            if (!reembolsos.Any()) return reembolsos;
             reembolsos.Last().ValorDoReembolso += notaResto;
 
             foreach (var reembolso in reembolsos)
@@ -441,7 +441,7 @@ namespace Domain.Servicos
 
             var receita = new NotaFiscalDeServicosDTO.Receita
             {
-                IdContaContabil = faturavel.IdContaDeReceita,
+                IdContaContabil = contaContabil.Id,
                 NomeDaContaContabil = string.Format("{0} - {1}", contaContabil.CodigoReduzido, contaContabil.Nome),
                 IdUnidadeDeNegocio = unidadeDeNegocio == null ? (int?)null : unidadeDeNegocio.Id,
                 NomeDaUnidadeDeNegocio = unidadeDeNegocio == null ? null : string.Format("{0} - {1}", unidadeDeNegocio.Id, unidadeDeNegocio.Nome),
