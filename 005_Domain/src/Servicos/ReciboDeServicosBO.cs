@@ -247,9 +247,8 @@ namespace Domain.Servicos
             this.Observacoes = reciboDTO.Observacoes;
             this.TimeStamp = reciboDTO.TimeStamp;
             this.ValorDoDesconto = reciboDTO.ValorDoDesconto;
-            // ToDictionary throws if two current items share an Id, for example several unsaved
-            // items with Id 0.
-            Dictionary<int, ReciboDeServicosBO.Item> dictionary = Enumerable.ToDictionary<ReciboDeServicosBO.Item, int>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens, (Func<ReciboDeServicosBO.Item, int>)(i => i.Id));
+            // Unsaved items with Id 0 are left out, so they are always rebuilt from the DTO.
+            Dictionary<int, ReciboDeServicosBO.Item> dictionary = Enumerable.ToDictionary<ReciboDeServicosBO.Item, int>(Enumerable.Where<ReciboDeServicosBO.Item>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens, (Func<ReciboDeServicosBO.Item, bool>)(i => i.Id != 0)), (Func<ReciboDeServicosBO.Item, int>)(i => i.Id));
             // A snapshot copy is needed because RemoveItem changes Itens during the loop.
             this.RemoveItens((IEnumerable<ReciboDeServicosBO.Item>)Enumerable.ToList<ReciboDeServicosBO.Item>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens));
             foreach (ReciboDeServicosDTO.Item dto in reciboDTO.Itens)
@@ -361,6 +360,7 @@ namespace Domain.Servicos
                     throw new Exception("Conta contábil para débito do desconto não encontrada!");
                 
                 Decimal num = new Decimal();
+                LancamentoContabilBO.Partida ultimaPartida = null;
                 
                 foreach (ReciboDeServicosBO.Item item in this.Itens)
                 {
@@ -373,18 +373,17 @@ namespace Domain.Servicos
                     p.ValorDebito = new decimal?(Math.Round(item.Valor / this.ValorTotalBruto * this.ValorDoDesconto, 2));
                     contabilBo.AdicionaPartida(p);
                     num += p.ValorDebito.Value;
+                    ultimaPartida = p;
                 }
                 
-                // A rounding remainder is added to the last item's Valor itself. This permanently
-                // alters the item, raises its change notification, and runs again on each call.
+                // A rounding remainder is added to the last discount debit.
                 if (num != this.ValorDoDesconto)
                 {
                     Decimal num1 = this.ValorDoDesconto - num;
-                    Enumerable.Last<ReciboDeServicosBO.Item>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens).Valor += num1;
+                    ultimaPartida.ValorDebito += num1;
                 }
             }
-            // Credits use item values after any remainder adjustment, so the credit side reflects
-            // it.
+            // Credits use the item values as they are.
             foreach (ReciboDeServicosBO.Item item in this.Itens)
             {
                 LancamentoContabilBO.Partida p = new LancamentoContabilBO.Partida()
