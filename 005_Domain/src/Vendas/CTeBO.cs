@@ -204,9 +204,9 @@ namespace Domain.Vendas
                 this.idInscricaoEstadual = value;
                 // Observers are told InscricaoEstadual changed, and the cached instance is cleared
                 // so that the next read loads the new id.
+                this.inscricaoEstadual = null;
                 this.OnPropertyChanged("InscricaoEstadual");
                 this.OnPropertyChanged("IdInscricaoEstadual");
-                this.inscricaoEstadual = null;
             }
         }
 
@@ -1324,8 +1324,9 @@ namespace Domain.Vendas
                 if (quantidadeBO == null)
                     quantidadeBO = new QuantidadeDeCargaBO();
 
-                // Id is not copied onto the quantity BO, so a newly created instance keeps its
-                // default Id.
+                // Id is copied onto the quantity BO, so a newly created instance carries the
+                // DTO's Id.
+                quantidadeBO.Id = quantidade.Id;
                 quantidadeBO.IdCTe = quantidade.IdCTe;
                 quantidadeBO.CodigoDaUnidadeDeMedida = quantidade.CodigoDaUnidadeDeMedida;
                 quantidadeBO.Quantidade = quantidade.Quantidade;
@@ -1353,6 +1354,7 @@ namespace Domain.Vendas
                 if (componenteBO == null)
                     componenteBO = new ComponenteDeValorBO();
 
+                componenteBO.Id = quantidade.Id;
                 componenteBO.IdCTe = quantidade.IdCTe;
                 componenteBO.Nome = quantidade.Nome;
                 componenteBO.Valor = quantidade.Valor;
