@@ -219,10 +219,10 @@ namespace Domain.Vendas
             TimeStamp = confirmacaoDTO.TimeStamp;
 
             // Existing children are indexed by Id before being detached, so a DTO whose Id matches
-            // an entry keeps the same instance instead of getting a new one. ToDictionary throws
-            // if two current items share an Id, which happens when two unsaved items both still
-            // have Id 0.
-            var itensporid = this.Itens.ToDictionary(i => i.Id);
+            // an entry keeps the same instance instead of getting a new one. Only items with a
+            // positive Id are indexed, so unsaved items that still have Id 0 are left out of the
+            // index.
+            var itensporid = this.Itens.Where(i => i.Id > 0).ToDictionary(i => i.Id);
             // Every item is unsubscribed and removed first; only items named again in the DTO are
             // added back. An item missing from the DTO therefore leaves the list and no longer
             // receives this confirmation's property changes.
@@ -301,7 +301,7 @@ namespace Domain.Vendas
 
             // Volumes are refreshed after items, using the same match-by-Id, remove-all, re-add
             // sequence. A volume not listed in the DTO is discarded and unsubscribed.
-            var volumesporid = this.Volumes.ToDictionary(v => v.Id);
+            var volumesporid = this.Volumes.Where(v => v.Id > 0).ToDictionary(v => v.Id);
             this.RemoveVolumes();
             foreach (var volumeDTO in confirmacaoDTO.Volumes)
             {
