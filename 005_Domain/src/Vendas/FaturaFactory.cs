@@ -204,7 +204,7 @@ namespace Domain.Vendas
                                UnidadeDeMedida = unidadeDeMedida.Abreviatura,
                                ValorBruto = valor,
                                ValorLiquido = valor,
-                               ValorDaBaseDeCalculoBrirenixRetencoes = primeiraNota.Itens.First().IsIsentoDeRetencoes ? 0 : valor,
+                               ValorDaBaseDeCalculoBrirenixRetencoes = nota.Itens.First().IsIsentoDeRetencoes ? 0 : valor,
                                IdContrato = contrato.Id,
                            };
                 fatura.Itens.Add(item);
