@@ -19,7 +19,7 @@ namespace Domain.Vendas
         /// other setters, it returns early on an equal value, so neither notification nor cache
         /// reset happens then.
         /// </summary>
-        public int IdCliente { get { return idCliente; } set { FaturavelBO thisObject = this; if(idCliente == value) return; idCliente = value; thisObject.NotificaPropriedadeAlterada("Cliente"); thisObject.NotificaPropriedadeAlterada("IdCliente"); cliente = null; } }
+        public int IdCliente { get { return idCliente; } set { FaturavelBO thisObject = this; if(idCliente == value) return; idCliente = value; cliente = null; thisObject.NotificaPropriedadeAlterada("Cliente"); thisObject.NotificaPropriedadeAlterada("IdCliente"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string origem;
@@ -34,7 +34,7 @@ namespace Domain.Vendas
         /// <summary>
         /// Clears the cached service order so the next read loads the one for the new id.
         /// </summary>
-        public int IdOrigem { get { return idOrigem; } set { FaturavelBO thisObject = this; if(idOrigem == value) return; idOrigem = value; thisObject.NotificaPropriedadeAlterada("OrdemDeServico"); thisObject.NotificaPropriedadeAlterada("IdOrigem"); ordemDeServico = null; } }
+        public int IdOrigem { get { return idOrigem; } set { FaturavelBO thisObject = this; if(idOrigem == value) return; idOrigem = value; ordemDeServico = null; thisObject.NotificaPropriedadeAlterada("OrdemDeServico"); thisObject.NotificaPropriedadeAlterada("IdOrigem"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string descricao;
@@ -84,7 +84,7 @@ namespace Domain.Vendas
         /// <summary>
         /// Clears the cached payer so the next read loads the record for the new id.
         /// </summary>
-        public int IdSacado { get { return idSacado; } set { FaturavelBO thisObject = this; if (idSacado == value) return; idSacado = value; thisObject.NotificaPropriedadeAlterada("Sacado"); thisObject.NotificaPropriedadeAlterada("IdSacado"); sacado = null; } }
+        public int IdSacado { get { return idSacado; } set { FaturavelBO thisObject = this; if (idSacado == value) return; idSacado = value; sacado = null; thisObject.NotificaPropriedadeAlterada("Sacado"); thisObject.NotificaPropriedadeAlterada("IdSacado"); } }
 
         private int? idContrato;
 
@@ -92,7 +92,7 @@ namespace Domain.Vendas
         /// Comparing through Nullable.Equals treats null-to-null as no change. Clearing the cache
         /// makes Contrato reload.
         /// </summary>
-        public int? IdContrato { get { return idContrato; } set { FaturavelBO thisObject = this; if (Nullable.Equals(idContrato, value)) return; idContrato = value; thisObject.NotificaPropriedadeAlterada("Contrato"); thisObject.NotificaPropriedadeAlterada("IdContrato"); contrato = null; } }
+        public int? IdContrato { get { return idContrato; } set { FaturavelBO thisObject = this; if (Nullable.Equals(idContrato, value)) return; idContrato = value; contrato = null; thisObject.NotificaPropriedadeAlterada("Contrato"); thisObject.NotificaPropriedadeAlterada("IdContrato"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int idServico;
@@ -104,14 +104,14 @@ namespace Domain.Vendas
         /// <summary>
         /// Clears the cached business unit so the next read loads the one for the new id.
         /// </summary>
-        public int IdUnidadeDeNegocio { get { return idUnidadeDeNegocio; } set { FaturavelBO thisObject = this; if(idUnidadeDeNegocio == value) return; idUnidadeDeNegocio = value; thisObject.NotificaPropriedadeAlterada("UnidadeDeNegocio"); thisObject.NotificaPropriedadeAlterada("IdUnidadeDeNegocio"); unidadeDeNegocio = null; } }
+        public int IdUnidadeDeNegocio { get { return idUnidadeDeNegocio; } set { FaturavelBO thisObject = this; if(idUnidadeDeNegocio == value) return; idUnidadeDeNegocio = value; unidadeDeNegocio = null; thisObject.NotificaPropriedadeAlterada("UnidadeDeNegocio"); thisObject.NotificaPropriedadeAlterada("IdUnidadeDeNegocio"); } }
 
         private int idContaDeReceita;
 
         /// <summary>
         /// Clears the cached revenue account so the next read loads the one for the new id.
         /// </summary>
-        public int IdContaDeReceita { get { return idContaDeReceita; } set { FaturavelBO thisObject = this; if(idContaDeReceita == value) return; idContaDeReceita = value; thisObject.NotificaPropriedadeAlterada("ContaDeReceita"); thisObject.NotificaPropriedadeAlterada("IdContaDeReceita"); contaDeReceita = null; } }
+        public int IdContaDeReceita { get { return idContaDeReceita; } set { FaturavelBO thisObject = this; if(idContaDeReceita == value) return; idContaDeReceita = value; contaDeReceita = null; thisObject.NotificaPropriedadeAlterada("ContaDeReceita"); thisObject.NotificaPropriedadeAlterada("IdContaDeReceita"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string situacao;
