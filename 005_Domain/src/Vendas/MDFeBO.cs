@@ -24,15 +24,15 @@ namespace Domain.Vendas
                                                     // registration is kept.
                                                     set { if (idInscricaoEstadual == value) return;
                                                           idInscricaoEstadual = value;
+                                                          // The cached registration is cleared so the next
+                                                          // read of InscricaoEstadual loads the record for the
+                                                          // new id.
+                                                          inscricaoEstadual = null;
                                                           // Listeners are told that both the registration and
                                                           // its id changed, because InscricaoEstadual is
                                                           // derived from the id.
                                                           Notifica(x => x.InscricaoEstadual);
-                                                          Notifica(x => x.IdInscricaoEstadual);
-                                                          // The cached registration is cleared so the next
-                                                          // read of InscricaoEstadual loads the record for the
-                                                          // new id.
-                                                          inscricaoEstadual = null; } }
+                                                          Notifica(x => x.IdInscricaoEstadual); } }
         public string Ambiente                    { get; set; }
         public string SituacaoMDFe                { get; set; }
         public string NumeroReciboSefaz           { get; set; }
