@@ -171,9 +171,9 @@ namespace Domain.Vendas
                     duplicataBO.IdPrevisao = duplicataDTO.IdPrevisao;
                     duplicataBO.IdNota = duplicataDTO.IdNota;
                     // The business unit comes from the parent unit of the first item's credit
-                    // coding. It is null when no item has a credit coding with a unit. This runs
-                    // after the items are rebuilt, so it uses the new items.
-                    duplicataBO.IdUnidadeDeNegocio = Itens.Any(i => i.CodificacaoDoCredito?.IdUnidadeDeNegocio != null) ? Itens.First().CodificacaoDoCredito.UnidadeDeNegocio.IdUnidadeMae : (int?)null;
+                    // coding. It is null when the first item has no credit coding with a unit. This
+                    // runs after the items are rebuilt, so it uses the new items.
+                    duplicataBO.IdUnidadeDeNegocio = Itens.Any() && Itens.First().CodificacaoDoCredito?.IdUnidadeDeNegocio != null ? Itens.First().CodificacaoDoCredito.UnidadeDeNegocio.IdUnidadeMae : (int?)null;
                     duplicataBO.NumeroParcela = duplicataDTO.NumeroParcela;
                     duplicataBO.ValorPrincipal = duplicataDTO.Valor;
                     this.AdicionaDuplicata(duplicataBO);
