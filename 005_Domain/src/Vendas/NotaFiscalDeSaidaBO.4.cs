@@ -43,7 +43,7 @@ namespace Domain.Vendas
             // each item's validation.
             string vertical = repositorio.ParametrosDeSistema.ValorDeParametro("VERTICAL");
 
-            if ((InscricaoEstadual != null && !InscricaoEstadual.IsNumeracaoAutomatica && string.IsNullOrEmpty(NumeroNotaFiscal)) || Convert.ToInt64(NumeroNotaFiscal) == 0)
+            if ((InscricaoEstadual == null || !InscricaoEstadual.IsNumeracaoAutomatica) && (string.IsNullOrEmpty(NumeroNotaFiscal) || Convert.ToInt64(NumeroNotaFiscal) == 0))
                 sb.AppendLine("Número de nota inválido!");
 
             if (SerieNotaFiscal == null || SerieNotaFiscal.Trim().Length == 0)
