@@ -116,10 +116,10 @@ namespace Domain.Vendas
                         // ICMS ST
                         if (item.ValorIcmsSt != decimal.Zero)
                         {
-                            // This branch is entered on a non-zero ValorIcmsSt but posts the
-                            // "ICMS" tax with ValorIcms.
-                            contabilidade.AdicionaPartida(geraDebitoDeImposto(impostos, "ICMS", item.ValorIcms, item.CodificacaoDoCredito.IdUnidadeDeNegocio.Value));
-                            contabilidade.AdicionaPartida(geraProvisaoDeImposto(impostos, "ICMS", item.ValorIcms));
+                            // This branch is entered on a non-zero ValorIcmsSt and posts the
+                            // "ICMS ST" tax with ValorIcmsSt.
+                            contabilidade.AdicionaPartida(geraDebitoDeImposto(impostos, "ICMS ST", item.ValorIcmsSt, item.CodificacaoDoCredito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraProvisaoDeImposto(impostos, "ICMS ST", item.ValorIcmsSt));
                         }
                         // IPI
                         if (item.ValorIpi != decimal.Zero)
@@ -335,9 +335,9 @@ namespace Domain.Vendas
                         // ICMS ST
                         if (item.ValorIcmsSt != decimal.Zero)
                         {
-                            // This branch is entered on a non-zero ValorIcmsSt but posts ValorIcms
-                            // under "ICMS".
-                            contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "ICMS", item.ValorIcms, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            // This branch is entered on a non-zero ValorIcmsSt and posts
+                            // ValorIcmsSt under "ICMS ST".
+                            contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "ICMS ST", item.ValorIcmsSt, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
                         }
                         // IPI
                         if (item.ValorIpi != decimal.Zero)
