@@ -456,7 +456,7 @@ namespace Domain.Vendas
                     // shipped (10000 of it from this note) and PesoEmKg now 12000, the result is
                     // 32000.
                     decimal pesoAExpedir =
-                        pesoExpedido - pesoDestaNotaNoContrato
+                        pesoExpedido - (pesoDestaNotaNoContrato >= quantidadeMinima ? pesoDestaNotaNoContrato : decimal.Zero)
                         + (PesoEmKg >= quantidadeMinima ? PesoEmKg : decimal.Zero);
 
                     // Going over the negotiated volume is reported only when the user's profile
