@@ -189,9 +189,10 @@ namespace Domain.dto
                 // Math.Round's default banker's rounding. Example: value 1000 over quantity 3
                 // gives 333.3333.
                 detalhe.CustoMedio = detalhe.ValorSaldo / detalhe.QuantidadeSaldo;
-                // .Value throws if the division above produced null, which happens when the
-                // quantity balance is null or, in principle, the value balance is null.
-                detalhe.CustoMedio = Math.Round(detalhe.CustoMedio.Value, 4);
+                // The division above produces null when the quantity balance is null or, in
+                // principle, the value balance is null; the average cost then stays null.
+                if (detalhe.CustoMedio != null)
+                    detalhe.CustoMedio = Math.Round(detalhe.CustoMedio.Value, 4);
             }
             // An average cost outside plus or minus 999999999999 is replaced by 0. A tiny leftover
             // quantity with a large value can produce such figures, for example value 5 over
