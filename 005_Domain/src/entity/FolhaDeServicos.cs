@@ -444,6 +444,7 @@ namespace Domain.entity
             response.CaptionDoContrato = this.CaptionDoContrato;
             response.NomeDaUnidade = this.NomeDaUnidade;
             response.DescricaoParaNF = this.DescricaoParaNF;
+            response.DataDeVencimento = this.DataDeVencimento;
             // The copy gets a new list, so listeners attached to the original list are not carried
             // over.
             response.Itens = new BindingList<ItemDeFolhaDeServicos>();
