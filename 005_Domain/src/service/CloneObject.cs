@@ -16,7 +16,7 @@ namespace Domain.service {
         /// <summary>
         /// Pairs properties by position, so source and target must expose the same properties in
         /// the same order, which holds when both are T. Values that do not implement ICloneable,
-        /// including reference types, are copied by reference.
+        /// including reference types other than lists and dictionaries, are copied by reference.
         /// </summary>
         public static void Clone(T source, ref T target) {
 
@@ -37,9 +37,9 @@ namespace Domain.service {
                     if (tProperties[i].CanWrite) tProperties[i].SetValue(target, property.GetValue(source, null), null);
                 }
 
-                // Strings are IEnumerable too and land here. Lists and dictionaries were already
-                // copied by reference above, so this step clones their elements in place inside
-                // the shared collection.
+                // Strings are IEnumerable too and land here. Lists and dictionaries copied by
+                // reference above are given a new instance of the same type here, and their
+                // elements are cloned into the target's own collection.
                 Type IEnumVar = property.PropertyType.GetInterface("IEnumerable", true);
                 if (IEnumVar != null) {
 
@@ -50,34 +50,47 @@ namespace Domain.service {
 
                     if (IsIList != null) {
                         IList list = (IList) tProperties[i].GetValue(target, null);
-                        if (objCollection != null) {
+                        if (list != null && ReferenceEquals(list, objCollection) && tProperties[i].CanWrite
+                            && !list.IsFixedSize && list.GetType().GetConstructor(Type.EmptyTypes) != null) {
+                            list = (IList) Activator.CreateInstance(list.GetType());
+                            tProperties[i].SetValue(target, list, null);
+                        }
+                        if (objCollection != null && list != null && !ReferenceEquals(list, objCollection)) {
                             foreach (object obj in objCollection) {
-                                varType = obj.GetType().GetInterface("ICloneable", true);
+                                varType = obj == null ? null : obj.GetType().GetInterface("ICloneable", true);
+                                object item = obj;
                                 if (varType != null) {
                                     ICloneable cloneableObj = (ICloneable) obj;
-                                    // Writes back into the collection just assigned, which is the
-                                    // source's own instance, so the source's elements are replaced
-                                    // by their clones. Elements that are not cloneable keep their
-                                    // index.
-                                    list[j] = cloneableObj.Clone();
+                                    // Writes into the target's own collection, so the source's
+                                    // elements are left as they are. Elements that are not
+                                    // cloneable keep their index.
+                                    item = cloneableObj.Clone();
                                 }
 
+                                if (j < list.Count) { if (varType != null) list[j] = item; }
+                                else if (!list.IsFixedSize) list.Add(item);
                                 j++;
                             }
                         }
                     }
                     else if (IsIDictionary != null) {
                         IDictionary idic = (IDictionary) tProperties[i].GetValue(target, null);
+                        if (idic != null && ReferenceEquals(idic, objCollection) && tProperties[i].CanWrite
+                            && idic.GetType().GetConstructor(Type.EmptyTypes) != null) {
+                            idic = (IDictionary) Activator.CreateInstance(idic.GetType());
+                            tProperties[i].SetValue(target, idic, null);
+                        }
                         j = 0;
-                        if (objCollection != null) {
-                            // Assigning through the indexer while enumerating the same dictionary
-                            // can throw, because target and source share one instance.
+                        if (objCollection != null && idic != null && !ReferenceEquals(idic, objCollection)) {
+                            // The target's dictionary is a separate instance from the one being
+                            // enumerated, so assigning through its indexer leaves the source as is.
                             foreach (DictionaryEntry de in objCollection) {
-                                varType = de.Value.GetType().GetInterface("ICloneable", true);
+                                varType = de.Value == null ? null : de.Value.GetType().GetInterface("ICloneable", true);
                                 if (varType != null) {
                                     ICloneable cloneableObj = (ICloneable) de.Value;
                                     idic[de.Key] = cloneableObj.Clone();
                                 }
+                                else if (!idic.Contains(de.Key)) idic[de.Key] = de.Value;
 
                                 j++;
                             }
