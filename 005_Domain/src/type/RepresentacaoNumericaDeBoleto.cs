@@ -14,13 +14,13 @@ namespace Domain.type
         public int CodigoDoBancoFavorecido { get { return string.IsNullOrEmpty( Representacao) ? 0 : Representacao.Substring(0, 3).ToInt(); } }
         public int CodigoDaMoeda { get { return string.IsNullOrEmpty( Representacao) ? 0 : Representacao.Substring(3, 1).ToInt(); } }
         public int DigitoVerificador { get { return string.IsNullOrEmpty(Representacao) ? 0 : Representacao.Substring(32, 1).ToInt(); } }
-        public int FatorDeVencimento { get { return string.IsNullOrEmpty(Representacao) ? 0 : Representacao.Substring(5, 4).ToInt(); } }
+        public int FatorDeVencimento { get { return string.IsNullOrEmpty(Representacao) ? 0 : Representacao.Substring(33, 4).ToInt(); } }
         public decimal Valor 
         { 
             get 
             {
                 if (string.IsNullOrEmpty(Representacao)) return decimal.Zero;
-                int valorEmCentavos = Representacao.Substring(9, 10).ToInt();
+                int valorEmCentavos = Representacao.Substring(37, 10).ToInt();
                 // The ten digits are read as cents and divided by 100, so "0000012345" gives
                 // 123.45.
                 return decimal.Round((decimal)valorEmCentavos / new decimal(100), 2);
