@@ -32,7 +32,7 @@ namespace VeldeVik
         protected override void OnBeforeUninstall(IDictionary savedState)
         {
             ServiceController serviceController = new ServiceController(serviceInstaller.ServiceName);
-            serviceController.Stop();
+            if (serviceController.Status != ServiceControllerStatus.Stopped) serviceController.Stop();
         }
         protected override void OnBeforeInstall(IDictionary savedState)
         {
@@ -43,7 +43,11 @@ namespace VeldeVik
 
             if (serviceService == null) return;
             // A running service is stopped before its registration is removed.
-            if (serviceService.Status == ServiceControllerStatus.Running) serviceService.Stop();
+            if (serviceService.Status == ServiceControllerStatus.Running)
+            {
+                serviceService.Stop();
+                serviceService.WaitForStatus(ServiceControllerStatus.Stopped);
+            }
             // A fresh installer with only the service name removes the earlier registration, so
             // the install that follows does not hit an existing service.
             ServiceInstaller uninstaller = new ServiceInstaller();
