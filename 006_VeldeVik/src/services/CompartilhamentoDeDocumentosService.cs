@@ -451,7 +451,7 @@ namespace VeldeVik.services
                 var r = new Repositorio();
                 var usuario = r.Usuarios.Consulta(idUsuario.ToInt());
                 if (usuario == null) throw new Exception("Usuário não encontrado!");
-                if (usuario.Senha != CryptografyProvider.asMD5(senha ?? string.Empty)) throw new Exception("Senha incorreta!");
+                if (usuario.Senha != CryptografyProvider.asMD5((senha ?? string.Empty).Trim().ToLower())) throw new Exception("Senha incorreta!");
                 if (!usuario.Ativo) throw new Exception("Usuário inativo!");
                 usuario.Repositorio = r;
                 if (!usuario.Perfil.IsPermitidaAprovacaoDeOrdemDeCompra) throw new Exception("Usuário sem permissão para aprovar!");
@@ -504,7 +504,7 @@ namespace VeldeVik.services
 
                 var usuario = r.Usuarios.Consulta(idUsuario.ToInt());
                 if (usuario == null) throw new Exception("Usuário não encontrado!");
-                if (usuario.Senha != CryptografyProvider.asMD5(senha ?? string.Empty)) throw new Exception("Senha incorreta!");
+                if (usuario.Senha != CryptografyProvider.asMD5((senha ?? string.Empty).Trim().ToLower())) throw new Exception("Senha incorreta!");
                 if (!usuario.Ativo) throw new Exception("Usuário inativo!");
                 usuario.Repositorio = r;
                 if (!usuario.Perfil.IsPermitidaAprovacaoDeRequisicaoDeCompra) throw new Exception("Usuário sem permissão para aprovar!");
