@@ -442,6 +442,7 @@ namespace VeldeVik.services
                 var balancete = dtoReader.ConsultaBalancete(filtro);
                 return new ApiResponseDTO() { IsSucesso = true, Dados = Newtonsoft.Json.JsonConvert.SerializeObject(balancete) };
             }
+            catch (Exception e) { return new ApiResponseDTO() { IsSucesso = false, Mensagem = e.Message }; }
             finally { WorkingUnit.FinalizeWork(); }
         }
         public ApiResponseDTO ConsultaIndicadoresDeBalanco(string sessionId, Stream inputStream)
