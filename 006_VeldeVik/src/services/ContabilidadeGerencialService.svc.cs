@@ -669,7 +669,7 @@ namespace VeldeVik.services {
                 var partidaContabil = new PartidaContabilManager().AlteraVinculo(idPartida, tipoDeVinculo, idVinculo);
                 // The label depends only on whether idVinculo was supplied. The audit record is
                 // tied to the partida's entry, not to the partida itself.
-                var operacao = idVinculo == null ? "VINCULAÇÃO" : "DESVINCULAÇÃO";
+                var operacao = idVinculo != null ? "VINCULAÇÃO" : "DESVINCULAÇÃO";
                 new TransacaoRealizadaService().Salva(sessionId, "LANÇAMENTOS CONTÁBEIS", operacao, partidaContabil.IdLancamento);
 
                 WorkingUnit.CommitTransaction();
