@@ -1564,6 +1564,7 @@ namespace VeldeVik.services {
 							: new ApropriacaoDoBudgetBO();
 						apropriacao.Repositorio = repositorio;
 						apropriacao.Atualiza(apropriacaoDTO);
+						if (apropriacao.Itens.Any()) apropriacoes[apropriacaoDTO.IdOrigem] = apropriacao;
 
 						// Salva apropriação
 						if (apropriacao.Itens.Any())
