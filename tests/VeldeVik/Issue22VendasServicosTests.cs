@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DataAccess.Cache;
+using DataAccess.Context;
+using DataAccess.Entity;
+using DataAccess.Repository;
+using Domain.ContabilidadeGerencial;
+using Domain.Vendas;
+using Tests.BusinessObjects;
+using Tests.DataAccess;
+using Xunit;
+
+namespace Tests.VeldeVik
+{
+    /// <summary>
+    /// Issue 22: mends of the sales notes and the management-accounting services, run on the path
+    /// the service takes.
+    /// </summary>
+    [Collection("MariaDB")]
+    public class Issue22VendasServicosTests
+    {
+        [Fact]
+        public void ASaleWithIcmsStPostsTheStAmountUnderIcmsSt()
+        {
+            var ids = Ambiente.NoBanco(db =>
+            {
+                var empresa = new EmpresaEntity { Nome = "EMPRESA ICMS ST", Natureza = "JURIDICA", Ativa = true };
+                var contas = Enumerable.Range(0, 6).Select(i => new ContaContabilEntity { CodigoReduzido = 22601 + i, Classificacao = "9.22.6" + i, Nome = "CONTA ICMS ST " + i, Natureza = "D", Grau = 3, Ativa = true }).ToArray();
+                var unidade = new UnidadeDeNegocioEntity { Nome = "UNIDADE ICMS ST" };
+                var natureza = new NaturezaDeOperacaoEntity { Descricao = "VENDA" };
+                var ano = new AnoAgricolaEntity { AnoInicial = 2026, AnoFinal = 2027, AnoFormatado = "2026/2027", Ativo = true, DataInicial = new DateTime(2026, 1, 1), DataFinal = new DateTime(2027, 12, 31) };
+                db.GetTable<EmpresaEntity>().InsertOnSubmit(empresa);
+                db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(contas);
+                db.GetTable<UnidadeDeNegocioEntity>().InsertOnSubmit(unidade);
+                db.GetTable<NaturezaDeOperacaoEntity>().InsertOnSubmit(natureza);
+                db.GetTable<AnoAgricolaEntity>().InsertOnSubmit(ano);
+                if (!db.GetTable<ParametroDeSistemaEntity>().Any(p => p.Nome == "DATA_FECHAMENTO_CONTABIL"))
+                    db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "31/12/2025" });
+                db.SubmitChanges();
+                var cliente = new ClienteFornecedorEntity { Nome = "CLIENTE ICMS ST", Juridica = true, IsCliente = true, Ativo = true, IdContaCliente = contas[0].Id };
+                db.GetTable<ClienteFornecedorEntity>().InsertOnSubmit(cliente);
+                db.GetTable<global::Domain.entity.Imposto>().InsertAllOnSubmit(new[]
+                {
+                    new global::Domain.entity.Imposto { Nome = "ICMS", Ativo = true, IdEmpresa = empresa.Id, IdContaContabilDebito = contas[2].Id, IdContaContabilCredito = contas[3].Id },
+                    new global::Domain.entity.Imposto { Nome = "ICMS ST", Ativo = true, IdEmpresa = empresa.Id, IdContaContabilDebito = contas[4].Id, IdContaContabilCredito = contas[5].Id }
+                });
+                db.SubmitChanges();
+                return new { Empresa = empresa.Id, Cliente = cliente.Id, Receita = contas[1].Id, DebitoIcms = contas[2].Id, DebitoIcmsSt = contas[4].Id, Unidade = unidade.Id, Natureza = natureza.Id, Ano = ano.Id };
+            });
+            var anterior = Ambiente.NoBanco(db => new ParametroDeSistemaRepository().ValorDeParametro("CONTABILIZAR_IMPOSTOS_NF_SAIDA"));
+            Ambiente.NoBanco(db => { new ParametroDeSistemaRepository().AtualizaParametro("CONTABILIZAR_IMPOSTOS_NF_SAIDA", "1"); return 0; });
+            CacheProvider.RemoveCache(BancoDeTestes.Nome);
+            try
+            {
+                // The sale's entry as VendasAPIService.SalvaNotaFiscalDeSaida builds it.
+                var debitos = Ambiente.NoBanco(db =>
+                {
+                    var nota = new NotaFiscalDeSaidaBO { IdEmpresa = ids.Empresa, IdCliente = ids.Cliente, IdNaturezaDeOperacao = ids.Natureza, IdAnoAgricola = ids.Ano, NumeroNotaFiscal = "2201", SerieNotaFiscal = "1", IdTipo = 1,
+                        DataDeEmissao = new DateTime(2026, 3, 10), DataDeSaida = new DateTime(2026, 3, 10), TipoDeNotaFiscal = 1, ValorLiquido = 100m, Repositorio = new Repositorio() };
+                    nota.AdicionaItem(new NotaFiscalDeSaidaBO.Item { Quantidade = 1m, ValorTotal = 100m, ValorLiquido = 100m, CstIcms = "70", ValorIcms = 18m, ValorIcmsSt = 5m,
+                        CodificacaoDoCredito = new CodificacaoContabilBO { IdContaContabil = ids.Receita, IdUnidadeDeNegocio = ids.Unidade } });
+                    return nota.ContabilizaVenda().Debitos.GroupBy(p => p.IdContaContabil).ToDictionary(g => g.Key, g => g.Sum(p => p.ValorDebito.Value));
+                });
+
+                Assert.Equal(18m, debitos[ids.DebitoIcms]);
+                Assert.Equal(5m, debitos.ContainsKey(ids.DebitoIcmsSt) ? debitos[ids.DebitoIcmsSt] : 0m);
+            }
+            finally
+            {
+                Ambiente.NoBanco(db => { new ParametroDeSistemaRepository().AtualizaParametro("CONTABILIZAR_IMPOSTOS_NF_SAIDA", anterior ?? "0"); return 0; });
+                CacheProvider.RemoveCache(BancoDeTestes.Nome);
+            }
+        }
+
+        [Fact]
+        public void ANoteOfAnAutomaticallyNumberedRegistrationPassesValidationWithoutANumber()
+        {
+            var ids = Ambiente.NoBanco(db =>
+            {
+                var empresa = new EmpresaEntity { Nome = "EMPRESA NUMERACAO", Natureza = "JURIDICA", Ativa = true };
+                var cliente = new ClienteFornecedorEntity { Nome = "CLIENTE NUMERACAO", Juridica = true, IsCliente = true, Ativo = true };
+                var natureza = new NaturezaDeOperacaoEntity { Descricao = "VENDA" };
+                var ano = new AnoAgricolaEntity { AnoInicial = 2026, AnoFinal = 2027, AnoFormatado = "2026/2027", Ativo = true, DataInicial = new DateTime(2026, 1, 1), DataFinal = new DateTime(2027, 12, 31) };
+                db.GetTable<EmpresaEntity>().InsertOnSubmit(empresa);
+                db.GetTable<ClienteFornecedorEntity>().InsertOnSubmit(cliente);
+                db.GetTable<NaturezaDeOperacaoEntity>().InsertOnSubmit(natureza);
+                db.GetTable<AnoAgricolaEntity>().InsertOnSubmit(ano);
+                db.SubmitChanges();
+                var inscricao = new InscricaoEstadualEntity { Numero = "220.220.220", IdEmpresa = empresa.Id, Nome = "SEDE", Ativa = true, IsNumeracaoAutomatica = true };
+                db.GetTable<InscricaoEstadualEntity>().InsertOnSubmit(inscricao);
+                db.SubmitChanges();
+                return new[] { empresa.Id, cliente.Id, natureza.Id, ano.Id, inscricao.Id };
+            });
+            CacheProvider.RemoveCache(BancoDeTestes.Nome);
+
+            // The number is left for the automatic numbering to give, as the service's save validates it.
+            foreach (var numero in new[] { "", null })
+                Ambiente.NoBanco(db =>
+                {
+                    new NotaFiscalDeSaidaBO { IdEmpresa = ids[0], IdCliente = ids[1], IdNaturezaDeOperacao = ids[2], IdAnoAgricola = ids[3], IdInscricaoEstadual = ids[4], NumeroNotaFiscal = numero, SerieNotaFiscal = "1", IdTipo = 1,
+                        DataDeEmissao = new DateTime(2026, 3, 10), DataDeSaida = new DateTime(2026, 3, 10), TipoDeNotaFiscal = 1, Repositorio = new Repositorio() }.Valida();
+                    return 0;
+                });
+        }
+
+        [Fact]
+        public void AMalformedTrialBalanceFilterGivesAnUnsuccessfulAnswer()
+        {
+            var resposta = new global::VeldeVik.services.ContabilidadeGerencialAPIService().ConsultaBalancete(SessaoDeTestes.Id,
+                new MemoryStream(Encoding.UTF8.GetBytes("{\"DataInicial\":\"março\",\"DataFinal\":\"2026-03-31T00:00:00\"}")));
+
+            Assert.False(resposta.IsSucesso);
+            Assert.False(string.IsNullOrEmpty(resposta.Mensagem));
+        }
+    }
+}
