@@ -45,8 +45,8 @@ namespace BusinessObjects.service
 
                 Version novaVersao = Version.Parse(versaoAtualizada.Trim());
 
-                string versaoServidor = Assembly.GetExecutingAssembly().GetName().Version.ToString().Trim();
                 Version versaoBusinessObject = Assembly.GetExecutingAssembly().GetName().Version;
+                string versaoServidor = versaoBusinessObject.ToString().Trim();
                 if (novaVersao <= versaoBusinessObject)
                 {
                     LoggerWriter.Write("Versão em execução: " + versaoServidor);

@@ -90,8 +90,6 @@ namespace BusinessObjects.service
             WorkingUnit.StartTransaction();
             Repositorio repositorio = new Repositorio();
 
-            processandoEventos = true;
-
             while (true)
             {
                EventoDeIxverencaoFrotasBO evento;

@@ -174,11 +174,7 @@ namespace Domain.IRPF
         /// </summary>
         public List<ContaIRPFBO> ContasSubordinadas {
             get {
-                try {
-                    return this.repositorio.ContasIRPF.ListaContas().Where(c => c.IdContaMae.HasValue && c.IdContaMae.Value == this.Id).ToList();
-                } catch {
-                    throw;
-                }
+                return this.repositorio.ContasIRPF.ListaContas().Where(c => c.IdContaMae.HasValue && c.IdContaMae.Value == this.Id).ToList();
             }
         }
 
@@ -188,18 +184,14 @@ namespace Domain.IRPF
         /// </summary>
         public List<ContaIRPFBO> ContasSubordinadasTodosOsGraus {
             get {
-                try {
-                    var listaFilhos = this.repositorio.ContasIRPF.ListaContas().Where(c => c.IdContaMae == this.Id).ToList();
-                    var listaNetos = new List<ContaIRPFBO>();
-                    foreach (var contaIRPF in listaFilhos) {
-                        contaIRPF.Repositorio = this.repositorio;
-                        listaNetos.AddRange(contaIRPF.ContasSubordinadasTodosOsGraus);
-                    }
-                    listaFilhos.AddRange(listaNetos);
-                    return listaFilhos;
-                } catch {
-                    throw;
+                var listaFilhos = this.repositorio.ContasIRPF.ListaContas().Where(c => c.IdContaMae == this.Id).ToList();
+                var listaNetos = new List<ContaIRPFBO>();
+                foreach (var contaIRPF in listaFilhos) {
+                    contaIRPF.Repositorio = this.repositorio;
+                    listaNetos.AddRange(contaIRPF.ContasSubordinadasTodosOsGraus);
                 }
+                listaFilhos.AddRange(listaNetos);
+                return listaFilhos;
             }
         }
 

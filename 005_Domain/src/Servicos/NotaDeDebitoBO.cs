@@ -250,57 +250,52 @@ namespace Domain.Servicos
 
         public void LancaDespesaAReembolsar(Domain.Financeiro.MovimentacaoFinanceiraBO movimentacao)
         {
-            try
+            // Any failure, including this already-invoiced check, reaches the caller, as in
+            // the other overloads.
+            if (Fatura != null) throw new Exception("Nota de débito já faturada!");
+
+            var contaContabil = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_DESPESAS_A_REEMBOLSAR");
+            if (contaContabil == null) throw new Exception("Conta contábil de despesas a reembolsar não encontrada!");
+
+            // Only debits to the configured reimbursable-expense account count; debits of 30
+            // and 20 to it give 50. ValorDebito must have a value on those entries.
+            var valorDespesasAReembolsar =
+                movimentacao
+                .LancamentoContabil
+                .Debitos
+                .Where(p => p.IdContaContabil == contaContabil.Id)
+                .Sum(p => p.ValorDebito.Value);
+
+            // Zero reimbursable amount adds nothing, but an item already created for this
+            // payment is left with its old value.
+            if (valorDespesasAReembolsar == decimal.Zero)
+                return;
+
+            // Items are keyed by origin text plus source id, so resending the same payment
+            // updates its item instead of duplicating it.
+            var item = Itens.FirstOrDefault(i => i.Origem == "Movimentação Financeira"
+                && i.IdOrigem == movimentacao.Id);
+
+            if (item == null)
             {
-                // Any failure, including this already-invoiced check, reaches the caller, as in
-                // the other overloads.
-                if (Fatura != null) throw new Exception("Nota de débito já faturada!");
-
-                var contaContabil = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_DESPESAS_A_REEMBOLSAR");
-                if (contaContabil == null) throw new Exception("Conta contábil de despesas a reembolsar não encontrada!");
-
-                // Only debits to the configured reimbursable-expense account count; debits of 30
-                // and 20 to it give 50. ValorDebito must have a value on those entries.
-                var valorDespesasAReembolsar =
-                    movimentacao
-                    .LancamentoContabil
-                    .Debitos
-                    .Where(p => p.IdContaContabil == contaContabil.Id)
-                    .Sum(p => p.ValorDebito.Value);
-
-                // Zero reimbursable amount adds nothing, but an item already created for this
-                // payment is left with its old value.
-                if (valorDespesasAReembolsar == decimal.Zero)
-                    return;
-
-                // Items are keyed by origin text plus source id, so resending the same payment
-                // updates its item instead of duplicating it.
-                var item = Itens.FirstOrDefault(i => i.Origem == "Movimentação Financeira"
-                    && i.IdOrigem == movimentacao.Id);
-
-                if (item == null)
+                item = new Item
                 {
-                    item = new Item
-                    {
-                        Origem = "Movimentação Financeira",
-                        IdOrigem = movimentacao.Id
-                    };
+                    Origem = "Movimentação Financeira",
+                    IdOrigem = movimentacao.Id
+                };
 
-                    AdicionaItem(item);
-                }
-
-                item.DataDoDocumento = movimentacao.Data;
-                item.Descricao = movimentacao.Descricao;
-                // Zero means the payment has no supplier and is stored as null.
-                item.IdFornecedor = movimentacao.IdClienteFornecedor != 0
-                    ? movimentacao.IdClienteFornecedor
-                    : default(int?);
-                item.NomeDoFornecedor = movimentacao.NomeFavorecido;
-                item.NumeroDoDocumento = movimentacao.NumeroDoDocumento;
-                item.Valor = valorDespesasAReembolsar;
+                AdicionaItem(item);
             }
-            catch
-            { throw; }
+
+            item.DataDoDocumento = movimentacao.Data;
+            item.Descricao = movimentacao.Descricao;
+            // Zero means the payment has no supplier and is stored as null.
+            item.IdFornecedor = movimentacao.IdClienteFornecedor != 0
+                ? movimentacao.IdClienteFornecedor
+                : default(int?);
+            item.NomeDoFornecedor = movimentacao.NomeFavorecido;
+            item.NumeroDoDocumento = movimentacao.NumeroDoDocumento;
+            item.Valor = valorDespesasAReembolsar;
         }
         public void LancaDespesaAReembolsar(entity.ContaAPagar contaAPagar)
         {

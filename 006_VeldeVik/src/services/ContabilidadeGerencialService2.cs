@@ -1564,11 +1564,12 @@ namespace VeldeVik.services {
 							: new ApropriacaoDoBudgetBO();
 						apropriacao.Repositorio = repositorio;
 						apropriacao.Atualiza(apropriacaoDTO);
-						if (apropriacao.Itens.Any()) apropriacoes[apropriacaoDTO.IdOrigem] = apropriacao;
 
 						// Salva apropriação
-						if (apropriacao.Itens.Any())
+						if (apropriacao.Itens.Any()) {
+							apropriacoes[apropriacaoDTO.IdOrigem] = apropriacao;
 							repositorio.ApropriacoesDoBudget.Salva(apropriacao);
+						}
 						else
 							repositorio.ApropriacoesDoBudget.Exclui(apropriacao);
 					}
