@@ -301,6 +301,7 @@ namespace VeldeVik
 
                     Repositorio repositorio = new Repositorio();
                     FichaDeEstoqueLockControl lockControl = new FichaDeEstoqueLockControl();
+                    List<FichaDeEstoqueBO.Chave> chavesBloqueadas = null;
                     List<EventoBO> eventos = new List<EventoBO>();
                     ParametrosDeIxverencaoNuntecBO parametros = repositorio.ParametrosDeIxverencaoNuntec.ConsultaParametros();
 
@@ -368,6 +369,7 @@ namespace VeldeVik
                             // event.
                             if (!lockControl.BloqueiaFichas(chaves))
                                 throw new Exception("Ficha(s) de estoque em uso. Tente novamente mais tarde!");
+                            chavesBloqueadas = chaves;
                             List<FichaDeEstoqueBO> fichasDeEstoque = repositorio.FichasDeEstoque.ListaFichas(chaves, primeiraData);
                             repositorio.Associa(fichasDeEstoque);
 
@@ -395,6 +397,7 @@ namespace VeldeVik
                             repositorio.SubmitChanges();
 
                             lockControl.DesbloqueiaFichas(chaves);
+                            chavesBloqueadas = null;
 
                             foreach (AbastecimentoDeCombustivelBO abastecimento in abastecimentos)
                             {
@@ -432,6 +435,7 @@ namespace VeldeVik
                         // The failed work is discarded first. A fresh unit and transaction are
                         // then opened, so that only the error event is committed.
                         WorkingUnit.RollbackTransaction();
+                        if (chavesBloqueadas != null) lockControl.DesbloqueiaFichas(chavesBloqueadas);
                         WorkingUnit.FinalizeWork();
                         WorkingUnit.Init(session.SessionId);
                         WorkingUnit.StartTransaction();

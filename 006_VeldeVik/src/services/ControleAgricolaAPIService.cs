@@ -432,6 +432,7 @@ namespace VeldeVik.services
         public ApiResponseDTO SalvaApontamentoDeOperacao(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
+            Action desbloqueiaFicha = null;
             try
             {
                 WorkingUnit.Init(sessionId);
@@ -491,6 +492,7 @@ namespace VeldeVik.services
                     // passed the same way to the lock, the query and the unlock.
                     if (!lockControl.BloqueiaFicha(idLocal, idCombustivel, null))
                         throw new Exception("Ficha de estoque do combustível em uso. Aguarde alguns segundos e tente novamente!");
+                    desbloqueiaFicha = () => lockControl.DesbloqueiaFicha(idLocal, idCombustivel, null);
 
                     // The stock card is read as of the entry's end date, so DataEHoraTermino must
                     // be set whenever fuel is recorded.
@@ -506,6 +508,7 @@ namespace VeldeVik.services
                     repositorio.SubmitChanges();
 
                     lockControl.DesbloqueiaFicha(ficha.IdLocalDeArmazenagem, ficha.IdItemDeEstoque, null);
+                    desbloqueiaFicha = null;
 
                     // The cost comes from the stock movement that was just created. If no movement
                     // is found for this entry, the accounting entry is posted with value 0.
@@ -536,6 +539,8 @@ namespace VeldeVik.services
             catch (Exception e)
             {
                 WorkingUnit.RollbackTransaction();
+
+                desbloqueiaFicha?.Invoke();
 
                 return new ApiResponseDTO { IsSucesso = false, Mensagem = e.Message };
             }
@@ -705,6 +710,7 @@ namespace VeldeVik.services
         public ApiResponseDTO SalvaFichaDeAplicacaoDeInsumos(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
+            Action desbloqueiaFichas = null;
             try
             {
                 WorkingUnit.Init(sessionId);
@@ -750,6 +756,7 @@ namespace VeldeVik.services
                 // any one of them is in use, the whole save fails.
                 if (!lockControl.BloqueiaFichas(ficha.IdLocalDeArmazenagem, idsDosItens))
                     throw new Exception("Ficha(s) de estoque em uso. Aguarde alguns segundos e tente novamente!");
+                desbloqueiaFichas = () => lockControl.DesbloqueiaFichas(ficha.IdLocalDeArmazenagem, idsDosItens);
 
                 // The stock cards are read as of the application date.
                 var fichas = repositorio.FichasDeEstoque.ListaFichas(ficha.IdLocalDeArmazenagem, idsDosItens, ficha.DataDaAplicacao);
@@ -766,6 +773,7 @@ namespace VeldeVik.services
 
                 // The cards are released only after their updated balances are submitted.
                 lockControl.DesbloqueiaFichas(ficha.IdLocalDeArmazenagem, idsDosItens);
+                desbloqueiaFichas = null;
 
                 // Costs are posted after stock is deducted, since they depend on the values of the
                 // movements just written.
@@ -795,6 +803,8 @@ namespace VeldeVik.services
             catch (Exception e)
             {
                 WorkingUnit.RollbackTransaction();
+
+                desbloqueiaFichas?.Invoke();
 
                 return new ApiResponseDTO { IsSucesso = false, Mensagem = e.Message };
             }

@@ -96,6 +96,7 @@ namespace VeldeVik.services
         public ApiResponseDTO SalvaTransferenciaDeEstoque(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
+            Action desbloqueiaFichas = null;
 
             try
             {
@@ -153,6 +154,7 @@ namespace VeldeVik.services
                 // waiting, and the whole transaction is rolled back by FinalizeWork.
                 if (!lockControl.BloqueiaFichas(idsLocaisEstoque, bo.IdItemDeEstoque, bo.Lote?.Id))
                     throw new Exception("Fichas de estoque em uso. Aguarde alguns segundos e tente novamente!");
+                desbloqueiaFichas = () => lockControl.DesbloqueiaFichas(idsLocaisEstoque, bo.IdItemDeEstoque, bo.Lote?.Id);
 
                 // Cards are loaded up to one day past the reference date, so movements dated on
                 // the reference day itself are inside the range. For example, a reference of the
@@ -171,6 +173,7 @@ namespace VeldeVik.services
                 repo.SubmitChanges();
 
                 lockControl.DesbloqueiaFichas(idsLocaisEstoque, bo.IdItemDeEstoque, bo.Lote?.Id);
+                desbloqueiaFichas = null;
 
                 if (eventos.Any())
                 {
@@ -192,6 +195,7 @@ namespace VeldeVik.services
             }
             catch(Exception e)
             {
+                desbloqueiaFichas?.Invoke();
                 return new ApiResponseDTO
                 {
                     IsSucesso = false,
@@ -275,6 +279,7 @@ namespace VeldeVik.services
         public ApiResponseDTO SalvaBeneficiamento(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
+            Action desbloqueiaFichas = null;
 
             try
             {
@@ -331,6 +336,7 @@ namespace VeldeVik.services
                 // use, the whole save is refused with a try-again message.
                 if (!lockControl.BloqueiaFichas(chaves))
                     throw new Exception("Ficha(s) de estoque em uso. Aguarde alguns segundos e tente novamente!");
+                desbloqueiaFichas = () => lockControl.DesbloqueiaFichas(chaves);
 
                 // Cards are loaded from the run date onward. A run dated in the past therefore
                 // updates the later cards of the same keys too.
@@ -342,6 +348,7 @@ namespace VeldeVik.services
                 repo.SubmitChanges();
 
                 lockControl.DesbloqueiaFichas(chaves);
+                desbloqueiaFichas = null;
 
                 // The accounting entry is built only after AtualizaEstoques has run, so it is
                 // computed from the card values just updated.
@@ -371,6 +378,7 @@ namespace VeldeVik.services
             }
             catch (Exception e)
             {
+                desbloqueiaFichas?.Invoke();
                 return new ApiResponseDTO
                 {
                     IsSucesso = false,

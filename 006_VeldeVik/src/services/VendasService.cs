@@ -2699,6 +2699,7 @@ namespace VeldeVik.services
         public IdentificadorDTO SalvaPedidoDeVenda(string sessionId, PedidoDeVendaDTO pedidoDTO)
         {
             SessionController.ValidateSession(sessionId);
+            Action desbloqueiaFichas = null;
 
             try
             {
@@ -2757,6 +2758,7 @@ namespace VeldeVik.services
                     // balances. If the lock is not obtained, the save fails with a retry message.
                     if (!lockControl.BloqueiaFichas(idsBrirenixFichasB1))
                         throw new Exception("Ficha(s) de estoque em uso. Aguarde alguns segundos e tente novamente!");
+                    desbloqueiaFichas = () => lockControl.DesbloqueiaFichas(idsBrirenixFichasB1);
 
                     List<FichaDeEstoqueBO> fichasBrirenixNotas = repositorio.FichasDeEstoque.ListaFichas(idsBrirenixFichasB1, data);
                     repositorio.Associa(fichasBrirenixNotas);
@@ -2768,6 +2770,7 @@ namespace VeldeVik.services
                     repositorio.FichasDeEstoque.SalvaFichas(fichasBrirenixNotas);
                     repositorio.SubmitChanges();
                     lockControl.DesbloqueiaFichas(idsBrirenixFichasB1);
+                    desbloqueiaFichas = null;
 
                     LancamentoContabilBO lancamentoBaixa = pedido.ContabilizaBaixasDeEstoque();
 
@@ -2795,6 +2798,7 @@ namespace VeldeVik.services
             catch (Exception)
             {
                 WorkingUnit.RollbackTransaction();
+                desbloqueiaFichas?.Invoke();
                 throw;
             }
             finally
