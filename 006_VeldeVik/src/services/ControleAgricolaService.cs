@@ -500,8 +500,15 @@ namespace VeldeVik.services
                 var repos = new Repositorio();
 
                 // The stock movements and accounting entries tied to the labour records are
-                // removed together with the records in one submit. Unlike the order deletion, no
-                // accounting-period check runs first.
+                // removed together with the records in one submit. As in the order deletion, the
+                // accounting period is checked first.
+                var ordem = repos.OrdensDeServicos.ConsultaOrdem(idOrdemDeServico);
+                if (ordem != null)
+                {
+                    var apontamentosComCombustivel = ordem.Apontamentos.Where(a => idsApontamentos.Contains(a.Id) && a.QuantidadeDeCombustivel > 0).ToList();
+                    if (apontamentosComCombustivel.Any())
+                        new LancamentoContabilValidator(repos).Valida(apontamentosComCombustivel.Min(a => a.DataEHoraTermino.Value.Date));
+                }
                 repos.MovimentosDeEstoque.ExcluiMovimentos("Apontamento de OS", idsApontamentos);
                 repos.LancamentosContabeis.Exclui("Apontamento de OS", idsApontamentos);
                 repos.OrdensDeServicos.ExcluiApontamentos(idsApontamentos);

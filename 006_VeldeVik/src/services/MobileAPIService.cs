@@ -924,6 +924,11 @@ namespace VeldeVik.services
         String inputText = sRead.ReadToEnd();
         ApontamentoDeOrdemDeServicoExcluido eventoExcluido = JsonConvert.DeserializeObject<ApontamentoDeOrdemDeServicoExcluido>(inputText);
 
+        // Valida o período contábil, como na exclusão de ordens, quando há combustível
+        var apontamento = repositorio.OrdensDeServicos.ConsultaApontamento(eventoExcluido.IdApontamento);
+        if (apontamento != null && apontamento.QuantidadeDeCombustivel > 0)
+          new Domain.ContabilidadeGerencial.LancamentoContabilValidator(repositorio).Valida(apontamento.DataEHoraTermino.Value.Date);
+
         // Exclui movimentos de estoque e lançamentos contábeis
         repositorio.MovimentosDeEstoque.ExcluiMovimentos("Apontamento de OS", eventoExcluido.IdApontamento);
         repositorio.LancamentosContabeis.Exclui("Apontamento de OS", eventoExcluido.IdApontamento);
