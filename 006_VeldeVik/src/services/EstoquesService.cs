@@ -840,15 +840,13 @@ namespace VeldeVik.services
 
                 //Passo 3: para cada quebra técnica com movimento de estoque salvo, salvamos os lançamentos contábeis correspondentes...
                 var lancamentosContabeis = new List<LancamentoContabilBO>();
-                foreach (var quebraTecnica in quebrasTecnicas)
+                for (int indice = 0; indice < quebrasTecnicas.Count; indice++)
                 {
-                    // Movements and dto items are matched to each quebra técnica by storage
-                    // location alone. With two entries for the same location in one lançamento,
-                    // both would take the first match.
-                    var movimentoDeEstoque = movimentosDeEstoque.First(
-                        m => m.IdLocal == quebraTecnica.IdLocalDeArmazenagem);
-                    var itemDoDto = lancamento.Itens.First(
-                        i => i.IdLocalDeArmazenagem == quebraTecnica.IdLocalDeArmazenagem);
+                    var quebraTecnica = quebrasTecnicas[indice];
+                    // Movements and dto items are matched to each quebra técnica by position,
+                    // since steps 1 and 2 build both lists in the order of lancamento.Itens.
+                    var movimentoDeEstoque = movimentosDeEstoque[indice];
+                    var itemDoDto = lancamento.Itens.ElementAt(indice);
                     var lancamentoContabil = quebraTecnica.Contabiliza(lancamento.IdAnoAgricola, lancamento.IdContaContabil, 
                         itemDoDto.IdCentroDeCusto, itemDoDto.IdUnidadeDeNegocio, movimentoDeEstoque);
                     rep.LancamentosContabeis.Salva(lancamentoContabil);
