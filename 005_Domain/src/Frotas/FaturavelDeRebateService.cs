@@ -53,9 +53,9 @@ namespace Domain.Frotas
                 if (!ixverencoesDaConta.Any()) continue;
                 var idsBrirenixNotasFiscaisDaConta = contaAPagar.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
                 // Skips a bill when any rebate entry for its invoices already mentions its
-                // installment number. The check is a substring match on the description, so
-                // "parcela 1" also matches "parcela 10".
-                var faturaveisDoRebate = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsBrirenixNotasFiscaisDaConta).Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela));
+                // installment number. The number is followed by a space in the description, so
+                // "parcela 1" does not match "parcela 10".
+                var faturaveisDoRebate = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsBrirenixNotasFiscaisDaConta).Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela + " "));
                 if (faturaveisDoRebate.Any()) continue;
                 foreach (var ixverencaoDaConta in ixverencoesDaConta)
                 {

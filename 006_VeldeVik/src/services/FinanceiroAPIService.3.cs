@@ -365,11 +365,11 @@ namespace VeldeVik.services
                                 if (!contaAPagar.IxverencoesDeNotasFiscais.Any())
                                     continue;
                                 var idsNotasFiscais = contaAPagar.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
-                                // Receivables are matched to the instalment only by text, so any
-                                // receivable whose description contains "parcela 1" also matches
-                                // instalment 10, 11 and so on.
+                                // Receivables are matched to the instalment only by text; the
+                                // number is followed by a space in the description, so "parcela 1"
+                                // does not match instalment 10, 11 and so on.
                                 var faturaveisADesprezar = db.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsNotasFiscais)
-                                    .Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela));
+                                    .Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela + " "));
                                 // Once any matching rebate has been billed the deletion is refused
                                 // and rolled back, leaving the payment and title untouched.
                                 if (faturaveisADesprezar.Any(f => f.IsFaturado))

@@ -144,7 +144,7 @@ namespace VeldeVik.services
 						List<int> idsNotaFiscalFornecedor = contaAPagar.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
 					
 						var faturaveisEmpresa = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsNotaFiscalFornecedor)
-							.Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela));
+							.Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela + " "));
 						// If any matching rebate item has already been billed, the whole
 						// cancellation is refused and rolled back.
 						if(faturaveisEmpresa.Any(f => f.IsFaturado))
@@ -280,7 +280,7 @@ namespace VeldeVik.services
                         List<int> idsNotaFiscalFornecedor = titulo.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
                     
                         var faturaveisEmpresa = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsNotaFiscalFornecedor)
-                            .Where(f => f.Descricao.Contains("parcela " + titulo.NumeroParcela));
+                            .Where(f => f.Descricao.Contains("parcela " + titulo.NumeroParcela + " "));
                         if(faturaveisEmpresa.Any(f => f.IsFaturado))
                         {
                             throw new Exception("Operação não permitida para nota com rebate já faturado!");
