@@ -342,6 +342,7 @@ namespace VeldeVik.services
             try
             {
                 WorkingUnit.Init(sessionId);
+                WorkingUnit.StartTransaction();
 
                 var repositorio = new Repositorio();
                 var streamReader = new StreamReader(inputStream);
@@ -445,6 +446,7 @@ namespace VeldeVik.services
             }
             catch (Exception e)
             {
+                WorkingUnit.RollbackTransaction();
                 return new ApiResponseDTO { IsSucesso = false, Mensagem = e.Message };
             }
             finally
