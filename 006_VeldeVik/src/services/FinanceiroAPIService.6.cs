@@ -30,6 +30,7 @@ namespace VeldeVik.services
             try
             {
                 WorkingUnit.Init(sessionId);
+                WorkingUnit.StartTransaction();
 
                 var repositorio = new Repositorio();
                 var sr = new StreamReader(inputStream);
@@ -159,6 +160,7 @@ namespace VeldeVik.services
             {
                 // Failures are returned as a message in the response rather than thrown to the
                 // caller.
+                WorkingUnit.RollbackTransaction();
                 return new ApiResponseDTO { IsSucesso = false, Mensagem = ex.Message };
             }
             finally
