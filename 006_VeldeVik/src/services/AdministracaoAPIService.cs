@@ -68,7 +68,7 @@ namespace VeldeVik.services
                 repo.SubmitChanges();
 
                 var opcaoDoMenuId = perfilDTO.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO";
-                new TransacaoRealizadaService().Salva(sessionId, "PERFIS DE USUÁRIOS", opcaoDoMenuId, perfilDTO.Id);
+                new TransacaoRealizadaService().Salva(sessionId, "PERFIS DE USUÁRIOS", opcaoDoMenuId, perfil.Id);
 
                 WorkingUnit.CommitTransaction();
                 return new ApiResponseDTO { IsSucesso = true, Dados = JsonConvert.SerializeObject(perfil.Identificador) };

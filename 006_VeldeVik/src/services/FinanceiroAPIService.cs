@@ -488,7 +488,7 @@ namespace VeldeVik.services
                 repositorio.SubmitChanges();
 
                 // sincronização brirenix categorias de financiamento do banco
-                new TransacaoRealizadaService().Salva(sessionId, "CATEGORIAS DE FINANCIAMENTO", dto.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO", dto.Id);
+                new TransacaoRealizadaService().Salva(sessionId, "CATEGORIAS DE FINANCIAMENTO", dto.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO", categoria.Id);
 
                 WorkingUnit.CommitTransaction();
                 return new ApiResponseDTO()

@@ -204,9 +204,8 @@ namespace VeldeVik.services
                 repo.SubmitChanges();
 
                 // The operation type is decided from the id that came in, because after the save
-                // notaDTO.Id may no longer be 0. The log still records notaDTO.Id, which is 0 on
-                // an insert.
-                new TransacaoRealizadaService().Salva(sessionId, "NOTAS DE DÉBITOS", notaDTO.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO", notaDTO.Id);
+                // notaDTO.Id may no longer be 0. The log records the saved note's id.
+                new TransacaoRealizadaService().Salva(sessionId, "NOTAS DE DÉBITOS", notaDTO.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO", nota.Id);
 
                 WorkingUnit.CommitTransaction();
 
