@@ -1731,12 +1731,13 @@ namespace VeldeVik.services
                 {
                     var debitos = repositorio.DebitosDeContasAPagar.ListaDebitosDeContasAPagar(pagamentoDeTitulos.IdsTitulosPagos);
                     var debito = debitos.FirstOrDefault(d => d.IdImovelRural.HasValue);
-                    // With IRPF active and no debit tied to a rural property, the method returns
-                    // here. Deposit, Pix and boleto reconciliation against the file is then
-                    // skipped, and the payments keep only the balance errors set above.
-                    if (debito == null) return pagamentoDeTitulos;
-                    pagamentoDeTitulos.IdImovelRural = debito.IdImovelRural;
-                    pagamentoDeTitulos.NomeDoImovelRural = debito.NomeDoImovelRural;
+                    // With IRPF active and no debit tied to a rural property, no rural property
+                    // is set on the result.
+                    if (debito != null)
+                    {
+                        pagamentoDeTitulos.IdImovelRural = debito.IdImovelRural;
+                        pagamentoDeTitulos.NomeDoImovelRural = debito.NomeDoImovelRural;
+                    }
                 }
 
                 // This query is deferred and is enumerated again by the ToLookup below. That works
