@@ -283,9 +283,10 @@ namespace VeldeVik.services
                 // When the movement belongs to a financing contract and IRPF is active, that
                 // contract's IRPF entries are cleared first. They are then rebuilt from the new
                 // accounting entry below.
-                if(movimentacoFinanceira.IdContratoDeFinanciamento != null && repositorio.ParametrosDeSistema.IsIrpfAtivado)
+                var idContratoDeFinanciamento = movimentacoFinanceira.IdContratoDeFinanciamento ?? movimentacaoDTO.IdContratoDeFinanciamento;
+                if(idContratoDeFinanciamento != null && repositorio.ParametrosDeSistema.IsIrpfAtivado)
                 {
-                    repositorio.LancamentosIRPF.ExcluiLancamentosDoFinanciamento((int)movimentacaoDTO.IdContratoDeFinanciamento);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDoFinanciamento((int)idContratoDeFinanciamento);
                 }
 
                 // Without Parcelamento a single movement is created or updated. With it, the
