@@ -59,6 +59,8 @@ namespace VeldeVik.services
         {
             SessionController.ValidateSession(sessionId);
 
+            Action desbloqueiaFicha = null;
+
             try
             {
                 WorkingUnit.Init(sessionId);
@@ -103,9 +105,12 @@ namespace VeldeVik.services
 
                 // The stock card for this storage place and item is locked before it is read and
                 // recalculated. This keeps concurrent saves from recalculating the same card at
-                // once. The lock is released only after the recalculated card has been submitted.
+                // once. The lock is released after the recalculated card has been submitted, or
+                // when the save fails.
                 if (!fichaDeEstoqueLock.BloqueiaFicha(abastecimento.IdLocalDeArmazenagem, abastecimento.IdItemDeEstoque, null))
                     throw new Exception("Ficha de estoque em uso. Aguarde alguns segundos e tente novamente!");
+
+                desbloqueiaFicha = () => fichaDeEstoqueLock.DesbloqueiaFicha(abastecimento.IdLocalDeArmazenagem, abastecimento.IdItemDeEstoque, null);
 
                 // The card is read as of the fill-up's reference date, so the draw-down is placed
                 // at that date in the card's history.
@@ -127,6 +132,7 @@ namespace VeldeVik.services
                 repositorio.SubmitChanges();
 
                 fichaDeEstoqueLock.DesbloqueiaFicha(abastecimento.IdLocalDeArmazenagem, abastecimento.IdItemDeEstoque, null);
+                desbloqueiaFicha = null;
 
                 // The entry is built from the card line after recalculation, so it carries the
                 // recalculated cost. The debit account and cost centre come from the caller's DTO.
@@ -169,6 +175,7 @@ namespace VeldeVik.services
             }
             finally
             {
+                if (desbloqueiaFicha != null) desbloqueiaFicha();
                 WorkingUnit.FinalizeWork();
             }
         }
