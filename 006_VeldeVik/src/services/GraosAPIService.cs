@@ -648,10 +648,13 @@ namespace VeldeVik.services {
         // Both the entry and exit movements of a retention transfer are removed by cost Id.
         // Accounting entries are removed only under the entry origin name, because the transfer
         // posting ties them to the entry movement.
+        List<MovimentoDeEstoqueBO> movimentos = repositorio.MovimentosDeEstoque.ListaMovimentos("Retenção recepção entrada", idsCustos);
+        movimentos.AddRange(repositorio.MovimentosDeEstoque.ListaMovimentos("Retenção recepção saída", idsCustos));
         repositorio.MovimentosDeEstoque.ExcluiMovimentos("Retenção recepção entrada", idsCustos);
         repositorio.MovimentosDeEstoque.ExcluiMovimentos("Retenção recepção saída", idsCustos);
         repositorio.LancamentosContabeis.Exclui("Retenção recepção entrada", idsCustos);
         repositorio.SubmitChanges();
+        if (movimentos.Any()) repositorio.SaldosDeEstoque.Valida(movimentos);
 
         TransacaoRealizadaService transacaoService = new TransacaoRealizadaService();
         transacaoService.Salva(sessionId, "CUSTOS DE ARMAZENAGEM", "EXCLUSÃO DE TRANSFERÊNCIA DE RETENÇÃO", idsCustos);
