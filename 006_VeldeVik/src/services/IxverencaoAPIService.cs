@@ -427,16 +427,14 @@ namespace VeldeVik.services
                     "Conta"
                 };
 
-                // Walks calendar months 1..12 of DataInicial's year only, keeping months that fall
-                // between DataInicial and DataFinal. A budget that runs from 01/07/2023 to
-                // 30/06/2024 therefore gets columns for 07/2023 to 12/2023 only. A month whose
-                // first day is before DataInicial is skipped too: a budget starting 15/03 begins
-                // at 04.
+                // Walks up to 12 consecutive months starting at DataInicial's month, keeping
+                // months that do not start after DataFinal. A budget that runs from 01/07/2023 to
+                // 30/06/2024 therefore gets columns for 07/2023 to 06/2024.
                 for (int i = 1; i <= 12; i++)
                 {
-                    var competencia = new DateTime(orcamento.DataInicial.Year, i, 1);
+                    var competencia = new DateTime(orcamento.DataInicial.Year, orcamento.DataInicial.Month, 1).AddMonths(i - 1);
 
-                    if (competencia < orcamento.DataInicial || competencia > orcamento.DataFinal)
+                    if (competencia > orcamento.DataFinal)
                         continue;
 
                     var mesCompetencia = competencia.ToString("MM/yyyy");
@@ -464,9 +462,9 @@ namespace VeldeVik.services
                     // data cells shift out of line with the column names.
                     for (int i = 1; i <= 12; i++)
                     {
-                        var competencia = new DateTime(orcamento.DataInicial.Year, i, 1);
+                        var competencia = new DateTime(orcamento.DataInicial.Year, orcamento.DataInicial.Month, 1).AddMonths(i - 1);
 
-                        if (competencia < orcamento.DataInicial || competencia > orcamento.DataFinal)
+                        if (competencia > orcamento.DataFinal)
                             continue;
 
                         // Properties are looked up by name with a two-digit month suffix, e.g. i =
