@@ -41,10 +41,6 @@ namespace VeldeVik.services
 
                 return nfes;
             }
-            catch
-            {
-                return new List<OrdemDeServicoDTO>();
-            }
             finally
             {
                 WorkingUnit.FinalizeWork();
