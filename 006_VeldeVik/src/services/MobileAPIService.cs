@@ -235,9 +235,9 @@ namespace VeldeVik.services
         repositorio.SubmitChanges();
 
         // Bloqueia ficha de estoque
-        ficLocalIdItem = new Tuple<Int32, Int32>(ficha.IdLocalDeArmazenagem, aplicacao.IdItemDeEstoque);
         if (!ficLock.BloqueiaFicha(eventoIncluido.IdLocalDeArmazenagem, eventoIncluido.IdItemDeEstoque))
           throw new Exception("Ficha de estoque em uso. Tente novamente mais tarde.");
+        ficLocalIdItem = new Tuple<Int32, Int32>(ficha.IdLocalDeArmazenagem, aplicacao.IdItemDeEstoque);
 
         // Contabiliza
         var ficEst = repositorio.FichasDeEstoque.ConsultaFicha(ficha.IdLocalDeArmazenagem, aplicacao.IdItemDeEstoque, null, ficha.DataDaAplicacao);
@@ -503,9 +503,9 @@ namespace VeldeVik.services
         repositorio.SubmitChanges();
 
         // Bloqueia ficha de estoque
-        ficLocalIdItem = new Tuple<Int32, Int32>(ficha.IdLocalDeArmazenagem, aplicacao.IdItemDeEstoque);
         if (!ficLock.BloqueiaFicha(ficha.IdLocalDeArmazenagem, aplicacao.IdItemDeEstoque))
           throw new Exception("Ficha de estoque em uso. Tente novamente mais tarde.");
+        ficLocalIdItem = new Tuple<Int32, Int32>(ficha.IdLocalDeArmazenagem, aplicacao.IdItemDeEstoque);
 
         // Contabiliza
         var ficEst = repositorio.FichasDeEstoque.ConsultaFicha(ficha.IdLocalDeArmazenagem, aplicacao.IdItemDeEstoque, null, ficha.DataDaAplicacao);
@@ -805,6 +805,9 @@ namespace VeldeVik.services
 
     public ApiResponseMDTO SalvaApontamentoDeOrdemDeServico(String sessionId, Stream inputStream)
     {
+      FichaDeEstoqueLockControl ficLock = new FichaDeEstoqueLockControl();
+      Tuple<Int32, Int32> ficLocalIdItem = null;
+
       try
       {
         // Opera sessão
@@ -816,7 +819,6 @@ namespace VeldeVik.services
 
         // Inicia Acesso a Dados
         Repositorio repositorio = new Repositorio();
-        FichaDeEstoqueLockControl ficLock = new FichaDeEstoqueLockControl();
 
         // Extrai evento
         StreamReader sRead = new StreamReader(inputStream);
@@ -854,12 +856,14 @@ namespace VeldeVik.services
         {
           if (!ficLock.BloqueiaFicha(apontamento.IdLocalDeAbastecimento.Value, apontamento.IdCombustivel.Value))
             throw new Exception("Ficha de estoque do combustível em uso");
+          ficLocalIdItem = new Tuple<Int32, Int32>(apontamento.IdLocalDeAbastecimento.Value, apontamento.IdCombustivel.Value);
           var ficha = repositorio.FichasDeEstoque.ConsultaFicha(apontamento.IdLocalDeAbastecimento.Value, apontamento.IdCombustivel.Value, null, apontamento.DataEHoraTermino.Value.Date);
           ficha.Repositorio = repositorio;
           var eventosTransac = apontamento.BaixaEstoqueDeCombustivel(ficha);
           repositorio.FichasDeEstoque.SalvaFicha(ficha);
           repositorio.SubmitChanges();
           ficLock.DesbloqueiaFicha(ficha.IdLocalDeArmazenagem, ficha.IdItemDeEstoque);
+          ficLocalIdItem = null;
 
           var custo = ficha.RecuperaItem("Apontamento de OS", apontamento.Id)?.ValorMovimento ?? 0;
           var lancamento = apontamento.ContabilizaConsumoDeCombustivel(custo);
@@ -901,6 +905,8 @@ namespace VeldeVik.services
       }
       finally
       {
+        if (ficLocalIdItem != null)
+          ficLock.DesbloqueiaFicha(ficLocalIdItem.Item1, ficLocalIdItem.Item2);
         WorkingUnit.FinalizeWork();
       }
     }
