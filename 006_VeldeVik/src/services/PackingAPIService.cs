@@ -1057,6 +1057,7 @@ namespace VeldeVik.services
             try
             {
                 WorkingUnit.Init(sessionId);
+                WorkingUnit.StartTransaction();
 
                 var repositorio = new Repositorio();
 
@@ -1112,6 +1113,8 @@ namespace VeldeVik.services
             }
             catch (Exception ex)
             {
+                WorkingUnit.RollbackTransaction();
+
                 return new ApiResponseDTO
                 {
                     IsSucesso = false,
