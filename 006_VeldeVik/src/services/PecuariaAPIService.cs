@@ -397,6 +397,9 @@ namespace VeldeVik.services
         {
             SessionController.ValidateSession(sessionId);
 
+            FichaDeEstoqueLockControl lockControl = null;
+            List<FichaDeEstoqueBO.Chave> chavesBloqueadas = null;
+
             try
             {
                 WorkingUnit.Init(sessionId);
@@ -405,7 +408,7 @@ namespace VeldeVik.services
 
                 var repositorio = new Repositorio();
 
-                var lockControl = new FichaDeEstoqueLockControl();
+                lockControl = new FichaDeEstoqueLockControl();
 
                 var stream = new StreamReader(inputStream);
 
@@ -467,6 +470,7 @@ namespace VeldeVik.services
 
                 if (!bloqueioRealizado)
                     throw new Exception("Ficha(s) de estoque em uso. Aguarde alguns segundos e tente novamente!");
+                chavesBloqueadas = chavesTransacao;
 
                 // Cards are loaded as of the consumption's reference date, so the drawdown is
                 // valued on that date.
@@ -480,6 +484,7 @@ namespace VeldeVik.services
                 // The cards are released as soon as the stock changes are submitted, before
                 // accounting runs.
                 lockControl.DesbloqueiaFichas(chavesTransacao);
+                chavesBloqueadas = null;
 
                 //Contabiliza
                 var bolancamentoContabil = bo.Contabiliza();
@@ -509,6 +514,8 @@ namespace VeldeVik.services
             }
             finally
             {
+                if (chavesBloqueadas != null)
+                    lockControl.DesbloqueiaFichas(chavesBloqueadas);
                 WorkingUnit.FinalizeWork();
             }
         }
