@@ -846,10 +846,11 @@ namespace VeldeVik.services
 
                 // Dependent rows are removed before the record itself: herd movements first, then
                 // transfers, stock movements and accounting entries. The record is deleted last.
-                // Matings are not removed here, unlike in the edit path of SalvaPesagemVacinacao.
+                // Matings are removed here too, as in the edit path of SalvaPesagemVacinacao.
                 repositorio.MovimentosDeRebanho.ExcluiMovimentosRelacionadosAPesagemVacinacao(pesagemVacinacao.Id);
                 repositorio.SubmitChanges();
                 repositorio.TransferenciasDeAnimais.ExcluiTransferenciasRelacionadasAPesagemVacinacao(pesagemVacinacao.Id);
+                repositorio.Coberturas.ExcluiCoberturasDaPesagemVacinacao(pesagemVacinacao.Id);
                 repositorio.MovimentosDeEstoque.ExcluiMovimentos("Pesagem/vacinação", pesagemVacinacao.Id);
                 repositorio.LancamentosContabeis.Exclui("Pesagem/vacinação", pesagemVacinacao.Id);
                 repositorio.SubmitChanges();
