@@ -67,6 +67,8 @@ namespace VeldeVik.services
         public ApiResponseDTO SalvaInventarioEmGranja(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
+            FichaDeEstoqueLockControl fichaDeEstoqueLockControl = null;
+            List<FichaDeEstoqueBO.Chave> fichasBloqueadas = null;
 
             try
             {
@@ -111,11 +113,12 @@ namespace VeldeVik.services
                 // unlocking.
                 var listaFichasParaBloquear = fichasParaBloquear.ToList();
 
-                FichaDeEstoqueLockControl fichaDeEstoqueLockControl = new FichaDeEstoqueLockControl();
+                fichaDeEstoqueLockControl = new FichaDeEstoqueLockControl();
                 // If another request holds any of these cards, the save fails as a whole, and the
                 // caller is asked to retry after a few seconds.
                 if (!fichaDeEstoqueLockControl.BloqueiaFichas(listaFichasParaBloquear))
                     throw new Exception("Ficha(s) de estoque em uso. Aguarde alguns segundos e tente novamente!");
+                fichasBloqueadas = listaFichasParaBloquear;
 
                 // With nothing to lock there is nothing to lower, so the card query is skipped.
                 List<FichaDeEstoqueBO> fichasDeEstoque = listaFichasParaBloquear.Any() ? repositorio.FichasDeEstoque.ListaFichas(listaFichasParaBloquear, inventariosDeRacoesEmGranjaBO.DataFinal) : new List<FichaDeEstoqueBO>();
@@ -132,6 +135,7 @@ namespace VeldeVik.services
                 // Releases the cards only after their new balances are submitted. Another request
                 // then reads the updated values.
                 fichaDeEstoqueLockControl.DesbloqueiaFichas(listaFichasParaBloquear);
+                fichasBloqueadas = null;
 
                 // An entry is posted only when some item has consumption. This matches the entries
                 // removed above.
@@ -155,6 +159,8 @@ namespace VeldeVik.services
             catch (Exception ex)
             {
                 WorkingUnit.RollbackTransaction();
+                if (fichasBloqueadas != null)
+                    fichaDeEstoqueLockControl.DesbloqueiaFichas(fichasBloqueadas);
                 return new ApiResponseDTO { IsSucesso = false, Mensagem = ex.Message };
             }
             finally
