@@ -539,10 +539,10 @@ namespace VeldeVik.services
                 WorkingUnit.Init(sessionId);
                 WorkingUnit.StartTransaction();
 
-                // This branch tests IdItemDeContrato, while saving and authorizing test IdCliente.
+                // This branch tests IdCliente, as saving and authorizing do.
                 // Records are regenerated from the folha received from the client before it is
                 // reloaded and deleted.
-                if (folha.IdItemDeContrato == null)
+                if (folha.IdCliente == null)
                     new FaturavelRepository().GeraFaturaveis(folha);
                 else
                     new FaturavelRepository().GeraFaturavel(folha);
@@ -1571,6 +1571,7 @@ namespace VeldeVik.services
                 var repo = new Repositorio();
                 repo.Faturaveis.AlteraValores(valores);
                 repo.SubmitChanges();
+                var faturavel = repo.Faturaveis.Consulta(valores.IdFaturavel);
 
                 var mensagem = string.Format("Valor materiais alterado para R$ {0:#,##0.00}, valor serviços alterado para R$ {1:#,##0.00}",
                     valores.ValorMateriais, valores.ValorServicos);
@@ -1579,9 +1580,9 @@ namespace VeldeVik.services
 
                 WorkingUnit.CommitTransaction();
 
-                // What is returned is the timestamp that came in the DTO; the value written by
-                // AlteraValores is not reread.
-                return valores.TimeStamp;
+                // What is returned is the timestamp reread after the submit, i.e. the value
+                // written by AlteraValores.
+                return faturavel.TimeStamp;
             }
             catch (Exception)
             {
