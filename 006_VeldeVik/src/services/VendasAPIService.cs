@@ -269,6 +269,8 @@ namespace VeldeVik.services {
                     // changes accumulate on the same object.
                     var previsoesCar = repositorio.ContasAReceber.Lista(idsPrevisoes).ToDictionary(p => p.Id);
                     foreach (var previsao in previsoes) {
+                        if (idsApagar.Contains((int)previsao.IdPrevisao))
+                            continue;
                         // An unknown forecast aborts the whole invoice save through rollback.
                         if (!previsoesCar.ContainsKey((int)previsao.IdPrevisao))
                             throw new Exception(string.Format("Previsão {0} não encontrada!", (int)previsao.IdPrevisao));
@@ -280,8 +282,7 @@ namespace VeldeVik.services {
                         if (previsao.FormaDeBaixaDaPrevisao == "Excluir") {
                             idsApagar.Add(previsaoCar.Id);
                             // A forecast removed here is missing from the dictionary afterwards. A
-                            // later duplicate pointing at the same forecast will therefore fail
-                            // with "não encontrada".
+                            // later duplicate pointing at the same forecast is therefore skipped.
                             previsoesCar.Remove((int)previsao.IdPrevisao);
                         } else if (previsao.FormaDeBaixaDaPrevisao == "Atualizar o valor") {
                             // Partial settlement subtracts each duplicate in turn. For example, a
