@@ -737,6 +737,10 @@ namespace VeldeVik.services
 
                   foreach (FaturaDTO.Duplicata duplicata in baixas)
                   {
+                      // A forecast already deleted by an earlier installment needs no further settling.
+                      if (excluidas.Contains(duplicata.IdPrevisao.Value))
+                          continue;
+
                       // Each installment's forecast must exist among those loaded. Any missing id
                       // aborts the save.
                       if (!previsoes.ContainsKey(duplicata.IdPrevisao.Value))
