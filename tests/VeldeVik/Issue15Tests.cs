@@ -48,7 +48,7 @@ namespace Tests.VeldeVik
         [Fact]
         public void TheDollarQuoteIsStoredFromTheQuotesFileShippedBesideTheService()
         {
-            var cotacoes = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "006_VeldeVik", "bin", "Release", "cotacoes.txt"));
+            var cotacoes = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "VeldeVik", "bin", "Release", "cotacoes.txt"));
             int? criada = null;
             var idDolar = Ambiente.NoBanco(db =>
             {

@@ -27,7 +27,7 @@ namespace Tests.VeldeVik
         {
             var sessao = criaSessaoNoBanco();
             var pasta = Path.Combine(Path.GetTempPath(), "veldevik-servico-" + Guid.NewGuid().ToString("N"));
-            var origem = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "006_VeldeVik", "bin", "Release"));
+            var origem = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "VeldeVik", "bin", "Release"));
             Directory.CreateDirectory(pasta);
             foreach (var arquivo in Directory.GetFiles(origem))
                 File.Copy(arquivo, Path.Combine(pasta, Path.GetFileName(arquivo)));
