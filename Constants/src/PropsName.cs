@@ -874,7 +874,7 @@ namespace Constants
         public const string IsIngredienteParaRacao = "IsIngredienteParaRacao";
         public const string IsIngresso = "IsIngresso";
         public const string IsIsentoDeRetencoes = "IsIsentoDeRetencoes";
-        public const string IsIxverencaoAtiva = "IsIxverencaoAtiva";
+        public const string IsIntegracaoAtiva = "IsIntegracaoAtiva";
         public const string IsJuridica = "IsJuridica";
         public const string IsListarItensSemSaldo = "IsListarItensSemSaldo";
         public const string IsMedicada = "IsMedicada";
@@ -927,7 +927,7 @@ namespace Constants
         public const string ItemDeImobilizado = "ItemDeImobilizado";
         public const string Itens = "Itens";
         public const string ItensDeImobilizado = "ItensDeImobilizado";
-        public const string Ixverencoes = "Ixverencoes";
+        public const string Integracoes = "Integracoes";
         public const string Juridica = "Juridica";
         public const string Justificativa = "Justificativa";
         public const string K = "K";
@@ -1099,10 +1099,10 @@ namespace Constants
         public const string NomeTipoDeDocumento = "NomeTipoDeDocumento";
         public const string NomeVariavel = "NomeVariavel";
         public const string NomeVariavelDeducao = "NomeVariavelDeducao";
-        public const string NomesBrirenixCategorias = "NomesBrirenixCategorias";
-        public const string NomesBrirenixEmpresas = "NomesBrirenixEmpresas";
-        public const string NomesBrirenixUnidadesDeNegocio = "NomesBrirenixUnidadesDeNegocio";
-        public const string NomesBrirenixUnidadesDeNegocios = "NomesBrirenixUnidadesDeNegocios";
+        public const string NomesDasCategorias = "NomesDasCategorias";
+        public const string NomesDasEmpresas = "NomesDasEmpresas";
+        public const string NomesDasUnidadesDeNegocio = "NomesDasUnidadesDeNegocio";
+        public const string NomesDasUnidadesDeNegocios = "NomesDasUnidadesDeNegocios";
         public const string NomesDeFornecedores = "NomesDeFornecedores";
         public const string NomesDosCentrosDeCustos = "NomesDosCentrosDeCustos";
         public const string NossoNumero = "NossoNumero";
@@ -1557,7 +1557,7 @@ namespace Constants
         public const string TipoDeEntrada = "TipoDeEntrada";
         public const string TipoDeEvento = "TipoDeEvento";
         public const string TipoDeFatura = "TipoDeFatura";
-        public const string TipoDeIxverencao = "TipoDeIxverencao";
+        public const string TipoDeIntegracao = "TipoDeIntegracao";
         public const string TipoDeLote = "TipoDeLote";
         public const string TipoDeMovimentacao = "TipoDeMovimentacao";
         public const string TipoDeMovimento = "TipoDeMovimento";
@@ -1633,7 +1633,7 @@ namespace Constants
         public const string ValorCredito = "ValorCredito";
         public const string ValorDaAmortizacao = "ValorDaAmortizacao";
         public const string ValorDaBaixaDeEstoque = "ValorDaBaixaDeEstoque";
-        public const string ValorDaBaseDeCalculoBrirenixRetencoes = "ValorDaBaseDeCalculoBrirenixRetencoes";
+        public const string ValorDaBaseDeCalculoDasRetencoes = "ValorDaBaseDeCalculoDasRetencoes";
         public const string ValorDaCompra = "ValorDaCompra";
         public const string ValorDaMateriaPrima = "ValorDaMateriaPrima";
         public const string ValorDaMovimentacaoFutura = "ValorDaMovimentacaoFutura";

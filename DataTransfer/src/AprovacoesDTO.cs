@@ -30,7 +30,7 @@ namespace DataTransfer.DTO
 		#endregion
 
 		/// <summary>
-		/// Normaliza os dados brirenix aprovações para DTO.
+		/// Normaliza os dados das aprovações para DTO.
 		/// </summary>
 		public void Normaliza()
 		{

@@ -22,7 +22,7 @@ namespace DataTransfer.DTO
 
             public List<int> IdsEmpresas { get; set; }
 
-            public string NomesBrirenixEmpresas { get; set; }
+            public string NomesDasEmpresas { get; set; }
 
             public bool ConsiderarComSaldo { get; set; }
 

@@ -25,7 +25,7 @@ namespace DataTransfer.DTO {
         public decimal CustosVariaveis { get; set; }
         public decimal CustosFixos { get; set; }
         public decimal ReceitaBrutaDaUnidadeDeNegocio { get; set; }
-        public decimal DeducoesBrirenixReceitasDaUnidadeDeNegocio { get; set; }
+        public decimal DeducoesDasReceitasDaUnidadeDeNegocio { get; set; }
 
         /// <summary>
         /// These results are only stored. Nothing here recomputes them from area, production, costs
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO {
         public decimal MargemLiquida { get; set; }
         public decimal RentabilidadeDaReceita { get; set; }
         public decimal ReceitaBruta { get; set; }
-        public decimal DeducoesBrirenixReceitas { get; set; }
+        public decimal DeducoesDasReceitas { get; set; }
 
         /// <summary>
         /// Nullable, so a balance may have no planting date range.

@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
             public int IdFornecedor { get; set; }
 
             [DataMember(Name = "G", EmitDefaultValue = false)]
-            public decimal ValorBrirenixPecas { get; set; }
+            public decimal ValorDasPecas { get; set; }
 
             [DataMember(Name = "H", EmitDefaultValue = false)]
             public decimal ValorDosServicos { get; set; }

@@ -24,8 +24,8 @@ namespace DataTransfer.DTO
         public string AnoFormatado { get; set; }
         public List<int> IdsEmpresas { get; set; }
         public List<int> IdsUnidadesDeNegocio { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
-        public string NomesBrirenixUnidadesDeNegocio { get; set; }
+        public string NomesDasEmpresas { get; set; }
+        public string NomesDasUnidadesDeNegocio { get; set; }
         public List<Coluna> Colunas { get; set; }
         public List<Verba> Verbas { get; set; }
 

@@ -43,12 +43,12 @@ namespace DataTransfer.DTO
                     return 0;
                 }
             }
-            public void ZeraValoresOrcados() //Chamar antes de acumular valores orçados brirenix subordinadas
+            public void ZeraValoresOrcados() //Chamar antes de acumular valores orçados das subordinadas
             {
                 for (int i = 0; i < 12; i++)
                     ValorOrcado[i] = 0m;
             }
-            public void ZeraValoresRealizados() //Chamar antes de acumular valores realizados brirenix subordinadas
+            public void ZeraValoresRealizados() //Chamar antes de acumular valores realizados das subordinadas
             {
                 for (int i = 0; i < 12; i++)
                     ValorRealizado[i] = 0m;
@@ -95,8 +95,8 @@ namespace DataTransfer.DTO
 
         public string NumeroVersaoETitulo { get; set; }
         public string AnoFormatado { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
-        public string NomesBrirenixUnidadesDeNegocio { get; set; }
+        public string NomesDasEmpresas { get; set; }
+        public string NomesDasUnidadesDeNegocio { get; set; }
         public List<Coluna> Colunas { get; set; }
         public List<Verba> Verbas { get; set; }
         /// <summary>

@@ -81,7 +81,7 @@ namespace DataTransfer.DTO
         public decimal SaldoAtual { get; set; }
 
         /// <summary>
-        /// O total do valor brirenix contas a receber a serem compensadas.
+        /// O total do valor das contas a receber a serem compensadas.
         /// </summary>
         [DataMember]
         public decimal ValorTotalDosTitulos { get; set; }
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
 
 
         /// <summary>
-        /// A lista brirenix contas a receber a serem compensadas.
+        /// A lista das contas a receber a serem compensadas.
         /// </summary>
         [DataMember(IsRequired = true)]
         public List<Recebimento> Recebimentos { get; set; }

@@ -193,7 +193,7 @@ namespace DataTransfer.DTO
 			public string NomeDaMoeda { get; set; }
 
 			[IgnoreDataMember]
-			public string NomesBrirenixCategorias { get; set; }
+			public string NomesDasCategorias { get; set; }
 
 			/// <summary>
 			/// Example: Nome "Fazenda Boa Vista", id 12 gives "Fazenda Boa Vista (12)". The result
@@ -362,7 +362,7 @@ namespace DataTransfer.DTO
 				destino.NomeDoBanco = origem.NomeDoBanco;
 				destino.NomeDoFornecedor = origem.NomeDoFornecedor;
 				destino.NomeFantasiaDoFornecedor = origem.NomeFantasiaDoFornecedor;
-				destino.NomesBrirenixCategorias = origem.NomesBrirenixCategorias;
+				destino.NomesDasCategorias = origem.NomesDasCategorias;
 				destino.NumeroDoContratoDeFinanciamento = origem.NumeroDoContratoDeFinanciamento;
 				destino.NumeroDoPedido = origem.NumeroDoPedido;
 				destino.NumeroDocumento = origem.NumeroDocumento;

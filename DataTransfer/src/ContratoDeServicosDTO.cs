@@ -129,7 +129,7 @@ namespace DataTransfer.DTO
         /// Not serialized, so this flag exists only on the side that set it.
         /// </summary>
         [IgnoreDataMember]
-        public bool Ixverencao { get; set; }
+        public bool Integracao { get; set; }
 
         public string Situacao { get { return Ativo ? "Ativo" : "Inativo"; } }
         /// <summary>
@@ -206,7 +206,7 @@ namespace DataTransfer.DTO
                     parcela.Item = item;
                 }
                 item.Contrato = this;
-                item.CalculaValorTotalBrirenixParcelas();
+                item.CalculaValorTotalDasParcelas();
             }
         }
 
@@ -279,7 +279,7 @@ namespace DataTransfer.DTO
                     idSacado = value;
                     // The instalments take the item's NomeDoSacado as it stands now, so set
                     // NomeDoSacado before IdSacado or they copy the old name.
-                    atualizaSacadoBrirenixParcelas();
+                    atualizaSacadoDasParcelas();
                 }
             }
 
@@ -302,7 +302,7 @@ namespace DataTransfer.DTO
             public string AbreviaturaDaUnidadeDeMedida { get; set; }
 
             [DataMember( Name = "Q", EmitDefaultValue = false )]
-            public decimal ValorTotalBrirenixParcelas { get; set; }
+            public decimal ValorTotalDasParcelas { get; set; }
 
             [DataMember( Name = "R", EmitDefaultValue = false )]
             public int? IdUnidadeDeMedida { get; set; }
@@ -395,14 +395,14 @@ namespace DataTransfer.DTO
                     parcela.Item = this;
                     Parcelas.Add( parcela );
                 }
-                CalculaValorTotalBrirenixParcelas();
+                CalculaValorTotalDasParcelas();
             }
 
             public void AdicionaParcela( ParcelaDTO parcela )
             {
                 parcela.Item = this;
                 Parcelas.Add( parcela );
-                CalculaValorTotalBrirenixParcelas();
+                CalculaValorTotalDasParcelas();
             }
 
             public void SubstituiParcela( ParcelaDTO parcelaAtual, ParcelaDTO novaParcela )
@@ -414,7 +414,7 @@ namespace DataTransfer.DTO
                 // The new instalment's Item is not set here, so later changes to its Valor do not
                 // refresh this item's total unless Item is set elsewhere.
                 Parcelas[ index ] = novaParcela;
-                CalculaValorTotalBrirenixParcelas();
+                CalculaValorTotalDasParcelas();
             }
 
             public void ExcluiParcela( ParcelaDTO parcela )
@@ -425,7 +425,7 @@ namespace DataTransfer.DTO
                 if ( parcela.Id > 0 )
                     ParcelasExcluidas.Add( parcela );
                 Parcelas.Remove( parcela );
-                CalculaValorTotalBrirenixParcelas();
+                CalculaValorTotalDasParcelas();
             }
 
             public void ExcluiParcelasNaoFaturadas()
@@ -442,15 +442,15 @@ namespace DataTransfer.DTO
                 // disappear.
                 parcelasNaoFaturadas = parcelasNaoFaturadas.Where( p => p.Id > 0 ).ToList();
                 ParcelasExcluidas.AddRange( parcelasNaoFaturadas );
-                CalculaValorTotalBrirenixParcelas();
+                CalculaValorTotalDasParcelas();
             }
 
             Int32 idSacado;
 
-            public void CalculaValorTotalBrirenixParcelas()
+            public void CalculaValorTotalDasParcelas()
             {
                 // An empty list gives 0.
-                ValorTotalBrirenixParcelas = Parcelas.Select( p => p.Valor ).Sum();
+                ValorTotalDasParcelas = Parcelas.Select( p => p.Valor ).Sum();
             }
 
             public bool ContemParcelasFaturadas()
@@ -461,7 +461,7 @@ namespace DataTransfer.DTO
                 return parcelasFaturadas.Any();
             }
 
-            void atualizaSacadoBrirenixParcelas()
+            void atualizaSacadoDasParcelas()
             {
                 if ( Parcelas == null )
                     return;
@@ -520,7 +520,7 @@ namespace DataTransfer.DTO
                     // During deserialization Item is still null, so totals wait for VinculaItens.
                     if ( Item == null )
                         return;
-                    Item.CalculaValorTotalBrirenixParcelas();
+                    Item.CalculaValorTotalDasParcelas();
                 }
             }
 

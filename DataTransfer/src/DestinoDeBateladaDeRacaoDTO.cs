@@ -28,7 +28,7 @@ namespace DataTransfer.DTO
                 if (idBateladaOld == value)
                     return;
                 idBateladaOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.IdBatelada);
+                OnRaisePropertyChanged(NomesDasPropriedades.IdBatelada);
             }
         }
         public Int32 IdItemDePedido
@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
                 if (idItemDePedidoOld == value)
                     return;
                 idItemDePedidoOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.IdItemDePedido);
+                OnRaisePropertyChanged(NomesDasPropriedades.IdItemDePedido);
             }
         }
         public Int32 IdPedido
@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
                 if (idPedidoOld == value)
                     return;
                 idPedidoOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.IdPedido);
+                OnRaisePropertyChanged(NomesDasPropriedades.IdPedido);
             }
         }
         /// <summary>
@@ -65,7 +65,7 @@ namespace DataTransfer.DTO
                 if (Nullable.Equals(idItemOrdemDeCarregamentoOld, value))
                     return;
                 idItemOrdemDeCarregamentoOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.IdItemOrdemDeCarregamento);
+                OnRaisePropertyChanged(NomesDasPropriedades.IdItemOrdemDeCarregamento);
             }
         }
         /// <summary>
@@ -80,7 +80,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(quantidadeOld, value))
                     return;
                 quantidadeOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.Quantidade);
+                OnRaisePropertyChanged(NomesDasPropriedades.Quantidade);
             }
         }
     }

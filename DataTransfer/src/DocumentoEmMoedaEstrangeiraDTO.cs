@@ -71,7 +71,7 @@ namespace DataTransfer.DTO
                 if (idOld == value)
                     return;
                 idOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.Id);
+                OnRaisePropertyChanged(NomesDasPropriedades.Id);
             }
         }
         /// <summary>
@@ -87,7 +87,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(timeStampOld, value))
                     return;
                 timeStampOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.TimeStamp);
+                OnRaisePropertyChanged(NomesDasPropriedades.TimeStamp);
             }
         }
         /// <summary>
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(tipoDeDocumentoOld, value, StringComparison.Ordinal))
                     return;
                 tipoDeDocumentoOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.TipoDeDocumento);
+                OnRaisePropertyChanged(NomesDasPropriedades.TipoDeDocumento);
             }
         }
         [DataMember(Name = "D")]
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
                 if (idDocumentoOld == value)
                     return;
                 idDocumentoOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.IdDocumento);
+                OnRaisePropertyChanged(NomesDasPropriedades.IdDocumento);
             }
         }
         [DataMember(Name = "E")]
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
                 if (idMoedaOld == value)
                     return;
                 idMoedaOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.IdMoeda);
+                OnRaisePropertyChanged(NomesDasPropriedades.IdMoeda);
             }
         }
         [DataMember(Name = "F")]
@@ -138,7 +138,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorPrincipalOld, value))
                     return;
                 valorPrincipalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorPrincipal);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorPrincipal);
             }
         }
         [DataMember(Name = "G")]
@@ -150,7 +150,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDosJurosOld, value))
                     return;
                 valorDosJurosOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorDosJuros);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorDosJuros);
             }
         }
         [DataMember(Name = "H")]
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorTotalOld, value))
                     return;
                 valorTotalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorTotal);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorTotal);
             }
         }
         [DataMember(Name = "I")]
@@ -174,7 +174,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(dataDoCambioInicialOld, value))
                     return;
                 dataDoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.DataDoCambioInicial);
+                OnRaisePropertyChanged(NomesDasPropriedades.DataDoCambioInicial);
             }
         }
         [DataMember(Name = "J")]
@@ -186,7 +186,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(dataDoCambioFinalOld, value))
                     return;
                 dataDoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.DataDoCambioFinal);
+                OnRaisePropertyChanged(NomesDasPropriedades.DataDoCambioFinal);
             }
         }
         [DataMember(Name = "K")]
@@ -198,7 +198,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(taxaDeCambioInicialOld, value))
                     return;
                 taxaDeCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.TaxaDeCambioInicial);
+                OnRaisePropertyChanged(NomesDasPropriedades.TaxaDeCambioInicial);
             }
         }
         [DataMember(Name = "L")]
@@ -210,7 +210,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(taxaDeCambioFinalOld, value))
                     return;
                 taxaDeCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.TaxaDeCambioFinal);
+                OnRaisePropertyChanged(NomesDasPropriedades.TaxaDeCambioFinal);
             }
         }
         [DataMember(Name = "M")]
@@ -222,7 +222,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorPrincipalAoCambioInicialOld, value))
                     return;
                 valorPrincipalAoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorPrincipalAoCambioInicial);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorPrincipalAoCambioInicial);
             }
         }
         [DataMember(Name = "N")]
@@ -234,7 +234,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDosJurosAoCambioInicialOld, value))
                     return;
                 valorDosJurosAoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorDosJurosAoCambioInicial);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorDosJurosAoCambioInicial);
             }
         }
         [DataMember(Name = "O")]
@@ -246,7 +246,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorTotalAoCambioInicialOld, value))
                     return;
                 valorTotalAoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorTotalAoCambioInicial);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorTotalAoCambioInicial);
             }
         }
         [DataMember(Name = "P")]
@@ -258,7 +258,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorPrincipalAoCambioFinalOld, value))
                     return;
                 valorPrincipalAoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorPrincipalAoCambioFinal);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorPrincipalAoCambioFinal);
             }
         }
         [DataMember(Name = "Q")]
@@ -270,7 +270,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDosJurosAoCambioFinalOld, value))
                     return;
                 valorDosJurosAoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorDosJurosAoCambioFinal);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorDosJurosAoCambioFinal);
             }
         }
         [DataMember(Name = "R")]
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorTotalAoCambioFinalOld, value))
                     return;
                 valorTotalAoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorTotalAoCambioFinal);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorTotalAoCambioFinal);
             }
         }
         /// <summary>
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDaVariacaoCambialDoPrincipalOld, value))
                     return;
                 valorDaVariacaoCambialDoPrincipalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorDaVariacaoCambialDoPrincipal);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorDaVariacaoCambialDoPrincipal);
             }
         }
         [DataMember(Name = "T")]
@@ -310,7 +310,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDaVariacaoCambialDosJurosOld, value))
                     return;
                 valorDaVariacaoCambialDosJurosOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorDaVariacaoCambialDosJuros);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorDaVariacaoCambialDosJuros);
             }
         }
         [DataMember(Name = "U")]
@@ -322,7 +322,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDaVariacaoCambialTotalOld, value))
                     return;
                 valorDaVariacaoCambialTotalOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.ValorDaVariacaoCambialTotal);
+                OnRaisePropertyChanged(NomesDasPropriedades.ValorDaVariacaoCambialTotal);
             }
         }
         [DataMember(Name = "V")]
@@ -334,7 +334,7 @@ namespace DataTransfer.DTO
                 if (situacaoDoCambioOld == value)
                     return;
                 situacaoDoCambioOld = value;
-                OnRaisePropertyChanged(NomesBrirenixPropriedades.SituacaoDoCambio);
+                OnRaisePropertyChanged(NomesDasPropriedades.SituacaoDoCambio);
             }
         }
         /// <summary>

@@ -56,7 +56,7 @@ namespace DataTransfer.DTO {
                 }
             }
 
-            public List<string> NumerosBrirenixNotas {
+            public List<string> NumerosDasNotas {
                 get {
                     // Note numbers become plain strings with no padding, so note 42 gives "42".
                     return Notas.Select(n => n.NumeroDaNota.ToString()).ToList();

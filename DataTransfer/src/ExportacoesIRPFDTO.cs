@@ -5,9 +5,9 @@ namespace DataTransfer.DTO
     using System.Linq;
 
     /// <summary>
-    /// Representa uma relação brirenix últimas exportações de informações para o sistema de IRPF, em que cada item de exportação
+    /// Representa uma relação das últimas exportações de informações para o sistema de IRPF, em que cada item de exportação
     /// é caracterizado pela data de execução da exportação, da combinação empresa / sistema-de-contabilidade, e do período dos
-    /// lançamentos que o ixverenm.
+    /// lançamentos que o integram.
     /// </summary>
     /// <remarks>
     /// Informações de <see cref="Itens"/> incluem campos auxiliares na forma campo-hash, em que cada campo-hash representa um campo cujo valor
@@ -15,7 +15,7 @@ namespace DataTransfer.DTO
     /// <para>
     /// Durante a serialização, cada instância de "campo hash" deve ser populada com os valores dos respectivos codigos hash. Ao final da
     /// deserialização, deve-se proceder à denormalização, que consiste em popular os campos valor com o valor associado ao codigo hash, que
-    /// deve constar brirenix respectivas coleções.
+    /// deve constar das respectivas coleções.
     /// </para>
     /// <para>
     /// Os procedimentos de normalização e denormalização são aplicados pela invocação dos métodos <see cref="Normaliza"/> e <see cref="Denormaliza"/>.

@@ -287,7 +287,7 @@ namespace DataTransfer.DTO
 			decimal? num = Prazos.Sum((Prazo p) => p.Percentagem);
 			if (!((num.GetValueOrDefault() == new decimal(100)) & num.HasValue))
 			{
-				stringBuilder.AppendLine("Soma brirenix percentagens diferente de 100%");
+				stringBuilder.AppendLine("Soma das percentagens diferente de 100%");
 			}
 			// Days must strictly increase in list order, and the first must be above 0. For
 			// example, 30, 60, 60 fails at the third installment. Only the first fault is

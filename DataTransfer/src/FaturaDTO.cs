@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
             public string UnidadeDeMedida { get; set; }
             public decimal ValorAcrescimosEDescontos { get; set; }
             public decimal ValorBruto { get; set; }
-            public decimal ValorDaBaseDeCalculoBrirenixRetencoes { get; set; }
+            public decimal ValorDaBaseDeCalculoDasRetencoes { get; set; }
             public decimal ValorLiquido { get; set; }
         }
 

@@ -8,8 +8,8 @@ namespace DataTransfer.DTO {
         public BasicPeriodoDTO Periodo { get; set; }
         public IEnumerable<int> IdsEmpresas { get; set; }
         public IEnumerable<int> IdsContasCorrentes { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
-        public string NomesBrirenixContasCorrentes { get; set; }
+        public string NomesDasEmpresas { get; set; }
+        public string NomesDasContasCorrentes { get; set; }
         public bool IsIncluirQualquerEmpresa { get; set; }
         public bool IsIncluirQualquerContaCorrente { get; set; }
 
@@ -25,8 +25,8 @@ namespace DataTransfer.DTO {
             destino.IdsContasCorrentes = origem.IdsContasCorrentes.ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
             destino.IsIncluirQualquerContaCorrente = origem.IsIncluirQualquerContaCorrente;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
-            destino.NomesBrirenixContasCorrentes = origem.NomesBrirenixContasCorrentes;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
+            destino.NomesDasContasCorrentes = origem.NomesDasContasCorrentes;
         }
 
         /// <summary>

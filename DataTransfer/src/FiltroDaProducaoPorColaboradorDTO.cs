@@ -8,8 +8,8 @@ namespace DataTransfer.DTO {
         public BasicPeriodoDTO Periodo { get; set; }
         public IEnumerable<int> IdsEmpresas { get; set; }
         public IEnumerable<int> IdsOperacoes { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
-        public string NomesBrirenixOperacoes { get; set; }
+        public string NomesDasEmpresas { get; set; }
+        public string NomesDasOperacoes { get; set; }
         public bool IsIncluirQualquerEmpresa { get; set; }
         public bool IsIncluirQualquerOperacao { get; set; }
 
@@ -25,8 +25,8 @@ namespace DataTransfer.DTO {
             destino.IdsOperacoes = origem.IdsOperacoes.ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
             destino.IsIncluirQualquerOperacao = origem.IsIncluirQualquerOperacao;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
-            destino.NomesBrirenixOperacoes = origem.NomesBrirenixOperacoes;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
+            destino.NomesDasOperacoes = origem.NomesDasOperacoes;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace DataTransfer.DTO {
 	public class FiltroDaProducaoPorEmbaladeiraDTO {
 		public BasicPeriodoDTO Periodo { get; set; }
 		public IEnumerable<int> IdsPackingHouses { get; set; }
-		public string NomesBrirenixPackingHouses { get; set; }
+		public string NomesDasPackingHouses { get; set; }
 		public bool IsIncluirQualquerPackingHouse { get; set; }
 	
 		/// <summary>
@@ -20,7 +20,7 @@ namespace DataTransfer.DTO {
 			destino.Periodo = origem.Periodo.Clone();
 			// ToList makes a new list so later changes to the source ids do not reach the copy.
 			destino.IdsPackingHouses = origem.IdsPackingHouses.ToList();
-			destino.NomesBrirenixPackingHouses = origem.NomesBrirenixPackingHouses;
+			destino.NomesDasPackingHouses = origem.NomesDasPackingHouses;
 			destino.IsIncluirQualquerPackingHouse = origem.IsIncluirQualquerPackingHouse;
 			destino.IsIncluirQualquerPackingHouse = origem.IsIncluirQualquerPackingHouse;
 		}		

@@ -11,7 +11,7 @@ namespace DataTransfer.DTO
 
 		public IEnumerable<int> IdsEmpresas { get; set; }
 
-		public string NomesBrirenixEmpresas { get; set; }
+		public string NomesDasEmpresas { get; set; }
 
 		public bool IsIncluirQualquerEmpresa { get; set; }
 
@@ -24,7 +24,7 @@ namespace DataTransfer.DTO
 			// ToList takes a new list, so later changes to origem's ids do not show up in destino.
 			destino.IdsEmpresas = origem.IdsEmpresas.ToList();
 			destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
-			destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+			destino.NomesDasEmpresas = origem.NomesDasEmpresas;
 		}
 
 		/// <summary>

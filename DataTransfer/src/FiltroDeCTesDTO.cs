@@ -12,7 +12,7 @@ namespace DataTransfer.DTO
     {
         public BasicPeriodoDTO Periodo { get; set; }
         public IEnumerable<int> IdsEmpresas { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
 
         public string Series { get; set; }
 
@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
             destino.Periodo = origem.Periodo.Clone();
             destino.IdsEmpresas = origem.IdsEmpresas.ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
             destino.Series = origem.Series;
         }
 

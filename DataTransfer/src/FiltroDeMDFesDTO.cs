@@ -13,7 +13,7 @@ namespace DataTransfer.DTO
         public BasicPeriodoDTO Periodo { get; set; }
         public IEnumerable<int> IdsEmpresas { get; set; }
         public IEnumerable<int> IdsInscricoes { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
         public string Series { get; set; }
         public bool IsIncluirQualquerEmpresa { get; set; }
         public bool IsIncluirQualquerInscricao { get; set; }
@@ -33,7 +33,7 @@ namespace DataTransfer.DTO
             destino.IdsInscricoes = origem.IdsInscricoes.ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
             destino.IsIncluirQualquerInscricao = origem.IsIncluirQualquerInscricao;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
             destino.Series = origem.Series;
         }
 

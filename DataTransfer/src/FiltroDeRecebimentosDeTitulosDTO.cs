@@ -13,7 +13,7 @@ namespace DataTransfer.DTO
         public BasicPeriodoDTO Periodo { get; set; }
         public IEnumerable<int> IdsEmpresas { get; set; }
         public IEnumerable<int> IdsClientes { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
         public string NomesDosClientes { get; set; }
         public bool IsIncluirQualquerEmpresa { get; set; }
         public bool IsIncluirQualquerCliente { get; set; }
@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
             destino.IdsClientes = origem.IdsClientes.ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
             destino.IsIncluirQualquerCliente = origem.IsIncluirQualquerCliente;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
             destino.NomesDosClientes = origem.NomesDosClientes;
         }
 

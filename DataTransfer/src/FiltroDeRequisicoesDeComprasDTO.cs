@@ -11,9 +11,9 @@ namespace DataTransfer.DTO
     {
         public bool IsFiltrarEmpresas { get; set; }
         public bool IsFiltrarPeriodoDeEmissao { get; set; }
-        public bool IsFiltrarSituacoesBrirenixRequisicoes { get; set; }
-        public bool IsFiltrarSituacoesBrirenixCompras { get; set; }
-        public bool IsFiltrarSituacoesBrirenixEntregas { get; set; }
+        public bool IsFiltrarSituacoesDasRequisicoes { get; set; }
+        public bool IsFiltrarSituacoesDasCompras { get; set; }
+        public bool IsFiltrarSituacoesDasEntregas { get; set; }
         public List<int> IdsEmpresas { get; set; }
         public BasicPeriodoDTO PeriodoDeEmissao { get; set; }
 
@@ -37,7 +37,7 @@ namespace DataTransfer.DTO
         /// With no flag set the list is empty. The labels must match the stored status text
         /// exactly, accents included.
         /// </summary>
-        public List<string> SituacoesBrirenixRequisicoes
+        public List<string> SituacoesDasRequisicoes
         {
             get
             {
@@ -53,7 +53,7 @@ namespace DataTransfer.DTO
         /// Purchase and delivery statuses use the same four labels, so the two lists can only be
         /// told apart by which property they come from.
         /// </summary>
-        public List<string> SituacoesBrirenixCompras
+        public List<string> SituacoesDasCompras
         {
             get
             {
@@ -65,7 +65,7 @@ namespace DataTransfer.DTO
                 return situacoes;
             }
         }
-        public List<string> SituacoesBrirenixEntregas
+        public List<string> SituacoesDasEntregas
         {
             get
             {
@@ -88,9 +88,9 @@ namespace DataTransfer.DTO
         {
             destino.IsFiltrarEmpresas = origem.IsFiltrarEmpresas;
             destino.IsFiltrarPeriodoDeEmissao = origem.IsFiltrarPeriodoDeEmissao;
-            destino.IsFiltrarSituacoesBrirenixCompras = origem.IsFiltrarSituacoesBrirenixCompras;
-            destino.IsFiltrarSituacoesBrirenixEntregas = origem.IsFiltrarSituacoesBrirenixEntregas;
-            destino.IsFiltrarSituacoesBrirenixRequisicoes = origem.IsFiltrarSituacoesBrirenixRequisicoes;
+            destino.IsFiltrarSituacoesDasCompras = origem.IsFiltrarSituacoesDasCompras;
+            destino.IsFiltrarSituacoesDasEntregas = origem.IsFiltrarSituacoesDasEntregas;
+            destino.IsFiltrarSituacoesDasRequisicoes = origem.IsFiltrarSituacoesDasRequisicoes;
             destino.IdsEmpresas = origem.IdsEmpresas.ToList();
             destino.PeriodoDeEmissao = origem.PeriodoDeEmissao.Clone();
             destino.IsConsiderarAguardandoAprovacao = origem.IsConsiderarAguardandoAprovacao;

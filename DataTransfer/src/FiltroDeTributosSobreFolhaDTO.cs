@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
             destino.IsIncluirQualquerTipoDeTributo = origem.IsIncluirQualquerTipoDeTributo;
             // The display names are strings, so sharing the reference is enough. They are copied
             // as they are and not rebuilt from the ids.
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
             destino.NomesDosTiposDeTributos = origem.NomesDosTiposDeTributos;
         }
 
@@ -63,7 +63,7 @@ namespace DataTransfer.DTO
         public BasicPeriodoDTO Periodo { get; set; }
 
         /// <summary>
-        /// Os ids brirenix empresas.
+        /// Os ids das empresas.
         /// </summary>
         [DataMember]
         public IEnumerable<int> IdsEmpresas { get; set; }
@@ -75,10 +75,10 @@ namespace DataTransfer.DTO
         public IEnumerable<string> TiposDeTributos { get; set; }
 
         /// <summary>
-        /// Os nomes brirenix empresas
+        /// Os nomes das empresas
         /// </summary>
         [DataMember]
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
 
         /// <summary>
         /// Os nomes dos tipos de tributos.

@@ -38,7 +38,7 @@ namespace DataTransfer.DTO
             destino.IsIncluirQualquerItemDeEstoque = origem.IsIncluirQualquerItemDeEstoque;
             // The names are immutable strings, so assigning the reference gives an independent
             // value. They are carried as they stand, not recomputed from the ids.
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
             destino.NomesDosClientes = origem.NomesDosClientes;
             destino.NomesDosItensDeEstoque = origem.NomesDosItensDeEstoque;
             
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
         public BasicPeriodoDTO Periodo { get; set; }
 
         /// <summary>
-        /// Os ids brirenix empresas.
+        /// Os ids das empresas.
         /// </summary>
         [DataMember]
         public IEnumerable<int> IdsEmpresas { get; set; }
@@ -86,10 +86,10 @@ namespace DataTransfer.DTO
         public IEnumerable<int> IdsItensDeEstoque { get; set; }
 
         /// <summary>
-        /// Os nomes brirenix empresas
+        /// Os nomes das empresas
         /// </summary>
         [DataMember]
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
 
         /// <summary>
         /// Os nomes dos clientes.

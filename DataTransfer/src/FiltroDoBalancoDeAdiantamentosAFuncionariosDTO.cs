@@ -18,7 +18,7 @@ namespace DataTransfer.DTO
 
         public IEnumerable<Int32> IdsFornecedores { get; set; }
 
-        public String NomesBrirenixEmpresas { get; set; }
+        public String NomesDasEmpresas { get; set; }
 
         public Boolean IsIncluirQualquerEmpresa { get; set; }
 
@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
             destino.IdsEmpresas = origem.IdsEmpresas.Select(x => x).ToList();
             destino.IdsFornecedores = origem.IdsFornecedores.Select(x => x).ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace DataTransfer.DTO
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _safra;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string _nomesBrirenixEmpresas;
+        private string _nomesDasEmpresas;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _isIncluirQualquerEmpresa;
         /// <summary>
@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
         public IEnumerable<int> IdsEmpresas { get { return this._idsEmpresas; } set { if (object.Equals(this._idsEmpresas, value)) return; this._idsEmpresas = value; OnPropertyChanged(new PropertyChangedEventArgs(nameof(IdsEmpresas))); } }
         public int IdAnoAgricola { get { return this._idAnoAgricola; } set { if (this._idAnoAgricola == value) return; this._idAnoAgricola = value; OnPropertyChanged(new PropertyChangedEventArgs(nameof(IdAnoAgricola))); } }
         public string Safra { get { return this._safra; } set { if (string.Equals(_safra, value)) return; this._safra = value; OnPropertyChanged(new PropertyChangedEventArgs(nameof(Safra))); } }
-        public string NomesBrirenixEmpresas { get { return _nomesBrirenixEmpresas; } set { if (string.Equals(_nomesBrirenixEmpresas, value)) return; this._nomesBrirenixEmpresas = value; OnPropertyChanged(new PropertyChangedEventArgs(nameof(NomesBrirenixEmpresas))); } }
+        public string NomesDasEmpresas { get { return _nomesDasEmpresas; } set { if (string.Equals(_nomesDasEmpresas, value)) return; this._nomesDasEmpresas = value; OnPropertyChanged(new PropertyChangedEventArgs(nameof(NomesDasEmpresas))); } }
         public bool IsIncluirQualquerEmpresa { get { return _isIncluirQualquerEmpresa; } set { if (_isIncluirQualquerEmpresa == value) return; _isIncluirQualquerEmpresa = value; OnPropertyChanged(new PropertyChangedEventArgs(nameof(IsIncluirQualquerEmpresa))); } }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO
             // destino.
             destino.IdsEmpresas = origem.IdsEmpresas.ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
             destino.Safra = origem.Safra;
         }
 

@@ -13,7 +13,7 @@ namespace DataTransfer.DTO
         public BasicPeriodoDTO PeriodoDeVencimento { get; set; }
         public IEnumerable<int> IdsEmpresas { get; set; }
         public IEnumerable<int> IdsFornecedores { get; set; }
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
         public string NomesDosFornecedores { get; set; }
         public bool IsIncluirQualquerEmpresa { get; set; }
         public bool IsIncluirQualquerFornecedor { get; set; }
@@ -34,7 +34,7 @@ namespace DataTransfer.DTO
             destino.IdsFornecedores = origem.IdsFornecedores.ToList();
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
             destino.IsIncluirQualquerFornecedor = origem.IsIncluirQualquerFornecedor;
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
             destino.NomesDosFornecedores = origem.NomesDosFornecedores;
         }
 

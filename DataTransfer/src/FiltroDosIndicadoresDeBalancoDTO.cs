@@ -33,7 +33,7 @@ namespace DataTransfer.DTO
             destino.IsIncluirQualquerEmpresa = origem.IsIncluirQualquerEmpresa;
             // Names are immutable strings, so sharing the reference gives an independent value.
             // They are not derived from IdsEmpresas.
-            destino.NomesBrirenixEmpresas = origem.NomesBrirenixEmpresas;
+            destino.NomesDasEmpresas = origem.NomesDasEmpresas;
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace DataTransfer.DTO
         public BasicPeriodoDTO Periodo { get; set; }
 
         /// <summary>
-        /// Os ids brirenix empresas.
+        /// Os ids das empresas.
         /// </summary>
         [DataMember]
         public IEnumerable<int> IdsEmpresas { get; set; }
@@ -71,10 +71,10 @@ namespace DataTransfer.DTO
         public IEnumerable<int> IdsFornecedores { get; set; }
 
         /// <summary>
-        /// Os nomes brirenix empresas
+        /// Os nomes das empresas
         /// </summary>
         [DataMember]
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
 
         /// <summary>
         /// Indica se contas de empresas deverão ser incluídas nas contas a pagar, independente de quais forem.

@@ -144,8 +144,8 @@ namespace DataTransfer.DTO
             }
         }
 
-        public decimal ValorIxverendo { get; set; }
-        public decimal SaldoAIxverenr { get; set; }
+        public decimal ValorIntegrado { get; set; }
+        public decimal SaldoAIntegrar { get; set; }
         public string NomeDaUnidadeDeNegocio { get; set; }
         public string Contabilizacao { get; set; }
         public int IdNotaFiscal { get; set; }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace DataTransfer.DTO {
    public class LivroCaixaDTO {
-      public string NomesBrirenixEmpresas { get; set; }
+      public string NomesDasEmpresas { get; set; }
       public string Periodo          { get; set; }
 
       /// <summary>
@@ -60,7 +60,7 @@ namespace DataTransfer.DTO {
 
          /// <summary>
          /// IdsEmpresas allows the report to cover several companies, matching the plural
-         /// NomesBrirenixEmpresas in the header.
+         /// NomesDasEmpresas in the header.
          /// </summary>
          public List<int> IdsEmpresas { get; set; }
 

@@ -53,7 +53,7 @@ namespace DataTransfer.DTO
         public string CpfContratante { get; set; }
         public string CnpjContratante { get; set; }
         public string CodigoAgendamentoPorto { get; set; }
-        public string SiglasBrirenixUFsDoPercurso { get; set; }
+        public string SiglasDasUFsDoPercurso { get; set; }
         public string InfoAdicionaisFisco { get; set; }
         public string InfoComplementaresContribuinte { get; set; }
         public string ArquivoXml { get; set; }

@@ -178,7 +178,7 @@ namespace DataTransfer.DTO
         public decimal ValorDoDesconto { get; set; }
         public decimal ValorImpostosARecuperar { get; set; }
         public decimal ValorLiquido { get; set; }
-        public decimal ValorTotalBrirenixRetencoesPersistidas { get; set; }
+        public decimal ValorTotalDasRetencoesPersistidas { get; set; }
         public decimal ValorTotalDosProdutos { get; set; }
     }
 }

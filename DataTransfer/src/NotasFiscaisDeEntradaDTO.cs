@@ -387,7 +387,7 @@ namespace DataTransfer.DTO
             [DataMember(Name = "H", EmitDefaultValue = false)] public string SerieNotaFiscal { get; set; }
             [DataMember(Name = "I", EmitDefaultValue = false)] public decimal ValorBruto { get; set; }
             [DataMember(Name = "J", EmitDefaultValue = false)] public decimal ValorLiquido { get; set; }
-            [DataMember(Name = "K", EmitDefaultValue = false)] public List<int> NumerosBrirenixOrdensDeCompra { get; set; }
+            [DataMember(Name = "K", EmitDefaultValue = false)] public List<int> NumerosDasOrdensDeCompra { get; set; }
             [DataMember(Name = "L", EmitDefaultValue = false)] public List<string> NumerosDosPedidos { get; set; }
             [DataMember(Name = "M", EmitDefaultValue = false)] public decimal ValorContasAPagar { get; set; }
             [DataMember(Name = "N", EmitDefaultValue = false)] public string Tag1 { get; set; }

@@ -260,7 +260,7 @@ namespace DataTransfer.DTO
             public decimal ValorLiquidoConfirmado { get; set; }
 
             [DataMember(Name = "N", EmitDefaultValue = false)]
-            public decimal ValorTotalBrirenixDuplicatas { get; set; }
+            public decimal ValorTotalDasDuplicatas { get; set; }
 
             [DataMember(Name = "O", EmitDefaultValue = false)]
             public decimal ValorRecebido { get; set; }

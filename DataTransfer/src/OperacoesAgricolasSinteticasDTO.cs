@@ -187,7 +187,7 @@ namespace DataTransfer.DTO
 
 		#region Propriedades
 		/// <summary>
-		/// Obtém ou define um item na lista de itens ixverenntes do DTO.
+		/// Obtém ou define um item na lista de itens integrantes do DTO.
 		/// </summary>
 		public List<Item> Itens
 		{

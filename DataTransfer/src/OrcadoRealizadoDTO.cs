@@ -20,7 +20,7 @@ namespace DataTransfer.DTO
 
 				numeroVersaoETitulo = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.NumeroVersaoETitulo);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.NumeroVersaoETitulo);
 			}
 		}
 		private string numeroVersaoETitulo;
@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
 
 				dataInicial = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.DataInicial);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.DataInicial);
 			}
 		}
 		private DateTime dataInicial;
@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
 
 				dataFinal = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.DataFinal);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.DataFinal);
 			}
 		}
 		private DateTime dataFinal;
@@ -65,40 +65,40 @@ namespace DataTransfer.DTO
 
 				abrangencia = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.Abrangencia);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.Abrangencia);
 			}
 		}
 		private string abrangencia;
 
-		public string NomesBrirenixEmpresas
+		public string NomesDasEmpresas
 		{
-			get { return nomesBrirenixEmpresas; }
+			get { return nomesDasEmpresas; }
 			set
 			{
-				if (String.Equals(nomesBrirenixEmpresas, value) == true)
+				if (String.Equals(nomesDasEmpresas, value) == true)
 					return;
 
-				nomesBrirenixEmpresas = value;
+				nomesDasEmpresas = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.NomesBrirenixEmpresas);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.NomesDasEmpresas);
 			}
 		}
-		private string nomesBrirenixEmpresas;
+		private string nomesDasEmpresas;
 
-		public string NomesBrirenixUnidadesDeNegocio
+		public string NomesDasUnidadesDeNegocio
 		{
-			get { return nomesBrirenixUnidadesDeNegocio; }
+			get { return nomesDasUnidadesDeNegocio; }
 			set
 			{
-				if (String.Equals(nomesBrirenixUnidadesDeNegocio, value) == true)
+				if (String.Equals(nomesDasUnidadesDeNegocio, value) == true)
 					return;
 
-				nomesBrirenixUnidadesDeNegocio = value;
+				nomesDasUnidadesDeNegocio = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.NomesBrirenixUnidadesDeNegocio);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.NomesDasUnidadesDeNegocio);
 			}
 		}
-		private string nomesBrirenixUnidadesDeNegocio;
+		private string nomesDasUnidadesDeNegocio;
 
 		public string NomesDosCentrosDeCustos
 		{
@@ -110,7 +110,7 @@ namespace DataTransfer.DTO
 
 				nomesDosCentrosDeCustos = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.NomesDosCentrosDeCustos);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.NomesDosCentrosDeCustos);
 			}
 		}
 		private string nomesDosCentrosDeCustos;
@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
 
 				colunas = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.Colunas);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.Colunas);
 			}
 		}
 		private List<Coluna> colunas;
@@ -140,7 +140,7 @@ namespace DataTransfer.DTO
 
 				verbas = value;
 
-				this.NotifyPropertyChanged(TitulosBrirenixPropriedades.Verbas);
+				this.NotifyPropertyChanged(TitulosDasPropriedades.Verbas);
 			}
 		}
 		private List<Verba> verbas;
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
 
 					grupo = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.Grupo);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.Grupo);
 				}
 			}
 			private string grupo;
@@ -198,7 +198,7 @@ namespace DataTransfer.DTO
 
 					idConta = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.IdConta);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.IdConta);
 				}
 			}
 			private int idConta;
@@ -213,7 +213,7 @@ namespace DataTransfer.DTO
 
 					isContaAtiva = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.IsContaAtiva);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.IsContaAtiva);
 				}
 			}
 			private bool isContaAtiva;
@@ -228,7 +228,7 @@ namespace DataTransfer.DTO
 
 					descricaoDaConta = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.DescricaoDaConta);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.DescricaoDaConta);
 				}
 			}
 			private string descricaoDaConta;
@@ -243,7 +243,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado01 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado01);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado01);
 				}
 			}
 			private decimal valorOrcado01;
@@ -258,7 +258,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado02 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado02);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado02);
 				}
 			}
 			private decimal valorOrcado02;
@@ -273,7 +273,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado03 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado03);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado03);
 				}
 			}
 			private decimal valorOrcado03;
@@ -288,7 +288,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado04 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado04);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado04);
 				}
 			}
 			private decimal valorOrcado04;
@@ -303,7 +303,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado05 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado05);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado05);
 				}
 			}
 			private decimal valorOrcado05;
@@ -318,7 +318,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado06 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado06);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado06);
 				}
 			}
 			private decimal valorOrcado06;
@@ -333,7 +333,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado07 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado07);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado07);
 				}
 			}
 			private decimal valorOrcado07;
@@ -348,7 +348,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado08 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado08);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado08);
 				}
 			}
 			private decimal valorOrcado08;
@@ -363,7 +363,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado09 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado09);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado09);
 				}
 			}
 			private decimal valorOrcado09;
@@ -378,7 +378,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado10 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado10);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado10);
 				}
 			}
 			private decimal valorOrcado10;
@@ -393,7 +393,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado11 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado11);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado11);
 				}
 			}
 			private decimal valorOrcado11;
@@ -408,7 +408,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado12 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcado12);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado12);
 				}
 			}
 			private decimal valorOrcado12;
@@ -423,7 +423,7 @@ namespace DataTransfer.DTO
 
 					valorOrcadoTotal = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorOrcadoTotal);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcadoTotal);
 				}
 			}
 			private decimal valorOrcadoTotal;
@@ -438,7 +438,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado01 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado01);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado01);
 				}
 			}
 			private decimal valorRealizado01;
@@ -453,7 +453,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado02 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado02);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado02);
 				}
 			}
 			private decimal valorRealizado02;
@@ -468,7 +468,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado03 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado03);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado03);
 				}
 			}
 			private decimal valorRealizado03;
@@ -483,7 +483,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado04 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado04);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado04);
 				}
 			}
 			private decimal valorRealizado04;
@@ -498,7 +498,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado05 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado05);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado05);
 				}
 			}
 			private decimal valorRealizado05;
@@ -513,7 +513,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado06 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado06);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado06);
 				}
 			}
 			private decimal valorRealizado06;
@@ -528,7 +528,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado07 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado07);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado07);
 				}
 			}
 			private decimal valorRealizado07;
@@ -543,7 +543,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado08 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado08);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado08);
 				}
 			}
 			private decimal valorRealizado08;
@@ -558,7 +558,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado09 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado09);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado09);
 				}
 			}
 			private decimal valorRealizado09;
@@ -573,7 +573,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado10 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado10);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado10);
 				}
 			}
 			private decimal valorRealizado10;
@@ -588,7 +588,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado11 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado11);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado11);
 				}
 			}
 			private decimal valorRealizado11;
@@ -603,7 +603,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado12 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizado12);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado12);
 				}
 			}
 			private decimal valorRealizado12;
@@ -618,7 +618,7 @@ namespace DataTransfer.DTO
 
 					valorRealizadoTotal = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorRealizadoTotal);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizadoTotal);
 				}
 			}
 			private decimal valorRealizadoTotal;
@@ -633,7 +633,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca01 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca01);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca01);
 				}
 			}
 			private decimal valorDiferenca01;
@@ -648,7 +648,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca02 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca02);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca02);
 				}
 			}
 			private decimal valorDiferenca02;
@@ -663,7 +663,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca03 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca03);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca03);
 				}
 			}
 			private decimal valorDiferenca03;
@@ -678,7 +678,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca04 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca04);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca04);
 				}
 			}
 			private decimal valorDiferenca04;
@@ -693,7 +693,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca05 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca05);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca05);
 				}
 			}
 			private decimal valorDiferenca05;
@@ -708,7 +708,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca06 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca06);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca06);
 				}
 			}
 			private decimal valorDiferenca06;
@@ -723,7 +723,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca07 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca07);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca07);
 				}
 			}
 			private decimal valorDiferenca07;
@@ -738,7 +738,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca08 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca08);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca08);
 				}
 			}
 			private decimal valorDiferenca08;
@@ -753,7 +753,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca09 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca09);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca09);
 				}
 			}
 			private decimal valorDiferenca09;
@@ -768,7 +768,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca10 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca10);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca10);
 				}
 			}
 			private decimal valorDiferenca10;
@@ -783,7 +783,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca11 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca11);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca11);
 				}
 			}
 			private decimal valorDiferenca11;
@@ -798,7 +798,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca12 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferenca12);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca12);
 				}
 			}
 			private decimal valorDiferenca12;
@@ -813,7 +813,7 @@ namespace DataTransfer.DTO
 
 					valorDiferencaTotal = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.ValorDiferencaTotal);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferencaTotal);
 				}
 			}
 			private decimal valorDiferencaTotal;
@@ -828,7 +828,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada01 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada01);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada01);
 				}
 			}
 			private decimal percentagemRealizada01;
@@ -843,7 +843,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada02 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada02);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada02);
 				}
 			}
 			private decimal percentagemRealizada02;
@@ -858,7 +858,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada03 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada03);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada03);
 				}
 			}
 			private decimal percentagemRealizada03;
@@ -873,7 +873,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada04 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada04);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada04);
 				}
 			}
 			private decimal percentagemRealizada04;
@@ -888,7 +888,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada05 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada05);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada05);
 				}
 			}
 			private decimal percentagemRealizada05;
@@ -903,7 +903,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada06 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada06);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada06);
 				}
 			}
 			private decimal percentagemRealizada06;
@@ -918,7 +918,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada07 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada07);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada07);
 				}
 			}
 			private decimal percentagemRealizada07;
@@ -933,7 +933,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada08 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada08);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada08);
 				}
 			}
 			private decimal percentagemRealizada08;
@@ -948,7 +948,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada09 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada09);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada09);
 				}
 			}
 			private decimal percentagemRealizada09;
@@ -963,7 +963,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada10 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada10);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada10);
 				}
 			}
 			private decimal percentagemRealizada10;
@@ -978,7 +978,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada11 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada11);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada11);
 				}
 			}
 			private decimal percentagemRealizada11;
@@ -993,7 +993,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada12 = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizada12);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada12);
 				}
 			}
 			private decimal percentagemRealizada12;
@@ -1008,7 +1008,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizadaTotal = value;
 
-					this.NotifyPropertyChanged(TitulosBrirenixPropriedades.PercentagemRealizadaTotal);
+					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizadaTotal);
 				}
 			}
 			private decimal percentagemRealizadaTotal;

@@ -94,8 +94,8 @@ namespace DataTransfer.DTO
         private List<int> idsEmpresas;
         private List<int> idsUnidadesDeNegocio;
         private List<int> idsCentrosDeCustos;
-        private string nomesBrirenixEmpresas;
-        private string nomesBrirenixUnidadesDeNegocio;
+        private string nomesDasEmpresas;
+        private string nomesDasUnidadesDeNegocio;
         private string nomesDosCentrosDeCustos;
         private List<Coluna> colunas;
         private List<Verba> verbas;
@@ -169,8 +169,8 @@ namespace DataTransfer.DTO
         public List<int> IdsEmpresas { get => idsEmpresas; set { if (DefineValor(ref idsEmpresas, value)) NotifyPropertyChanged(nameof(IdsEmpresas)); } }
         public List<int> IdsUnidadesDeNegocio { get => idsUnidadesDeNegocio; set { if (DefineValor(ref idsUnidadesDeNegocio, value)) NotifyPropertyChanged(nameof(IdsUnidadesDeNegocio)); } }
         public List<int> IdsCentrosDeCustos { get => idsCentrosDeCustos; set { if (DefineValor(ref idsCentrosDeCustos, value)) NotifyPropertyChanged(nameof(IdsCentrosDeCustos)); } }
-        public string NomesBrirenixEmpresas { get => nomesBrirenixEmpresas; set { if (DefineValor(ref nomesBrirenixEmpresas, value)) NotifyPropertyChanged(nameof(NomesBrirenixEmpresas)); } }
-        public string NomesBrirenixUnidadesDeNegocio { get => nomesBrirenixUnidadesDeNegocio; set { if (DefineValor(ref nomesBrirenixUnidadesDeNegocio, value)) NotifyPropertyChanged(nameof(NomesBrirenixUnidadesDeNegocio)); } }
+        public string NomesDasEmpresas { get => nomesDasEmpresas; set { if (DefineValor(ref nomesDasEmpresas, value)) NotifyPropertyChanged(nameof(NomesDasEmpresas)); } }
+        public string NomesDasUnidadesDeNegocio { get => nomesDasUnidadesDeNegocio; set { if (DefineValor(ref nomesDasUnidadesDeNegocio, value)) NotifyPropertyChanged(nameof(NomesDasUnidadesDeNegocio)); } }
         public string NomesDosCentrosDeCustos { get => nomesDosCentrosDeCustos; set { if (DefineValor(ref nomesDosCentrosDeCustos, value)) NotifyPropertyChanged(nameof(NomesDosCentrosDeCustos)); } }
         public int NumeroDeMeses => DataInicial.DiferencaEmMeses(DataFinal);
         public List<Coluna> Colunas { get => colunas; set { if (DefineValor(ref colunas, value)) NotifyPropertyChanged(nameof(Colunas)); } }

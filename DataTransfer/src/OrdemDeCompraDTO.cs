@@ -332,7 +332,7 @@ namespace DataTransfer.DTO
                 }
             }
 
-            public string NumerosBrirenixRequisicoes
+            public string NumerosDasRequisicoes
             {
                 // Returns an empty text when Origens is null, like IdsRequisicoes on the order,
                 // which tolerates missing origins.

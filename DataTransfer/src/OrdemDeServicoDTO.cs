@@ -1153,7 +1153,7 @@ namespace DataTransfer.DTO
             /// One line per non-empty entry, in the order machine, implement 1, implement 2. Empty
             /// entries are skipped, so no blank lines appear. It is empty when all three are empty.
             /// </summary>
-            public string DescricoesBrirenixMaquinasEImplementos
+            public string DescricoesDasMaquinasEImplementos
             {
                 get
                 {

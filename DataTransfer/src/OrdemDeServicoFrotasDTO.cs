@@ -22,7 +22,7 @@ namespace DataTransfer.DTO
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DetalhesDoClienteDTO        _detalhesDoCliente;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DetalhesDoFornecedorDTO     _detalhesDoFornecedor;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] private ItensDTO                     _itensDaOrdem;
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private ItensDTO                     _itensBrirenixNotas;
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)] private ItensDTO                     _itensDasNotas;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int                          _numeroDePendencias;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool                         _isExigePdf;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool                         _isExigeXml;
@@ -83,14 +83,14 @@ namespace DataTransfer.DTO
       }
     }
     
-    public ItensDTO ItensBrirenixNotas
+    public ItensDTO ItensDasNotas
     {
-      get => _itensBrirenixNotas;
+      get => _itensDasNotas;
       set
       {
-        if (Equals(_itensBrirenixNotas, value)) return;
-        _itensBrirenixNotas = value;
-        PropriedadeFoiAlterada(nameof(ItensBrirenixNotas));
+        if (Equals(_itensDasNotas, value)) return;
+        _itensDasNotas = value;
+        PropriedadeFoiAlterada(nameof(ItensDasNotas));
       }
     }
     

@@ -105,7 +105,7 @@ namespace DataTransfer.DTO {
             [DataMember(Name = "O", EmitDefaultValue = false)]
             public decimal PercentagemDeRebateServicos { get; set; }
             [DataMember(Name = "P", EmitDefaultValue = false)]
-            public decimal? ValorIxverendo { get; set; }
+            public decimal? ValorIntegrado { get; set; }
             [DataMember(Name = "Q", EmitDefaultValue = false)]
             public int NumeroDePendencias { get; set; }
             [DataMember(Name = "R", EmitDefaultValue = false)]
@@ -159,7 +159,7 @@ namespace DataTransfer.DTO {
                 destino.SituacaoOS = origem.SituacaoOS;
                 destino.ValorBrutoNotas = origem.ValorBrutoNotas;
                 destino.ValorBrutoOS = origem.ValorBrutoOS;
-                destino.ValorIxverendo = origem.ValorIxverendo;
+                destino.ValorIntegrado = origem.ValorIntegrado;
                 destino.ValorLiquidoNotas = origem.ValorLiquidoNotas;
                 destino.ValorLiquidoOS = origem.ValorLiquidoOS;
             }

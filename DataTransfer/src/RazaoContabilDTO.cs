@@ -15,13 +15,13 @@ namespace DataTransfer.DTO
         public string DescricaoDaContaContabil { get; set; }
 
         [DataMember(Name = "B", EmitDefaultValue = false)]
-        public string NomesBrirenixEmpresas { get; set; }
+        public string NomesDasEmpresas { get; set; }
 
         [DataMember(Name = "C", EmitDefaultValue = false)]
         public string NomesDosCentrosDeCustos { get; set; }
 
         [DataMember(Name = "D", EmitDefaultValue = false)]
-        public string NomesBrirenixUnidadesDeNegocios { get; set; }
+        public string NomesDasUnidadesDeNegocios { get; set; }
 
 
         [DataMember(Name = "E", EmitDefaultValue = false)]

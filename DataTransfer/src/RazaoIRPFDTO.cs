@@ -12,8 +12,8 @@ namespace DataTransfer.DTO
 		#region Private Fields
 
 		private string _descricaoDaContaContabil;
-		private string _nomesBrirenixEmpresas;
-		private string _nomesBrirenixUnidadesDeNegocios;
+		private string _nomesDasEmpresas;
+		private string _nomesDasUnidadesDeNegocios;
 		private string _nomesDosCentrosDeCustos;
 		private string _periodo;
 		private List<Partida> _partidas;
@@ -36,27 +36,27 @@ namespace DataTransfer.DTO
 			}
 		}
 
-		public string NomesBrirenixEmpresas
+		public string NomesDasEmpresas
 		{
-			get => _nomesBrirenixEmpresas;
+			get => _nomesDasEmpresas;
 			set
 			{
-				if (string.Equals(_nomesBrirenixEmpresas, value, StringComparison.Ordinal)) return;
+				if (string.Equals(_nomesDasEmpresas, value, StringComparison.Ordinal)) return;
 
-				_nomesBrirenixEmpresas = value;
-				OnPropertyChanged(kh.NomesBrirenixEmpresas);
+				_nomesDasEmpresas = value;
+				OnPropertyChanged(kh.NomesDasEmpresas);
 			}
 		}
 
-		public string NomesBrirenixUnidadesDeNegocios
+		public string NomesDasUnidadesDeNegocios
 		{
-			get => _nomesBrirenixUnidadesDeNegocios;
+			get => _nomesDasUnidadesDeNegocios;
 			set
 			{
-				if (string.Equals(_nomesBrirenixUnidadesDeNegocios, value, StringComparison.Ordinal)) return;
+				if (string.Equals(_nomesDasUnidadesDeNegocios, value, StringComparison.Ordinal)) return;
 
-				_nomesBrirenixUnidadesDeNegocios = value;
-				OnPropertyChanged(kh.NomesBrirenixUnidadesDeNegocios);
+				_nomesDasUnidadesDeNegocios = value;
+				OnPropertyChanged(kh.NomesDasUnidadesDeNegocios);
 			}
 		}
 

@@ -29,8 +29,8 @@ namespace DataTransfer.DTO
 		public int NumeroDeSaidas { get; set; }
 
 		public decimal SaldoInicial { get; set; }
-		public decimal ValorBrirenixEntradas { get; set; }
-		public decimal ValorBrirenixSaidas { get; set; }
+		public decimal ValorDasEntradas { get; set; }
+		public decimal ValorDasSaidas { get; set; }
 
 		/// <summary>
 		/// Computed on every read, e.g. 1000 + 250 − 400 = 850; it has no setter and is never
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO
 		/// </summary>
 		public decimal SaldoFinal
 		{
-			get { return SaldoInicial + ValorBrirenixEntradas - ValorBrirenixSaidas; }
+			get { return SaldoInicial + ValorDasEntradas - ValorDasSaidas; }
 		}
 	}
 }

@@ -85,7 +85,7 @@ namespace DataTransfer.DTO
             }
 
             /// <summary>
-            /// Obtém ou define o valor total líquido brirenix peças na nota fiscal.
+            /// Obtém ou define o valor total líquido das peças na nota fiscal.
             /// </summary>
             /// <remarks>
             /// Esta propriedade é implementada através de um campo auto-implementado.
@@ -352,7 +352,7 @@ namespace DataTransfer.DTO
 
         /// <summary>
         /// Obtém ou define um texto com as justificativas registradas na comparação entre os valores <br/>
-        /// da ordem de serviço faturável e as informações brirenix notas fiscais.
+        /// da ordem de serviço faturável e as informações das notas fiscais.
         /// </summary>
         public string TextoJustificativas
         {

@@ -70,7 +70,7 @@ namespace VeldeVik
                 AgendaManager.Inicializa();
                 scheduled.AgendaDeManutencoesService.Inicializa(TimeSpan.FromHours(2), TimeSpan.FromHours(24));
                 NotificacoesDeObrigacoesService.Inicializa();
-                IxverencaoOSFrotasService.Inicializa();
+                IntegracaoOSFrotasService.Inicializa();
                 EventosService.Inicializa();
                 scheduled.SincronizacaoNuntecService.Schedule(TimeSpan.FromHours(1), TimeSpan.FromHours(1));
             }
@@ -114,11 +114,11 @@ namespace VeldeVik
             hosts.Add(new ServiceHost(typeof(FinanceiroService3)));
             hosts.Add(new ServiceHost(typeof(ServicosService)));
             hosts.Add(new ServiceHost(typeof(ServicosService2)));
-            hosts.Add(new ServiceHost(typeof(IxverencaoService)));
+            hosts.Add(new ServiceHost(typeof(IntegracaoService)));
             hosts.Add(new ServiceHost(typeof(CompartilhamentoDeDocumentosService)));
             hosts.Add(new ServiceHost(typeof(IRPFService)));
             hosts.Add(new ServiceHost(typeof(PecuariaService)));
-            hosts.Add(new ServiceHost(typeof(IxverencaoFrotasService)));
+            hosts.Add(new ServiceHost(typeof(IntegracaoFrotasService)));
             hosts.Add(new ServiceHost(typeof(MobileAPIService)));
             hosts.Add(new ServiceHost(typeof(AdministracaoAPIService)));
             hosts.Add(new ServiceHost(typeof(FinanceiroAPIService)));
@@ -128,7 +128,7 @@ namespace VeldeVik
             hosts.Add(new ServiceHost(typeof(ComprasAPIService)));
             hosts.Add(new ServiceHost(typeof(ServicosAPIService)));
             hosts.Add(new ServiceHost(typeof(PecuariaAPIService)));
-            hosts.Add(new ServiceHost(typeof(IxverencaoAPIService)));
+            hosts.Add(new ServiceHost(typeof(IntegracaoAPIService)));
             hosts.Add(new ServiceHost(typeof(ControleAgricolaAPIService)));
             hosts.Add(new ServiceHost(typeof(IrpfAPIService)));
             hosts.Add(new ServiceHost(typeof(GraosAPIService)));
@@ -236,9 +236,9 @@ namespace VeldeVik
                         WorkingUnit.InitWithoutSession(dbname);
 
                         repositorio = new Repositorio();
-                        UsuarioBO usuario = repositorio.Usuarios.Consulta("IXVERENCAO");
+                        UsuarioBO usuario = repositorio.Usuarios.Consulta("INTEGRACAO");
 
-                        // Databases without the IXVERENCAO user are skipped. The finally block
+                        // Databases without the INTEGRACAO user are skipped. The finally block
                         // still runs for them.
                         if (usuario == null)
                         continue;
@@ -266,7 +266,7 @@ namespace VeldeVik
                         }
 
                         SincronizacaoNuntecService service = new SincronizacaoNuntecService();
-                        // Passing true makes the sync skip databases where the ixverention is
+                        // Passing true makes the sync skip databases where the integration is
                         // inactive.
                         service.Execute(session, true);
 
@@ -303,14 +303,14 @@ namespace VeldeVik
                     FichaDeEstoqueLockControl lockControl = new FichaDeEstoqueLockControl();
                     List<FichaDeEstoqueBO.Chave> chavesBloqueadas = null;
                     List<EventoBO> eventos = new List<EventoBO>();
-                    ParametrosDeIxverencaoNuntecBO parametros = repositorio.ParametrosDeIxverencaoNuntec.ConsultaParametros();
+                    ParametrosDeIntegracaoNuntecBO parametros = repositorio.ParametrosDeIntegracaoNuntec.ConsultaParametros();
 
-                    // verificar se a ixverenção está ativa antes de executá-la.
+                    // verificar se a integração está ativa antes de executá-la.
                     if (parametros == null)
                         return;
                     parametros.Repositorio = repositorio;
 
-                    if (isScheduled && !parametros.IsIxverencaoAtiva)
+                    if (isScheduled && !parametros.IsIntegracaoAtiva)
                         return;
 
                     // Resume one minute after the last stored fueling, or 30 days back when none
@@ -427,7 +427,7 @@ namespace VeldeVik
                         if (maiorFueling != null && (parametros.DataEHoraDoUltimoAbastecimento == null || parametros.DataEHoraDoUltimoAbastecimento < maiorFueling.StartAt))
                             parametros.DataEHoraDoUltimoAbastecimento = maiorFueling.CreatedAt;
 
-                        repositorio.ParametrosDeIxverencaoNuntec.SalvaParametros(parametros);
+                        repositorio.ParametrosDeIntegracaoNuntec.SalvaParametros(parametros);
                         repositorio.SubmitChanges();
                     }
                     catch (Exception e)

@@ -19,11 +19,11 @@ namespace Tests.BusinessObjects
             Ambiente.NoBanco(db =>
             {
                 // Only this test's origin is written to.
-                db.GetTable<OrigemDeIxverencaoEntity>().DeleteAllOnSubmit(db.GetTable<OrigemDeIxverencaoEntity>().ToList());
+                db.GetTable<OrigemDeIntegracaoEntity>().DeleteAllOnSubmit(db.GetTable<OrigemDeIntegracaoEntity>().ToList());
                 var cliente = new ClienteFornecedorEntity { Nome = "CONSORCIO COM FROTA", Cnpj = "44555666000183", Juridica = true, IsCliente = true, Ativo = true };
                 db.GetTable<ClienteFornecedorEntity>().InsertOnSubmit(cliente);
                 db.SubmitChanges();
-                db.GetTable<OrigemDeIxverencaoEntity>().InsertOnSubmit(new OrigemDeIxverencaoEntity { IdCliente = cliente.Id, NomeDoServidor = "localhost", Porta = 3306, NomeDoBancoDeDados = banco, NomeDoUsuario = "veldevik", Senha = "veldevik", DiasVencimentoFaturas = 10 });
+                db.GetTable<OrigemDeIntegracaoEntity>().InsertOnSubmit(new OrigemDeIntegracaoEntity { IdCliente = cliente.Id, NomeDoServidor = "localhost", Porta = 3306, NomeDoBancoDeDados = banco, NomeDoUsuario = "veldevik", Senha = "veldevik", DiasVencimentoFaturas = 10 });
                 new ParametroDeSistemaRepository().AtualizaParametro("DORNEVO_RETORNO_CLIENTES_ATIVO", "1");
                 return 0;
             });

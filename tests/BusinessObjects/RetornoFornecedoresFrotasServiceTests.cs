@@ -19,11 +19,11 @@ namespace Tests.BusinessObjects
             Ambiente.NoBanco(db =>
             {
                 // Only this test's origin is written to.
-                db.GetTable<OrigemDeIxverencaoEntity>().DeleteAllOnSubmit(db.GetTable<OrigemDeIxverencaoEntity>().ToList());
+                db.GetTable<OrigemDeIntegracaoEntity>().DeleteAllOnSubmit(db.GetTable<OrigemDeIntegracaoEntity>().ToList());
                 var cliente = new ClienteFornecedorEntity { Nome = "MUNICIPIO COM FROTA", Cnpj = "33444555000172", Juridica = true, IsCliente = true, Ativo = true };
                 db.GetTable<ClienteFornecedorEntity>().InsertOnSubmit(cliente);
                 db.SubmitChanges();
-                db.GetTable<OrigemDeIxverencaoEntity>().InsertOnSubmit(new OrigemDeIxverencaoEntity { IdCliente = cliente.Id, NomeDoServidor = "localhost", Porta = 3306, NomeDoBancoDeDados = banco, NomeDoUsuario = "veldevik", Senha = "veldevik", DiasVencimentoFaturas = 10 });
+                db.GetTable<OrigemDeIntegracaoEntity>().InsertOnSubmit(new OrigemDeIntegracaoEntity { IdCliente = cliente.Id, NomeDoServidor = "localhost", Porta = 3306, NomeDoBancoDeDados = banco, NomeDoUsuario = "veldevik", Senha = "veldevik", DiasVencimentoFaturas = 10 });
                 db.GetTable<OrdemDeServicoFrotasEntity>().InsertOnSubmit(new OrdemDeServicoFrotasEntity { Uid = Guid.NewGuid(), IdCliente = cliente.Id, Numero = 8055, DataDaEntrada = new DateTime(2055, 1, 5), IdItemDeOrdemDeCompraPecas = 905501 });
                 var nota = new NotaFiscalDeCompraEntity { IdFornecedor = 1, IdAnoAgricola = 1, DataDeEmissao = new DateTime(2055, 1, 20), DataDeEntrada = new DateTime(2055, 1, 21), NumeroNotaFiscal = 5501 };
                 db.GetTable<NotaFiscalDeCompraEntity>().InsertOnSubmit(nota);

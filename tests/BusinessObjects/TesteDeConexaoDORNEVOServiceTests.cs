@@ -8,9 +8,9 @@ namespace Tests.BusinessObjects
     public class TesteDeConexaoDORNEVOServiceTests
     {
         // The MariaDB server of this machine, with the account the service's App.config uses.
-        private static ParametrosDeIxverencaoFrotasDTO.Origem origem(string senha)
+        private static ParametrosDeIntegracaoFrotasDTO.Origem origem(string senha)
         {
-            return new ParametrosDeIxverencaoFrotasDTO.Origem
+            return new ParametrosDeIntegracaoFrotasDTO.Origem
             {
                 NomeDoServidor = "127.0.0.1",
                 Porta = 3306,

@@ -18,7 +18,7 @@ namespace Tests.DataAccess
     public class ConsultasTests
     {
         [Fact]
-        public void ContasAIxverenrLeaveOutWhollyLinkedPayablesAndCarryTheFreeBalance()
+        public void ContasAIntegrarLeaveOutWhollyLinkedPayablesAndCarryTheFreeBalance()
         {
             WorkingUnit.InitWithoutSession(BancoDeTestes.Nome);
             try
@@ -31,17 +31,17 @@ namespace Tests.DataAccess
                 var total = conta(0, 50m);
                 db.GetTable<ContaAPagar>().InsertAllOnSubmit(new[] { livre, parcial, total });
                 db.SubmitChanges();
-                Func<string, int, decimal, IxverencaoDeNotaFiscalDeFornecedor> ixverencao = (tipo, id, valor) => new IxverencaoDeNotaFiscalDeFornecedor { TipoDeIxverencao = tipo, IdObjeto = id, Valor = valor, Data = vencimento };
-                db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>().InsertAllOnSubmit(new[]
+                Func<string, int, decimal, IntegracaoDeNotaFiscalDeFornecedor> integracao = (tipo, id, valor) => new IntegracaoDeNotaFiscalDeFornecedor { TipoDeIntegracao = tipo, IdObjeto = id, Valor = valor, Data = vencimento };
+                db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>().InsertAllOnSubmit(new[]
                 {
-                    ixverencao("CONTA A PAGAR", parcial.Id, 10m), ixverencao("CONTA A PAGAR", parcial.Id, 20m),
-                    ixverencao("CONTA A PAGAR", total.Id, 50m), ixverencao("OUTRO", livre.Id, 40m)
+                    integracao("CONTA A PAGAR", parcial.Id, 10m), integracao("CONTA A PAGAR", parcial.Id, 20m),
+                    integracao("CONTA A PAGAR", total.Id, 50m), integracao("OUTRO", livre.Id, 40m)
                 });
                 db.SubmitChanges();
 
-                var contas = new ContaAPagarDAO().ListaContasAIxverenr(db, 20610);
+                var contas = new ContaAPagarDAO().ListaContasAIntegrar(db, 20610);
 
-                Assert.Equal(new[] { parcial.Id + ":70", livre.Id + ":100" }, contas.Select(c => c.Id + ":" + c.SaldoAIxverenr.ToString("0")).ToArray());
+                Assert.Equal(new[] { parcial.Id + ":70", livre.Id + ":100" }, contas.Select(c => c.Id + ":" + c.SaldoAIntegrar.ToString("0")).ToArray());
             }
             finally
             {

@@ -23,19 +23,19 @@ namespace Tests.DataAccess
             WorkingUnit.InitWithoutSession(BancoDeTestes.Nome);
             try
             {
-                var origem = new ParametrosDeIxverencaoFrotasDTO.Origem { IdCliente = 8101, NomeDoServidor = "localhost", Porta = 3306, NomeDoBancoDeDados = "dornevo", NomeDoUsuario = "u", Senha = "s", DiasVencimentoFaturas = 10 };
-                var removida = new ParametrosDeIxverencaoFrotasDTO.Origem { IdCliente = 8102, NomeDoServidor = "localhost", Porta = 3306 };
-                new ParametrosDeIxverencaoFrotasRepository().SalvaParametros(new ParametrosDeIxverencaoFrotasDTO { RetornoClientesAtivo = true, IntervaloEntreRetornosClientes = 15, Origens = new List<ParametrosDeIxverencaoFrotasDTO.Origem> { origem, removida } });
+                var origem = new ParametrosDeIntegracaoFrotasDTO.Origem { IdCliente = 8101, NomeDoServidor = "localhost", Porta = 3306, NomeDoBancoDeDados = "dornevo", NomeDoUsuario = "u", Senha = "s", DiasVencimentoFaturas = 10 };
+                var removida = new ParametrosDeIntegracaoFrotasDTO.Origem { IdCliente = 8102, NomeDoServidor = "localhost", Porta = 3306 };
+                new ParametrosDeIntegracaoFrotasRepository().SalvaParametros(new ParametrosDeIntegracaoFrotasDTO { RetornoClientesAtivo = true, IntervaloEntreRetornosClientes = 15, Origens = new List<ParametrosDeIntegracaoFrotasDTO.Origem> { origem, removida } });
 
-                var salvos = new ParametrosDeIxverencaoFrotasReader().ConsultaParametros();
+                var salvos = new ParametrosDeIntegracaoFrotasReader().ConsultaParametros();
                 var mantida = salvos.Origens.Single(o => o.IdCliente == 8101);
-                WorkingUnit.GetDb().GetTable<global::DataAccess.Entity.OrigemDeIxverencaoEntity>().Single(o => o.Id == mantida.Id).NumeroDeOrdensDeServico = 40;
+                WorkingUnit.GetDb().GetTable<global::DataAccess.Entity.OrigemDeIntegracaoEntity>().Single(o => o.Id == mantida.Id).NumeroDeOrdensDeServico = 40;
                 WorkingUnit.GetDb().SubmitChanges();
                 salvos.Origens.RemoveAll(o => o.IdCliente == 8102);
                 salvos.RetornoClientesAtivo = false;
-                new ParametrosDeIxverencaoFrotasRepository().SalvaParametros(salvos);
+                new ParametrosDeIntegracaoFrotasRepository().SalvaParametros(salvos);
 
-                var lidos = new ParametrosDeIxverencaoFrotasReader().ConsultaParametros();
+                var lidos = new ParametrosDeIntegracaoFrotasReader().ConsultaParametros();
                 Assert.False(lidos.RetornoClientesAtivo);
                 Assert.Equal(15, lidos.IntervaloEntreRetornosClientes);
                 Assert.DoesNotContain(lidos.Origens, o => o.IdCliente == 8102);
@@ -53,8 +53,8 @@ namespace Tests.DataAccess
             WorkingUnit.InitWithoutSession(BancoDeTestes.Nome);
             try
             {
-                var ordem = new OrdemDeServicoFrotasBO { IdCliente = 8201, NumeroDaOS = 512, Medicao = 2, DataDeFaturamento = new DateTime(2024, 5, 6), SituacaoOS = "Faturada", ValorBrirenixPecas = 300m, ValorDosServicos = 200m, ValorTotal = 500m, Sequencia = 7 };
-                ordem.AdicionaOrcamento(new OrdemDeServicoFrotasBO.Orcamento { IdCliente = 8201, NumeroDaOS = 512, Medicao = 2, NumeroDoOrcamento = 1, CnpjDoFornecedor = "11222333000144", ValorBrirenixPecas = 300m, ValorDosServicos = 200m, ValorTotal = 500m, Sequencia = 3 });
+                var ordem = new OrdemDeServicoFrotasBO { IdCliente = 8201, NumeroDaOS = 512, Medicao = 2, DataDeFaturamento = new DateTime(2024, 5, 6), SituacaoOS = "Faturada", ValorDasPecas = 300m, ValorDosServicos = 200m, ValorTotal = 500m, Sequencia = 7 };
+                ordem.AdicionaOrcamento(new OrdemDeServicoFrotasBO.Orcamento { IdCliente = 8201, NumeroDaOS = 512, Medicao = 2, NumeroDoOrcamento = 1, CnpjDoFornecedor = "11222333000144", ValorDasPecas = 300m, ValorDosServicos = 200m, ValorTotal = 500m, Sequencia = 3 });
                 new Repositorio().OrdensDeServicosFrotas.IncluiOrdens(new[] { ordem });
                 WorkingUnit.GetDb().SubmitChanges();
 
@@ -63,7 +63,7 @@ namespace Tests.DataAccess
                 var doOrcamento = new OrdemDeServicoFrotasRepository().ConsultaOrdemDoOrcamento(lida.Orcamentos.Single().Id);
 
                 Assert.Equal(512, lida.NumeroDaOS);
-                Assert.Equal(300m, lida.ValorBrirenixPecas);
+                Assert.Equal(300m, lida.ValorDasPecas);
                 Assert.Equal(3, lida.SequenciaDeOrcamento);
                 Assert.Equal(lida.Id, doOrcamento.Id);
                 Assert.Equal("11222333000144", doOrcamento.Orcamentos.Single().CnpjDoFornecedor);

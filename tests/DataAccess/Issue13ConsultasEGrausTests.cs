@@ -84,7 +84,7 @@ namespace Tests.DataAccess
                 return nota.Id;
             });
 
-            var resposta = new global::VeldeVik.services.ServicosAPIService().ListaNotasBrirenixFaturas(SessaoDeTestes.Id, json(new[] { 92063 }));
+            var resposta = new global::VeldeVik.services.ServicosAPIService().ListaNotasDasFaturas(SessaoDeTestes.Id, json(new[] { 92063 }));
 
             Assert.True(resposta.IsSucesso, resposta.Mensagem);
             Assert.Equal(idNota, JsonConvert.DeserializeObject<List<NotaFiscalDeServicosDTO>>(resposta.Dados).Single().Id);

@@ -96,7 +96,7 @@ namespace Tests.VeldeVik
                 try
                 {
                     processo.StandardOutput.ReadLine();
-                    Ambiente.NoBanco(db => db.ExecuteCommand("DELETE FROM ParametrosDeIxverencaoNuntec; INSERT INTO ParametrosDeIxverencaoNuntec (IsIxverencaoAtiva, EnderecoDoServidor, NomeDoUsuario, Senha, DataEHoraDoUltimoAbastecimento) VALUES (1, {0}, 'nuntec', 'nuntec', '2026-11-30')", endereco));
+                    Ambiente.NoBanco(db => db.ExecuteCommand("DELETE FROM ParametrosDeIntegracaoNuntec; INSERT INTO ParametrosDeIntegracaoNuntec (IsIntegracaoAtiva, EnderecoDoServidor, NomeDoUsuario, Senha, DataEHoraDoUltimoAbastecimento) VALUES (1, {0}, 'nuntec', 'nuntec', '2026-11-30')", endereco));
 
                     var resposta = new global::VeldeVik.services.FrotaAPIService().SincronizaNuntec(SessaoDeTestes.Id, null);
 

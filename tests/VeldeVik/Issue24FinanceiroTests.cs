@@ -207,7 +207,7 @@ namespace Tests.VeldeVik
                 db.GetTable<ContaAPagar>().InsertOnSubmit(titulo);
                 db.SubmitChanges();
                 db.GetTable<PagamentoDeTitulo>().InsertOnSubmit(new PagamentoDeTitulo { IdContaAPagar = titulo.Id, DataPagamento = data, IdMovimentacaoFinanceira = movimentacao.Id, ValorPrincipal = 100m, ValorPago = 100m });
-                db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>().InsertOnSubmit(new IxverencaoDeNotaFiscalDeFornecedor { IdNotaFiscal = 924401, TipoDeIxverencao = "CONTA A PAGAR", Data = data, IdObjeto = titulo.Id, Valor = 100m });
+                db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>().InsertOnSubmit(new IntegracaoDeNotaFiscalDeFornecedor { IdNotaFiscal = 924401, TipoDeIntegracao = "CONTA A PAGAR", Data = data, IdObjeto = titulo.Id, Valor = 100m });
                 var rebates = new[] { 1, 10 }.Select(n => new FaturavelEntity { IdEmpresa = 1, IdCliente = 1, IdSacado = 1, Origem = "Rebate sobre nota fiscal", IdOrigem = 924401, Quantidade = 1m, ValorUnitario = 5m, ValorTotal = 5m,
                     DataDeVencimento = data, Situacao = "Pendente", Descricao = "Taxa administrativa parcela " + n + " referente à NF 24 de FORNECEDOR emitida em 01/03/2026" }).ToArray();
                 db.GetTable<FaturavelEntity>().InsertAllOnSubmit(rebates);

@@ -149,7 +149,7 @@ namespace Tests.VeldeVik
             string csv;
             try
             {
-                using (var leitor = new StreamReader(new global::VeldeVik.services.IxverencaoAPIService().ListaOrcadoRealizado(token, "2407", "1")))
+                using (var leitor = new StreamReader(new global::VeldeVik.services.IntegracaoAPIService().ListaOrcadoRealizado(token, "2407", "1")))
                     csv = leitor.ReadToEnd();
             }
             finally

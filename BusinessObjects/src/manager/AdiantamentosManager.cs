@@ -33,7 +33,7 @@ namespace BusinessObjects.manager
             }
             else adiantamento.Partidas = new List<PartidaContabil>();
 
-            adiantamento.Ixverencoes = new DataAccess.Repository.IxverencaoDeNotaFiscalDeFornecedorRepository().ListaIxverencoesDoAdiantamento(adiantamento.Id);
+            adiantamento.Integracoes = new DataAccess.Repository.IntegracaoDeNotaFiscalDeFornecedorRepository().ListaIntegracoesDoAdiantamento(adiantamento.Id);
             
             return adiantamento;
         }
@@ -146,12 +146,12 @@ namespace BusinessObjects.manager
 
             DataAccess.Entity.MovimentacaoFinanceiraEntity movimentacao = null;
 
-            adiantamento.Ixverencoes = new DataAccess.Repository.IxverencaoDeNotaFiscalDeFornecedorRepository().ListaIxverencoesDoAdiantamento(adiantamento.Id);
+            adiantamento.Integracoes = new DataAccess.Repository.IntegracaoDeNotaFiscalDeFornecedorRepository().ListaIntegracoesDoAdiantamento(adiantamento.Id);
 
-            // An advance tied to a supplier invoice ixverention cannot be deleted until the
-            // ixverention is removed.
-            if (adiantamento.Ixverencoes.Count > 0)
-                throw new System.Exception("A baixa não pode ser excluída porque possui ixverenção com uma nota fiscal de fornecedor. Para excluir esta baixa, basta remover a respectiva ixverenção.");
+            // An advance tied to a supplier invoice integration cannot be deleted until the
+            // integration is removed.
+            if (adiantamento.Integracoes.Count > 0)
+                throw new System.Exception("A baixa não pode ser excluída porque possui integração com uma nota fiscal de fornecedor. Para excluir esta baixa, basta remover a respectiva integração.");
 
             if (adiantamento.IdMovimentacaoFinanceira != null)
             {

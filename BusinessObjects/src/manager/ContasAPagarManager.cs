@@ -9,7 +9,7 @@ using System.Linq;
 namespace BusinessObjects.manager
 {
     /// <summary>
-    /// Manages supplier bills. It loads them with their entries and ixverentions, splits them into
+    /// Manages supplier bills. It loads them with their entries and integrations, splits them into
     /// instalments, merges them, and keeps their accounting and income-tax entries in step with
     /// those changes.
     /// </summary>
@@ -19,11 +19,11 @@ namespace BusinessObjects.manager
         {
             Domain.entity.ContaAPagar contaAPagar = new DataAccess.DAO.ContaAPagarDAO().Consulta(id);
 
-            contaAPagar.Ixverencoes = new DataAccess.Repository.IxverencaoDeNotaFiscalDeFornecedorRepository().ListaIxverencoesDaContaAPagarEntity(id);
-            contaAPagar.ValorIxverendo = contaAPagar.Ixverencoes.Select(ixverencao => ixverencao.Valor).Sum();
-            // SaldoAIxverenr is the part of the principal not yet linked to invoices. For example,
-            // a principal of 1000.00 with 600.00 ixverented leaves 400.00.
-            contaAPagar.SaldoAIxverenr = contaAPagar.ValorPrincipal - contaAPagar.ValorIxverendo;
+            contaAPagar.Integracoes = new DataAccess.Repository.IntegracaoDeNotaFiscalDeFornecedorRepository().ListaIntegracoesDaContaAPagarEntity(id);
+            contaAPagar.ValorIntegrado = contaAPagar.Integracoes.Select(integracao => integracao.Valor).Sum();
+            // SaldoAIntegrar is the part of the principal not yet linked to invoices. For example,
+            // a principal of 1000.00 with 600.00 integrated leaves 400.00.
+            contaAPagar.SaldoAIntegrar = contaAPagar.ValorPrincipal - contaAPagar.ValorIntegrado;
 
             // Carrega os lançamentos contábeis do documento e da provisão de juros
             contaAPagar.LancamentoContabil = new DataAccess.Reader.LancamentoContabilReader().Consulta("ContasAPagar", contaAPagar.Id) ??
@@ -59,10 +59,10 @@ namespace BusinessObjects.manager
             return contaAPagar;
         }
 
-        public List<Domain.entity.ContaAPagar> ListaContasAIxverenr(int idFornecedor)
+        public List<Domain.entity.ContaAPagar> ListaContasAIntegrar(int idFornecedor)
         {
             DataAccess.Context.AppDataContext db = DataAccess.Context.WorkingUnit.GetDb();
-            return new DataAccess.DAO.ContaAPagarDAO().ListaContasAIxverenr(db, idFornecedor);
+            return new DataAccess.DAO.ContaAPagarDAO().ListaContasAIntegrar(db, idFornecedor);
         }
 
         /// <summary>
@@ -82,10 +82,10 @@ namespace BusinessObjects.manager
         }
 
         /// <summary>
-        /// Consolida os títulos informados em um único título e ixverenção.
+        /// Consolida os títulos informados em um único título e integração.
         /// </summary>
         /// <param name="contaConsolidada">Conta consolidada</param>
-        /// <param name="idsContasOrigem">IDs brirenix contas a pagar a serem consolidadas.</param>
+        /// <param name="idsContasOrigem">IDs das contas a pagar a serem consolidadas.</param>
         /// <returns></returns>
         public Domain.entity.ContaAPagar Consolida(Domain.entity.ContaAPagar contaConsolidada, List<int> idsContasOrigem)
         {
@@ -130,7 +130,7 @@ namespace BusinessObjects.manager
                 throw new Exception("Não é possível consolidar títulos contabilizados em anos agrícolas diferentes!");
 
             // The merged title is inserted and submitted first because its generated Id is used as
-            // IdOrigem for the new entries and as the destination of the ixverentions.
+            // IdOrigem for the new entries and as the destination of the integrations.
             db.GetTable<Domain.entity.ContaAPagar>().InsertOnSubmit(contaConsolidada);
             db.SubmitChanges();
 
@@ -180,14 +180,14 @@ namespace BusinessObjects.manager
                 // Every debit line must carry a value here, because .Value is read directly.
                 lancamento.Valor = lancamento.Debitos.Sum(d => d.ValorDebito.Value);
                 
-                //excluir os lançamentos brirenix contas de origem
+                //excluir os lançamentos das contas de origem
                 List<DataTransfer.DTO.LancamentoContabilDTO> lancamentos = titulos.Select(c => c.LancamentoContabil).ToList();
                 List<int> ids = lancamentos.Select(l => l.Id).ToList();
                 repositorio.LancamentosContabeis.Exclui(ids);
                 
                 //excluo os lançamentos do IRPF
                 ids = lancamentos.Where(l => l.DataReferencia > repositorio.ParametrosDeSistema.DataDeEncerramentoIrpf).Select(l => l.Id).ToList();
-                repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(ids);
+                repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(ids);
                 // The old entries are deleted and submitted before the new one is validated and
                 // saved.
                 repositorio.SubmitChanges();
@@ -252,14 +252,14 @@ namespace BusinessObjects.manager
                     lancamento.ConsolidaPartidas();
                     lancamento.Valor = lancamento.Debitos.Sum(d => d.ValorDebito.Value);
 
-                    //excluir os lançamentos brirenix contas de origem
+                    //excluir os lançamentos das contas de origem
                     List<DataTransfer.DTO.LancamentoContabilDTO> lancamentos = titulosCientesDaProvisaoDeJuros.Select(c => c.LancamentoContabilDaProvisaoDeJuros).ToList();
                     List<int> ids = lancamentos.Select(l => l.Id).ToList();
                     repositorio.LancamentosContabeis.Exclui(ids);
 
                     //excluo os lançamentos do IRPF
                     ids = lancamentos.Where(l => l.DataReferencia > repositorio.ParametrosDeSistema.DataDeEncerramentoIrpf).Select(l => l.Id).ToList();
-                    repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(ids);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(ids);
                     repositorio.SubmitChanges();
 
                     //incluir o novo lançamento
@@ -272,11 +272,11 @@ namespace BusinessObjects.manager
                 }
             }
 
-            //transferir as ixverenções brirenix contas origem para a consolidada (se não forem iguais)
-            transfereIxverencoes(idsContasOrigem, contaConsolidada.Id);
+            //transferir as integrações das contas origem para a consolidada (se não forem iguais)
+            transfereIntegracoes(idsContasOrigem, contaConsolidada.Id);
 
             // The origin titles are deleted last, after their entries have been replaced and their
-            // ixverentions moved to the merged title.
+            // integrations moved to the merged title.
             db.GetTable<Domain.entity.ContaAPagar>().DeleteAllOnSubmit(titulos);
             db.SubmitChanges();
 
@@ -330,7 +330,7 @@ namespace BusinessObjects.manager
             var datasForaDoIntervalo = parcelas.Where(p => p.DataVencimento < minDate || p.DataVencimento > maxDate);
 
             if (datasForaDoIntervalo.Any())
-                throw new Exception(string.Format("As datas de vencimento brirenix parcelas devem estar entre {0:dd/MM/yyyy} e {1:dd/MM/yyyy}!", minDate, maxDate));
+                throw new Exception(string.Format("As datas de vencimento das parcelas devem estar entre {0:dd/MM/yyyy} e {1:dd/MM/yyyy}!", minDate, maxDate));
 
             List<Domain.entity.ContaAPagar> titulos = new List<Domain.entity.ContaAPagar>();
             foreach (DataTransfer.DTO.ParcelaDTO parcela in parcelas)
@@ -342,7 +342,7 @@ namespace BusinessObjects.manager
 
             // The titles are submitted here so they receive their Ids. Those Ids are then copied
             // into the foreign-currency documents and used as IdOrigem of the entries and as
-            // IdObjeto of the ixverentions.
+            // IdObjeto of the integrations.
             db.SubmitChanges();
             foreach (var titulo in titulos)
                 if (titulo.DocumentoEmMoedaEstrangeira == null) continue;
@@ -358,7 +358,7 @@ namespace BusinessObjects.manager
             foreach (Domain.entity.ContaAPagar titulo in titulos)
             {
                 // A zero-principal instalment gets neither an accounting entry nor a note
-                // ixverention. It is also excluded from the check for unaccounted titles.
+                // integration. It is also excluded from the check for unaccounted titles.
                 if (titulo.ValorPrincipal == 0m)
                     continue;
                 // An entry is created for each instalment only when the model title has entry
@@ -405,22 +405,22 @@ namespace BusinessObjects.manager
                     new Domain.ContabilidadeGerencial.LancamentoContabilAdapter().Adapta(lancamento, titulo.LancamentoContabil);
                 }
 
-                // Ixverenção com a nota fiscal
+                // Integração com a nota fiscal
                 if (contaAPagar.IdNotaFiscal == 0)
                     continue;
 
-                Domain.entity.IxverencaoDeNotaFiscalDeFornecedor ixverencao = new Domain.entity.IxverencaoDeNotaFiscalDeFornecedor();
-                ixverencao.IdNotaFiscal = contaAPagar.IdNotaFiscal;
-                ixverencao.TipoDeIxverencao = "CONTA A PAGAR";
-                ixverencao.IdObjeto = titulo.Id;
-                ixverencao.Data = DateTime.Today;
-                ixverencao.Valor = titulo.ValorPrincipal;
-                ixverencao.ValorDoObjeto = titulo.ValorPrincipal;
+                Domain.entity.IntegracaoDeNotaFiscalDeFornecedor integracao = new Domain.entity.IntegracaoDeNotaFiscalDeFornecedor();
+                integracao.IdNotaFiscal = contaAPagar.IdNotaFiscal;
+                integracao.TipoDeIntegracao = "CONTA A PAGAR";
+                integracao.IdObjeto = titulo.Id;
+                integracao.Data = DateTime.Today;
+                integracao.Valor = titulo.ValorPrincipal;
+                integracao.ValorDoObjeto = titulo.ValorPrincipal;
 
-                db.GetTable<Domain.entity.IxverencaoDeNotaFiscalDeFornecedor>().InsertOnSubmit(ixverencao);
+                db.GetTable<Domain.entity.IntegracaoDeNotaFiscalDeFornecedor>().InsertOnSubmit(integracao);
             }
 
-            // The pending ixverentions are submitted before the interest provisions.
+            // The pending integrations are submitted before the interest provisions.
             // ContabilizaProvisaoDeJuros saves and submits on its own.
             db.SubmitChanges();
 
@@ -442,11 +442,11 @@ namespace BusinessObjects.manager
             //incluir o novo lançamento do IRPF
             new Domain.IRPF.LancamentoIRPFService(this.repositorio).AtualizaLancamentoIRPF(lancamentos);
 
-            // When splitting, the ixverentions must be moved before the original is deleted,
-            // because exclui refuses to delete a title that still has ixverentions.
+            // When splitting, the integrations must be moved before the original is deleted,
+            // because exclui refuses to delete a title that still has integrations.
             if (isDesdobramento)
             {
-                this.transfereIxverencoes(contaAPagar, titulos);
+                this.transfereIntegracoes(contaAPagar, titulos);
                 this.exclui(contaAPagar.Id);
             }
 
@@ -501,8 +501,8 @@ namespace BusinessObjects.manager
         }
 
         /// <summary>
-        /// Carrega os lançamentos contábeis dos títulos informados. Também carrega os lançamentos contábeis brirenix notas fiscais de parcelas de conta a pagar,
-        /// assim como, carrega os lançamentos dos impostos brirenix notas fiscais e de fretes.
+        /// Carrega os lançamentos contábeis dos títulos informados. Também carrega os lançamentos contábeis das notas fiscais de parcelas de conta a pagar,
+        /// assim como, carrega os lançamentos dos impostos das notas fiscais e de fretes.
         /// </summary>
         /// <param name="titulos">Títulos</param>
         /// <param name="validar">Flag indicando se os lançamentos devem ser validados, ou seja, se deve retornar exceção caso algum lançamento não exista.</param>
@@ -510,8 +510,8 @@ namespace BusinessObjects.manager
         {
             List<int> ids = titulos.Select(titulo => titulo.Id).ToList();
             List<DataTransfer.DTO.LancamentoContabilDTO> lancamentosDeContasAPagar = new DataAccess.Reader.LancamentoContabilReader().Lista("ContasAPagar", ids);
-            List<Domain.entity.IxverencaoDeNotaFiscalDeFornecedor> ixverencoes = new DataAccess.Repository.IxverencaoDeNotaFiscalDeFornecedorRepository().ListaIxverencoesBrirenixContasAPagar(ids);
-            List<int> idsNotas = ixverencoes.Select(ixverencao => ixverencao.IdNotaFiscal).Distinct().ToList();
+            List<Domain.entity.IntegracaoDeNotaFiscalDeFornecedor> integracoes = new DataAccess.Repository.IntegracaoDeNotaFiscalDeFornecedorRepository().ListaIntegracoesDasContasAPagar(ids);
+            List<int> idsNotas = integracoes.Select(integracao => integracao.IdNotaFiscal).Distinct().ToList();
             List<DataTransfer.DTO.LancamentoContabilDTO> lancamentosDeNotaFiscalDeFornecedor = new DataAccess.Reader.LancamentoContabilReader().Lista("NotaFiscalDeFornecedor", idsNotas).Distinct().ToList();
 
             foreach (Domain.entity.ContaAPagar titulo in titulos)
@@ -523,7 +523,7 @@ namespace BusinessObjects.manager
                     continue;
 
                 /***** Caso o título seja de origem de frete de compra, frete de venda ou frete de grãos, cujos lançamentos contábeis devem ser
-                       calculados a partir brirenix bases e alíquotas *****/
+                       calculados a partir das bases e alíquotas *****/
                 if (titulo.Origem == "FreteDeCompra")
                 {
                     List<DataTransfer.DTO.LancamentoContabilDTO> lancamentosDosFretes = new DataAccess.Reader.LancamentoContabilReader().ListaLancamentosDeFretesDeCompra(titulo);
@@ -580,7 +580,7 @@ namespace BusinessObjects.manager
                 /***************************************** Fim do cálculo de lançamentos de folha *****************************************/
 
                 // Caso o título seja proveniente de uma retenção de imposto, os lançamentos devem ser importados da nota fiscal relacionada por meio do parâmetro
-                List<string> titulosBrirenixRetencoes = new List<string>()
+                List<string> titulosDasRetencoes = new List<string>()
                 {
                     "Retenção IR",
                     "Retenção PIS",
@@ -591,11 +591,11 @@ namespace BusinessObjects.manager
                 };
                 // Retention titles take their entry from the linked supplier invoice. The invoice
                 // is looked up by IdOrigem, and the configured account selects the line.
-                if (titulosBrirenixRetencoes.Contains(titulo.Origem) && titulo.IdOrigem.HasValue)
+                if (titulosDasRetencoes.Contains(titulo.Origem) && titulo.IdOrigem.HasValue)
                 {
                     DataTransfer.DTO.LancamentoContabilDTO notaFiscalCompleta = new DataAccess.Reader.LancamentoContabilReader().Consulta("NotaFiscalDeFornecedor", titulo.IdOrigem.Value);
-                    DataTransfer.DTO.ParametrosBrirenixRetencoesDeImpostosDTO parametrosBrirenixRetencoesDeImpostosDTO = new DataAccess.Repository.ParametroDeSistemaRepository().ConsultaParametrosBrirenixRetencoesDeImpostos();
-                    DataTransfer.DTO.ParametrosBrirenixRetencoesDeImpostosDTO.Parametro parametro = parametrosBrirenixRetencoesDeImpostosDTO.ParametroDaContaAPagar(titulo.Origem);
+                    DataTransfer.DTO.ParametrosDasRetencoesDeImpostosDTO parametrosDasRetencoesDeImpostosDTO = new DataAccess.Repository.ParametroDeSistemaRepository().ConsultaParametrosDasRetencoesDeImpostos();
+                    DataTransfer.DTO.ParametrosDasRetencoesDeImpostosDTO.Parametro parametro = parametrosDasRetencoesDeImpostosDTO.ParametroDaContaAPagar(titulo.Origem);
 
                     if (notaFiscalCompleta != null)
                     {
@@ -612,11 +612,11 @@ namespace BusinessObjects.manager
                     }
                 }
 
-                //recupero as notas ao invés de fazer left join com ixverenção, pois a ixverenção pode estar duplicada
-                idsNotas = ixverencoes.Where(ixverencao => ixverencao.IdObjeto == titulo.Id).Select(ixverencao => ixverencao.IdNotaFiscal).Distinct().ToList();
+                //recupero as notas ao invés de fazer left join com integração, pois a integração pode estar duplicada
+                idsNotas = integracoes.Where(integracao => integracao.IdObjeto == titulo.Id).Select(integracao => integracao.IdNotaFiscal).Distinct().ToList();
                 List<DataTransfer.DTO.LancamentoContabilDTO> lancamentos = lancamentosDeNotaFiscalDeFornecedor.Where(lancamento => idsNotas.Contains(lancamento.IdOrigem)).ToList();
 
-                // Carrega os lançamentos salvos brirenix notas de fornecedor, que irão gerar lançamentos para os títulos (A Pagar, Imposto de Renda, Imposto de Serviço) desta nota
+                // Carrega os lançamentos salvos das notas de fornecedor, que irão gerar lançamentos para os títulos (A Pagar, Imposto de Renda, Imposto de Serviço) desta nota
                 foreach (DataTransfer.DTO.LancamentoContabilDTO l in lancamentos)
                 {
                     if (titulo.LancamentoContabil == null)
@@ -671,8 +671,8 @@ namespace BusinessObjects.manager
             if (contaAPagar.ValorPago > 0)
                 throw new Exception("A conta não pode ser excluída porque já foi paga!");
 
-            if (contaAPagar.Ixverencoes.Count > 0)
-                throw new Exception("A conta não pode ser excluída porque possui ixverenção com uma ou mais notas fiscais do fornecedor. É necessário remover essas ixverenções primeiro!");
+            if (contaAPagar.Integracoes.Count > 0)
+                throw new Exception("A conta não pode ser excluída porque possui integração com uma ou mais notas fiscais do fornecedor. É necessário remover essas integrações primeiro!");
 
             if (contaAPagar.LancamentoContabil.Id > 0)
             {
@@ -695,93 +695,93 @@ namespace BusinessObjects.manager
         }
 
         /// <summary>
-        /// Consolida as ixverenções dos títulos informados em uma única ixverenção.
+        /// Consolida as integrações dos títulos informados em uma única integração.
         /// </summary>
         /// <param name="idsContasOrigem">IDs dos títulos de origem.</param>
         /// <param name="idContaDestino">Id da conta a pagar de destino.</param>
-        private void transfereIxverencoes(List<int> idsContasOrigem, int idContaDestino)
+        private void transfereIntegracoes(List<int> idsContasOrigem, int idContaDestino)
         {
             DataAccess.Context.AppDataContext db = DataAccess.Context.WorkingUnit.GetDb();
 
-            List<Domain.entity.IxverencaoDeNotaFiscalDeFornecedor> ixverencoes = new DataAccess.Repository.IxverencaoDeNotaFiscalDeFornecedorRepository().ListaIxverencoesBrirenixContasAPagar(idsContasOrigem);
-            foreach (Domain.entity.IxverencaoDeNotaFiscalDeFornecedor ixverencao in ixverencoes)
+            List<Domain.entity.IntegracaoDeNotaFiscalDeFornecedor> integracoes = new DataAccess.Repository.IntegracaoDeNotaFiscalDeFornecedorRepository().ListaIntegracoesDasContasAPagar(idsContasOrigem);
+            foreach (Domain.entity.IntegracaoDeNotaFiscalDeFornecedor integracao in integracoes)
             {
-                // Every ixverention is pointed at the destination before grouping. From then on,
+                // Every integration is pointed at the destination before grouping. From then on,
                 // the IdObjeto comparison always matches, so the grouping below effectively merges
-                // ixverentions per IdNotaFiscal.
-                ixverencao.IdObjeto = idContaDestino;
+                // integrations per IdNotaFiscal.
+                integracao.IdObjeto = idContaDestino;
             }
 
-            List<Domain.entity.IxverencaoDeNotaFiscalDeFornecedor> ixverencoesParaIncluir = new List<Domain.entity.IxverencaoDeNotaFiscalDeFornecedor>();
-            foreach (Domain.entity.IxverencaoDeNotaFiscalDeFornecedor ixverencao in ixverencoes)
+            List<Domain.entity.IntegracaoDeNotaFiscalDeFornecedor> integracoesParaIncluir = new List<Domain.entity.IntegracaoDeNotaFiscalDeFornecedor>();
+            foreach (Domain.entity.IntegracaoDeNotaFiscalDeFornecedor integracao in integracoes)
             {
-                // The first ixverention found for a note is kept and receives the values of later
-                // ixverentions for the same note. Those later ixverentions are deleted, so the
-                // destination ends with one ixverention per note.
-                var temIxverencaoNaNota = ixverencoesParaIncluir.Where(i => i.IdNotaFiscal == ixverencao.IdNotaFiscal && i.IdObjeto == ixverencao.IdObjeto).FirstOrDefault();
-                if (temIxverencaoNaNota == null)
+                // The first integration found for a note is kept and receives the values of later
+                // integrations for the same note. Those later integrations are deleted, so the
+                // destination ends with one integration per note.
+                var temIntegracaoNaNota = integracoesParaIncluir.Where(i => i.IdNotaFiscal == integracao.IdNotaFiscal && i.IdObjeto == integracao.IdObjeto).FirstOrDefault();
+                if (temIntegracaoNaNota == null)
                 {
-                    ixverencoesParaIncluir.Add(ixverencao);
+                    integracoesParaIncluir.Add(integracao);
                     continue;
                 }
                 else
                 {
-                    temIxverencaoNaNota.Valor += ixverencao.Valor;                    
-                    db.GetTable<Domain.entity.IxverencaoDeNotaFiscalDeFornecedor>().DeleteOnSubmit(ixverencao);
+                    temIntegracaoNaNota.Valor += integracao.Valor;                    
+                    db.GetTable<Domain.entity.IntegracaoDeNotaFiscalDeFornecedor>().DeleteOnSubmit(integracao);
                 }
             }
 
             db.SubmitChanges();
         }
 
-        private void transfereIxverencoes(Domain.entity.ContaAPagar contaOrigem, List<Domain.entity.ContaAPagar> contasDestino)
+        private void transfereIntegracoes(Domain.entity.ContaAPagar contaOrigem, List<Domain.entity.ContaAPagar> contasDestino)
         {
             DataAccess.Context.AppDataContext db = DataAccess.Context.WorkingUnit.GetDb();
 
-            //recuperar as ixverenções da origem
-            List<Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO> ixverencoes = this.repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ListaIxverencoesDaContaAPagar(contaOrigem.Id);
-            if (!ixverencoes.Any()) return;
+            //recuperar as integrações da origem
+            List<Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO> integracoes = this.repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ListaIntegracoesDaContaAPagar(contaOrigem.Id);
+            if (!integracoes.Any()) return;
 
             //distribuir os valores entre as contas de destino
-            List<Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO> ixverencoesParaIncluir = new List<Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO>();
-            foreach (Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO ixverencao in ixverencoes)
+            List<Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO> integracoesParaIncluir = new List<Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO>();
+            foreach (Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO integracao in integracoes)
             {
-                int inicioDaDistribuicao = ixverencoesParaIncluir.Count;
+                int inicioDaDistribuicao = integracoesParaIncluir.Count;
                 foreach (Domain.entity.ContaAPagar contaDestino in contasDestino)
                 {
                     // The share is rounded to four decimals before it is applied. For example,
                     // with an origin principal of 3000.00 and three destinations of 1000.00 each,
-                    // the share is 0.3333. An ixverention of 900.00 then becomes 299.97 per
+                    // the share is 0.3333. An integration of 900.00 then becomes 299.97 per
                     // destination. Those add up to 899.91, so a difference of 0.09 remains to be
                     // placed.
                     decimal proporcao = Math.Round(contaDestino.ValorPrincipal / contaOrigem.ValorPrincipal, 4);
-                    Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO ixverencaoDestino = new Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO()
+                    Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO integracaoDestino = new Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO()
                     {
-                        Data = ixverencao.Data,
-                        IdNotaFiscal = ixverencao.IdNotaFiscal,
-                        TipoDeIxverencao = ixverencao.TipoDeIxverencao,
+                        Data = integracao.Data,
+                        IdNotaFiscal = integracao.IdNotaFiscal,
+                        TipoDeIntegracao = integracao.TipoDeIntegracao,
                         IdObjeto = contaDestino.Id,
-                        Valor = Math.Round(ixverencao.Valor * proporcao, 2)
+                        Valor = Math.Round(integracao.Valor * proporcao, 2)
                     };
-                    ixverencoesParaIncluir.Add(ixverencaoDestino);
+                    integracoesParaIncluir.Add(integracaoDestino);
                 }
 
-                // Skip starts at the count taken before this ixverention's loop, so only the
-                // shares created for the current ixverention are summed.
-                decimal totalDaDistribuicao = ixverencoesParaIncluir.Skip(inicioDaDistribuicao).Sum(i => i.Valor);
-                decimal diferenca = ixverencao.Valor - totalDaDistribuicao;
+                // Skip starts at the count taken before this integration's loop, so only the
+                // shares created for the current integration are summed.
+                decimal totalDaDistribuicao = integracoesParaIncluir.Skip(inicioDaDistribuicao).Sum(i => i.Valor);
+                decimal diferenca = integracao.Valor - totalDaDistribuicao;
                 // Any rounding difference goes to the last share created, which belongs to the
                 // last destination title. This keeps the distributed total exactly equal to the
-                // original ixverention value. In the example above, the last share becomes 300.06.
+                // original integration value. In the example above, the last share becomes 300.06.
                 if (diferenca != 0m)
                 {
-                    Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO ixverencaoFinal = ixverencoesParaIncluir.Last();
-                    ixverencaoFinal.Valor += diferenca;
+                    Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO integracaoFinal = integracoesParaIncluir.Last();
+                    integracaoFinal.Valor += diferenca;
                 }
             }
 
-            this.repositorio.IxverencoesDeNotasFiscaisDeFornecedores.SalvaIxverencoes(ixverencoesParaIncluir);
-            this.repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ExcluiIxverencoes(ixverencoes.Select(i => i.Id));
+            this.repositorio.IntegracoesDeNotasFiscaisDeFornecedores.SalvaIntegracoes(integracoesParaIncluir);
+            this.repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ExcluiIntegracoes(integracoes.Select(i => i.Id));
             db.SubmitChanges();
         }
 

@@ -210,7 +210,7 @@ namespace BusinessObjects.manager
       // inclusive.
       IEnumerable<ParcelaDTO> source = ((IEnumerable<ParcelaDTO>) parcelas).Where<ParcelaDTO>((Func<ParcelaDTO, bool>) (p => p.DataVencimento < minDate || p.DataVencimento > maxDate));
       if (source.Any<ParcelaDTO>())
-        throw new Exception(string.Format("As datas de vencimento brirenix parcelas devem estar entre {0:dd/MM/yyyy} e {1:dd/MM/yyyy}!", (object) minDate, (object) maxDate));
+        throw new Exception(string.Format("As datas de vencimento das parcelas devem estar entre {0:dd/MM/yyyy} e {1:dd/MM/yyyy}!", (object) minDate, (object) maxDate));
       // Total principal of all instalments, the denominator for prorating the template entry's
       // lines.
       decimal originalValue = parcelas.Select<ParcelaDTO, Decimal>((Func<ParcelaDTO, Decimal>) (p => p.ValorPrincipal)).Sum();

@@ -9,9 +9,9 @@ namespace BusinessObjects.service {
         static Timer timerAtualizadorDeVersao;
         static TimerCallback callbackAtualizadorDeVersao;
 
-        static IxverencaoAgendadaFrotasService ixverencaoFrotasService;
-        static Timer timerIxverencaoDornevoService;
-        static TimerCallback callBackIxverencaoDornevoService;
+        static IntegracaoAgendadaFrotasService integracaoFrotasService;
+        static Timer timerIntegracaoDornevoService;
+        static TimerCallback callBackIntegracaoDornevoService;
 
         static RetornoFornecedoresFrotasService retornoFornecedoresFrotasService;
         static Timer timerRetornoFornecedoresDornevoService;
@@ -50,19 +50,19 @@ namespace BusinessObjects.service {
             inicializaAtualizadorDoDolar();
             inicializaAtualizadorDoEuro();
             inicializaAtualizadorDaLibra();
-            InicializaIxverencaoDORNEVOService();
+            InicializaIntegracaoDORNEVOService();
             InicializaRetornoFornecedoresDORNEVOService();
             InicializaRetornoClientesDORNEVOService();
         }
 
         /// <summary>
-        /// Schedules the fleet ixverention job. Calling it again disposes the previous timer first,
+        /// Schedules the fleet integration job. Calling it again disposes the previous timer first,
         /// so only one schedule is ever live.
         /// </summary>
-        public static void InicializaIxverencaoDORNEVOService() {
+        public static void InicializaIntegracaoDORNEVOService() {
             try {
-                if (timerIxverencaoDornevoService != null)
-                    timerIxverencaoDornevoService.Dispose();
+                if (timerIntegracaoDornevoService != null)
+                    timerIntegracaoDornevoService.Dispose();
                 var context = new ContextParametersService().Read();
                 // Databases are checked in order, and only the first one with reading switched on
                 // and a non-zero interval gets a timer. The return below stops the loop, so later
@@ -87,22 +87,22 @@ namespace BusinessObjects.service {
                     // period, and the first run also waits 15 minutes.
                     var intervaloUtil = new TimeSpan(0, intervalo, 0);
                     var dueTime = new TimeSpan(0, intervalo, 0);
-                    ixverencaoFrotasService = new IxverencaoAgendadaFrotasService(new Repositorio());
-                    callBackIxverencaoDornevoService = ixverencaoFrotasService.ExecutaIxverencao;
+                    integracaoFrotasService = new IntegracaoAgendadaFrotasService(new Repositorio());
+                    callBackIntegracaoDornevoService = integracaoFrotasService.ExecutaIntegracao;
                     // The timer is kept in a static field so it stays referenced and keeps firing
                     // for the life of the process.
-                    timerIxverencaoDornevoService = new Timer(callBackIxverencaoDornevoService, null, dueTime, intervaloUtil);
+                    timerIntegracaoDornevoService = new Timer(callBackIntegracaoDornevoService, null, dueTime, intervaloUtil);
                     WorkingUnit.FinalizeWork();
                     return;
                 }
             }
             catch (Exception context) {
-                LoggerWriter.Write($"{DateTime.Now:dd/MM/yyyy HH:mm}: Falha na inicialização do serviço de ixverenção frotas - {context.Message}");
+                LoggerWriter.Write($"{DateTime.Now:dd/MM/yyyy HH:mm}: Falha na inicialização do serviço de integração frotas - {context.Message}");
             }
         }
 
         /// <summary>
-        /// Uses the same first-qualifying-database rule as the ixverention job, but reads its
+        /// Uses the same first-qualifying-database rule as the integration job, but reads its
         /// parameters through Repositorio.ParametrosDeSistema.
         /// </summary>
         public static void InicializaRetornoFornecedoresDORNEVOService() {

@@ -213,7 +213,7 @@ namespace BusinessObjects.service
                 if (repositorio.ParametrosDeSistema.IsIrpfAtivado)
                 {
                     var idsOrigem = repositorio.LancamentosContabeis.Lista("Variação cambial de conta a receber", idsContaAReceber).Where(l => l.DataReferencia > repositorio.ParametrosDeSistema.DataDeEncerramentoIrpf).Select(l => l.Id).ToList();
-                    repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idsOrigem);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(idsOrigem);
                 }
 
                 // Each receipt is submitted on its own, so a failure in a later credit date group

@@ -28,14 +28,14 @@ namespace BusinessObjects.service
 			if (!repositorio.ParametrosDeSistema.ValorDeParametroAsBool("UTILIZAR_PREVISOES_DE_CONTAS_A_PAGAR")) return;
 			// Zero means the payable has no forecast behind it. Several payables may share one
 			// forecast, so ids are de-duplicated before loading.
-			var idsBrirenixPrevisoes = contasAPagar.Where(c => c.IdPrevisaoBase != 0).Select(c => c.IdPrevisaoBase).Distinct().ToList();
-			if (!idsBrirenixPrevisoes.Any()) return;
-			var previsoes = new ContaAPagarDAO().Lista(idsBrirenixPrevisoes).ToDictionary(p => p.Id);
+			var idsDasPrevisoes = contasAPagar.Where(c => c.IdPrevisaoBase != 0).Select(c => c.IdPrevisaoBase).Distinct().ToList();
+			if (!idsDasPrevisoes.Any()) return;
+			var previsoes = new ContaAPagarDAO().Lista(idsDasPrevisoes).ToDictionary(p => p.Id);
 			var previsoesExcluidas = new HashSet<int>();
 			// Keyed by IdOrigem, so each forecast maps to at most one accounting entry; two
 			// entries with the same origin make ToDictionary throw.
 			var lancamentos = new LancamentoContabilRepository()
-				.Lista("ContasAPagar", idsBrirenixPrevisoes)
+				.Lista("ContasAPagar", idsDasPrevisoes)
 				.ToDictionary(l => l.IdOrigem);
 			foreach (var contaAPagar in contasAPagar)
 			{
@@ -84,10 +84,10 @@ namespace BusinessObjects.service
 			var parcelasComPrevisao = lancamento.Parcelas.Where(p => p.Previsao != null && p.Previsao.Id > 0 && !string.IsNullOrWhiteSpace(p.Previsao.FormaDeBaixa));
 			var parcelas = parcelasComPrevisao.ToList();
 			if (!parcelas.Any()) return;
-			var idsBrirenixPrevisoes = parcelas.Select(c => c.Previsao.Id).Distinct().ToList();
-			var previsoes = repositorio.ContasAPagar.Lista(idsBrirenixPrevisoes).ToDictionary(p => p.Id);
+			var idsDasPrevisoes = parcelas.Select(c => c.Previsao.Id).Distinct().ToList();
+			var previsoes = repositorio.ContasAPagar.Lista(idsDasPrevisoes).ToDictionary(p => p.Id);
 			var lancamentos = new LancamentoContabilRepository()
-				.Lista("ContasAPagar", idsBrirenixPrevisoes)
+				.Lista("ContasAPagar", idsDasPrevisoes)
 				.ToDictionary(l => l.IdOrigem);
 			foreach (var parcela in parcelas)
 			{

@@ -84,7 +84,7 @@ namespace BusinessObjects.service
             {
                 var modeloDeEmail = repositorio.ModelosDeEmails.Consulta("Notificação de pagamento", lote.IdEmpresa);
                 if (modeloDeEmail == null)
-                    throw new Exception("Modelo de e-mail para envio brirenix notificações não encontrado");
+                    throw new Exception("Modelo de e-mail para envio das notificações não encontrado");
 
                 modeloDeEmail.Repositorio = repositorio;
 
@@ -215,7 +215,7 @@ namespace BusinessObjects.service
                 var modelo = repositorio.ModelosDeEmails.Consulta("Notificação de pagamento", notificacoes.First().IdEmpresa);
 
                 if (modelo == null)
-                    throw new Exception("Modelo de e-mail para envio brirenix notificações não encontrado");
+                    throw new Exception("Modelo de e-mail para envio das notificações não encontrado");
                 modelo.Repositorio = repositorio;
                 return modelo;
             }
@@ -271,7 +271,7 @@ namespace BusinessObjects.service
         {
             var modeloDeEmail = repositorio.ModelosDeEmails.Consulta("Notificação de pagamento", notificacao.IdEmpresa);
             if (modeloDeEmail == null)
-                throw new Exception("Modelo de e-mail para envio brirenix notificações não encontrado");
+                throw new Exception("Modelo de e-mail para envio das notificações não encontrado");
 
             modeloDeEmail.Repositorio = repositorio;
 

@@ -235,7 +235,7 @@ namespace BusinessObjects.service
             // The whole batch is assumed to share that currency.
             var isDinheiro = lote.Pagamentos.First().IdMoeda != 1;
             if (isDinheiro)
-                AtualizaVariacaoCambialBrirenixContasAPagar(contasAPagar);
+                AtualizaVariacaoCambialDasContasAPagar(contasAPagar);
 
             repositorio.ContasAPagar.Salva(contasAPagar.Values);
             repositorio.SubmitChanges();
@@ -329,7 +329,7 @@ namespace BusinessObjects.service
                 movimentacao.Descricao = geraDescricaoParaAMovimentacaoFinanceira(movimentacao.NomeFavorecido, movimentacao.PagamentosDeTitulos);
                 // The ledger entry is built from the movement's current fields, so Descricao must
                 // be set first, because it becomes the entry's Historico.
-                movimentacao.LancamentoContabil = contabilizaBaixaBrirenixContasAPagar(movimentacao);
+                movimentacao.LancamentoContabil = contabilizaBaixaDasContasAPagar(movimentacao);
 
                 movimentacoes.Add(movimentacao);
             }
@@ -363,7 +363,7 @@ namespace BusinessObjects.service
 
                     movimentacao.IdEmpresa = movimentacao.ContaCorrente.IdEmpresa;
                     movimentacao.Descricao = geraDescricaoParaAMovimentacaoFinanceira(movimentacao.NomeFavorecido, movimentacao.PagamentosDeTitulos);
-                    movimentacao.LancamentoContabil = contabilizaBaixaBrirenixContasAPagar(movimentacao);
+                    movimentacao.LancamentoContabil = contabilizaBaixaDasContasAPagar(movimentacao);
 
                     movimentacoes.Add(movimentacao);
                 }
@@ -414,7 +414,7 @@ namespace BusinessObjects.service
                     movimentacao.DataVencimento = movimentacao.ContaCorrente.ProximoVencimentoComCarencia(
                         lote.DataDePagamento, 10);
                     movimentacao.Descricao = geraDescricaoParaAMovimentacaoFinanceira(pagamento, titulo.Observacoes, titulo.HistoricoLCDPR);
-                    movimentacao.LancamentoContabil = contabilizaBaixaBrirenixContasAPagar(movimentacao);
+                    movimentacao.LancamentoContabil = contabilizaBaixaDasContasAPagar(movimentacao);
 
                     movimentacoes.Add(movimentacao);
                 }
@@ -456,7 +456,7 @@ namespace BusinessObjects.service
 
                         movimentacao.IdEmpresa = movimentacao.ContaCorrente.IdEmpresa;
                         movimentacao.Descricao = geraDescricaoParaAMovimentacaoFinanceira(movimentacao.NomeFavorecido, movimentacao.PagamentosDeTitulos);
-                        movimentacao.LancamentoContabil = contabilizaBaixaBrirenixContasAPagar(movimentacao);
+                        movimentacao.LancamentoContabil = contabilizaBaixaDasContasAPagar(movimentacao);
 
                         movimentacoes.Add(movimentacao);
 
@@ -505,7 +505,7 @@ namespace BusinessObjects.service
                     movimentacao.DataVencimento = movimentacao.ContaCorrente.ProximoVencimentoComCarencia(
                         lote.DataDePagamento, 10);
                     movimentacao.Descricao = geraDescricaoParaAMovimentacaoFinanceira(primeiroPagamentoDeTituloDoFornecedor.NomeDoFornecedor, movimentacao.PagamentosDeTitulos);
-                    movimentacao.LancamentoContabil = contabilizaBaixaBrirenixContasAPagar(movimentacao);
+                    movimentacao.LancamentoContabil = contabilizaBaixaDasContasAPagar(movimentacao);
 
                     movimentacoes.Add(movimentacao);
                 }
@@ -539,7 +539,7 @@ namespace BusinessObjects.service
                     movimentacao.DataVencimento = movimentacao.ContaCorrente.ProximoVencimentoComCarencia(
                         lote.DataDePagamento, 10);
                     movimentacao.Descricao = geraDescricaoParaAMovimentacaoFinanceira(pagamento, titulo.Observacoes, titulo.HistoricoLCDPR);
-                    movimentacao.LancamentoContabil = contabilizaBaixaBrirenixContasAPagar(movimentacao);
+                    movimentacao.LancamentoContabil = contabilizaBaixaDasContasAPagar(movimentacao);
 
                     movimentacoes.Add(movimentacao);
                 }
@@ -548,7 +548,7 @@ namespace BusinessObjects.service
             return movimentacoes;
         }
 
-        private LancamentoContabilBO contabilizaBaixaBrirenixContasAPagar(MovimentacaoFinanceiraBO movimentacao)
+        private LancamentoContabilBO contabilizaBaixaDasContasAPagar(MovimentacaoFinanceiraBO movimentacao)
         {
             var titulos = lote.TitulosPagos.ToDictionary(t=>t.Id);
             var centrosDeCustos = CentrosDeCustos.ToDictionary(c => c.Id);
@@ -848,7 +848,7 @@ namespace BusinessObjects.service
             }
         }
 
-        private void AtualizaVariacaoCambialBrirenixContasAPagar(Dictionary<int, ContaAPagarBO> contasAPagar)
+        private void AtualizaVariacaoCambialDasContasAPagar(Dictionary<int, ContaAPagarBO> contasAPagar)
         {
             foreach (var pagamento in lote.Pagamentos)
             {

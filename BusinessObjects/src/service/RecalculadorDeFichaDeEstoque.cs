@@ -121,14 +121,14 @@ namespace BusinessObjects.service
         /// </summary>
         public void Recalcula(FichaDeEstoqueDTO ficha)
         {
-            recalculaValorBrirenixSaidasEDevolucoes(ficha);
+            recalculaValorDasSaidasEDevolucoes(ficha);
             new FichaDeEstoqueRepository().SalvaFicha(ficha);
 
             if (contemProducaoDeRacoes(ficha))
-                recalculaValorBrirenixRacoesProduzidas(ficha);
+                recalculaValorDasRacoesProduzidas(ficha);
 
             if (contemOrdensDeCarregamentoDeRacoes(ficha))
-                recalculaValorBrirenixOrdensDeCarregamentoDeRacoes(ficha);
+                recalculaValorDasOrdensDeCarregamentoDeRacoes(ficha);
    
             var lancamentosContabeis = new List<LancamentoContabilBO>();
 
@@ -141,7 +141,7 @@ namespace BusinessObjects.service
 
         #region Saídas e Devoluções
 
-        private void recalculaValorBrirenixSaidasEDevolucoes(FichaDeEstoqueDTO ficha)
+        private void recalculaValorDasSaidasEDevolucoes(FichaDeEstoqueDTO ficha)
         {
             // Starts at 1 because each line's balance is computed from the one before it; the
             // first line is the opening balance and is taken as given.
@@ -436,7 +436,7 @@ namespace BusinessObjects.service
         /// same storage location, replacing the old exit value by the new one, e.g. entry 100.00
         /// with exit 40.00 becoming 45.00 gives 105.00.
         /// </summary>
-        private void recalculaValorBrirenixRacoesProduzidas(FichaDeEstoqueDTO ficha)
+        private void recalculaValorDasRacoesProduzidas(FichaDeEstoqueDTO ficha)
         {
 
             // Keyed by item only, since the location is always the current card's; each feed card
@@ -498,7 +498,7 @@ namespace BusinessObjects.service
         /// of the same item on each farm's storage location, replacing the old exit value by the
         /// new one, as for the feed produced above.
         /// </summary>
-        private void recalculaValorBrirenixOrdensDeCarregamentoDeRacoes(FichaDeEstoqueDTO ficha)
+        private void recalculaValorDasOrdensDeCarregamentoDeRacoes(FichaDeEstoqueDTO ficha)
         {
             // Keyed by location only, since the item is always the current card's.
             var fichasIndexadasPorLocal = new Dictionary<int, FichaDeEstoqueDTO>();

@@ -42,7 +42,7 @@ namespace BusinessObjects.service
                     repositorio = new Repositorio();
 
                     var retornoAtivo = repositorio.ParametrosDeSistema.ValorDeParametroAsBool("DORNEVO_RETORNO_CLIENTES_ATIVO");
-                    // When the ixverention is switched off, the unit of work still has to be
+                    // When the integration is switched off, the unit of work still has to be
                     // finalized before moving on. Otherwise the next InitWithoutSession would
                     // start with this one still open.
                     if (retornoAtivo == false)
@@ -54,7 +54,7 @@ namespace BusinessObjects.service
                     WorkingUnit.StartTransaction();
 
 
-                    var parametros = new ParametrosDeIxverencaoFrotasReader().ConsultaParametros();
+                    var parametros = new ParametrosDeIntegracaoFrotasReader().ConsultaParametros();
 
                     // The transaction checkpoint is read before any registration runs. The
                     // cancellation steps below then see only transactions after the previous run.
@@ -117,7 +117,7 @@ namespace BusinessObjects.service
         /// Sends service invoices per configured origin, in batches of 50. The invoice-number
         /// checkpoint is saved even for customers that were skipped.
         /// </summary>
-        private void registraNotasFiscais(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros)
+        private void registraNotasFiscais(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros)
         {
             // The checkpoint is read first and then passed to the listing, so the stored value
             // matches what was queried.
@@ -170,7 +170,7 @@ namespace BusinessObjects.service
         /// <summary>
         /// Sends debit notes per origin, then stores the last debit-note id as the checkpoint.
         /// </summary>
-        private void registraNotasDeDebito(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros)
+        private void registraNotasDeDebito(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros)
         {
             var idDaUltimaNota = new NotasDeDebitoReader().ConsultaIdDaUltimaNota();
             var notasParaRetorno = new NotasDeDebitoReader().ListaNotasParaRetornoDORNEVO(parametros, idDaUltimaNota).ToLookup(n => n.IdCliente);
@@ -198,7 +198,7 @@ namespace BusinessObjects.service
         /// Receipts are not batched or checkpointed here. The caller advances the receipt
         /// checkpoint after every step has finished.
         /// </summary>
-        private void registraRecebimentosDeNotasFiscais(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros, int idUltimoRecebimento)
+        private void registraRecebimentosDeNotasFiscais(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros, int idUltimoRecebimento)
         {
             var recebimentos = new RetornoClienteFrotasReader().ListaRecebimentosDeNotasFiscaisParaRetornoDORNEVO(parametros, idUltimoRecebimento).ToLookup(p => p.IdCliente);
 
@@ -231,7 +231,7 @@ namespace BusinessObjects.service
             }
         }
 
-        private void registraRecebimentosDeNotasDeDebito(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros, int idUltimoRecebimento)
+        private void registraRecebimentosDeNotasDeDebito(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros, int idUltimoRecebimento)
         {
             var recebimentos = new RetornoClienteFrotasReader().ListaRecebimentosDeNotasDeDebitoParaRetornoDORNEVO(parametros, idUltimoRecebimento).ToLookup(p => p.IdCliente);
 
@@ -255,7 +255,7 @@ namespace BusinessObjects.service
         /// Every cancelled invoice since the last transaction is sent to every origin whose
         /// customer exists. The list is not filtered per customer here.
         /// </summary>
-        private void registraCancelamentosDeNotasFiscais(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros, int idUltimaTransacao)
+        private void registraCancelamentosDeNotasFiscais(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros, int idUltimaTransacao)
         {
             var notasCanceladas = new RetornoClienteFrotasReader().ListaNotasCanceladasParaRetornoDORNEVO(idUltimaTransacao);
             // If nothing was cancelled, the customer lookups are skipped.
@@ -273,7 +273,7 @@ namespace BusinessObjects.service
             }
         }
 
-        private void registraExclusoesDeNotasDeDebito(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros, int idUltimaTransacao)
+        private void registraExclusoesDeNotasDeDebito(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros, int idUltimaTransacao)
         {
             var notasExcluidas = new NotasDeDebitoReader().ListaIdsDeNotasExcluidasParaRetornoDORNEVO(idUltimaTransacao);
             var notasNaoFaturadas = new NotasDeDebitoReader().ListaIdsDeNotasNaoFaturadas();
@@ -295,7 +295,7 @@ namespace BusinessObjects.service
             }
         }
 
-        private void registraCancelamentosDeRecebimentosDeNotasFiscais(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros, int idUltimaTransacao)
+        private void registraCancelamentosDeRecebimentosDeNotasFiscais(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros, int idUltimaTransacao)
         {
             var cancelamentos = new RetornoClienteFrotasReader().ListaCancelamentosDeRecebimentosDeNotasFiscaisParaRetornoDORNEVO(parametros, idUltimaTransacao).ToLookup(p => p.IdCliente);
 
@@ -315,7 +315,7 @@ namespace BusinessObjects.service
             }
         }
 
-        private void registraCancelamentosDeRecebimentosDeNotasDeDebito(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros, int idUltimaTransacao)
+        private void registraCancelamentosDeRecebimentosDeNotasDeDebito(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros, int idUltimaTransacao)
         {
             var cancelamentos = new RetornoClienteFrotasReader().ListaCancelamentosDeRecebimentosDeNotasDeDebitoParaRetornoDORNEVO(parametros, idUltimaTransacao).ToLookup(p => p.IdCliente);
 

@@ -46,7 +46,7 @@ namespace BusinessObjects.service
 
                     WorkingUnit.StartTransaction();
 
-                    var parametros = new ParametrosDeIxverencaoFrotasReader().ConsultaParametros();
+                    var parametros = new ParametrosDeIntegracaoFrotasReader().ConsultaParametros();
 
                     registraNotasFiscais(parametros);
                     registraPagamentos(parametros);
@@ -80,7 +80,7 @@ namespace BusinessObjects.service
             }
         }
 
-        private void registraNotasFiscais(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros)
+        private void registraNotasFiscais(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros)
         {
             // Each step reads and saves its own checkpoint. Because all of them share one
             // transaction, the saved checkpoints are undone together on a failure.
@@ -106,7 +106,7 @@ namespace BusinessObjects.service
             repositorio.SubmitChanges();
         }
 
-        private void registraPagamentos(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros)
+        private void registraPagamentos(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros)
         {
             var idDoUltimoPagamento = new PagamentoDeTitulosRepository().ConsultaIdDoUltimoPagamento();
             var pagamentos = new PagamentoDeTitulosRepository().ListaPagamentosParaRetornoDORNEVO(parametros, idDoUltimoPagamento).ToLookup(p => p.IdCliente);
@@ -130,7 +130,7 @@ namespace BusinessObjects.service
             repositorio.SubmitChanges();
         }
 
-        private void registraCancelamentosDePagamentos(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros)
+        private void registraCancelamentosDePagamentos(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros)
         {
             // The latest transaction id is read before listing cancellations and then stored as
             // the new checkpoint. The listing receives this latest id, not the previously stored
@@ -166,7 +166,7 @@ namespace BusinessObjects.service
         /// cancellations are assumed to belong to the customer of the first one, which holds
         /// because the caller groups them by customer.
         /// </summary>
-        private void reprocessaPagamentos(DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO.Origem origem, DataTransfer.DTO.ParametrosDeIxverencaoFrotasDTO parametros, System.Collections.Generic.List<RetornoFornecedorJMKDTO> cancelamentos)
+        private void reprocessaPagamentos(DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO.Origem origem, DataTransfer.DTO.ParametrosDeIntegracaoFrotasDTO parametros, System.Collections.Generic.List<RetornoFornecedorJMKDTO> cancelamentos)
         {
             if (!cancelamentos.Any())
                 return;

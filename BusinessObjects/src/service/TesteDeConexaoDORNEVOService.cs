@@ -10,7 +10,7 @@ namespace BusinessObjects.service
         /// Throws when the connection cannot be opened; returns without error when it can, and the
         /// connection is always closed afterwards.
         /// </summary>
-        public void TestaConexaoComBancoDeDadosDeOrigem(ParametrosDeIxverencaoFrotasDTO.Origem origem)
+        public void TestaConexaoComBancoDeDadosDeOrigem(ParametrosDeIntegracaoFrotasDTO.Origem origem)
         {
             MySqlConnection conn = null;
 

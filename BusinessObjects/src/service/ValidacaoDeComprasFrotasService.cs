@@ -79,17 +79,17 @@ namespace BusinessObjects.service
             {
                 // The invoice fails if any single linked service order is exceeded, not just the
                 // sum across orders.
-                var valorBruto = ordensDeServicos.Any(o => o.ItensBrirenixNotas.Pecas.ValorBruto > o.ItensDaOrdem.Pecas.ValorBruto);
+                var valorBruto = ordensDeServicos.Any(o => o.ItensDasNotas.Pecas.ValorBruto > o.ItensDaOrdem.Pecas.ValorBruto);
 
-                var valorLiquido = ordensDeServicos.Any(o => o.ItensBrirenixNotas.Pecas.ValorLiquido > o.ItensDaOrdem.Pecas.ValorLiquido);
+                var valorLiquido = ordensDeServicos.Any(o => o.ItensDasNotas.Pecas.ValorLiquido > o.ItensDaOrdem.Pecas.ValorLiquido);
 
                 // The gross check takes precedence, so the net message appears only when every
                 // gross total is within its limit.
                 if (valorBruto)
-                    erros.AppendLine("Valor bruto brirenix peças acima do limite da ordem!");
+                    erros.AppendLine("Valor bruto das peças acima do limite da ordem!");
 
                 else if (valorLiquido)
-                    erros.AppendLine("Valor líquido brirenix peças acima do limite da ordem!");
+                    erros.AppendLine("Valor líquido das peças acima do limite da ordem!");
             }
 
             // The services check is independent of the parts check, so one invoice can collect
@@ -98,9 +98,9 @@ namespace BusinessObjects.service
 
             if (existeItemDeServico)
             {
-                var valorBruto = ordensDeServicos.Any(o => o.ItensBrirenixNotas.Servicos.ValorBruto > o.ItensDaOrdem.Servicos.ValorBruto);
+                var valorBruto = ordensDeServicos.Any(o => o.ItensDasNotas.Servicos.ValorBruto > o.ItensDaOrdem.Servicos.ValorBruto);
 
-                var valorLiquido = ordensDeServicos.Any(o => o.ItensBrirenixNotas.Servicos.ValorLiquido > o.ItensDaOrdem.Servicos.ValorLiquido);
+                var valorLiquido = ordensDeServicos.Any(o => o.ItensDasNotas.Servicos.ValorLiquido > o.ItensDaOrdem.Servicos.ValorLiquido);
 
                 if (valorBruto)
                     erros.AppendLine("Valor bruto dos serviços acima do limite da ordem!");
@@ -123,13 +123,13 @@ namespace BusinessObjects.service
 
             // Loss invoices must match the order's gross totals exactly, so any difference in
             // either direction fails, and a null total on either side counts as zero.
-            var valorBruto = ordensDeServicos.Any(o => o.ItensBrirenixNotas.PrejuizoPecas.ValorBruto.GetValueOrDefault() != o.ItensDaOrdem.PrejuizoPecas.ValorBruto.GetValueOrDefault()) ||
-                ordensDeServicos.Any(o => o.ItensBrirenixNotas.PrejuizoServicos.ValorBruto.GetValueOrDefault() != o.ItensDaOrdem.PrejuizoServicos.ValorBruto.GetValueOrDefault());
+            var valorBruto = ordensDeServicos.Any(o => o.ItensDasNotas.PrejuizoPecas.ValorBruto.GetValueOrDefault() != o.ItensDaOrdem.PrejuizoPecas.ValorBruto.GetValueOrDefault()) ||
+                ordensDeServicos.Any(o => o.ItensDasNotas.PrejuizoServicos.ValorBruto.GetValueOrDefault() != o.ItensDaOrdem.PrejuizoServicos.ValorBruto.GetValueOrDefault());
 
             // The net totals for losses only need to stay at or below the order's figures, unlike
             // the exact match required for gross.
-            var valorLiquido = ordensDeServicos.Any(o => o.ItensBrirenixNotas.PrejuizoPecas.ValorLiquido.GetValueOrDefault() > o.ItensDaOrdem.PrejuizoPecas.ValorLiquido.GetValueOrDefault()) ||
-                ordensDeServicos.Any(o => o.ItensBrirenixNotas.PrejuizoServicos.ValorLiquido.GetValueOrDefault() > o.ItensDaOrdem.PrejuizoServicos.ValorLiquido.GetValueOrDefault());
+            var valorLiquido = ordensDeServicos.Any(o => o.ItensDasNotas.PrejuizoPecas.ValorLiquido.GetValueOrDefault() > o.ItensDaOrdem.PrejuizoPecas.ValorLiquido.GetValueOrDefault()) ||
+                ordensDeServicos.Any(o => o.ItensDasNotas.PrejuizoServicos.ValorLiquido.GetValueOrDefault() > o.ItensDaOrdem.PrejuizoServicos.ValorLiquido.GetValueOrDefault());
 
             // Only one loss message is ever reported, and a gross mismatch hides a net overrun.
             if (valorBruto)

@@ -21,7 +21,7 @@ namespace Constants.Constants
         public const string RetencaoCSLL = "Retenção CSLL";
         public const string RetencaoISS = "Retenção ISS";
         public const string RetencaoINSS = "Retenção INSS";
-        public const string Ixverencao = "Ixverencao";
+        public const string Integracao = "Integracao";
         public const string TributoSobreFolha = "Tributo Sobre Folha";
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Constants.Constants
         public const string OpcaoDeVenda = "Opção de Venda";
         public const string ContratoGraos = "Contrato Grãos";
         public const string ParcelaDePedidoDeVenda = "Parcela de Pedido de Venda";
-        public const string Ixverencao = "Ixverencao";
+        public const string Integracao = "Integracao";
         public const string CTe = "CTe";
     }
 }

@@ -11,16 +11,16 @@ namespace Constants.Constants
     {
         public const string NomeDoSacado = "[Nome do Sacado]";
         public const string ValorTotal = "[Valor Total]";
-        public const string ValorTotalPecas = "[Valor Total brirenix Peças]";
+        public const string ValorTotalPecas = "[Valor Total das Peças]";
         public const string ValorTotalServicos = "[Valor Total dos Servicos]";
         public const string PercentagemTaxaDeAdministracao = "[Percentagem Taxa De Administracao]";
         public const string ValorTaxaDeAdministracao = "[Valor Taxa De Administracao]";
         public const string NomeDoDepartamento = "[Nome do Departamento]";
         public const string NomeDaUnidade = "[Nome da Unidade]";
         public const string NomeDoCentroDeCustos = "[Nome do Centro de Custos]";
-        public const string NumerosBrirenixOrdensDeServicos = "[Números brirenix Ordens de Serviços]";
-        public const string NumerosBrirenixDotacoesOrcamentarias = "[Números brirenix Dotações Orçamentárias]";
-        public const string NumerosBrirenixNotasDeEmpenho = "[Números brirenix Notas de Empenho]";
+        public const string NumerosDasOrdensDeServicos = "[Números das Ordens de Serviços]";
+        public const string NumerosDasDotacoesOrcamentarias = "[Números das Dotações Orçamentárias]";
+        public const string NumerosDasNotasDeEmpenho = "[Números das Notas de Empenho]";
         public const string NumeroDeVeiculos = "[Número de Veículos]";
         public const string PlacasDosVeiculos = "[Placas dos Veículos]";
         public const string Descricao = "[Descrição]";
@@ -46,9 +46,9 @@ namespace Constants.Constants
                     new Variavel(NomeDoDepartamento),
                     new Variavel(NomeDaUnidade),
                     new Variavel(NomeDoCentroDeCustos),
-                    new Variavel(NumerosBrirenixOrdensDeServicos),
-                    new Variavel(NumerosBrirenixDotacoesOrcamentarias),
-                    new Variavel(NumerosBrirenixNotasDeEmpenho),
+                    new Variavel(NumerosDasOrdensDeServicos),
+                    new Variavel(NumerosDasDotacoesOrcamentarias),
+                    new Variavel(NumerosDasNotasDeEmpenho),
                     new Variavel(NumeroDeVeiculos),
                     new Variavel(PlacasDosVeiculos),
                     new Variavel(Descricao)

@@ -18,8 +18,8 @@ namespace Constants.VO
 
         #region Situacoes
 
-        public static CsosnVO TributadaIxverenlmente101 = new CsosnVO("101", "101 - Tributada ixverenlmente pelo Simples Nacional com permissão de crédito");
-        public static CsosnVO TributadaIxverenlmente102 = new CsosnVO("102", "102 - Tributada pelo Simples Nacional sem permissão de crédito");
+        public static CsosnVO TributadaIntegralmente101 = new CsosnVO("101", "101 - Tributada integralmente pelo Simples Nacional com permissão de crédito");
+        public static CsosnVO TributadaIntegralmente102 = new CsosnVO("102", "102 - Tributada pelo Simples Nacional sem permissão de crédito");
         public static CsosnVO Isenta103 = new CsosnVO("103", "103 - Isenção do ICMS no Simples Nacional para faixa de receita bruta");
         public static CsosnVO SubtituicaoTributaria201 = new CsosnVO("201", "201 - Tributada pelo Simples Nacional com permissão de crédito e com cobrança do ICMS por Substituição Tributária");
         public static CsosnVO SubstituicaoTributaria202 = new CsosnVO("202", "202 - Tributada pelo Simples Nacional sem permissão de crédito e com cobrança do ICMS por Substituição Tributária");
@@ -35,7 +35,7 @@ namespace Constants.VO
         /// </summary>
         private static readonly List<CsosnVO> situacoes = new List<CsosnVO>()
         {
-            TributadaIxverenlmente101, TributadaIxverenlmente102, Isenta103,
+            TributadaIntegralmente101, TributadaIntegralmente102, Isenta103,
             SubtituicaoTributaria201, SubstituicaoTributaria202, SubstituicaoTributaria203,
             Imune300, NaoTributada400, CobradoAnteriormente500, Outras900
         };

@@ -17,7 +17,7 @@ namespace Constants.VO
 
         #region Situacoes
 
-        public static CstIcmsCTeVO TributadaIxverenlmente00 = new CstIcmsCTeVO("00", "00 - Tributada ixverenlmente");
+        public static CstIcmsCTeVO TributadaIntegralmente00 = new CstIcmsCTeVO("00", "00 - Tributada integralmente");
         public static CstIcmsCTeVO BaseReduzida20 = new CstIcmsCTeVO("20", "20 - Com redução de base de cálculo");
         public static CstIcmsCTeVO Isento40 = new CstIcmsCTeVO("40", "40 - Isento");
         public static CstIcmsCTeVO NaoTributado41 = new CstIcmsCTeVO("41", "41 - Não tributado");
@@ -27,7 +27,7 @@ namespace Constants.VO
 
         private static readonly List<CstIcmsCTeVO> situacoes = new List<CstIcmsCTeVO>()
         {
-            TributadaIxverenlmente00, BaseReduzida20, Isento40, NaoTributado41, Diferido51, SubstituicaoTributaria60, Outros90
+            TributadaIntegralmente00, BaseReduzida20, Isento40, NaoTributado41, Diferido51, SubstituicaoTributaria60, Outros90
         };
 
         /// <summary>

@@ -34,9 +34,9 @@ namespace Constants.VO
         /// <summary>
         /// Ipm codes run from 0 to 15 and then jump to 99.
         /// </summary>
-        public static NaturezaTributacaoMunicipalVO IpmTributadaIxverenlmente = new NaturezaTributacaoMunicipalVO(0, PlataformaNFSeVO.Ipm.Nome, "0 - Tributada ixverenlmente", true);
-        public static NaturezaTributacaoMunicipalVO IpmTributadaIxverenlmenteIssRetidoNaFonte = new NaturezaTributacaoMunicipalVO(1, PlataformaNFSeVO.Ipm.Nome, "1 - Tributada ixverenlmente com ISS retido na fonte", true);
-        public static NaturezaTributacaoMunicipalVO IpmTributadaIxverenlmenteSujeitaST = new NaturezaTributacaoMunicipalVO(2, PlataformaNFSeVO.Ipm.Nome, "2 - Tributada ixverenlmente e sujeita a substituição tributária", true);
+        public static NaturezaTributacaoMunicipalVO IpmTributadaIntegralmente = new NaturezaTributacaoMunicipalVO(0, PlataformaNFSeVO.Ipm.Nome, "0 - Tributada integralmente", true);
+        public static NaturezaTributacaoMunicipalVO IpmTributadaIntegralmenteIssRetidoNaFonte = new NaturezaTributacaoMunicipalVO(1, PlataformaNFSeVO.Ipm.Nome, "1 - Tributada integralmente com ISS retido na fonte", true);
+        public static NaturezaTributacaoMunicipalVO IpmTributadaIntegralmenteSujeitaST = new NaturezaTributacaoMunicipalVO(2, PlataformaNFSeVO.Ipm.Nome, "2 - Tributada integralmente e sujeita a substituição tributária", true);
         public static NaturezaTributacaoMunicipalVO IpmTributadaReducaoBC = new NaturezaTributacaoMunicipalVO(3, PlataformaNFSeVO.Ipm.Nome, "3 - Tributada com redução na base de cálculo", true);
         public static NaturezaTributacaoMunicipalVO IpmTributadaReducaoBCIssRetidoNaFonte = new NaturezaTributacaoMunicipalVO(4, PlataformaNFSeVO.Ipm.Nome, "4 - Tributada com redução na base de cálculo com ISS retido na fonte", true);
         public static NaturezaTributacaoMunicipalVO IpmTributadaReducaoBCSujeitaST = new NaturezaTributacaoMunicipalVO(5, PlataformaNFSeVO.Ipm.Nome, "5 - Tributada com redução na base de cálculo e sujeita à substituição tributária", true);
@@ -95,9 +95,9 @@ namespace Constants.VO
         }; }
         public static List<NaturezaTributacaoMunicipalVO> NaturezasIpm { get => new List<NaturezaTributacaoMunicipalVO>()
         {
-            IpmTributadaIxverenlmente,
-            IpmTributadaIxverenlmenteIssRetidoNaFonte,
-            IpmTributadaIxverenlmenteSujeitaST,
+            IpmTributadaIntegralmente,
+            IpmTributadaIntegralmenteIssRetidoNaFonte,
+            IpmTributadaIntegralmenteSujeitaST,
             IpmTributadaReducaoBC,
             IpmTributadaReducaoBCIssRetidoNaFonte,
             IpmTributadaReducaoBCSujeitaST,

@@ -17,8 +17,8 @@ namespace Constants.VO
         /// IdTipoDeDocumento is shared between types (the xml ones have 4, the pdf ones 3), so it
         /// cannot tell attachment types apart.
         /// </summary>
-        public static TipoDeAnexoDeOrdemDeServicoJMKVO NotaFiscalDePecasXml = new TipoDeAnexoDeOrdemDeServicoJMKVO("NotaFiscalDePecasXml", "NF brirenix peças (xml)", 4);
-        public static TipoDeAnexoDeOrdemDeServicoJMKVO NotaFiscalDePecasPdf = new TipoDeAnexoDeOrdemDeServicoJMKVO("NotaFiscalDePecasPdf", "NF brirenix peças (pdf)", 3);
+        public static TipoDeAnexoDeOrdemDeServicoJMKVO NotaFiscalDePecasXml = new TipoDeAnexoDeOrdemDeServicoJMKVO("NotaFiscalDePecasXml", "NF das peças (xml)", 4);
+        public static TipoDeAnexoDeOrdemDeServicoJMKVO NotaFiscalDePecasPdf = new TipoDeAnexoDeOrdemDeServicoJMKVO("NotaFiscalDePecasPdf", "NF das peças (pdf)", 3);
         public static TipoDeAnexoDeOrdemDeServicoJMKVO NotaFiscalDeServicosXml = new TipoDeAnexoDeOrdemDeServicoJMKVO("NotaFiscalDeServicosXml", "NF dos serviços (xml)", 4);
         public static TipoDeAnexoDeOrdemDeServicoJMKVO NotaFiscalDeServicosPdf = new TipoDeAnexoDeOrdemDeServicoJMKVO("NotaFiscalDeServicosPdf", "NF dos serviços (pdf)", 3);
         public static TipoDeAnexoDeOrdemDeServicoJMKVO RequisicaoDeServicosExternos = new TipoDeAnexoDeOrdemDeServicoJMKVO("RequisicaoDeServicosExternos", "RSE", 5);

@@ -85,7 +85,7 @@ namespace DataAccess.Context
         private IEquivalenciaFornecedorRepository equivalenciasFornecedores;
         private IEventoRepository eventos;
         private IEventoDeFolhaDePagamentoRepository eventosDeFolhaDePagamento;
-        private IEventoDeIxverencaoFrotasRepository eventosDeIxverencaoFrotas;
+        private IEventoDeIntegracaoFrotasRepository eventosDeIntegracaoFrotas;
         private IEventoNuntecRepository eventosNuntec;
         private IExpedicaoPackingRepository expedicaoPacking;
         private IExportacaoContabilRepository exportacoesContabeis;
@@ -94,7 +94,7 @@ namespace DataAccess.Context
         private IExportacaoIRPFRepository exportacoesIRPF;
         private IFabricacaoRepository fabricacoes;
         private IFaixaDePrazoDePagamentoRepository faixasDePrazosDePagamento;
-        private IFaseBrirenixCulturaRepository fasesBrirenixCulturas;
+        private IFaseDasCulturaRepository fasesDasCulturas;
         private IFaturaRepository faturas;
         private IFaturaDeFornecedorRepository faturasDeFornecedores;
         private IFaturaPadraoRepository faturasPadrao;
@@ -119,7 +119,7 @@ namespace DataAccess.Context
         private IInventarioDeRacoesEmGranjaRepository inventariosDeRacoesEmGranjas;
         private IItemDeEstoqueRepository itensDeEstoque;
         private IItemDeImobilizadoRepository itensDoImobilizado;
-        private IIxverencaoDeNotaFiscalDeFornecedorRepository ixverencoesDeNotasFiscaisDeFornecedores;
+        private IIntegracaoDeNotaFiscalDeFornecedorRepository integracoesDeNotasFiscaisDeFornecedores;
         private IJustificativaDeDiferencaDePesagemRepository justificativasDeDiferencasDePesagens;
         private ILancamentoContabilRepository lancamentosContabeis;
         private ILancamentoIRPFRepository lancamentosIRPF;
@@ -158,14 +158,14 @@ namespace DataAccess.Context
         private IOrdemDeCompraRepository ordensDeCompras;
         private IOrdemDeServicoRepository ordensDeServicos;
         private IOrdemDeServicoFrotasRepository ordensDeServicosFrotas;
-        private IOrigemDeIxverencaoRepository origensDeIxverencao;
+        private IOrigemDeIntegracaoRepository origensDeIntegracao;
         private IPackingHouseRepository packingHouse;
         private IPagamentoDeTituloRepository pagamentosDeTitulos;
         private IPagamentoDeTituloRepository1 pagamentosDeTitulos1;
         private IPalletDaProducaoPackingRepository palletDaProducaoPacking;
         private IParametroDeFolhaDePagamentoRepository parametrosDeFolhaDePagamento;
-        private IParametroDeIxverencaoFrotasRepository parametrosDeIxverencaoFrotas;
-        private IParametrosDeIxverencaoNuntecRepository parametrosDeIxverencaoNuntec;
+        private IParametroDeIntegracaoFrotasRepository parametrosDeIntegracaoFrotas;
+        private IParametrosDeIntegracaoNuntecRepository parametrosDeIntegracaoNuntec;
         private IParametroDeSistemaRepository parametrosDeSistema;
         private IPedidoDeRacaoRepository pedidosDeRacoes;
         private IPedidoDeVendaRepository pedidosDeVenda;
@@ -301,7 +301,7 @@ namespace DataAccess.Context
         public IEquivalenciaFornecedorRepository EquivalenciasFornecedores { get { return equivalenciasFornecedores ?? (equivalenciasFornecedores = new EquivalenciaFornecedorRepository()); } }
         public IEventoRepository Eventos { get { return eventos ?? (eventos = new EventoRepository()); } }
         public IEventoDeFolhaDePagamentoRepository EventosDeFolhaDePagamento { get { return eventosDeFolhaDePagamento ?? (eventosDeFolhaDePagamento = new EventoDeFolhaDePagamentoRepository()); } }
-        public IEventoDeIxverencaoFrotasRepository EventosDeIxverencaoFrotas { get { return eventosDeIxverencaoFrotas ?? (eventosDeIxverencaoFrotas = new EventoDeIxverencaoFrotasRepository()); } }
+        public IEventoDeIntegracaoFrotasRepository EventosDeIntegracaoFrotas { get { return eventosDeIntegracaoFrotas ?? (eventosDeIntegracaoFrotas = new EventoDeIntegracaoFrotasRepository()); } }
         public IEventoNuntecRepository EventosNuntec { get { return eventosNuntec ?? (eventosNuntec = new EventoNuntecRepository()); } }
         public IExpedicaoPackingRepository ExpedicaoPacking { get { return expedicaoPacking ?? (expedicaoPacking = new ExpedicaoPackingRepository()); } }
         public IExportacaoContabilRepository ExportacoesContabeis { get { return exportacoesContabeis ?? (exportacoesContabeis = new ExportacaoContabilRepository()); } }
@@ -310,7 +310,7 @@ namespace DataAccess.Context
         public IExportacaoIRPFRepository ExportacoesIRPF { get { return exportacoesIRPF ?? (exportacoesIRPF = new ExportacaoIRPFRepository()); } }
         public IFabricacaoRepository Fabricacoes { get { return fabricacoes ?? (fabricacoes = new FabricacaoRepository()); } }
         public IFaixaDePrazoDePagamentoRepository FaixasDePrazosDePagamento { get { return faixasDePrazosDePagamento ?? (faixasDePrazosDePagamento = new FaixaDePrazoDePagamentoRepository()); } }
-        public IFaseBrirenixCulturaRepository FasesBrirenixCulturas { get { return fasesBrirenixCulturas ?? (fasesBrirenixCulturas = new FaseBrirenixCulturaRepository()); } }
+        public IFaseDasCulturaRepository FasesDasCulturas { get { return fasesDasCulturas ?? (fasesDasCulturas = new FaseDasCulturaRepository()); } }
         public IFaturaRepository Faturas { get { return faturas ?? (faturas = new FaturaRepository()); } }
         public IFaturaDeFornecedorRepository FaturasDeFornecedores { get { return faturasDeFornecedores ?? (faturasDeFornecedores = new FaturaDeFornecedorRepository()); } }
         public IFaturaPadraoRepository FaturasPadrao { get { return faturasPadrao ?? (faturasPadrao = new FaturaPadraoRepository()); } }
@@ -335,7 +335,7 @@ namespace DataAccess.Context
         public IInventarioDeRacoesEmGranjaRepository InventariosDeRacoesEmGranjas { get { return inventariosDeRacoesEmGranjas ?? (inventariosDeRacoesEmGranjas = new InventarioDeRacoesEmGranjaRepository()); } }
         public IItemDeEstoqueRepository ItensDeEstoque { get { return itensDeEstoque ?? (itensDeEstoque = new ItemDeEstoqueRepository()); } }
         public IItemDeImobilizadoRepository ItensDoImobilizado { get { return itensDoImobilizado ?? (itensDoImobilizado = new ItemDeImobilizadoRepository()); } }
-        public IIxverencaoDeNotaFiscalDeFornecedorRepository IxverencoesDeNotasFiscaisDeFornecedores { get { return ixverencoesDeNotasFiscaisDeFornecedores ?? (ixverencoesDeNotasFiscaisDeFornecedores = new IxverencaoDeNotaFiscalDeFornecedorRepository()); } }
+        public IIntegracaoDeNotaFiscalDeFornecedorRepository IntegracoesDeNotasFiscaisDeFornecedores { get { return integracoesDeNotasFiscaisDeFornecedores ?? (integracoesDeNotasFiscaisDeFornecedores = new IntegracaoDeNotaFiscalDeFornecedorRepository()); } }
         public IJustificativaDeDiferencaDePesagemRepository JustificativasDeDiferencasDePesagens { get { return justificativasDeDiferencasDePesagens ?? (justificativasDeDiferencasDePesagens = new JustificativaDeDiferencaDePesagemRepository()); } }
         public ILancamentoContabilRepository LancamentosContabeis { get { return lancamentosContabeis ?? (lancamentosContabeis = new LancamentoContabilRepository()); } }
         public ILancamentoIRPFRepository LancamentosIRPF { get { return lancamentosIRPF ?? (lancamentosIRPF = new LancamentoIRPFRepository()); } }
@@ -374,14 +374,14 @@ namespace DataAccess.Context
         public IOrdemDeCompraRepository OrdensDeCompras { get { return ordensDeCompras ?? (ordensDeCompras = new OrdemDeCompraRepository()); } }
         public IOrdemDeServicoRepository OrdensDeServicos { get { return ordensDeServicos ?? (ordensDeServicos = new OrdemDeServicoRepository()); } }
         public IOrdemDeServicoFrotasRepository OrdensDeServicosFrotas { get { return ordensDeServicosFrotas ?? (ordensDeServicosFrotas = new OrdemDeServicoFrotasRepository()); } }
-        public IOrigemDeIxverencaoRepository OrigensDeIxverencao { get { return origensDeIxverencao ?? (origensDeIxverencao = new OrigemDeIxverencaoRepository()); } }
+        public IOrigemDeIntegracaoRepository OrigensDeIntegracao { get { return origensDeIntegracao ?? (origensDeIntegracao = new OrigemDeIntegracaoRepository()); } }
         public IPackingHouseRepository PackingHouse { get { return packingHouse ?? (packingHouse = new PackingHouseRepository()); } }
         public IPagamentoDeTituloRepository PagamentosDeTitulos { get { return pagamentosDeTitulos ?? (pagamentosDeTitulos = new PagamentoDeTituloRepository()); } }
         public IPagamentoDeTituloRepository1 PagamentosDeTitulos1 { get { return pagamentosDeTitulos1 ?? (pagamentosDeTitulos1 = new PagamentoDeTituloRepository()); } }
         public IPalletDaProducaoPackingRepository PalletDaProducaoPacking { get { return palletDaProducaoPacking ?? (palletDaProducaoPacking = new PalletDaProducaoPackingRepository()); } }
         public IParametroDeFolhaDePagamentoRepository ParametrosDeFolhaDePagamento { get { return parametrosDeFolhaDePagamento ?? (parametrosDeFolhaDePagamento = new ParametroDeFolhaDePagamentoRepository()); } }
-        public IParametroDeIxverencaoFrotasRepository ParametrosDeIxverencaoFrotas { get { return parametrosDeIxverencaoFrotas ?? (parametrosDeIxverencaoFrotas = new ParametroDeIxverencaoFrotasRepository()); } }
-        public IParametrosDeIxverencaoNuntecRepository ParametrosDeIxverencaoNuntec { get { return parametrosDeIxverencaoNuntec ?? (parametrosDeIxverencaoNuntec = new ParametrosDeIxverencaoNuntecRepository()); } }
+        public IParametroDeIntegracaoFrotasRepository ParametrosDeIntegracaoFrotas { get { return parametrosDeIntegracaoFrotas ?? (parametrosDeIntegracaoFrotas = new ParametroDeIntegracaoFrotasRepository()); } }
+        public IParametrosDeIntegracaoNuntecRepository ParametrosDeIntegracaoNuntec { get { return parametrosDeIntegracaoNuntec ?? (parametrosDeIntegracaoNuntec = new ParametrosDeIntegracaoNuntecRepository()); } }
         public IParametroDeSistemaRepository ParametrosDeSistema { get { return parametrosDeSistema ?? (parametrosDeSistema = new ParametroDeSistemaRepository()); } }
         public IPedidoDeRacaoRepository PedidosDeRacoes { get { return pedidosDeRacoes ?? (pedidosDeRacoes = new PedidoDeRacaoRepository()); } }
         public IPedidoDeVendaRepository PedidosDeVenda { get { return pedidosDeVenda ?? (pedidosDeVenda = new PedidoDeVendaRepository()); } }

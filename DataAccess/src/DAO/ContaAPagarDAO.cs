@@ -67,18 +67,18 @@ namespace DataAccess.DAO
 
         /// <summary>
         /// The supplier's payables whose principal is not yet wholly linked to supplier invoices,
-        /// each with SaldoAIxverenr set to the part still free, by due date.
+        /// each with SaldoAIntegrar set to the part still free, by due date.
         /// </summary>
-        public List<ContaAPagar> ListaContasAIxverenr(DataContext db, int idFornecedor)
+        public List<ContaAPagar> ListaContasAIntegrar(DataContext db, int idFornecedor)
         {
             var contas = (from conta in db.GetTable<ContaAPagar>()
                           where conta.IdFornecedor == idFornecedor
-                          let valorIxverendo = db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>().Where(i => i.TipoDeIxverencao == "CONTA A PAGAR" && i.IdObjeto == conta.Id).Sum(i => (decimal?)i.Valor) ?? 0
-                          where conta.ValorPrincipal > valorIxverendo
+                          let valorIntegrado = db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>().Where(i => i.TipoDeIntegracao == "CONTA A PAGAR" && i.IdObjeto == conta.Id).Sum(i => (decimal?)i.Valor) ?? 0
+                          where conta.ValorPrincipal > valorIntegrado
                           orderby conta.DataVencimento, conta.Id
-                          select new { conta, valorIxverendo }).ToList();
+                          select new { conta, valorIntegrado }).ToList();
 
-            foreach (var item in contas) item.conta.SaldoAIxverenr = item.conta.ValorPrincipal - item.valorIxverendo;
+            foreach (var item in contas) item.conta.SaldoAIntegrar = item.conta.ValorPrincipal - item.valorIntegrado;
             return contas.Select(item => item.conta).ToList();
         }
 

@@ -31,7 +31,7 @@ namespace DataAccess.DAO
             return WorkingUnit.GetDb().GetTable<ContaAReceber>().Where(c => c.IdMoeda == idMoeda && c.DataLiquidacao == null).OrderBy(c => c.DataVencimento).ThenBy(c => c.Id).ToList();
         }
 
-        public List<ContaAReceber> ListaContasBrirenixFaturas(List<int> idsFaturas)
+        public List<ContaAReceber> ListaContasDasFaturas(List<int> idsFaturas)
         {
             return WorkingUnit.GetDb().GetTable<ContaAReceber>().Where(c => c.IdFatura != null && idsFaturas.Contains(c.IdFatura.Value)).OrderBy(c => c.DataVencimento).ThenBy(c => c.Id).ToList();
         }

@@ -37,7 +37,7 @@ namespace DataAccess.DBView
                  FROM PartidaContabil p JOIN LancamentoContabil lc ON lc.Id = p.IdLancamento JOIN ContaContabil c ON c.Id = p.IdContaContabil
                  WHERE c.GrupoDeOrcamentoAgricola = 'IMPOSTOS' AND lc.IdAnoAgricola = l.IdAnoAgricola AND NOT p.IsPrevisao
                    AND EXISTS (SELECT 1 FROM PartidaContabil pr WHERE pr.IdLancamento = lc.Id AND pr.IdContaContabil = cu.IdContaDeReceita
-                                AND pr.IdUnidadeDeNegocio = f.IdUnidadeDeNegocio)) AS DeducoesBrirenixReceitasDaUnidadeDeNegocio
+                                AND pr.IdUnidadeDeNegocio = f.IdUnidadeDeNegocio)) AS DeducoesDasReceitasDaUnidadeDeNegocio
             FROM Lavoura l
             JOIN AnoAgricola a ON a.Id = l.IdAnoAgricola
             JOIN Fazenda f ON f.Id = l.IdFazenda
@@ -61,6 +61,6 @@ namespace DataAccess.DBView
         [Column] public System.Nullable<decimal> CustosFixos { get; set; }
         [Column] public System.Nullable<decimal> CustosVariaveis { get; set; }
         [Column] public System.Nullable<decimal> ReceitaBrutaDaUnidadeDeNegocio { get; set; }
-        [Column] public System.Nullable<decimal> DeducoesBrirenixReceitasDaUnidadeDeNegocio { get; set; }
+        [Column] public System.Nullable<decimal> DeducoesDasReceitasDaUnidadeDeNegocio { get; set; }
     }
 }

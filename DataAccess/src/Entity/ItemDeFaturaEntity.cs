@@ -37,7 +37,7 @@ namespace DataAccess.Entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal _valorLiquido;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private decimal _valorDaBaseDeCalculoBrirenixRetencoes;
+        private decimal _valorDaBaseDeCalculoDasRetencoes;
 
         [Column(IsPrimaryKey = true, IsDbGenerated = true)]
         public override int Id
@@ -261,18 +261,18 @@ namespace DataAccess.Entity
         }
 
         [Column]
-        public decimal ValorDaBaseDeCalculoBrirenixRetencoes
+        public decimal ValorDaBaseDeCalculoDasRetencoes
         {
             get
             {
-                return this._valorDaBaseDeCalculoBrirenixRetencoes;
+                return this._valorDaBaseDeCalculoDasRetencoes;
             }
             set
             {
-                if (this._valorDaBaseDeCalculoBrirenixRetencoes != value)
+                if (this._valorDaBaseDeCalculoDasRetencoes != value)
                 {
-                    this._valorDaBaseDeCalculoBrirenixRetencoes = value;
-                    this.SendPropertyChanged("ValorDaBaseDeCalculoBrirenixRetencoes");
+                    this._valorDaBaseDeCalculoDasRetencoes = value;
+                    this.SendPropertyChanged("ValorDaBaseDeCalculoDasRetencoes");
                 }
             }
         }

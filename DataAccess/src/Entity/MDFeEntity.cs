@@ -71,7 +71,7 @@ namespace DataAccess.Entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _codigoAgendamentoPorto;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string _siglasBrirenixUFsDoPercurso;
+        private string _siglasDasUFsDoPercurso;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _infoAdicionaisFisco;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -594,18 +594,18 @@ namespace DataAccess.Entity
         }
 
         [Column]
-        public string SiglasBrirenixUFsDoPercurso
+        public string SiglasDasUFsDoPercurso
         {
             get
             {
-                return this._siglasBrirenixUFsDoPercurso;
+                return this._siglasDasUFsDoPercurso;
             }
             set
             {
-                if (this._siglasBrirenixUFsDoPercurso != value)
+                if (this._siglasDasUFsDoPercurso != value)
                 {
-                    this._siglasBrirenixUFsDoPercurso = value;
-                    this.SendPropertyChanged("SiglasBrirenixUFsDoPercurso");
+                    this._siglasDasUFsDoPercurso = value;
+                    this.SendPropertyChanged("SiglasDasUFsDoPercurso");
                 }
             }
         }

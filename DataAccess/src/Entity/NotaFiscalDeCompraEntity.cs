@@ -65,7 +65,7 @@ namespace DataAccess.Entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _tag1;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private decimal _valorTotalBrirenixRetencoesPersistidas;
+        private decimal _valorTotalDasRetencoesPersistidas;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int? _idArquivoPdf;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -545,18 +545,18 @@ namespace DataAccess.Entity
         }
 
         [Column]
-        public decimal ValorTotalBrirenixRetencoesPersistidas
+        public decimal ValorTotalDasRetencoesPersistidas
         {
             get
             {
-                return this._valorTotalBrirenixRetencoesPersistidas;
+                return this._valorTotalDasRetencoesPersistidas;
             }
             set
             {
-                if (this._valorTotalBrirenixRetencoesPersistidas != value)
+                if (this._valorTotalDasRetencoesPersistidas != value)
                 {
-                    this._valorTotalBrirenixRetencoesPersistidas = value;
-                    this.SendPropertyChanged("ValorTotalBrirenixRetencoesPersistidas");
+                    this._valorTotalDasRetencoesPersistidas = value;
+                    this.SendPropertyChanged("ValorTotalDasRetencoesPersistidas");
                 }
             }
         }

@@ -29,7 +29,7 @@ namespace DataAccess.Entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _cnpjDoFornecedor;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private decimal _valorBrirenixPecas;
+        private decimal _valorDasPecas;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal _valorDosServicos;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -195,18 +195,18 @@ namespace DataAccess.Entity
         }
 
         [Column]
-        public decimal ValorBrirenixPecas
+        public decimal ValorDasPecas
         {
             get
             {
-                return this._valorBrirenixPecas;
+                return this._valorDasPecas;
             }
             set
             {
-                if (this._valorBrirenixPecas != value)
+                if (this._valorDasPecas != value)
                 {
-                    this._valorBrirenixPecas = value;
-                    this.SendPropertyChanged("ValorBrirenixPecas");
+                    this._valorDasPecas = value;
+                    this.SendPropertyChanged("ValorDasPecas");
                 }
             }
         }

@@ -21,7 +21,7 @@ namespace DataAccess.Reader
                     CustosVariaveis = balanco.CustosVariaveis ?? 0,
                     DataDePlantioFinal = balanco.DataDePlantioFinal,
                     DataDePlantioInicial = balanco.DataDePlantioInicial,
-                    DeducoesBrirenixReceitasDaUnidadeDeNegocio = balanco.DeducoesBrirenixReceitasDaUnidadeDeNegocio ?? 0,
+                    DeducoesDasReceitasDaUnidadeDeNegocio = balanco.DeducoesDasReceitasDaUnidadeDeNegocio ?? 0,
                     IdFazenda = balanco.IdFazenda,
                     IdUnidadeDeNegocio = balanco.IdUnidadeDeNegocio,
                     NomeDaCultura = balanco.NomeDaCultura,
@@ -79,8 +79,8 @@ namespace DataAccess.Reader
                 // Each share is rounded to cents on its own, so the fields of a group may not add
                 // up to the unit total exactly.
                 balanco.ReceitaBruta = decimal.Round(balanco.ReceitaBrutaDaUnidadeDeNegocio * rateio, 2);
-                balanco.DeducoesBrirenixReceitas = decimal.Round(balanco.DeducoesBrirenixReceitasDaUnidadeDeNegocio * rateio, 2);
-                balanco.ReceitaLiquida = balanco.ReceitaBruta - balanco.DeducoesBrirenixReceitas;
+                balanco.DeducoesDasReceitas = decimal.Round(balanco.DeducoesDasReceitasDaUnidadeDeNegocio * rateio, 2);
+                balanco.ReceitaLiquida = balanco.ReceitaBruta - balanco.DeducoesDasReceitas;
                 balanco.MargemDeContribuicao = balanco.ReceitaLiquida - balanco.CustosVariaveis;
                 balanco.MargemLiquida = balanco.MargemDeContribuicao - balanco.CustosFixos;
                 // Ratio of net margin to gross revenue, rounded to two places. Example: 2500 /

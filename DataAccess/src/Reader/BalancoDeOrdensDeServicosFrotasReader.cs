@@ -36,7 +36,7 @@ namespace DataAccess.Reader
                              NumeroDoOrcamento = ordem.NumeroDoOrcamento,
                              DataDeEntrada = ordem.DataDaEntrada,
                              IdFornecedor = ordem.IdFornecedor ?? 0,
-                             ValorBrirenixPecas = ordem.ValorLiquidoPecas ?? 0m,
+                             ValorDasPecas = ordem.ValorLiquidoPecas ?? 0m,
                              ValorDosServicos = ordem.ValorLiquidoServicos ?? 0m,
                              ValorTotal = (ordem.ValorLiquidoPecas ?? 0m) + (ordem.ValorLiquidoServicos ?? 0m),
                              ValorFaturado = faturaveis.Where(f => f.IdOrigem == ordem.Id && f.Situacao == "Faturado").Sum(f => (decimal?)f.ValorTotal) ?? 0m,

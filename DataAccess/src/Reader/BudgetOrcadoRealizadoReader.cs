@@ -74,8 +74,8 @@ namespace DataAccess.Reader
             {
                 NumeroVersaoETitulo = budget.NumeroEVersao + " - " + budget.Titulo,
                 AnoFormatado = budget.AnoFormatado,
-                NomesBrirenixEmpresas = budget.NomesBrirenixEmpresas,
-                NomesBrirenixUnidadesDeNegocio = budget.NomesBrirenixUnidadesDeNegocio,
+                NomesDasEmpresas = budget.NomesDasEmpresas,
+                NomesDasUnidadesDeNegocio = budget.NomesDasUnidadesDeNegocio,
                 Colunas = colunas,
                 Verbas = hierarquia.Contas.Select(c => converte(c)).ToList()
             };

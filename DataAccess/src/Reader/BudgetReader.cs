@@ -56,7 +56,7 @@ namespace DataAccess.Reader
                             orderby empresa.Nome
                             select new { empresa.Id, empresa.Nome }).ToList();
             budget.IdsEmpresas = empresas.Select(e => e.Id).ToList();
-            budget.NomesBrirenixEmpresas = string.Join(", ", empresas.Select(e => e.Nome));
+            budget.NomesDasEmpresas = string.Join(", ", empresas.Select(e => e.Nome));
 
             var unidades = (from u in Db.GetTable<UnidadeDeNegocioDoBudgetEntity>()
                             join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on u.IdUnidadeDeNegocio equals unidade.Id
@@ -64,7 +64,7 @@ namespace DataAccess.Reader
                             orderby unidade.Nome
                             select new { unidade.Id, unidade.Nome }).ToList();
             budget.IdsUnidadesDeNegocio = unidades.Select(u => u.Id).ToList();
-            budget.NomesBrirenixUnidadesDeNegocio = string.Join(", ", unidades.Select(u => u.Nome));
+            budget.NomesDasUnidadesDeNegocio = string.Join(", ", unidades.Select(u => u.Nome));
 
             var anoAgricola = new AnoAgricolaReader().Consulta(budget.IdAnoAgricola);
             if (anoAgricola != null) budget.CriaColunas(anoAgricola);

@@ -28,7 +28,7 @@ namespace DataAccess.Reader
         {
             // The permitted company ids are fetched first so the query can filter on them; if the
             // list is empty, the report has no loads.
-            var idsEmpresas = repositorio.Empresas.ListaIdsBrirenixEmpresasPermitidas();
+            var idsEmpresas = repositorio.Empresas.ListaIdsDasEmpresasPermitidas();
 
             // Contains on the id list becomes an IN filter in the SQL. Loads with the same date
             // are then ordered by document id, so the order stays stable between runs.

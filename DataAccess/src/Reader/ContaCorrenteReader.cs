@@ -100,7 +100,7 @@ namespace DataAccess.Reader
         /// </summary>
         public List<ContaCorrenteDTO> ListaContasPermitidas()
         {
-            var ids = new ContaCorrenteRepository().ListaIdsBrirenixContasCorrentesPermitidas();
+            var ids = new ContaCorrenteRepository().ListaIdsDasContasCorrentesPermitidas();
             return carregaUsuarios(QueryContas.Where(c => ids.Contains(c.Id)).ToList());
         }
 

@@ -94,7 +94,7 @@ namespace DataAccess.Reader
         /// <summary>
         /// The check status of the payroll entries behind the report's payroll items.
         /// </summary>
-        private List<SituacaoDeConferenciaDeFolhaDePagamento> recuperaSituacaoDeConferenciaBrirenixFolhasDePagamento()
+        private List<SituacaoDeConferenciaDeFolhaDePagamento> recuperaSituacaoDeConferenciaDasFolhasDePagamento()
         {
             var ids = relatorio.Itens.Where(i => i.Origem == "Folha Pgto").Select(i => i.Id).ToList();
             return Db.GetTable<SituacaoDeConferenciaDeFolhaDePagamentoDBView>()

@@ -137,7 +137,7 @@ namespace DataAccess.Reader
             // The payroll check status is only loaded when the system parameter does not waive it
             // and at least one item comes from payroll.
             if (!DispensarConfFolha && relatorio.Itens.Any(c => c.Origem == "Folha Pgto"))
-                carregaSituacaoDeConferenciaBrirenixFolhasDePagamento(recuperaSituacaoDeConferenciaBrirenixFolhasDePagamento());
+                carregaSituacaoDeConferenciaDasFolhasDePagamento(recuperaSituacaoDeConferenciaDasFolhasDePagamento());
             if (IsContaDebitoVisivel) carregaDebitosContabeis();
             if (IsContaCreditoVisivel) carregaCreditosContabeis();
             // Observations are cleared from every item when the column is hidden.
@@ -243,7 +243,7 @@ namespace DataAccess.Reader
         /// A payroll item counts as checked only when every status row for it is checked. Items
         /// with no rows keep their current IsOrigemConferida value.
         /// </summary>
-        private void carregaSituacaoDeConferenciaBrirenixFolhasDePagamento(IEnumerable<SituacaoDeConferenciaDeFolhaDePagamento> situacoes)
+        private void carregaSituacaoDeConferenciaDasFolhasDePagamento(IEnumerable<SituacaoDeConferenciaDeFolhaDePagamento> situacoes)
         {
             var situacoesDeConferenciaPorContaAPagar = situacoes.ToLookup(s => s.IdContaAPagar);
 

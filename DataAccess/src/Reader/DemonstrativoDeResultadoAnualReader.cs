@@ -146,10 +146,10 @@ namespace DataAccess.Reader {
         Converte(faturas);
       }
 
-      //---Cria movimentos a partir brirenix partidas
+      //---Cria movimentos a partir das partidas
       Dictionary<int, Movimento> movimentosDic = criaMovimentos(partidas);
 
-      //---Acumula e preenche os valores brirenix contas analíticas
+      //---Acumula e preenche os valores das contas analíticas
       foreach (DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO detalhe in demonstrativo.Detalhes) {
         foreach (DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO itemSintetico in detalhe.Detalhes) {
           foreach (DataTransfer.DTO.DemonstrativoDeResultadoAnualDTO.DetalheDTO itemAnalitico in itemSintetico.Detalhes)

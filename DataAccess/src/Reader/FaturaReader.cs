@@ -65,7 +65,7 @@ namespace DataAccess.Reader
                     ValorAcrescimosEDescontos = i.ValorAcrescimosEDescontos,
                     ValorBruto = i.ValorBruto,
                     ValorLiquido = i.ValorLiquido,
-                    ValorDaBaseDeCalculoBrirenixRetencoes = i.ValorDaBaseDeCalculoBrirenixRetencoes
+                    ValorDaBaseDeCalculoDasRetencoes = i.ValorDaBaseDeCalculoDasRetencoes
                 }).ToList());
                 fatura.QuantidadeTotal = fatura.Itens.Sum(i => i.Quantidade);
                 foreach (var d in descontos.Where(d => d.IdFatura == fatura.Id))

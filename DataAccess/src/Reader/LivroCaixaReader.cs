@@ -71,7 +71,7 @@ namespace DataAccess.Reader
             }
             return new LivroCaixaDTO
             {
-                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
+                NomesDasEmpresas = DescreveEmpresas(idsEmpresas),
                 Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 Detalhes = detalhes
             };

@@ -49,7 +49,7 @@ namespace DataAccess.Reader
                 CpfContratante = mdfe.CpfContratante,
                 CnpjContratante = mdfe.CnpjContratante,
                 CodigoAgendamentoPorto = mdfe.CodigoAgendamentoPorto,
-                SiglasBrirenixUFsDoPercurso = mdfe.SiglasBrirenixUFsDoPercurso,
+                SiglasDasUFsDoPercurso = mdfe.SiglasDasUFsDoPercurso,
                 InfoAdicionaisFisco = mdfe.InfoAdicionaisFisco,
                 InfoComplementaresContribuinte = mdfe.InfoComplementaresContribuinte,
                 ArquivoXml = mdfe.ArquivoXml,

@@ -44,7 +44,7 @@ namespace DataAccess.Reader
                            ValorImpostosARecuperar = nota.ValorImpostosARecuperar,
                            ValorDoDesconto = nota.ValorDoDesconto,
                            Tag1 = nota.Tag1,
-                           ValorTotalBrirenixRetencoesPersistidas = nota.ValorTotalBrirenixRetencoesPersistidas,
+                           ValorTotalDasRetencoesPersistidas = nota.ValorTotalDasRetencoesPersistidas,
                            IdArquivoPdf = nota.IdArquivoPdf,
                            IdArquivoXml = nota.IdArquivoXml,
                            IdArquivoRSE = nota.IdArquivoRSE,

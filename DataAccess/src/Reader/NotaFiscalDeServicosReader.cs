@@ -40,7 +40,7 @@ namespace DataAccess.Reader
         /// <summary>
         /// The invoices billed by the given bills (faturas).
         /// </summary>
-        public List<NotaFiscalDeServicosDTO> ListaNotasBrirenixFaturas(List<int> idsFaturas)
+        public List<NotaFiscalDeServicosDTO> ListaNotasDasFaturas(List<int> idsFaturas)
         {
             var faturadas = Db.GetTable<ItemDeFaturaEntity>().Where(i => i.TipoDeOrigem == "NOTA FISCAL DE SERVIÇOS" && idsFaturas.Contains(i.IdFatura)).Select(i => i.IdOrigem).ToList();
             return lista(Db.GetTable<NotaFiscalDeServicosEntity>().Where(nota => (nota.IdFatura != null && idsFaturas.Contains(nota.IdFatura.Value)) || faturadas.Contains(nota.Id)));

@@ -155,12 +155,12 @@ namespace DataAccess.Reader
         /// (parameter DORNEVO_NUMERO_ULTIMA_NOTA_DE_DEBITO_RETORNADA) up to idDaUltimaNota: one line
         /// per note and fleet service order it bills, with the value of that order's items.
         /// </summary>
-        public List<RetornoClienteFrotasDTO> ListaNotasParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idDaUltimaNota)
+        public List<RetornoClienteFrotasDTO> ListaNotasParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idDaUltimaNota)
         {
             var valor = Db.GetTable<ParametroDeSistemaEntity>().Where(p => p.Nome == "DORNEVO_NUMERO_ULTIMA_NOTA_DE_DEBITO_RETORNADA").Select(p => p.Valor).FirstOrDefault();
             int idDaUltimaRetornada;
             int.TryParse(valor, out idDaUltimaRetornada);
-            var idsClientes = (parametros.Origens ?? new List<ParametrosDeIxverencaoFrotasDTO.Origem>()).Select(o => o.IdCliente).Distinct().ToList();
+            var idsClientes = (parametros.Origens ?? new List<ParametrosDeIntegracaoFrotasDTO.Origem>()).Select(o => o.IdCliente).Distinct().ToList();
             var faturadas = ItensDeFaturasDeNotas.Where(i => i.Id > idDaUltimaRetornada && i.Id <= idDaUltimaNota).Select(i => i.IdOrigem);
 
             var itens = from nota in Db.GetTable<NotaDeDebitoEntity>()

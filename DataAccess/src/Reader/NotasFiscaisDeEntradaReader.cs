@@ -6,7 +6,7 @@ using Constants.VO;
 using DataAccess.Entity;
 using DataTransfer.DTO;
 using Domain.entity;
-using Frotas = DataTransfer.IxverencaoFrotas;
+using Frotas = DataTransfer.IntegracaoFrotas;
 
 namespace DataAccess.Reader
 {
@@ -65,11 +65,11 @@ namespace DataAccess.Reader
         {
             var inicio = dataDeEntradaInicial?.Date;
             var fim = dataDeEntradaFinal?.Date.AddDays(1);
-            var contaAPagar = TiposDeIxverencaoDeNotasFiscaisDeFornecedores.ContaAPagar;
-            var ixverencoes = Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>();
+            var contaAPagar = TiposDeIntegracaoDeNotasFiscaisDeFornecedores.ContaAPagar;
+            var integracoes = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>();
             var notas = Db.GetTable<NotaFiscalDeCompraEntity>()
                 .Where(n => (inicio == null || n.DataDeEntrada >= inicio) && (fim == null || n.DataDeEntrada < fim))
-                .Select(n => new { nota = n, lancada = ixverencoes.Any(i => i.IdNotaFiscal == n.Id && i.TipoDeIxverencao == contaAPagar) })
+                .Select(n => new { nota = n, lancada = integracoes.Any(i => i.IdNotaFiscal == n.Id && i.TipoDeIntegracao == contaAPagar) })
                 .Where(n => (lancadasEmContasAPagar && n.lancada) || (naoLancadasEmContasAPagar && !n.lancada))
                 .Select(n => n.nota);
             return Monta(notas);
@@ -184,11 +184,11 @@ namespace DataAccess.Reader
                                 }).ToList().ToDictionary(f => f.Id);
 
             var idsNotas = linhas.Select(l => l.IdNota).Distinct().ToList();
-            var contaAPagar = TiposDeIxverencaoDeNotasFiscaisDeFornecedores.ContaAPagar;
-            var pagamentos = (from ixverencao in Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>()
-                              where ixverencao.TipoDeIxverencao == contaAPagar && idsNotas.Contains(ixverencao.IdNotaFiscal)
-                              join pagamento in Db.GetTable<PagamentoDeTitulo>() on ixverencao.IdObjeto equals pagamento.IdContaAPagar
-                              group pagamento by ixverencao.IdNotaFiscal into g
+            var contaAPagar = TiposDeIntegracaoDeNotasFiscaisDeFornecedores.ContaAPagar;
+            var pagamentos = (from integracao in Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>()
+                              where integracao.TipoDeIntegracao == contaAPagar && idsNotas.Contains(integracao.IdNotaFiscal)
+                              join pagamento in Db.GetTable<PagamentoDeTitulo>() on integracao.IdObjeto equals pagamento.IdContaAPagar
+                              group pagamento by integracao.IdNotaFiscal into g
                               select new { IdNota = g.Key, Data = g.Max(p => p.DataPagamento) }).ToList().ToDictionary(p => p.IdNota, p => (DateTime?)p.Data);
 
             var itens = linhas
@@ -261,8 +261,8 @@ namespace DataAccess.Reader
 
         private NotasFiscaisDeEntradaDTO Monta(IQueryable<NotaFiscalDeCompraEntity> query)
         {
-            var contaAPagar = TiposDeIxverencaoDeNotasFiscaisDeFornecedores.ContaAPagar;
-            var ixverencoes = Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>();
+            var contaAPagar = TiposDeIntegracaoDeNotasFiscaisDeFornecedores.ContaAPagar;
+            var integracoes = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>();
             var conhecimentos = Db.GetTable<ConhecimentoDeTransporteEntity>().Where(c => c.Origem == "NotaFiscalDeFornecedor");
 
             var linhas = (from nota in query
@@ -299,7 +299,7 @@ namespace DataAccess.Reader
                               SiglaDoEstado = estado.Sigla,
                               NumeroDaInscricao = inscricao.Numero,
                               NomeDaUnidade = unidade.Nome,
-                              ValorContasAPagar = ixverencoes.Where(i => i.IdNotaFiscal == nota.Id && i.TipoDeIxverencao == contaAPagar).Sum(i => (decimal?)i.Valor) ?? 0,
+                              ValorContasAPagar = integracoes.Where(i => i.IdNotaFiscal == nota.Id && i.TipoDeIntegracao == contaAPagar).Sum(i => (decimal?)i.Valor) ?? 0,
                               IdConhecimento = conhecimentos.Where(c => c.IdOrigem == nota.Id).Min(c => (int?)c.Id),
                               ValorDoFrete = conhecimentos.Where(c => c.IdOrigem == nota.Id).Sum(c => (decimal?)c.ValorTotalLiquido)
                           }).ToList();
@@ -339,7 +339,7 @@ namespace DataAccess.Reader
                     SerieNotaFiscal = nota.SerieNotaFiscal,
                     ValorBruto = nota.ValorTotalDosProdutos,
                     ValorLiquido = nota.ValorLiquido,
-                    NumerosBrirenixOrdensDeCompra = itensDaNota.Where(i => i.IdOrdem.HasValue).Select(i => i.IdOrdem.Value).Distinct().OrderBy(i => i).ToList(),
+                    NumerosDasOrdensDeCompra = itensDaNota.Where(i => i.IdOrdem.HasValue).Select(i => i.IdOrdem.Value).Distinct().OrderBy(i => i).ToList(),
                     NumerosDosPedidos = itensDaNota.Where(i => !string.IsNullOrWhiteSpace(i.NumeroDoPedido)).Select(i => i.NumeroDoPedido).Distinct().ToList(),
                     ValorContasAPagar = linha.ValorContasAPagar,
                     Tag1 = nota.Tag1,

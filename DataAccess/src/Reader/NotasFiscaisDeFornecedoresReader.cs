@@ -9,7 +9,7 @@ namespace DataAccess.Reader
     /// <summary>
     /// Lists supplier invoices as short lines: with company, supplier, state registration and
     /// business unit names, the purchase orders they bought against and how much of them is
-    /// already linked (ixverented).
+    /// already linked (integrated).
     /// </summary>
     public class NotasFiscaisDeFornecedoresReader : BasicReader
     {
@@ -36,7 +36,7 @@ namespace DataAccess.Reader
 
         private List<NotaFiscalDeFornecedorProxy> Lista(IQueryable<NotaFiscalDeCompraEntity> notas)
         {
-            var ixverencoes = Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>();
+            var integracoes = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>();
             var proxies = (from nota in notas
                            join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals (int?)empresa.Id into empresas
                            from empresa in empresas.DefaultIfEmpty()
@@ -46,7 +46,7 @@ namespace DataAccess.Reader
                            from inscricao in inscricoes.DefaultIfEmpty()
                            join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on nota.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
                            from unidade in unidades.DefaultIfEmpty()
-                           let ixverendo = ixverencoes.Where(i => i.IdNotaFiscal == nota.Id).Sum(i => (decimal?)i.Valor) ?? 0
+                           let integrado = integracoes.Where(i => i.IdNotaFiscal == nota.Id).Sum(i => (decimal?)i.Valor) ?? 0
                            orderby nota.DataDeEntrada, nota.Id
                            select new NotaFiscalDeFornecedorProxy
                            {
@@ -66,8 +66,8 @@ namespace DataAccess.Reader
                                CnpjCpfDoFornecedor = fornecedor.Cnpj ?? fornecedor.Cpf,
                                InscricaoEstadualDoFornecedor = fornecedor.InscricaoEstadual,
                                NomeDaUnidadeDeNegocio = unidade.Nome,
-                               ValorIxverendo = ixverendo,
-                               SaldoAIxverenrComFinanceiro = nota.ValorLiquido - ixverendo,
+                               ValorIntegrado = integrado,
+                               SaldoAIntegrarComFinanceiro = nota.ValorLiquido - integrado,
                                Tag1 = nota.Tag1,
                                IdTipoDeEntrada = nota.IdTipoDeEntrada,
                                NumeroDaInscricaoEstadual = inscricao.Numero,
@@ -86,7 +86,7 @@ namespace DataAccess.Reader
             foreach (var proxy in proxies)
             {
                 var daNota = ordens[proxy.Id].OrderBy(o => o.Id).ToList();
-                proxy.NumerosBrirenixOrdensDeCompra = string.Join(", ", daNota.Select(o => o.Id));
+                proxy.NumerosDasOrdensDeCompra = string.Join(", ", daNota.Select(o => o.Id));
                 proxy.NumerosDosPedidos = string.Join(", ", daNota.Where(o => !string.IsNullOrWhiteSpace(o.NumeroDoPedido)).Select(o => o.NumeroDoPedido));
             }
 

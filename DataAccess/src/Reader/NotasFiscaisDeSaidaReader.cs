@@ -27,7 +27,7 @@ namespace DataAccess.Reader
     {
       var dto = new NotasFiscaisDeSaidaDTO();
 
-      var idsEmpresasPermitidas = repositorio.Empresas.ListaIdsBrirenixEmpresasPermitidas();
+      var idsEmpresasPermitidas = repositorio.Empresas.ListaIdsDasEmpresasPermitidas();
       // Requested companies are intersected with the allowed ones, so a filter can never widen
       // access. An empty result returns no notes.
       var idsEmpresas = filtro.IsFiltrarEmpresas ? filtro.IdsEmpresas.Intersect(idsEmpresasPermitidas).ToList() : idsEmpresasPermitidas.ToList();
@@ -131,14 +131,14 @@ namespace DataAccess.Reader
           // has a receipt date. It is also null when the note has no bills.
           nota.DataRecebimento = faturasDaNota.Any(f => f.DataRecebimento != null) ? faturasDaNota.Max(f => f.DataRecebimento) : (DateTime?) null;
           nota.ValorRecebido = faturasDaNota.Sum(f => f.ValorRecebido);
-          nota.ValorTotalBrirenixDuplicatas = faturasDaNota.Sum(f => f.ValorTotalLiquido);
+          nota.ValorTotalDasDuplicatas = faturasDaNota.Sum(f => f.ValorTotalLiquido);
         }
         else
         {
           var contasDaNota = contasAReceber[nota.Id];
           nota.DataRecebimento = contasDaNota.Any(c => c.DataRecebimento != null) ? contasDaNota.Max(c => c.DataRecebimento) : (DateTime?) null;
           nota.ValorRecebido = contasDaNota.Sum(c => c.ValorRecebido);
-          nota.ValorTotalBrirenixDuplicatas = contasDaNota.Sum(c => c.ValorTotal);
+          nota.ValorTotalDasDuplicatas = contasDaNota.Sum(c => c.ValorTotal);
         }
 
         // Only the first export registration event per note is used. Which one comes first is not
@@ -246,13 +246,13 @@ namespace DataAccess.Reader
           else if (faturasDaNota.Count() > 1)
             nota.IdsFaturas = faturasDaNota.Select(f => f.IdFatura).ToList();
           nota.ValorRecebido = faturasDaNota.Sum(f => f.ValorRecebido);
-          nota.ValorTotalBrirenixDuplicatas = faturasDaNota.Sum(f => f.ValorTotalLiquido);
+          nota.ValorTotalDasDuplicatas = faturasDaNota.Sum(f => f.ValorTotalLiquido);
         }
         else
         {
           var contasDaNota = contasAReceber[nota.Id];
           nota.ValorRecebido = contasDaNota.Sum(c => c.ValorRecebido);
-          nota.ValorTotalBrirenixDuplicatas = contasDaNota.Sum(c => c.ValorTotal);
+          nota.ValorTotalDasDuplicatas = contasDaNota.Sum(c => c.ValorTotal);
         }
       }
 
@@ -337,13 +337,13 @@ namespace DataAccess.Reader
           else if (faturasDaNota.Count() > 1)
             nota.IdsFaturas = faturasDaNota.Select(f => f.IdFatura).ToList();
           nota.ValorRecebido = faturasDaNota.Sum(f => f.ValorRecebido);
-          nota.ValorTotalBrirenixDuplicatas = faturasDaNota.Sum(f => f.ValorTotalLiquido);
+          nota.ValorTotalDasDuplicatas = faturasDaNota.Sum(f => f.ValorTotalLiquido);
         }
         else
         {
           var contasDaNota = contasAReceber[nota.Id];
           nota.ValorRecebido = contasDaNota.Sum(c => c.ValorRecebido);
-          nota.ValorTotalBrirenixDuplicatas = contasDaNota.Sum(c => c.ValorTotal);
+          nota.ValorTotalDasDuplicatas = contasDaNota.Sum(c => c.ValorTotal);
         }
       }
 

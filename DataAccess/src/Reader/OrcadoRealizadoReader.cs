@@ -103,8 +103,8 @@ namespace DataAccess.Reader
                 DataInicial = primeiro.DataInicial,
                 DataFinal = primeiro.DataFinal,
                 Abrangencia = primeiro.Abrangencia,
-                NomesBrirenixEmpresas = string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).OrderBy(e => e.Nome).Select(e => e.Nome).ToList()),
-                NomesBrirenixUnidadesDeNegocio = string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).OrderBy(u => u.Nome).Select(u => u.Nome).ToList()),
+                NomesDasEmpresas = string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => idsEmpresas.Contains(e.Id)).OrderBy(e => e.Nome).Select(e => e.Nome).ToList()),
+                NomesDasUnidadesDeNegocio = string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).OrderBy(u => u.Nome).Select(u => u.Nome).ToList()),
                 NomesDosCentrosDeCustos = string.Join(", ", Db.GetTable<CentroDeCustoEntity>().Where(c => idsCentros.Contains(c.Id)).OrderBy(c => c.Nome).Select(c => c.Nome).ToList()),
                 Colunas = colunas,
                 Verbas = verbas

@@ -107,8 +107,8 @@ namespace DataAccess.Reader
                 IdsUnidadesDeNegocio = ids(entity.IdsUnidadesDeNegocio),
                 IdsCentrosDeCustos = ids(entity.IdsCentrosDeCustos)
             };
-            orcamento.NomesBrirenixEmpresas = string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => orcamento.IdsEmpresas.Contains(e.Id)).OrderBy(e => e.Nome).Select(e => e.Nome).ToList());
-            orcamento.NomesBrirenixUnidadesDeNegocio = string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => orcamento.IdsUnidadesDeNegocio.Contains(u.Id)).OrderBy(u => u.Nome).Select(u => u.Nome).ToList());
+            orcamento.NomesDasEmpresas = string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => orcamento.IdsEmpresas.Contains(e.Id)).OrderBy(e => e.Nome).Select(e => e.Nome).ToList());
+            orcamento.NomesDasUnidadesDeNegocio = string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => orcamento.IdsUnidadesDeNegocio.Contains(u.Id)).OrderBy(u => u.Nome).Select(u => u.Nome).ToList());
             orcamento.NomesDosCentrosDeCustos = string.Join(", ", Db.GetTable<CentroDeCustoEntity>().Where(c => orcamento.IdsCentrosDeCustos.Contains(c.Id)).OrderBy(c => c.Nome).Select(c => c.Nome).ToList());
             orcamento.CriaColunas(orcamento.NumeroDeMeses + 1);
 

@@ -38,9 +38,9 @@ namespace DataAccess.Reader
         /// <summary>
         /// The orders of the customer with the given CNPJ that entered in the period, by number,
         /// with their supplier and the numbers and net total of the invoices entered against them
-        /// (what the fleet system reads through the ixverention API).
+        /// (what the fleet system reads through the integration API).
         /// </summary>
-        public List<DataTransfer.IxverencaoFrotas.OrdemDeServicoDTO> ListaOrdens(string cnpjDoCliente, PeriodoDTO periodo)
+        public List<DataTransfer.IntegracaoFrotas.OrdemDeServicoDTO> ListaOrdens(string cnpjDoCliente, PeriodoDTO periodo)
         {
             var inicio = periodo.DataInicial.Date;
             var fim = periodo.DataFinal.Date.AddDays(1);
@@ -60,7 +60,7 @@ namespace DataAccess.Reader
                 var f = fornecedores.ContainsKey(o.DetalhesDaOrdem.Id) ? fornecedores[o.DetalhesDaOrdem.Id] : null;
                 var notasDePecas = o.NotasDeComprasOuDespesas.Where(n => n.ValorBrutoPecas != null).ToList();
                 var notasDeServicos = o.NotasDeComprasOuDespesas.Where(n => n.ValorBrutoServicos != null).ToList();
-                return new DataTransfer.IxverencaoFrotas.OrdemDeServicoDTO
+                return new DataTransfer.IntegracaoFrotas.OrdemDeServicoDTO
                 {
                     IdOrdem = o.DetalhesDaOrdem.Id,
                     NumeroDaOS = o.DetalhesDaOrdem.Numero,
@@ -85,7 +85,7 @@ namespace DataAccess.Reader
         /// <summary>
         /// Fills the orders with their customer and supplier, the values approved in the order and
         /// the purchase invoices already entered against its purchase-order items, with what those
-        /// invoices add up to (ItensBrirenixNotas).
+        /// invoices add up to (ItensDasNotas).
         /// </summary>
         List<OrdemDeServicoFrotasDTO> monta(IQueryable<OrdemDeServicoFrotasEntity> ordens)
         {
@@ -190,7 +190,7 @@ namespace DataAccess.Reader
                 // count as parts and services; non-reimbursable expenses count as losses.
                 var compras = dto.NotasDeComprasOuDespesas;
                 var prejuizos = notas.Where(n => n.IdTipoDeEntrada == TipoDeEntradaVO.DespesasNaoReembolsaveisGestaoDeFrotas.Id).ToList();
-                dto.ItensBrirenixNotas = itens(compras.Sum(n => n.ValorBrutoPecas), compras.Sum(n => n.ValorLiquidoPecas),
+                dto.ItensDasNotas = itens(compras.Sum(n => n.ValorBrutoPecas), compras.Sum(n => n.ValorLiquidoPecas),
                     compras.Sum(n => n.ValorBrutoServicos), compras.Sum(n => n.ValorLiquidoServicos),
                     prejuizos.Sum(n => n.ValorBrutoPecas), prejuizos.Sum(n => n.ValorLiquidoPecas),
                     prejuizos.Sum(n => n.ValorBrutoServicos), prejuizos.Sum(n => n.ValorLiquidoServicos));

@@ -28,7 +28,7 @@ namespace DataAccess.Reader
 		//INICIO VARIAVEIS PRIVADAS
 		//--------------------------------------------------------------------------------
 
-		//Ids brirenix ordens que compoem o relatorio
+		//Ids das ordens que compoem o relatorio
 		private IEnumerable<int> idsOrdens;
 
 		//Variavel com o repositorio. Eh utilziada para obter os dados no banco
@@ -52,14 +52,14 @@ namespace DataAccess.Reader
 			// The steps below must run in this order. normaliza creates ItensDeEstoque, which
 			// carregaPrincipiosAtivosEIndicacoesDeUso walks. calculaCarencia fills
 			// insumo.ItemDeEstoque, which executaVerificacoes reads.
-			// carregaEstatisticasBrirenixAplicacoes fills NumeroDaAplicacao and Intervalo, which the
+			// carregaEstatisticasDasAplicacoes fills NumeroDaAplicacao and Intervalo, which the
 			// checks compare against the label limits.
 			this.idsOrdens = idsOrdens;
 
 			//Preenche as ordens de aplicacao
 			carregaOrdens();
 
-			//Preenche as informacoes brirenix lavouras de cada aplicacao de defensivo
+			//Preenche as informacoes das lavouras de cada aplicacao de defensivo
 			carregaLavouras();
 
 			//Preenche as informacoes do insumo de cada lavoura
@@ -71,9 +71,9 @@ namespace DataAccess.Reader
 			//Carrega as informacoes de indicacao de uso dos insumos
 			carregaPrincipiosAtivosEIndicacoesDeUso();
 
-			//Carrega os historicos e as estatisticas brirenix aplicacoes de cada insumo
+			//Carrega os historicos e as estatisticas das aplicacoes de cada insumo
 			carregaHistoricosDeAplicacoes();
-			carregaEstatisticasBrirenixAplicacoes();
+			carregaEstatisticasDasAplicacoes();
 
 			//Calcular o periodo que puder ser colhido cultura
 			calculaCarencia();
@@ -232,7 +232,7 @@ namespace DataAccess.Reader
 
 		//--------------------------------------------------------------------------------------
 
-		private void carregaEstatisticasBrirenixAplicacoes()
+		private void carregaEstatisticasDasAplicacoes()
 		{
 			foreach (var ordem in relatorio.Ordens)
 			{
@@ -420,7 +420,7 @@ namespace DataAccess.Reader
 
 			repositorio.Culturas.CriaPool();
 
-			repositorio.FasesBrirenixCulturas.CriaPool();
+			repositorio.FasesDasCulturas.CriaPool();
 
 			repositorio.OperacoesAgricolas.CriaPool();
 
@@ -471,7 +471,7 @@ namespace DataAccess.Reader
 				// skipped then, and nothing is added under a key.
 				if(ordem.IdFaseDaCultura != null && !relatorio.FasesDaCulturas.ContainsKey(ordem.IdFaseDaCultura.Value))
 				{
-					var faseDeCultura				= repositorio.FasesBrirenixCulturas.ConsultaFase(ordem.IdFaseDaCultura.Value);
+					var faseDeCultura				= repositorio.FasesDasCulturas.ConsultaFase(ordem.IdFaseDaCultura.Value);
 					var faseDeCulturaDTO			= new FaseDeCulturaDTO()
 					{
 						Id							= ordem.IdFaseDaCultura.Value,

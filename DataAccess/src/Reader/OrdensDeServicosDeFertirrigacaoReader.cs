@@ -36,11 +36,11 @@ namespace DataAccess.Reader
             // 2) normalizando os objetos carregados escolhendo os que serao transferidos
             normaliza();
 
-            // 3) e fazendo as verificacoes brirenix ordens
+            // 3) e fazendo as verificacoes das ordens
             carregaPrincipiosAtivos();
 			carregaIndicacoesDeUso();
 			carregaHistoricosDeAplicacoes();
-			carregaEstatisticasBrirenixAplicacoes();
+			carregaEstatisticasDasAplicacoes();
             calculaCarencia();
             calculaDataPermitidaColheita();
 			executaVerificacoes();
@@ -242,7 +242,7 @@ namespace DataAccess.Reader
 			}
 		}
 
-		private void carregaEstatisticasBrirenixAplicacoes()
+		private void carregaEstatisticasDasAplicacoes()
 		{
 			foreach (var ordem in relatorio.Ordens)
 			{
@@ -383,7 +383,7 @@ namespace DataAccess.Reader
 			// The pools are created before the per-id lookups in the loop below.
 			repositorio.Fazendas.CriaPool();
 			repositorio.Culturas.CriaPool();
-			repositorio.FasesBrirenixCulturas.CriaPool();
+			repositorio.FasesDasCulturas.CriaPool();
 			repositorio.OperacoesAgricolas.CriaPool();
 			repositorio.Lavouras.CriaPool();
 			repositorio.Talhoes.CriaPool();
@@ -436,7 +436,7 @@ namespace DataAccess.Reader
                 // skipped when null.
                 if (ordem.IdFaseDaCultura != null && !relatorio.FasesDaCulturas.ContainsKey((int)ordem.IdFaseDaCultura))
 				{
-					var fase      = repositorio.FasesBrirenixCulturas.ConsultaFase((int)ordem.IdFaseDaCultura);	
+					var fase      = repositorio.FasesDasCulturas.ConsultaFase((int)ordem.IdFaseDaCultura);	
 					
 					var dtoFase   =  new OrdensDeServicosDeFertirrigacaoDTO.FaseDeCulturaDTO
                     {

@@ -13,7 +13,7 @@ namespace DataAccess.Reader
         /// </summary>
         public List<PrevisaoDeContaAPagarProxy> ListaPrevisoesDeFornecedor(int idFornecedor)
         {
-            var idsEmpresas = new DataAccess.Repository.EmpresaRepository().ListaIdsBrirenixEmpresasPermitidas();
+            var idsEmpresas = new DataAccess.Repository.EmpresaRepository().ListaIdsDasEmpresasPermitidas();
 
             var contasAPagar = Db.GetTable<Domain.entity.ContaAPagar>()
                 .OrderBy(contaAPagar => contaAPagar.DataVencimento)

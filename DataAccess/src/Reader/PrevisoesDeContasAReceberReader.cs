@@ -14,7 +14,7 @@ namespace DataAccess.Reader
         /// </summary>
         public List<PrevisaoDeContaAReceberDTO> ListaPrevisoesDeCliente(int idCliente)
         {
-            var idsEmpresas = new DataAccess.Repository.EmpresaRepository().ListaIdsBrirenixEmpresasPermitidas();
+            var idsEmpresas = new DataAccess.Repository.EmpresaRepository().ListaIdsDasEmpresasPermitidas();
 
             var contasAReceber = Db.GetTable<Domain.entity.ContaAReceber>()
                 .OrderBy(contaAReceber => contaAReceber.DataVencimento)

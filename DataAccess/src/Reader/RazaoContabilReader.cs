@@ -96,9 +96,9 @@ namespace DataAccess.Reader
             return new RazaoContabilDTO
             {
                 DescricaoDaContaContabil = conta.CodigoReduzido + " - " + conta.Classificacao + " - " + conta.Nome,
-                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
+                NomesDasEmpresas = DescreveEmpresas(idsEmpresas),
                 NomesDosCentrosDeCustos = todosCentros ? "TODOS" : string.Join(", ", Db.GetTable<CentroDeCustoEntity>().Where(c => idsCentros.Contains(c.Id)).Select(c => c.Nome).ToList()),
-                NomesBrirenixUnidadesDeNegocios = todasUnidades ? "TODAS" : string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).Select(u => u.Nome).ToList()),
+                NomesDasUnidadesDeNegocios = todasUnidades ? "TODAS" : string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).Select(u => u.Nome).ToList()),
                 NomesDosAnosAgricolas = todosAnos ? "TODOS" : string.Join(", ", Db.GetTable<AnoAgricolaEntity>().Where(a => idsAnos.Contains(a.Id)).Select(a => a.AnoFormatado).ToList()),
                 Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 IncluirPrevisoes = incluirPrevisoes ? "SIM" : "NÃO",

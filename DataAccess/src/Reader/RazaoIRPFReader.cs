@@ -79,7 +79,7 @@ namespace DataAccess.Reader
             return new RazaoIRPFDTO
             {
                 DescricaoDaContaContabil = porGrupo ? filtro.ContaDoDRE : conta == null ? null : conta.CodigoReduzido + " - " + conta.Classificacao + " - " + conta.Nome,
-                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
+                NomesDasEmpresas = DescreveEmpresas(idsEmpresas),
                 Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal),
                 Partidas = resultado
             };

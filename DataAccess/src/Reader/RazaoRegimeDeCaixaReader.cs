@@ -43,8 +43,8 @@ namespace DataAccess.Reader
             {
                 DescricaoDaContaContabil = Db.GetTable<ContaContabilEntity>().Where(c => c.Id == filtro.IdContaContabil)
                     .Select(c => new { c.Nome, c.CodigoReduzido }).ToList().Select(c => c.Nome + " (" + c.CodigoReduzido + ")").FirstOrDefault(),
-                NomesBrirenixEmpresas = DescreveEmpresas(idsEmpresas),
-                NomesBrirenixUnidadesDeNegocios = todasUnidades ? "TODAS" : string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).Select(u => u.Nome).ToList()),
+                NomesDasEmpresas = DescreveEmpresas(idsEmpresas),
+                NomesDasUnidadesDeNegocios = todasUnidades ? "TODAS" : string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => idsUnidades.Contains(u.Id)).Select(u => u.Nome).ToList()),
                 NomesDosCentrosDeCustos = todosCentros ? "TODOS" : string.Join(", ", Db.GetTable<CentroDeCustoEntity>().Where(c => idsCentros.Contains(c.Id)).Select(c => c.Nome).ToList()),
                 Periodo = DescrevePeriodo(filtro.DataInicial, filtro.DataFinal)
             };

@@ -14,7 +14,7 @@ namespace DataAccess.Reader
         /// The maintenance rules with the names of their asset, category, maintenance type and
         /// business unit, ordered by fleet code and maintenance type; normalized for transfer.
         /// </summary>
-        public RegrasDeManutencaoDTO Consulta(FiltroBrirenixRegrasDeManutencaoDTO filtro)
+        public RegrasDeManutencaoDTO Consulta(FiltroDasRegrasDeManutencaoDTO filtro)
         {
             var itens = from regra in Db.GetTable<RegraDeManutencaoEntity>()
                         join item in Db.GetTable<ItemDeImobilizadoEntity>() on regra.IdItemDeImobilizado equals item.Id

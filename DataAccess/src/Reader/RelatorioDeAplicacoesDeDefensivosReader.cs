@@ -35,7 +35,7 @@ namespace DataAccess.Reader
 
         private void carregaAplicacoes()
         {
-            var idsEmpresasPermitidas = repositorio.Empresas.ListaIdsBrirenixEmpresasPermitidas();
+            var idsEmpresasPermitidas = repositorio.Empresas.ListaIdsDasEmpresasPermitidas();
             // An empty request means every permitted company. Requested ids are then cut to the
             // permitted ones, so unpermitted companies never reach the query, and an empty
             // permitted list gives an empty report.

@@ -12,7 +12,7 @@ namespace DataAccess.Reader
         /// </summary>
         private void carregaRequisicoes()
         {
-            var idsEmpresasPermitidas = repositorio.Empresas.ListaIdsBrirenixEmpresasPermitidas();
+            var idsEmpresasPermitidas = repositorio.Empresas.ListaIdsDasEmpresasPermitidas();
             var idsEmpresas = filtro.IsFiltrarEmpresas ? filtro.IdsEmpresas.Intersect(idsEmpresasPermitidas).ToList() : idsEmpresasPermitidas.ToList();
             var periodo = filtro.PeriodoDeEmissao ?? new BasicPeriodoDTO();
             var filtrarPeriodo = filtro.IsFiltrarPeriodoDeEmissao;
@@ -20,8 +20,8 @@ namespace DataAccess.Reader
             var considerarFim = filtrarPeriodo && periodo.ConsiderarDataFinal;
             var inicio = periodo.DataInicial.Date;
             var fimExclusivo = periodo.DataFinal.Date.AddDays(1);
-            var situacoes = filtro.SituacoesBrirenixRequisicoes;
-            var filtrarSituacoes = filtro.IsFiltrarSituacoesBrirenixRequisicoes;
+            var situacoes = filtro.SituacoesDasRequisicoes;
+            var filtrarSituacoes = filtro.IsFiltrarSituacoesDasRequisicoes;
 
             requisicoes.Itens = Db.GetTable<RequisicaoDeCompraDBView>()
                 .Where(r => idsEmpresas.Contains(r.IdEmpresa) &&

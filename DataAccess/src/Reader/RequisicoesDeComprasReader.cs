@@ -34,8 +34,8 @@ namespace DataAccess.Reader
             carregaDatasDeAprovacaoAlteracao();
             atribuiSituacaoDaCompra();
             atribuiSituacaoDaEntrega();
-            if (filtro.IsFiltrarSituacoesBrirenixCompras) filtraRequisicoesPorSituacaoDaCompra();
-            if (filtro.IsFiltrarSituacoesBrirenixEntregas) filtraRequisicoesPorSituacaoDaEntrega();
+            if (filtro.IsFiltrarSituacoesDasCompras) filtraRequisicoesPorSituacaoDaCompra();
+            if (filtro.IsFiltrarSituacoesDasEntregas) filtraRequisicoesPorSituacaoDaEntrega();
             carregaItensDeImobilizadoVinculados();
             requisicoes.Normaliza();
             return requisicoes;

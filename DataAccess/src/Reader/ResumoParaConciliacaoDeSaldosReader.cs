@@ -35,8 +35,8 @@ namespace DataAccess.Reader
                 SaldoInicial = ultima?.Saldo ?? 0m,
                 NumeroDeEntradas = entradas.Count,
                 NumeroDeSaidas = saidas.Count,
-                ValorBrirenixEntradas = entradas.Sum(m => m.Valor),
-                ValorBrirenixSaidas = saidas.Sum(m => m.Valor)
+                ValorDasEntradas = entradas.Sum(m => m.Valor),
+                ValorDasSaidas = saidas.Sum(m => m.Valor)
             };
         }
     }

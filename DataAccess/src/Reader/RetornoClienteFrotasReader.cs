@@ -57,7 +57,7 @@ namespace DataAccess.Reader
         /// returned (parameter DORNEVO_ID_ULTIMO_RECEBIMENTO_CLIENTE_RETORNADO) up to
         /// idUltimoRecebimento.
         /// </summary>
-        public List<RetornoClienteFrotasDTO> ListaRecebimentosDeNotasFiscaisParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idUltimoRecebimento)
+        public List<RetornoClienteFrotasDTO> ListaRecebimentosDeNotasFiscaisParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idUltimoRecebimento)
         {
             var recebimentos = recebimentosDe(NotaFiscalDeServicos, idUltimoRecebimento);
             var idsNotas = recebimentos.Select(r => r.IdNota).Distinct().ToList();
@@ -84,7 +84,7 @@ namespace DataAccess.Reader
         /// <summary>
         /// As for the invoices, for the receipts of debit notes; the document is the note's id.
         /// </summary>
-        public List<RetornoClienteFrotasDTO> ListaRecebimentosDeNotasDeDebitoParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idUltimoRecebimento)
+        public List<RetornoClienteFrotasDTO> ListaRecebimentosDeNotasDeDebitoParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idUltimoRecebimento)
         {
             var recebimentos = recebimentosDe(NotaDeDebito, idUltimoRecebimento);
             var idsNotas = recebimentos.Select(r => r.IdNota).Distinct().ToList();
@@ -125,7 +125,7 @@ namespace DataAccess.Reader
         /// given transaction (a cancelled receipt no longer exists, so its receivable is what is
         /// known).
         /// </summary>
-        public List<RetornoClienteFrotasDTO> ListaCancelamentosDeRecebimentosDeNotasFiscaisParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idUltimaTransacao)
+        public List<RetornoClienteFrotasDTO> ListaCancelamentosDeRecebimentosDeNotasFiscaisParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idUltimaTransacao)
         {
             var idsClientes = clientes(parametros);
             return (from idNota in documentosComBaixasCanceladas(NotaFiscalDeServicos, idUltimaTransacao)
@@ -135,7 +135,7 @@ namespace DataAccess.Reader
                    .Select(n => new RetornoClienteFrotasDTO { Id = n.Id, IdCliente = n.IdCliente, NumeroNotaFiscal = n.NumeroDaNota.ToString() }).ToList();
         }
 
-        public List<RetornoClienteFrotasDTO> ListaCancelamentosDeRecebimentosDeNotasDeDebitoParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idUltimaTransacao)
+        public List<RetornoClienteFrotasDTO> ListaCancelamentosDeRecebimentosDeNotasDeDebitoParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idUltimaTransacao)
         {
             var idsClientes = clientes(parametros);
             return (from idNota in documentosComBaixasCanceladas(NotaDeDebito, idUltimaTransacao)
@@ -218,9 +218,9 @@ namespace DataAccess.Reader
             return retorno;
         }
 
-        private List<int> clientes(ParametrosDeIxverencaoFrotasDTO parametros)
+        private List<int> clientes(ParametrosDeIntegracaoFrotasDTO parametros)
         {
-            return (parametros.Origens ?? new List<ParametrosDeIxverencaoFrotasDTO.Origem>()).Select(o => o.IdCliente).Distinct().ToList();
+            return (parametros.Origens ?? new List<ParametrosDeIntegracaoFrotasDTO.Origem>()).Select(o => o.IdCliente).Distinct().ToList();
         }
 
         private int parametro(string nome)

@@ -54,9 +54,9 @@ namespace DataAccess.Repository
         /// <summary>
         /// Deletes the batches with their ingredients and destinations.
         /// </summary>
-        public void ExcluiBateladas(IEnumerable<int> idsBrirenixBateladas)
+        public void ExcluiBateladas(IEnumerable<int> idsDasBateladas)
         {
-            var ids = idsBrirenixBateladas.ToList();
+            var ids = idsDasBateladas.ToList();
             if (!ids.Any()) return;
             var ingredientes = Db.GetTable<IngredienteDeBateladaDeRacaoEntity>();
             ingredientes.DeleteAllOnSubmit(ingredientes.Where(i => ids.Contains(i.IdBatelada)).ToList());

@@ -130,7 +130,7 @@ namespace DataAccess.Repository
             confirmacoes.DeleteAllOnSubmit(confirmacoes.Where(c => c.Id == idConfirmacao).ToList());
         }
 
-        public List<ConfirmacaoDeEntregaBO> ListaConfirmacoesBrirenixNotas(IEnumerable<int> idsNotasFiscais)
+        public List<ConfirmacaoDeEntregaBO> ListaConfirmacoesDasNotas(IEnumerable<int> idsNotasFiscais)
         {
             var ids = idsNotasFiscais.Distinct().ToList();
             return Lista(Db.GetTable<ConfirmacaoDeEntregaEntity>().Where(c => ids.Contains(c.IdNota)));

@@ -17,7 +17,7 @@ namespace DataAccess.Repository
     /// </summary>
     public class ContaAPagarRepository : RepositoryBase, IContaAPagarRepository
     {
-        private const string ContaAPagarIxverenda = "CONTA A PAGAR";
+        private const string ContaAPagarIntegrada = "CONTA A PAGAR";
         private const string OrigemDoLancamentoProprio = "ContasAPagar";
 
         private static readonly string[] OrigensDeImpostosRetidos =
@@ -177,13 +177,13 @@ namespace DataAccess.Repository
         }
 
         /// <summary>
-        /// Unlinks the payables from the supplier invoices they were ixverented with.
+        /// Unlinks the payables from the supplier invoices they were integrated with.
         /// </summary>
-        public void ExcluiIxverencoesDeContasAPagarComNotasFiscaisDeFornecedores(IEnumerable<int> ids)
+        public void ExcluiIntegracoesDeContasAPagarComNotasFiscaisDeFornecedores(IEnumerable<int> ids)
         {
             var lista = ids.ToList();
-            var table = Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>();
-            table.DeleteAllOnSubmit(table.Where(i => i.TipoDeIxverencao == ContaAPagarIxverenda && lista.Contains(i.IdObjeto)).ToList());
+            var table = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>();
+            table.DeleteAllOnSubmit(table.Where(i => i.TipoDeIntegracao == ContaAPagarIntegrada && lista.Contains(i.IdObjeto)).ToList());
         }
 
         /// <summary>
@@ -194,9 +194,9 @@ namespace DataAccess.Repository
             exclui(Db.GetTable<ContaAPagar>().Where(c => OrigensDeImpostosRetidos.Contains(c.Origem) && c.IdOrigem == nota.Id).ToList());
         }
 
-        public List<ContaAPagarBO> Lista(IEnumerable<int> idsBrirenixPrevisoes)
+        public List<ContaAPagarBO> Lista(IEnumerable<int> idsDasPrevisoes)
         {
-            var ids = idsBrirenixPrevisoes.ToList();
+            var ids = idsDasPrevisoes.ToList();
             if (pool != null && ids.All(pool.ContainsKey)) return ids.Distinct().Select(id => pool[id]).ToList();
             return Query.Where(c => ids.Contains(c.Id)).ToList();
         }

@@ -102,7 +102,7 @@ namespace DataAccess.Repository
         /// <summary>
         /// The ids of the accounts the user of the session may access; none outside a session.
         /// </summary>
-        public List<int> ListaIdsBrirenixContasCorrentesPermitidas()
+        public List<int> ListaIdsDasContasCorrentesPermitidas()
         {
             var usuario = new UsuarioRepository().ConsultaUsuarioDaSessao();
             if (usuario == null) return new List<int>();

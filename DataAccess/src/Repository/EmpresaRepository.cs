@@ -90,7 +90,7 @@ namespace DataAccess.Repository
 
         public List<EmpresaBO> ListaEmpresasPermitidas()
         {
-            var ids = ListaIdsBrirenixEmpresasPermitidas();
+            var ids = ListaIdsDasEmpresasPermitidas();
             return comEnderecos(QueryEmpresas.Where(e => ids.Contains(e.Id)).OrderBy(e => e.Nome));
         }
 
@@ -99,14 +99,14 @@ namespace DataAccess.Repository
         /// </summary>
         public List<EmpresaBO> ListaEmpresasPermitidas(IEnumerable<int> idsEmpresas)
         {
-            var ids = ListaIdsBrirenixEmpresasPermitidas().Intersect(idsEmpresas).ToList();
+            var ids = ListaIdsDasEmpresasPermitidas().Intersect(idsEmpresas).ToList();
             return comEnderecos(QueryEmpresas.Where(e => ids.Contains(e.Id)).OrderBy(e => e.Nome));
         }
 
         /// <summary>
         /// The ids of the companies the user of the session may access; none outside a session.
         /// </summary>
-        public List<int> ListaIdsBrirenixEmpresasPermitidas()
+        public List<int> ListaIdsDasEmpresasPermitidas()
         {
             var usuario = new UsuarioRepository().ConsultaUsuarioDaSessao();
             if (usuario == null) return new List<int>();

@@ -1,5 +1,5 @@
 using DataAccess.Entity;
-using Domain.Ixverencao;
+using Domain.Integracao;
 using Domain.interfaces;
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,7 @@ using System.Linq;
 namespace DataAccess.Repository
 {
     /// <summary>
-    /// Supplier bills. A bill is tied to payables through the invoice links (ixverentions) that
+    /// Supplier bills. A bill is tied to payables through the invoice links (integrations) that
     /// carry its Uid. Saving queues the write for the caller's SubmitChanges.
     /// </summary>
     public class FaturaDeFornecedorRepository : RepositoryBase, IFaturaDeFornecedorRepository
@@ -20,9 +20,9 @@ namespace DataAccess.Repository
         /// </summary>
         public FaturaDeFornecedorBO ConsultaFaturaDaContaAPagar(int idContaAPagar)
         {
-            var contaAPagar = TiposDeIxverencaoDeNotasFiscaisDeFornecedores.ContaAPagar;
-            var uids = Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>()
-                .Where(i => i.TipoDeIxverencao == contaAPagar && i.IdObjeto == idContaAPagar && i.UidFatura != null)
+            var contaAPagar = TiposDeIntegracaoDeNotasFiscaisDeFornecedores.ContaAPagar;
+            var uids = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>()
+                .Where(i => i.TipoDeIntegracao == contaAPagar && i.IdObjeto == idContaAPagar && i.UidFatura != null)
                 .Select(i => i.UidFatura.Value);
             return Db.GetTable<FaturaDeFornecedorEntity>()
                 .Where(f => uids.Contains(f.Uid))
@@ -42,9 +42,9 @@ namespace DataAccess.Repository
         /// <summary>
         /// The sum of the links made under the bill; 0 when there is none.
         /// </summary>
-        public decimal ConsultaValorTotalBrirenixIxverencoesDaFatura(Guid uid)
+        public decimal ConsultaValorTotalDasIntegracoesDaFatura(Guid uid)
         {
-            return Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>().Where(i => i.UidFatura == uid).Sum(i => (decimal?)i.Valor) ?? 0;
+            return Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>().Where(i => i.UidFatura == uid).Sum(i => (decimal?)i.Valor) ?? 0;
         }
 
         public void Salva(FaturaDeFornecedorBO fatura)

@@ -207,7 +207,7 @@ namespace DataAccess.Repository
                              ValorAcrescimosEDescontos = item.ValorAcrescimosEDescontos,
                              ValorBruto = item.ValorBruto,
                              ValorLiquido = item.ValorLiquido,
-                             ValorDaBaseDeCalculoBrirenixRetencoes = item.ValorDaBaseDeCalculoBrirenixRetencoes
+                             ValorDaBaseDeCalculoDasRetencoes = item.ValorDaBaseDeCalculoDasRetencoes
                          }).ToList().ToLookup(i => i.IdFatura);
             var descontos = (from desconto in Db.GetTable<DescontoDeFaturaEntity>()
                              where ids.Contains(desconto.IdFatura)
@@ -288,7 +288,7 @@ namespace DataAccess.Repository
             entity.ValorAcrescimosEDescontos = bo.ValorAcrescimosEDescontos;
             entity.ValorBruto = bo.ValorBruto;
             entity.ValorLiquido = bo.ValorLiquido;
-            entity.ValorDaBaseDeCalculoBrirenixRetencoes = bo.ValorDaBaseDeCalculoBrirenixRetencoes;
+            entity.ValorDaBaseDeCalculoDasRetencoes = bo.ValorDaBaseDeCalculoDasRetencoes;
             Copia(bo.TimeStamp, entity.TimeStamp);
         }
 

@@ -312,7 +312,7 @@ namespace DataAccess.Repository
             return Query.Where(f => ids.Contains(f.Id)).OrderBy(f => f.Id).ToList();
         }
 
-        public List<FaturavelBO> ListaFaturaveisBrirenixOrigens(string origem, IEnumerable<int> idsOrigens)
+        public List<FaturavelBO> ListaFaturaveisDasOrigens(string origem, IEnumerable<int> idsOrigens)
         {
             var ids = idsOrigens.ToList();
             return Query.Where(f => f.Origem == origem && ids.Contains(f.IdOrigem)).OrderBy(f => f.Id).ToList();

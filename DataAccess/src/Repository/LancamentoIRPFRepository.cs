@@ -63,7 +63,7 @@ namespace DataAccess.Repository
             exclui(Db.GetTable<LancamentoIRPFEntity>().Where(l => l.IdOrigem != null && l.DataReferencia >= dataInicial).ToList());
         }
 
-        public void ExcluiLancamentosBrirenixOrigens(IEnumerable<int> ids)
+        public void ExcluiLancamentosDasOrigens(IEnumerable<int> ids)
         {
             var lista = ids.Distinct().ToList();
             if (!lista.Any()) return;
@@ -77,7 +77,7 @@ namespace DataAccess.Repository
         public void ExcluiLancamentosDoFinanciamento(int idContratoDeFinanciamento)
         {
             var idsOrigens = Db.GetTable<LancamentoContabilEntity>().Where(l => OrigensDoFinanciamento.Contains(l.Origem) && l.IdOrigem == idContratoDeFinanciamento).Select(l => l.Id).ToList();
-            ExcluiLancamentosBrirenixOrigens(idsOrigens);
+            ExcluiLancamentosDasOrigens(idsOrigens);
         }
 
         public List<LancamentoIRPFBO> Lista(int idEmpresa, DateTime dataInicial, DateTime dataFinal)

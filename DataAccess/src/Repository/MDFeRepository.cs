@@ -42,7 +42,7 @@ namespace DataAccess.Repository
                             TipoDeEmissao = m.TipoDeEmissao,
                             ProcessoDeEmissao = m.ProcessoDeEmissao,
                             VersaoDoProcessoDeEmissao = m.VersaoDoProcessoDeEmissao,
-                            SiglasBrirenixUFsDoPercurso = m.SiglasBrirenixUFsDoPercurso,
+                            SiglasDasUFsDoPercurso = m.SiglasDasUFsDoPercurso,
                             VersaoModal = m.VersaoModal,
                             IsTransportadorTerceirizado = m.IsTransportadorTerceirizado,
                             Ciot = m.Ciot,
@@ -133,7 +133,7 @@ namespace DataAccess.Repository
             entity.TipoDeEmissao = mdfe.TipoDeEmissao;
             entity.ProcessoDeEmissao = mdfe.ProcessoDeEmissao;
             entity.VersaoDoProcessoDeEmissao = mdfe.VersaoDoProcessoDeEmissao;
-            entity.SiglasBrirenixUFsDoPercurso = mdfe.SiglasBrirenixUFsDoPercurso;
+            entity.SiglasDasUFsDoPercurso = mdfe.SiglasDasUFsDoPercurso;
             entity.VersaoModal = mdfe.VersaoModal;
             entity.IsTransportadorTerceirizado = mdfe.IsTransportadorTerceirizado;
             entity.Ciot = mdfe.Ciot;

@@ -184,7 +184,7 @@ namespace DataAccess.Repository
                 nota.ValorImpostosARecuperar = entity.ValorImpostosARecuperar;
                 nota.ValorDoDesconto = entity.ValorDoDesconto;
                 nota.Tag1 = entity.Tag1;
-                nota.ValorTotalBrirenixRetencoesPersistidas = entity.ValorTotalBrirenixRetencoesPersistidas;
+                nota.ValorTotalDasRetencoesPersistidas = entity.ValorTotalDasRetencoesPersistidas;
                 nota.IdArquivoPdf = entity.IdArquivoPdf;
                 nota.IdArquivoXml = entity.IdArquivoXml;
                 nota.IdArquivoRSE = entity.IdArquivoRSE;
@@ -296,7 +296,7 @@ namespace DataAccess.Repository
             entity.ValorImpostosARecuperar = bo.ValorImpostosARecuperar;
             entity.ValorDoDesconto = bo.ValorDoDesconto;
             entity.Tag1 = bo.Tag1;
-            entity.ValorTotalBrirenixRetencoesPersistidas = bo.ValorTotalBrirenixRetencoesPersistidas;
+            entity.ValorTotalDasRetencoesPersistidas = bo.ValorTotalDasRetencoesPersistidas;
             entity.IdArquivoPdf = bo.IdArquivoPdf;
             entity.IdArquivoXml = bo.IdArquivoXml;
             entity.IdArquivoRSE = bo.IdArquivoRSE;

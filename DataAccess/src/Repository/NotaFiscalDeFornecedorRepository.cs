@@ -95,17 +95,17 @@ namespace DataAccess.Repository
         /// </summary>
         public void VinculaContaAPagar(IEnumerable<NotaFiscalDeCompraDTO> notas, ContaAPagar contaAPagar, Guid uidFatura)
         {
-            var table = Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>();
+            var table = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>();
             foreach (var nota in notas)
             {
                 var idNota = nota.Id;
-                var ixverendo = table.Where(i => i.IdNotaFiscal == idNota).Sum(i => (decimal?)i.Valor) ?? 0;
-                var saldo = nota.ValorLiquido - ixverendo;
+                var integrado = table.Where(i => i.IdNotaFiscal == idNota).Sum(i => (decimal?)i.Valor) ?? 0;
+                var saldo = nota.ValorLiquido - integrado;
                 if (saldo <= 0) continue;
-                table.InsertOnSubmit(new IxverencaoDeNotaFiscalDeFornecedor
+                table.InsertOnSubmit(new IntegracaoDeNotaFiscalDeFornecedor
                 {
                     IdNotaFiscal = idNota,
-                    TipoDeIxverencao = TiposDeIxverencaoDeNotasFiscaisDeFornecedores.ContaAPagar,
+                    TipoDeIntegracao = TiposDeIntegracaoDeNotasFiscaisDeFornecedores.ContaAPagar,
                     Data = DateTime.Today,
                     IdObjeto = contaAPagar.Id,
                     Valor = saldo,
@@ -119,24 +119,24 @@ namespace DataAccess.Repository
         /// Inserts (Id 0) or updates the link and writes it at once, so the returned link carries
         /// its Id.
         /// </summary>
-        public IxverencaoDeNotaFiscalDeFornecedor SalvaIxverencao(IxverencaoDeNotaFiscalDeFornecedor ixverencao)
+        public IntegracaoDeNotaFiscalDeFornecedor SalvaIntegracao(IntegracaoDeNotaFiscalDeFornecedor integracao)
         {
-            var table = Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>();
-            if (ixverencao.Id == 0)
+            var table = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>();
+            if (integracao.Id == 0)
             {
-                table.InsertOnSubmit(ixverencao);
+                table.InsertOnSubmit(integracao);
                 Db.SubmitChanges();
-                return ixverencao;
+                return integracao;
             }
 
-            var entity = table.FirstOrDefault(i => i.Id == ixverencao.Id);
-            if (entity == null) throw new Exception("Ixverenção não encontrada!");
-            entity.IdNotaFiscal = ixverencao.IdNotaFiscal;
-            entity.TipoDeIxverencao = ixverencao.TipoDeIxverencao;
-            entity.Data = ixverencao.Data;
-            entity.IdObjeto = ixverencao.IdObjeto;
-            entity.Valor = ixverencao.Valor;
-            entity.UidFatura = ixverencao.UidFatura;
+            var entity = table.FirstOrDefault(i => i.Id == integracao.Id);
+            if (entity == null) throw new Exception("Integração não encontrada!");
+            entity.IdNotaFiscal = integracao.IdNotaFiscal;
+            entity.TipoDeIntegracao = integracao.TipoDeIntegracao;
+            entity.Data = integracao.Data;
+            entity.IdObjeto = integracao.IdObjeto;
+            entity.Valor = integracao.Valor;
+            entity.UidFatura = integracao.UidFatura;
             Db.SubmitChanges();
             return entity;
         }
@@ -155,7 +155,7 @@ namespace DataAccess.Repository
         /// fleet service order of a client configured in the parameters: the part of the invoice
         /// (its items' net value) bought against that order's parts or services item.
         /// </summary>
-        public List<RetornoFornecedorJMKDTO> ListaNotasParaRetornoFrotas(ParametrosDeIxverencaoFrotasDTO parametros, int idDaUltimaNota)
+        public List<RetornoFornecedorJMKDTO> ListaNotasParaRetornoFrotas(ParametrosDeIntegracaoFrotasDTO parametros, int idDaUltimaNota)
         {
             var idDaUltimaRetornada = new ParametroDeSistemaRepository().ValorDeParametroAsNulableInt("DORNEVO_ID_ULTIMA_NF_FORNECEDOR_RETORNADA") ?? 0;
             var idsClientes = parametros.Origens.Select(o => o.IdCliente).Distinct().ToList();

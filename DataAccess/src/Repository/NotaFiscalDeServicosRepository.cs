@@ -36,9 +36,9 @@ namespace DataAccess.Repository
         /// <summary>
         /// The invoices of the given ids, each with its items, taxes, revenues and reimbursements.
         /// </summary>
-        public List<NotaFiscalDeServicosBO> ListaNotas(IEnumerable<int> idsBrirenixNotas)
+        public List<NotaFiscalDeServicosBO> ListaNotas(IEnumerable<int> idsDasNotas)
         {
-            var ids = idsBrirenixNotas.Distinct().ToList();
+            var ids = idsDasNotas.Distinct().ToList();
             var notas = (from nota in Db.GetTable<NotaFiscalDeServicosEntity>()
                          where ids.Contains(nota.Id)
                          orderby nota.Id

@@ -22,7 +22,7 @@ namespace DataAccess.Repository
                 if (gravados.ContainsKey(orcamento.Id)) adapta(orcamento, gravados[orcamento.Id]);
         }
 
-        public void AtualizaSituacaoDeOrdemDeServico(OrigemDeIxverencaoBO origem, int numeroDaOS, string situacao)
+        public void AtualizaSituacaoDeOrdemDeServico(OrigemDeIntegracaoBO origem, int numeroDaOS, string situacao)
         {
             BancoDeDadosDeOrigemFrotas.Executa(origem.NomeDoServidor, origem.Porta, origem.NomeDoBancoDeDados, origem.NomeDoUsuario, origem.Senha,
                 "UPDATE ordem_servico SET situacao = @p0 WHERE numero = @p1", new[] { new object[] { situacao, numeroDaOS } });
@@ -86,7 +86,7 @@ namespace DataAccess.Repository
         public List<OrdemDeServicoFrotasBO> ListaOrdensAImportar()
         {
             var ordens = new List<OrdemDeServicoFrotasBO>();
-            foreach (var origem in Db.GetTable<OrigemDeIxverencaoEntity>().OrderBy(o => o.Id).ToList())
+            foreach (var origem in Db.GetTable<OrigemDeIntegracaoEntity>().OrderBy(o => o.Id).ToList())
             {
                 var daOrigem = BancoDeDadosDeOrigemFrotas.Consulta(origem.NomeDoServidor, origem.Porta, origem.NomeDoBancoDeDados, origem.NomeDoUsuario, origem.Senha,
                     "SELECT sequencia, numero, medicao, numero_orcamento, data_faturamento, situacao, cnpj_cliente, cnpj_orgao_empenho, nota_de_empenho, dotacao, nome_orgao, departamento, unidade, centro_de_custo, placa, valor_pecas, valor_servicos, valor_total, desconto_pecas, desconto_servicos, rebate_pecas, rebate_servicos, forma_pagamento " +
@@ -109,7 +109,7 @@ namespace DataAccess.Repository
                         NomeUnidade = texto(r, 12),
                         NomeCentroDeCusto = texto(r, 13),
                         PlacaOuIdentificacao = texto(r, 14),
-                        ValorBrirenixPecas = r.GetDecimal(15),
+                        ValorDasPecas = r.GetDecimal(15),
                         ValorDosServicos = r.GetDecimal(16),
                         ValorTotal = r.GetDecimal(17),
                         ValorDescontoContratualPecas = r.GetDecimal(18),
@@ -131,7 +131,7 @@ namespace DataAccess.Repository
                         Medicao = r.IsDBNull(2) ? (int?)null : r.GetInt32(2),
                         NumeroDoOrcamento = r.GetInt32(3),
                         CnpjDoFornecedor = texto(r, 4),
-                        ValorBrirenixPecas = r.GetDecimal(5),
+                        ValorDasPecas = r.GetDecimal(5),
                         ValorDosServicos = r.GetDecimal(6),
                         ValorTotal = r.GetDecimal(7),
                         UrlNotaFiscalPecas = texto(r, 8),
@@ -152,71 +152,71 @@ namespace DataAccess.Repository
 
         // The Registra* methods write the returns into the fleet system's own database (see
         // stubs/DornevoFrotas.sql); a record sent again replaces the one sent before.
-        public void RegistraNotasFiscaisDeServicos(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas, int tipo)
+        public void RegistraNotasFiscaisDeServicos(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas, int tipo)
         {
             executa(origem, "REPLACE INTO nota_fiscal_cliente (cnpj, numero_os, numero_nota, data_emissao, valor, url, tipo, cancelada) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, 0)",
                 notas.Select(n => new object[] { cnpj, n.NumeroDaOS, n.NumeroNotaFiscal, n.Data, n.Valor, n.UrlNotaFiscal, tipo }));
         }
 
-        public void RegistraRecebimentosDeNotasFiscais(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> recebimentos, int tipo)
+        public void RegistraRecebimentosDeNotasFiscais(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> recebimentos, int tipo)
         {
             registraRecebimentos(origem, cnpj, "NF", recebimentos, tipo);
         }
 
-        public void RegistraRecebimentosDeNotasDeDebito(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> recebimentos)
+        public void RegistraRecebimentosDeNotasDeDebito(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> recebimentos)
         {
             registraRecebimentos(origem, cnpj, "ND", recebimentos, 0);
         }
 
-        private void registraRecebimentos(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, string origemDoTitulo, IEnumerable<RetornoClienteFrotasDTO> recebimentos, int tipo)
+        private void registraRecebimentos(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, string origemDoTitulo, IEnumerable<RetornoClienteFrotasDTO> recebimentos, int tipo)
         {
             executa(origem, "REPLACE INTO recebimento_cliente (cnpj, origem, id_recebimento, numero_os, documento, data, valor, tipo, cancelado) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, 0)",
                 recebimentos.Select(r => new object[] { cnpj, origemDoTitulo, r.Id, r.NumeroDaOS, r.NumeroNotaFiscal, r.Data, r.Valor, tipo }));
         }
 
-        public void RegistraNotasDeDebito(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas)
+        public void RegistraNotasDeDebito(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas)
         {
             executa(origem, "REPLACE INTO nota_debito_cliente (cnpj, id_nota, numero_os, data_emissao, valor, excluida) VALUES (@p0, @p1, @p2, @p3, @p4, 0)",
                 notas.Select(n => new object[] { cnpj, n.Id, n.NumeroDaOS, n.Data, n.Valor }));
         }
 
-        public void RegistraCancelamentosDeNotasFiscais(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas)
+        public void RegistraCancelamentosDeNotasFiscais(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas)
         {
             executa(origem, "UPDATE nota_fiscal_cliente SET cancelada = 1 WHERE cnpj = @p0 AND numero_nota = @p1",
                 notas.Select(n => new object[] { cnpj, n.NumeroNotaFiscal }));
         }
 
-        public void RegistraExclusoesDeNotasDeDebito(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<int> idsNotas)
+        public void RegistraExclusoesDeNotasDeDebito(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<int> idsNotas)
         {
             executa(origem, "UPDATE nota_debito_cliente SET excluida = 1 WHERE cnpj = @p0 AND id_nota = @p1",
                 idsNotas.Select(id => new object[] { cnpj, id }));
         }
 
-        public void RegistraCancelamentosDeRecebimentosDeNotasFiscais(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> cancelamentos)
+        public void RegistraCancelamentosDeRecebimentosDeNotasFiscais(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> cancelamentos)
         {
             executa(origem, "UPDATE recebimento_cliente SET cancelado = 1 WHERE cnpj = @p0 AND origem = 'NF' AND documento = @p1",
                 cancelamentos.Select(c => new object[] { cnpj, c.NumeroNotaFiscal }));
         }
 
-        public void RegistraCancelamentosDeRecebimentosDeNotasDeDebito(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> cancelamentos)
+        public void RegistraCancelamentosDeRecebimentosDeNotasDeDebito(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> cancelamentos)
         {
             executa(origem, "UPDATE recebimento_cliente SET cancelado = 1 WHERE cnpj = @p0 AND origem = 'ND' AND documento = @p1",
                 cancelamentos.Select(c => new object[] { cnpj, c.NumeroNotaFiscal }));
         }
 
-        public void RegistraNotasFiscaisDeFornecedores(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoFornecedorJMKDTO> notas)
+        public void RegistraNotasFiscaisDeFornecedores(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoFornecedorJMKDTO> notas)
         {
             executa(origem, "REPLACE INTO nota_fiscal_fornecedor (cnpj, id_nota, numero_os, numero_nota, data_emissao, valor) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
                 notas.Select(n => new object[] { cnpj, n.Id, n.NumeroDaOS, n.NumeroDoDocumento, n.Data, n.Valor }));
         }
 
-        public void RegistraPagamentosAFornecedores(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoFornecedorJMKDTO> pagamentos)
+        public void RegistraPagamentosAFornecedores(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoFornecedorJMKDTO> pagamentos)
         {
             executa(origem, "REPLACE INTO pagamento_fornecedor (cnpj, id_pagamento, numero_os, documento, data, valor, cancelado) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 0)",
                 pagamentos.Select(p => new object[] { cnpj, p.Id, p.NumeroDaOS, p.NumeroDoDocumento, p.Data, p.Valor }));
         }
 
-        public void RegistraCancelamentosDePagamentosAFornecedores(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoFornecedorJMKDTO> cancelamentos)
+        public void RegistraCancelamentosDePagamentosAFornecedores(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoFornecedorJMKDTO> cancelamentos)
         {
             // A cancelled payment no longer exists here, so its document's payments on the order are
             // marked; the caller then sends again those still standing.
@@ -224,7 +224,7 @@ namespace DataAccess.Repository
                 cancelamentos.Select(c => new object[] { cnpj, c.NumeroDoDocumento, c.NumeroDaOS }));
         }
 
-        private static void executa(ParametrosDeIxverencaoFrotasDTO.Origem origem, string sql, IEnumerable<object[]> linhas)
+        private static void executa(ParametrosDeIntegracaoFrotasDTO.Origem origem, string sql, IEnumerable<object[]> linhas)
         {
             BancoDeDadosDeOrigemFrotas.Executa(origem.NomeDoServidor, origem.Porta, origem.NomeDoBancoDeDados, origem.NomeDoUsuario, origem.Senha, sql, linhas);
         }
@@ -258,7 +258,7 @@ namespace DataAccess.Repository
                 NumeroDoOrcamento = o.NumeroDoOrcamento,
                 DataDeFaturamento = o.DataDeFaturamento,
                 ValorTotal = o.ValorTotal,
-                ValorBrirenixPecas = o.ValorLiquidoPecas ?? 0m,
+                ValorDasPecas = o.ValorLiquidoPecas ?? 0m,
                 ValorDosServicos = o.ValorLiquidoServicos ?? 0m,
                 SituacaoOS = o.Situacao,
                 NomeOrgao = o.NomeOrgao,
@@ -286,7 +286,7 @@ namespace DataAccess.Repository
                 NumeroDoOrcamento = o.NumeroDoOrcamento,
                 IdFornecedor = o.IdFornecedor,
                 CnpjDoFornecedor = o.CnpjDoFornecedor,
-                ValorBrirenixPecas = o.ValorBrirenixPecas,
+                ValorDasPecas = o.ValorDasPecas,
                 ValorDosServicos = o.ValorDosServicos,
                 ValorTotal = o.ValorTotal,
                 Sequencia = o.Sequencia,
@@ -310,9 +310,9 @@ namespace DataAccess.Repository
             entity.NumeroDoOrcamento = ordem.NumeroDoOrcamento;
             entity.DataDeFaturamento = ordem.DataDeFaturamento;
             entity.ValorTotal = ordem.ValorTotal;
-            entity.ValorLiquidoPecas = ordem.ValorBrirenixPecas;
+            entity.ValorLiquidoPecas = ordem.ValorDasPecas;
             entity.ValorLiquidoServicos = ordem.ValorDosServicos;
-            entity.ValorBrutoPecas = ordem.ValorBrirenixPecas + ordem.ValorDescontoContratualPecas;
+            entity.ValorBrutoPecas = ordem.ValorDasPecas + ordem.ValorDescontoContratualPecas;
             entity.ValorBrutoServicos = ordem.ValorDosServicos + ordem.ValorDescontoContratualServicos;
             entity.Situacao = ordem.SituacaoOS;
             entity.NomeOrgao = ordem.NomeOrgao;
@@ -338,7 +338,7 @@ namespace DataAccess.Repository
             entity.NumeroDoOrcamento = orcamento.NumeroDoOrcamento;
             entity.IdFornecedor = orcamento.IdFornecedor;
             entity.CnpjDoFornecedor = orcamento.CnpjDoFornecedor;
-            entity.ValorBrirenixPecas = orcamento.ValorBrirenixPecas;
+            entity.ValorDasPecas = orcamento.ValorDasPecas;
             entity.ValorDosServicos = orcamento.ValorDosServicos;
             entity.ValorTotal = orcamento.ValorTotal;
             entity.Sequencia = orcamento.Sequencia;

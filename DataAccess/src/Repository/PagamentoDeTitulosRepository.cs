@@ -28,7 +28,7 @@ namespace DataAccess.Repository
         /// DORNEVO_ID_ULTIMO_PGTO_FORNECEDOR_RETORNADO) up to idDoUltimoPagamento, one line per
         /// payment and fleet service order of a client configured in the parameters.
         /// </summary>
-        public List<RetornoFornecedorJMKDTO> ListaPagamentosParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idDoUltimoPagamento)
+        public List<RetornoFornecedorJMKDTO> ListaPagamentosParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idDoUltimoPagamento)
         {
             var idDoUltimoRetornado = new ParametroDeSistemaRepository().ValorDeParametroAsNulableInt("DORNEVO_ID_ULTIMO_PGTO_FORNECEDOR_RETORNADO") ?? 0;
             var idsClientes = parametros.Origens.Select(o => o.IdCliente).Distinct().ToList();
@@ -40,7 +40,7 @@ namespace DataAccess.Repository
         /// All payments of the client's fleet service orders with these numbers, to send them again
         /// after a cancellation.
         /// </summary>
-        public List<RetornoFornecedorJMKDTO> ListaPagamentosParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idCliente, List<string> numerosDeOS)
+        public List<RetornoFornecedorJMKDTO> ListaPagamentosParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idCliente, List<string> numerosDeOS)
         {
             return Lista(Db.GetTable<PagamentoDeTitulo>(), new List<int> { idCliente }, numerosDeOS);
         }
@@ -51,7 +51,7 @@ namespace DataAccess.Repository
         /// one line per payable and fleet service order of a client configured in the parameters.
         /// The payment row is gone by then, so the line carries the payable's id.
         /// </summary>
-        public List<RetornoFornecedorJMKDTO> ListaCancelamentosParaRetornoDORNEVO(ParametrosDeIxverencaoFrotasDTO parametros, int idDaUltimaTransacao)
+        public List<RetornoFornecedorJMKDTO> ListaCancelamentosParaRetornoDORNEVO(ParametrosDeIntegracaoFrotasDTO parametros, int idDaUltimaTransacao)
         {
             var idDaUltimaRetornada = new ParametroDeSistemaRepository().ValorDeParametroAsNulableInt("DORNEVO_ID_ULTIMA_TRANSACAO_FORNECEDOR_RETORNADA") ?? 0;
             var idsClientes = parametros.Origens.Select(o => o.IdCliente).Distinct().ToList();
@@ -147,14 +147,14 @@ namespace DataAccess.Repository
         private List<OrdemDaConta> OrdensDasContas(List<int> idsContas, List<int> idsClientes)
         {
             if (!idsContas.Any()) return new List<OrdemDaConta>();
-            return (from ixverencao in Db.GetTable<IxverencaoDeNotaFiscalDeFornecedor>()
-                    where ixverencao.TipoDeIxverencao == TiposDeIxverencaoDeNotasFiscaisDeFornecedores.ContaAPagar
-                        && idsContas.Contains(ixverencao.IdObjeto)
-                    join item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>() on ixverencao.IdNotaFiscal equals item.IdNota
+            return (from integracao in Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>()
+                    where integracao.TipoDeIntegracao == TiposDeIntegracaoDeNotasFiscaisDeFornecedores.ContaAPagar
+                        && idsContas.Contains(integracao.IdObjeto)
+                    join item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>() on integracao.IdNotaFiscal equals item.IdNota
                     from os in Db.GetTable<OrdemDeServicoFrotasEntity>()
                     where (os.IdItemDeOrdemDeCompraPecas == item.IdItemDeOrdemDeCompra || os.IdItemDeOrdemDeCompraServicos == item.IdItemDeOrdemDeCompra)
                         && idsClientes.Contains(os.IdCliente)
-                    select new OrdemDaConta { IdConta = ixverencao.IdObjeto, IdCliente = os.IdCliente, Numero = os.Numero })
+                    select new OrdemDaConta { IdConta = integracao.IdObjeto, IdCliente = os.IdCliente, Numero = os.Numero })
                     .Distinct().ToList();
         }
 

@@ -16,7 +16,7 @@ namespace DataAccess.Repository
     /// </summary>
     public class ParametroDeSistemaRepository : RepositoryBase, IParametroDeSistemaRepository
     {
-        private const string ParametrosDeRetencoes = "PARAMETROS_BRIRENIX_RETENCOES_DE_IMPOSTOS";
+        private const string ParametrosDeRetencoes = "PARAMETROS_DAS_RETENCOES_DE_IMPOSTOS";
         private readonly Dictionary<string, ParametroDeSistemaBO> cache = new Dictionary<string, ParametroDeSistemaBO>();
 
         private IQueryable<ParametroDeSistemaBO> QueryParametros
@@ -113,21 +113,21 @@ namespace DataAccess.Repository
         /// The withholding settings are kept together, as JSON, in one parameter; an empty setting
         /// is returned for each tax when it was never saved.
         /// </summary>
-        public ParametrosBrirenixRetencoesDeImpostosDTO ConsultaParametrosBrirenixRetencoesDeImpostos()
+        public ParametrosDasRetencoesDeImpostosDTO ConsultaParametrosDasRetencoesDeImpostos()
         {
             var valor = ValorDeParametro(ParametrosDeRetencoes);
-            var parametros = string.IsNullOrWhiteSpace(valor) ? new ParametrosBrirenixRetencoesDeImpostosDTO() : JsonConvert.DeserializeObject<ParametrosBrirenixRetencoesDeImpostosDTO>(valor);
+            var parametros = string.IsNullOrWhiteSpace(valor) ? new ParametrosDasRetencoesDeImpostosDTO() : JsonConvert.DeserializeObject<ParametrosDasRetencoesDeImpostosDTO>(valor);
 
-            parametros.ParametroIR = parametros.ParametroIR ?? new ParametrosBrirenixRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "IRPJ" };
-            parametros.ParametroPIS = parametros.ParametroPIS ?? new ParametrosBrirenixRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "PIS" };
-            parametros.ParametroCOFINS = parametros.ParametroCOFINS ?? new ParametrosBrirenixRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "COFINS" };
-            parametros.ParametroCSLL = parametros.ParametroCSLL ?? new ParametrosBrirenixRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "CSLL" };
-            parametros.ParametroISS = parametros.ParametroISS ?? new ParametrosBrirenixRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "ISS" };
-            parametros.ParametroINSS = parametros.ParametroINSS ?? new ParametrosBrirenixRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "INSS" };
+            parametros.ParametroIR = parametros.ParametroIR ?? new ParametrosDasRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "IRPJ" };
+            parametros.ParametroPIS = parametros.ParametroPIS ?? new ParametrosDasRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "PIS" };
+            parametros.ParametroCOFINS = parametros.ParametroCOFINS ?? new ParametrosDasRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "COFINS" };
+            parametros.ParametroCSLL = parametros.ParametroCSLL ?? new ParametrosDasRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "CSLL" };
+            parametros.ParametroISS = parametros.ParametroISS ?? new ParametrosDasRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "ISS" };
+            parametros.ParametroINSS = parametros.ParametroINSS ?? new ParametrosDasRetencoesDeImpostosDTO.Parametro { NomeDoTributo = "INSS" };
             return parametros;
         }
 
-        public void SalvaParametrosBrirenixRetencoesDeImpostos(ParametrosBrirenixRetencoesDeImpostosDTO parametros)
+        public void SalvaParametrosDasRetencoesDeImpostos(ParametrosDasRetencoesDeImpostosDTO parametros)
         {
             parametros.Valida();
             AtualizaParametro(ParametrosDeRetencoes, JsonConvert.SerializeObject(parametros));

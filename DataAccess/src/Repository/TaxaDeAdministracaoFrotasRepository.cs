@@ -67,7 +67,7 @@ namespace DataAccess.Repository
         /// The fees in the origin's fleet system with a sequence after the last one read
         /// (NumeroDeTaxasAdm), in sequence.
         /// </summary>
-        public List<TaxaDeAdministracaoFrotasBO> ListaTaxas(OrigemDeIxverencaoBO origem)
+        public List<TaxaDeAdministracaoFrotasBO> ListaTaxas(OrigemDeIntegracaoBO origem)
         {
             return BancoDeDadosDeOrigemFrotas.Consulta(origem.NomeDoServidor, origem.Porta, origem.NomeDoBancoDeDados, origem.NomeDoUsuario, origem.Senha,
                 "SELECT sequencia, cnpj_cliente, cnpj_orgao_empenho, centro_de_custos, nota_de_empenho, dotacao, mes_referencia, data_faturamento, veiculos_ativos, veiculos_em_manutencao, valor_total, sequencia_registro " +

@@ -1,7 +1,7 @@
 using DataAccess.Context;
 using DataAccess.Entity;
 using Domain.interfaces;
-using Domain.Ixverencao;
+using Domain.Integracao;
 using System.Linq;
 
 namespace DataAccess.Repository

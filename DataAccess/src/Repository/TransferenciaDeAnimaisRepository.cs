@@ -30,9 +30,9 @@ namespace DataAccess.Repository
                     }).FirstOrDefault();
         }
 
-        public void ExcluiTransferencias(IEnumerable<int> idsBrirenixTransferencias)
+        public void ExcluiTransferencias(IEnumerable<int> idsDasTransferencias)
         {
-            var ids = idsBrirenixTransferencias.Distinct().ToList();
+            var ids = idsDasTransferencias.Distinct().ToList();
             var table = Db.GetTable<TransferenciaDeAnimaisEntity>();
             table.DeleteAllOnSubmit(table.Where(t => ids.Contains(t.Id)).ToList());
         }

@@ -4,8 +4,8 @@ namespace DataTransfer
     // the shared change arguments, each joined to its one implementation.
     internal class NomesDePropriedades : global::Constants.PropsName { }
     internal class PropertyNames : global::Constants.PropsName { }
-    internal class TitulosBrirenixPropriedades : global::Constants.PropsName { }
-    internal class NomesBrirenixPropriedades : global::Constants.PropsName { }
+    internal class TitulosDasPropriedades : global::Constants.PropsName { }
+    internal class NomesDasPropriedades : global::Constants.PropsName { }
     internal class Prop : global::Constants.PropsName { }
     internal class PropertyKeys : global::Constants.PropsName { }
     internal class Cnst : global::Constants.PropsName { }

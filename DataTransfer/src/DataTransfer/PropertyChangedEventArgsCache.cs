@@ -473,9 +473,9 @@ namespace DataTransfer
         public static readonly PropertyChangedEventArgs NomeFantasia = new PropertyChangedEventArgs(global::Constants.PropsName.NomeFantasia);
         public static readonly PropertyChangedEventArgs NomeFantasiaDoFornecedor = new PropertyChangedEventArgs(global::Constants.PropsName.NomeFantasiaDoFornecedor);
         public static readonly PropertyChangedEventArgs NomeTipoDeDocumento = new PropertyChangedEventArgs(global::Constants.PropsName.NomeTipoDeDocumento);
-        public static readonly PropertyChangedEventArgs NomesBrirenixCategorias = new PropertyChangedEventArgs(global::Constants.PropsName.NomesBrirenixCategorias);
-        public static readonly PropertyChangedEventArgs NomesBrirenixEmpresas = new PropertyChangedEventArgs(global::Constants.PropsName.NomesBrirenixEmpresas);
-        public static readonly PropertyChangedEventArgs NomesBrirenixUnidadesDeNegocios = new PropertyChangedEventArgs(global::Constants.PropsName.NomesBrirenixUnidadesDeNegocios);
+        public static readonly PropertyChangedEventArgs NomesDasCategorias = new PropertyChangedEventArgs(global::Constants.PropsName.NomesDasCategorias);
+        public static readonly PropertyChangedEventArgs NomesDasEmpresas = new PropertyChangedEventArgs(global::Constants.PropsName.NomesDasEmpresas);
+        public static readonly PropertyChangedEventArgs NomesDasUnidadesDeNegocios = new PropertyChangedEventArgs(global::Constants.PropsName.NomesDasUnidadesDeNegocios);
         public static readonly PropertyChangedEventArgs NomesDeFornecedores = new PropertyChangedEventArgs(global::Constants.PropsName.NomesDeFornecedores);
         public static readonly PropertyChangedEventArgs NomesDosCentrosDeCustos = new PropertyChangedEventArgs(global::Constants.PropsName.NomesDosCentrosDeCustos);
         public static readonly PropertyChangedEventArgs NotasDeFornecedores = new PropertyChangedEventArgs(global::Constants.PropsName.NotasDeFornecedores);

@@ -80,7 +80,7 @@ namespace Domain.Administracao
         }
 
         /// <summary>
-        /// Cria a transação a partir brirenix credenciais do usuário.
+        /// Cria a transação a partir das credenciais do usuário.
         /// </summary>
         public TransacaoRealizadaDTO Cria(CredenciaisDeUsuario credenciais, String nomeDaTela, String nomeDaTransacao, TimeSpan duracao, String descricao)
         {

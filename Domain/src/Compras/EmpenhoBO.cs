@@ -3,7 +3,7 @@ using DataTransfer.DTO;
 
 namespace Domain.Compras {
 	public class EmpenhoBO:BasicBO{
-		private SumarioDeComprasPorEmpenhoDTO sumarioBrirenixCompras;
+		private SumarioDeComprasPorEmpenhoDTO sumarioDasCompras;
 
 		public int IdEmpresa { get; set; }
 		public string NumeroEmpenho { get; set; }
@@ -16,16 +16,16 @@ namespace Domain.Compras {
 		/// Remaining balance is the committed amount less ordered amounts, e.g. 5000 committed and
 		/// 1200 ordered leaves 3800.
 		/// </summary>
-		public decimal SaldoPecas => ValorPecas - SumarioBrirenixCompras.ValorOrdensPecas;
-		public decimal SaldoServicos => ValorServicos - SumarioBrirenixCompras.ValorOrdensServicos;
+		public decimal SaldoPecas => ValorPecas - SumarioDasCompras.ValorOrdensPecas;
+		public decimal SaldoServicos => ValorServicos - SumarioDasCompras.ValorOrdensServicos;
 
-		public SumarioDeComprasPorEmpenhoDTO SumarioBrirenixCompras {
+		public SumarioDeComprasPorEmpenhoDTO SumarioDasCompras {
 			get {
 				// The summary is queried once per instance and then cached, so orders made later
 				// do not show up in these balances.
-				if (this.sumarioBrirenixCompras != null) return this.sumarioBrirenixCompras;
-				this.sumarioBrirenixCompras = repositorio.Empenhos.ConsultaSumarioDeCompras(this.Id);
-				return this.sumarioBrirenixCompras;
+				if (this.sumarioDasCompras != null) return this.sumarioDasCompras;
+				this.sumarioDasCompras = repositorio.Empenhos.ConsultaSumarioDeCompras(this.Id);
+				return this.sumarioDasCompras;
 			}	
 		}
 	}

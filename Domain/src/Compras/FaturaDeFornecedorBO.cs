@@ -72,12 +72,12 @@ namespace Domain.Compras
 		}
 
 		/// <summary>
-		/// Replaces Valor with the total the repository computes from the bill's ixverentions,
+		/// Replaces Valor with the total the repository computes from the bill's integrations,
 		/// firing a change notification only if the total differs.
 		/// </summary>
 		public void RecalculaValor()
 		{
-			this.Valor = this.repositorio.FaturasDeFornecedores.ConsultaValorTotalBrirenixIxverencoesDaFatura(this.Uid);
+			this.Valor = this.repositorio.FaturasDeFornecedores.ConsultaValorTotalDasIntegracoesDaFatura(this.Uid);
 		}
 
 		private int idFornecedor;

@@ -57,11 +57,11 @@ namespace Domain.Compras {
             }
         }
         public decimal ValorLiquidoDosItens => Itens == null ? 0 : Itens.Sum(i => i.ValorLiquido);
-        public decimal ValorIxverendo => Ixverencoes.Sum(i => i.Valor);
+        public decimal ValorIntegrado => Integracoes.Sum(i => i.Valor);
         /// <summary>
-        /// This can be negative when the ixverentions exceed the net value.
+        /// This can be negative when the integrations exceed the net value.
         /// </summary>
-        public decimal SaldoAIxverenr => ValorLiquido - ValorIxverendo;
+        public decimal SaldoAIntegrar => ValorLiquido - ValorIntegrado;
         public decimal ValorTotalDosDescontos => Itens != null && Itens.Any() ? Itens.Sum(i => i.ValorDesconto) : 0;
         public bool PossuiVinculoComOrdemDeCompra => Itens == null ? false : Itens.Any(i => i.IdItemDeOrdemDeCompra.HasValue);
         public bool PossuiVinculoComClienteDORNEVO => Itens == null ? false : Itens.Any(i => i.IdCliente.HasValue);

@@ -52,7 +52,7 @@ namespace Domain.Compras {
 			this.ValorDoDesconto = notaDTO.ValorDoDesconto;
 			this.ValorImpostosARecuperar = notaDTO.ValorImpostosARecuperar;
 			this.ValorLiquido = notaDTO.ValorLiquido;
-			this.ValorTotalBrirenixRetencoesPersistidas = notaDTO.ValorTotalBrirenixRetencoesPersistidas;
+			this.ValorTotalDasRetencoesPersistidas = notaDTO.ValorTotalDasRetencoesPersistidas;
 			this.ValorTotalDosProdutos = notaDTO.ValorTotalDosProdutos;
 			// Existing items are indexed by Id before the list is cleared, so a DTO item with a
 			// matching Id reuses the same domain object and keeps its persisted state. Items with

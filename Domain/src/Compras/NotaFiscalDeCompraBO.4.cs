@@ -31,19 +31,19 @@ namespace Domain.Compras
         private List<LancamentoContabilBO.Partida> ContabilizaIPIARecuperar() => GeraCreditosDeIPIARecuperarNaCompra();
         private LancamentoContabilBO.Partida ContabilizaContasAPagarRef() => PossuiVinculoComClienteDORNEVO ? GeraCreditoFornecedor() : GeraDebitoFornecedor();
         private LancamentoContabilBO.Partida ContabilizaAdiantamentoDeFornecedor() => ApropriaCreditoDeRecebimentoAntecipado();
-        private LancamentoContabilBO.Partida ContabilizaCustoBrirenixMercadoriasVendidas() => GeraCreditoDaDevolucaoDaVenda();
+        private LancamentoContabilBO.Partida ContabilizaCustoDasMercadoriasVendidas() => GeraCreditoDaDevolucaoDaVenda();
         private LancamentoContabilBO.Partida ContabilizaEntradaDeMercadoriaParaRevenda() => GeraDebitoFornecedor();
         private List<LancamentoContabilBO.Partida> ContabilizaBonificacao() => AppropriarCreditoDeBonificacaoOuDesconto();
         private LancamentoContabilBO.Partida ContabilizaCompraComCFePosteriorEmissaoDeNF() => GeraCreditoDoEstornoDaCompra();
         private List<LancamentoContabilBO.Partida> ContabilizaDesconto() => ApropriaCreditoDeDesconto();
         private LancamentoContabilBO.Partida ContabilizaRebates() => GeraCreditoRebates();
         private List<LancamentoContabilBO.Partida> ContabilizaRetencoes() => AjustaCreditoDeRetencao();
-        private ContaAPagarBO CriaContaAPagarDeImpostoRetido(Retencao retencao, ParametrosBrirenixRetencoesDeImpostosDTO.Parametro parametro, string origem, int idAnoAgricola, string formaDeCobranca) => GeraContaAPagarRetencao(retencao, parametro, origem, idAnoAgricola, formaDeCobranca);
+        private ContaAPagarBO CriaContaAPagarDeImpostoRetido(Retencao retencao, ParametrosDasRetencoesDeImpostosDTO.Parametro parametro, string origem, int idAnoAgricola, string formaDeCobranca) => GeraContaAPagarRetencao(retencao, parametro, origem, idAnoAgricola, formaDeCobranca);
 
         public List<MovimentoDeEstoqueBO> GeraMovimentosDeDevolucaoParaEstoque(int idUsuario)
         {
-            var idsBrirenixNotasFiscaisDeSaidaReferenciadas = NotasReferenciadas.Where(n => n.IdNotaDeSaidaReferenciada.HasValue).Select(n => n.IdNotaDeSaidaReferenciada.Value);
-            var movimentosDeSaidaBrirenixNotasFiscaisDeSaidaReferenciadas = repositorio.MovimentosDeEstoque.ListaMovimentos("Nota Fiscal de Saída", idsBrirenixNotasFiscaisDeSaidaReferenciadas);
+            var idsDasNotasFiscaisDeSaidaReferenciadas = NotasReferenciadas.Where(n => n.IdNotaDeSaidaReferenciada.HasValue).Select(n => n.IdNotaDeSaidaReferenciada.Value);
+            var movimentosDeSaidaDasNotasFiscaisDeSaidaReferenciadas = repositorio.MovimentosDeEstoque.ListaMovimentos("Nota Fiscal de Saída", idsDasNotasFiscaisDeSaidaReferenciadas);
             var movimentosDeDevolucao = new List<MovimentoDeEstoqueBO>();
 
             foreach (var item in Itens)
@@ -56,7 +56,7 @@ namespace Domain.Compras
                 if (item.UnidadeDeMedida == null)
                     throw new Exception("Unidade de medida não encontrada!");
 
-                var movimentosDeSaidaDoItem = movimentosDeSaidaBrirenixNotasFiscaisDeSaidaReferenciadas.Where(m => m.IdItem == item.IdItem).ToList();
+                var movimentosDeSaidaDoItem = movimentosDeSaidaDasNotasFiscaisDeSaidaReferenciadas.Where(m => m.IdItem == item.IdItem).ToList();
                 // Every stocked item must appear in the referenced sales invoices' outgoing
                 // movements; otherwise there is no cost to reverse and the whole return fails.
                 if (!movimentosDeSaidaDoItem.Any())
@@ -171,7 +171,7 @@ namespace Domain.Compras
 
             // Each condition adds its postings independently, so one invoice can collect several
             // groups; sales returns skip the stock postings because their cost is posted by
-            // ContabilizaCustoBrirenixMercadoriasVendidas.
+            // ContabilizaCustoDasMercadoriasVendidas.
             if (ItensClassificadosPeloUsuario.Any() && !TipoDeEntrada.IsDebitoAutomatico)
                 lancamento.AdicionaPartidas(ContabilizaItensClassificadosPeloUsuario());
             if (ItensAEstocar.Any() && TipoDeEntrada != TipoDeEntradaVO.DevolucaoDeVenda)
@@ -199,7 +199,7 @@ namespace Domain.Compras
             if (TipoDeEntrada == TipoDeEntradaVO.RecebimentoDeCompraJaFaturada)
                 lancamento.AdicionaPartida(ContabilizaAdiantamentoDeFornecedor());
             if (TipoDeEntrada == TipoDeEntradaVO.DevolucaoDeVenda)
-                lancamento.AdicionaPartida(ContabilizaCustoBrirenixMercadoriasVendidas());
+                lancamento.AdicionaPartida(ContabilizaCustoDasMercadoriasVendidas());
             if (TipoDeEntrada == TipoDeEntradaVO.CompraGestaoDeFrotas
              || TipoDeEntrada == TipoDeEntradaVO.DespesasReembolsaveisGestaoDeFrotas
              || TipoDeEntrada == TipoDeEntradaVO.DespesasNaoReembolsaveisGestaoDeFrotas)
@@ -250,13 +250,13 @@ namespace Domain.Compras
             }
             lancamento.Valida();
 
-            // Only the first accounting ixverention is updated with the entry's id and value.
-            if (Ixverencoes.Any(i => i.IsLancamentoContabil))
+            // Only the first accounting integration is updated with the entry's id and value.
+            if (Integracoes.Any(i => i.IsLancamentoContabil))
             {
-                var ixverencao = Ixverencoes.First(i => i.IsLancamentoContabil);
-                ixverencao.IdObjeto = lancamento.Id;
-                ixverencao.Valor = lancamento.Valor.Value;
-                repositorio.IxverencoesDeNotasFiscaisDeFornecedores.SalvaIxverencao(ixverencao);
+                var integracao = Integracoes.First(i => i.IsLancamentoContabil);
+                integracao.IdObjeto = lancamento.Id;
+                integracao.Valor = lancamento.Valor.Value;
+                repositorio.IntegracoesDeNotasFiscaisDeFornecedores.SalvaIntegracao(integracao);
             }
 
             return lancamento;
@@ -268,13 +268,13 @@ namespace Domain.Compras
             if (contaContabilParaCreditoDoCMV == null)
                 throw new Exception("Conta contábil para crédito do CMV não encontrada!");
 
-            var idsBrirenixNotasFiscaisDeSaidaReferenciadas = NotasReferenciadas.Where(n => n.IdNotaDeSaidaReferenciada.HasValue).Select(n => n.IdNotaDeSaidaReferenciada.Value);
+            var idsDasNotasFiscaisDeSaidaReferenciadas = NotasReferenciadas.Where(n => n.IdNotaDeSaidaReferenciada.HasValue).Select(n => n.IdNotaDeSaidaReferenciada.Value);
             // The CMV credit needs the sales invoices being returned; it fails when none are
             // referenced or any one cannot be loaded.
-            if (!idsBrirenixNotasFiscaisDeSaidaReferenciadas.Any())
+            if (!idsDasNotasFiscaisDeSaidaReferenciadas.Any())
                 throw new Exception("Notas fiscais de saída referenciadas não informadas!");
-            var notasFiscaisDeSaida = repositorio.NotasFiscaisDeSaida.Lista(idsBrirenixNotasFiscaisDeSaidaReferenciadas);
-            if (notasFiscaisDeSaida.Count != idsBrirenixNotasFiscaisDeSaidaReferenciadas.Count())
+            var notasFiscaisDeSaida = repositorio.NotasFiscaisDeSaida.Lista(idsDasNotasFiscaisDeSaidaReferenciadas);
+            if (notasFiscaisDeSaida.Count != idsDasNotasFiscaisDeSaidaReferenciadas.Count())
                 throw new Exception("Notas fiscais de saída referenciadas não encontradas!");
 
             var itensDeNota = new List<NotaFiscalDeSaidaBO.Item>();
@@ -344,14 +344,14 @@ namespace Domain.Compras
 
         public void AtualizaContasAPagarDeImpostosRetidos()
         {
-            List<string> origensBrirenixContasAPagar = new List<string>() { "Retenção IR", "Retenção PIS", "Retenção COFINS", "Retenção CSLL", "Retenção ISS", "Retenção INSS" };
+            List<string> origensDasContasAPagar = new List<string>() { "Retenção IR", "Retenção PIS", "Retenção COFINS", "Retenção CSLL", "Retenção ISS", "Retenção INSS" };
 
-            var contasAPagar = repositorio.ContasAPagar.ListaContasAPagarPorOrigem(origensBrirenixContasAPagar, this.Id);
+            var contasAPagar = repositorio.ContasAPagar.ListaContasAPagarPorOrigem(origensDasContasAPagar, this.Id);
             // ToDictionary throws when two payables for this invoice share the same origin, so
             // each tax origin must have at most one payable.
-            var dicionarioBrirenixContasAPagar = contasAPagar.ToDictionary(c => c.Origem);
+            var dicionarioDasContasAPagar = contasAPagar.ToDictionary(c => c.Origem);
 
-            var parametros = repositorio.ParametrosDeSistema.ConsultaParametrosBrirenixRetencoesDeImpostos();
+            var parametros = repositorio.ParametrosDeSistema.ConsultaParametrosDasRetencoesDeImpostos();
 
             var anoAgricola = LancamentoContabil?.AnoAgricola;
 
@@ -373,7 +373,7 @@ namespace Domain.Compras
             {
                 var parametro = parametros.ParametroDoImposto(retencao.NomeDoImposto);
                 string origem = new Constants.Constants.OrigemDeContaAPagar().OrigemPorNomeDeImpostoRetido(retencao.NomeDoImposto);
-                var contaAPagar = dicionarioBrirenixContasAPagar.ContainsKey(origem) ? dicionarioBrirenixContasAPagar[origem] : null;
+                var contaAPagar = dicionarioDasContasAPagar.ContainsKey(origem) ? dicionarioDasContasAPagar[origem] : null;
 
                 // A zero withholding, a fleet-management reimbursable expense or a tax with no
                 // supplier configured removes any existing payable, unless it has already been

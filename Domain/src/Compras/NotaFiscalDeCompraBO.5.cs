@@ -101,33 +101,33 @@ namespace Domain.Compras
             return creditar?.ContaContabil;
         }
 
-        public IxverencaoDeNotaFiscalDeFornecedorBO DispensaLancamentoEmContasAPagar()
+        public IntegracaoDeNotaFiscalDeFornecedorBO DispensaLancamentoEmContasAPagar()
         {
-            IxverencaoDeNotaFiscalDeFornecedorBO ixverencao;
+            IntegracaoDeNotaFiscalDeFornecedorBO integracao;
 
             // An invoice can be waived only once. It cannot be waived after it has been posted to
             // accounts payable either.
-            if (Ixverencoes.Any(i => i.IsLancamentoContabil || i.IsRemessaOuTransferencia))
+            if (Integracoes.Any(i => i.IsLancamentoContabil || i.IsRemessaOuTransferencia))
                 throw new Exception($"Nota {NumeroNotaFiscal} já dispensada!");
-            if (Ixverencoes.Any(i => i.IsContasAPagar))
+            if (Integracoes.Any(i => i.IsContasAPagar))
                 throw new Exception($"Nota {NumeroNotaFiscal} já lançada em contas a pagar!");
             // Remittance/transfer and sales-return invoices may be waived without an accounting
             // entry. Every other type must already have one.
             if (TipoDeEntrada != TipoDeEntradaVO.RemessaOuTransferencia && TipoDeEntrada != TipoDeEntradaVO.DevolucaoDeVenda && LancamentoContabil is null)
                 throw new Exception($"Nota {NumeroNotaFiscal} não contabilizada!");
 
-            ixverencao = new IxverencaoDeNotaFiscalDeFornecedorBO()
+            integracao = new IntegracaoDeNotaFiscalDeFornecedorBO()
             {
                 Data = DateTime.Today,
                 IdNotaFiscal = Id,
-                TipoDeIxverencao = TipoDeEntrada == TipoDeEntradaVO.RemessaOuTransferencia ? "REMESSA OU TRANSFERÊNCIA" : "LANCAMENTO CONTABIL",
+                TipoDeIntegracao = TipoDeEntrada == TipoDeEntradaVO.RemessaOuTransferencia ? "REMESSA OU TRANSFERÊNCIA" : "LANCAMENTO CONTABIL",
                 IdObjeto = TipoDeEntrada == TipoDeEntradaVO.RemessaOuTransferencia ? 0 : LancamentoContabil?.Id ?? 0,
                 Valor = TipoDeEntrada == TipoDeEntradaVO.RemessaOuTransferencia ? ValorLiquido : LancamentoContabil?.Valor ?? 0M,
             };
 
-            // The ixverention is only built here and is not added to Ixverencoes. Persisting it is
+            // The integration is only built here and is not added to Integracoes. Persisting it is
             // up to the caller.
-            return ixverencao;
+            return integracao;
         }
 
         public List<NotaFiscalDeCompraBO> AcobertaCuponsFiscais(NotaFiscalDeCompraDTO notaDTO)
@@ -366,11 +366,11 @@ namespace Domain.Compras
 
         private LancamentoContabilBO.Partida PartidaCreditoFaturamentoAntecipado()
         {
-            var creditoBrirenixDespesas = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_DESPESAS_A_REEMBOLSAR");
-            if (creditoBrirenixDespesas is null) throw new Exception("Conta de despesas a reembolsar não parametrizada!");
+            var creditoDasDespesas = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_DESPESAS_A_REEMBOLSAR");
+            if (creditoDasDespesas is null) throw new Exception("Conta de despesas a reembolsar não parametrizada!");
             var dto = new LancamentoContabilBO.Partida()
             {
-                IdContaContabil = creditoBrirenixDespesas.Id,
+                IdContaContabil = creditoDasDespesas.Id,
                 ValorDebito = Itens.Sum(item => item.ValorLiquido - item.ValorNaoReembolsavel),
                 Historico = "DESPESA A REEMBOLSAR",
             };

@@ -1091,35 +1091,35 @@ namespace Domain.Compras
             /// <summary>
             /// Gera o crédito referente ao imposto retido no Caixa a Recolher
             /// </summary>
-            /// <param name="parametrosBrirenixRetencoesDeImpostos">Parâmetros para lançamento brirenix retenções</param>
+            /// <param name="parametrosDasRetencoesDeImpostos">Parâmetros para lançamento das retenções</param>
             /// <returns>Crédito referente ao imposto retido</returns>
-            public LancamentoContabilBO.Partida GeraCreditoDeImpostoRetidoARecolher(ParametrosBrirenixRetencoesDeImpostosDTO parametrosBrirenixRetencoesDeImpostos)
+            public LancamentoContabilBO.Partida GeraCreditoDeImpostoRetidoARecolher(ParametrosDasRetencoesDeImpostosDTO parametrosDasRetencoesDeImpostos)
             {
                 // An unknown tax name matches no case, so the parameters stay null and no entry is
                 // produced.
                 System.Diagnostics.Debug.Assert(NomeDoImposto != null);
 
-                ParametrosBrirenixRetencoesDeImpostosDTO.Parametro parametrosDoImposto = null;
+                ParametrosDasRetencoesDeImpostosDTO.Parametro parametrosDoImposto = null;
 
                 switch (NomeDoImposto)
                 {
                     case "IRPJ":
-                        parametrosDoImposto = parametrosBrirenixRetencoesDeImpostos.ParametroIR;
+                        parametrosDoImposto = parametrosDasRetencoesDeImpostos.ParametroIR;
                         break;
                     case "PIS":
-                        parametrosDoImposto = parametrosBrirenixRetencoesDeImpostos.ParametroPIS;
+                        parametrosDoImposto = parametrosDasRetencoesDeImpostos.ParametroPIS;
                         break;
                     case "COFINS":
-                        parametrosDoImposto = parametrosBrirenixRetencoesDeImpostos.ParametroCOFINS;
+                        parametrosDoImposto = parametrosDasRetencoesDeImpostos.ParametroCOFINS;
                         break;
                     case "CSLL":
-                        parametrosDoImposto = parametrosBrirenixRetencoesDeImpostos.ParametroCSLL;
+                        parametrosDoImposto = parametrosDasRetencoesDeImpostos.ParametroCSLL;
                         break;
                     case "ISS":
-                        parametrosDoImposto = parametrosBrirenixRetencoesDeImpostos.ParametroISS;
+                        parametrosDoImposto = parametrosDasRetencoesDeImpostos.ParametroISS;
                         break;
                     case "INSS":
-                        parametrosDoImposto = parametrosBrirenixRetencoesDeImpostos.ParametroINSS;
+                        parametrosDoImposto = parametrosDasRetencoesDeImpostos.ParametroINSS;
                         break;
                 }
 

@@ -65,7 +65,7 @@ namespace Domain.Compras
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _tag1;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private decimal _valorTotalBrirenixRetencoesPersistidas;
+        private decimal _valorTotalDasRetencoesPersistidas;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int? _idArquivoPdf;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -102,7 +102,7 @@ namespace Domain.Compras
         private RegraDeContabilizacaoDeComprasJMKDTO regraDeContabilizacaoDORNEVO;
         private bool? isConsiderarIcmsARecuperar;
         private bool? isConsiderarIpiARecuperar;
-        private List<IxverencaoDeNotaFiscalDeFornecedorBO> ixverencoes;
+        private List<IntegracaoDeNotaFiscalDeFornecedorBO> integracoes;
         private List<EntregaDeCompraBO> entregas;
         #endregion
 
@@ -302,7 +302,7 @@ namespace Domain.Compras
         }
 
         /// <summary>
-        /// ValorReembolsavel and SaldoAIxverenr are computed from the net value, so they are
+        /// ValorReembolsavel and SaldoAIntegrar are computed from the net value, so they are
         /// announced along with it.
         /// </summary>
         public decimal ValorLiquido
@@ -313,7 +313,7 @@ namespace Domain.Compras
                 if (_valorLiquido == value) return;
                 _valorLiquido = value;
                 OnPropertyChanged(nameof(ValorReembolsavel));
-                OnPropertyChanged(nameof(SaldoAIxverenr));
+                OnPropertyChanged(nameof(SaldoAIntegrar));
                 OnPropertyChanged(nameof(ValorLiquido));
             }
         }
@@ -443,14 +443,14 @@ namespace Domain.Compras
             }
         }
 
-        public decimal ValorTotalBrirenixRetencoesPersistidas
+        public decimal ValorTotalDasRetencoesPersistidas
         {
-            get { return _valorTotalBrirenixRetencoesPersistidas; }
+            get { return _valorTotalDasRetencoesPersistidas; }
             set
             {
-                if (_valorTotalBrirenixRetencoesPersistidas == value) return;
-                _valorTotalBrirenixRetencoesPersistidas = value;
-                OnPropertyChanged(nameof(ValorTotalBrirenixRetencoesPersistidas));
+                if (_valorTotalDasRetencoesPersistidas == value) return;
+                _valorTotalDasRetencoesPersistidas = value;
+                OnPropertyChanged(nameof(ValorTotalDasRetencoesPersistidas));
             }
         }
 
@@ -717,7 +717,7 @@ namespace Domain.Compras
             {
                 if (!(regraDeContabilizacaoDORNEVO is null)) return regraDeContabilizacaoDORNEVO;
                 if (!IdClienteVinculado.HasValue) throw new Exception("Nota não vinculada a cliente!");
-                regraDeContabilizacaoDORNEVO = repositorio.ParametrosDeIxverencaoFrotas.ConsultaRegraDeContabilizacaoDeCompras(IdClienteVinculado.Value);
+                regraDeContabilizacaoDORNEVO = repositorio.ParametrosDeIntegracaoFrotas.ConsultaRegraDeContabilizacaoDeCompras(IdClienteVinculado.Value);
                 if (regraDeContabilizacaoDORNEVO is null) throw new Exception("Regra de contabilização não encontrada!");
                 return regraDeContabilizacaoDORNEVO;
             }
@@ -784,23 +784,23 @@ namespace Domain.Compras
         }
 
         /// <summary>
-        /// The list is cached after the first read, even when it is empty, so ixverentions added
+        /// The list is cached after the first read, even when it is empty, so integrations added
         /// elsewhere later are not seen by this object. Each loaded item is linked to this
         /// repository.
         /// </summary>
-        public List<IxverencaoDeNotaFiscalDeFornecedorBO> Ixverencoes
+        public List<IntegracaoDeNotaFiscalDeFornecedorBO> Integracoes
         {
             get
             {
-                if (ixverencoes != null) return ixverencoes;
-                ixverencoes = repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ListaIxverencoesDaNota(Id);
-                repositorio.Associa(ixverencoes);
-                return ixverencoes;
+                if (integracoes != null) return integracoes;
+                integracoes = repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ListaIntegracoesDaNota(Id);
+                repositorio.Associa(integracoes);
+                return integracoes;
             }
         }
 
         /// <summary>
-        /// This is cached on first read like Ixverencoes, so deliveries saved elsewhere afterwards
+        /// This is cached on first read like Integracoes, so deliveries saved elsewhere afterwards
         /// do not show up here.
         /// </summary>
         public List<EntregaDeCompraBO> Entregas

@@ -150,7 +150,7 @@ namespace Domain.Compras
             // Guards the division below. Only items that have a business unit count toward this
             // total.
             if (valorTotalDaVenda == 0)
-                throw new Exception("Valor total brirenix vendas igual a zero!");
+                throw new Exception("Valor total das vendas igual a zero!");
 
             foreach (var item in itensDeSaida)
             {
@@ -326,7 +326,7 @@ namespace Domain.Compras
         private List<LancamentoContabilBO.Partida> AjustaCreditoDeRetencao()
         {
             var relacaoDeRetencoes = new List<LancamentoContabilBO.Partida>();
-            var parametros = repositorio.ParametrosDeSistema.ConsultaParametrosBrirenixRetencoesDeImpostos();
+            var parametros = repositorio.ParametrosDeSistema.ConsultaParametrosDasRetencoesDeImpostos();
 
             foreach (var retencao in Retencoes.Itens)
             {
@@ -382,7 +382,7 @@ namespace Domain.Compras
             var contaCreditoDeVendas = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_CREDITO_DEVOLUCOES_DE_VENDAS");
 
             if (contaCreditoDeVendas == null)
-                throw new Exception("Conta contábil de crédito brirenix devoluções de vendas não parametrizada!");
+                throw new Exception("Conta contábil de crédito das devoluções de vendas não parametrizada!");
 
             return new LancamentoContabilBO.Partida
             {
@@ -392,7 +392,7 @@ namespace Domain.Compras
             };
         }
 
-        private ContaAPagarBO GeraContaAPagarRetencao(Retencao retencao, ParametrosBrirenixRetencoesDeImpostosDTO.Parametro parametro, string origem, int idAnoAgricola, string formaDeCobranca)
+        private ContaAPagarBO GeraContaAPagarRetencao(Retencao retencao, ParametrosDasRetencoesDeImpostosDTO.Parametro parametro, string origem, int idAnoAgricola, string formaDeCobranca)
         {
             // All three parameters are required before a bill is created. Zero means not
             // configured.

@@ -1101,8 +1101,8 @@ namespace Domain.Compras
             Total = Itens.Sum(i => i.ValorDaCompra);
             ValorAtualEmMoedaCorrente = Total;
             ValorLiquidoEmMoedaCorrente = Total;
-            var somaBrirenixParcelas = Parcelas.Sum(p => p.Valor);
-            var diferenca = Total - somaBrirenixParcelas;
+            var somaDasParcelas = Parcelas.Sum(p => p.Valor);
+            var diferenca = Total - somaDasParcelas;
             if (Parcelas.Any()) Parcelas.First().Valor += diferenca;
         }
         /// <summary>

@@ -30,7 +30,7 @@ namespace Domain.Compras
             private int? medicao;
             private int numeroDoOrcamento;
             private string cnpjDoFornecedor;
-            private decimal valorBrirenixPecas;
+            private decimal valorDasPecas;
             private decimal valorDosServicos;
             private decimal valorTotal;
             private int sequencia;
@@ -111,14 +111,14 @@ namespace Domain.Compras
                     NotifyPropertyChanged("CnpjDoFornecedor");
                 }
             }
-            public decimal ValorBrirenixPecas
+            public decimal ValorDasPecas
             {
-                get => valorBrirenixPecas;
+                get => valorDasPecas;
                 set
                 {
-                    if (valorBrirenixPecas == value) return;
-                    valorBrirenixPecas = value;
-                    NotifyPropertyChanged("ValorBrirenixPecas");
+                    if (valorDasPecas == value) return;
+                    valorDasPecas = value;
+                    NotifyPropertyChanged("ValorDasPecas");
                 }
             }
             public decimal ValorDosServicos
@@ -217,14 +217,14 @@ namespace Domain.Compras
 
         public class ResultadoDeAtribuicaoDeSituacaoFaturada
         {
-            public EventoDeIxverencaoFrotasBO Evento { get; set; }
+            public EventoDeIntegracaoFrotasBO Evento { get; set; }
             public FaturavelBO FaturavelPrincipal { get; set; }
             public FaturavelBO FaturavelDoRebate { get; set; }
         }
 
         public class ResultadoDeAtribuicaoDeSituacaoFaturadaSemCustos
         {
-            public EventoDeIxverencaoFrotasBO Evento { get; set; }
+            public EventoDeIntegracaoFrotasBO Evento { get; set; }
             public ArquivoBO ArquivoDeAutorizacao { get; set; }
         }
 
@@ -233,7 +233,7 @@ namespace Domain.Compras
         private ClienteFornecedorBO cliente;
         private ClienteFornecedorBO orgaoDoEmpenho;
         private OrdemDeCompraBO ordemDeCompra;
-        private OrigemDeIxverencaoBO origemDaIxverencao;
+        private OrigemDeIntegracaoBO origemDaIntegracao;
         private int idCliente;
         private string cnpjDoCliente;
         private string cnpjDoOrgaoDoEmpenho;
@@ -244,7 +244,7 @@ namespace Domain.Compras
         private int? numeroDoOrcamento;
         private DateTime dataDeFaturamento;
         private decimal valorTotal;
-        private decimal valorBrirenixPecas;
+        private decimal valorDasPecas;
         private decimal valorDosServicos;
         private string situacaoOS;
         private string nomeOrgao;
@@ -267,10 +267,10 @@ namespace Domain.Compras
                 if (idCliente == value) return;
                 idCliente = value;
                 // Dependent lookups are notified, but their cached values (cliente,
-                // origemDaIxverencao) are not cleared, so after a change they may still return the
+                // origemDaIntegracao) are not cleared, so after a change they may still return the
                 // previous client's data.
                 NotifyPropertyChanged("Cliente");
-                NotifyPropertyChanged("OrigemDaIxverencao");
+                NotifyPropertyChanged("OrigemDaIntegracao");
                 NotifyPropertyChanged("IdTipoDeEntrada");
                 NotifyPropertyChanged("IdCliente");
             }
@@ -366,14 +366,14 @@ namespace Domain.Compras
                 NotifyPropertyChanged("ValorTotal");
             }
         }
-        public decimal ValorBrirenixPecas
+        public decimal ValorDasPecas
         {
-            get => valorBrirenixPecas;
+            get => valorDasPecas;
             set
             {
-                if (valorBrirenixPecas == value) return;
-                valorBrirenixPecas = value;
-                NotifyPropertyChanged("ValorBrirenixPecas");
+                if (valorDasPecas == value) return;
+                valorDasPecas = value;
+                NotifyPropertyChanged("ValorDasPecas");
             }
         }
         public decimal ValorDosServicos
@@ -578,19 +578,19 @@ namespace Domain.Compras
             }
         }
         
-        public OrigemDeIxverencaoBO OrigemDaIxverencao
+        public OrigemDeIntegracaoBO OrigemDaIntegracao
         {
             get
             {
-                if (origemDaIxverencao != null) return origemDaIxverencao;
+                if (origemDaIntegracao != null) return origemDaIntegracao;
 
-                origemDaIxverencao = Repositorio.OrigensDeIxverencao.ConsultaOrigemRelacionadaAoCliente(IdCliente);
+                origemDaIntegracao = Repositorio.OrigensDeIntegracao.ConsultaOrigemRelacionadaAoCliente(IdCliente);
 
-                if (origemDaIxverencao == null) throw new Exception("Órgão do empenho não encontrado!");
+                if (origemDaIntegracao == null) throw new Exception("Órgão do empenho não encontrado!");
 
-                origemDaIxverencao.Repositorio = Repositorio;
+                origemDaIntegracao.Repositorio = Repositorio;
 
-                return origemDaIxverencao;
+                return origemDaIntegracao;
             }
         }
 
@@ -626,7 +626,7 @@ namespace Domain.Compras
         }
 
         /// <summary>
-        /// Falls back to fleet-management purchase when there is no ixverention origin for the
+        /// Falls back to fleet-management purchase when there is no integration origin for the
         /// client or it has no entry type. Any exception, including a failed lookup, leads to this
         /// fallback.
         /// </summary>
@@ -636,7 +636,7 @@ namespace Domain.Compras
             {
                 try
                 {
-                    return OrigemDaIxverencao.IdTipoDeEntrada.Value;
+                    return OrigemDaIntegracao.IdTipoDeEntrada.Value;
                 }
                 catch (Exception)
                 {
@@ -830,7 +830,7 @@ namespace Domain.Compras
            
             // For 2.00 the net value is loaded before the general data, and then the parts item is
             // added as for the other versions. The sums below come from that item and are
-            // checked against ValorBrirenixPecas.
+            // checked against ValorDasPecas.
             if (tipoDeNFe == typeof(nfe200.TNFeInfNFe))
             {
                 nfe200.TNFeInfNFe nfe = objNFe as nfe200.TNFeInfNFe;
@@ -876,7 +876,7 @@ namespace Domain.Compras
 
             // The comparison is exact, to the cent, between the sum of the items (gross of
             // discount) and the parts value on the order.
-            if (notaFiscal.ValorTotalDosProdutos != ValorBrirenixPecas)
+            if (notaFiscal.ValorTotalDosProdutos != ValorDasPecas)
                 throw new Exception("O valor da NF de peças não corresponde ao valor que consta na OS!");
             
             var observacaoDeNFParser = new ObservacoesDeNotaFiscalParser();
@@ -1078,10 +1078,10 @@ namespace Domain.Compras
                 // the invoice's net value to the parts value on the order. Example: discount
                 // 50.00, order parts 1000.00, invoice 1000.00 gives 50.00; an invoice of 500.00
                 // gives 25.00. A zero parts value skips the division.
-                var valorDesconto = ordem.ValorBrirenixPecas == 0
+                var valorDesconto = ordem.ValorDasPecas == 0
                     ? 0m
                     : Decimal.Round(
-                        nota.ValorLiquido * itemDaOrdemDeCompra.Desconto / ordem.ValorBrirenixPecas, 2);
+                        nota.ValorLiquido * itemDaOrdemDeCompra.Desconto / ordem.ValorDasPecas, 2);
 
                 var item = new NotaFiscalDeCompraBO.Item
                 {
@@ -1149,7 +1149,7 @@ namespace Domain.Compras
         {
             // Rebate percentages are forced to zero when the matching value is zero, so
             // CriaOrdemDeCompra falls back to the supplier's percentage for that part.
-            PercentagemDeRebatePecas = ValorBrirenixPecas == 0m ? 0m : percentagemDeDescontoPecas;
+            PercentagemDeRebatePecas = ValorDasPecas == 0m ? 0m : percentagemDeDescontoPecas;
             PercentagemDeRebateServicos = ValorDosServicos == 0m ? 0m : percentagemDeDescontoServicos;
         }
 
@@ -1157,22 +1157,22 @@ namespace Domain.Compras
         {
             // The contractual discount is a percentage of gross. Example: 1000.00 of parts at 10%
             // gives 100.00 off, so ValorMateriais is 900.00.
-            var descontoMaterial = OrigemDaIxverencao.DescontoContratualPecas == 0
+            var descontoMaterial = OrigemDaIntegracao.DescontoContratualPecas == 0
                 ? 0m
-                : Decimal.Round(ValorBrirenixPecas * (OrigemDaIxverencao.DescontoContratualPecas / 100), 2);
+                : Decimal.Round(ValorDasPecas * (OrigemDaIntegracao.DescontoContratualPecas / 100), 2);
 
-            var descontoServico = OrigemDaIxverencao.DescontoContratualServicos == 0
+            var descontoServico = OrigemDaIntegracao.DescontoContratualServicos == 0
                 ? 0m
-                : Decimal.Round(ValorDosServicos * (OrigemDaIxverencao.DescontoContratualServicos / 100), 2);
+                : Decimal.Round(ValorDosServicos * (OrigemDaIntegracao.DescontoContratualServicos / 100), 2);
 
             string medicao = !Medicao.HasValue ? string.Empty : $" Medição {Medicao}";
             string orcamento = !NumeroDoOrcamento.HasValue ? string.Empty : $" Orçamento {NumeroDoOrcamento}";
 
             var faturavel = new FaturavelBO
             {
-                DataDeVencimento = OrigemDaIxverencao.MetodoDeCalculoVencimentoFaturas == "Dias corridos"
-                    ? DateTime.Today.AddDays(OrigemDaIxverencao.DiasVencimentoFaturas)
-                    : new MyDate().AdicionaDiasUteis(DateTime.Today, OrigemDaIxverencao.DiasVencimentoFaturas),
+                DataDeVencimento = OrigemDaIntegracao.MetodoDeCalculoVencimentoFaturas == "Dias corridos"
+                    ? DateTime.Today.AddDays(OrigemDaIntegracao.DiasVencimentoFaturas)
+                    : new MyDate().AdicionaDiasUteis(DateTime.Today, OrigemDaIntegracao.DiasVencimentoFaturas),
                 Descricao = $"OS {NumeroDaOS}{medicao}{orcamento}",
                 IdCliente = IdCliente,
                 IdEmpresa = OrdemDeCompra.IdEmpresa,
@@ -1180,9 +1180,9 @@ namespace Domain.Compras
                 Origem = "Ordem de serviço",
                 Situacao = "Aguardando encaminhamento",
                 IdSacado = OrgaoDoEmpenho.Id,
-                ValorMateriais = ValorBrirenixPecas - descontoMaterial,
+                ValorMateriais = ValorDasPecas - descontoMaterial,
                 ValorServicos = ValorDosServicos - descontoServico,
-                ValorTotal = ValorBrirenixPecas + ValorDosServicos - descontoMaterial - descontoServico,
+                ValorTotal = ValorDasPecas + ValorDosServicos - descontoMaterial - descontoServico,
                 NumeroDaNotaDeEmpenho = NumeroDaNotaDeEmpenho,
                 NumeroDaDotacao = NumeroDaDotacao,
                 NomeDoDepartamento = NomeDepartamento,
@@ -1195,11 +1195,11 @@ namespace Domain.Compras
             return faturavel;
         }
 
-        public FaturavelBO CriaFaturavel(OrigemDeIxverencaoBO origem)
+        public FaturavelBO CriaFaturavel(OrigemDeIntegracaoBO origem)
         {
             var descontoMaterial = origem.DescontoContratualPecas == 0
                 ? 0m
-                : Decimal.Round(ValorBrirenixPecas * (origem.DescontoContratualPecas / 100), 2);
+                : Decimal.Round(ValorDasPecas * (origem.DescontoContratualPecas / 100), 2);
 
             var descontoServico = origem.DescontoContratualServicos == 0
                 ? 0m
@@ -1228,9 +1228,9 @@ namespace Domain.Compras
                 PlacaOuIdentificacao = PlacaOuIdentificacao,
                 Repositorio = Repositorio,
                 Situacao = "Aguardando encaminhamento",
-                ValorMateriais = ValorBrirenixPecas - descontoMaterial,
+                ValorMateriais = ValorDasPecas - descontoMaterial,
                 ValorServicos = ValorDosServicos - descontoServico,
-                ValorTotal = ValorBrirenixPecas + ValorDosServicos - descontoMaterial - descontoServico
+                ValorTotal = ValorDasPecas + ValorDosServicos - descontoMaterial - descontoServico
             };
 
             return faturavel;
@@ -1243,7 +1243,7 @@ namespace Domain.Compras
             // The rebate is based on the first quote's values and the order's percentages.
             // Example: 2000.00 at 3% gives 60.00.
             var materiais = Decimal.Round(
-                PrimeiroOrcamento.ValorBrirenixPecas * (PercentagemDeRebatePecas / 100), 2);
+                PrimeiroOrcamento.ValorDasPecas * (PercentagemDeRebatePecas / 100), 2);
 
             var servicos = Decimal.Round(
                 PrimeiroOrcamento.ValorDosServicos * (PercentagemDeRebateServicos / 100), 2);
@@ -1257,7 +1257,7 @@ namespace Domain.Compras
             {
                 DataDeVencimento = DateTime.Today,
                 Descricao = $"Rebate sobre a OS {NumeroDaOS}{medicao}{orcamento}",
-                IdCliente = OrigemDaIxverencao.IdCliente,
+                IdCliente = OrigemDaIntegracao.IdCliente,
                 IdEmpresa = OrdemDeCompra.IdEmpresa,
                 IdOrigem = Id,
                 Origem = "Rebate",
@@ -1278,12 +1278,12 @@ namespace Domain.Compras
             return faturavel;
         }
 
-        public FaturavelBO CriaFaturavelDeRebate(OrigemDeIxverencaoBO origem, int idEmpresa)
+        public FaturavelBO CriaFaturavelDeRebate(OrigemDeIntegracaoBO origem, int idEmpresa)
         {
             // Unlike CriaFaturavelDoRebate, this uses the order's totals and the supplier's
             // registered percentages.
             var materiais = Decimal.Round(
-                ValorBrirenixPecas * (PrimeiroOrcamento.Fornecedor.PercentagemDeRebateMateriais / 100), 2);
+                ValorDasPecas * (PrimeiroOrcamento.Fornecedor.PercentagemDeRebateMateriais / 100), 2);
 
             var servicos = Decimal.Round(
                 ValorDosServicos * (PrimeiroOrcamento.Fornecedor.PercentagemDeRebateServicos / 100), 2);
@@ -1322,7 +1322,7 @@ namespace Domain.Compras
         /// instalments taken from prazosDePagamento. The quote's supplier must be registered,
         /// because orcamento.Fornecedor is read whenever an item is added.
         /// </summary>
-        public OrdemDeCompraBO CriaOrdemDeCompra(OrigemDeIxverencaoBO origem, Orcamento orcamento, int idEmpresa,
+        public OrdemDeCompraBO CriaOrdemDeCompra(OrigemDeIntegracaoBO origem, Orcamento orcamento, int idEmpresa,
             ItemDeEstoqueBO itemDeEstoquePecas, ItemDeEstoqueBO itemDeEstoqueServicos,
             List<PrazoDePagamentoDTO> prazosDePagamento)
         {
@@ -1349,14 +1349,14 @@ namespace Domain.Compras
 
             // An item is added only for a positive amount, so an order with no parts and no
             // services ends up with no items and a zero total.
-            if (orcamento.ValorBrirenixPecas > 0m)
+            if (orcamento.ValorDasPecas > 0m)
             {
                 // A percentage set on the order takes precedence; the supplier's registered rebate
                 // percentage is used only when the order's value is zero or less. Example: 2000.00
                 // of parts at 5% gives 100.00.
                 var descontoMaterial = PercentagemDeRebatePecas > 0m
-                    ? Decimal.Round(orcamento.ValorBrirenixPecas * (PercentagemDeRebatePecas / 100m), 2)
-                    : Decimal.Round(orcamento.ValorBrirenixPecas * (orcamento.Fornecedor.PercentagemDeRebateMateriais / 100), 2);
+                    ? Decimal.Round(orcamento.ValorDasPecas * (PercentagemDeRebatePecas / 100m), 2)
+                    : Decimal.Round(orcamento.ValorDasPecas * (orcamento.Fornecedor.PercentagemDeRebateMateriais / 100), 2);
 
                 // The rebate reduces the purchase amount only when the supplier's rebates are
                 // posted as a discount. Otherwise the item keeps its gross value, and the rebate
@@ -1374,13 +1374,13 @@ namespace Domain.Compras
                     IdUnidadeDeMedida = itemDeEstoquePecas.IdUnidade,
                     NomeDoItem = itemDeEstoquePecas.Nome,
                     Observacoes = string.Empty,
-                    PrecoUnitario = orcamento.ValorBrirenixPecas,
+                    PrecoUnitario = orcamento.ValorDasPecas,
                     Prioridade = "Normal",
                     Quantidade = 1m,
                     Referencia = orcamento.NumeroDoOrcamento.ToString(),
-                    ValorBruto = orcamento.ValorBrirenixPecas,
-                    ValorDaCompra = orcamento.ValorBrirenixPecas - desconto,
-                    ValorUnitarioMedio = orcamento.ValorBrirenixPecas - desconto,
+                    ValorBruto = orcamento.ValorDasPecas,
+                    ValorDaCompra = orcamento.ValorDasPecas - desconto,
+                    ValorUnitarioMedio = orcamento.ValorDasPecas - desconto,
                     ValorNaoReembolsavel = ValorDescontoContratualPecas
                 };
 
@@ -1446,8 +1446,8 @@ namespace Domain.Compras
 
             // Instalments are computed from Total, which holds the sum of ValorDaCompra, meaning
             // amounts net of any rebate taken as a discount, not ValorBruto.
-            var totalBrirenixParcelas = aOrdemDeCompra.Parcelas.Sum(p => p.Valor);
-            var resto = aOrdemDeCompra.Total - totalBrirenixParcelas;
+            var totalDasParcelas = aOrdemDeCompra.Parcelas.Sum(p => p.Valor);
+            var resto = aOrdemDeCompra.Total - totalDasParcelas;
 
             // Rounding each instalment to 2 decimals can leave the sum a few cents off Total; the
             // difference goes to the first instalment so the instalments add up exactly. Example:
@@ -1460,7 +1460,7 @@ namespace Domain.Compras
             return aOrdemDeCompra;
         }
 
-        private EventoDeIxverencaoFrotasBO criaEventoOrdemDeServicoFaturada(int idUsuario)
+        private EventoDeIntegracaoFrotasBO criaEventoOrdemDeServicoFaturada(int idUsuario)
         {
             var ose = new OrdemDeServicoFrotasFaturada();
             ose.IdOrdemDeServico = Id;
@@ -1468,7 +1468,7 @@ namespace Domain.Compras
             ose.NumeroDaOS = NumeroDaOS;
             ose.Situacao = "Faturada";
 
-            var evt = new EventoDeIxverencaoFrotasBO();
+            var evt = new EventoDeIntegracaoFrotasBO();
             evt.Classe = "OrdemDeServicoFrotasFaturada";
             evt.Dados = JsonConvert.SerializeObject(ose);
             evt.DataEHoraDaCriacao = DateTime.Now;
@@ -1480,7 +1480,7 @@ namespace Domain.Compras
             return evt;
         }
 
-        private EventoDeIxverencaoFrotasBO criaEventoOrdemDeServicoFaturadaSemCustos(int idUsuario)
+        private EventoDeIntegracaoFrotasBO criaEventoOrdemDeServicoFaturadaSemCustos(int idUsuario)
         {
             var ose = new OrdemDeServicoFrotasFaturadaSemCustos
             {
@@ -1490,7 +1490,7 @@ namespace Domain.Compras
                 Situacao = "Sem Custo"
             };
 
-            var evt = new EventoDeIxverencaoFrotasBO
+            var evt = new EventoDeIntegracaoFrotasBO
             {
                 Classe = "OrdemDeServicoFrotasFaturadaSemCustos",
                 Dados = JsonConvert.SerializeObject(ose),

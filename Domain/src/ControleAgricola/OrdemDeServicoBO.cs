@@ -1286,7 +1286,7 @@ namespace Domain.ControleAgricola
                 // This check must come before the loop, because each field's share is divided by
                 // Area.
                 if (Area == 0)
-                    throw new Exception("Área total brirenix lavouras igual a zero!");
+                    throw new Exception("Área total das lavouras igual a zero!");
 
                 // Débitos.
                 foreach (var lavoura in Lavouras)
@@ -1358,7 +1358,7 @@ namespace Domain.ControleAgricola
             };
 
             if (Area == 0)
-                throw new Exception("Área total brirenix lavouras igual a zero!");
+                throw new Exception("Área total das lavouras igual a zero!");
 
             // Débitos.
             foreach (var lavoura in this.Lavouras)
@@ -1436,7 +1436,7 @@ namespace Domain.ControleAgricola
                 // This divides by the stored AreaTotal, not the computed Area. The check keeps
                 // that division away from zero.
                 if (AreaTotal == 0)
-                    throw new Exception("Área total brirenix lavouras igual a zero!");
+                    throw new Exception("Área total das lavouras igual a zero!");
 
                 // Créditos.
                 foreach (var lavoura in Lavouras)
@@ -1497,7 +1497,7 @@ namespace Domain.ControleAgricola
             };
 
             if (AreaTotal == 0)
-                throw new Exception("Área total brirenix lavouras igual a zero!");
+                throw new Exception("Área total das lavouras igual a zero!");
 
             // Créditos.
             foreach (var lavoura in Lavouras)
@@ -2215,7 +2215,7 @@ namespace Domain.ControleAgricola
         }
 
         /// <summary>
-        /// Apontamentos brirenix máquinas operadas na execução da OS.
+        /// Apontamentos das máquinas operadas na execução da OS.
         /// </summary>
         public class ApontamentoBO : BasicBO
         {

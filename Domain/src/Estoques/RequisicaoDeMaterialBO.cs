@@ -736,7 +736,7 @@ namespace Domain.Estoques
                     // is zero.
                     if (areaTotal == 0)
                     {
-                        throw new Exception("Área total brirenix lavouras igual a zero!");
+                        throw new Exception("Área total das lavouras igual a zero!");
                     }
 
                     foreach (var lavoura in this.Lavouras)
@@ -854,7 +854,7 @@ namespace Domain.Estoques
                     var areaTotal = this.Lavouras.Sum(l => l.Area);
                     if (areaTotal == 0)
                     {
-                        throw new Exception("Área total brirenix lavouras igual a zero!");
+                        throw new Exception("Área total das lavouras igual a zero!");
                     }
 
                     foreach (var lavoura in this.Lavouras)

@@ -367,7 +367,7 @@ namespace Domain.Estoques
         /// <summary>
         /// Rotina que cria as fichas de cada unidade (origem / destino),
         /// caso nao existam e em seguida cria o item que representa a
-        /// transferencia. A rotina tambem faz o recalculo brirenix fichas.
+        /// transferencia. A rotina tambem faz o recalculo das fichas.
         /// A rotina devolve uma lista de eventos que precisam ser despachados
         /// por um executor caso as fichas sejam recalculadas.
         /// </summary>

@@ -226,15 +226,15 @@ namespace Domain.Financeiro
             }
         }
 
-        private List<IxverencaoDeNotaFiscalDeFornecedorBO> ixverencoesDeNotasFiscais;
-        public List<IxverencaoDeNotaFiscalDeFornecedorBO> IxverencoesDeNotasFiscais
+        private List<IntegracaoDeNotaFiscalDeFornecedorBO> integracoesDeNotasFiscais;
+        public List<IntegracaoDeNotaFiscalDeFornecedorBO> IntegracoesDeNotasFiscais
         {
             get
             {
-                if (ixverencoesDeNotasFiscais != null) return ixverencoesDeNotasFiscais;
-                ixverencoesDeNotasFiscais = this.repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ListaIxverencoesDaContaAPagar(this.Id).ToList();
-                repositorio.Associa(ixverencoesDeNotasFiscais);
-                return ixverencoesDeNotasFiscais;
+                if (integracoesDeNotasFiscais != null) return integracoesDeNotasFiscais;
+                integracoesDeNotasFiscais = this.repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ListaIntegracoesDaContaAPagar(this.Id).ToList();
+                repositorio.Associa(integracoesDeNotasFiscais);
+                return integracoesDeNotasFiscais;
             }
         }
 

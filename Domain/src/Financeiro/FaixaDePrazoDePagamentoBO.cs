@@ -85,7 +85,7 @@ namespace Domain.Financeiro
             var percentage = this.Prazos.Sum(p => p.Percentagem);
 
             if (percentage != 100)
-                critica.AppendLine("Soma brirenix percentagens diferente de 100%");
+                critica.AppendLine("Soma das percentagens diferente de 100%");
 
             // Days must rise strictly in list order, starting above zero, for example 30, 60, 90;
             // the first breach is reported once.

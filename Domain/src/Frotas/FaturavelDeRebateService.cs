@@ -17,7 +17,7 @@ namespace Domain.Frotas
 {
     /// <summary>
     /// Builds receivable entries for supplier rebates on purchase invoices that carry discounts,
-    /// one per ixverention between a paid bill and an invoice.
+    /// one per integration between a paid bill and an invoice.
     /// </summary>
     public class FaturavelDeRebateService
     {
@@ -27,40 +27,40 @@ namespace Domain.Frotas
             this.repositorio = repositorio;
         }
         /// <summary>
-        /// Bills with a non-positive principal are skipped. Bills with no invoice ixverention yield
+        /// Bills with a non-positive principal are skipped. Bills with no invoice integration yield
         /// nothing. A client missing by trade name aborts the whole batch with an exception.
         /// </summary>
         public List<FaturavelBO> GeraFaturaveis(IEnumerable<ContaAPagarBO> contasAPagar)
         {
             var retorno = new List<FaturavelBO>();
             var idsContasAPagars = contasAPagar.Select(t => t.Id).ToList();
-            var ixverencoes = repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ListaIxverencoesBrirenixContasAPagar(idsContasAPagars);
-            var ixverencoesPorContaAPagar = ixverencoes.ToLookup(i => i.IdObjeto);
+            var integracoes = repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ListaIntegracoesDasContasAPagar(idsContasAPagars);
+            var integracoesPorContaAPagar = integracoes.ToLookup(i => i.IdObjeto);
             // Clients are matched by trade name against the bill's Tag1. Only the first match is
             // used when several share a name.
             var todosOsClientes = repositorio.ClientesFornecedores.ListaClientesFornecedores().Where(c => c.IsCliente);
             var clientesPorNomeFantasia = todosOsClientes.ToLookup(c => c.NomeFantasia);
-            var idsBrirenixNotasFiscais = ixverencoes.Select(i => i.IdNotaFiscal).Distinct().ToList();
-            var notasFiscaisDeCompra = repositorio.NotasFiscaisDeCompra.ListaNotas(idsBrirenixNotasFiscais).ToDictionary(n => n.Id);
+            var idsDasNotasFiscais = integracoes.Select(i => i.IdNotaFiscal).Distinct().ToList();
+            var notasFiscaisDeCompra = repositorio.NotasFiscaisDeCompra.ListaNotas(idsDasNotasFiscais).ToDictionary(n => n.Id);
             repositorio.Associa(notasFiscaisDeCompra.Values);
             // Running total already billed per invoice, counting every non-cancelled rebate entry.
             // It is updated in place as new entries are added, so later installments of the same
             // invoice see earlier ones from this run.
-            var faturadoPorNota = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsBrirenixNotasFiscais).Where(f => f.Situacao != "Cancelado").GroupBy(f => f.IdOrigem).Select(grupo => new TotalFaturado { IdOrigem = grupo.Key, Valor = grupo.Sum(f => f.ValorTotal) }).ToDictionary(f => f.IdOrigem);
+            var faturadoPorNota = repositorio.Faturaveis.ListaFaturaveisDasOrigens("Rebate sobre nota fiscal", idsDasNotasFiscais).Where(f => f.Situacao != "Cancelado").GroupBy(f => f.IdOrigem).Select(grupo => new TotalFaturado { IdOrigem = grupo.Key, Valor = grupo.Sum(f => f.ValorTotal) }).ToDictionary(f => f.IdOrigem);
             foreach (var contaAPagar in contasAPagar.Where(t => t.ValorPrincipal > 0))
             {
-                var ixverencoesDaConta = ixverencoesPorContaAPagar[contaAPagar.Id];
-                if (!ixverencoesDaConta.Any()) continue;
-                var idsBrirenixNotasFiscaisDaConta = contaAPagar.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
+                var integracoesDaConta = integracoesPorContaAPagar[contaAPagar.Id];
+                if (!integracoesDaConta.Any()) continue;
+                var idsDasNotasFiscaisDaConta = contaAPagar.IntegracoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
                 // Skips a bill when any rebate entry for its invoices already mentions its
                 // installment number. The number is followed by a space in the description, so
                 // "parcela 1" does not match "parcela 10".
-                var faturaveisDoRebate = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsBrirenixNotasFiscaisDaConta).Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela + " "));
+                var faturaveisDoRebate = repositorio.Faturaveis.ListaFaturaveisDasOrigens("Rebate sobre nota fiscal", idsDasNotasFiscaisDaConta).Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela + " "));
                 if (faturaveisDoRebate.Any()) continue;
-                foreach (var ixverencaoDaConta in ixverencoesDaConta)
+                foreach (var integracaoDaConta in integracoesDaConta)
                 {
-                    if (!notasFiscaisDeCompra.ContainsKey(ixverencaoDaConta.IdNotaFiscal)) continue;
-                    var notaFiscal = notasFiscaisDeCompra[ixverencaoDaConta.IdNotaFiscal];
+                    if (!notasFiscaisDeCompra.ContainsKey(integracaoDaConta.IdNotaFiscal)) continue;
+                    var notaFiscal = notasFiscaisDeCompra[integracaoDaConta.IdNotaFiscal];
                     // Invoices without discounts or without a purchase order link produce no
                     // rebate.
                     if (notaFiscal.ValorTotalDosDescontos == 0) continue;
@@ -68,10 +68,10 @@ namespace Domain.Frotas
                     var cliente = clientesPorNomeFantasia[contaAPagar.Tag1].FirstOrDefault();
                     if (cliente == null) throw new Exception($"Cliente com nome fantasia {contaAPagar.Tag1} não encontrado!");
                     cliente.Repositorio = cliente.Repositorio ?? repositorio;
-                    // Share of the invoice paid through this ixverention. For example, 300 paid on
+                    // Share of the invoice paid through this integration. For example, 300 paid on
                     // an invoice netting 1000 gives 0.3, and a discount of 50 then yields 15.00. A
                     // zero ValorLiquido throws DivideByZeroException.
-                    var percentualDaReceita = ixverencaoDaConta.Valor / notaFiscal.ValorLiquido;
+                    var percentualDaReceita = integracaoDaConta.Valor / notaFiscal.ValorLiquido;
                     var faturavelDoRebate = new FaturavelBO()
                     {
                         DataDeVencimento = DateTime.Today,
@@ -87,7 +87,7 @@ namespace Domain.Frotas
                     };
                     retorno.Add(faturavelDoRebate);
                     // The shared TotalFaturado object is reused so that the increment below is
-                    // visible to later ixverentions of the same invoice.
+                    // visible to later integrations of the same invoice.
                     var totalFaturadoParaANota = faturadoPorNota.ContainsKey(notaFiscal.Id) ? faturadoPorNota[notaFiscal.Id] : new TotalFaturado { IdOrigem = notaFiscal.Id, Valor = 0m };
                     if (!faturadoPorNota.ContainsKey(notaFiscal.Id)) faturadoPorNota.Add(notaFiscal.Id, totalFaturadoParaANota);
                     // Rounding residue check. For example, with discounts of 100 and 66.67 already
@@ -128,7 +128,7 @@ namespace Domain.Frotas
             var empresa = repositorio.Empresas.ListaEmpresasPermitidas().First();
             empresa.Repositorio = empresa.Repositorio ?? repositorio;
             var modeloDeEmail = repositorio.ModelosDeEmails.Consulta("Notificação de ordem de serviço DORNEVO", empresa.Id);
-            if (modeloDeEmail == null) throw new Exception($"Modelo de e-mail para envio brirenix notificações não encontrado!");
+            if (modeloDeEmail == null) throw new Exception($"Modelo de e-mail para envio das notificações não encontrado!");
             modeloDeEmail.Repositorio = repositorio;
             var urlBaseDoFormulario = repositorio.ParametrosDeSistema.ValorDeParametro("URL_BASE");
             if (String.IsNullOrEmpty(urlBaseDoFormulario)) throw new Exception($"Url base não parametrizada!");
@@ -161,7 +161,7 @@ namespace Domain.Frotas
         {
             if (notificacoes == null || !notificacoes.Any()) return;
             var contaDeEmail = repositorio.ContasDeEmails.ConsultaConta(notificacoes.First().IdContaDeEmail);
-            if (contaDeEmail == null) throw new Exception($"Conta de e-mail para envio brirenix notificações não encontrada!");
+            if (contaDeEmail == null) throw new Exception($"Conta de e-mail para envio das notificações não encontrada!");
             contaDeEmail.Repositorio = repositorio;
             foreach (var notificacao in notificacoes)
             {

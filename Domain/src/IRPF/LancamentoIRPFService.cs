@@ -130,7 +130,7 @@ namespace Domain.IRPF
 
             // Origins named by the new entries are cleared as well, so a re-run replaces their
             // earlier rows instead of adding to them.
-            this.repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idsOrigem);
+            this.repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(idsOrigem);
             this.repositorio.LancamentosIRPF.Salva(lancamentosIRPF);
             this.repositorio.SubmitChanges();
         }

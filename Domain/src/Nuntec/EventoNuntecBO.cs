@@ -4,7 +4,7 @@ using System.Diagnostics;
 namespace Domain.Nuntec
 {
     /// <summary>
-    /// Log entry for one ixverention event, holding its time, origin, data and error text.
+    /// Log entry for one integration event, holding its time, origin, data and error text.
     /// </summary>
     public class EventoNuntecBO : BasicBO
     {

@@ -31,7 +31,7 @@ namespace Domain.Obrigacoes
                 // Equal values return early, so no change notification is raised.
                 if (idObrigacao == value) return;
                 idObrigacao = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.IdObrigacao);
+                NotifyPropertyChanged(NomesDasPropriedades.IdObrigacao);
             }
         }
 
@@ -42,7 +42,7 @@ namespace Domain.Obrigacoes
             {
                 if (idCliente == value) return;
                 idCliente = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.IdCliente);
+                NotifyPropertyChanged(NomesDasPropriedades.IdCliente);
             }
         }
 
@@ -54,7 +54,7 @@ namespace Domain.Obrigacoes
                 // A null user makes the scheduler skip this assignment entirely.
                 if (idUsuario == value) return;
                 idUsuario = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.IdUsuario);
+                NotifyPropertyChanged(NomesDasPropriedades.IdUsuario);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Domain.Obrigacoes
             {
                 if (dia == value) return;
                 dia = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Dia);
+                NotifyPropertyChanged(NomesDasPropriedades.Dia);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Domain.Obrigacoes
             {
                 if (mesInicial == value) return;
                 mesInicial = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.MesInicial);
+                NotifyPropertyChanged(NomesDasPropriedades.MesInicial);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.Obrigacoes
             {
                 if (anoInicial == value) return;
                 anoInicial = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.AnoInicial);
+                NotifyPropertyChanged(NomesDasPropriedades.AnoInicial);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Domain.Obrigacoes
             {
                 if (email == value) return;
                 email = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Email);
+                NotifyPropertyChanged(NomesDasPropriedades.Email);
             }
         }
     }

@@ -41,7 +41,7 @@ namespace Domain.Obrigacoes
             {
                 if (id == value) return;
                 id = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Id);
+                NotifyPropertyChanged(NomesDasPropriedades.Id);
             }
         }
 
@@ -52,7 +52,7 @@ namespace Domain.Obrigacoes
             {
                 if (timeStamp == value) return;
                 timeStamp = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.TimeStamp);
+                NotifyPropertyChanged(NomesDasPropriedades.TimeStamp);
             }
         }
 
@@ -65,8 +65,8 @@ namespace Domain.Obrigacoes
                 // a Chave notification.
                 if (idCliente == value) return;
                 idCliente = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Chave);
-                NotifyPropertyChanged(NomesBrirenixPropriedades.IdCliente);
+                NotifyPropertyChanged(NomesDasPropriedades.Chave);
+                NotifyPropertyChanged(NomesDasPropriedades.IdCliente);
             }
         }
 
@@ -77,8 +77,8 @@ namespace Domain.Obrigacoes
             {
                 if (idObrigacao == value) return;
                 idObrigacao = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Chave);
-                NotifyPropertyChanged(NomesBrirenixPropriedades.IdObrigacao);
+                NotifyPropertyChanged(NomesDasPropriedades.Chave);
+                NotifyPropertyChanged(NomesDasPropriedades.IdObrigacao);
             }
         }
 
@@ -89,8 +89,8 @@ namespace Domain.Obrigacoes
             {
                 if (idUsuario == value) return;
                 idUsuario = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Usuario);
-                NotifyPropertyChanged(NomesBrirenixPropriedades.IdUsuario);
+                NotifyPropertyChanged(NomesDasPropriedades.Usuario);
+                NotifyPropertyChanged(NomesDasPropriedades.IdUsuario);
                 // Clears the cached user so the next read of Usuario reloads it for the new id.
                 usuario = null;
             }
@@ -103,8 +103,8 @@ namespace Domain.Obrigacoes
             {
                 if (dataAgendada == value) return;
                 dataAgendada = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Chave);
-                NotifyPropertyChanged(NomesBrirenixPropriedades.DataAgendada);
+                NotifyPropertyChanged(NomesDasPropriedades.Chave);
+                NotifyPropertyChanged(NomesDasPropriedades.DataAgendada);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Domain.Obrigacoes
             {
                 if (nome == value) return;
                 nome = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Nome);
+                NotifyPropertyChanged(NomesDasPropriedades.Nome);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Domain.Obrigacoes
             {
                 if (situacao == value) return;
                 situacao = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Situacao);
+                NotifyPropertyChanged(NomesDasPropriedades.Situacao);
             }
         }
 
@@ -137,7 +137,7 @@ namespace Domain.Obrigacoes
             {
                 if (numeroDocumento == value) return;
                 numeroDocumento = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.NumeroDocumento);
+                NotifyPropertyChanged(NomesDasPropriedades.NumeroDocumento);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Domain.Obrigacoes
             {
                 if (dataDaUltimaAtualizacao == value) return;
                 dataDaUltimaAtualizacao = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.DataDaUltimaAtualizacao);
+                NotifyPropertyChanged(NomesDasPropriedades.DataDaUltimaAtualizacao);
             }
         }
 
@@ -159,7 +159,7 @@ namespace Domain.Obrigacoes
             {
                 if (observacao == value) return;
                 observacao = value;
-                NotifyPropertyChanged(NomesBrirenixPropriedades.Observacao);
+                NotifyPropertyChanged(NomesDasPropriedades.Observacao);
             }
         }
 

@@ -136,7 +136,7 @@ namespace Domain.Packing
 
         private List<int> idsNotasFiscaisDeSaida;
         /// <summary>
-        /// Identificadores brirenix notas fiscais de saída lançadas a partir desta ordem de Produção Packing
+        /// Identificadores das notas fiscais de saída lançadas a partir desta ordem de Produção Packing
         /// </summary>
         public List<int> IdsNotasFiscaisDeSaida
         {

@@ -534,16 +534,16 @@ namespace Domain.Servicos
                 if (quantidadeDeCentros > 1) throw new Exception("Para utilização do modelo " + Modelo.Nome + " selecione serviços a faturar de apenas um centro de custos!");
             }
 
-            // Números brirenix OSs
-            var numerosBrirenixOSs = faturaveis.Where(f => f.OrdemDeServico != null).Select(f => f.OrdemDeServico.NumeroDaOS.ToString()).Distinct().ToSeparatedString(" / ");
+            // Números das OSs
+            var numerosDasOSs = faturaveis.Where(f => f.OrdemDeServico != null).Select(f => f.OrdemDeServico.NumeroDaOS.ToString()).Distinct().ToSeparatedString(" / ");
 
             // Lista de placas
             var placas = faturaveis.Where(f => !string.IsNullOrEmpty(f.PlacaOuIdentificacao)).Select(f => f.PlacaOuIdentificacao).Distinct().ToList();
             string placasDosVeiculos = placas.ToSeparatedString(", ");
 
-            // Número brirenix dotações orçamentárias
+            // Número das dotações orçamentárias
             var dotacoes = string.Empty;
-            if (Modelo.Texto.Contains("[Números brirenix Dotações Orçamentárias]"))
+            if (Modelo.Texto.Contains("[Números das Dotações Orçamentárias]"))
             {
                 var existeSemDotacao = faturaveis.Any(f => string.IsNullOrEmpty(f.NumeroDaDotacao));
                 if (existeSemDotacao) throw new Exception("Para utilização do modelo " + Modelo.Nome + " selecione apenas serviços a faturar que possuam o número da respectiva dotação orçamentária!");
@@ -551,9 +551,9 @@ namespace Domain.Servicos
                 dotacoes = dotacoesList.ToSeparatedString(" / ");
             }
 
-            // Número brirenix notas de empenho
+            // Número das notas de empenho
             var notasDeEmpenho = string.Empty;
-            if (Modelo.Texto.Contains("[Números brirenix Notas de Empenho]"))
+            if (Modelo.Texto.Contains("[Números das Notas de Empenho]"))
             {
                 var existeSemNota = faturaveis.Any(f => string.IsNullOrEmpty(f.NumeroDaNotaDeEmpenho));
                 if (existeSemNota) throw new Exception("Para utilização do modelo " + Modelo.Nome + " selecione apenas serviços a faturar que possuam o número da respectiva nota de empenho!");
@@ -577,16 +577,16 @@ namespace Domain.Servicos
             var descricao = Modelo.Texto.Replace("\n", Environment.NewLine);
             descricao = descricao.Replace("[Nome do Sacado]", nota.NomeDoCliente);
             descricao = descricao.Replace("[Valor Total]", valorTotal.ToString("#,##0.00"));
-            descricao = descricao.Replace("[Valor Total brirenix Peças]", valorPecas.ToString("#,##0.00"));
+            descricao = descricao.Replace("[Valor Total das Peças]", valorPecas.ToString("#,##0.00"));
             descricao = descricao.Replace("[Valor Total dos Servicos]", valorServicos.ToString("#,##0.00"));
             descricao = descricao.Replace("[Percentagem Taxa De Administracao]", cliente.TaxaDeAdministracao.ToString("##0.00"));
             descricao = descricao.Replace("[Valor Taxa De Administracao]", valorDaTaxa.ToString("#,##0.00"));
             descricao = descricao.Replace("[Nome do Departamento]", faturaveis.First().NomeDoDepartamento);
             descricao = descricao.Replace("[Nome da Unidade]", faturaveis.First().NomeDaUnidade);
             descricao = descricao.Replace("[Nome do Centro de Custos]", faturaveis.First().NomeDoCentroDeCustos);
-            descricao = descricao.Replace("[Números brirenix Ordens de Serviços]", numerosBrirenixOSs);
-            descricao = descricao.Replace("[Números brirenix Dotações Orçamentárias]", dotacoes);
-            descricao = descricao.Replace("[Números brirenix Notas de Empenho]", notasDeEmpenho);
+            descricao = descricao.Replace("[Números das Ordens de Serviços]", numerosDasOSs);
+            descricao = descricao.Replace("[Números das Dotações Orçamentárias]", dotacoes);
+            descricao = descricao.Replace("[Números das Notas de Empenho]", notasDeEmpenho);
             descricao = descricao.Replace("[Número de Veículos]", valorDeVeiculos.ToString("#,##0"));
             descricao = descricao.Replace("[Placas dos Veículos]", placasDosVeiculos);
             descricao = descricao.Replace("[Descrição]", faturaveis.Select(f => f.Descricao).ToSeparatedString("\r\n"));

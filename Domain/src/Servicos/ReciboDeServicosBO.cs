@@ -313,7 +313,7 @@ namespace Domain.Servicos
                 TipoDeOrigem = "RECIBO DE SERVIÇOS",
                 ValorBruto = this.ValorTotalLiquido,
                 ValorLiquido = this.ValorTotalLiquido,
-                ValorDaBaseDeCalculoBrirenixRetencoes = this.ValorTotalLiquido
+                ValorDaBaseDeCalculoDasRetencoes = this.ValorTotalLiquido
             };
             faturaBo.AdicionaItem(recibo);
             FaturaBO.Duplicata duplicata = new FaturaBO.Duplicata()

@@ -23,9 +23,9 @@ namespace Domain.Servicos
         public int SequenciaRegistro { get; set; }
 
 		/// <summary>
-		/// Turns this monthly fee record into a billable item for the given ixverention source.
+		/// Turns this monthly fee record into a billable item for the given integration source.
 		/// </summary>
-		public FaturavelBO CriaFaturavel(OrigemDeIxverencaoBO origem, int idSacado)
+		public FaturavelBO CriaFaturavel(OrigemDeIntegracaoBO origem, int idSacado)
 		{
 			return new FaturavelBO()
 			{

@@ -40,13 +40,13 @@ namespace Domain.Servicos
 
 		public string CriaTexto(interfaces.IRepositorio repositorio, int idEmpresa, int idCliente, DataTransfer.DTO.DespesasAReembolsarPorFaturaDTO.Fatura fatura, string modelo)
 		{
-			var valorBrirenixDespesas = fatura.Lancamentos.Where(l => l.IsDespesa).Sum(l => l.ValorDebito);
+			var valorDasDespesas = fatura.Lancamentos.Where(l => l.IsDespesa).Sum(l => l.ValorDebito);
 			// Takes the balance from the first entry only, so an invoice with no entries throws
 			// here.
 			var valorDeSaldoDeFatura = fatura.Lancamentos.First().ValorSaldo + fatura.ValorDosAdiantamentos;
 			// The balance due never goes negative. With 500.00 of expenses and 300.00 of balance
 			// plus advances, 200.00 is due; with 600.00 of balance, 0 is due.
-			var saldoAPagar = valorDeSaldoDeFatura > valorBrirenixDespesas ? 0 : (valorBrirenixDespesas - valorDeSaldoDeFatura);
+			var saldoAPagar = valorDeSaldoDeFatura > valorDasDespesas ? 0 : (valorDasDespesas - valorDeSaldoDeFatura);
 
 			var periodoDeReferencia = new BasicPeriodoDTO(fatura.MenorData, fatura.MaiorData);
 

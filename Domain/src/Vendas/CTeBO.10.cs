@@ -9,7 +9,7 @@ namespace Domain.Vendas
     public partial class CTeBO
     {
         /// <summary>
-        /// Informações brirenix Unidades de Transporte da Nota Fiscal Eletrônica.
+        /// Informações das Unidades de Transporte da Nota Fiscal Eletrônica.
         /// </summary>
         public class UnidadeDeTransporteDeNFeBO : BasicBO
         {

@@ -100,7 +100,7 @@ namespace Domain.Vendas
             #region Propriedades de Quantidades
 
             /// <summary>
-            /// Informações brirenix Quantidades.
+            /// Informações das Quantidades.
             /// </summary>
             public List<QuantidadeDeCargaBO> Quantidades { get; } = new List<QuantidadeDeCargaBO>();
 

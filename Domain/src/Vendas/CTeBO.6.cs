@@ -14,7 +14,7 @@ namespace Domain.Vendas
             #region Propriedades de NFs
 
             /// <summary>
-            /// Informações brirenix notas fiscais.
+            /// Informações das notas fiscais.
             /// </summary>
             public List<NFBO> NFs { get; } = new List<NFBO>();
 
@@ -23,7 +23,7 @@ namespace Domain.Vendas
             #region Propriedades de NFes
 
             /// <summary>
-            /// Informações brirenix notas fiscais eletrônicas.
+            /// Informações das notas fiscais eletrônicas.
             /// </summary>
             public List<NFeBO> NFes { get; } = new List<NFeBO>();
 

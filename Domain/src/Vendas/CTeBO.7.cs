@@ -11,7 +11,7 @@ namespace Domain.Vendas
     public partial class CTeBO
     {
         /// <summary>
-        /// Informações brirenix Notas Fiscais.
+        /// Informações das Notas Fiscais.
         /// </summary>
         public class NFBO : BasicBO
         {
@@ -357,7 +357,7 @@ namespace Domain.Vendas
             #region Propriedades de UnidadesDeTransporte
 
             /// <summary>
-            /// Informações brirenix Unidades de Tranporte.
+            /// Informações das Unidades de Tranporte.
             /// </summary>
             public List<UnidadeDeTransporteDeNFBO> UnidadesDeTransporte { get; } = new List<UnidadeDeTransporteDeNFBO>();
 

@@ -11,7 +11,7 @@ namespace Domain.Vendas
     public partial class CTeBO
     {
         /// <summary>
-        /// Informações brirenix Notas Fiscais Eletrônicas.
+        /// Informações das Notas Fiscais Eletrônicas.
         /// </summary>
         public class NFeBO : BasicBO
         {

@@ -624,7 +624,7 @@ namespace Domain.Vendas
         }
 
         /// <summary>
-        /// Alíquota interestadual brirenix UF envolvidas.
+        /// Alíquota interestadual das UF envolvidas.
         /// </summary>
         public decimal AliquotaIcmsInter
         {

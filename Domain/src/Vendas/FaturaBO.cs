@@ -138,7 +138,7 @@ namespace Domain.Vendas
             }
         }
 
-    public decimal ValorTotalBrirenixDuplicatas
+    public decimal ValorTotalDasDuplicatas
     {
       get
       {
@@ -186,7 +186,7 @@ namespace Domain.Vendas
     /// </summary>
     public List<NotaFiscalDeSaidaBO> NotasFiscaisDeSaida => notasFiscaisDeSaida ?? SetNFSaida();
 
-    public List<NotaFiscalDeSaidaBO.Item> ItensBrirenixNotasFiscaisDeSaida
+    public List<NotaFiscalDeSaidaBO.Item> ItensDasNotasFiscaisDeSaida
     {
       get
       {
@@ -205,7 +205,7 @@ namespace Domain.Vendas
       {
         if (this.confirmacoesDeEntrega != null)
           return this.confirmacoesDeEntrega;
-        this.confirmacoesDeEntrega = this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesBrirenixNotas(this.IdsNotasFiscais);
+        this.confirmacoesDeEntrega = this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais);
         this.repositorio.Associa(this.confirmacoesDeEntrega);
         return confirmacoesDeEntrega;
       }
@@ -321,7 +321,7 @@ namespace Domain.Vendas
         obj.TipoDeOrigem = iten.TipoDeOrigem;
         obj.UnidadeDeMedida = iten.UnidadeDeMedida;
         obj.ValorAcrescimosEDescontos = iten.ValorAcrescimosEDescontos;
-        obj.ValorDaBaseDeCalculoBrirenixRetencoes = iten.ValorDaBaseDeCalculoBrirenixRetencoes;
+        obj.ValorDaBaseDeCalculoDasRetencoes = iten.ValorDaBaseDeCalculoDasRetencoes;
         obj.ValorBruto = iten.ValorBruto;
         obj.ValorLiquido = iten.ValorLiquido;
         AdicionaItem(obj);
@@ -391,7 +391,7 @@ namespace Domain.Vendas
           // itself.
           this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio);
           this.vinculaDuplicatasANFsDeSaida((IEnumerable<NotaFiscalDeSaidaBO>) list);
-          List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesBrirenixNotas(this.IdsNotasFiscais) : (List<ConfirmacaoDeEntregaBO>) null;
+          List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : (List<ConfirmacaoDeEntregaBO>) null;
           this.vinculaDuplicatasANFsDeEntrada((IEnumerable<ConfirmacaoDeEntregaBO>) entregasConfirmacoes);
         }
         if (this.IsContemRomaneios)
@@ -430,7 +430,7 @@ namespace Domain.Vendas
           {
             // Each instalment's share is its principal over the total principal. A total of zero
             // divides by zero and throws.
-            decimal num8 = duplicata.ValorPrincipal / this.ValorTotalBrirenixDuplicatas;
+            decimal num8 = duplicata.ValorPrincipal / this.ValorTotalDasDuplicatas;
             duplicata.ValorDosAcrescimosAReceber = Math.Round(num6 * num8, 2);
             duplicata.ValorDosDescontosAAplicar = Math.Round(num7 * num8, 2);
           }
@@ -499,7 +499,7 @@ namespace Domain.Vendas
         UnidadeDeNegocioBO unidadeDeNegocio = !nullable1.HasValue ? (UnidadeDeNegocioBO) null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(nullable1.Value);
         this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio);
         this.vinculaDuplicatasANFsDeSaida((IEnumerable<NotaFiscalDeSaidaBO>) notaFiscalDeSaidaBoList);
-        List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesBrirenixNotas(this.IdsNotasFiscais) : (List<ConfirmacaoDeEntregaBO>) null;
+        List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : (List<ConfirmacaoDeEntregaBO>) null;
         this.vinculaDuplicatasANFsDeEntrada((IEnumerable<ConfirmacaoDeEntregaBO>) entregasConfirmacoes);
       }
       if (!this.IsContemRomaneios)
@@ -632,7 +632,7 @@ namespace Domain.Vendas
       {
         ContaContabilBO contaParametrizada = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_CREDITO_DEVOLUCOES_DE_VENDAS");
         if (contaParametrizada == null)
-          throw new Exception("Conta contábil de crédito brirenix devoluções de vendas não parametrizada!");
+          throw new Exception("Conta contábil de crédito das devoluções de vendas não parametrizada!");
         lancamento.AdicionaPartida(new LancamentoContabilBO.Partida()
         {
           IdClienteFornecedor = new int?(this.idCliente),
@@ -794,7 +794,7 @@ namespace Domain.Vendas
     public int GetHashCode(FaturaBO fatura) => fatura.Id;
 
         private string DescricaoDosProdutosItens() {
-            List<NotaFiscalDeSaidaBO.Item> nFSsaidaItems = this.ItensBrirenixNotasFiscaisDeSaida;
+            List<NotaFiscalDeSaidaBO.Item> nFSsaidaItems = this.ItensDasNotasFiscaisDeSaida;
             if (nFSsaidaItems == null || !nFSsaidaItems.Any<NotaFiscalDeSaidaBO.Item>())
                 return (string)null;
             // Items with no stock item id are left out.
@@ -812,7 +812,7 @@ namespace Domain.Vendas
         }
 
 		private string DescricaoDosProdutosNotasFiscais() {
-			List<NotaFiscalDeSaidaBO.Item> source = this.ItensBrirenixNotasFiscaisDeSaida;
+			List<NotaFiscalDeSaidaBO.Item> source = this.ItensDasNotasFiscaisDeSaida;
 			if (source == null || !source.Any<NotaFiscalDeSaidaBO.Item>())
 				return (string) null;
 			Dictionary<string, FaturaBO.Produto> dictionary = new Dictionary<string, FaturaBO.Produto>();

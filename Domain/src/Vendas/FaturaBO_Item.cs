@@ -21,7 +21,7 @@ namespace Domain.Vendas
       private decimal __ValorAcrescimosEDescontos;
       private decimal __ValorBruto;
       private decimal __ValorLiquido;
-      private decimal __ValorDaBaseDeCalculoBrirenixRetencoes;
+      private decimal __ValorDaBaseDeCalculoDasRetencoes;
 
       public int IdFatura { get => __IdFatura; set { if (__IdFatura == value) return; __IdFatura = value; FoiAlterado(jl.IdFatura); } }
       public string TipoDeOrigem { get => __TipoDeOrigem; set { if (__TipoDeOrigem == value) return; __TipoDeOrigem = value; FoiAlterado(jl.TipoDeOrigem); } }
@@ -47,7 +47,7 @@ namespace Domain.Vendas
       public decimal ValorAcrescimosEDescontos { get => __ValorAcrescimosEDescontos; set { if (__ValorAcrescimosEDescontos == value) return; __ValorAcrescimosEDescontos = value; FoiAlterado(jl.ValorAcrescimosEDescontos); } }
       public decimal ValorBruto { get => __ValorBruto; set { if (__ValorBruto == value) return; __ValorBruto = value; FoiAlterado(jl.ValorBruto); } }
       public decimal ValorLiquido { get => __ValorLiquido; set { if (__ValorLiquido == value) return; __ValorLiquido = value; FoiAlterado(jl.ValorLiquido); } }
-      public decimal ValorDaBaseDeCalculoBrirenixRetencoes { get => __ValorDaBaseDeCalculoBrirenixRetencoes; set { if (__ValorDaBaseDeCalculoBrirenixRetencoes == value) return; __ValorDaBaseDeCalculoBrirenixRetencoes = value; FoiAlterado(jl.ValorDaBaseDeCalculoBrirenixRetencoes); } }
+      public decimal ValorDaBaseDeCalculoDasRetencoes { get => __ValorDaBaseDeCalculoDasRetencoes; set { if (__ValorDaBaseDeCalculoDasRetencoes == value) return; __ValorDaBaseDeCalculoDasRetencoes = value; FoiAlterado(jl.ValorDaBaseDeCalculoDasRetencoes); } }
 
       public decimal PrecoPorKg
       {

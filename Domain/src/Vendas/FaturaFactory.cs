@@ -63,7 +63,7 @@ namespace Domain.Vendas
                                UnidadeDeMedida = nota.Itens.First().UnidadeDeMedida.Abreviatura,
                                ValorBruto = valorLiquido,
                                ValorLiquido = nota.ValorLiquido,
-                               ValorDaBaseDeCalculoBrirenixRetencoes = nota.Itens
+                               ValorDaBaseDeCalculoDasRetencoes = nota.Itens
                                                                       .Where(i => !i.IsIsentoDeRetencoes)
                                                                       .Sum(i => i.ValorLiquido),
 
@@ -204,7 +204,7 @@ namespace Domain.Vendas
                                UnidadeDeMedida = unidadeDeMedida.Abreviatura,
                                ValorBruto = valor,
                                ValorLiquido = valor,
-                               ValorDaBaseDeCalculoBrirenixRetencoes = nota.Itens.First().IsIsentoDeRetencoes ? 0 : valor,
+                               ValorDaBaseDeCalculoDasRetencoes = nota.Itens.First().IsIsentoDeRetencoes ? 0 : valor,
                                IdContrato = contrato.Id,
                            };
                 fatura.Itens.Add(item);
@@ -370,7 +370,7 @@ namespace Domain.Vendas
                                TipoDeOrigem = "NOTA DE DÉBITO",
                                ValorBruto = nota.ValorTotal,
                                ValorLiquido = nota.ValorTotal,
-                               ValorDaBaseDeCalculoBrirenixRetencoes = nota.ValorTotal,
+                               ValorDaBaseDeCalculoDasRetencoes = nota.ValorTotal,
                            };
 
                 itens.Add(item);

@@ -53,7 +53,7 @@ namespace Domain.Vendas
         public string VersaoDoProcessoDeEmissao   { get; set; }
         public int    IdMunicipioOrigem           { get; set; }
         public int    idMunicipioDestino          { get; set; }
-        public string SiglasBrirenixUFsDoPercurso      { get; set; }
+        public string SiglasDasUFsDoPercurso      { get; set; }
         public string VersaoModal                 { get; set; }
         public bool   IsTransportadorTerceirizado { get; set; }
         public string Ciot                        { get; set; }
@@ -293,7 +293,7 @@ namespace Domain.Vendas
             NumeroReciboSefaz                = mdfeDTO.NumeroReciboSefaz;
             ProcessoDeEmissao                = mdfeDTO.ProcessoDeEmissao;
             SerieDoManifesto                 = mdfeDTO.SerieDoManifesto;
-            SiglasBrirenixUFsDoPercurso           = mdfeDTO.SiglasBrirenixUFsDoPercurso;
+            SiglasDasUFsDoPercurso           = mdfeDTO.SiglasDasUFsDoPercurso;
             SituacaoMDFe                     = mdfeDTO.SituacaoMDFe;
             TimeStamp                        = mdfeDTO.TimeStamp;
             TipoDeEmissao                    = mdfeDTO.TipoDeEmissao;

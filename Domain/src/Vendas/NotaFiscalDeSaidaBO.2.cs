@@ -53,7 +53,7 @@ namespace Domain.Vendas
             }
         }
 
-        //Retorna os ids brirenix contas a receber que estão contidas nas duplicatas da nota.
+        //Retorna os ids das contas a receber que estão contidas nas duplicatas da nota.
         public List<int> IdsContasAReceber
         {
             get

@@ -208,7 +208,7 @@ namespace Domain.Vendas
                             // Each installment gets a share in proportion to its principal. If the
                             // principals sum to zero, this decimal division throws
                             // DivideByZeroException.
-                            var razao = duplicata.ValorPrincipal / ValorTotalBrirenixDuplicatas;
+                            var razao = duplicata.ValorPrincipal / ValorTotalDasDuplicatas;
                             // Each share is rounded to cents. Three installments of 100 with a
                             // surcharge of 10 give 3.33 each, which sums to 9.99.
                             duplicata.ValorDosAcrescimosAReceber = Math.Round(acrescimosARatear * razao, 2);
@@ -314,7 +314,7 @@ namespace Domain.Vendas
                 {
                     foreach (var duplicata in Duplicatas)
                     {
-                        var razao = duplicata.ValorPrincipal / ValorTotalBrirenixDuplicatas;
+                        var razao = duplicata.ValorPrincipal / ValorTotalDasDuplicatas;
                         duplicata.ValorDosAcrescimosAReceber = Math.Round(acrescimosARatear * razao, 2);
                         duplicata.ValorDosDescontosAAplicar = Math.Round(descontosARatear * razao, 2);
                     }

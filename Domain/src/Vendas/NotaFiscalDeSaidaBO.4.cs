@@ -105,8 +105,8 @@ namespace Domain.Vendas
 
             // This applies only to invoice-type notes. Installments must total the net value plus
             // ICMS10. A total of zero means there are no installments and passes.
-            if (Tipo == TipoDeNotaFiscalDeSaidaVO.NotaFiscalFatura && ValorTotalBrirenixDuplicatas != ValorLiquido + ValorIcms10 && ValorTotalBrirenixDuplicatas != 0)
-                sb.AppendLine("Valor brirenix parcelas difere do valor líquido da nota!");
+            if (Tipo == TipoDeNotaFiscalDeSaidaVO.NotaFiscalFatura && ValorTotalDasDuplicatas != ValorLiquido + ValorIcms10 && ValorTotalDasDuplicatas != 0)
+                sb.AppendLine("Valor das parcelas difere do valor líquido da nota!");
 
             // All messages are gathered and thrown together as a single exception.
             if (sb.Length > 0)

@@ -183,7 +183,7 @@ namespace Domain.Vendas
             if (produto.ExigeCentroDeCustos || produto.ExigeUnidadeDeNegocios)
             {
                 throw new Exception("A conta " + produto.Classificacao + " - " + produto.Nome +
-                                    " não pode ser utilizada para débito brirenix devoluções de compras porque pertence ao plano de resultados!");
+                                    " não pode ser utilizada para débito das devoluções de compras porque pertence ao plano de resultados!");
             }
 
             var contabilidade = new LancamentoContabilBO()

@@ -310,7 +310,7 @@ namespace Domain.Vendas
                 PropertyChanged += lavoura.ItemDeNotaChanged;
                 // Percentages are recomputed after every add, so they always reflect the full
                 // current list.
-                calculaPercentagemBrirenixLavourasDeOrigem();
+                calculaPercentagemDasLavourasDeOrigem();
             }
 
             /// <summary>
@@ -331,7 +331,7 @@ namespace Domain.Vendas
                 // The handler is unsubscribed so a removed origin field stops receiving this
                 // item's changes.
                 PropertyChanged -= lavoura.ItemDeNotaChanged;
-                calculaPercentagemBrirenixLavourasDeOrigem();
+                calculaPercentagemDasLavourasDeOrigem();
             }
 
             /// <summary>
@@ -475,7 +475,7 @@ namespace Domain.Vendas
                 if (sb.Length > 0) throw new Exception(sb.ToString());
             }
 
-            private void calculaPercentagemBrirenixLavourasDeOrigem()
+            private void calculaPercentagemDasLavourasDeOrigem()
             {
                 // An empty list is left untouched, which covers the call made after removing the
                 // last origin field.

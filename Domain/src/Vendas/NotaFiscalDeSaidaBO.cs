@@ -655,21 +655,21 @@ namespace Domain.Vendas
         /// swallowed and reported as zero, so a failed load looks the same as an invoice with no
         /// duplicatas. For example, principals of 100.00 and 250.50 give 350.50.
         /// </summary>
-        public decimal ValorTotalBrirenixDuplicatas
+        public decimal ValorTotalDasDuplicatas
         {
             get
             {
-                decimal valorTotalBrirenixDuplicatas;
+                decimal valorTotalDasDuplicatas;
                 try
                 {
-                    valorTotalBrirenixDuplicatas = Duplicatas.Select(d => d.ValorPrincipal).Sum();
+                    valorTotalDasDuplicatas = Duplicatas.Select(d => d.ValorPrincipal).Sum();
                 }
                 catch
                 {
-                    valorTotalBrirenixDuplicatas = decimal.Zero;
+                    valorTotalDasDuplicatas = decimal.Zero;
                 }
 
-                return valorTotalBrirenixDuplicatas;
+                return valorTotalDasDuplicatas;
             }
         }
 

@@ -78,7 +78,7 @@ namespace Domain.entity
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int? idContaContabilContraPartida;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private List<IxverencaoDeNotaFiscalDeFornecedor> ixverencoes;
+        private List<IntegracaoDeNotaFiscalDeFornecedor> integracoes;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<PartidaContabil> partidas;
 
@@ -494,22 +494,22 @@ namespace Domain.entity
             }
         }
 
-        public List<IxverencaoDeNotaFiscalDeFornecedor> Ixverencoes
+        public List<IntegracaoDeNotaFiscalDeFornecedor> Integracoes
         {
-            get => ixverencoes;
+            get => integracoes;
             set
             {
                 // Compared by reference: adding or removing items in the same list raises no
                 // notification, only replacing the list does.
-                if (object.Equals((object)ixverencoes, (object)value))
+                if (object.Equals((object)integracoes, (object)value))
                     return;
-                ixverencoes = value;
-                RaisePropertyChanged(PropertyNames.Ixverencoes);
+                integracoes = value;
+                RaisePropertyChanged(PropertyNames.Integracoes);
             }
         }
 
         /// <summary>
-        /// Starts null; code reading Partidas or Ixverencoes must handle null as well as an empty
+        /// Starts null; code reading Partidas or Integracoes must handle null as well as an empty
         /// list.
         /// </summary>
         public List<PartidaContabil> Partidas

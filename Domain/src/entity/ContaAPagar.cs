@@ -68,7 +68,7 @@ namespace Domain.entity
         private DateTime? _dataDoUltimoPagamento;
         private AlteracaoDeVencimentoDTO _alteracaoDeVencimento;
         private DocumentoEmMoedaEstrangeiraDTO _documentoEmMoedaEstrangeira;
-        private List<IxverencaoDeNotaFiscalDeFornecedorBO> _ixverencoes;
+        private List<IntegracaoDeNotaFiscalDeFornecedorBO> _integracoes;
         private LancamentoContabilDTO _lancamentoContabil;
         private LancamentoContabilDTO _lancamentoContabilDaProvisaoDeJuros;
         private List<PagamentoDeTitulo> _pagamentos;
@@ -79,8 +79,8 @@ namespace Domain.entity
         private decimal _valorDosDescontos;
         private decimal _valorDosJurosPagos;
         private decimal _valorDaVariacaoCambialPaga;
-        private decimal _valorIxverendo;
-        private decimal _saldoAIxverenr;
+        private decimal _valorIntegrado;
+        private decimal _saldoAIntegrar;
         private decimal? _valorPrincipalEmMoedaEstrangeira;
         private decimal? _valorOriginalDosJurosEmMoedaEstrangeira;
 
@@ -778,15 +778,15 @@ namespace Domain.entity
             }
         }
 
-        public List<IxverencaoDeNotaFiscalDeFornecedorBO> Ixverencoes
+        public List<IntegracaoDeNotaFiscalDeFornecedorBO> Integracoes
         {
-            get => _ixverencoes;
+            get => _integracoes;
             set
             {
-                if (Equals(_ixverencoes, value))
+                if (Equals(_integracoes, value))
                     return;
-                _ixverencoes = value;
-                OnPropertyChanged(nameof(Ixverencoes));
+                _integracoes = value;
+                OnPropertyChanged(nameof(Integracoes));
             }
         }
 
@@ -910,27 +910,27 @@ namespace Domain.entity
             }
         }
 
-        public decimal ValorIxverendo
+        public decimal ValorIntegrado
         {
-            get => _valorIxverendo;
+            get => _valorIntegrado;
             set
             {
-                if (_valorIxverendo == value)
+                if (_valorIntegrado == value)
                     return;
-                _valorIxverendo = value;
-                OnPropertyChanged(nameof(ValorIxverendo));
+                _valorIntegrado = value;
+                OnPropertyChanged(nameof(ValorIntegrado));
             }
         }
 
-        public decimal SaldoAIxverenr
+        public decimal SaldoAIntegrar
         {
-            get => _saldoAIxverenr;
+            get => _saldoAIntegrar;
             set
             {
-                if (_saldoAIxverenr == value)
+                if (_saldoAIntegrar == value)
                     return;
-                _saldoAIxverenr = value;
-                OnPropertyChanged(nameof(SaldoAIxverenr));
+                _saldoAIntegrar = value;
+                OnPropertyChanged(nameof(SaldoAIntegrar));
             }
         }
 

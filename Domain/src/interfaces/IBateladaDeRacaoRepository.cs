@@ -8,7 +8,7 @@ namespace Domain.interfaces
     {
         BateladaDeRacaoBO ConsultaBatelada(int idOrigem);
         void CriaPool(IEnumerable<int> idsDeBateladas);
-        void ExcluiBateladas(IEnumerable<int> idsBrirenixBateladas);
+        void ExcluiBateladas(IEnumerable<int> idsDasBateladas);
         List<BateladaDeRacaoBO> ListaBateladas(IEnumerable<int> idBatelada);
         List<BateladaDeRacaoBO> ListaBateladasDaData(DateTime dataDeProducao);
         List<BateladaDeRacaoBO> ListaBateladasDoPlano(int idPlano);

@@ -8,7 +8,7 @@ namespace Domain.interfaces
         ConfirmacaoDeEntregaBO ConsultaConfirmacao(int idConfirmacao);
         ConfirmacaoDeEntregaBO ConsultaConfirmacaoDaNota(int id);
         void ExcluiConfirmacao(int idConfirmacao);
-        List<ConfirmacaoDeEntregaBO> ListaConfirmacoesBrirenixNotas(IEnumerable<int> idsNotasFiscais);
+        List<ConfirmacaoDeEntregaBO> ListaConfirmacoesDasNotas(IEnumerable<int> idsNotasFiscais);
         void SalvaConfirmacao(ConfirmacaoDeEntregaBO confirmacao);
     }
 }

@@ -18,9 +18,9 @@ namespace Domain.interfaces
         void ExcluiContaAPagar(ContaAPagarBO contaAPagar, bool excluiLancamentoContabil);
         void ExcluiContasAPagar(IEnumerable<int> idsContasAPagar);
         void ExcluiContasAPagar(string origem, IEnumerable<int> idsOrigens);
-        void ExcluiIxverencoesDeContasAPagarComNotasFiscaisDeFornecedores(IEnumerable<int> ids);
+        void ExcluiIntegracoesDeContasAPagarComNotasFiscaisDeFornecedores(IEnumerable<int> ids);
         void ExcluiProvisoesDeImpostosRetidos(NotaFiscalDeCompraDTO nota);
-        List<ContaAPagarBO> Lista(IEnumerable<int> idsBrirenixPrevisoes);
+        List<ContaAPagarBO> Lista(IEnumerable<int> idsDasPrevisoes);
         List<ContaAPagarBO> ListaContasAPagar(int idFornecedor, string numeroDocumento, string numeroParcela);
         List<ContaAPagarBO> ListaContasAPagarComCambioEmAberto(int idMoeda);
         List<ContaAPagarBO> ListaContasAPagarDaFolhaDePagamento(int idEmpresa, IEnumerable<int> idsFornecedores, DateTime aPartirDe, int? idUnidadeDeNegocio = null);

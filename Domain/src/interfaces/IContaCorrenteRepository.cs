@@ -9,7 +9,7 @@ namespace Domain.interfaces
         ContaCorrenteBO ConsultaContaSemUsarCache(int idConta);
         void Exclui(int idConta);
         List<ContaCorrenteBO> ListaContas();
-        List<int> ListaIdsBrirenixContasCorrentesPermitidas();
+        List<int> ListaIdsDasContasCorrentesPermitidas();
         void Salva(ContaCorrenteBO conta);
     }
 }

@@ -12,7 +12,7 @@ namespace Domain.interfaces
         List<EmpresaBO> ListaEmpresasPeloCnpjCpf(string cnpjCpfSemFormatacao);
         List<EmpresaBO> ListaEmpresasPermitidas();
         List<EmpresaBO> ListaEmpresasPermitidas(IEnumerable<int> idsEmpresas);
-        List<int> ListaIdsBrirenixEmpresasPermitidas();
+        List<int> ListaIdsDasEmpresasPermitidas();
         void SalvaEmpresa(EmpresaBO empresa);
     }
 }

@@ -1,4 +1,4 @@
-using Domain.Ixverencao;
+using Domain.Integracao;
 
 namespace Domain.interfaces
 {

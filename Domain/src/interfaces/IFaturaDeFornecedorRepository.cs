@@ -6,7 +6,7 @@ namespace Domain.interfaces
     public interface IFaturaDeFornecedorRepository
     {
         FaturaDeFornecedorBO ConsultaFaturaDaContaAPagar(int idContaAPagar);
-        decimal ConsultaValorTotalBrirenixIxverencoesDaFatura(Guid uid);
+        decimal ConsultaValorTotalDasIntegracoesDaFatura(Guid uid);
         void Salva(FaturaDeFornecedorBO fatura);
     }
 }

@@ -11,7 +11,7 @@ namespace Domain.interfaces
         FaturavelBO Consulta(int idFaturavel);
         void Exclui(IEnumerable<int> idsFaturaveis);
         List<FaturavelBO> Lista(IEnumerable<int> idsDosFaturaveis);
-        List<FaturavelBO> ListaFaturaveisBrirenixOrigens(string origem, IEnumerable<int> idsOrigens);
+        List<FaturavelBO> ListaFaturaveisDasOrigens(string origem, IEnumerable<int> idsOrigens);
         List<FaturavelBO> ListaFaturaveisRelacionadosANotaDeDebito(int idNota);
         List<FaturavelBO> ListaFaturaveisRelacionadosANotaDeServicos(int id);
         List<FaturavelBO> ListaFaturaveisRelacionadosAOrdemDeServicoFrotas(OrdemDeServicoFrotasBO ordem);

@@ -10,7 +10,7 @@ namespace Domain.interfaces
         void Exclui(int idLancamento);
         void ExcluiLancamentoDaOrigem(int idLancamento);
         void ExcluiLancamentosAPartirDe(DateTime dataInicial);
-        void ExcluiLancamentosBrirenixOrigens(IEnumerable<int> ids);
+        void ExcluiLancamentosDasOrigens(IEnumerable<int> ids);
         void ExcluiLancamentosDoFinanciamento(int idContratoDeFinanciamento);
         List<LancamentoIRPFBO> Lista(int idEmpresa, DateTime dataInicial, DateTime dataFinal);
         List<LancamentoIRPFBO> Lista(IEnumerable<int> idsLancamentos);

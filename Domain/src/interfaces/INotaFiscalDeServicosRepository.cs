@@ -7,7 +7,7 @@ namespace Domain.interfaces
     {
         NotaFiscalDeServicosBO ConsultaNota(int id);
         int ConsultaUltimoNumeroDeNota(int idEmpresa, string serie);
-        List<NotaFiscalDeServicosBO> ListaNotas(IEnumerable<int> idsBrirenixNotas);
+        List<NotaFiscalDeServicosBO> ListaNotas(IEnumerable<int> idsDasNotas);
         void Salva(NotaFiscalDeServicosBO notaBO);
     }
 }

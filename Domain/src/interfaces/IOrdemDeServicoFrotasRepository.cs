@@ -7,15 +7,15 @@ namespace Domain.interfaces
     public interface IOrdemDeServicoFrotasRepository
     {
         void AtualizaOrcamentos(IEnumerable<OrdemDeServicoFrotasBO.Orcamento> orcamentosAtualizados);
-        void AtualizaSituacaoDeOrdemDeServico(OrigemDeIxverencaoBO origem, int numeroDaOS, string situacao);
+        void AtualizaSituacaoDeOrdemDeServico(OrigemDeIntegracaoBO origem, int numeroDaOS, string situacao);
         OrdemDeServicoFrotasBO ConsultaOrdem(int idObjeto);
         OrdemDeServicoFrotasBO ConsultaOrdem(string uidOrdemDeServico);
         OrdemDeServicoFrotasBO ConsultaOrdemDoOrcamento(int idObjeto);
         void IncluiOrdens(IEnumerable<OrdemDeServicoFrotasBO> ordensDeServicos);
         List<OrdemDeServicoFrotasBO> ListaOrdensAImportar();
         List<OrdemDeServicoFrotasBO> ListaOrdensIdentificadas(IEnumerable<int> idsOrdens);
-        void RegistraNotasFiscaisDeServicos(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas, int tipo);
-        void RegistraRecebimentosDeNotasFiscais(ParametrosDeIxverencaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> recebimentos, int tipo);
+        void RegistraNotasFiscaisDeServicos(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> notas, int tipo);
+        void RegistraRecebimentosDeNotasFiscais(ParametrosDeIntegracaoFrotasDTO.Origem origem, string cnpj, IEnumerable<RetornoClienteFrotasDTO> recebimentos, int tipo);
         void SalvaOrdem(OrdemDeServicoFrotasBO ordem);
     }
 }

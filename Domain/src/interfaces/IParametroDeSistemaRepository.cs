@@ -11,7 +11,7 @@ namespace Domain.interfaces
         void AtualizaParametro(string nome, int valor);
         ParametroDeSistemaBO ConsultaParametro(string nome);
         ParametroDeSistemaBO ConsultaParametroSemUsarCache(string nome);
-        ParametrosBrirenixRetencoesDeImpostosDTO ConsultaParametrosBrirenixRetencoesDeImpostos();
+        ParametrosDasRetencoesDeImpostosDTO ConsultaParametrosDasRetencoesDeImpostos();
         DateTime DataDeEncerramentoIrpf { get; }
         bool IsIrpfAtivado { get; }
         void SalvaParametro(ParametroDeSistemaBO parametro);

@@ -82,7 +82,7 @@ namespace Domain.interfaces
         IEquivalenciaFornecedorRepository EquivalenciasFornecedores { get; }
         IEventoRepository Eventos { get; }
         IEventoDeFolhaDePagamentoRepository EventosDeFolhaDePagamento { get; }
-        IEventoDeIxverencaoFrotasRepository EventosDeIxverencaoFrotas { get; }
+        IEventoDeIntegracaoFrotasRepository EventosDeIntegracaoFrotas { get; }
         IEventoNuntecRepository EventosNuntec { get; }
         IExpedicaoPackingRepository ExpedicaoPacking { get; }
         IExportacaoContabilRepository ExportacoesContabeis { get; }
@@ -91,7 +91,7 @@ namespace Domain.interfaces
         IExportacaoIRPFRepository ExportacoesIRPF { get; }
         IFabricacaoRepository Fabricacoes { get; }
         IFaixaDePrazoDePagamentoRepository FaixasDePrazosDePagamento { get; }
-        IFaseBrirenixCulturaRepository FasesBrirenixCulturas { get; }
+        IFaseDasCulturaRepository FasesDasCulturas { get; }
         IFaturaRepository Faturas { get; }
         IFaturaDeFornecedorRepository FaturasDeFornecedores { get; }
         IFaturaPadraoRepository FaturasPadrao { get; }
@@ -116,7 +116,7 @@ namespace Domain.interfaces
         IInventarioDeRacoesEmGranjaRepository InventariosDeRacoesEmGranjas { get; }
         IItemDeEstoqueRepository ItensDeEstoque { get; }
         IItemDeImobilizadoRepository ItensDoImobilizado { get; }
-        IIxverencaoDeNotaFiscalDeFornecedorRepository IxverencoesDeNotasFiscaisDeFornecedores { get; }
+        IIntegracaoDeNotaFiscalDeFornecedorRepository IntegracoesDeNotasFiscaisDeFornecedores { get; }
         IJustificativaDeDiferencaDePesagemRepository JustificativasDeDiferencasDePesagens { get; }
         ILancamentoContabilRepository LancamentosContabeis { get; }
         ILancamentoIRPFRepository LancamentosIRPF { get; }
@@ -155,14 +155,14 @@ namespace Domain.interfaces
         IOrdemDeCompraRepository OrdensDeCompras { get; }
         IOrdemDeServicoRepository OrdensDeServicos { get; }
         IOrdemDeServicoFrotasRepository OrdensDeServicosFrotas { get; }
-        IOrigemDeIxverencaoRepository OrigensDeIxverencao { get; }
+        IOrigemDeIntegracaoRepository OrigensDeIntegracao { get; }
         IPackingHouseRepository PackingHouse { get; }
         IPagamentoDeTituloRepository PagamentosDeTitulos { get; }
         IPagamentoDeTituloRepository1 PagamentosDeTitulos1 { get; }
         IPalletDaProducaoPackingRepository PalletDaProducaoPacking { get; }
         IParametroDeFolhaDePagamentoRepository ParametrosDeFolhaDePagamento { get; }
-        IParametroDeIxverencaoFrotasRepository ParametrosDeIxverencaoFrotas { get; }
-        IParametrosDeIxverencaoNuntecRepository ParametrosDeIxverencaoNuntec { get; }
+        IParametroDeIntegracaoFrotasRepository ParametrosDeIntegracaoFrotas { get; }
+        IParametrosDeIntegracaoNuntecRepository ParametrosDeIntegracaoNuntec { get; }
         IParametroDeSistemaRepository ParametrosDeSistema { get; }
         IPedidoDeRacaoRepository PedidosDeRacoes { get; }
         IPedidoDeVendaRepository PedidosDeVenda { get; }

@@ -8,6 +8,6 @@ namespace Domain.interfaces
     {
         TaxaDeAdministracaoFrotasBO ConsultaTaxa(int idTaxa);
         void IncluiTaxas(IEnumerable<TaxaDeAdministracaoFrotasBO> taxas);
-        List<TaxaDeAdministracaoFrotasBO> ListaTaxas(OrigemDeIxverencaoBO origem);
+        List<TaxaDeAdministracaoFrotasBO> ListaTaxas(OrigemDeIntegracaoBO origem);
     }
 }

@@ -859,7 +859,7 @@ namespace VeldeVik.services
                             fatura.AtualizaDuplicatas(alterDuplicatas);
                             repo.Faturas.SalvaFatura(fatura);
                             repo.SubmitChanges();
-                            new TransacaoRealizadaService().Salva(sessionId, "FATURAS", "APROVAÇÃO", aprovacao.IdOrigem.Value, "Alteração brirenix duplicatas conforme solicitação de " + aprovacao.UsuarioSolicitante.Nome);
+                            new TransacaoRealizadaService().Salva(sessionId, "FATURAS", "APROVAÇÃO", aprovacao.IdOrigem.Value, "Alteração das duplicatas conforme solicitação de " + aprovacao.UsuarioSolicitante.Nome);
                         }
                     }
                     else if (aprovacao.IsAlteracaoDeDuplicatasDeNFDeVenda)
@@ -880,7 +880,7 @@ namespace VeldeVik.services
                             nf.AtualizaDuplicatas(alterDuplicatas);
                             repo.NotasFiscaisDeSaida.Salva(nf);
                             repo.SubmitChanges();
-                            new TransacaoRealizadaService().Salva(sessionId, "NOTAS FISCAIS DE SAÍDA", "APROVAÇÃO", aprovacao.IdOrigem.Value, "Alteração brirenix duplicatas conforme solicitação de " + aprovacao.UsuarioSolicitante.Nome);
+                            new TransacaoRealizadaService().Salva(sessionId, "NOTAS FISCAIS DE SAÍDA", "APROVAÇÃO", aprovacao.IdOrigem.Value, "Alteração das duplicatas conforme solicitação de " + aprovacao.UsuarioSolicitante.Nome);
                         }
                     }
                     else if (aprovacao.IsAjusteDeEstoque)

@@ -554,7 +554,7 @@ namespace VeldeVik.services
             }
         }
 
-        public void SalvaParametrosBrirenixRetencoesDeImpostos(string sessionId, ParametrosBrirenixRetencoesDeImpostosDTO parametros)
+        public void SalvaParametrosDasRetencoesDeImpostos(string sessionId, ParametrosDasRetencoesDeImpostosDTO parametros)
         {
             SessionController.ValidateSession(sessionId);
 
@@ -563,10 +563,10 @@ namespace VeldeVik.services
                 WorkingUnit.Init(sessionId);
                 WorkingUnit.StartTransaction();
 
-                new ParametroDeSistemaRepository().SalvaParametrosBrirenixRetencoesDeImpostos(parametros);
+                new ParametroDeSistemaRepository().SalvaParametrosDasRetencoesDeImpostos(parametros);
 
                 new TransacaoRealizadaService()
-                    .Salva(sessionId, "PARÂMETROS DE SISTEMA", "ALTERAÇÃO", 0, "Parametros brirenix retenções de impostos");
+                    .Salva(sessionId, "PARÂMETROS DE SISTEMA", "ALTERAÇÃO", 0, "Parametros das retenções de impostos");
 
                 var cache = CacheProvider.RecuperaCache(WorkingUnit.GetDb().Connection.Database);
 

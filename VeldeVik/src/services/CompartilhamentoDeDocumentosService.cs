@@ -355,13 +355,13 @@ namespace VeldeVik.services
                     if (arquivo == null) continue;
                     arquivos.Add(arquivo);
                 }
-                if (ordemDeServico.ValorBrirenixPecas > 0)
+                if (ordemDeServico.ValorDasPecas > 0)
                 {
                     var xml = arquivos.FirstOrDefault(a => a.Extensao.ToLower() == ".xml");
                     if (xml != null)
                     {
                         var nf = ordemDeServico.LancaNotaFiscalDePecas(xml);
-                        if (ordemDeServico.OrigemDaIxverencao.IsNomearXmlComChaveDeAcesso) xml.Nome = nf.ChaveDeAcesso;
+                        if (ordemDeServico.OrigemDaIntegracao.IsNomearXmlComChaveDeAcesso) xml.Nome = nf.ChaveDeAcesso;
                         r.NotasFiscaisDeCompra.SalvaNota(nf);
                         r.SubmitChanges();
                         var movimentosAntigos = r.MovimentosDeEstoque.ListaMovimentos("NotaFiscalDeFornecedor", nf.Id);

@@ -75,13 +75,13 @@ namespace VeldeVik.services
                 List<int> ids = JsonConvert.DeserializeObject<List<int>>(body);
                 List<OrdemDeServicoFrotasBO> ordens = repositorio.OrdensDeServicosFrotas.ListaOrdensIdentificadas(ids);
                 if (ordens.Count != ids.Count) throw new Exception("Uma ou mais ordens não foram encontradas!");
-                List<EventoDeIxverencaoFrotasBO> eventos = new List<EventoDeIxverencaoFrotasBO>();
+                List<EventoDeIntegracaoFrotasBO> eventos = new List<EventoDeIntegracaoFrotasBO>();
                 foreach (OrdemDeServicoFrotasBO ordem in ordens)
                 {
                     ordem.Repositorio = repositorio;
                     OrdemDeServicoFrotasBO.ResultadoDeAtribuicaoDeSituacaoFaturada resultado = ordem.AtribuiSituacaoFaturada(idUsuario);
                     repositorio.OrdensDeServicosFrotas.SalvaOrdem(ordem);
-                    repositorio.EventosDeIxverencaoFrotas.SalvaEvento(resultado.Evento);
+                    repositorio.EventosDeIntegracaoFrotas.SalvaEvento(resultado.Evento);
                     repositorio.Faturaveis.Salva(resultado.FaturavelPrincipal);
                     if (resultado.FaturavelDoRebate != null) repositorio.Faturaveis.Salva(resultado.FaturavelDoRebate);
                     eventos.Add(resultado.Evento);
@@ -89,7 +89,7 @@ namespace VeldeVik.services
                 repositorio.SubmitChanges();
                 new TransacaoRealizadaService().Salva(sessionId, "ORDENS DE SERVIÇO FROTAS", "ALTERAÇÃO DE SITUAÇÃO", ids.ToArray(), "Situação <Faturada>");
                 WorkingUnit.CommitTransaction();
-                IxverencaoOSFrotasService.IncluiEventos(eventos);
+                IntegracaoOSFrotasService.IncluiEventos(eventos);
                 return new ApiResponseDTO()
                 {
                     IsSucesso = true,
@@ -1244,7 +1244,7 @@ namespace VeldeVik.services
             }
         }
 
-        public ApiResponseDTO ExcluiIxverencaoDeNotaFiscalDeEntrada(string sessionId, System.IO.Stream inputStream)
+        public ApiResponseDTO ExcluiIntegracaoDeNotaFiscalDeEntrada(string sessionId, System.IO.Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
             try
@@ -1256,12 +1256,12 @@ namespace VeldeVik.services
                 string body = sr.ReadToEnd();
                 ExclusaoDTO excluirDto = JsonConvert.DeserializeObject<ExclusaoDTO>(body);
                 int id = excluirDto.Ids.First();
-                IxverencaoDeNotaFiscalDeFornecedorBO ixverencao = repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ConsultaIxverencao(id);
-                if (ixverencao == null) throw new Exception("Ixverenção não encontrada!");
-                ixverencao.Repositorio = repositorio;
-                if (ixverencao.IdObjeto > 0 && ixverencao.TipoDeIxverencao == "BAIXA DE ADIANTAMENTO")
+                IntegracaoDeNotaFiscalDeFornecedorBO integracao = repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ConsultaIntegracao(id);
+                if (integracao == null) throw new Exception("Integração não encontrada!");
+                integracao.Repositorio = repositorio;
+                if (integracao.IdObjeto > 0 && integracao.TipoDeIntegracao == "BAIXA DE ADIANTAMENTO")
                 {
-                    AdiantamentoAFornecedorBO adiantamento = repositorio.AdiantamentosAFornecedores.Consulta(ixverencao.IdObjeto);
+                    AdiantamentoAFornecedorBO adiantamento = repositorio.AdiantamentosAFornecedores.Consulta(integracao.IdObjeto);
                     if (adiantamento != null)
                     {
                         adiantamento.Repositorio = repositorio;
@@ -1270,18 +1270,18 @@ namespace VeldeVik.services
                     }
                 }
                 ContaAPagarBO titulo = null;
-                if (ixverencao.TipoDeIxverencao == "CONTA A PAGAR")
+                if (integracao.TipoDeIntegracao == "CONTA A PAGAR")
                 {
-                    titulo = repositorio.ContasAPagar.Consulta(ixverencao.IdObjeto);
+                    titulo = repositorio.ContasAPagar.Consulta(integracao.IdObjeto);
                     if (titulo == null) throw new Exception("Conta a pagar não encontrada!");
                     titulo.Repositorio = repositorio;
                     if (titulo.Pagamentos.Any()) throw new Exception("Operação não permitida para títulos pagos!");
-                    List<IxverencaoDeNotaFiscalDeFornecedorBO> ixverencoesParaExcluirTambem = repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ListaIxverencoesDaContaAPagar(titulo.Id);
-                    if (ixverencoesParaExcluirTambem.All(i => i.IdNotaFiscal == ixverencao.IdNotaFiscal)) repositorio.ContasAPagar.ExcluiContaAPagar(titulo.Id);
+                    List<IntegracaoDeNotaFiscalDeFornecedorBO> integracoesParaExcluirTambem = repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ListaIntegracoesDaContaAPagar(titulo.Id);
+                    if (integracoesParaExcluirTambem.All(i => i.IdNotaFiscal == integracao.IdNotaFiscal)) repositorio.ContasAPagar.ExcluiContaAPagar(titulo.Id);
                 }
-                repositorio.IxverencoesDeNotasFiscaisDeFornecedores.ExcluiIxverencao(id);
+                repositorio.IntegracoesDeNotasFiscaisDeFornecedores.ExcluiIntegracao(id);
                 repositorio.SubmitChanges();
-                if (titulo == null) new TransacaoRealizadaService().Salva(sessionId, "NOTAS FISCAIS DE FORNECEDORES", "EXCLUSÃO DE CONTA A PAGAR", ixverencao.IdNotaFiscal, excluirDto.Justificativa?.Texto);
+                if (titulo == null) new TransacaoRealizadaService().Salva(sessionId, "NOTAS FISCAIS DE FORNECEDORES", "EXCLUSÃO DE CONTA A PAGAR", integracao.IdNotaFiscal, excluirDto.Justificativa?.Texto);
                 else
                 {
                     StringBuilder sb = new StringBuilder();
@@ -1296,7 +1296,7 @@ namespace VeldeVik.services
                     if (titulo.ValorDosJurosProvisionados > 0) sb.AppendLine($"Provisão de juros: {titulo.ValorDosJurosProvisionados:#,##0.00}");
                     if (!string.IsNullOrWhiteSpace(excluirDto.Justificativa?.Texto)) sb.AppendLine("Justificativa: " + excluirDto.Justificativa.Texto);
                     new TransacaoRealizadaService().Salva(sessionId, "CONTAS A PAGAR", "EXCLUSÃO", titulo.Id, sb.ToString());
-                    new TransacaoRealizadaService().Salva(sessionId, "NOTAS FISCAIS DE FORNECEDORES", "EXCLUSÃO DE CONTA A PAGAR", ixverencao.IdNotaFiscal, excluirDto.Justificativa?.Texto);
+                    new TransacaoRealizadaService().Salva(sessionId, "NOTAS FISCAIS DE FORNECEDORES", "EXCLUSÃO DE CONTA A PAGAR", integracao.IdNotaFiscal, excluirDto.Justificativa?.Texto);
                 }
                 WorkingUnit.CommitTransaction();
                 return new ApiResponseDTO()

@@ -544,13 +544,13 @@ namespace VeldeVik.services
                 repositorio.Associa(notas);
 
                 // The payables are built from the posting data alone. The invoices are linked to
-                // them later through the ixverention records.
+                // them later through the integration records.
                 var contasAPagar = new Domain.Financeiro.ContaAPagarBuilder().CriaContasAPagar(lancamento);
                 repositorio.Associa(contasAPagar);
                 repositorio.ContasAPagar.Salva(contasAPagar);
                 // Payables are submitted first, so their generated ids and keys exist before the
                 // forecast update, the foreign-currency documents, the supplier bill and the
-                // ixverentions refer to them.
+                // integrations refer to them.
                 repositorio.SubmitChanges();
 
                 // Forecast updates run after the payables are persisted and inside the same
@@ -567,18 +567,18 @@ namespace VeldeVik.services
                 }
                 
                 // A single supplier bill groups all payables created by this posting. Its Uid ties
-                // the invoices to it through the ixverentions.
+                // the invoices to it through the integrations.
                 var fatura = new Domain.Compras.FaturaDeFornecedorFactory()
                     .CriaFatura(contasAPagar);
 
                 repositorio.FaturasDeFornecedores.Salva(fatura);
 
-                // The ixverention records link each invoice to the new payables and to the bill,
+                // The integration records link each invoice to the new payables and to the bill,
                 // which is why they are created only after the bill has a Uid.
-                var ixverencoes = new Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorFactory()
-                    .CriaIxverencoes(notas, contasAPagar, fatura.Uid);
+                var integracoes = new Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorFactory()
+                    .CriaIntegracoes(notas, contasAPagar, fatura.Uid);
 
-                repositorio.IxverencoesDeNotasFiscaisDeFornecedores.SalvaIxverencoes(ixverencoes);
+                repositorio.IntegracoesDeNotasFiscaisDeFornecedores.SalvaIntegracoes(integracoes);
 
                 repositorio.SubmitChanges();
 
@@ -778,8 +778,8 @@ namespace VeldeVik.services
             }
         }
 
-        public Domain.entity.IxverencaoDeNotaFiscalDeFornecedor SalvaIxverencaoDeNotaFiscalDeFornecedor(string sessionId
-            , Domain.entity.IxverencaoDeNotaFiscalDeFornecedor ixverencao)
+        public Domain.entity.IntegracaoDeNotaFiscalDeFornecedor SalvaIntegracaoDeNotaFiscalDeFornecedor(string sessionId
+            , Domain.entity.IntegracaoDeNotaFiscalDeFornecedor integracao)
         {
             SessionController.ValidateSession(sessionId);
 
@@ -789,11 +789,11 @@ namespace VeldeVik.services
                 WorkingUnit.StartTransaction();
 
                 // The operation type is decided before saving, because the save returns the
-                // ixverention with its id assigned. An id of 0 means a new record.
-                var historico = ixverencao.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO";
-                ixverencao = new NotaFiscalDeFornecedorRepository().SalvaIxverencao(ixverencao);
+                // integration with its id assigned. An id of 0 means a new record.
+                var historico = integracao.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO";
+                integracao = new NotaFiscalDeFornecedorRepository().SalvaIntegracao(integracao);
 
-                new TransacaoRealizadaService().Salva(sessionId, "IXVERENÇÃO FINANCEIRA", historico, ixverencao.Id);
+                new TransacaoRealizadaService().Salva(sessionId, "INTEGRAÇÃO FINANCEIRA", historico, integracao.Id);
                 WorkingUnit.CommitTransaction();
             }
             catch (Exception)
@@ -806,9 +806,9 @@ namespace VeldeVik.services
                 WorkingUnit.FinalizeWork();
             }
 
-            // The returned ixverention is the one returned by the repository, not the instance
+            // The returned integration is the one returned by the repository, not the instance
             // passed in.
-            return ixverencao;
+            return integracao;
         }
 
         public List<string> ListaEspecialidades(string sessionId)
@@ -853,7 +853,7 @@ namespace VeldeVik.services
             }
         }
 
-        public List<IxverencaoDeNotaFiscalDeFornecedorDTO> ListaIxverencoesDeNotaFiscalDeFornecedor(string sessionId
+        public List<IntegracaoDeNotaFiscalDeFornecedorDTO> ListaIntegracoesDeNotaFiscalDeFornecedor(string sessionId
             , int idNota)
         {
             SessionController.ValidateSession(sessionId);
@@ -862,7 +862,7 @@ namespace VeldeVik.services
             {
                 WorkingUnit.Init(sessionId);
 
-                var notas = new IxverencaoDeNotaFiscalDeFornecedorReader().ListaIxverencoesDaNota(idNota);
+                var notas = new IntegracaoDeNotaFiscalDeFornecedorReader().ListaIntegracoesDaNota(idNota);
 
                 return notas;
             }
@@ -983,7 +983,7 @@ namespace VeldeVik.services
                 repositorio.Associa(notas);
                 
                 var mensagensDeErro = new StringBuilder();
-                var ixverencoes = new List<Domain.Compras.IxverencaoDeNotaFiscalDeFornecedorBO>();
+                var integracoes = new List<Domain.Compras.IntegracaoDeNotaFiscalDeFornecedorBO>();
 
                 // Failures are collected per invoice instead of stopping at the first one, so the
                 // user sees every rejected invoice in one message.
@@ -991,8 +991,8 @@ namespace VeldeVik.services
                 {
                     try
                     {
-                        var ixverencao = nota.DispensaLancamentoEmContasAPagar();
-                        ixverencoes.Add(ixverencao);
+                        var integracao = nota.DispensaLancamentoEmContasAPagar();
+                        integracoes.Add(integracao);
                     }
                     catch (Exception exc)
                     {
@@ -1000,11 +1000,11 @@ namespace VeldeVik.services
                     }
                 }
 
-                // If any invoice was rejected, nothing is saved, including the ixverentions of the
+                // If any invoice was rejected, nothing is saved, including the integrations of the
                 // invoices that passed.
                 if (mensagensDeErro.Length > 0) throw new Exception(mensagensDeErro.ToString());
 
-                repositorio.IxverencoesDeNotasFiscaisDeFornecedores.SalvaIxverencoes(ixverencoes);
+                repositorio.IntegracoesDeNotasFiscaisDeFornecedores.SalvaIntegracoes(integracoes);
 
                 repositorio.SubmitChanges();
 
@@ -1205,13 +1205,13 @@ namespace VeldeVik.services
                 if (ordem == null) throw new Exception("Ordem de serviço não encontrada!");
                 ordem.Repositorio = repositorio;
 
-                // The domain call returns both the ixverention event and the authorization file.
+                // The domain call returns both the integration event and the authorization file.
                 // Both are persisted in this transaction.
                 var resultadoDoProcesso = ordem.AtribuiSituacaoFaturadaSemCustos(idUsuario, encerramento);
 
                 repositorio.OrdensDeServicosFrotas.SalvaOrdem(ordem);
 
-                repositorio.EventosDeIxverencaoFrotas.SalvaEvento(resultadoDoProcesso.Evento);
+                repositorio.EventosDeIntegracaoFrotas.SalvaEvento(resultadoDoProcesso.Evento);
                 repositorio.Arquivos.Salva(resultadoDoProcesso.ArquivoDeAutorizacao);
 
                 // Only billable items not yet tied to an invoice item are cancelled. Items already
@@ -1240,10 +1240,10 @@ namespace VeldeVik.services
                 
                 WorkingUnit.CommitTransaction();
 
-                // The event is sent to the fleet ixverention only after the commit, so a
+                // The event is sent to the fleet integration only after the commit, so a
                 // rolled-back closing never publishes it. If the send itself fails, the catch
                 // block still runs its rollback after the commit has already happened.
-                IxverencaoOSFrotasService.IncluiEvento(resultadoDoProcesso.Evento);
+                IntegracaoOSFrotasService.IncluiEvento(resultadoDoProcesso.Evento);
             }
             catch (Exception)
             {

@@ -1646,8 +1646,8 @@ namespace VeldeVik.services {
 
 		#endregion
 
-		#region Fechamentos brirenix Apropriações do Budget
-		public FechamentoBrirenixApropriacoesDoBudgetDTO ConsultaFechamentoBrirenixApropriacoesDoBudget(string sessionId, FiltroDeApropriacoesDoBudgetDTO filtro) {
+		#region Fechamentos das Apropriações do Budget
+		public FechamentoDasApropriacoesDoBudgetDTO ConsultaFechamentoDasApropriacoesDoBudget(string sessionId, FiltroDeApropriacoesDoBudgetDTO filtro) {
 			// Valida sessao
 			SessionController.ValidateSession(sessionId);
 			try {
@@ -1655,9 +1655,9 @@ namespace VeldeVik.services {
 				WorkingUnit.Init(sessionId);
 
 				// Cria repositorio
-				var repositorio = new FechamentoBrirenixApropriacoesDoBudgetReader();
+				var repositorio = new FechamentoDasApropriacoesDoBudgetReader();
 
-				// Devolve fechamento brirenix apropriações
+				// Devolve fechamento das apropriações
 				return repositorio.ConsultaFechamento(filtro);
 			} finally {
 				// Encerra transacao

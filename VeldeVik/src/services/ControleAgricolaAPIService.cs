@@ -163,9 +163,9 @@ namespace VeldeVik.services
                 string jsonResponse = reader.ReadToEnd();
 
                 // The request body must be a JSON array of integers holding crop ids.
-                var idsBrirenixCulturas = JsonConvert.DeserializeObject<IEnumerable<int>>(jsonResponse);
+                var idsDasCulturas = JsonConvert.DeserializeObject<IEnumerable<int>>(jsonResponse);
 
-                var ordens = new OrdensDeServicosDeFertirrigacaoReader().ListaOrdens(idsBrirenixCulturas);
+                var ordens = new OrdensDeServicosDeFertirrigacaoReader().ListaOrdens(idsDasCulturas);
 
                 return new ApiResponseDTO { IsSucesso = true, Dados = JsonConvert.SerializeObject(ordens) };
 

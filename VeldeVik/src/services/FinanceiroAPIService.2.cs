@@ -99,7 +99,7 @@ namespace VeldeVik.services
 
                     repositorio.LancamentosContabeis.Exclui(lancamentosExistentes);
 
-                    repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idLancamentosContabeisExistentes);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(idLancamentosContabeisExistentes);
                 }
 
                 var contaAPagars = contrato.GeraOuAtualizaContasAPagar(contaAPagarExistentes);
@@ -288,7 +288,7 @@ namespace VeldeVik.services
 
                     repositorio.LancamentosContabeis.Exclui(lancamentosContabeis);
 
-                    repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idLancamentosContabeisExistentes);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(idLancamentosContabeisExistentes);
                 }
 
                 var contaAPagars = new List<ContaAPagarBO>();

@@ -66,20 +66,20 @@ namespace VeldeVik.services
                 // Income tax entries are removed by the ids of the ledger entries they came from,
                 // so the ids are collected before the ledger entries are deleted.
                 db.LancamentosContabeis.Exclui(lancamentos);
-                db.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idsLancamentos);
+                db.LancamentosIRPF.ExcluiLancamentosDasOrigens(idsLancamentos);
 
                 List<LancamentoContabilBO> lancamentosDoFinanciamento = db.LancamentosContabeis.Lista("Financiamento - Valor principal", idContrato);
                 if (lancamentosDoFinanciamento.Any())
                 {
                     db.LancamentosContabeis.Exclui("Financiamento - Valor principal", idContrato);
-                    db.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(lancamentosDoFinanciamento.Select(l => l.Id).ToList());
+                    db.LancamentosIRPF.ExcluiLancamentosDasOrigens(lancamentosDoFinanciamento.Select(l => l.Id).ToList());
                 }
 
                 List<LancamentoContabilBO> lancamentosProvisaoDoFinanciamento = db.LancamentosContabeis.Lista("Financiamento - Provisão Juros", idContrato);
                 if (lancamentosProvisaoDoFinanciamento.Any())
                 {
                     db.LancamentosContabeis.Exclui("Financiamento - Provisão Juros", idContrato);
-                    db.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(lancamentosProvisaoDoFinanciamento.Select(l => l.Id).ToList());
+                    db.LancamentosIRPF.ExcluiLancamentosDasOrigens(lancamentosProvisaoDoFinanciamento.Select(l => l.Id).ToList());
                 }
 
                 db.SubmitChanges();
@@ -362,13 +362,13 @@ namespace VeldeVik.services
                             List<int> idsFaturaveis = new List<int>();
                             foreach (var contaAPagar in titulos)
                             {
-                                if (!contaAPagar.IxverencoesDeNotasFiscais.Any())
+                                if (!contaAPagar.IntegracoesDeNotasFiscais.Any())
                                     continue;
-                                var idsNotasFiscais = contaAPagar.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
+                                var idsNotasFiscais = contaAPagar.IntegracoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
                                 // Receivables are matched to the instalment only by text; the
                                 // number is followed by a space in the description, so "parcela 1"
                                 // does not match instalment 10, 11 and so on.
-                                var faturaveisADesprezar = db.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsNotasFiscais)
+                                var faturaveisADesprezar = db.Faturaveis.ListaFaturaveisDasOrigens("Rebate sobre nota fiscal", idsNotasFiscais)
                                     .Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela + " "));
                                 // Once any matching rebate has been billed the deletion is refused
                                 // and rolled back, leaving the payment and title untouched.

@@ -111,7 +111,7 @@ namespace VeldeVik.services
                 // Entries on or before that date are left as they are.
                 var lancamentosIrpf = lancamentosContabeis.Where(l => l.DataReferencia > dataEncerramentoIrpf).Select(l => l.Id).ToList();
 
-                repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(lancamentosIrpf);
+                repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(lancamentosIrpf);
 
                 // Interest-provision entries are cleaned up only for bills with nonzero
                 // provisioned interest. The same delete-then-list order applies as for the main
@@ -126,7 +126,7 @@ namespace VeldeVik.services
 
                     lancamentosIrpf = lancamentosContabeis.Where(l => l.DataReferencia > dataEncerramentoIrpf).Select(l => l.Id).ToList();
 
-                    repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(lancamentosIrpf);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(lancamentosIrpf);
                 }
 
                 // Exchange-variation entries are looked up by their own origin text, which must
@@ -141,14 +141,14 @@ namespace VeldeVik.services
 
                     lancamentosIrpf = lancamentosContabeis.Where(l => l.DataReferencia > dataEncerramentoIrpf).Select(l => l.Id).ToList();
 
-                    repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(lancamentosIrpf);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(lancamentosIrpf);
                 }
 
                 repositorio.SubmitChanges();
 
                 // Supplier invoice links are removed and submitted before the bills themselves are
                 // deleted. They reference the bills, so this order is required.
-                repositorio.ContasAPagar.ExcluiIxverencoesDeContasAPagarComNotasFiscaisDeFornecedores(dto.Ids);
+                repositorio.ContasAPagar.ExcluiIntegracoesDeContasAPagarComNotasFiscaisDeFornecedores(dto.Ids);
 
                 repositorio.SubmitChanges();
 

@@ -244,7 +244,7 @@ namespace VeldeVik.services
                     // IRPF entries are removed only for accounting entries dated after the IRPF
                     // closing date. Entries on or before that date keep their IRPF records.
                     idsLancamentos = lancamentos.Where(l => l.DataReferencia > repositorio.ParametrosDeSistema.DataDeEncerramentoIrpf).Select(l => l.Id).ToList();
-                    repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idsLancamentos);
+                    repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(idsLancamentos);
                 }
 
                 repositorio.SubmitChanges();

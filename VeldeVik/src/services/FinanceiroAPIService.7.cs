@@ -120,7 +120,7 @@ namespace VeldeVik.services
                 // The check compares counts only, so a single id that does not come back fails the
                 // whole request before any sheet is touched. An empty list gives 0 == 0 and passes
                 // through to an empty update.
-                if (folhas.Count != ids_lista.Count) throw new Exception("Uma ou mais brirenix folhas informadas não foram encontradas!");
+                if (folhas.Count != ids_lista.Count) throw new Exception("Uma ou mais das folhas informadas não foram encontradas!");
 
                 // The sheets are attached to this repository before their flags change, because
                 // UpdateRootObjects and SubmitChanges below work through the same repositorio.
@@ -128,7 +128,7 @@ namespace VeldeVik.services
 
                 // The batch is all-or-nothing. One sheet already marked as checked rejects the
                 // entire request, with nothing saved.
-                if (folhas.Any(f => f.IsConferida)) throw new Exception("Uma ou mais brirenix folhas informadas já estão marcadas como conferidas!");
+                if (folhas.Any(f => f.IsConferida)) throw new Exception("Uma ou mais das folhas informadas já estão marcadas como conferidas!");
 
                 // ToDictionary throws ArgumentException if the reader returns two rows with the
                 // same IdFolha, and that ends the request as a failure. The dictionary is used
@@ -139,7 +139,7 @@ namespace VeldeVik.services
                 // batch is paid, the whole batch is rejected and none is marked.
                 foreach (var folha in folhas)
                 {
-                    if (valoresPagosPorFolha.ContainsKey(folha.Id)) throw new Exception("Uma ou mais brirenix folhas informadas já foram pagas!");
+                    if (valoresPagosPorFolha.ContainsKey(folha.Id)) throw new Exception("Uma ou mais das folhas informadas já foram pagas!");
                 }
 
                 foreach (var folha in folhas)
@@ -188,19 +188,19 @@ namespace VeldeVik.services
 
                 var folhas = repositorio.FolhasDePagamento.ListaFolhas(ids_lista);
 
-                if (folhas.Count != ids_lista.Count) throw new Exception("Uma ou mais brirenix folhas informadas não foram encontradas!");
+                if (folhas.Count != ids_lista.Count) throw new Exception("Uma ou mais das folhas informadas não foram encontradas!");
 
                 repositorio.Associa(folhas);
 
                 // This is the mirror of the checked case. The batch is rejected if any sheet is
                 // already unchecked, and paid sheets cannot be unchecked either.
-                if (folhas.Any(f => !f.IsConferida)) throw new Exception("Uma ou mais brirenix folhas informadas já estão marcadas como não conferidas!");
+                if (folhas.Any(f => !f.IsConferida)) throw new Exception("Uma ou mais das folhas informadas já estão marcadas como não conferidas!");
 
                 var valoresPagosPorFolha = new ValorPagoPorFolhaDePagamentoReader().ListaValoresPagos(ids_lista).ToDictionary(f => f.IdFolha);
 
                 foreach (var folha in folhas)
                 {
-                    if (valoresPagosPorFolha.ContainsKey(folha.Id)) throw new Exception("Uma ou mais brirenix folhas informadas já foram pagas!");
+                    if (valoresPagosPorFolha.ContainsKey(folha.Id)) throw new Exception("Uma ou mais das folhas informadas já foram pagas!");
                 }
 
                 foreach (var folha in folhas)

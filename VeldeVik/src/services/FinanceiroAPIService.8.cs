@@ -82,7 +82,7 @@ namespace VeldeVik.services
          * Rota: Exclui Receitas do E-Social
          * Método HTTP: POST
          * Header esperado: sessionId = string 
-         * Body esperado: Serializar objeto enumerável de inteiros como parâmetros de entrada (deve conter os Ids brirenix Receitas a serem excluídas)  
+         * Body esperado: Serializar objeto enumerável de inteiros como parâmetros de entrada (deve conter os Ids das Receitas a serem excluídas)  
          * Resultado: Objeto ApiResponseDTO serializado no atributo Dados da resposta
          *              IsSucesso = Indica se o serviço teve sucesso
          *              Mensagem = Detalhes adicionais caso a transação falhe
@@ -806,7 +806,7 @@ namespace VeldeVik.services
          *              IsSucesso = Indica se o serviço teve sucesso
          *              Mensagem = Detalhes adicionais caso a transação falhe
          **************************************************************************************/
-        public ApiResponseDTO ListaBoletosBancariosPelosIdsBrirenixContasAReceber(string sessionId, Stream inputStream)
+        public ApiResponseDTO ListaBoletosBancariosPelosIdsDasContasAReceber(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
 
@@ -844,7 +844,7 @@ namespace VeldeVik.services
          *              IsSucesso = Indica se o serviço teve sucesso
          *              Mensagem = Detalhes adicionais caso a transação falhe
          **************************************************************************************/
-        public ApiResponseDTO ListaBoletosBancariosAtuaisPelosIdsBrirenixContasAReceber(string sessionId, Stream inputStream)
+        public ApiResponseDTO ListaBoletosBancariosAtuaisPelosIdsDasContasAReceber(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
 
@@ -856,7 +856,7 @@ namespace VeldeVik.services
                 string body = reader.ReadToEnd();
                 List<int> ids = JsonConvert.DeserializeObject<List<int>>(body);
 
-                // Same input as ListaBoletosBancariosPelosIdsBrirenixContasAReceber, but it uses the
+                // Same input as ListaBoletosBancariosPelosIdsDasContasAReceber, but it uses the
                 // reader's current-boletos query.
                 var dto = new BoletoBancarioReader().ListaBoletosAtuais(ids);
                 var retorno = new ApiResponseDTO { IsSucesso = true, Dados = JsonConvert.SerializeObject(dto) };

@@ -114,14 +114,14 @@ namespace VeldeVik.services
 						l.ValidaAnoAgricola();
 					}
 
-					// excluindo os lançamentos contabeis brirenix contas a pagar baixadas pelo pagamento que está sendo cancelado
+					// excluindo os lançamentos contabeis das contas a pagar baixadas pelo pagamento que está sendo cancelado
 					repositorio.LancamentosContabeis.Exclui("BaixaDeProvisaoDeJuros", pagamentoPrincipal.IdMovimentacaoFinanceira.Value);
 					repositorio.LancamentosContabeis.Exclui("MovimentacaoFinanceira", pagamentoPrincipal.IdMovimentacaoFinanceira.Value);
 
 					// Only IRPF entries whose origin falls after the IRPF closing date are
 					// removed; entries on or before that date stay as they are. Only the movement
 					// entries are used here, not the interest provision write-off entries.
-					repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(
+					repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(
 						lancamentosContabeisMovimentacao
 							.Where(l => l.DataReferencia > repositorio.ParametrosDeSistema.DataDeEncerramentoIrpf)
 							.Select(l => l.Id)
@@ -130,20 +130,20 @@ namespace VeldeVik.services
 					repositorio.SubmitChanges();
 				}
 
-                bool ixverendo = repositorio.ParametrosDeSistema.ValorDeParametroAsBool("DORNEVO_CUSTOMIZACAO_COMPRAS");
+                bool integrado = repositorio.ParametrosDeSistema.ValorDeParametroAsBool("DORNEVO_CUSTOMIZACAO_COMPRAS");
 				// buscar e remover as faturáveis para fornecedores referentes às nota fiscais da empresa vinculadas às contas a pagar
-				if (ixverendo)
+				if (integrado)
 				{
 					List<int> idFaturaveis = new List<int>();
 					foreach (ContaAPagarBO contaAPagar in contasAPagar)
 					{
-						if(!contaAPagar.IxverencoesDeNotasFiscais.Any())
+						if(!contaAPagar.IntegracoesDeNotasFiscais.Any())
 						{
 							continue;
 						}
-						List<int> idsNotaFiscalFornecedor = contaAPagar.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
+						List<int> idsNotaFiscalFornecedor = contaAPagar.IntegracoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
 					
-						var faturaveisEmpresa = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsNotaFiscalFornecedor)
+						var faturaveisEmpresa = repositorio.Faturaveis.ListaFaturaveisDasOrigens("Rebate sobre nota fiscal", idsNotaFiscalFornecedor)
 							.Where(f => f.Descricao.Contains("parcela " + contaAPagar.NumeroParcela + " "));
 						// If any matching rebate item has already been billed, the whole
 						// cancellation is refused and rolled back.
@@ -165,7 +165,7 @@ namespace VeldeVik.services
 					new TransacaoRealizadaService().Salva(sessionId, "FILA DE FATURAMENTO", "EXCLUSÃO", idFaturaveis);
 				}
 
-                // sincronização brirenix contas a pagar e movimentações que foram excluídos
+                // sincronização das contas a pagar e movimentações que foram excluídos
                 new TransacaoRealizadaService().Salva(sessionId, "CONTAS A PAGAR", "CANCELAMENTO DE BAIXA", pagamentoPrincipal.IdContaAPagar);
                 new TransacaoRealizadaService().Salva(sessionId, "MOVIMENTAÇÃO FINANCEIRA", "EXCLUSÃO", pagamentoPrincipal.IdMovimentacaoFinanceira.Value);
                 
@@ -268,18 +268,18 @@ namespace VeldeVik.services
                 repositorio.ContasAPagar.Salva(titulo);
                 repositorio.SubmitChanges();
 
-                bool ixverendo = repositorio.ParametrosDeSistema.ValorDeParametroAsBool("DORNEVO_CUSTOMIZACAO_COMPRAS");
+                bool integrado = repositorio.ParametrosDeSistema.ValorDeParametroAsBool("DORNEVO_CUSTOMIZACAO_COMPRAS");
                 // buscar e remover as faturáveis para fornecedores referentes às notas fiscais da empresa vinculadas à conta a pagar
-                if (ixverendo)
+                if (integrado)
                 {
                     List<int> idFaturaveis = new List<int>();
                     // Rebate items are looked at only when the account payable has linked
                     // invoices; without them nothing is deleted or synchronised.
-                    if (titulo.IxverencoesDeNotasFiscais.Any())
+                    if (titulo.IntegracoesDeNotasFiscais.Any())
                     {
-                        List<int> idsNotaFiscalFornecedor = titulo.IxverencoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
+                        List<int> idsNotaFiscalFornecedor = titulo.IntegracoesDeNotasFiscais.Select(i => i.IdNotaFiscal).Distinct().ToList();
                     
-                        var faturaveisEmpresa = repositorio.Faturaveis.ListaFaturaveisBrirenixOrigens("Rebate sobre nota fiscal", idsNotaFiscalFornecedor)
+                        var faturaveisEmpresa = repositorio.Faturaveis.ListaFaturaveisDasOrigens("Rebate sobre nota fiscal", idsNotaFiscalFornecedor)
                             .Where(f => f.Descricao.Contains("parcela " + titulo.NumeroParcela + " "));
                         if(faturaveisEmpresa.Any(f => f.IsFaturado))
                         {
@@ -328,11 +328,11 @@ namespace VeldeVik.services
                 WorkingUnit.Init(sessionId);
                 Repositorio repositorio = new Repositorio();
 
-                List<int> idsBrirenixContasPermitidas = repositorio.ContasCorrentes.ListaIdsBrirenixContasCorrentesPermitidas();
+                List<int> idsDasContasPermitidas = repositorio.ContasCorrentes.ListaIdsDasContasCorrentesPermitidas();
                 // A current account outside the user's permitted list is refused before any data
                 // is read. A non-numeric id makes the conversion fail and comes back as an
                 // unsuccessful response.
-                if (!idsBrirenixContasPermitidas.Contains(idContaCorrente.ToInt()))
+                if (!idsDasContasPermitidas.Contains(idContaCorrente.ToInt()))
                 {
                     throw new Exception("Acesso não autorizado à conta corrente!");
                 }
@@ -487,7 +487,7 @@ namespace VeldeVik.services
                 repositorio.CategoriasDeFinanciamento.SalvaCategoria(categoria);
                 repositorio.SubmitChanges();
 
-                // sincronização brirenix categorias de financiamento do banco
+                // sincronização das categorias de financiamento do banco
                 new TransacaoRealizadaService().Salva(sessionId, "CATEGORIAS DE FINANCIAMENTO", dto.Id == 0 ? "INCLUSÃO" : "ALTERAÇÃO", categoria.Id);
 
                 WorkingUnit.CommitTransaction();

@@ -988,16 +988,16 @@ namespace VeldeVik.services
 
                 if (contaAPagar.IdNotaFiscal > 0)
                 {
-                    var ixverencaoNota = new IxverencaoDeNotaFiscalDeFornecedor
+                    var integracaoNota = new IntegracaoDeNotaFiscalDeFornecedor
                     {
                         IdNotaFiscal = contaAPagar.IdNotaFiscal,
-                        TipoDeIxverencao = "CONTA A PAGAR",
+                        TipoDeIntegracao = "CONTA A PAGAR",
                         IdObjeto = contaAPagar.Id,
                         Data = DateTime.Today,
                         Valor = contaAPagar.Valor,
                         ValorDoObjeto = contaAPagar.Valor
                     };
-                    BasicDAO<IxverencaoDeNotaFiscalDeFornecedor>.Save(WorkingUnit.GetDb(), ixverencaoNota);
+                    BasicDAO<IntegracaoDeNotaFiscalDeFornecedor>.Save(WorkingUnit.GetDb(), integracaoNota);
                 }
 
                 if (contaAPagar.IdNotaDeDebito.HasValue && contaAPagar.IdNotaDeDebito != 0)
@@ -1131,14 +1131,14 @@ namespace VeldeVik.services
             }
         }
 
-        public List<ContaAPagar> ListaContasAPagarAIxverenr(string sessionId, Int32 idFornecedor)
+        public List<ContaAPagar> ListaContasAPagarAIntegrar(string sessionId, Int32 idFornecedor)
         {
             SessionController.ValidateSession(sessionId);
             try
             {
                 WorkingUnit.Init(sessionId);
                 var manager = new ContasAPagarManager();
-                return manager.ListaContasAIxverenr(idFornecedor);
+                return manager.ListaContasAIntegrar(idFornecedor);
             }
             finally
             {
@@ -1146,13 +1146,13 @@ namespace VeldeVik.services
             }
         }
 
-        public ContasAPagarParaIxverencaoDTO ListaContasAPagarComSaldoAIxverenr(string sessionId, int idEmpresa, int idFornecedor)
+        public ContasAPagarParaIntegracaoDTO ListaContasAPagarComSaldoAIntegrar(string sessionId, int idEmpresa, int idFornecedor)
         {
             SessionController.ValidateSession(sessionId);
             try
             {
                 WorkingUnit.Init(sessionId);
-                var reader = new ContaAPagarParaIxverencaoReader();
+                var reader = new ContaAPagarParaIntegracaoReader();
                 return reader.Lista(idEmpresa, idFornecedor);
             }
             finally

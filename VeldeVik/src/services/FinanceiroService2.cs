@@ -76,7 +76,7 @@ namespace VeldeVik.services
             try
             {
                 WorkingUnit.Init(sessionId);
-                return new ContaAReceberDAO().ListaContasBrirenixFaturas(idsFaturas);
+                return new ContaAReceberDAO().ListaContasDasFaturas(idsFaturas);
             }
             finally
             {
@@ -999,8 +999,8 @@ namespace VeldeVik.services
                 // invoice is linked, or if the cash movement is already reconciled; all checks run
                 // before anything is removed.
                 existente.VerificaDataDaUltimaBaixa();
-                var ixverencoes = new IxverencaoDeNotaFiscalDeFornecedorRepository().ListaIxverencoesDoAdiantamento(idAdiantamento);
-                if (ixverencoes.Any()) throw new Exception("A baixa não pode ser excluída porque possui ixverenção com uma nota fiscal de fornecedor. Para excluir esta baixa, basta remover a respectiva ixverenção!");
+                var integracoes = new IntegracaoDeNotaFiscalDeFornecedorRepository().ListaIntegracoesDoAdiantamento(idAdiantamento);
+                if (integracoes.Any()) throw new Exception("A baixa não pode ser excluída porque possui integração com uma nota fiscal de fornecedor. Para excluir esta baixa, basta remover a respectiva integração!");
                 if (existente.IdMovimentacaoFinanceira.HasValue)
                 {
                     var movimentacao = repositorio.MovimentacoesFinanceiras.ConsultaMovimentacao((int)existente.IdMovimentacaoFinanceira);

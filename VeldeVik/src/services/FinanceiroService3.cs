@@ -1763,7 +1763,7 @@ namespace VeldeVik.services
                         .Where(l => l.IdOrigem.HasValue && l.DataReferencia > repositorio.ParametrosDeSistema.DataDeEncerramentoIrpf)
                         .Select(l => (int)l.IdOrigem).ToList();
 
-                        repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idsLancamentos);
+                        repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(idsLancamentos);
                         repositorio.LancamentosIRPF.Salva(lancamentos);
                         repositorio.SubmitChanges();
                     }
@@ -1814,7 +1814,7 @@ namespace VeldeVik.services
                         .Where(l => l.IdOrigem.HasValue && l.DataReferencia > repositorio.ParametrosDeSistema.DataDeEncerramentoIrpf)
                         .Select(l => (int)l.IdOrigem).ToList();
 
-                        repositorio.LancamentosIRPF.ExcluiLancamentosBrirenixOrigens(idsLancamentos);
+                        repositorio.LancamentosIRPF.ExcluiLancamentosDasOrigens(idsLancamentos);
                         repositorio.LancamentosIRPF.Salva(lancamentos);
                         repositorio.SubmitChanges();
                     }

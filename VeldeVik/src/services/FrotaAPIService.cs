@@ -16,7 +16,7 @@ using System.Web;
 namespace VeldeVik.services
 {
     /// <summary>
-    /// WCF service over the fuelling-event ixverention; every operation answers with an
+    /// WCF service over the fuelling-event integration; every operation answers with an
     /// ApiResponseDTO whose Dados holds JSON text, and reports failures through IsSucesso and
     /// Mensagem instead of throwing.
     /// </summary>
@@ -124,7 +124,7 @@ namespace VeldeVik.services
             }            
         }
 
-        public ApiResponseDTO ConsultaParametrosDeIxverencaoNuntec(string sessionId)
+        public ApiResponseDTO ConsultaParametrosDeIntegracaoNuntec(string sessionId)
         {
             SessionController.ValidateSession(sessionId);
 
@@ -132,14 +132,14 @@ namespace VeldeVik.services
             {
                 WorkingUnit.Init(sessionId);
 
-                ParametrosDeIxverencaoNuntecDTO parametrosDTO;
+                ParametrosDeIntegracaoNuntecDTO parametrosDTO;
                 var repositorio = new Repositorio();
-                var parametros = repositorio.ParametrosDeIxverencaoNuntec.ConsultaParametros();
+                var parametros = repositorio.ParametrosDeIntegracaoNuntec.ConsultaParametros();
                 // Without stored settings an empty DTO is returned, so the client always gets an
                 // object rather than null.
                 if (parametros == null)
                 {
-                    parametrosDTO = new ParametrosDeIxverencaoNuntecDTO();
+                    parametrosDTO = new ParametrosDeIntegracaoNuntecDTO();
                 }
                 else
                 {
@@ -160,7 +160,7 @@ namespace VeldeVik.services
             }
         }
 
-        public ApiResponseDTO SalvaParametrosDeIxverencaoNuntec(string sessionId, Stream inputStream)
+        public ApiResponseDTO SalvaParametrosDeIntegracaoNuntec(string sessionId, Stream inputStream)
         {
             SessionController.ValidateSession(sessionId);
 
@@ -171,23 +171,23 @@ namespace VeldeVik.services
                 WorkingUnit.StartTransaction();
 
                 var repositorio = new Repositorio();
-                // The body must be JSON for ParametrosDeIxverencaoNuntecDTO; a malformed body
+                // The body must be JSON for ParametrosDeIntegracaoNuntecDTO; a malformed body
                 // throws and the transaction is rolled back.
                 var dados = new StreamReader(inputStream).ReadToEnd();
-                ParametrosDeIxverencaoNuntecDTO parametrosDTO = JsonConvert.DeserializeObject<ParametrosDeIxverencaoNuntecDTO>(dados);
+                ParametrosDeIntegracaoNuntecDTO parametrosDTO = JsonConvert.DeserializeObject<ParametrosDeIntegracaoNuntecDTO>(dados);
                 // With no stored settings a new business object is created, so the first save
                 // inserts and later saves update the same record.
-                var parametros = repositorio.ParametrosDeIxverencaoNuntec.ConsultaParametros() ?? new ParametrosDeIxverencaoNuntecBO();
+                var parametros = repositorio.ParametrosDeIntegracaoNuntec.ConsultaParametros() ?? new ParametrosDeIntegracaoNuntecBO();
                 parametros.Repositorio = repositorio;
 
                 // Atualiza also needs the repository, which is why it is set on the line above.
                 parametros.Atualiza(parametrosDTO);
 
-                repositorio.ParametrosDeIxverencaoNuntec.SalvaParametros(parametros);
+                repositorio.ParametrosDeIntegracaoNuntec.SalvaParametros(parametros);
                 repositorio.SubmitChanges();
 
                 // The record id passed is 0.
-                new TransacaoRealizadaService().Salva(sessionId, "IXVERENÇÃO NUNTEC", "ALTERAÇÃO", 0);
+                new TransacaoRealizadaService().Salva(sessionId, "INTEGRAÇÃO NUNTEC", "ALTERAÇÃO", 0);
 
                 // The commit comes after the audit record, so the saved settings and the audit
                 // entry are committed or rolled back together.

@@ -354,7 +354,7 @@ namespace VeldeVik.services
             }
         }
 
-        public RegrasDeManutencaoDTO ConsultaRegrasDeManutencao(string sessionId, FiltroBrirenixRegrasDeManutencaoDTO filtro)
+        public RegrasDeManutencaoDTO ConsultaRegrasDeManutencao(string sessionId, FiltroDasRegrasDeManutencaoDTO filtro)
         {
             SessionController.ValidateSession(sessionId);
 

@@ -73,7 +73,7 @@ namespace VeldeVik.services
         IdentificadorDTO SalvaParametroDeSistema(string sessionId, ParametroDeSistemaDTO parametroDTO);
 
         [OperationContract]
-        void SalvaParametrosBrirenixRetencoesDeImpostos(string sessionId, ParametrosBrirenixRetencoesDeImpostosDTO parametros);
+        void SalvaParametrosDasRetencoesDeImpostos(string sessionId, ParametrosDasRetencoesDeImpostosDTO parametros);
 
         [OperationContract]
         Byte[] AtualizaParametroDeSistema(string sessionId, string nome, string valor);

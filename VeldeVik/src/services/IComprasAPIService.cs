@@ -268,8 +268,8 @@ namespace VeldeVik.services
 		ApiResponseDTO ListaNotasFiscaisDeEntradaContendo(string sessionId, Stream inputStream);
 
 		[OperationContract]
-		[WebInvoke(Method = "POST", UriTemplate = "/NotasFiscaisDeEntrada/ExcluiIxverencao/{sessionId}", ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
-		ApiResponseDTO ExcluiIxverencaoDeNotaFiscalDeEntrada(string sessionId, Stream inputStream);
+		[WebInvoke(Method = "POST", UriTemplate = "/NotasFiscaisDeEntrada/ExcluiIntegracao/{sessionId}", ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json)]
+		ApiResponseDTO ExcluiIntegracaoDeNotaFiscalDeEntrada(string sessionId, Stream inputStream);
 
 
 		/// <summary>

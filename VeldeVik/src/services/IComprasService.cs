@@ -82,7 +82,7 @@ namespace VeldeVik.services
         void ExcluiNotaFiscalDeCompra(string sessionId, NotaFiscalDeCompraDTO nota, bool registrarCancelamento);
 
         [OperationContract]
-        Domain.entity.IxverencaoDeNotaFiscalDeFornecedor SalvaIxverencaoDeNotaFiscalDeFornecedor(string sessionId, Domain.entity.IxverencaoDeNotaFiscalDeFornecedor ixverencao);
+        Domain.entity.IntegracaoDeNotaFiscalDeFornecedor SalvaIntegracaoDeNotaFiscalDeFornecedor(string sessionId, Domain.entity.IntegracaoDeNotaFiscalDeFornecedor integracao);
 
         [OperationContract]
         List<string> ListaEspecialidades(string sessionId);
@@ -91,7 +91,7 @@ namespace VeldeVik.services
         List<NotaFiscalDeFornecedorProxy> ListaNotasFiscaisDeFornecedorSemelhantes(string sessionId, int idFornecedor, int numeroNotaFiscal);
 
         [OperationContract]
-        List<IxverencaoDeNotaFiscalDeFornecedorDTO> ListaIxverencoesDeNotaFiscalDeFornecedor(string sessionId, int idNota);
+        List<IntegracaoDeNotaFiscalDeFornecedorDTO> ListaIntegracoesDeNotaFiscalDeFornecedor(string sessionId, int idNota);
 
         [OperationContract]
         IdentificadorDTO SalvaNotaFiscalDeCompra(string sessionId, NotaFiscalDeCompraDTO notaDTO);

@@ -164,7 +164,7 @@ namespace VeldeVik.services
         void ExcluiApropriacoesDoBudget(string sessionId, string origem, IEnumerable<int> idsOrigens);
 
         [OperationContract]
-        FechamentoBrirenixApropriacoesDoBudgetDTO ConsultaFechamentoBrirenixApropriacoesDoBudget(string sessionId, FiltroDeApropriacoesDoBudgetDTO filtro);
+        FechamentoDasApropriacoesDoBudgetDTO ConsultaFechamentoDasApropriacoesDoBudget(string sessionId, FiltroDeApropriacoesDoBudgetDTO filtro);
 
         [OperationContract]
         AutorizacoesDeLancamentoForaDoPrazoDTO ListaAutorizacoesDeLancamentoForaDoPrazo(string sessionId, FiltroDeAutorizacoesDeLancamentoForaDoPrazoDTO filtro);

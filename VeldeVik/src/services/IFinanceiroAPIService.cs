@@ -471,17 +471,17 @@ namespace VeldeVik.services
 
         [OperationContract]
         [WebInvoke(Method = "POST",
-            UriTemplate = "/ListaBoletosBancariosPelosIdsBrirenixContasAReceber/{sessionId}",
+            UriTemplate = "/ListaBoletosBancariosPelosIdsDasContasAReceber/{sessionId}",
             ResponseFormat = WebMessageFormat.Json,
             RequestFormat = WebMessageFormat.Json)]
-        ApiResponseDTO ListaBoletosBancariosPelosIdsBrirenixContasAReceber(string sessionId, Stream inputStream);
+        ApiResponseDTO ListaBoletosBancariosPelosIdsDasContasAReceber(string sessionId, Stream inputStream);
 
         [OperationContract]
         [WebInvoke(Method = "POST",
-            UriTemplate = "/ListaBoletosBancariosAtuaisPelosIdsBrirenixContasAReceber/{sessionId}",
+            UriTemplate = "/ListaBoletosBancariosAtuaisPelosIdsDasContasAReceber/{sessionId}",
             ResponseFormat = WebMessageFormat.Json,
             RequestFormat = WebMessageFormat.Json)]
-        ApiResponseDTO ListaBoletosBancariosAtuaisPelosIdsBrirenixContasAReceber(string sessionId, Stream inputStream);
+        ApiResponseDTO ListaBoletosBancariosAtuaisPelosIdsDasContasAReceber(string sessionId, Stream inputStream);
 
         [OperationContract]
         [WebInvoke(Method = "POST",

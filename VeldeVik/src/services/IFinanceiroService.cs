@@ -108,10 +108,10 @@ namespace VeldeVik.services
         ContaAPagar ConsultaContaAPagar(string sessionId, Int32 id);
 
         [OperationContract]
-        List<ContaAPagar> ListaContasAPagarAIxverenr(string sessionId, Int32 idFornecedor);
+        List<ContaAPagar> ListaContasAPagarAIntegrar(string sessionId, Int32 idFornecedor);
 
         [OperationContract]
-        ContasAPagarParaIxverencaoDTO ListaContasAPagarComSaldoAIxverenr(string sessionId, int idEmpresa, int idFornecedor);
+        ContasAPagarParaIntegracaoDTO ListaContasAPagarComSaldoAIntegrar(string sessionId, int idEmpresa, int idFornecedor);
 
         [OperationContract]
         void AlteraDataDoFluxoDeCaixaDeContasAPagar(string sessionId, IEnumerable<int> idsContasAPagar, DateTime dataDoFluxoDeCaixa);

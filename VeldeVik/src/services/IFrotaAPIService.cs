@@ -36,15 +36,15 @@ namespace VeldeVik.services
 
         [OperationContract]
         [WebInvoke(Method = "GET",
-            UriTemplate = "/ConsultaParametrosDeIxverencaoNuntec/{sessionId}",
+            UriTemplate = "/ConsultaParametrosDeIntegracaoNuntec/{sessionId}",
             ResponseFormat = WebMessageFormat.Json)]
-        ApiResponseDTO ConsultaParametrosDeIxverencaoNuntec(string sessionId);
+        ApiResponseDTO ConsultaParametrosDeIntegracaoNuntec(string sessionId);
 
         [OperationContract]
         [WebInvoke(Method = "POST",
-            UriTemplate = "/SalvaParametrosDeIxverencaoNuntec/{sessionId}",
+            UriTemplate = "/SalvaParametrosDeIntegracaoNuntec/{sessionId}",
             ResponseFormat = WebMessageFormat.Json,
             RequestFormat = WebMessageFormat.Json)]
-        ApiResponseDTO SalvaParametrosDeIxverencaoNuntec(string sessionId, Stream inputStream);
+        ApiResponseDTO SalvaParametrosDeIntegracaoNuntec(string sessionId, Stream inputStream);
     }
 }

@@ -36,7 +36,7 @@ namespace VeldeVik.services
         void ExcluiTipoDeManutencao(string sessionId, int idTipo);
 
         [OperationContract]
-        RegrasDeManutencaoDTO ConsultaRegrasDeManutencao(string sessionId, FiltroBrirenixRegrasDeManutencaoDTO filtro);
+        RegrasDeManutencaoDTO ConsultaRegrasDeManutencao(string sessionId, FiltroDasRegrasDeManutencaoDTO filtro);
 
         [OperationContract]
         RegraDeManutencaoDTO ConsultaRegraDeManutencao(string sessionId, int idTipo);

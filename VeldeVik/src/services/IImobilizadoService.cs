@@ -53,10 +53,10 @@ namespace VeldeVik.services
         void ZeraHorimetroOdometro(string sessionId, int idItemDeImobilizado, DateTime dataDeReferencia);
 
         [OperationContract]
-        SinteseBrirenixManutencoesDoAtivoFixoDTO ConsultaSinteseBrirenixManutencoesDoAtivoFixo(string sessionId, FiltroSinteseBrirenixManutencoesDoAtivoFixoDTO filtro);
+        SinteseDasManutencoesDoAtivoFixoDTO ConsultaSinteseDasManutencoesDoAtivoFixo(string sessionId, FiltroSinteseDasManutencoesDoAtivoFixoDTO filtro);
 
         [OperationContract]
-        DetalhesBrirenixManutencoesDoAtivoFixoDTO ConsultaDetalhesBrirenixManutencoesDoAtivoFixo(string sessionId, int idItemDeImobilizado, BasicPeriodoDTO periodo, int idAnoAgricola);
+        DetalhesDasManutencoesDoAtivoFixoDTO ConsultaDetalhesDasManutencoesDoAtivoFixo(string sessionId, int idItemDeImobilizado, BasicPeriodoDTO periodo, int idAnoAgricola);
 
         [OperationContract]
         CustosDeManutencaoAnaliticoDTO ListaCustosDeManutencaoAnalitico(string sessionId, FiltroDeCustosDeManutencaoAnaliticoDTO filtro);

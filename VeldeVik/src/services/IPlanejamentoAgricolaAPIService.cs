@@ -108,9 +108,9 @@ namespace VeldeVik.services
 
         [OperationContract]
         [WebInvoke(Method = "GET",
-            UriTemplate = "/ListaFasesBrirenixCulturas/{sessionId}",
+            UriTemplate = "/ListaFasesDasCulturas/{sessionId}",
             ResponseFormat = WebMessageFormat.Json)]
-        ApiResponseDTO ListaFasesBrirenixCulturas(string sessionId);
+        ApiResponseDTO ListaFasesDasCulturas(string sessionId);
 
         [OperationContract]
         [WebInvoke(Method = "GET",

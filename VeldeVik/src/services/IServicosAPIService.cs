@@ -51,10 +51,10 @@ namespace VeldeVik.services
 
         [OperationContract]
         [WebInvoke(Method = "POST",
-            UriTemplate = "/ListaNotasBrirenixFaturas/{sessionId}",
+            UriTemplate = "/ListaNotasDasFaturas/{sessionId}",
             ResponseFormat = WebMessageFormat.Json,
             RequestFormat = WebMessageFormat.Json)]
-        ApiResponseDTO ListaNotasBrirenixFaturas(string sessionId, Stream inputStream);
+        ApiResponseDTO ListaNotasDasFaturas(string sessionId, Stream inputStream);
 
         [OperationContract]
         [WebInvoke(Method = "GET",

@@ -319,13 +319,13 @@ namespace VeldeVik.services
         #endregion
 
         #region Manutenção do Ativo
-        public SinteseBrirenixManutencoesDoAtivoFixoDTO ConsultaSinteseBrirenixManutencoesDoAtivoFixo(string sessionId, FiltroSinteseBrirenixManutencoesDoAtivoFixoDTO filtro)
+        public SinteseDasManutencoesDoAtivoFixoDTO ConsultaSinteseDasManutencoesDoAtivoFixo(string sessionId, FiltroSinteseDasManutencoesDoAtivoFixoDTO filtro)
         {
             SessionController.ValidateSession(sessionId);
             try
             {
                 WorkingUnit.Init(sessionId);
-                return new SinteseBrirenixManutencoesDoAtivoFixoReader().Consulta(filtro);
+                return new SinteseDasManutencoesDoAtivoFixoReader().Consulta(filtro);
             }
             finally
             {
@@ -333,13 +333,13 @@ namespace VeldeVik.services
             }
         }
 
-        public DetalhesBrirenixManutencoesDoAtivoFixoDTO ConsultaDetalhesBrirenixManutencoesDoAtivoFixo(string sessionId, int idItemDeImobilizado, BasicPeriodoDTO periodo, int idAnoAgricola)
+        public DetalhesDasManutencoesDoAtivoFixoDTO ConsultaDetalhesDasManutencoesDoAtivoFixo(string sessionId, int idItemDeImobilizado, BasicPeriodoDTO periodo, int idAnoAgricola)
         {
             SessionController.ValidateSession(sessionId);
             try
             {
                 WorkingUnit.Init(sessionId);
-                return new DetalhesBrirenixManutencoesDoAtivoFixoReader().Consulta(idItemDeImobilizado, periodo, idAnoAgricola);
+                return new DetalhesDasManutencoesDoAtivoFixoReader().Consulta(idItemDeImobilizado, periodo, idAnoAgricola);
             }
             finally
             {

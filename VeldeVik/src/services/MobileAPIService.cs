@@ -396,7 +396,7 @@ namespace VeldeVik.services
         }
 
         // Contabiliza
-        // Consulta ficha original brirenix que foram alteradas
+        // Consulta ficha original das que foram alteradas
         var dataApontamento = dataOriginal < eventoAlterado.Data ? dataOriginal : eventoAlterado.Data;
         var ficEstOriginal = repositorio.FichasDeEstoque.ConsultaFicha(localOriginal, itemOriginal, null, dataApontamento);
         FichaDeEstoqueBO ficEstAlterada = null;

@@ -198,9 +198,9 @@ namespace VeldeVik.services
                 // Distinct removes repeats.
                 idsDosMovimentos = idsDosMovimentos.Union(idsDosMovimentoRelacionados).Union(idsDosMovimentoDestino).Distinct().ToList();
 
-                var idsBrirenixTransferencias = movimentosDeTransferencia.Select(t => t.Id).ToList();
+                var idsDasTransferencias = movimentosDeTransferencia.Select(t => t.Id).ToList();
                 // Transfer records are removed in the same submit as the movements they point to.
-                repositorio.TransferenciasDeAnimais.ExcluiTransferencias(idsBrirenixTransferencias);
+                repositorio.TransferenciasDeAnimais.ExcluiTransferencias(idsDasTransferencias);
 
                 repositorio.MovimentosDeRebanho.ExcluiMovimentos(idsDosMovimentos);
 
@@ -461,9 +461,9 @@ namespace VeldeVik.services
                 repositorio.SubmitChanges();
 
                 //Baixa estoque
-                var chavesBrirenixFichasOrigensUtilizadas = bo.Itens.GroupBy(item => new { IdItemDeEstoque = item.IdItemDeEstoque, IdLocalDeArmazenagem = item.IdLocalDeArmazenagem })
+                var chavesDasFichasOrigensUtilizadas = bo.Itens.GroupBy(item => new { IdItemDeEstoque = item.IdItemDeEstoque, IdLocalDeArmazenagem = item.IdLocalDeArmazenagem })
                                                            .Select(grupo => new FichaDeEstoqueBO.Chave { IdItemDeEstoque = grupo.Key.IdItemDeEstoque, IdLocalDeArmazenagem = grupo.Key.IdLocalDeArmazenagem });
-                var chavesTransacao = chavesBrirenixFichasOrigensUtilizadas.ToList();
+                var chavesTransacao = chavesDasFichasOrigensUtilizadas.ToList();
                 // Locking stops concurrent requests from drawing down the same cards. If any card
                 // is already held, the request fails and asks the user to retry.
                 var bloqueioRealizado = lockControl.BloqueiaFichas(chavesTransacao);

@@ -592,7 +592,7 @@ namespace VeldeVik.services
 
 
 
-		public ApiResponseDTO ListaFasesBrirenixCulturas(string sessionId)
+		public ApiResponseDTO ListaFasesDasCulturas(string sessionId)
 		{
 			try
 			{

@@ -412,11 +412,11 @@ namespace VeldeVik.services
                     batelada.AtualizaQuantidadeProduzida();
 
                     var baixas = batelada.GeraBaixasDeEstoqueDosIngredientes(idUsuario, local.Id, saldos);
-                    var valorTotalBrirenixBaixas = baixas.Sum(b => b.Valor);
+                    var valorTotalDasBaixas = baixas.Sum(b => b.Valor);
                     // The product entry is valued at the total cost of the ingredients it
                     // consumed. For example, deductions of 120.00 and 30.00 give an entry of
                     // 150.00.
-                    var entrada = batelada.GeraEntradaDeEstoqueDeProduto(idUsuario, local.Id, valorTotalBrirenixBaixas);
+                    var entrada = batelada.GeraEntradaDeEstoqueDeProduto(idUsuario, local.Id, valorTotalDasBaixas);
                     // The accounting entry pairs this batch's deductions with its entry, under the
                     // storage location's company.
                     var lancamento = batelada.GeraLancamentoContabil(local.IdEmpresa, baixas, entrada);
@@ -467,11 +467,11 @@ namespace VeldeVik.services
 
                 StreamReader sr = new StreamReader(inputStream);
                 var json = sr.ReadToEnd();
-                var idsBrirenixBateladas = JsonConvert.DeserializeObject<List<int>>(json);
+                var idsDasBateladas = JsonConvert.DeserializeObject<List<int>>(json);
 
-                var bateladas = repositorio.BateladasDeRacao.ListaBateladas(idsBrirenixBateladas);
+                var bateladas = repositorio.BateladasDeRacao.ListaBateladas(idsDasBateladas);
                 // Any unknown id aborts the request before anything is changed.
-                if (bateladas.Count < idsBrirenixBateladas.Count)
+                if (bateladas.Count < idsDasBateladas.Count)
                     throw new Exception("(Batelada(s) não encontradas!");
                 repositorio.Associa(bateladas);
 
@@ -486,8 +486,8 @@ namespace VeldeVik.services
 
                 // The movements are read before deletion, so the balances they touched can still
                 // be rechecked afterwards.
-                var movimentos = repositorio.MovimentosDeEstoque.ListaMovimentos("ProducaoDeRacao", idsBrirenixBateladas);
-                repositorio.MovimentosDeEstoque.ExcluiMovimentos("ProducaoDeRacao", idsBrirenixBateladas);
+                var movimentos = repositorio.MovimentosDeEstoque.ListaMovimentos("ProducaoDeRacao", idsDasBateladas);
+                repositorio.MovimentosDeEstoque.ExcluiMovimentos("ProducaoDeRacao", idsDasBateladas);
                 repositorio.SubmitChanges();
 
                 // Removing a production entry lowers the product balance. This check rejects the
@@ -500,10 +500,10 @@ namespace VeldeVik.services
                 var lancamentoContabilValidator = new LancamentoContabilValidator(repositorio);
                 lancamentoContabilValidator.Valida(dataMenor);
 
-                repositorio.LancamentosContabeis.Exclui("BateladaDeRacao", idsBrirenixBateladas);
+                repositorio.LancamentosContabeis.Exclui("BateladaDeRacao", idsDasBateladas);
                 repositorio.SubmitChanges();
 
-                new TransacaoRealizadaService().Salva(sessionId, "PLANEJAMENTO E PRODUÇÃO DE RAÇÕES", "EXCLUSÃO", idsBrirenixBateladas.ToArray());
+                new TransacaoRealizadaService().Salva(sessionId, "PLANEJAMENTO E PRODUÇÃO DE RAÇÕES", "EXCLUSÃO", idsDasBateladas.ToArray());
 
                 WorkingUnit.CommitTransaction();
                 return new ApiResponseDTO { IsSucesso = true };
@@ -1381,10 +1381,10 @@ namespace VeldeVik.services
 
                 var bateladas = repositorio.BateladasDeRacao.ListaBateladasDoPlano(plano.Id);
                 // This is a lazy projection, consumed by ExcluiBateladas.
-                var idsBrirenixBateladas = bateladas.Select(b => b.Id);
+                var idsDasBateladas = bateladas.Select(b => b.Id);
 
                 // Batches are deleted before the plan that owns them.
-                repositorio.BateladasDeRacao.ExcluiBateladas(idsBrirenixBateladas);
+                repositorio.BateladasDeRacao.ExcluiBateladas(idsDasBateladas);
                 repositorio.SubmitChanges();
 
                 repositorio.PlanosDiariosDeProducaoDeRacoes.ExcluiPlano(idPlano);
@@ -1876,11 +1876,11 @@ namespace VeldeVik.services
                     throw new Exception("Operação não permitida para planos que contém itens já produzidos!");
 
                 var bateladas = repositorio.BateladasDeRacao.ListaBateladasDoPlano(planoBO.Id);
-                var idsBrirenixBateladas = bateladas.Select(b => b.Id);
+                var idsDasBateladas = bateladas.Select(b => b.Id);
 
                 // The deletion order is batches, then the plan, then the workflow, so that no
                 // child is left pointing to a missing parent.
-                repositorio.BateladasDeRacao.ExcluiBateladas(idsBrirenixBateladas);
+                repositorio.BateladasDeRacao.ExcluiBateladas(idsDasBateladas);
                 repositorio.SubmitChanges();
 
                 repositorio.PlanosDiariosDeProducaoDeRacoes.ExcluiPlano(planoBO.Id);
@@ -2653,9 +2653,9 @@ namespace VeldeVik.services
                 // Ingredients leave the parameterized ingredient store. The product enters the
                 // destination chosen in the request, at the summed cost of the ingredients.
                 var movimentsDeSaida = batelada.GeraBaixasDeEstoqueDosIngredientes(idUsuario, localDeArmazenagemDeOrigem.Id, saldos);
-                var valorTotalBrirenixSaidas = movimentsDeSaida.Sum(b => b.Valor);
+                var valorTotalDasSaidas = movimentsDeSaida.Sum(b => b.Valor);
                 
-                var movimentoDeEntrada = batelada.GeraEntradaDeEstoqueDeProduto(idUsuario, localDeArmazenagemDeDestino.Id, valorTotalBrirenixSaidas);
+                var movimentoDeEntrada = batelada.GeraEntradaDeEstoqueDeProduto(idUsuario, localDeArmazenagemDeDestino.Id, valorTotalDasSaidas);
 
                 repositorio.MovimentosDeEstoque.SalvaMovimentos(movimentsDeSaida);
                 repositorio.MovimentosDeEstoque.SalvaMovimento(movimentoDeEntrada);

@@ -159,26 +159,26 @@ namespace VeldeVik.services {
                 // below are pointed at it through IdLoteDeRPS.
                 repository.SubmitChanges();
 
-                List<int> idsBrirenixNotas;
+                List<int> idsDasNotas;
 
                 // On the Gif platform only invoices that already carry a verification code are
                 // loaded and updated. Invoices without one stay in the request but are skipped by
                 // the ContainsKey check in the loop below.
                 if (empresa.PlataformaNFSe == PlataformaNFSeVO.Gif) {
 
-                    idsBrirenixNotas = loteDTO.Notas.Where(n => !string.IsNullOrWhiteSpace(n.CodigoDeVerificacao)).Select(n => n.Id).ToList();
+                    idsDasNotas = loteDTO.Notas.Where(n => !string.IsNullOrWhiteSpace(n.CodigoDeVerificacao)).Select(n => n.Id).ToList();
                 }
                 else {
 
-                    idsBrirenixNotas = loteDTO.Notas.Select(n => n.Id).ToList();
+                    idsDasNotas = loteDTO.Notas.Select(n => n.Id).ToList();
                 }
 
-                var notas = repository.NotasFiscaisDeServicos.ListaNotas(idsBrirenixNotas).ToDictionary(n => n.Id);
+                var notas = repository.NotasFiscaisDeServicos.ListaNotas(idsDasNotas).ToDictionary(n => n.Id);
 
                 // The count check assumes the ids in the request are distinct. If the same id
                 // appears twice, the dictionary holds fewer entries than the list and the whole
                 // batch fails as "not found".
-                if (notas.Count != idsBrirenixNotas.Count) throw new Exception("Nota(s) não encontrada(s)!");
+                if (notas.Count != idsDasNotas.Count) throw new Exception("Nota(s) não encontrada(s)!");
 
                 repository.Associa(notas.Values);
 
@@ -372,7 +372,7 @@ namespace VeldeVik.services {
             }
         }
 
-        public ApiResponseDTO ListaNotasBrirenixFaturas(string sessionId, Stream inputStream) {
+        public ApiResponseDTO ListaNotasDasFaturas(string sessionId, Stream inputStream) {
             SessionController.ValidateSession(sessionId);
 
             try {
@@ -386,7 +386,7 @@ namespace VeldeVik.services {
 
                 #endregion Obtenção do JSON da requisição
 
-                var dto = new NotaFiscalDeServicosReader().ListaNotasBrirenixFaturas(ids);
+                var dto = new NotaFiscalDeServicosReader().ListaNotasDasFaturas(ids);
 
                 return new ApiResponseDTO() {
                     IsSucesso = true,

@@ -1234,7 +1234,7 @@ namespace VeldeVik.services
                 repo.Faturaveis.Salva(faturavel);
                 repo.SubmitChanges();
 
-                new TransacaoRealizadaService().Salva(sessionId, "FILA DE FATURAMENTO", "ALTERAÇÃO", observacoes.Id, "Edição brirenix observações");
+                new TransacaoRealizadaService().Salva(sessionId, "FILA DE FATURAMENTO", "ALTERAÇÃO", observacoes.Id, "Edição das observações");
                 WorkingUnit.CommitTransaction();
 
                 return faturavel.TimeStamp;
@@ -2196,7 +2196,7 @@ namespace VeldeVik.services
                 var notasOrigem = repo.NotasDeDebito.ListaNotas(idsNotasOrigem);
                 // Duplicate origin ids make this check fail.
                 if (notasOrigem.Count != idsNotasOrigem.Count())
-                    throw new Exception("Uma ou mais brirenix notas de débito de origem não foram encontradas!");
+                    throw new Exception("Uma ou mais das notas de débito de origem não foram encontradas!");
 
                 var notaDestino = repo.NotasDeDebito.ConsultaNota(idNotaDestino);
                 if (notaDestino == null) throw new Exception("Nota destino não encontrada!");

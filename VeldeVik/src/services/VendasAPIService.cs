@@ -258,7 +258,7 @@ namespace VeldeVik.services {
                     repositorio.SubmitChanges();
                     new Domain.IRPF.LancamentoIRPFService(repositorio).Contabiliza(lancamento);
                 }
-                //----inicio da baixa brirenix previsoes
+                //----inicio da baixa das previsoes
                 var previsoes = (dto.Duplicatas == null ? new List<NotaFiscalDeSaidaDTO.Duplicata>() : dto.Duplicatas.Where(d => d.IdPrevisao != null && d.FormaDeBaixaDaPrevisao != null).ToList());
                 // Several duplicates may point at the same forecast. The distinct list avoids
                 // loading it twice.
@@ -305,7 +305,7 @@ namespace VeldeVik.services {
                     // A single submit persists both the deletions and the updated values.
                     repositorio.SubmitChanges();
                 }
-                //----fim da baixa brirenix previsoes
+                //----fim da baixa das previsoes
 
                 new TransacaoRealizadaService().Salva(sessionId, "NOTAS FISCAIS DE SAÍDA", operacao, notaFiscal.Id);
                 WorkingUnit.CommitTransaction();

@@ -2753,27 +2753,27 @@ namespace VeldeVik.services
                     // One stock card exists per pair of stock item and storage location. Items are
                     // grouped so each card is locked and loaded once, even when several order
                     // lines share it.
-                    IEnumerable<FichaDeEstoqueBO.Chave> idsBrirenixFichasB1 = (from item in pedido.Itens
+                    IEnumerable<FichaDeEstoqueBO.Chave> idsDasFichasB1 = (from item in pedido.Itens
                                                                           where item.IdLocalDeArmazenagem != null
                                                                           group item by new { item.IdItemDeEstoque, item.IdLocalDeArmazenagem }
                                                                           into grupo select new FichaDeEstoqueBO.Chave { IdItemDeEstoque = grupo.Key.IdItemDeEstoque, IdLocalDeArmazenagem = grupo.Key.IdLocalDeArmazenagem.Value });
 
                     // The cards are locked so that two concurrent saves cannot recompute the same
                     // balances. If the lock is not obtained, the save fails with a retry message.
-                    if (!lockControl.BloqueiaFichas(idsBrirenixFichasB1))
+                    if (!lockControl.BloqueiaFichas(idsDasFichasB1))
                         throw new Exception("Ficha(s) de estoque em uso. Aguarde alguns segundos e tente novamente!");
-                    desbloqueiaFichas = () => lockControl.DesbloqueiaFichas(idsBrirenixFichasB1);
+                    desbloqueiaFichas = () => lockControl.DesbloqueiaFichas(idsDasFichasB1);
 
-                    List<FichaDeEstoqueBO> fichasBrirenixNotas = repositorio.FichasDeEstoque.ListaFichas(idsBrirenixFichasB1, data);
-                    repositorio.Associa(fichasBrirenixNotas);
+                    List<FichaDeEstoqueBO> fichasDasNotas = repositorio.FichasDeEstoque.ListaFichas(idsDasFichasB1, data);
+                    repositorio.Associa(fichasDasNotas);
 
                     // BaixaEstoques changes the loaded cards and returns the events raised by the
                     // write-off. The cards are then saved before the write-off posting is built.
-                    eventos = pedido.BaixaEstoques(fichasBrirenixNotas);
+                    eventos = pedido.BaixaEstoques(fichasDasNotas);
 
-                    repositorio.FichasDeEstoque.SalvaFichas(fichasBrirenixNotas);
+                    repositorio.FichasDeEstoque.SalvaFichas(fichasDasNotas);
                     repositorio.SubmitChanges();
-                    lockControl.DesbloqueiaFichas(idsBrirenixFichasB1);
+                    lockControl.DesbloqueiaFichas(idsDasFichasB1);
                     desbloqueiaFichas = null;
 
                     LancamentoContabilBO lancamentoBaixa = pedido.ContabilizaBaixasDeEstoque();

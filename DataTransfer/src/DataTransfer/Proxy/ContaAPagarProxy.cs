@@ -48,7 +48,7 @@ namespace DataTransfer.Proxy
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _nomeDaUnidadeDeNegocio;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _nomeDaMoeda;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _nomeDaSituacaoDoCambio;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _nomesBrirenixCategorias;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string _nomesDasCategorias;
 
         /// <summary>
         /// The handler list is kept out of binary serialization so that subscribed views are not
@@ -224,8 +224,8 @@ namespace DataTransfer.Proxy
             set { if (!string.Equals(_nomeDaSituacaoDoCambio, value, StringComparison.Ordinal)) { _nomeDaSituacaoDoCambio = value; NotifyPropertyChanged(KeyHolder.NomeDaSituacaoDoCambio); } } }
 
         [IgnoreDataMember]
-        public string NomesBrirenixCategorias { get => _nomesBrirenixCategorias;
-            set { if (!string.Equals(_nomesBrirenixCategorias, value, StringComparison.Ordinal)) { _nomesBrirenixCategorias = value; NotifyPropertyChanged(KeyHolder.NomesBrirenixCategorias); } } }
+        public string NomesDasCategorias { get => _nomesDasCategorias;
+            set { if (!string.Equals(_nomesDasCategorias, value, StringComparison.Ordinal)) { _nomesDasCategorias = value; NotifyPropertyChanged(KeyHolder.NomesDasCategorias); } } }
 
         /// <summary>
         /// This is computed on each read and never serialized. It is negative when Valor is below

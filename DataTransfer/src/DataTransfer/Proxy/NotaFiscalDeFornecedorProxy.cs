@@ -55,7 +55,7 @@ namespace DataTransfer.Proxy
 		public decimal ValorLiquido { get; set; }
 
 		[DataMember(Name = "K", EmitDefaultValue = false)]
-		public string NumerosBrirenixOrdensDeCompra { get; set; }
+		public string NumerosDasOrdensDeCompra { get; set; }
 
 		[DataMember(Name = "L", EmitDefaultValue = false)]
 		public string NumerosDosPedidos { get; set; }
@@ -79,10 +79,10 @@ namespace DataTransfer.Proxy
 		public string NomeDaUnidadeDeNegocio { get; set; }
 
 		[DataMember(Name = "S", EmitDefaultValue = false)]
-		public decimal ValorIxverendo { get; set; }
+		public decimal ValorIntegrado { get; set; }
 
 		[DataMember(Name = "T", EmitDefaultValue = false)]
-		public decimal SaldoAIxverenrComFinanceiro { get; set; }
+		public decimal SaldoAIntegrarComFinanceiro { get; set; }
 
 		[DataMember(Name = "U", EmitDefaultValue = false)]
 		public string Contabilizada { get; set; }

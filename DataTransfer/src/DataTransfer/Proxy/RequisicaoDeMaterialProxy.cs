@@ -41,13 +41,13 @@ namespace DataTransfer.Proxy
         public string NomeDoAprovador { get; set; }
 
         [DataMember(Name = "H", EmitDefaultValue = false)]
-        public string NumerosBrirenixOrdens { get; set; }
+        public string NumerosDasOrdens { get; set; }
 
         [DataMember(Name = "I", EmitDefaultValue = false)]
         public string NomeDosTalhoes { get; set; }
 
         [DataMember(Name = "J", EmitDefaultValue = false)]
-        public string NomeBrirenixCulturas { get; set; }
+        public string NomeDasCulturas { get; set; }
 
         /// <summary>
         /// A null list is omitted and arrives as null, while an empty list is still sent.

@@ -1,0 +1,4 @@
+namespace DataAccess.Repository
+{
+    public class ParametrosDeIntegracaoFrotasRepository : ParametroDeIntegracaoFrotasRepository { }
+}

@@ -1,4 +1,0 @@
-namespace DataAccess.Repository
-{
-    public class ParametrosDeIxverencaoFrotasRepository : ParametroDeIxverencaoFrotasRepository { }
-}

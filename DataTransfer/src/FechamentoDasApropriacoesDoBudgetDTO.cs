@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+
+namespace DataTransfer.DTO
+{
+	/// <summary>
+	/// Budget appropriation closing totals: the financial movement and the budget, each with an
+	/// opening balance, inflows and outflows.
+	/// </summary>
+	public class FechamentoDasApropriacoesDoBudgetDTO : DTOBase
+	{
+		public class Item
+		{
+			public decimal SaldoInicial
+			{
+				get;
+				set;
+			}
+
+			public decimal Entradas
+			{
+				get;
+				set;
+			}
+
+			public decimal Saidas
+			{
+				get;
+				set;
+			}
+		}
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private Item movimentacaoFinanceira;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private Item budget;
+
+		public Item MovimentacaoFinanceira
+		{
+			get
+			{
+				return movimentacaoFinanceira;
+			}
+			set
+			{
+				FechamentoDasApropriacoesDoBudgetDTO fechamentoDasApropriacoesDoBudgetDTO = this;
+				// Item does not override Equals, so this compares references. Changing fields of
+				// the same Item never calls nwv.
+				if (!object.Equals(movimentacaoFinanceira, value))
+				{
+					movimentacaoFinanceira = value;
+					fechamentoDasApropriacoesDoBudgetDTO.nwv(kh.MovimentacaoFinanceira);
+				}
+			}
+		}
+
+		public Item Budget
+		{
+			get
+			{
+				return budget;
+			}
+			set
+			{
+				FechamentoDasApropriacoesDoBudgetDTO fechamentoDasApropriacoesDoBudgetDTO = this;
+				if (!object.Equals(budget, value))
+				{
+					budget = value;
+					fechamentoDasApropriacoesDoBudgetDTO.nwv(kh.Budget);
+				}
+			}
+		}
+	}
+}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class NomesBrirenixPropriedades : global::Constants.PropsName { }
-}

@@ -1,0 +1,4 @@
+namespace Domain
+{
+    public class NomesDasPropriedades : global::Constants.PropsName { }
+}

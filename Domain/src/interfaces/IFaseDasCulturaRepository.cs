@@ -1,0 +1,10 @@
+using Domain.ControleAgricola;
+
+namespace Domain.interfaces
+{
+    public interface IFaseDasCulturaRepository
+    {
+        FaseDeCulturaBO ConsultaFase(int idFaseDaCultura);
+        void CriaPool();
+    }
+}

@@ -1,9 +1,0 @@
-using DataTransfer.DTO;
-
-namespace Domain.interfaces
-{
-    public interface IParametroDeIxverencaoFrotasRepository
-    {
-        RegraDeContabilizacaoDeComprasJMKDTO ConsultaRegraDeContabilizacaoDeCompras(int idClienteVinculado);
-    }
-}

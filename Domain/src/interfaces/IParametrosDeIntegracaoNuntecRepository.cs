@@ -1,0 +1,10 @@
+using Domain.Nuntec;
+
+namespace Domain.interfaces
+{
+    public interface IParametrosDeIntegracaoNuntecRepository
+    {
+        ParametrosDeIntegracaoNuntecBO ConsultaParametros();
+        void SalvaParametros(ParametrosDeIntegracaoNuntecBO parametros);
+    }
+}
