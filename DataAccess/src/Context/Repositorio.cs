@@ -161,7 +161,7 @@ namespace DataAccess.Context
         private IOrigemDeIntegracaoRepository origensDeIntegracao;
         private IPackingHouseRepository packingHouse;
         private IPagamentoDeTituloRepository pagamentosDeTitulos;
-        private IPagamentoDeTituloRepository1 pagamentosDeTitulos1;
+        private IPagamentoDeTituloParaExportacaoRepository pagamentosDeTitulosParaExportacao;
         private IPalletDaProducaoPackingRepository palletDaProducaoPacking;
         private IParametroDeFolhaDePagamentoRepository parametrosDeFolhaDePagamento;
         private IParametroDeIntegracaoFrotasRepository parametrosDeIntegracaoFrotas;
@@ -377,7 +377,7 @@ namespace DataAccess.Context
         public IOrigemDeIntegracaoRepository OrigensDeIntegracao { get { return origensDeIntegracao ?? (origensDeIntegracao = new OrigemDeIntegracaoRepository()); } }
         public IPackingHouseRepository PackingHouse { get { return packingHouse ?? (packingHouse = new PackingHouseRepository()); } }
         public IPagamentoDeTituloRepository PagamentosDeTitulos { get { return pagamentosDeTitulos ?? (pagamentosDeTitulos = new PagamentoDeTituloRepository()); } }
-        public IPagamentoDeTituloRepository1 PagamentosDeTitulos1 { get { return pagamentosDeTitulos1 ?? (pagamentosDeTitulos1 = new PagamentoDeTituloRepository()); } }
+        public IPagamentoDeTituloParaExportacaoRepository PagamentosDeTitulosParaExportacao { get { return pagamentosDeTitulosParaExportacao ?? (pagamentosDeTitulosParaExportacao = new PagamentoDeTituloRepository()); } }
         public IPalletDaProducaoPackingRepository PalletDaProducaoPacking { get { return palletDaProducaoPacking ?? (palletDaProducaoPacking = new PalletDaProducaoPackingRepository()); } }
         public IParametroDeFolhaDePagamentoRepository ParametrosDeFolhaDePagamento { get { return parametrosDeFolhaDePagamento ?? (parametrosDeFolhaDePagamento = new ParametroDeFolhaDePagamentoRepository()); } }
         public IParametroDeIntegracaoFrotasRepository ParametrosDeIntegracaoFrotas { get { return parametrosDeIntegracaoFrotas ?? (parametrosDeIntegracaoFrotas = new ParametroDeIntegracaoFrotasRepository()); } }

@@ -14,7 +14,7 @@ namespace DataAccess.Repository
     /// (OrigemDaBaixa "Pagamento de Título"). After a CarregaPool the look-ups by id answer from
     /// memory. Saving queues the writes for the caller's SubmitChanges.
     /// </summary>
-    public class PagamentoDeTituloRepository : RepositoryBase, IPagamentoDeTituloRepository, IPagamentoDeTituloRepository1
+    public class PagamentoDeTituloRepository : RepositoryBase, IPagamentoDeTituloRepository, IPagamentoDeTituloParaExportacaoRepository
     {
         private const string BaixaPorPagamentoDeTitulo = "Pagamento de Título";
 
@@ -134,12 +134,12 @@ namespace DataAccess.Repository
         /// <summary>
         /// The payments of the business unit's payables made within the period.
         /// </summary>
-        public List<PagamentoDeTituloBO1> ListaPagamentos(int idUnidadeDeNegocio, BasicPeriodoDTO periodo)
+        public List<PagamentoDeTituloParaExportacaoBO> ListaPagamentos(int idUnidadeDeNegocio, BasicPeriodoDTO periodo)
         {
             return (from e in Db.GetTable<PagamentoDeTitulo>()
                     join conta in Db.GetTable<ContaAPagar>() on e.IdContaAPagar equals conta.Id
                     where conta.IdUnidadeDeNegocio == idUnidadeDeNegocio && e.DataPagamento >= periodo.DataInicial && e.DataPagamento <= periodo.DataFinal
-                    select new PagamentoDeTituloBO1
+                    select new PagamentoDeTituloParaExportacaoBO
                     {
                         Id = e.Id,
                         TimeStamp = e.TimeStamp,

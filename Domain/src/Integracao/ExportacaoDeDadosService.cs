@@ -29,7 +29,7 @@ namespace Domain.Integracao
            
             // Ordering by Id makes Sequencia stable across runs: the payment with the lowest Id
             // always gets sequence 1.
-            var pagamentos = repositorio.PagamentosDeTitulos1.ListaPagamentos(parametros.IdUnidadeDeNegocio, parametros.Periodo).OrderBy(p => p.Id).ToList();
+            var pagamentos = repositorio.PagamentosDeTitulosParaExportacao.ListaPagamentos(parametros.IdUnidadeDeNegocio, parametros.Periodo).OrderBy(p => p.Id).ToList();
 
             // Associating and loading the payables pool before the loop lets pagamento.ContaAPagar
             // be read per line without a query for each payment.

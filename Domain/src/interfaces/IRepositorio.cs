@@ -158,7 +158,7 @@ namespace Domain.interfaces
         IOrigemDeIntegracaoRepository OrigensDeIntegracao { get; }
         IPackingHouseRepository PackingHouse { get; }
         IPagamentoDeTituloRepository PagamentosDeTitulos { get; }
-        IPagamentoDeTituloRepository1 PagamentosDeTitulos1 { get; }
+        IPagamentoDeTituloParaExportacaoRepository PagamentosDeTitulosParaExportacao { get; }
         IPalletDaProducaoPackingRepository PalletDaProducaoPacking { get; }
         IParametroDeFolhaDePagamentoRepository ParametrosDeFolhaDePagamento { get; }
         IParametroDeIntegracaoFrotasRepository ParametrosDeIntegracaoFrotas { get; }

@@ -7,7 +7,7 @@ namespace Domain.Financeiro
     /// exchange-rate change, discounts and amount paid as separate values. No total is computed
     /// here.
     /// </summary>
-    public class PagamentoDeTituloBO1 : BasicBO
+    public class PagamentoDeTituloParaExportacaoBO : BasicBO
     {
         private ContaAPagarBO contaAPagar;
         private int idContaAPagar;
