@@ -19,7 +19,7 @@ namespace Tests.VeldeVik
     /// service operation or the business object the service calls.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue22DominioComprasFinanceiroTests
+    public class ComprasEstoqueEFinanceiroDoDominioTests
     {
         [Fact]
         public void AdjustingTheInterestProvisionOfABillAlreadyProvisionedRebuildsItsDebits()

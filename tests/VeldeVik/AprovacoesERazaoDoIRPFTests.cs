@@ -16,7 +16,7 @@ namespace Tests.VeldeVik
     /// evaluator, and the amount of an IRPF ledger line whose credit holds zero.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue22DTOsFTTests
+    public class AprovacoesERazaoDoIRPFTests
     {
         [Fact]
         public void CancelingAPendingApprovalRequestWithoutAnEvaluatorSavesIt()

@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     [Collection("MariaDB")]
-    public class Issue15Tests
+    public class PastasCotacaoDoDolarENuntecTests
     {
         [Fact]
         public void TheFoldersPageDeclaresTheCharsetItIsWrittenInAndOpensFoldersAndSendsTheCheckedFiles()

@@ -11,7 +11,7 @@ namespace Tests.VeldeVik
     /// Issue 16: the current account of a cash movement reads its company through the repository.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue16ReciboTests
+    public class ReciboDeMovimentoDeCaixaTests
     {
         [Fact]
         public void AReceiptOfACashMovementNamesItsCompany()

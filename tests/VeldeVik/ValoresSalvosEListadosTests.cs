@@ -16,7 +16,7 @@ namespace Tests.VeldeVik
     /// in-process with a session on the test database.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue13ValoresTests
+    public class ValoresSalvosEListadosTests
     {
         private static Stream json(object valor)
         {

@@ -17,7 +17,7 @@ namespace Tests.VeldeVik
     /// submits, reaches the object's row.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue19ValoresGravadosTests
+    public class ValoresDasBaixasDeEstoqueTests
     {
         /// <summary>
         /// An active year, a location of company 1, a stock item whose group has a stock and a cost

@@ -16,7 +16,7 @@ namespace Tests.VeldeVik
     /// each animal's location and the accounts of a sales invoice's items.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue19LeiturasTests
+    public class LeiturasPelosServicosTests
     {
         [Fact]
         public void ODesempenhoPorAnimalTemOCentroDeCustoDoLocalDoUltimoMovimento()

@@ -20,7 +20,7 @@ namespace Tests.VeldeVik
     /// Issue 24: mends of the finance services, run through the service methods they changed.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue24FinanceiroTests
+    public class ServicosFinanceirosTests
     {
         private static Stream json(string texto) => new MemoryStream(Encoding.UTF8.GetBytes(texto));
 

@@ -20,7 +20,7 @@ namespace Tests.VeldeVik
     /// quotation maps, a new sensitivity grade's rows and the formula in force.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue22DadosTests
+    public class ReadersERepositoriosPelosServicosTests
     {
         private static Stream json(object valor)
         {

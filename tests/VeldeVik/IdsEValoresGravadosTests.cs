@@ -18,7 +18,7 @@ namespace Tests.VeldeVik
     /// when the jobs run through the services.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue16IdsEValoresTests
+    public class IdsEValoresGravadosTests
     {
         /// <summary>
         /// Three ledger accounts, bank accounts of company 1 on the first two, a parameter and the

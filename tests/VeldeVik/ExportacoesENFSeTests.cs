@@ -15,7 +15,7 @@ namespace Tests.VeldeVik
     /// invoice of a company whose NFS-e municipality has no platform.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue19ExportacoesENFSeTests
+    public class ExportacoesENFSeTests
     {
         private static Stream json(string texto) => new MemoryStream(Encoding.UTF8.GetBytes(texto));
 

@@ -21,7 +21,7 @@ namespace Tests.VeldeVik
     /// the stored and shown values that the services' callers expect.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue22DTOsAFTests
+    public class PagamentosEOrcamentoTests
     {
         /// <summary>
         /// Three ledger accounts, bank accounts of company 1 on the first two (the first with the

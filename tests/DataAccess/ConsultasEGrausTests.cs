@@ -20,7 +20,7 @@ namespace Tests.DataAccess
     /// account at the deepest grade defined.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue13ConsultasEGrausTests
+    public class ConsultasEGrausTests
     {
         private static Stream json(object valor)
         {

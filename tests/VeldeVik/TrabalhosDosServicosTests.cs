@@ -18,7 +18,7 @@ namespace Tests.VeldeVik
     /// Jobs of issue 14, called in-process through the service classes with a session on the test database.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue14ServicosTests
+    public class TrabalhosDosServicosTests
     {
         [Fact]
         public void ListaBancosIsReadAfterTheServiceReturns()

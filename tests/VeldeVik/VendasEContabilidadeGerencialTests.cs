@@ -19,7 +19,7 @@ namespace Tests.VeldeVik
     /// the service takes.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue22VendasServicosTests
+    public class VendasEContabilidadeGerencialTests
     {
         [Fact]
         public void ASaleWithIcmsStPostsTheStAmountUnderIcmsSt()

@@ -20,7 +20,7 @@ namespace Tests.VeldeVik
     /// the entries that the IRPF considers get IRPF entries.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue22DominioGraosARacoesTests
+    public class ArquivosDeBancosEIRPFTests
     {
         private static readonly DateTime data = new DateTime(2026, 3, 31);
 

@@ -17,7 +17,7 @@ namespace Tests.VeldeVik
     /// the service operation each mend changed.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue24EstoquesEProducaoTests
+    public class EstoquesEProducaoTests
     {
         [Fact]
         public void EachTechnicalLossOfTheSameLocationPostsItsOwnValueAndCostCentre()

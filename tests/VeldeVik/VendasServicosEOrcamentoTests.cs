@@ -16,7 +16,7 @@ namespace Tests.VeldeVik
     /// the billing queue's values and of the budget-versus-actual CSV, run through the services.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue24VendasServicosEOrcamentoTests
+    public class VendasServicosEOrcamentoTests
     {
         private static Stream json(string texto) => new MemoryStream(Encoding.UTF8.GetBytes(texto));
 

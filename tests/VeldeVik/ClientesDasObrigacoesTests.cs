@@ -11,7 +11,7 @@ namespace Tests.VeldeVik
     /// notices sent to them show.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue19ObrigacoesTests
+    public class ClientesDasObrigacoesTests
     {
         [Fact]
         public void AnObligationsLinkedClientsCarryTheirNames()

@@ -23,7 +23,7 @@ namespace Tests.VeldeVik
     /// their input gives.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue22BusinessObjectsTests
+    public class ExportadorManagersEJobsTests
     {
         private static string valor(decimal v)
         {

@@ -17,7 +17,7 @@ namespace Tests.VeldeVik
     /// accounts reach its billing, and the JSON operations read and write DTOBase's DTOs.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue16EmpresaNotasEJsonTests
+    public class EmpresaNotasEJsonTests
     {
         private static Stream json(string texto) => new MemoryStream(Encoding.UTF8.GetBytes(texto));
 

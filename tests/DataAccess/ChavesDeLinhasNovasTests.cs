@@ -17,7 +17,7 @@ namespace Tests.DataAccess
     /// generate, and the grain tickets, whose BO has a getter-only Id.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue13ChavesTests
+    public class ChavesDeLinhasNovasTests
     {
         private static Stream json(object corpo)
         {

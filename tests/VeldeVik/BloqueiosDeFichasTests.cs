@@ -17,7 +17,7 @@ namespace Tests.VeldeVik
     /// that could not lock a card leaves the holder's lock alone.
     /// </summary>
     [Collection("MariaDB")]
-    public class Issue24BloqueiosDeFichasTests
+    public class BloqueiosDeFichasTests
     {
         /// <summary>
         /// An active year, a location of company 1, a stock item whose group has a stock and a cost
