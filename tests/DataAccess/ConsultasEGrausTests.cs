@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.DataAccess
 {
     /// <summary>
-    /// Issue 13, items 2, 6 and 7: the services' queries with a query inside another, the
+    /// The services' queries with a query inside another, the
     /// reports that must show manual entries (no origin), and the reduced code of the first
     /// account at the deepest grade defined.
     /// </summary>

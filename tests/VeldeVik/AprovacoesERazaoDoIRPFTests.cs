@@ -12,7 +12,7 @@ using VO = global::Constants.VO;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 22, DTOs F..T and AprovacaoBO: an answered approval request saved without an
+    /// An answered approval request saved without an
     /// evaluator, and the amount of an IRPF ledger line whose credit holds zero.
     /// </summary>
     [Collection("MariaDB")]

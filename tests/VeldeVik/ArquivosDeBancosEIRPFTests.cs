@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 22, Domain from Financeiro to Racoes: a payment file counts the records it holds, the
+    /// A payment file counts the records it holds, the
     /// payment files the bank sends back are read record by record as they were written, and only
     /// the entries that the IRPF considers get IRPF entries.
     /// </summary>

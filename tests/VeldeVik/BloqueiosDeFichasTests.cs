@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 24: a save that fails after it locked a stock card releases the card, and a request
+    /// A save that fails after it locked a stock card releases the card, and a request
     /// that could not lock a card leaves the holder's lock alone.
     /// </summary>
     [Collection("MariaDB")]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 19: an obligation's linked clients carry their names, which its screen and the
+    /// An obligation's linked clients carry their names, which its screen and the
     /// notices sent to them show.
     /// </summary>
     [Collection("MariaDB")]

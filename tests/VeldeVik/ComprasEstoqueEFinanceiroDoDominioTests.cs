@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 22: mends of the domain's purchases, stock and finance objects, run through the
+    /// The domain's purchases, stock and finance objects, run through the
     /// service operation or the business object the service calls.
     /// </summary>
     [Collection("MariaDB")]

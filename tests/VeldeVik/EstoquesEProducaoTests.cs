@@ -13,8 +13,8 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 24: mends of the stock, grain, packing, livestock and field-work services, run through
-    /// the service operation each mend changed.
+    /// The stock, grain, packing, livestock and field-work services, run through
+    /// their service operations.
     /// </summary>
     [Collection("MariaDB")]
     public class EstoquesEProducaoTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 19: the Dalnovio exports of an entry saved without a document number, and the service
+    /// The Dalnovio exports of an entry saved without a document number, and the service
     /// invoice of a company whose NFS-e municipality has no platform.
     /// </summary>
     [Collection("MariaDB")]

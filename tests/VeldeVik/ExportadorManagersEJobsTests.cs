@@ -19,7 +19,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 22: the exporter, managers and jobs of BusinessObjects export, post and refuse what
+    /// The exporter, managers and jobs of BusinessObjects export, post and refuse what
     /// their input gives.
     /// </summary>
     [Collection("MariaDB")]

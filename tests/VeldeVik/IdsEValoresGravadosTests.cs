@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 16: the ids of new rows and the values computed after a save reach the stored rows
+    /// The ids of new rows and the values computed after a save reach the stored rows
     /// when the jobs run through the services.
     /// </summary>
     [Collection("MariaDB")]

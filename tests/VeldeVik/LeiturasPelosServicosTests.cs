@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 19: what the added readers give back, read through the services: the cost centre of
+    /// What the readers give back, read through the services: the cost centre of
     /// each animal's location and the accounts of a sales invoice's items.
     /// </summary>
     [Collection("MariaDB")]

@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 22, DTOs A to F: a payment batch, the bills it reads back and the budget report give
+    /// A payment batch, the bills it reads back and the budget report give
     /// the stored and shown values that the services' callers expect.
     /// </summary>
     [Collection("MariaDB")]

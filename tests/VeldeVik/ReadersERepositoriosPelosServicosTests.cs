@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 22: the readers and repositories of the data-access part, through the services that
+    /// The readers and repositories of the data-access part, through the services that
     /// call them: a statement with projected stock, a search that finds nothing, the tree of
     /// quotation maps, a new sensitivity grade's rows and the formula in force.
     /// </summary>

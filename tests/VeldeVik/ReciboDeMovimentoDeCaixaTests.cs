@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 16: the current account of a cash movement reads its company through the repository.
+    /// The current account of a cash movement reads its company through the repository.
     /// </summary>
     [Collection("MariaDB")]
     public class ReciboDeMovimentoDeCaixaTests

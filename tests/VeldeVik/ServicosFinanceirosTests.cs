@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 24: mends of the finance services, run through the service methods they changed.
+    /// The finance services, run through their service methods.
     /// </summary>
     [Collection("MariaDB")]
     public class ServicosFinanceirosTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Jobs of issue 14, called in-process through the service classes with a session on the test database.
+    /// Jobs of several services, called in-process through the service classes with a session on the test database.
     /// </summary>
     [Collection("MariaDB")]
     public class TrabalhosDosServicosTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 19: a value that a job sets on a saved object when it lowers the stock, before it
+    /// A value that a job sets on a saved object when it lowers the stock, before it
     /// submits, reaches the object's row.
     /// </summary>
     [Collection("MariaDB")]

@@ -12,7 +12,7 @@ using Servicos = global::VeldeVik.services;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Values that the services' saves and lists carried no further (issue 13, item 4), called
+    /// Values that the services' saves and lists carry through to the row and the list, called
     /// in-process with a session on the test database.
     /// </summary>
     [Collection("MariaDB")]

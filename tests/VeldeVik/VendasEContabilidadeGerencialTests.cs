@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 22: mends of the sales notes and the management-accounting services, run on the path
+    /// The sales notes and the management-accounting services, run on the path
     /// the service takes.
     /// </summary>
     [Collection("MariaDB")]

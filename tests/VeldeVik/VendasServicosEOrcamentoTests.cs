@@ -12,8 +12,8 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// Issue 24: mends of the sales services (instalments settling one receivable forecast), of
-    /// the billing queue's values and of the budget-versus-actual CSV, run through the services.
+    /// The sales services (instalments settling one receivable forecast),
+    /// the billing queue's values and the budget-versus-actual CSV, run through the services.
     /// </summary>
     [Collection("MariaDB")]
     public class VendasServicosEOrcamentoTests
