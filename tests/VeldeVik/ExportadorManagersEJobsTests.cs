@@ -67,16 +67,16 @@ namespace Tests.VeldeVik
         {
             var ids = Ambiente.NoBanco(db =>
             {
-                var contaCliente = new ContaContabilEntity { CodigoReduzido = 22101, Classificacao = "1.22.101", Nome = "CLIENTES 22", Natureza = "DEVEDORA", Grau = 3, Ativa = true };
-                var contaDesconto = new ContaContabilEntity { CodigoReduzido = 22102, Classificacao = "3.22.102", Nome = "DESCONTOS CONCEDIDOS 22", Natureza = "DEVEDORA", Grau = 3, Ativa = true };
-                var contaReceita = new ContaContabilEntity { CodigoReduzido = 22103, Classificacao = "4.22.103", Nome = "RECEITA DE SERVICOS 22", Natureza = "CREDORA", Grau = 3, Ativa = true };
+                var contaCliente = new ContaContabilEntity { CodigoReduzido = 22111, Classificacao = "1.22.101", Nome = "CLIENTES 22", Natureza = "DEVEDORA", Grau = 3, Ativa = true };
+                var contaDesconto = new ContaContabilEntity { CodigoReduzido = 22112, Classificacao = "3.22.102", Nome = "DESCONTOS CONCEDIDOS 22", Natureza = "DEVEDORA", Grau = 3, Ativa = true };
+                var contaReceita = new ContaContabilEntity { CodigoReduzido = 22113, Classificacao = "4.22.103", Nome = "RECEITA DE SERVICOS 22", Natureza = "CREDORA", Grau = 3, Ativa = true };
                 var unidade = new UnidadeDeNegocioEntity { Nome = "FAZENDA 22" };
                 db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(new[] { contaCliente, contaDesconto, contaReceita });
                 db.GetTable<UnidadeDeNegocioEntity>().InsertOnSubmit(unidade);
                 if (!db.GetTable<ParametroDeSistemaEntity>().Any(p => p.Nome == "DATA_FECHAMENTO_CONTABIL"))
                     db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "31/12/2025" });
                 db.SubmitChanges();
-                new ParametroDeSistemaRepository().AtualizaParametro("CONTA_CONTABIL_DESCONTOS_CONCEDIDOS", "22102");
+                new ParametroDeSistemaRepository().AtualizaParametro("CONTA_CONTABIL_DESCONTOS_CONCEDIDOS", "22112");
                 var cliente = new ClienteFornecedorEntity { Nome = "CLIENTE DO RECIBO 22", Juridica = true, IsCliente = true, Ativo = true, IdContaCliente = contaCliente.Id };
                 db.GetTable<ClienteFornecedorEntity>().InsertOnSubmit(cliente);
                 db.SubmitChanges();

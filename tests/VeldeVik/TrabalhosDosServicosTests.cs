@@ -46,7 +46,7 @@ namespace Tests.VeldeVik
             var servico = new global::VeldeVik.services.GraosAPIService();
             var tabela = servico.SalvaTabelaDeCustosDeRecepcao(SessaoDeTestes.Id, corpo("{\"A\":0,\"C\":1,\"D\":\"TABELA\",\"E\":true,\"F\":[]}"));
 
-            var resposta = servico.CalculaCustosDeArmazenagem(SessaoDeTestes.Id, corpo("{\"IdItemDeEstoque\":1,\"IdsLocaisDeArmazenagem\":[1],"
+            var resposta = servico.CalculaCustosDeArmazenagem(SessaoDeTestes.Id, corpo("{\"IdItemDeEstoque\":9142,\"IdsLocaisDeArmazenagem\":[9142],"
                 + "\"QuinzenaInicial\":{\"A\":2024,\"B\":3,\"C\":1},\"QuinzenaFinal\":{\"A\":2024,\"B\":3,\"C\":2},"
                 + "\"IdTabelaDeCustosDeRecepcao\":" + JsonConvert.DeserializeObject<IdentificadorDTO>(tabela.Dados).Id + ",\"TaxaDeArmazenagem\":1,\"FormaDeCobrancaDosCustosDeRecepcao\":\"Monetária\"}"));
 
