@@ -47,14 +47,14 @@ namespace DataTransfer.DTO
 			set
 			{
 				// For a List or Dictionary this compares references, so assigning a new collection
-				// with the same contents still counts as a change. nwv is only reached when the
+				// with the same contents still counts as a change. OnPropertyChanged is only reached when the
 				// reference differs.
 				if (object.Equals(this.abastecimentos, value))
 				{
 					return;
 				}
 				this.abastecimentos = value;
-				this.nwv("Abastecimentos");
+				this.OnPropertyChanged("Abastecimentos");
 			}
 		}
 		
@@ -71,7 +71,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.anosAgricolas = value;
-				this.nwv("AnosAgricolas");
+				this.OnPropertyChanged("AnosAgricolas");
 			}
 		}
 		
@@ -88,7 +88,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.locaisDeArmazenagem = value;
-				this.nwv("LocaisDeArmazenagem");
+				this.OnPropertyChanged("LocaisDeArmazenagem");
 			}
 		}
 		
@@ -105,7 +105,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.itensDeEstoque = value;
-				this.nwv("ItensDeEstoque");
+				this.OnPropertyChanged("ItensDeEstoque");
 			}
 		}
 		
@@ -122,7 +122,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.itensDeImobilizado = value;
-				this.nwv("ItensDeImobilizado");
+				this.OnPropertyChanged("ItensDeImobilizado");
 			}
 		}
 		
@@ -139,7 +139,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.operacoes = value;
-				this.nwv("Operacoes");
+				this.OnPropertyChanged("Operacoes");
 			}
 		}
 		
@@ -156,7 +156,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.operadores = value;
-				this.nwv("Operadores");
+				this.OnPropertyChanged("Operadores");
 			}
 		}
 		
@@ -173,7 +173,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.fazendas = value;
-				this.nwv("Fazendas");
+				this.OnPropertyChanged("Fazendas");
 			}
 		}
 		
@@ -190,7 +190,7 @@ namespace DataTransfer.DTO
 					return;
 				}
 				this.centrosDeCustos = value;
-				this.nwv("CentrosDeCustos");
+				this.OnPropertyChanged("CentrosDeCustos");
 			}
 		}
 		

@@ -5,7 +5,7 @@ namespace DataTransfer.DTO
 
     /// <summary>
     /// One soil macronutrient analysis for a field in a crop year. Every setter returns early when
-    /// the new value equals the stored one, so nwv runs only on a real change and always after the
+    /// the new value equals the stored one, so OnPropertyChanged runs only on a real change and always after the
     /// field is written.
     /// </summary>
     public class AnaliseDeSoloMacroDTO : DTOBase
@@ -111,10 +111,10 @@ namespace DataTransfer.DTO
 			set
 			{
 				// The equality check comes before the assignment, so setting the current value
-				// again, including zero on a new instance, never calls nwv.
+				// again, including zero on a new instance, never calls OnPropertyChanged.
 				if (this.id == value) return;
 				this.id = value;
-				this.nwv(kh.Id);
+				this.OnPropertyChanged(kh.Id);
 			}
 		}
 
@@ -124,10 +124,10 @@ namespace DataTransfer.DTO
 			set
 			{
 				// object.Equals on arrays compares references. A new array with the same bytes
-				// counts as a change and calls nwv, while the same array instance does not.
+				// counts as a change and calls OnPropertyChanged, while the same array instance does not.
 				if (object.Equals((object)this.timeStamp, (object)value)) return;
 				this.timeStamp = value;
-				this.nwv(kh.TimeStamp);
+				this.OnPropertyChanged(kh.TimeStamp);
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idAnoAgricola == value) return;
 				this.idAnoAgricola = value;
-				this.nwv(kh.IdAnoAgricola);
+				this.OnPropertyChanged(kh.IdAnoAgricola);
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idEmpresa == value) return;
 				this.idEmpresa = value;
-				this.nwv(kh.IdEmpresa);
+				this.OnPropertyChanged(kh.IdEmpresa);
 			}
 		}
 
@@ -160,7 +160,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idFazenda == value) return;
 				this.idFazenda = value;
-				this.nwv(kh.IdFazenda);
+				this.OnPropertyChanged(kh.IdFazenda);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idTalhao == value) return;
 				this.idTalhao = value;
-				this.nwv(kh.IdTalhao);
+				this.OnPropertyChanged(kh.IdTalhao);
 			}
 		}
 
@@ -187,7 +187,7 @@ namespace DataTransfer.DTO
 				// SpecifyKind relabels the value without converting it. A local 10:00 is stored as
 				// 10:00 UTC, not shifted by the time zone offset.
 				this.dataDaAmostragem = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-				this.nwv(kh.DataDaAmostragem);
+				this.OnPropertyChanged(kh.DataDaAmostragem);
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace DataTransfer.DTO
 				// Same rule as the sampling date: equal ticks with any Kind return early, and the
 				// stored value is relabelled as UTC without being shifted.
 				this.dataDoLaudo = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-				this.nwv(kh.DataDoLaudo);
+				this.OnPropertyChanged(kh.DataDoLaudo);
 			}
 		}
 
@@ -211,7 +211,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idLaboratorio == value) return;
 				this.idLaboratorio = value;
-				this.nwv(kh.IdLaboratorio);
+				this.OnPropertyChanged(kh.IdLaboratorio);
 			}
 		}
 
@@ -222,10 +222,10 @@ namespace DataTransfer.DTO
 			{
 				// Ordinal comparison is case sensitive, so "a1" and "A1" differ. Two nulls are
 				// equal, but null and an empty string are not, so replacing null with "" calls
-				// nwv.
+				// OnPropertyChanged.
 				if (string.Equals(this.numeroDaAmostra, value, System.StringComparison.Ordinal)) return;
 				this.numeroDaAmostra = value;
-				this.nwv(kh.NumeroDaAmostra);
+				this.OnPropertyChanged(kh.NumeroDaAmostra);
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.profundidade == value) return;
 				this.profundidade = value;
-				this.nwv(kh.Profundidade);
+				this.OnPropertyChanged(kh.Profundidade);
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.numeroDoLaboratorio == value) return;
 				this.numeroDoLaboratorio = value;
-				this.nwv(kh.NumeroDoLaboratorio);
+				this.OnPropertyChanged(kh.NumeroDoLaboratorio);
 			}
 		}
 
@@ -261,7 +261,7 @@ namespace DataTransfer.DTO
 				// The same applies to every decimal property below.
 				if (decimal.Equals(this.phCaCl2, value)) return;
 				this.phCaCl2 = value;
-				this.nwv(kh.PhCaCl2);
+				this.OnPropertyChanged(kh.PhCaCl2);
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.phSmp, value)) return;
 				this.phSmp = value;
-				this.nwv(kh.PhSmp);
+				this.OnPropertyChanged(kh.PhSmp);
 			}
 		}
 
@@ -283,7 +283,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.hal, value)) return;
 				this.hal = value;
-				this.nwv(kh.Hal);
+				this.OnPropertyChanged(kh.Hal);
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.al, value)) return;
 				this.al = value;
-				this.nwv(kh.Al);
+				this.OnPropertyChanged(kh.Al);
 			}
 		}
 
@@ -305,7 +305,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.c, value)) return;
 				this.c = value;
-				this.nwv(kh.C);
+				this.OnPropertyChanged(kh.C);
 			}
 		}
 
@@ -316,7 +316,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.n, value)) return;
 				this.n = value;
-				this.nwv(kh.N);
+				this.OnPropertyChanged(kh.N);
 			}
 		}
 
@@ -327,7 +327,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.mo, value)) return;
 				this.mo = value;
-				this.nwv(kh.Mo);
+				this.OnPropertyChanged(kh.Mo);
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.pMehlich, value)) return;
 				this.pMehlich = value;
-				this.nwv(kh.PMehlich);
+				this.OnPropertyChanged(kh.PMehlich);
 			}
 		}
 
@@ -349,7 +349,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.pResina, value)) return;
 				this.pResina = value;
-				this.nwv(kh.PResina);
+				this.OnPropertyChanged(kh.PResina);
 			}
 		}
 
@@ -360,7 +360,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.k, value)) return;
 				this.k = value;
-				this.nwv(kh.K);
+				this.OnPropertyChanged(kh.K);
 			}
 		}
 
@@ -371,7 +371,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.ca, value)) return;
 				this.ca = value;
-				this.nwv(kh.Ca);
+				this.OnPropertyChanged(kh.Ca);
 			}
 		}
 
@@ -382,7 +382,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.mg, value)) return;
 				this.mg = value;
-				this.nwv(kh.Mg);
+				this.OnPropertyChanged(kh.Mg);
 			}
 		}
 
@@ -393,7 +393,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.s, value)) return;
 				this.s = value;
-				this.nwv(kh.S);
+				this.OnPropertyChanged(kh.S);
 			}
 		}
 
@@ -404,7 +404,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.ctc, value)) return;
 				this.ctc = value;
-				this.nwv(kh.Ctc);
+				this.OnPropertyChanged(kh.Ctc);
 			}
 		}
 
@@ -415,7 +415,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.v, value)) return;
 				this.v = value;
-				this.nwv(kh.V);
+				this.OnPropertyChanged(kh.V);
 			}
 		}
 
@@ -426,7 +426,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.anoFormatado, value, System.StringComparison.Ordinal)) return;
 				this.anoFormatado = value;
-				this.nwv(kh.AnoFormatado);
+				this.OnPropertyChanged(kh.AnoFormatado);
 			}
 		}
 
@@ -437,7 +437,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.nomeDaEmpresa, value, System.StringComparison.Ordinal)) return;
 				this.nomeDaEmpresa = value;
-				this.nwv(kh.NomeDaEmpresa);
+				this.OnPropertyChanged(kh.NomeDaEmpresa);
 			}
 		}
 
@@ -448,7 +448,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.nomeDaFazenda, value, System.StringComparison.Ordinal)) return;
 				this.nomeDaFazenda = value;
-				this.nwv(kh.NomeDaFazenda);
+				this.OnPropertyChanged(kh.NomeDaFazenda);
 			}
 		}
 
@@ -459,7 +459,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.codigoDoTalhao, value, System.StringComparison.Ordinal)) return;
 				this.codigoDoTalhao = value;
-				this.nwv(kh.CodigoDoTalhao);
+				this.OnPropertyChanged(kh.CodigoDoTalhao);
 			}
 		}
 
@@ -470,7 +470,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.nomeDoTalhao, value, System.StringComparison.Ordinal)) return;
 				this.nomeDoTalhao = value;
-				this.nwv(kh.NomeDoTalhao);
+				this.OnPropertyChanged(kh.NomeDoTalhao);
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
                 if ((object.Equals(this.itens, value) != true))
                 {
                     this.itens = value;
-                    this.nwv(new System.ComponentModel.PropertyChangedEventArgs("Itens"));
+                    this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Itens"));
                 }
             }
         }
@@ -48,7 +48,7 @@ namespace DataTransfer.DTO
                 if ((object.Equals(this.empresas, value) != true))
                 {
                     this.empresas = value;
-                    this.nwv(new System.ComponentModel.PropertyChangedEventArgs("Empresas"));
+                    this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Empresas"));
                 }
             }
         }
@@ -64,7 +64,7 @@ namespace DataTransfer.DTO
                 if ((object.Equals(this.fornecedores, value) != true))
                 {
                     this.fornecedores = value;
-                    this.nwv(new System.ComponentModel.PropertyChangedEventArgs("Fornecedores"));
+                    this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Fornecedores"));
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.tipos = value;
-                arvoreDeExportacoesDeDadosDTO.nwv(kh.Tipos);
+                arvoreDeExportacoesDeDadosDTO.OnPropertyChanged(kh.Tipos);
             }
         }
 

@@ -3,7 +3,7 @@ namespace DataTransfer.DTO
     using System;
 
     /// <summary>
-    /// Budget-account DTO; every setter raises a change notice through nwv only when the value
+    /// Budget-account DTO; every setter raises a change notice through OnPropertyChanged only when the value
     /// really differs, so assigning the same value stays silent.
     /// </summary>
     public class ContaDoBudgetDTO : DTOBase
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO
                 if (this.id != value)
                 {
                     this.id = value;
-                    this.nwv(kh.Id);
+                    this.OnPropertyChanged(kh.Id);
                 }
             }
         }
@@ -56,7 +56,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(this.timeStamp, value))
                 {
                     this.timeStamp = value;
-                    this.nwv(kh.TimeStamp);
+                    this.OnPropertyChanged(kh.TimeStamp);
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.nome, value, System.StringComparison.Ordinal))
                 {
                     this.nome = value;
-                    this.nwv(kh.Nome);
+                    this.OnPropertyChanged(kh.Nome);
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace DataTransfer.DTO
                 if (!System.Nullable.Equals(this.idContaMae, value))
                 {
                     this.idContaMae = value;
-                    this.nwv(kh.IdContaMae);
+                    this.OnPropertyChanged(kh.IdContaMae);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.nomeDaContaMae, value, System.StringComparison.Ordinal))
                 {
                     this.nomeDaContaMae = value;
-                    this.nwv(kh.NomeDaContaMae);
+                    this.OnPropertyChanged(kh.NomeDaContaMae);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
                 if (this.grau != value)
                 {
                     this.grau = value;
-                    this.nwv(kh.Grau);
+                    this.OnPropertyChanged(kh.Grau);
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace DataTransfer.DTO
                 if (this.ordem != value)
                 {
                     this.ordem = value;
-                    this.nwv(kh.Ordem);
+                    this.OnPropertyChanged(kh.Ordem);
                 }
             }
         }
@@ -157,7 +157,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.natureza, value, System.StringComparison.Ordinal))
                 {
                     this.natureza = value;
-                    this.nwv(kh.Natureza);
+                    this.OnPropertyChanged(kh.Natureza);
                 }
             }
         }

@@ -9,7 +9,7 @@ namespace DataTransfer.DTO
 {
     /// <summary>
     /// Holds payables linked to receivables, plus the lookup lists that the per-item key fields
-    /// point into. Every setter raises nwv only when the stored value actually changes, so
+    /// point into. Every setter raises OnPropertyChanged only when the stored value actually changes, so
     /// assigning the same value again is silent.
     /// </summary>
     public class ContasAPagarVinculadasAContasAReceberDTO : DTOBase
@@ -112,7 +112,7 @@ namespace DataTransfer.DTO
                     if (idContaAPagar != value)
                     {
                         idContaAPagar = value;
-                        nwv(kh.IdContaAPagar);
+                        OnPropertyChanged(kh.IdContaAPagar);
                     }
                 }
             }
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
                     if (idEmpresa != value)
                     {
                         idEmpresa = value;
-                        nwv(kh.IdEmpresa);
+                        OnPropertyChanged(kh.IdEmpresa);
                     }
                 }
             }
@@ -140,7 +140,7 @@ namespace DataTransfer.DTO
                     if (idCliente != value)
                     {
                         idCliente = value;
-                        nwv(kh.IdCliente);
+                        OnPropertyChanged(kh.IdCliente);
                     }
                 }
             }
@@ -156,7 +156,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(numeroDocumento, value, StringComparison.Ordinal))
                     {
                         numeroDocumento = value;
-                        nwv(kh.NumeroDocumento);
+                        OnPropertyChanged(kh.NumeroDocumento);
                     }
                 }
             }
@@ -170,7 +170,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(numeroDoPedido, value, StringComparison.Ordinal))
                     {
                         numeroDoPedido = value;
-                        nwv(kh.NumeroDoPedido);
+                        OnPropertyChanged(kh.NumeroDoPedido);
                     }
                 }
             }
@@ -191,7 +191,7 @@ namespace DataTransfer.DTO
                         // 10:00 is stored as 10:00 UTC, so the caller must already supply UTC
                         // clock values.
                         dataEmissao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                        nwv(kh.DataEmissao);
+                        OnPropertyChanged(kh.DataEmissao);
                     }
                 }
             }
@@ -208,7 +208,7 @@ namespace DataTransfer.DTO
                         // Same rule as DataEmissao: the value is relabelled as UTC with no
                         // conversion.
                         dataVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                        nwv(kh.DataVencimento);
+                        OnPropertyChanged(kh.DataVencimento);
                     }
                 }
             }
@@ -222,7 +222,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(numeroParcela, value, StringComparison.Ordinal))
                     {
                         numeroParcela = value;
-                        nwv(kh.NumeroParcela);
+                        OnPropertyChanged(kh.NumeroParcela);
                     }
                 }
             }
@@ -238,7 +238,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorPrincipal, value))
                     {
                         valorPrincipal = value;
-                        nwv(kh.ValorPrincipal);
+                        OnPropertyChanged(kh.ValorPrincipal);
                     }
                 }
             }
@@ -252,7 +252,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorPago, value))
                     {
                         valorPago = value;
-                        nwv(kh.ValorPago);
+                        OnPropertyChanged(kh.ValorPago);
                     }
                 }
             }
@@ -278,7 +278,7 @@ namespace DataTransfer.DTO
                         dataDoUltimoPagamento = value == null ?
                             (DateTime?)null :
                             DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
-                        nwv(kh.DataDoUltimoPagamento);
+                        OnPropertyChanged(kh.DataDoUltimoPagamento);
                     }
                 }
             }
@@ -292,7 +292,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorRecebido, value))
                     {
                         valorRecebido = value;
-                        nwv(kh.ValorRecebido);
+                        OnPropertyChanged(kh.ValorRecebido);
                     }
                 }
             }
@@ -306,7 +306,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorFaturado, value))
                     {
                         valorFaturado = value;
-                        nwv(kh.ValorFaturado);
+                        OnPropertyChanged(kh.ValorFaturado);
                     }
                 }
             }
@@ -320,7 +320,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorRecebidoPorAdiantamento, value))
                     {
                         valorRecebidoPorAdiantamento = value;
-                        nwv(kh.ValorRecebidoPorAdiantamento);
+                        OnPropertyChanged(kh.ValorRecebidoPorAdiantamento);
                     }
                 }
             }
@@ -334,7 +334,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorFaturamentoAutorizado, value))
                     {
                         valorFaturamentoAutorizado = value;
-                        nwv(kh.ValorFaturamentoAutorizado);
+                        OnPropertyChanged(kh.ValorFaturamentoAutorizado);
                     }
                 }
             }
@@ -348,7 +348,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorAguardandoAutorizacao, value))
                     {
                         valorAguardandoAutorizacao = value;
-                        nwv(kh.ValorAguardandoAutorizacao);
+                        OnPropertyChanged(kh.ValorAguardandoAutorizacao);
                     }
                 }
             }
@@ -362,7 +362,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorAguardandoEncaminhamento, value))
                     {
                         valorAguardandoEncaminhamento = value;
-                        nwv(kh.ValorAguardandoEncaminhamento);
+                        OnPropertyChanged(kh.ValorAguardandoEncaminhamento);
                     }
                 }
             }
@@ -376,7 +376,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorBrutoNotasFiscais, value))
                     {
                         valorBrutoNotasFiscais = value;
-                        nwv(kh.ValorBrutoNotasFiscais);
+                        OnPropertyChanged(kh.ValorBrutoNotasFiscais);
                     }
                 }
             }
@@ -390,7 +390,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorLiquidoNotasFiscais, value))
                     {
                         valorLiquidoNotasFiscais = value;
-                        nwv(kh.ValorLiquidoNotasFiscais);
+                        OnPropertyChanged(kh.ValorLiquidoNotasFiscais);
                     }
                 }
             }
@@ -408,7 +408,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(nomeDaEmpresaKey, value))
                     {
                         nomeDaEmpresaKey = value;
-                        nwv(kh.NomeDaEmpresaKey);
+                        OnPropertyChanged(kh.NomeDaEmpresaKey);
                     }
                 }
             }
@@ -422,7 +422,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(nomeDoClienteKey, value))
                     {
                         nomeDoClienteKey = value;
-                        nwv(kh.NomeDoClienteKey);
+                        OnPropertyChanged(kh.NomeDoClienteKey);
                     }
                 }
             }
@@ -436,7 +436,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(nomeDoFornecedorKey, value))
                     {
                         nomeDoFornecedorKey = value;
-                        nwv(kh.NomeDoFornecedorKey);
+                        OnPropertyChanged(kh.NomeDoFornecedorKey);
                     }
                 }
             }
@@ -450,7 +450,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(cnpjDoFornecedorKey, value))
                     {
                         cnpjDoFornecedorKey = value;
-                        nwv(kh.CnpjDoFornecedorKey);
+                        OnPropertyChanged(kh.CnpjDoFornecedorKey);
                     }
                 }
             }
@@ -468,7 +468,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(nomeDaEmpresa, value, StringComparison.Ordinal))
                     {
                         nomeDaEmpresa = value;
-                        nwv(kh.NomeDaEmpresa);
+                        OnPropertyChanged(kh.NomeDaEmpresa);
                     }
                 }
             }
@@ -482,7 +482,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(nomeDoCliente, value, StringComparison.Ordinal))
                     {
                         nomeDoCliente = value;
-                        nwv(kh.NomeDoCliente);
+                        OnPropertyChanged(kh.NomeDoCliente);
                     }
                 }
             }
@@ -496,7 +496,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(nomeDoFornecedor, value, StringComparison.Ordinal))
                     {
                         nomeDoFornecedor = value;
-                        nwv(kh.NomeDoFornecedor);
+                        OnPropertyChanged(kh.NomeDoFornecedor);
                     }
                 }
             }
@@ -510,7 +510,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(cnpjDoFornecedor, value, StringComparison.Ordinal))
                     {
                         cnpjDoFornecedor = value;
-                        nwv(kh.CnpjDoFornecedor);
+                        OnPropertyChanged(kh.CnpjDoFornecedor);
                     }
                 }
             }
@@ -533,7 +533,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(itens, value))
                 {
                     itens = value;
-                    nwv(kh.Itens);
+                    OnPropertyChanged(kh.Itens);
                 }
             }
         }
@@ -550,7 +550,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(empresas, value))
                 {
                     empresas = value;
-                    nwv(kh.Empresas);
+                    OnPropertyChanged(kh.Empresas);
                 }
             }
         }
@@ -565,7 +565,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(clientes, value))
                 {
                     clientes = value;
-                    nwv(kh.Clientes);
+                    OnPropertyChanged(kh.Clientes);
                 }
             }
         }
@@ -580,7 +580,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(nomesDeFornecedores, value))
                 {
                     nomesDeFornecedores = value;
-                    nwv(kh.NomesDeFornecedores);
+                    OnPropertyChanged(kh.NomesDeFornecedores);
                 }
             }
         }
@@ -595,7 +595,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(cnpjsDeFornecedores, value))
                 {
                     cnpjsDeFornecedores = value;
-                    nwv(kh.CnpjsDeFornecedores);
+                    OnPropertyChanged(kh.CnpjsDeFornecedores);
                 }
             }
         }

@@ -5,7 +5,7 @@ namespace DataTransfer.DTO
 {
   /// <summary>
   /// Holds the crop list for display and binding. Change notification goes through the base class
-  /// method nwv, keyed by the static kh members, and fires only when the assigned value differs
+  /// method OnPropertyChanged, keyed by the static kh members, and fires only when the assigned value differs
   /// from the stored one.
   /// </summary>
   public class CulturasDTO : DTOBase
@@ -27,7 +27,7 @@ namespace DataTransfer.DTO
         if (object.Equals((object) culturasDto1.itens, (object) culturasDtoItemList))
           return;
         culturasDto1.itens = (List<DataTransfer.DTO.CulturasDTO.Item>) culturasDtoItemList;
-        culturasDto1.nwv(kh.Itens);
+        culturasDto1.OnPropertyChanged(kh.Itens);
       }
     }
     /// <summary>
@@ -79,11 +79,11 @@ namespace DataTransfer.DTO
           DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
           int num = value;
           // Every setter in this class returns early when the value is unchanged. Only a real
-          // change reaches nwv, so re-assigning a loaded value causes no redundant refresh.
+          // change reaches OnPropertyChanged, so re-assigning a loaded value causes no redundant refresh.
           if (itemInformac.idCultura == num)
             return;
           itemInformac.idCultura = num;
-          itemInformac.nwv(kh.IdCultura);
+          itemInformac.OnPropertyChanged(kh.IdCultura);
         }
       }
       public string Nome
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nome, str, StringComparison.Ordinal))
             return;
           itemInformac.nome = str;
-          itemInformac.nwv(kh.Nome);
+          itemInformac.OnPropertyChanged(kh.Nome);
         }
       }
       public bool IsComercial
@@ -117,7 +117,7 @@ namespace DataTransfer.DTO
           if (itemInformac.isComercial == flag)
             return;
           itemInformac.isComercial = flag;
-          itemInformac.nwv(kh.IsComercial);
+          itemInformac.OnPropertyChanged(kh.IsComercial);
         }
       }
       public bool IsCobertura
@@ -133,7 +133,7 @@ namespace DataTransfer.DTO
           if (itemInformac.isCobertura == flag)
             return;
           itemInformac.isCobertura = flag;
-          itemInformac.nwv(kh.IsCobertura);
+          itemInformac.OnPropertyChanged(kh.IsCobertura);
         }
       }
       public bool IsAtiva
@@ -149,7 +149,7 @@ namespace DataTransfer.DTO
           if (itemInformac.isAtiva == flag)
             return;
           itemInformac.isAtiva = flag;
-          itemInformac.nwv(kh.IsAtiva);
+          itemInformac.OnPropertyChanged(kh.IsAtiva);
         }
       }
       public int? IdContaCulturasEmFormacao
@@ -168,7 +168,7 @@ namespace DataTransfer.DTO
           if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
           itemInformac.idContaCulturasEmFormacao = nullable;
-          itemInformac.nwv(kh.IdContaCulturasEmFormacao);
+          itemInformac.OnPropertyChanged(kh.IdContaCulturasEmFormacao);
         }
       }
       public int? IdContaCmv
@@ -185,7 +185,7 @@ namespace DataTransfer.DTO
           if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
           itemInformac.idContaCmv = nullable;
-          itemInformac.nwv(kh.IdContaCmv);
+          itemInformac.OnPropertyChanged(kh.IdContaCmv);
         }
       }
       public int? IdContaDeReceita
@@ -202,7 +202,7 @@ namespace DataTransfer.DTO
           if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
           itemInformac.idContaDeReceita = nullable;
-          itemInformac.nwv(kh.IdContaDeReceita);
+          itemInformac.OnPropertyChanged(kh.IdContaDeReceita);
         }
       }
       public string ClassificacaoDaContaDeCulturasEmFormacao
@@ -218,7 +218,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.classificacaoDaContaDeCulturasEmFormacao, str, StringComparison.Ordinal))
             return;
           itemInformac.classificacaoDaContaDeCulturasEmFormacao = str;
-          itemInformac.nwv(kh.ClassificacaoDaContaDeCulturasEmFormacao);
+          itemInformac.OnPropertyChanged(kh.ClassificacaoDaContaDeCulturasEmFormacao);
         }
       }
       public string ClassificacaoDaContaDeCmv
@@ -234,7 +234,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.classificacaoDaContaDeCmv, str, StringComparison.Ordinal))
             return;
           itemInformac.classificacaoDaContaDeCmv = str;
-          itemInformac.nwv(kh.ClassificacaoDaContaDeCmv);
+          itemInformac.OnPropertyChanged(kh.ClassificacaoDaContaDeCmv);
         }
       }
       public string ClassificacaoDaContaDeReceita
@@ -250,7 +250,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.classificacaoDaContaDeReceita, str, StringComparison.Ordinal))
             return;
           itemInformac.classificacaoDaContaDeReceita = str;
-          itemInformac.nwv(kh.ClassificacaoDaContaDeReceita);
+          itemInformac.OnPropertyChanged(kh.ClassificacaoDaContaDeReceita);
         }
       }
       public string NomeDaContaDeCulturasEmFormacao
@@ -266,7 +266,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nomeDaContaDeCulturasEmFormacao, str, StringComparison.Ordinal))
             return;
           itemInformac.nomeDaContaDeCulturasEmFormacao = str;
-          itemInformac.nwv(kh.NomeDaContaDeCulturasEmFormacao);
+          itemInformac.OnPropertyChanged(kh.NomeDaContaDeCulturasEmFormacao);
         }
       }
       public string NomeDaContaDeCmv
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nomeDaContaDeCmv, str, StringComparison.Ordinal))
             return;
           itemInformac.nomeDaContaDeCmv = str;
-          itemInformac.nwv(kh.NomeDaContaDeCmv);
+          itemInformac.OnPropertyChanged(kh.NomeDaContaDeCmv);
         }
       }
       public string NomeDaContaDeReceita
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nomeDaContaDeReceita, str, StringComparison.Ordinal))
             return;
           itemInformac.nomeDaContaDeReceita = str;
-          itemInformac.nwv(kh.NomeDaContaDeReceita);
+          itemInformac.OnPropertyChanged(kh.NomeDaContaDeReceita);
         }
       }
       public Decimal FatorDeConversaoBushelSaca
@@ -316,7 +316,7 @@ namespace DataTransfer.DTO
           if (Decimal.Equals(itemInformac.fatorDeConversaoBushelSaca, num))
             return;
           itemInformac.fatorDeConversaoBushelSaca = num;
-          itemInformac.nwv(kh.FatorDeConversaoBushelSaca);
+          itemInformac.OnPropertyChanged(kh.FatorDeConversaoBushelSaca);
         }
       }
       public int PesoEspecifico
@@ -332,7 +332,7 @@ namespace DataTransfer.DTO
           if (itemInformac.pesoEspecifico == num)
             return;
           itemInformac.pesoEspecifico = num;
-          itemInformac.nwv(kh.PesoEspecifico);
+          itemInformac.OnPropertyChanged(kh.PesoEspecifico);
         }
       }
     }

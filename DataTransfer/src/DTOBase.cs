@@ -76,8 +76,6 @@ namespace DataTransfer.DTO
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null) => notify(propertyName);
         protected void OnPropertyChanged(PropertyChangedEventArgs e) => notify(e.PropertyName);
         protected void OnPropertyChanged(Enum propertyName) => notify(propertyName.ToString());
-        protected void nwv(string propertyName) => notify(propertyName);
-        protected void nwv(PropertyChangedEventArgs e) => notify(e.PropertyName);
         protected void NotifyPropertyChanged(string propertyName) => notify(propertyName);
         protected void NotifyPropertyChanged(PropertyChangedEventArgs e) => notify(e.PropertyName);
         protected void RaisePropertyChanged(string propertyName) => notify(propertyName);

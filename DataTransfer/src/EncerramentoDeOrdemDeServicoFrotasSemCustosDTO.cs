@@ -11,7 +11,7 @@ namespace DataTransfer.DTO
 	public class EncerramentoDeOrdemDeServicoFrotasSemCustosDTO : DTOBase
 	{
 		/// <summary>
-		/// One billable entry of the order. Its setters call nwv only on a real change.
+		/// One billable entry of the order. Its setters call OnPropertyChanged only on a real change.
 		/// </summary>
 		public class Faturavel : DTOBase
 		{
@@ -41,11 +41,11 @@ namespace DataTransfer.DTO
 					Faturavel faturavel = this;
 					decimal? num = valorPecas;
 					// A null and a 0 value count as different, so clearing a value to null calls
-					// nwv.
+					// OnPropertyChanged.
 					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 					{
 						valorPecas = value;
-						faturavel.nwv(kh.ValorPecas);
+						faturavel.OnPropertyChanged(kh.ValorPecas);
 					}
 				}
 			}
@@ -63,7 +63,7 @@ namespace DataTransfer.DTO
 					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 					{
 						valorServicos = value;
-						faturavel.nwv(kh.ValorServicos);
+						faturavel.OnPropertyChanged(kh.ValorServicos);
 					}
 				}
 			}
@@ -80,7 +80,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorTotal, value))
 					{
 						valorTotal = value;
-						faturavel.nwv(kh.ValorTotal);
+						faturavel.OnPropertyChanged(kh.ValorTotal);
 					}
 				}
 			}
@@ -97,7 +97,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(situacao, value, StringComparison.Ordinal))
 					{
 						situacao = value;
-						faturavel.nwv(kh.Situacao);
+						faturavel.OnPropertyChanged(kh.Situacao);
 					}
 				}
 			}
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(numeroDaNotaFiscal, value, StringComparison.Ordinal))
 					{
 						numeroDaNotaFiscal = value;
-						faturavel.nwv(kh.NumeroDaNotaFiscal);
+						faturavel.OnPropertyChanged(kh.NumeroDaNotaFiscal);
 					}
 				}
 			}
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
 				if (idOrdem != value)
 				{
 					idOrdem = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.IdOrdem);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.IdOrdem);
 				}
 			}
 		}
@@ -164,7 +164,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(justificativa, value, StringComparison.Ordinal))
 				{
 					justificativa = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.Justificativa);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.Justificativa);
 				}
 			}
 		}
@@ -179,11 +179,11 @@ namespace DataTransfer.DTO
 			{
 				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
 				// object.Equals on arrays compares references. Changing the bytes inside the same
-				// array never calls nwv; only assigning a different array does.
+				// array never calls OnPropertyChanged; only assigning a different array does.
 				if (!object.Equals(conteudoDoArquivoDeAutorizacao, value))
 				{
 					conteudoDoArquivoDeAutorizacao = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.ConteudoDoArquivoDeAutorizacao);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.ConteudoDoArquivoDeAutorizacao);
 				}
 			}
 		}
@@ -200,7 +200,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(extensaoDoArquivoDeAutorizacao, value, StringComparison.Ordinal))
 				{
 					extensaoDoArquivoDeAutorizacao = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.ExtensaoDoArquivoDeAutorizacao);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.ExtensaoDoArquivoDeAutorizacao);
 				}
 			}
 		}
@@ -215,11 +215,11 @@ namespace DataTransfer.DTO
 			{
 				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
 				// Reference comparison: adding to or removing from the current list does not call
-				// nwv; only assigning another list does.
+				// OnPropertyChanged; only assigning another list does.
 				if (!object.Equals(faturaveis, value))
 				{
 					faturaveis = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.nwv(kh.Faturaveis);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.Faturaveis);
 				}
 			}
 		}

@@ -56,7 +56,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.id = value;
-                exportacaoDeDadosDTO.nwv(kh.Id);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.Id);
             }
         }
 
@@ -72,7 +72,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.tipo = value;
-                exportacaoDeDadosDTO.nwv(kh.Tipo);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.Tipo);
             }
         }
 
@@ -90,7 +90,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataEHora = value;
-                exportacaoDeDadosDTO.nwv(kh.DataEHora);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.DataEHora);
             }
         }
 
@@ -106,7 +106,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUsuario = value;
-                exportacaoDeDadosDTO.nwv(kh.IdUsuario);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.IdUsuario);
             }
         }
 
@@ -122,7 +122,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.nomeDoUsuario = value;
-                exportacaoDeDadosDTO.nwv(kh.NomeDoUsuario);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.NomeDoUsuario);
             }
         }
 
@@ -138,7 +138,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                exportacaoDeDadosDTO.nwv(kh.IdUnidadeDeNegocio);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.IdUnidadeDeNegocio);
             }
         }
 
@@ -154,7 +154,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataInicial = value;
-                exportacaoDeDadosDTO.nwv(kh.DataInicial);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.DataInicial);
             }
         }
 
@@ -170,7 +170,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataFinal = value;
-                exportacaoDeDadosDTO.nwv(kh.DataFinal);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.DataFinal);
             }
         }
 
@@ -186,7 +186,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.sumario = value;
-                exportacaoDeDadosDTO.nwv(kh.Sumario);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.Sumario);
             }
         }
 
@@ -206,7 +206,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.itens = value;
-                exportacaoDeDadosDTO.nwv(kh.Itens);
+                exportacaoDeDadosDTO.OnPropertyChanged(kh.Itens);
             }
         }
 

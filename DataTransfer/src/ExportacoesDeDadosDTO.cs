@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.exportacoes = value;
-                exportacoesDeDadosDTO.nwv(kh.Exportacoes);
+                exportacoesDeDadosDTO.OnPropertyChanged(kh.Exportacoes);
             }
         }
 

@@ -48,7 +48,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						id = value;
-						prazo.nwv(kh.Id);
+						prazo.OnPropertyChanged(kh.Id);
 					}
 				}
 			}
@@ -66,7 +66,7 @@ namespace DataTransfer.DTO
 					if (idFaixa != value)
 					{
 						idFaixa = value;
-						prazo.nwv(kh.IdFaixa);
+						prazo.OnPropertyChanged(kh.IdFaixa);
 					}
 				}
 			}
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO
 					if (numeroDaParcela != value)
 					{
 						numeroDaParcela = value;
-						prazo.nwv(kh.NumeroDaParcela);
+						prazo.OnPropertyChanged(kh.NumeroDaParcela);
 					}
 				}
 			}
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(percentagem, value))
 					{
 						percentagem = value;
-						prazo.nwv(kh.Percentagem);
+						prazo.OnPropertyChanged(kh.Percentagem);
 					}
 				}
 			}
@@ -120,13 +120,13 @@ namespace DataTransfer.DTO
 					if (diasDePrazo != value)
 					{
 						diasDePrazo = value;
-						prazo.nwv(kh.DiasDePrazo);
+						prazo.OnPropertyChanged(kh.DiasDePrazo);
 					}
 				}
 			}
 
 			/// <summary>
-			/// Copy sets every field through the setters, so destino calls nwv for each value that
+			/// Copy sets every field through the setters, so destino calls OnPropertyChanged for each value that
 			/// differs.
 			/// </summary>
 			public static void Copy(Prazo origem, Prazo destino)
@@ -192,7 +192,7 @@ namespace DataTransfer.DTO
 				if (id != value)
 				{
 					id = value;
-					faixaDePrazoDePagamentoDTO.nwv(kh.Id);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.Id);
 				}
 			}
 		}
@@ -210,7 +210,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					faixaDePrazoDePagamentoDTO.nwv(kh.TimeStamp);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.TimeStamp);
 				}
 			}
 		}
@@ -228,7 +228,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(valorLimite, value))
 				{
 					valorLimite = value;
-					faixaDePrazoDePagamentoDTO.nwv(kh.ValorLimite);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.ValorLimite);
 				}
 			}
 		}
@@ -246,7 +246,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(prazos, value))
 				{
 					prazos = value;
-					faixaDePrazoDePagamentoDTO.nwv(kh.Prazos);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.Prazos);
 				}
 			}
 		}

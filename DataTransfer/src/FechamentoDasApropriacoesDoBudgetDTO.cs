@@ -46,11 +46,11 @@ namespace DataTransfer.DTO
 			{
 				FechamentoDasApropriacoesDoBudgetDTO fechamentoDasApropriacoesDoBudgetDTO = this;
 				// Item does not override Equals, so this compares references. Changing fields of
-				// the same Item never calls nwv.
+				// the same Item never calls OnPropertyChanged.
 				if (!object.Equals(movimentacaoFinanceira, value))
 				{
 					movimentacaoFinanceira = value;
-					fechamentoDasApropriacoesDoBudgetDTO.nwv(kh.MovimentacaoFinanceira);
+					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(kh.MovimentacaoFinanceira);
 				}
 			}
 		}
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(budget, value))
 				{
 					budget = value;
-					fechamentoDasApropriacoesDoBudgetDTO.nwv(kh.Budget);
+					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(kh.Budget);
 				}
 			}
 		}

@@ -26,7 +26,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(tipoDeDocumento, value, StringComparison.Ordinal))
                     return;
                 tipoDeDocumento = value;
-                nwv(kh.TipoDeDocumento);
+                OnPropertyChanged(kh.TipoDeDocumento);
             }
         }
 
@@ -44,7 +44,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(documentos, value))
                     return;
                 documentos = value;
-                nwv(kh.Documentos);
+                OnPropertyChanged(kh.Documentos);
             }
         }
     }

@@ -26,7 +26,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(item, value))
                     return;
                 item = value;
-                nwv(kh.Item);
+                OnPropertyChanged(kh.Item);
             }
         }
 
@@ -43,7 +43,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(leituras, value))
                     return;
                 leituras = value;
-                nwv(kh.Leituras);
+                OnPropertyChanged(kh.Leituras);
             }
         }
 
@@ -111,7 +111,7 @@ namespace DataTransfer.DTO
                     if (idItemDeImobilizado == value)
                         return;
                     idItemDeImobilizado = value;
-                    nwv(kh.IdItemDeImobilizado);
+                    OnPropertyChanged(kh.IdItemDeImobilizado);
                 }
             }
 
@@ -133,7 +133,7 @@ namespace DataTransfer.DTO
                     // ignores Kind, so the same ticks with a different Kind are not stored or
                     // notified.
                     dataDeReferencia = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    nwv(kh.DataDeReferencia);
+                    OnPropertyChanged(kh.DataDeReferencia);
                 }
             }
 
@@ -145,7 +145,7 @@ namespace DataTransfer.DTO
                     if (string.Equals(origem, value, StringComparison.Ordinal))
                         return;
                     origem = value;
-                    nwv(kh.Origem);
+                    OnPropertyChanged(kh.Origem);
                 }
             }
 
@@ -157,7 +157,7 @@ namespace DataTransfer.DTO
                     if (idOrigem == value)
                         return;
                     idOrigem = value;
-                    nwv(kh.IdOrigem);
+                    OnPropertyChanged(kh.IdOrigem);
                 }
             }
 
@@ -169,7 +169,7 @@ namespace DataTransfer.DTO
                     if (string.Equals(detalhes, value, StringComparison.Ordinal))
                         return;
                     detalhes = value;
-                    nwv(kh.Detalhes);
+                    OnPropertyChanged(kh.Detalhes);
                 }
             }
 
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
                     if (decimal.Equals(valor, value))
                         return;
                     valor = value;
-                    nwv(kh.Valor);
+                    OnPropertyChanged(kh.Valor);
                 }
             }
          }

@@ -23,7 +23,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.id == value)) return;
 				this.id = value;
-				dto.nwv(kh.Id);
+				dto.OnPropertyChanged(kh.Id);
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO {
 				// array is not detected here.
 				if ((object.Equals(this.timeStamp, value))) return;
 				this.timeStamp = value;
-				dto.nwv(kh.TimeStamp);
+				dto.OnPropertyChanged(kh.TimeStamp);
 			}
 		}
 
@@ -56,7 +56,7 @@ namespace DataTransfer.DTO {
 				// values, so switching between them counts as a change.
 				if ((string.Equals(this.matricula, value, StringComparison.Ordinal))) return;
 				this.matricula = value;
-				dto.nwv(kh.Matricula);
+				dto.OnPropertyChanged(kh.Matricula);
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.nirf, value, StringComparison.Ordinal))) return;
 				this.nirf = value;
-				dto.nwv(kh.Nirf);
+				dto.OnPropertyChanged(kh.Nirf);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.caepf, value, StringComparison.Ordinal))) return;
 				this.caepf = value;
-				dto.nwv(kh.Caepf);
+				dto.OnPropertyChanged(kh.Caepf);
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace DataTransfer.DTO {
 				// that was 0 counts as a change.
 				if ((this.idInscricaoEstadual == value)) return;
 				this.idInscricaoEstadual = value;
-				dto.nwv(kh.IdInscricaoEstadual);
+				dto.OnPropertyChanged(kh.IdInscricaoEstadual);
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.numeroDaInscricaoEstadual, value, StringComparison.Ordinal))) return;
 				this.numeroDaInscricaoEstadual = value;
-				dto.nwv(kh.NumeroDaInscricaoEstadual);
+				dto.OnPropertyChanged(kh.NumeroDaInscricaoEstadual);
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.isImovelPrincipalDaInscricao == value)) return;
 				this.isImovelPrincipalDaInscricao = value;
-				dto.nwv(kh.IsImovelPrincipalDaInscricao);
+				dto.OnPropertyChanged(kh.IsImovelPrincipalDaInscricao);
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.isHabilitadoParaLancamentos == value)) return;
 				this.isHabilitadoParaLancamentos = value;
-				dto.nwv(kh.IsHabilitadoParaLancamentos);
+				dto.OnPropertyChanged(kh.IsHabilitadoParaLancamentos);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.nome, value, StringComparison.Ordinal))) return;
 				this.nome = value;
-				dto.nwv(kh.Nome);
+				dto.OnPropertyChanged(kh.Nome);
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.endereco, value, StringComparison.Ordinal))) return;
 				this.endereco = value;
-				dto.nwv(kh.Endereco);
+				dto.OnPropertyChanged(kh.Endereco);
 			}
 		}
 
@@ -184,7 +184,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.numero, value, StringComparison.Ordinal))) return;
 				this.numero = value;
-				dto.nwv(kh.Numero);
+				dto.OnPropertyChanged(kh.Numero);
 			}
 		}
 
@@ -198,7 +198,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.complemento, value, StringComparison.Ordinal))) return;
 				this.complemento = value;
-				dto.nwv(kh.Complemento);
+				dto.OnPropertyChanged(kh.Complemento);
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.bairro, value, StringComparison.Ordinal))) return;
 				this.bairro = value;
-				dto.nwv(kh.Bairro);
+				dto.OnPropertyChanged(kh.Bairro);
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.idMunicipio == value)) return;
 				this.idMunicipio = value;
-				dto.nwv(kh.IdMunicipio);
+				dto.OnPropertyChanged(kh.IdMunicipio);
 			}
 		}
 
@@ -240,7 +240,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.cep, value, StringComparison.Ordinal))) return;
 				this.cep = value;
-				dto.nwv(kh.Cep);
+				dto.OnPropertyChanged(kh.Cep);
 			}
 		}
 
@@ -254,7 +254,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.nomeDoMunicipio, value, StringComparison.Ordinal))) return;
 				this.nomeDoMunicipio = value;
-				dto.nwv(kh.NomeDoMunicipio);
+				dto.OnPropertyChanged(kh.NomeDoMunicipio);
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.codigoIbgeDoMunicipio, value, StringComparison.Ordinal))) return;
 				this.codigoIbgeDoMunicipio = value;
-				dto.nwv(kh.CodigoIbgeDoMunicipio);
+				dto.OnPropertyChanged(kh.CodigoIbgeDoMunicipio);
 			}
 		}
 
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.siglaDoEstado, value, StringComparison.Ordinal))) return;
 				this.siglaDoEstado = value;
-				dto.nwv(kh.SiglaDoEstado);
+				dto.OnPropertyChanged(kh.SiglaDoEstado);
 			}
 		}
 
@@ -299,7 +299,7 @@ namespace DataTransfer.DTO {
 				// null) does.
 				if ((object.Equals(this.contrapartes, value))) return;
 				this.contrapartes = value;
-				dto.nwv(kh.Contrapartes);
+				dto.OnPropertyChanged(kh.Contrapartes);
 			}
 		}
 
@@ -315,7 +315,7 @@ namespace DataTransfer.DTO {
 				// here.
 				if ((object.Equals(this.exploracoes, value))) return;
 				this.exploracoes = value;
-				dto.nwv(kh.Exploracoes);
+				dto.OnPropertyChanged(kh.Exploracoes);
 			}
 		}
 
@@ -331,7 +331,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.id == value)) return;
 					this.id = value;
-					dto.nwv(kh.Id);
+					dto.OnPropertyChanged(kh.Id);
 				}
 			}
 
@@ -345,7 +345,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idImovel == value)) return;
 					this.idImovel = value;
-					dto.nwv(kh.IdImovel);
+					dto.OnPropertyChanged(kh.IdImovel);
 				}
 			}
 
@@ -359,7 +359,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.codigoDoTipo == value)) return;
 					this.codigoDoTipo = value;
-					dto.nwv(kh.CodigoDoTipo);
+					dto.OnPropertyChanged(kh.CodigoDoTipo);
 				}
 			}
 
@@ -377,7 +377,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idEmpresa == value)) return;
 					this.idEmpresa = value;
-					dto.nwv(kh.IdEmpresa);
+					dto.OnPropertyChanged(kh.IdEmpresa);
 				}
 			}
 
@@ -391,7 +391,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.nomeDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.nomeDaEmpresa = value;
-					dto.nwv(kh.NomeDaEmpresa);
+					dto.OnPropertyChanged(kh.NomeDaEmpresa);
 				}
 			}
 
@@ -405,7 +405,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.cnpjCpfDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.cnpjCpfDaEmpresa = value;
-					dto.nwv(kh.CnpjCpfDaEmpresa);
+					dto.OnPropertyChanged(kh.CnpjCpfDaEmpresa);
 				}
 			}
 
@@ -419,7 +419,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.nome, value, StringComparison.Ordinal))) return;
 					this.nome = value;
-					dto.nwv(kh.Nome);
+					dto.OnPropertyChanged(kh.Nome);
 				}
 			}
 
@@ -433,7 +433,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.natureza, value, StringComparison.Ordinal))) return;
 					this.natureza = value;
-					dto.nwv(kh.Natureza);
+					dto.OnPropertyChanged(kh.Natureza);
 				}
 			}
 
@@ -447,7 +447,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.cnpj, value, StringComparison.Ordinal))) return;
 					this.cnpj = value;
-					dto.nwv(kh.Cnpj);
+					dto.OnPropertyChanged(kh.Cnpj);
 				}
 			}
 
@@ -461,7 +461,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.cpf, value, StringComparison.Ordinal))) return;
 					this.cpf = value;
-					dto.nwv(kh.Cpf);
+					dto.OnPropertyChanged(kh.Cpf);
 				}
 			}
 
@@ -477,7 +477,7 @@ namespace DataTransfer.DTO {
 					// value that differs only in scale is dropped and the old scale is kept.
 					if ((decimal.Equals(this.percentagemDeParticipacao, value))) return;
 					this.percentagemDeParticipacao = value;
-					dto.nwv(kh.PercentagemDeParticipacao);
+					dto.OnPropertyChanged(kh.PercentagemDeParticipacao);
 				}
 			}
 
@@ -526,7 +526,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.id == value)) return;
 					this.id = value;
-					dto.nwv(kh.Id);
+					dto.OnPropertyChanged(kh.Id);
 				}
 			}
 
@@ -540,7 +540,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idImovel == value)) return;
 					this.idImovel = value;
-					dto.nwv(kh.IdImovel);
+					dto.OnPropertyChanged(kh.IdImovel);
 				}
 			}
 
@@ -558,7 +558,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idEmpresa == value)) return;
 					this.idEmpresa = value;
-					dto.nwv(kh.IdEmpresa);
+					dto.OnPropertyChanged(kh.IdEmpresa);
 				}
 			}
 
@@ -582,7 +582,7 @@ namespace DataTransfer.DTO {
 					// 10:00 Utc, not shifted by the offset, so callers must pass a time that is
 					// already UTC. The stored value always has Kind Utc.
 					this.dataInicial = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					dto.nwv(kh.DataInicial);
+					dto.OnPropertyChanged(kh.DataInicial);
 				}
 			}
 
@@ -598,7 +598,7 @@ namespace DataTransfer.DTO {
 					// with DataInicial. The lifted == above compares ticks only, so a change of
 					// Kind alone is ignored.
 					this.dataFinal = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
-					dto.nwv(kh.DataFinal);
+					dto.OnPropertyChanged(kh.DataFinal);
 				}
 			}
 
@@ -612,7 +612,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.nomeDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.nomeDaEmpresa = value;
-					dto.nwv(kh.NomeDaEmpresa);
+					dto.OnPropertyChanged(kh.NomeDaEmpresa);
 				}
 			}
 
@@ -626,7 +626,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.codigoDoTipoDeExploracao == value)) return;
 					this.codigoDoTipoDeExploracao = value;
-					dto.nwv(kh.CodigoDoTipoDeExploracao);
+					dto.OnPropertyChanged(kh.CodigoDoTipoDeExploracao);
 				}
 			}
 
@@ -642,7 +642,7 @@ namespace DataTransfer.DTO {
 					// against 50.00, is not stored.
 					if ((decimal.Equals(this.percentagemDeParticipacao, value))) return;
 					this.percentagemDeParticipacao = value;
-					dto.nwv(kh.PercentagemDeParticipacao);
+					dto.OnPropertyChanged(kh.PercentagemDeParticipacao);
 				}
 			}
 

@@ -66,7 +66,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.id = value;
-                importacaoDeDadosDTO.nwv(kh.Id);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.Id);
             }
         }
 
@@ -82,7 +82,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.tipo = value;
-                importacaoDeDadosDTO.nwv(kh.Tipo);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.Tipo);
             }
         }
 
@@ -98,7 +98,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataEHora = value;
-                importacaoDeDadosDTO.nwv(kh.DataEHora);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.DataEHora);
             }
         }
 
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUsuario = value;
-                importacaoDeDadosDTO.nwv(kh.IdUsuario);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.IdUsuario);
             }
         }
 
@@ -130,7 +130,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.nomeDoUsuario = value;
-                importacaoDeDadosDTO.nwv(kh.NomeDoUsuario);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.NomeDoUsuario);
             }
         }
 
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                importacaoDeDadosDTO.nwv(kh.IdUnidadeDeNegocio);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.IdUnidadeDeNegocio);
             }
         }
 
@@ -163,7 +163,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idContaContabil = value;
-                importacaoDeDadosDTO.nwv(kh.IdContaContabil);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.IdContaContabil);
             }
         }
 
@@ -179,7 +179,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataDaTransacao = value;
-                importacaoDeDadosDTO.nwv(kh.DataDaTransacao);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.DataDaTransacao);
             }
         }
 
@@ -195,7 +195,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.sumario = value;
-                importacaoDeDadosDTO.nwv(kh.Sumario);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.Sumario);
             }
         }
         
@@ -212,7 +212,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.itens = value;
-                importacaoDeDadosDTO.nwv(kh.Itens);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.Itens);
             }
         }
 
@@ -229,7 +229,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.erros = value;
-                importacaoDeDadosDTO.nwv(kh.Erros);
+                importacaoDeDadosDTO.OnPropertyChanged(kh.Erros);
             }
         }
 

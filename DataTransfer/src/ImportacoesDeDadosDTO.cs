@@ -24,7 +24,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.importacoes = value;
-                importacoesDeDadosDTO.nwv(kh.Importacoes);
+                importacoesDeDadosDTO.OnPropertyChanged(kh.Importacoes);
             }
         }
 

@@ -83,7 +83,7 @@ namespace DataTransfer.DTO
 				if ((this.id != value))
 				{
 					this.id = value;
-					instance.nwv(DataTransfer.DTO.kh.Id);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.Id);
 				}
 			}
 		}
@@ -103,7 +103,7 @@ namespace DataTransfer.DTO
 				if ((global::System.Object.Equals(this.timeStamp, value) == false))
 				{
 					this.timeStamp = value;
-					instance.nwv(DataTransfer.DTO.kh.TimeStamp);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.TimeStamp);
 				}
 			}
 		}
@@ -121,7 +121,7 @@ namespace DataTransfer.DTO
 				if ((this.idProduto != value))
 				{
 					this.idProduto = value;
-					instance.nwv(DataTransfer.DTO.kh.IdProduto);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdProduto);
 				}
 			}
 		}
@@ -139,7 +139,7 @@ namespace DataTransfer.DTO
 				if ((this.idVendedor != value))
 				{
 					this.idVendedor = value;
-					instance.nwv(DataTransfer.DTO.kh.IdVendedor);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdVendedor);
 				}
 			}
 		}
@@ -157,7 +157,7 @@ namespace DataTransfer.DTO
 				if ((this.idComprador != value))
 				{
 					this.idComprador = value;
-					instance.nwv(DataTransfer.DTO.kh.IdComprador);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdComprador);
 				}
 			}
 		}
@@ -175,7 +175,7 @@ namespace DataTransfer.DTO
 				if ((this.idAnoAgricola != value))
 				{
 					this.idAnoAgricola = value;
-					instance.nwv(DataTransfer.DTO.kh.IdAnoAgricola);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdAnoAgricola);
 				}
 			}
 		}
@@ -196,7 +196,7 @@ namespace DataTransfer.DTO
 					// time is kept as the same clock time. The equality check compares only ticks,
 					// so a value that differs only in Kind is not re-stored.
 					this.dataDaOpcao = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-					instance.nwv(DataTransfer.DTO.kh.DataDaOpcao);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.DataDaOpcao);
 				}
 			}
 		}
@@ -217,11 +217,11 @@ namespace DataTransfer.DTO
 					// The calculated totals all read Quantidade, so their notifications are raised
 					// here as well as the one for Quantidade. Anyone bound to the projected values
 					// would otherwise show stale figures.
-					instance.nwv(DataTransfer.DTO.kh.ValorBrutoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.DescontosProjetados);
-					instance.nwv(DataTransfer.DTO.kh.ValorLiquidoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.Quantidade);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorBrutoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.DescontosProjetados);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.Quantidade);
 				}
 			}
 		}
@@ -241,11 +241,11 @@ namespace DataTransfer.DTO
 					this.preco = value;
 					// The four projected values depend on Preco, so each gets its own notification
 					// alongside Preco's.
-					instance.nwv(DataTransfer.DTO.kh.ValorBrutoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.DescontosProjetados);
-					instance.nwv(DataTransfer.DTO.kh.ValorLiquidoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.Preco);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorBrutoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.DescontosProjetados);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.Preco);
 				}
 			}
 		}
@@ -265,10 +265,10 @@ namespace DataTransfer.DTO
 					this.taxaDeDescontos = value;
 					// Gross value does not use the discount rate, so only the three values built
 					// on the discount are raised here.
-					instance.nwv(DataTransfer.DTO.kh.DescontosProjetados);
-					instance.nwv(DataTransfer.DTO.kh.ValorLiquidoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
-					instance.nwv(DataTransfer.DTO.kh.TaxaDeDescontos);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.DescontosProjetados);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.TaxaDeDescontos);
 				}
 			}
 		}
@@ -289,9 +289,9 @@ namespace DataTransfer.DTO
 					// DataDaOpcao is. AExercer and Exercida read this date, so they are notified
 					// too.
 					this.dataDoExercicio = ((System.Nullable<System.DateTime>)(value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : ((System.Nullable<System.DateTime>)(default(System.Nullable<System.DateTime>)))));
-					instance.nwv(DataTransfer.DTO.kh.AExercer);
-					instance.nwv(DataTransfer.DTO.kh.Exercida);
-					instance.nwv(DataTransfer.DTO.kh.DataDoExercicio);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.AExercer);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.Exercida);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.DataDoExercicio);
 				}
 			}
 		}
@@ -311,10 +311,10 @@ namespace DataTransfer.DTO
 					this.dataDoCancelamento = ((System.Nullable<System.DateTime>)(value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : ((System.Nullable<System.DateTime>)(default(System.Nullable<System.DateTime>)))));
 					// Cancellation overrides exercise in every state flag, so all three flags are
 					// raised here.
-					instance.nwv(DataTransfer.DTO.kh.AExercer);
-					instance.nwv(DataTransfer.DTO.kh.Exercida);
-					instance.nwv(DataTransfer.DTO.kh.Cancelada);
-					instance.nwv(DataTransfer.DTO.kh.DataDoCancelamento);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.AExercer);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.Exercida);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.Cancelada);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.DataDoCancelamento);
 				}
 			}
 		}
@@ -332,7 +332,7 @@ namespace DataTransfer.DTO
 				if ((this.idUnidadeDeNegocio != value))
 				{
 					this.idUnidadeDeNegocio = value;
-					instance.nwv(DataTransfer.DTO.kh.IdUnidadeDeNegocio);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -350,7 +350,7 @@ namespace DataTransfer.DTO
 				if ((this.idMoeda != value))
 				{
 					this.idMoeda = value;
-					instance.nwv(DataTransfer.DTO.kh.IdMoeda);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdMoeda);
 				}
 			}
 		}
@@ -370,7 +370,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoAnoAgricola, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoAnoAgricola = value;
-					instance.nwv(DataTransfer.DTO.kh.NomeDoAnoAgricola);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoAnoAgricola);
 				}
 			}
 		}
@@ -388,7 +388,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoProduto, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoProduto = value;
-					instance.nwv(DataTransfer.DTO.kh.NomeDoProduto);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoProduto);
 				}
 			}
 		}
@@ -406,7 +406,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoVendedor, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoVendedor = value;
-					instance.nwv(DataTransfer.DTO.kh.NomeDoVendedor);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoVendedor);
 				}
 			}
 		}
@@ -424,7 +424,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoComprador, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoComprador = value;
-					instance.nwv(DataTransfer.DTO.kh.NomeDoComprador);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoComprador);
 				}
 			}
 		}
@@ -442,7 +442,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDaMoeda, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDaMoeda = value;
-					instance.nwv(DataTransfer.DTO.kh.NomeDaMoeda);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDaMoeda);
 				}
 			}
 		}
@@ -460,7 +460,7 @@ namespace DataTransfer.DTO
 				if ((global::System.Nullable.Equals(this.valorContasAReceber, value) == false))
 				{
 					this.valorContasAReceber = value;
-					instance.nwv(DataTransfer.DTO.kh.ValorContasAReceber);
+					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorContasAReceber);
 				}
 			}
 		}

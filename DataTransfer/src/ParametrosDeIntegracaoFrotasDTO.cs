@@ -53,7 +53,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _idItemDeEstoquePecas, value ) )
           return;
         _idItemDeEstoquePecas = value;
-        nwv( kh.IdItemDeEstoquePecas );
+        OnPropertyChanged( kh.IdItemDeEstoquePecas );
       }
     }
 
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _nomeDoItemDeEstoquePecas, value ) )
           return;
         _nomeDoItemDeEstoquePecas = value;
-        nwv( kh.NomeDoItemDeEstoquePecas );
+        OnPropertyChanged( kh.NomeDoItemDeEstoquePecas );
       }
     }
 
@@ -79,7 +79,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _idItemDeEstoqueServicos, value ) )
           return;
         _idItemDeEstoqueServicos = value;
-        nwv( kh.IdItemDeEstoqueServicos );
+        OnPropertyChanged( kh.IdItemDeEstoqueServicos );
       }
     }
 
@@ -91,7 +91,7 @@ namespace DataTransfer.DTO {
         if ( _leituraAtiva == value )
           return;
         _leituraAtiva = value;
-        nwv( kh.LeituraAtiva );
+        OnPropertyChanged( kh.LeituraAtiva );
       }
     }
 
@@ -103,7 +103,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _nomeDoItemDeEstoqueServicos, value ) )
           return;
         _nomeDoItemDeEstoqueServicos = value;
-        nwv( kh.NomeDoItemDeEstoqueServicos );
+        OnPropertyChanged( kh.NomeDoItemDeEstoqueServicos );
       }
     }
 
@@ -115,7 +115,7 @@ namespace DataTransfer.DTO {
         if ( _intervaloEntreLeituras == value )
           return;
         _intervaloEntreLeituras = value;
-        nwv( kh.IntervaloEntreLeituras );
+        OnPropertyChanged( kh.IntervaloEntreLeituras );
       }
     }
 
@@ -127,7 +127,7 @@ namespace DataTransfer.DTO {
         if ( _notificacaoAtiva == value )
           return;
         _notificacaoAtiva = value;
-        nwv( kh.NotificacaoAtiva );
+        OnPropertyChanged( kh.NotificacaoAtiva );
       }
     }
 
@@ -139,7 +139,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _idContaDeEmail, value ) )
           return;
         _idContaDeEmail = value;
-        nwv( kh.IdContaDeEmail );
+        OnPropertyChanged( kh.IdContaDeEmail );
       }
     }
 
@@ -151,7 +151,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _nomeDaContaDeEmail, value ) )
           return;
         _nomeDaContaDeEmail = value;
-        nwv( kh.NomeDaContaDeEmail );
+        OnPropertyChanged( kh.NomeDaContaDeEmail );
       }
     }
 
@@ -163,7 +163,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _emailsANotificar, value ) )
           return;
         _emailsANotificar = value;
-        nwv( kh.EmailsANotificar );
+        OnPropertyChanged( kh.EmailsANotificar );
       }
     }
 
@@ -175,7 +175,7 @@ namespace DataTransfer.DTO {
         if ( _retornoFornecedoresAtivo == value )
           return;
         _retornoFornecedoresAtivo = value;
-        nwv( kh.RetornoFornecedoresAtivo );
+        OnPropertyChanged( kh.RetornoFornecedoresAtivo );
       }
     }
 
@@ -188,7 +188,7 @@ namespace DataTransfer.DTO {
         if ( _intervaloEntreRetornosFornecedores == value )
           return;
         _intervaloEntreRetornosFornecedores = value;
-        nwv( kh.IntervaloEntreRetornosFornecedores );
+        OnPropertyChanged( kh.IntervaloEntreRetornosFornecedores );
       }
     }
 
@@ -200,7 +200,7 @@ namespace DataTransfer.DTO {
         if ( _retornoClientesAtivo == value )
           return;
         _retornoClientesAtivo = value;
-        nwv( kh.RetornoClientesAtivo );
+        OnPropertyChanged( kh.RetornoClientesAtivo );
       }
     }
 
@@ -212,7 +212,7 @@ namespace DataTransfer.DTO {
         if ( _intervaloEntreRetornosClientes == value )
           return;
         _intervaloEntreRetornosClientes = value;
-        nwv( kh.IntervaloEntreRetornosClientes );
+        OnPropertyChanged( kh.IntervaloEntreRetornosClientes );
       }
     }
 
@@ -231,7 +231,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _origens, value ) )
           return;
         _origens = value;
-        nwv( kh.Origens );
+        OnPropertyChanged( kh.Origens );
       }
     }
 
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO {
           if ( _id == value )
             return;
           _id = value;
-          nwv( kh.Id );
+          OnPropertyChanged( kh.Id );
         }
       }
 
@@ -313,8 +313,8 @@ namespace DataTransfer.DTO {
           // IsSegmentarPecasEServicos is computed from IdCliente and has no setter of its own, so
           // its change notice has to be raised here. Without it, anything bound to that flag would
           // keep showing the value for the previous client.
-          nwv( kh.IsSegmentarPecasEServicos );
-          nwv( kh.IdCliente );
+          OnPropertyChanged( kh.IsSegmentarPecasEServicos );
+          OnPropertyChanged( kh.IdCliente );
         }
       }
 
@@ -335,7 +335,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _nomeDoServidor, value ) )
             return;
           _nomeDoServidor = value;
-          nwv( kh.NomeDoServidor );
+          OnPropertyChanged( kh.NomeDoServidor );
         }
       }
 
@@ -347,7 +347,7 @@ namespace DataTransfer.DTO {
           if ( _porta == value )
             return;
           _porta = value;
-          nwv( kh.Porta );
+          OnPropertyChanged( kh.Porta );
         }
       }
 
@@ -359,7 +359,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _nomeDoBancoDeDados, value ) )
             return;
           _nomeDoBancoDeDados = value;
-          nwv( kh.NomeDoBancoDeDados );
+          OnPropertyChanged( kh.NomeDoBancoDeDados );
         }
       }
 
@@ -371,7 +371,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _nomeDoUsuario, value ) )
             return;
           _nomeDoUsuario = value;
-          nwv( kh.NomeDoUsuario );
+          OnPropertyChanged( kh.NomeDoUsuario );
         }
       }
 
@@ -383,7 +383,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _senha, value ) )
             return;
           _senha = value;
-          nwv( kh.Senha );
+          OnPropertyChanged( kh.Senha );
         }
       }
 
@@ -395,7 +395,7 @@ namespace DataTransfer.DTO {
           if ( _diasVencimentoFaturas == value )
             return;
           _diasVencimentoFaturas = value;
-          nwv( kh.DiasVencimentoFaturas );
+          OnPropertyChanged( kh.DiasVencimentoFaturas );
         }
       }
 
@@ -407,7 +407,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _metodoDeCalculoVencimentoFaturas, value ) )
             return;
           _metodoDeCalculoVencimentoFaturas = value;
-          nwv( kh.MetodoDeCalculoVencimentoFaturas );
+          OnPropertyChanged( kh.MetodoDeCalculoVencimentoFaturas );
         }
       }
 
@@ -419,7 +419,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaDebito, value ) )
             return;
           _idContaDebito = value;
-          nwv( kh.IdContaDebito );
+          OnPropertyChanged( kh.IdContaDebito );
         }
       }
 
@@ -431,7 +431,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaCreditoFornecedores, value ) )
             return;
           _idContaCreditoFornecedores = value;
-          nwv( kh.IdContaCreditoFornecedores );
+          OnPropertyChanged( kh.IdContaCreditoFornecedores );
         }
       }
 
@@ -443,7 +443,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaCreditoRebates, value ) )
             return;
           _idContaCreditoRebates = value;
-          nwv( kh.IdContaCreditoRebates );
+          OnPropertyChanged( kh.IdContaCreditoRebates );
         }
       }
 
@@ -455,7 +455,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idCentroDeCustos, value ) )
             return;
           _idCentroDeCustos = value;
-          nwv( kh.IdCentroDeCustos );
+          OnPropertyChanged( kh.IdCentroDeCustos );
         }
       }
 
@@ -467,7 +467,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idUnidadeDeNegocio, value ) )
             return;
           _idUnidadeDeNegocio = value;
-          nwv( kh.IdUnidadeDeNegocio );
+          OnPropertyChanged( kh.IdUnidadeDeNegocio );
         }
       }
 
@@ -479,7 +479,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaDebitoValorNaoReembolsavel, value ) )
             return;
           _idContaDebitoValorNaoReembolsavel = value;
-          nwv( kh.IdContaDebitoValorNaoReembolsavel );
+          OnPropertyChanged( kh.IdContaDebitoValorNaoReembolsavel );
         }
       }
 
@@ -492,7 +492,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idCentroDeCustoValorNaoReembolsavel, value ) )
             return;
           _idCentroDeCustoValorNaoReembolsavel = value;
-          nwv( kh.IdCentroDeCustoValorNaoReembolsavel );
+          OnPropertyChanged( kh.IdCentroDeCustoValorNaoReembolsavel );
         }
       }
 
@@ -509,7 +509,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _descontoContratualPecas, value ) )
             return;
           _descontoContratualPecas = value;
-          nwv( kh.DescontoContratualPecas );
+          OnPropertyChanged( kh.DescontoContratualPecas );
         }
       }
 
@@ -521,7 +521,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _descontoContratualServicos, value ) )
             return;
           _descontoContratualServicos = value;
-          nwv( kh.DescontoContratualServicos );
+          OnPropertyChanged( kh.DescontoContratualServicos );
         }
       }
 
@@ -533,7 +533,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _isNotificarFornecedores, value ) )
             return;
           _isNotificarFornecedores = value;
-          nwv( kh.IsNotificarFornecedores );
+          OnPropertyChanged( kh.IsNotificarFornecedores );
         }
       }
 
@@ -547,7 +547,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _isNomearXmlComChaveDeAcesso, value ) )
             return;
           _isNomearXmlComChaveDeAcesso = value;
-          nwv( kh.IsNomearXmlComChaveDeAcesso );
+          OnPropertyChanged( kh.IsNomearXmlComChaveDeAcesso );
         }
       }
 
@@ -565,7 +565,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _numeroDeOrdensDeServico, value ) )
             return;
           _numeroDeOrdensDeServico = value;
-          nwv( kh.NumeroDeOrdensDeServico );
+          OnPropertyChanged( kh.NumeroDeOrdensDeServico );
         }
       }
 
@@ -577,7 +577,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _numeroDeOrcamentos, value ) )
             return;
           _numeroDeOrcamentos = value;
-          nwv( kh.NumeroDeOrcamentos );
+          OnPropertyChanged( kh.NumeroDeOrcamentos );
         }
       }
 
@@ -590,7 +590,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _numeroDeTaxasAdm, value ) )
             return;
           _numeroDeTaxasAdm = value;
-          nwv( kh.NumeroDeTaxasAdm );
+          OnPropertyChanged( kh.NumeroDeTaxasAdm );
         }
       }
 
@@ -606,7 +606,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _cliente, value ) )
             return;
           _cliente = value;
-          nwv( kh.Cliente );
+          OnPropertyChanged( kh.Cliente );
         }
       }
 

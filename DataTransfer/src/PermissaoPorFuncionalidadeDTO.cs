@@ -46,7 +46,7 @@ namespace DataTransfer.DTO
 				if (id != value)
 				{
 					id = value;
-					permissaoPorFuncionalidadeDTO.nwv(kh.Id);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.Id);
 				}
 			}
 		}
@@ -66,7 +66,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					permissaoPorFuncionalidadeDTO.nwv(kh.TimeStamp);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.TimeStamp);
 				}
 			}
 		}
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO
 				if (idPerfil != value)
 				{
 					idPerfil = value;
-					permissaoPorFuncionalidadeDTO.nwv(kh.IdPerfil);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.IdPerfil);
 				}
 			}
 		}
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
 				if (idElementoDeInterface != value)
 				{
 					idElementoDeInterface = value;
-					permissaoPorFuncionalidadeDTO.nwv(kh.IdElementoDeInterface);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.IdElementoDeInterface);
 				}
 			}
 		}
@@ -120,7 +120,7 @@ namespace DataTransfer.DTO
 				if (idVersao != value)
 				{
 					idVersao = value;
-					permissaoPorFuncionalidadeDTO.nwv(kh.IdVersao);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.IdVersao);
 				}
 			}
 		}

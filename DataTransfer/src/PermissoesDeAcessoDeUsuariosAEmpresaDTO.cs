@@ -29,7 +29,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idEmpresa = value;
-                permissoesDeAcessoDeUsuariosAEmpresaDTO.nwv(kh.IdEmpresa);
+                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(kh.IdEmpresa);
             }
         }
 
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.usuarios = value;
-                permissoesDeAcessoDeUsuariosAEmpresaDTO.nwv(kh.Usuarios);
+                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(kh.Usuarios);
             }
         }
 
@@ -85,7 +85,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.isAcessoPermitido = value;
-                    usuario.nwv(kh.IsAcessoPermitido);
+                    usuario.OnPropertyChanged(kh.IsAcessoPermitido);
                 }
             }
 
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.idPermissao = value;
-                    usuario.nwv(kh.IdPermissao);
+                    usuario.OnPropertyChanged(kh.IdPermissao);
                 }
             }
 
@@ -117,7 +117,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.idUsuario = value;
-                    usuario.nwv(kh.IdUsuario);
+                    usuario.OnPropertyChanged(kh.IdUsuario);
                 }
             }
 
@@ -135,7 +135,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.nome = value;
-                    usuario.nwv(kh.Nome);
+                    usuario.OnPropertyChanged(kh.Nome);
                 }
             }
         }

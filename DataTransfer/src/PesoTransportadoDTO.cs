@@ -4,7 +4,7 @@ namespace DataTransfer.DTO
 {
     /// <summary>
     /// Pairs the weight at origin with the weight at destination. Change notification goes through
-    /// nwv inherited from DTOBase.
+    /// OnPropertyChanged inherited from DTOBase.
     /// </summary>
     public class PesoTransportadoDTO: DTOBase
     {
@@ -22,7 +22,7 @@ namespace DataTransfer.DTO
                 DataTransfer.DTO.PesoTransportadoDTO @this = this;
                 if (tipoDeSincronizacao == value) return;
                 tipoDeSincronizacao = value;
-                @this.nwv(PropertyChangedEventArgsCache.TipoDeSincronizacao);
+                @this.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeSincronizacao);
             }
         }
 
@@ -37,7 +37,7 @@ namespace DataTransfer.DTO
                 // fields of the current Peso raises none.
                 if (object.Equals(pesoOrigem, value)) return;
                 pesoOrigem = value;
-                @this.nwv(PropertyChangedEventArgsCache.PesoOrigem);
+                @this.OnPropertyChanged(PropertyChangedEventArgsCache.PesoOrigem);
             }
         }
 
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
                 DataTransfer.DTO.PesoTransportadoDTO @this = this;
                 if (object.Equals(pesoDestino, value)) return;
                 pesoDestino = value;
-                @this.nwv(PropertyChangedEventArgsCache.PesoDestino);
+                @this.OnPropertyChanged(PropertyChangedEventArgsCache.PesoDestino);
             }
         }
 

@@ -4,7 +4,7 @@ using System.Diagnostics;
 namespace DataTransfer.DTO
 {
 	/// <summary>
-	/// Provision of one bill to pay as an accounting entry. Each setter calls nwv only when the new
+	/// Provision of one bill to pay as an accounting entry. Each setter calls OnPropertyChanged only when the new
 	/// value differs from the stored one, so assigning the same value again has no effect.
 	/// </summary>
 	public class ProvisaoContabilDeContaAPagarDTO : DTOBase
@@ -51,7 +51,7 @@ namespace DataTransfer.DTO
 				if (idContaAPagar != value)
 				{
 					idContaAPagar = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdContaAPagar);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdContaAPagar);
 				}
 			}
 		}
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
 				if (idLancamento != value)
 				{
 					idLancamento = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdLancamento);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdLancamento);
 				}
 			}
 		}
@@ -85,7 +85,7 @@ namespace DataTransfer.DTO
 				if (idPartida != value)
 				{
 					idPartida = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdPartida);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdPartida);
 				}
 			}
 		}
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
 				if (idContaContabil != value)
 				{
 					idContaContabil = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdContaContabil);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdContaContabil);
 				}
 			}
 		}
@@ -118,11 +118,11 @@ namespace DataTransfer.DTO
 				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				int? num = idClienteFornecedor;
 				// Nullable comparison: null and 0 count as different because HasValue is compared
-				// too. Going from null to 0 therefore calls nwv.
+				// too. Going from null to 0 therefore calls OnPropertyChanged.
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idClienteFornecedor = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdClienteFornecedor);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdClienteFornecedor);
 				}
 			}
 		}
@@ -140,7 +140,7 @@ namespace DataTransfer.DTO
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idUnidadeDeNegocio = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdUnidadeDeNegocio);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -158,7 +158,7 @@ namespace DataTransfer.DTO
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idCentroDeCusto = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdCentroDeCusto);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdCentroDeCusto);
 				}
 			}
 		}
@@ -176,7 +176,7 @@ namespace DataTransfer.DTO
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idImovel = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.IdImovel);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdImovel);
 				}
 			}
 		}
@@ -195,7 +195,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(historico, value, StringComparison.Ordinal))
 				{
 					historico = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.Historico);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.Historico);
 				}
 			}
 		}
@@ -210,11 +210,11 @@ namespace DataTransfer.DTO
 			{
 				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				// decimal.Equals compares by value, so 1.0m and 1.00m count as equal and do not
-				// call nwv.
+				// call OnPropertyChanged.
 				if (!decimal.Equals(valor, value))
 				{
 					valor = value;
-					provisaoContabilDeContaAPagarDTO.nwv(kh.Valor);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.Valor);
 				}
 			}
 		}

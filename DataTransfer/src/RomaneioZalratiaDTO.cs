@@ -6,8 +6,8 @@ namespace DataTransfer.DTO
 {
     /// <summary>
     /// Ticket DTO whose setters all follow one pattern: skip when the new value equals the current
-    /// one, otherwise store it and call nwv with the matching kh member, so a notification is
-    /// raised only on a real change. Keep that order (assign before nwv) so anything reacting to
+    /// one, otherwise store it and call OnPropertyChanged with the matching kh member, so a notification is
+    /// raised only on a real change. Keep that order (assign before OnPropertyChanged) so anything reacting to
     /// the notification reads the new value.
     /// </summary>
     public class RomaneioZalratiaDTO : DTOBase
@@ -89,7 +89,7 @@ namespace DataTransfer.DTO
                     return;
 
                 matricula = value;
-                nwv(kh.Matricula);
+                OnPropertyChanged(kh.Matricula);
             }
         }
 
@@ -105,7 +105,7 @@ namespace DataTransfer.DTO
                     return;
 
                 safra = value;
-                nwv(kh.Safra);
+                OnPropertyChanged(kh.Safra);
             }
         }
 
@@ -119,7 +119,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDaCultura = value;
-                nwv(kh.NomeDaCultura);
+                OnPropertyChanged(kh.NomeDaCultura);
             }
         }
 
@@ -133,7 +133,7 @@ namespace DataTransfer.DTO
                     return;
 
                 codigoDoProduto = value;
-                nwv(kh.CodigoDoProduto);
+                OnPropertyChanged(kh.CodigoDoProduto);
             }
         }
 
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDoProduto = value;
-                nwv(kh.NomeDoProduto);
+                OnPropertyChanged(kh.NomeDoProduto);
             }
         }
 
@@ -161,7 +161,7 @@ namespace DataTransfer.DTO
                     return;
 
                 placaDoVeiculo = value;
-                nwv(kh.PlacaDoVeiculo);
+                OnPropertyChanged(kh.PlacaDoVeiculo);
             }
         }
 
@@ -180,7 +180,7 @@ namespace DataTransfer.DTO
                     return;
 
                 pesoBruto = value;
-                nwv(kh.PesoBruto);
+                OnPropertyChanged(kh.PesoBruto);
             }
         }
 
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO
                     return;
 
                 desconto = value;
-                nwv(kh.Desconto);
+                OnPropertyChanged(kh.Desconto);
             }
         }
 
@@ -208,7 +208,7 @@ namespace DataTransfer.DTO
                     return;
 
                 pesoLiquido = value;
-                nwv(kh.PesoLiquido);
+                OnPropertyChanged(kh.PesoLiquido);
             }
         }
 
@@ -224,7 +224,7 @@ namespace DataTransfer.DTO
                     return;
 
                 data = value;
-                nwv(kh.Data);
+                OnPropertyChanged(kh.Data);
             }
         }
 
@@ -238,7 +238,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDoLocalDeArmazenagem = value;
-                nwv(kh.NomeDoLocalDeArmazenagem);
+                OnPropertyChanged(kh.NomeDoLocalDeArmazenagem);
             }
         }
 
@@ -252,7 +252,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDaVariedade = value;
-                nwv(kh.NomeDaVariedade);
+                OnPropertyChanged(kh.NomeDaVariedade);
             }
         }
 
@@ -266,7 +266,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDaFazenda = value;
-                nwv(kh.NomeDaFazenda);
+                OnPropertyChanged(kh.NomeDaFazenda);
             }
         }
 
@@ -280,7 +280,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDoMunicipio = value;
-                nwv(kh.NomeDoMunicipio);
+                OnPropertyChanged(kh.NomeDoMunicipio);
             }
         }
 
@@ -297,7 +297,7 @@ namespace DataTransfer.DTO
                     return;
 
                 numeroDoRomaneio = value;
-                nwv(kh.NumeroDoRomaneio);
+                OnPropertyChanged(kh.NumeroDoRomaneio);
             }
         }
 
@@ -310,7 +310,7 @@ namespace DataTransfer.DTO
                     return;
 
                 numeroDaNotaFiscalDoProdutor = value;
-                nwv(kh.NumeroDaNotaFiscalDoProdutor);
+                OnPropertyChanged(kh.NumeroDaNotaFiscalDoProdutor);
             }
         }
 
@@ -326,7 +326,7 @@ namespace DataTransfer.DTO
                     return;
 
                 custoDeRecepcao = value;
-                nwv(kh.CustoDeRecepcao);
+                OnPropertyChanged(kh.CustoDeRecepcao);
             }
         }
 
@@ -340,7 +340,7 @@ namespace DataTransfer.DTO
                     return;
 
                 umidade = value;
-                nwv(kh.Umidade);
+                OnPropertyChanged(kh.Umidade);
             }
         }
 
@@ -354,7 +354,7 @@ namespace DataTransfer.DTO
                     return;
 
                 pesoHectolitrico = value;
-                nwv(kh.PesoHectolitrico);
+                OnPropertyChanged(kh.PesoHectolitrico);
             }
         }
 
@@ -368,7 +368,7 @@ namespace DataTransfer.DTO
                     return;
 
                 germinados = value;
-                nwv(kh.Germinados);
+                OnPropertyChanged(kh.Germinados);
             }
         }
 
@@ -382,7 +382,7 @@ namespace DataTransfer.DTO
                     return;
 
                 germinacao = value;
-                nwv(kh.Germinacao);
+                OnPropertyChanged(kh.Germinacao);
             }
         }
 
@@ -396,7 +396,7 @@ namespace DataTransfer.DTO
                     return;
 
                 proteina = value;
-                nwv(kh.Proteina);
+                OnPropertyChanged(kh.Proteina);
             }
         }
 
@@ -410,7 +410,7 @@ namespace DataTransfer.DTO
                     return;
 
                 impurezas = value;
-                nwv(kh.Impurezas);
+                OnPropertyChanged(kh.Impurezas);
             }
         }
 
@@ -424,7 +424,7 @@ namespace DataTransfer.DTO
                     return;
 
                 ardidos = value;
-                nwv(kh.Ardidos);
+                OnPropertyChanged(kh.Ardidos);
             }
         }
 
@@ -438,7 +438,7 @@ namespace DataTransfer.DTO
                     return;
 
                 avariados = value;
-                nwv(kh.Avariados);
+                OnPropertyChanged(kh.Avariados);
             }
         }
 
@@ -452,7 +452,7 @@ namespace DataTransfer.DTO
                     return;
 
                 primeiroSortimento = value;
-                nwv(kh.PrimeiroSortimento);
+                OnPropertyChanged(kh.PrimeiroSortimento);
             }
         }
 
@@ -466,7 +466,7 @@ namespace DataTransfer.DTO
                     return;
 
                 segundoSortimento = value;
-                nwv(kh.SegundoSortimento);
+                OnPropertyChanged(kh.SegundoSortimento);
             }
         }
 
@@ -480,7 +480,7 @@ namespace DataTransfer.DTO
                     return;
 
                 terceiroSortimento = value;
-                nwv(kh.TerceiroSortimento);
+                OnPropertyChanged(kh.TerceiroSortimento);
             }
         }
 
@@ -494,7 +494,7 @@ namespace DataTransfer.DTO
                     return;
 
                 quartoSortimento = value;
-                nwv(kh.QuartoSortimento);
+                OnPropertyChanged(kh.QuartoSortimento);
             }
         }
 
@@ -516,7 +516,7 @@ namespace DataTransfer.DTO
                     return;
 
                 romaneio = value;
-                nwv(kh.Romaneio);
+                OnPropertyChanged(kh.Romaneio);
             }
         }
 
@@ -533,7 +533,7 @@ namespace DataTransfer.DTO
                     return;
 
                 id = value;
-                nwv(kh.Id);
+                OnPropertyChanged(kh.Id);
             }
         }
 

@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
                 // still does.
                 if (Equals(itens, value)) return;
                 itens = value;
-                nwv(kh.Itens);
+                OnPropertyChanged(kh.Itens);
             }
         }
 
@@ -46,7 +46,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(talhoes, value)) return;
                 talhoes = value;
-                nwv(kh.Talhoes);
+                OnPropertyChanged(kh.Talhoes);
             }
         }
 
@@ -57,7 +57,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(culturas, value)) return;
                 culturas = value;
-                nwv(kh.Culturas);
+                OnPropertyChanged(kh.Culturas);
             }
         }
 
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(variedades, value)) return;
                 variedades = value;
-                nwv(kh.Variedades);
+                OnPropertyChanged(kh.Variedades);
             }
         }
 
@@ -79,7 +79,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(clientes, value)) return;
                 clientes = value;
-                nwv(kh.Clientes);
+                OnPropertyChanged(kh.Clientes);
             }
         }
 
@@ -90,7 +90,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(produtores, value)) return;
                 produtores = value;
-                nwv(kh.Produtores);
+                OnPropertyChanged(kh.Produtores);
             }
         }
 
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(contratos, value)) return;
                 contratos = value;
-                nwv(kh.Contratos);
+                OnPropertyChanged(kh.Contratos);
             }
         }
 
@@ -340,7 +340,7 @@ namespace DataTransfer.DTO
                 {
                     if (id == value) return;
                     id = value;
-                    nwv(kh.Id);
+                    OnPropertyChanged(kh.Id);
                 }
             }
 
@@ -352,7 +352,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroRomaneioOrigem == value) return;
                     numeroRomaneioOrigem = value;
-                    nwv(kh.NumeroRomaneioOrigem);
+                    OnPropertyChanged(kh.NumeroRomaneioOrigem);
                 }
             }
 
@@ -364,7 +364,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroRomaneioDestino == value) return;
                     numeroRomaneioDestino = value;
-                    nwv(kh.NumeroRomaneioDestino);
+                    OnPropertyChanged(kh.NumeroRomaneioDestino);
                 }
             }
 
@@ -376,7 +376,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroNotaFiscalOrigem == value) return;
                     numeroNotaFiscalOrigem = value;
-                    nwv(kh.NumeroNotaFiscalOrigem);
+                    OnPropertyChanged(kh.NumeroNotaFiscalOrigem);
                 }
             }
 
@@ -388,7 +388,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroNotaFiscalDestino == value) return;
                     numeroNotaFiscalDestino = value;
-                    nwv(kh.NumeroNotaFiscalDestino);
+                    OnPropertyChanged(kh.NumeroNotaFiscalDestino);
                 }
             }
 
@@ -403,7 +403,7 @@ namespace DataTransfer.DTO
                     // time equal in ticks to the stored UTC value is treated as unchanged and not
                     // converted.
                     dataDaSaida = value.ToUtc();
-                    nwv(kh.DataDaSaida);
+                    OnPropertyChanged(kh.DataDaSaida);
                 }
             }
 
@@ -417,8 +417,8 @@ namespace DataTransfer.DTO
                     dataDaEntrada = value.ToUtc();
                     // DataEHoraDaEntrada is formatted from this value, so its display text changes
                     // too.
-                    nwv(kh.DataEHoraDaEntrada);
-                    nwv(kh.DataDaEntrada);
+                    OnPropertyChanged(kh.DataEHoraDaEntrada);
+                    OnPropertyChanged(kh.DataDaEntrada);
                 }
             }
 
@@ -430,7 +430,7 @@ namespace DataTransfer.DTO
                 {
                     if (placaDoVeiculo1 == value) return;
                     placaDoVeiculo1 = value;
-                    nwv(kh.PlacaDoVeiculo1);
+                    OnPropertyChanged(kh.PlacaDoVeiculo1);
                 }
             }
 
@@ -444,8 +444,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoOrigem = value;
                     // PesoDescontadoOrigem is the difference between this weight and the final
                     // origin weight, so it must be refreshed with either one.
-                    nwv(kh.PesoDescontadoOrigem);
-                    nwv(kh.PesoLiquidoOrigem);
+                    OnPropertyChanged(kh.PesoDescontadoOrigem);
+                    OnPropertyChanged(kh.PesoLiquidoOrigem);
                 }
             }
 
@@ -459,8 +459,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoDestino = value;
                     // PesoDescontadoDestino depends on this weight and on the final destination
                     // weight.
-                    nwv(kh.PesoDescontadoDestino);
-                    nwv(kh.PesoLiquidoDestino);
+                    OnPropertyChanged(kh.PesoDescontadoDestino);
+                    OnPropertyChanged(kh.PesoLiquidoDestino);
                 }
             }
 
@@ -474,8 +474,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoFinalOrigem = value;
                     // Part of PesoDescontadoOrigem; for example net 30000 and final 29500 give a
                     // discount of 500.
-                    nwv(kh.PesoDescontadoOrigem);
-                    nwv(kh.PesoLiquidoFinalOrigem);
+                    OnPropertyChanged(kh.PesoDescontadoOrigem);
+                    OnPropertyChanged(kh.PesoLiquidoFinalOrigem);
                 }
             }
 
@@ -489,8 +489,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoFinalDestino = value;
                     // Part of PesoDescontadoDestino; for example net 28000 and final 27650 give a
                     // discount of 350.
-                    nwv(kh.PesoDescontadoDestino);
-                    nwv(kh.PesoLiquidoFinalDestino);
+                    OnPropertyChanged(kh.PesoDescontadoDestino);
+                    OnPropertyChanged(kh.PesoLiquidoFinalDestino);
                 }
             }
 
@@ -502,7 +502,7 @@ namespace DataTransfer.DTO
                 {
                     if (diferencaPesosLiquidosFinais == value) return;
                     diferencaPesosLiquidosFinais = value;
-                    nwv(kh.DiferencaPesosLiquidosFinais);
+                    OnPropertyChanged(kh.DiferencaPesosLiquidosFinais);
                 }
             }
 
@@ -514,7 +514,7 @@ namespace DataTransfer.DTO
                 {
                     if (idTalhao == value) return;
                     idTalhao = value;
-                    nwv(kh.IdTalhao);
+                    OnPropertyChanged(kh.IdTalhao);
                 }
             }
 
@@ -526,7 +526,7 @@ namespace DataTransfer.DTO
                 {
                     if (idFatura == value) return;
                     idFatura = value;
-                    nwv(kh.IdFatura);
+                    OnPropertyChanged(kh.IdFatura);
                 }
             }
 
@@ -538,7 +538,7 @@ namespace DataTransfer.DTO
                 {
                     if (idDeterminacaoDeUmidade == value) return;
                     idDeterminacaoDeUmidade = value;
-                    nwv(kh.IdDeterminacaoDeUmidade);
+                    OnPropertyChanged(kh.IdDeterminacaoDeUmidade);
                 }
             }
 
@@ -550,7 +550,7 @@ namespace DataTransfer.DTO
                 {
                     if (idAutorizacaoDePagamentoDoFrete == value) return;
                     idAutorizacaoDePagamentoDoFrete = value;
-                    nwv(kh.IdAutorizacaoDePagamentoDoFrete);
+                    OnPropertyChanged(kh.IdAutorizacaoDePagamentoDoFrete);
                 }
             }
 
@@ -564,9 +564,9 @@ namespace DataTransfer.DTO
                     declarouSojaIntacta = value;
                     // Both texts depend on this flag: the test result text is null whenever the
                     // declaration is true.
-                    nwv(kh.TextoDeclarouSojaIntacta);
-                    nwv(kh.TextoTesteSojaIntactaPositivo);
-                    nwv(kh.DeclarouSojaIntacta);
+                    OnPropertyChanged(kh.TextoDeclarouSojaIntacta);
+                    OnPropertyChanged(kh.TextoTesteSojaIntactaPositivo);
+                    OnPropertyChanged(kh.DeclarouSojaIntacta);
                 }
             }
 
@@ -578,7 +578,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroTesteSojaIntacta == value) return;
                     numeroTesteSojaIntacta = value;
-                    nwv(kh.NumeroTesteSojaIntacta);
+                    OnPropertyChanged(kh.NumeroTesteSojaIntacta);
                 }
             }
 
@@ -591,8 +591,8 @@ namespace DataTransfer.DTO
                     if (testeSojaIntactaPositivo == value) return;
                     testeSojaIntactaPositivo = value;
                     // Only affects the visible text when DeclarouSojaIntacta is false.
-                    nwv(kh.TextoTesteSojaIntactaPositivo);
-                    nwv(kh.TesteSojaIntactaPositivo);
+                    OnPropertyChanged(kh.TextoTesteSojaIntactaPositivo);
+                    OnPropertyChanged(kh.TesteSojaIntactaPositivo);
                 }
             }
 
@@ -604,7 +604,7 @@ namespace DataTransfer.DTO
                 {
                     if (idCultura == value) return;
                     idCultura = value;
-                    nwv(kh.IdCultura);
+                    OnPropertyChanged(kh.IdCultura);
                 }
             }
 
@@ -616,7 +616,7 @@ namespace DataTransfer.DTO
                 {
                     if (idVariedade == value) return;
                     idVariedade = value;
-                    nwv(kh.IdVariedade);
+                    OnPropertyChanged(kh.IdVariedade);
                 }
             }
 
@@ -628,7 +628,7 @@ namespace DataTransfer.DTO
                 {
                     if (idCliente == value) return;
                     idCliente = value;
-                    nwv(kh.IdCliente);
+                    OnPropertyChanged(kh.IdCliente);
                 }
             }
 
@@ -640,7 +640,7 @@ namespace DataTransfer.DTO
                 {
                     if (idProdutor == value) return;
                     idProdutor = value;
-                    nwv(kh.IdProdutor);
+                    OnPropertyChanged(kh.IdProdutor);
                 }
             }
 
@@ -652,7 +652,7 @@ namespace DataTransfer.DTO
                 {
                     if (idContrato == value) return;
                     idContrato = value;
-                    nwv(kh.IdContrato);
+                    OnPropertyChanged(kh.IdContrato);
                 }
             }
 
@@ -664,7 +664,7 @@ namespace DataTransfer.DTO
                 {
                     if (idLocalDeOrigem == value) return;
                     idLocalDeOrigem = value;
-                    nwv(kh.IdLocalDeOrigem);
+                    OnPropertyChanged(kh.IdLocalDeOrigem);
                 }
             }
 
@@ -676,7 +676,7 @@ namespace DataTransfer.DTO
                 {
                     if (finalidade == value) return;
                     finalidade = value;
-                    nwv(kh.Finalidade);
+                    OnPropertyChanged(kh.Finalidade);
                 }
             }
 
@@ -690,8 +690,8 @@ namespace DataTransfer.DTO
                     tipoDeOrigem = value;
                     // DescricaoDoLocalDeOrigem switches between the origin name and the plot-based
                     // text depending on this value.
-                    nwv(kh.DescricaoDoLocalDeOrigem);
-                    nwv(kh.TipoDeOrigem);
+                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(kh.TipoDeOrigem);
                 }
             }
 
@@ -705,8 +705,8 @@ namespace DataTransfer.DTO
                     nomeDoLocalDeOrigem = value;
                     // Used directly as the description when the origin type is the warehouse
                     // value.
-                    nwv(kh.DescricaoDoLocalDeOrigem);
-                    nwv(kh.NomeDoLocalDeOrigem);
+                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(kh.NomeDoLocalDeOrigem);
                 }
             }
 
@@ -718,7 +718,7 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoLocalDeDestino == value) return;
                     nomeDoLocalDeDestino = value;
-                    nwv(kh.NomeDoLocalDeDestino);
+                    OnPropertyChanged(kh.NomeDoLocalDeDestino);
                 }
             }
 
@@ -730,7 +730,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroDoLote == value) return;
                     numeroDoLote = value;
-                    nwv(kh.NumeroDoLote);
+                    OnPropertyChanged(kh.NumeroDoLote);
                 }
             }
 
@@ -742,7 +742,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroDoTicket == value) return;
                     numeroDoTicket = value;
-                    nwv(kh.NumeroDoTicket);
+                    OnPropertyChanged(kh.NumeroDoTicket);
                 }
             }
 
@@ -754,7 +754,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroDeContentores == value) return;
                     numeroDeContentores = value;
-                    nwv(kh.NumeroDeContentores);
+                    OnPropertyChanged(kh.NumeroDeContentores);
                 }
             }
 
@@ -766,7 +766,7 @@ namespace DataTransfer.DTO
                 {
                     if (pesoPorContentor == value) return;
                     pesoPorContentor = value;
-                    nwv(kh.PesoPorContentor);
+                    OnPropertyChanged(kh.PesoPorContentor);
                 }
             }
 
@@ -778,7 +778,7 @@ namespace DataTransfer.DTO
                 {
                     if (quantidadeDescartePreLimpeza == value) return;
                     quantidadeDescartePreLimpeza = value;
-                    nwv(kh.QuantidadeDescartePreLimpeza);
+                    OnPropertyChanged(kh.QuantidadeDescartePreLimpeza);
                 }
             }
 
@@ -790,7 +790,7 @@ namespace DataTransfer.DTO
                 {
                     if (quantidadeDescarteDeColheita == value) return;
                     quantidadeDescarteDeColheita = value;
-                    nwv(kh.QuantidadeDescarteDeColheita);
+                    OnPropertyChanged(kh.QuantidadeDescarteDeColheita);
                 }
             }
 
@@ -802,7 +802,7 @@ namespace DataTransfer.DTO
                 {
                     if (quantidadeDescarteDeEmbalamento == value) return;
                     quantidadeDescarteDeEmbalamento = value;
-                    nwv(kh.QuantidadeDescarteDeEmbalamento);
+                    OnPropertyChanged(kh.QuantidadeDescarteDeEmbalamento);
                 }
             }
 
@@ -818,7 +818,7 @@ namespace DataTransfer.DTO
                 {
                     if (descricaoDoContrato == value) return;
                     descricaoDoContrato = value;
-                    nwv(kh.DescricaoDoContrato);
+                    OnPropertyChanged(kh.DescricaoDoContrato);
                 }
             }
 
@@ -833,7 +833,7 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoProdutor == value) return;
                     nomeDoProdutor = value;
-                    nwv(kh.NomeDoProdutor);
+                    OnPropertyChanged(kh.NomeDoProdutor);
                 }
             }
 
@@ -849,8 +849,8 @@ namespace DataTransfer.DTO
                 {
                     if (codigoDoTalhao == value) return;
                     codigoDoTalhao = value;
-                    nwv(kh.DescricaoDoLocalDeOrigem);
-                    nwv(kh.CodigoDoTalhao);
+                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(kh.CodigoDoTalhao);
                 }
             }
 
@@ -866,8 +866,8 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoTalhao == value) return;
                     nomeDoTalhao = value;
-                    nwv(kh.DescricaoDoLocalDeOrigem);
-                    nwv(kh.NomeDoTalhao);
+                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(kh.NomeDoTalhao);
                 }
             }
 
@@ -883,8 +883,8 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDaCultura == value) return;
                     nomeDaCultura = value;
-                    nwv(kh.DescricaoDoLocalDeOrigem);
-                    nwv(kh.NomeDaCultura);
+                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(kh.NomeDaCultura);
                 }
             }
 
@@ -900,8 +900,8 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDaVariedade == value) return;
                     nomeDaVariedade = value;
-                    nwv(kh.DescricaoDoLocalDeOrigem);
-                    nwv(kh.NomeDaVariedade);
+                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(kh.NomeDaVariedade);
                 }
             }
 
@@ -916,7 +916,7 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoCliente == value) return;
                     nomeDoCliente = value;
-                    nwv(kh.NomeDoCliente);
+                    OnPropertyChanged(kh.NomeDoCliente);
                 }
             }
 

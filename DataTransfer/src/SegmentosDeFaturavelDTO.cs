@@ -21,9 +21,9 @@ namespace DataTransfer.DTO
 				if (this.idFaturavel == value)
 					return;
 				this.idFaturavel = value;
-				// nwv is called only after the field changes, so setting an equal value raises
+				// OnPropertyChanged is called only after the field changes, so setting an equal value raises
 				// nothing.
-				segmentosDeFaturavel.nwv(kh.IdFaturavel);
+				segmentosDeFaturavel.OnPropertyChanged(kh.IdFaturavel);
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO
 				if (object.Equals((object)this.timeStamp, (object)value))
 					return;
 				this.timeStamp = value;
-				segmentosDeFaturavel.nwv(kh.TimeStamp);
+				segmentosDeFaturavel.OnPropertyChanged(kh.TimeStamp);
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace DataTransfer.DTO
 				// SpecifyKind only relabels the value as UTC without shifting the clock, so a
 				// local 10:00 stays 10:00.
 				this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				segmentosDeFaturavel.nwv(kh.DataDeVencimentoOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(kh.DataDeVencimentoOriginal);
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(this.situacaoOriginal, value, StringComparison.Ordinal))
 					return;
 				this.situacaoOriginal = value;
-				segmentosDeFaturavel.nwv(kh.SituacaoOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(kh.SituacaoOriginal);
 			}
 		}
 
@@ -93,8 +93,8 @@ namespace DataTransfer.DTO
 				this.valorMateriaisOriginal = value;
 				// ValorTotalOriginal is derived from this field, so its change is announced as
 				// well.
-				segmentosDeFaturavel.nwv(kh.ValorTotalOriginal);
-				segmentosDeFaturavel.nwv(kh.ValorMateriaisOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(kh.ValorMateriaisOriginal);
 			}
 		}
 
@@ -109,8 +109,8 @@ namespace DataTransfer.DTO
 				if (Decimal.Equals(this.valorServicosOriginal, value))
 					return;
 				this.valorServicosOriginal = value;
-				segmentosDeFaturavel.nwv(kh.ValorTotalOriginal);
-				segmentosDeFaturavel.nwv(kh.ValorServicosOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(kh.ValorServicosOriginal);
 			}
 		}
 
@@ -143,10 +143,10 @@ namespace DataTransfer.DTO
 					return;
 				this.segmentos = value;
 				// All three totals read from the list, so replacing it announces each of them.
-				segmentosDeFaturavel.nwv(kh.ValorTotalMateriais);
-				segmentosDeFaturavel.nwv(kh.ValorTotalServicos);
-				segmentosDeFaturavel.nwv(kh.ValorTotal);
-				segmentosDeFaturavel.nwv(kh.Segmentos);
+				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalMateriais);
+				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalServicos);
+				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotal);
+				segmentosDeFaturavel.OnPropertyChanged(kh.Segmentos);
 			}
 		}
 
@@ -168,7 +168,7 @@ namespace DataTransfer.DTO
 					if (DateTime.Equals(this.dataDeVencimento, value))
 						return;
 					this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					segmento.nwv(kh.DataDeVencimento);
+					segmento.OnPropertyChanged(kh.DataDeVencimento);
 				}
 			}
 
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
 					if (string.Equals(this.situacao, value, StringComparison.Ordinal))
 						return;
 					this.situacao = value;
-					segmento.nwv(kh.Situacao);
+					segmento.OnPropertyChanged(kh.Situacao);
 				}
 			}
 
@@ -199,8 +199,8 @@ namespace DataTransfer.DTO
 						return;
 					this.valorMateriais = value;
 					// The segment total depends on this amount, so it is announced first.
-					segmento.nwv(kh.ValorTotal);
-					segmento.nwv(kh.ValorMateriais);
+					segmento.OnPropertyChanged(kh.ValorTotal);
+					segmento.OnPropertyChanged(kh.ValorMateriais);
 				}
 			}
 
@@ -215,8 +215,8 @@ namespace DataTransfer.DTO
 					if (Decimal.Equals(this.valorServicos, value))
 						return;
 					this.valorServicos = value;
-					segmento.nwv(kh.ValorTotal);
-					segmento.nwv(kh.ValorServicos);
+					segmento.OnPropertyChanged(kh.ValorTotal);
+					segmento.OnPropertyChanged(kh.ValorServicos);
 				}
 			}
 

@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
                 if (this.id == value)
                     return;
                 this.id = value;
-                this.nwv(kh.Id);
+                this.OnPropertyChanged(kh.Id);
             }
         }
         /// <summary>
@@ -48,7 +48,7 @@ namespace DataTransfer.DTO
                 if (object.Equals(this.timeStamp, value))
                     return;
                 this.timeStamp = value;
-                this.nwv(kh.TimeStamp);
+                this.OnPropertyChanged(kh.TimeStamp);
             }
         }
         public string Descricao {
@@ -59,7 +59,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.descricao, value, StringComparison.Ordinal))
                     return;
                 this.descricao = value;
-                this.nwv(kh.Descricao);
+                this.OnPropertyChanged(kh.Descricao);
             }
         }
         public Boolean IsAtivo {
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
                 if (this.isAtivo == value)
                     return;
                 this.isAtivo = value;
-                this.nwv(kh.IsAtivo);
+                this.OnPropertyChanged(kh.IsAtivo);
             }
         }
         public string Observacoes {
@@ -77,7 +77,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.observacoes, value, StringComparison.Ordinal))
                     return;
                 this.observacoes = value;
-                this.nwv(kh.Observacoes);
+                this.OnPropertyChanged(kh.Observacoes);
             }
         }
 

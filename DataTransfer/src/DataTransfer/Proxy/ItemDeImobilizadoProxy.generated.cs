@@ -94,7 +94,7 @@ namespace DataTransfer.Proxy
 				if (this.id != value)
 				{
 					this.id = value;
-					self.nwv(kh.Id);
+					self.OnPropertyChanged(kh.Id);
 				}
 			}
 		}
@@ -114,7 +114,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idItemPrincipal, value))
 				{
 					this.idItemPrincipal = value;
-					self.nwv(kh.IdItemPrincipal);
+					self.OnPropertyChanged(kh.IdItemPrincipal);
 				}
 			}
 		}
@@ -132,7 +132,7 @@ namespace DataTransfer.Proxy
 				if (this.idCategoria != value)
 				{
 					this.idCategoria = value;
-					self.nwv(kh.IdCategoria);
+					self.OnPropertyChanged(kh.IdCategoria);
 				}
 			}
 		}
@@ -150,7 +150,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idFazenda, value))
 				{
 					this.idFazenda = value;
-					self.nwv(kh.IdFazenda);
+					self.OnPropertyChanged(kh.IdFazenda);
 				}
 			}
 		}
@@ -172,8 +172,8 @@ namespace DataTransfer.Proxy
 					this.descricao = value;
 					// The combined label is notified before the field's own notice. When a
 					// Descricao handler runs, the label already reflects the new description.
-					self.nwv(kh.CodigoDescricaoMarcaModelo);
-					self.nwv(kh.Descricao);
+					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(kh.Descricao);
 				}
 			}
 		}
@@ -191,8 +191,8 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.marca, value, global::System.StringComparison.Ordinal))
 				{
 					this.marca = value;
-					self.nwv(kh.CodigoDescricaoMarcaModelo);
-					self.nwv(kh.Marca);
+					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(kh.Marca);
 				}
 			}
 		}
@@ -210,8 +210,8 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.modelo, value, global::System.StringComparison.Ordinal))
 				{
 					this.modelo = value;
-					self.nwv(kh.CodigoDescricaoMarcaModelo);
-					self.nwv(kh.Modelo);
+					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(kh.Modelo);
 				}
 			}
 		}
@@ -229,8 +229,8 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.codigoDeFrota, value, global::System.StringComparison.Ordinal))
 				{
 					this.codigoDeFrota = value;
-					self.nwv(kh.CodigoDescricaoMarcaModelo);
-					self.nwv(kh.CodigoDeFrota);
+					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(kh.CodigoDeFrota);
 				}
 			}
 		}
@@ -248,7 +248,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.placa, value, global::System.StringComparison.Ordinal))
 				{
 					this.placa = value;
-					self.nwv(kh.Placa);
+					self.OnPropertyChanged(kh.Placa);
 				}
 			}
 		}
@@ -266,7 +266,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.unidadeDeTrabalho, value, global::System.StringComparison.Ordinal))
 				{
 					this.unidadeDeTrabalho = value;
-					self.nwv(kh.UnidadeDeTrabalho);
+					self.OnPropertyChanged(kh.UnidadeDeTrabalho);
 				}
 			}
 		}
@@ -288,7 +288,7 @@ namespace DataTransfer.Proxy
 				if (this.consomeCombustivel != value)
 				{
 					this.consomeCombustivel = value;
-					self.nwv(kh.ConsomeCombustivel);
+					self.OnPropertyChanged(kh.ConsomeCombustivel);
 				}
 			}
 		}
@@ -306,7 +306,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.tipoDeUso, value, global::System.StringComparison.Ordinal))
 				{
 					this.tipoDeUso = value;
-					self.nwv(kh.TipoDeUso);
+					self.OnPropertyChanged(kh.TipoDeUso);
 				}
 			}
 		}
@@ -328,7 +328,7 @@ namespace DataTransfer.Proxy
 				if (this.ativo != value)
 				{
 					this.ativo = value;
-					self.nwv(kh.Ativo);
+					self.OnPropertyChanged(kh.Ativo);
 				}
 			}
 		}
@@ -346,7 +346,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.nomeDaCategoria, value, global::System.StringComparison.Ordinal))
 				{
 					this.nomeDaCategoria = value;
-					self.nwv(kh.NomeDaCategoria);
+					self.OnPropertyChanged(kh.NomeDaCategoria);
 				}
 			}
 		}
@@ -364,7 +364,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idUnidadeDeNegocio, value))
 				{
 					this.idUnidadeDeNegocio = value;
-					self.nwv(kh.IdUnidadeDeNegocio);
+					self.OnPropertyChanged(kh.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -382,7 +382,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.nomeDaUnidadeDeNegocio, value, global::System.StringComparison.Ordinal))
 				{
 					this.nomeDaUnidadeDeNegocio = value;
-					self.nwv(kh.NomeDaUnidadeDeNegocio);
+					self.OnPropertyChanged(kh.NomeDaUnidadeDeNegocio);
 				}
 			}
 		}
@@ -402,7 +402,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.horimetroOdometroAtual, value))
 				{
 					this.horimetroOdometroAtual = value;
-					self.nwv(kh.HorimetroOdometroAtual);
+					self.OnPropertyChanged(kh.HorimetroOdometroAtual);
 				}
 			}
 		}
@@ -420,7 +420,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.codigoNuntec, value))
 				{
 					this.codigoNuntec = value;
-					self.nwv(kh.CodigoNuntec);
+					self.OnPropertyChanged(kh.CodigoNuntec);
 				}
 			}
 		}
@@ -438,7 +438,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.tipoDeContratacao, value, global::System.StringComparison.Ordinal))
 				{
 					this.tipoDeContratacao = value;
-					self.nwv(kh.TipoDeContratacao);
+					self.OnPropertyChanged(kh.TipoDeContratacao);
 				}
 			}
 		}
@@ -456,7 +456,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idProprietario, value))
 				{
 					this.idProprietario = value;
-					self.nwv(kh.IdProprietario);
+					self.OnPropertyChanged(kh.IdProprietario);
 				}
 			}
 		}
@@ -474,7 +474,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.dataDeEntrada, value))
 				{
 					this.dataDeEntrada = value;
-					self.nwv(kh.DataDeEntrada);
+					self.OnPropertyChanged(kh.DataDeEntrada);
 				}
 			}
 		}
@@ -492,7 +492,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.numeroNotaFiscalDeEntrada, value))
 				{
 					this.numeroNotaFiscalDeEntrada = value;
-					self.nwv(kh.NumeroNotaFiscalDeEntrada);
+					self.OnPropertyChanged(kh.NumeroNotaFiscalDeEntrada);
 				}
 			}
 		}
@@ -510,7 +510,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.serieNotaFiscalDeEntrada, value, global::System.StringComparison.Ordinal))
 				{
 					this.serieNotaFiscalDeEntrada = value;
-					self.nwv(kh.SerieNotaFiscalDeEntrada);
+					self.OnPropertyChanged(kh.SerieNotaFiscalDeEntrada);
 				}
 			}
 		}
@@ -528,7 +528,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.dataDeSaida, value))
 				{
 					this.dataDeSaida = value;
-					self.nwv(kh.DataDeSaida);
+					self.OnPropertyChanged(kh.DataDeSaida);
 				}
 			}
 		}
@@ -546,7 +546,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.numeroNotaFiscalDeSaida, value))
 				{
 					this.numeroNotaFiscalDeSaida = value;
-					self.nwv(kh.NumeroNotaFiscalDeSaida);
+					self.OnPropertyChanged(kh.NumeroNotaFiscalDeSaida);
 				}
 			}
 		}
@@ -564,7 +564,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.serieNotaFiscalDeSaida, value, global::System.StringComparison.Ordinal))
 				{
 					this.serieNotaFiscalDeSaida = value;
-					self.nwv(kh.SerieNotaFiscalDeSaida);
+					self.OnPropertyChanged(kh.SerieNotaFiscalDeSaida);
 				}
 			}
 		}
@@ -587,7 +587,7 @@ namespace DataTransfer.Proxy
 				if (this.idEmpresa != value)
 				{
 					this.idEmpresa = value;
-					self.nwv(kh.IdEmpresa);
+					self.OnPropertyChanged(kh.IdEmpresa);
 				}
 			}
 		}
