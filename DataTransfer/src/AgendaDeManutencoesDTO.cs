@@ -47,7 +47,7 @@ namespace DataTransfer.DTO {
 					if ((_Id != value))
 					{
 						this._Id = value;
-						this.OnPropertyChanged(kh.Id);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -66,7 +66,7 @@ namespace DataTransfer.DTO {
 					if ((object.Equals(_TimeStamp, value) == false))
 					{
 						this._TimeStamp = value;
-						this.OnPropertyChanged(kh.TimeStamp);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 					}
 				}
 			}
@@ -82,7 +82,7 @@ namespace DataTransfer.DTO {
 					if ((_IdRegra != value))
 					{
 						this._IdRegra = value;
-						this.OnPropertyChanged(kh.IdRegra);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.IdRegra);
 					}
 				}
 			}
@@ -98,7 +98,7 @@ namespace DataTransfer.DTO {
 					if ((_IdItemDeImobilizado != value))
 					{
 						this._IdItemDeImobilizado = value;
-						this.OnPropertyChanged(kh.IdItemDeImobilizado);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeImobilizado);
 					}
 				}
 			}
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO {
 					if ((_IdCategoriaDeImobilizado != value))
 					{
 						this._IdCategoriaDeImobilizado = value;
-						this.OnPropertyChanged(kh.IdCategoriaDeImobilizado);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCategoriaDeImobilizado);
 					}
 				}
 			}
@@ -130,7 +130,7 @@ namespace DataTransfer.DTO {
 					if ((_IdTipoDeManutencao != value))
 					{
 						this._IdTipoDeManutencao = value;
-						this.OnPropertyChanged(kh.IdTipoDeManutencao);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.IdTipoDeManutencao);
 					}
 				}
 			}
@@ -146,7 +146,7 @@ namespace DataTransfer.DTO {
 					if ((_HorimetroPrevisto != value))
 					{
 						this._HorimetroPrevisto = value;
-						this.OnPropertyChanged(kh.HorimetroPrevisto);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.HorimetroPrevisto);
 					}
 				}
 			}
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO {
 					if ((_KmPrevisto != value))
 					{
 						this._KmPrevisto = value;
-						this.OnPropertyChanged(kh.KmPrevisto);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.KmPrevisto);
 					}
 				}
 			}
@@ -178,7 +178,7 @@ namespace DataTransfer.DTO {
 					if ((_DataPrevista != value))
 					{
 						this._DataPrevista = value;
-						this.OnPropertyChanged(kh.DataPrevista);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.DataPrevista);
 					}
 				}
 			}
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO {
 					if ((_HorimetroRealizado != value))
 					{
 						this._HorimetroRealizado = value;
-						this.OnPropertyChanged(kh.HorimetroRealizado);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.HorimetroRealizado);
 					}
 				}
 			}
@@ -210,7 +210,7 @@ namespace DataTransfer.DTO {
 					if ((_KmRealizado != value))
 					{
 						this._KmRealizado = value;
-						this.OnPropertyChanged(kh.KmRealizado);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.KmRealizado);
 					}
 				}
 			}
@@ -226,7 +226,7 @@ namespace DataTransfer.DTO {
 					if ((_DataRealizada != value))
 					{
 						this._DataRealizada = value;
-						this.OnPropertyChanged(kh.DataRealizada);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.DataRealizada);
 					}
 				}
 			}
@@ -242,7 +242,7 @@ namespace DataTransfer.DTO {
 					if ((_IdUnidadeDeNegocio != value))
 					{
 						this._IdUnidadeDeNegocio = value;
-						this.OnPropertyChanged(kh.IdUnidadeDeNegocio);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
 					}
 				}
 			}
@@ -260,7 +260,7 @@ namespace DataTransfer.DTO {
 					if ((string.Equals(_TipoDeCiclo, value, StringComparison.Ordinal) == false))
 					{
 						this._TipoDeCiclo = value;
-						this.OnPropertyChanged(kh.TipoDeCiclo);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeCiclo);
 					}
 				}
 			}
@@ -277,7 +277,7 @@ namespace DataTransfer.DTO {
 					if ((_HorimetroOdometroAtual != value))
 					{
 						this._HorimetroOdometroAtual = value;
-						this.OnPropertyChanged(kh.HorimetroOdometroAtual);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.HorimetroOdometroAtual);
 					}
 				}
 			}
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO {
 					if ((string.Equals(_DescricaoDoItemDeImobilizado, value, StringComparison.Ordinal) == false))
 					{
 						this._DescricaoDoItemDeImobilizado = value;
-						this.OnPropertyChanged(kh.DescricaoDoItemDeImobilizado);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoItemDeImobilizado);
 					}
 				}
 			}
@@ -315,7 +315,7 @@ namespace DataTransfer.DTO {
 					if ((string.Equals(_CodigoDeFrota, value, StringComparison.Ordinal) == false))
 					{
 						this._CodigoDeFrota = value;
-						this.OnPropertyChanged(kh.CodigoDeFrota);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDeFrota);
 					}
 				}
 			}
@@ -332,7 +332,7 @@ namespace DataTransfer.DTO {
 					if ((string.Equals(_NomeDaCategoriaDeImobilizado, value, StringComparison.Ordinal) == false))
 					{
 						this._NomeDaCategoriaDeImobilizado = value;
-						this.OnPropertyChanged(kh.NomeDaCategoriaDeImobilizado);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaCategoriaDeImobilizado);
 					}
 				}
 			}
@@ -349,7 +349,7 @@ namespace DataTransfer.DTO {
 					if ((string.Equals(_DescricaoDoTipoDeManutencao, value, StringComparison.Ordinal) == false))
 					{
 						this._DescricaoDoTipoDeManutencao = value;
-						this.OnPropertyChanged(kh.DescricaoDoTipoDeManutencao);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoTipoDeManutencao);
 					}
 				}
 			}
@@ -366,7 +366,7 @@ namespace DataTransfer.DTO {
 					if ((string.Equals(_NomeDaUnidadeDeNegocio, value, StringComparison.Ordinal) == false))
 					{
 						this._NomeDaUnidadeDeNegocio = value;
-						this.OnPropertyChanged(kh.NomeDaUnidadeDeNegocio);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaUnidadeDeNegocio);
 					}
 				}
 			}
@@ -427,7 +427,7 @@ namespace DataTransfer.DTO {
 				if ((object.Equals(_Itens, value) == false))
 				{
 					this._Itens = value;
-					this.OnPropertyChanged(kh.Itens);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
 				}
 			}
 		}
@@ -444,7 +444,7 @@ namespace DataTransfer.DTO {
 				if ((object.Equals(_ItensDeImobilizado, value) == false))
 				{
 					this._ItensDeImobilizado = value;
-					this.OnPropertyChanged(kh.ItensDeImobilizado);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ItensDeImobilizado);
 				}
 			}
 		}
@@ -461,7 +461,7 @@ namespace DataTransfer.DTO {
 				if ((object.Equals(_CategoriasDeImobilizado, value) == false))
 				{
 					this._CategoriasDeImobilizado = value;
-					this.OnPropertyChanged(kh.CategoriasDeImobilizado);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CategoriasDeImobilizado);
 				}
 			}
 		}
@@ -478,7 +478,7 @@ namespace DataTransfer.DTO {
 				if ((object.Equals(_TiposDeManutencoes, value) == false))
 				{
 					this._TiposDeManutencoes = value;
-					this.OnPropertyChanged(kh.TiposDeManutencoes);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.TiposDeManutencoes);
 				}
 			}
 		}
@@ -495,7 +495,7 @@ namespace DataTransfer.DTO {
 				if ((object.Equals(_UnidadesDeNegocios, value) == false))
 				{
 					this._UnidadesDeNegocios = value;
-					this.OnPropertyChanged(kh.UnidadesDeNegocios);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.UnidadesDeNegocios);
 				}
 			}
 		}

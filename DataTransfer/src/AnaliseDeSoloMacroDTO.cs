@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
 				// again, including zero on a new instance, never calls OnPropertyChanged.
 				if (this.id == value) return;
 				this.id = value;
-				this.OnPropertyChanged(kh.Id);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 			}
 		}
 
@@ -127,7 +127,7 @@ namespace DataTransfer.DTO
 				// counts as a change and calls OnPropertyChanged, while the same array instance does not.
 				if (object.Equals((object)this.timeStamp, (object)value)) return;
 				this.timeStamp = value;
-				this.OnPropertyChanged(kh.TimeStamp);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idAnoAgricola == value) return;
 				this.idAnoAgricola = value;
-				this.OnPropertyChanged(kh.IdAnoAgricola);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdAnoAgricola);
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idEmpresa == value) return;
 				this.idEmpresa = value;
-				this.OnPropertyChanged(kh.IdEmpresa);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
 			}
 		}
 
@@ -160,7 +160,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idFazenda == value) return;
 				this.idFazenda = value;
-				this.OnPropertyChanged(kh.IdFazenda);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFazenda);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idTalhao == value) return;
 				this.idTalhao = value;
-				this.OnPropertyChanged(kh.IdTalhao);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdTalhao);
 			}
 		}
 
@@ -187,7 +187,7 @@ namespace DataTransfer.DTO
 				// SpecifyKind relabels the value without converting it. A local 10:00 is stored as
 				// 10:00 UTC, not shifted by the time zone offset.
 				this.dataDaAmostragem = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-				this.OnPropertyChanged(kh.DataDaAmostragem);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDaAmostragem);
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace DataTransfer.DTO
 				// Same rule as the sampling date: equal ticks with any Kind return early, and the
 				// stored value is relabelled as UTC without being shifted.
 				this.dataDoLaudo = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-				this.OnPropertyChanged(kh.DataDoLaudo);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDoLaudo);
 			}
 		}
 
@@ -211,7 +211,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.idLaboratorio == value) return;
 				this.idLaboratorio = value;
-				this.OnPropertyChanged(kh.IdLaboratorio);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdLaboratorio);
 			}
 		}
 
@@ -225,7 +225,7 @@ namespace DataTransfer.DTO
 				// OnPropertyChanged.
 				if (string.Equals(this.numeroDaAmostra, value, System.StringComparison.Ordinal)) return;
 				this.numeroDaAmostra = value;
-				this.OnPropertyChanged(kh.NumeroDaAmostra);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaAmostra);
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.profundidade == value) return;
 				this.profundidade = value;
-				this.OnPropertyChanged(kh.Profundidade);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Profundidade);
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace DataTransfer.DTO
 			{
 				if (this.numeroDoLaboratorio == value) return;
 				this.numeroDoLaboratorio = value;
-				this.OnPropertyChanged(kh.NumeroDoLaboratorio);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoLaboratorio);
 			}
 		}
 
@@ -261,7 +261,7 @@ namespace DataTransfer.DTO
 				// The same applies to every decimal property below.
 				if (decimal.Equals(this.phCaCl2, value)) return;
 				this.phCaCl2 = value;
-				this.OnPropertyChanged(kh.PhCaCl2);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.PhCaCl2);
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.phSmp, value)) return;
 				this.phSmp = value;
-				this.OnPropertyChanged(kh.PhSmp);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.PhSmp);
 			}
 		}
 
@@ -283,7 +283,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.hal, value)) return;
 				this.hal = value;
-				this.OnPropertyChanged(kh.Hal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Hal);
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.al, value)) return;
 				this.al = value;
-				this.OnPropertyChanged(kh.Al);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Al);
 			}
 		}
 
@@ -305,7 +305,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.c, value)) return;
 				this.c = value;
-				this.OnPropertyChanged(kh.C);
+				this.OnPropertyChanged(NomesSerializados.C);
 			}
 		}
 
@@ -316,7 +316,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.n, value)) return;
 				this.n = value;
-				this.OnPropertyChanged(kh.N);
+				this.OnPropertyChanged(NomesSerializados.N);
 			}
 		}
 
@@ -327,7 +327,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.mo, value)) return;
 				this.mo = value;
-				this.OnPropertyChanged(kh.Mo);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Mo);
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.pMehlich, value)) return;
 				this.pMehlich = value;
-				this.OnPropertyChanged(kh.PMehlich);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.PMehlich);
 			}
 		}
 
@@ -349,7 +349,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.pResina, value)) return;
 				this.pResina = value;
-				this.OnPropertyChanged(kh.PResina);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.PResina);
 			}
 		}
 
@@ -360,7 +360,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.k, value)) return;
 				this.k = value;
-				this.OnPropertyChanged(kh.K);
+				this.OnPropertyChanged(NomesSerializados.K);
 			}
 		}
 
@@ -371,7 +371,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.ca, value)) return;
 				this.ca = value;
-				this.OnPropertyChanged(kh.Ca);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Ca);
 			}
 		}
 
@@ -382,7 +382,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.mg, value)) return;
 				this.mg = value;
-				this.OnPropertyChanged(kh.Mg);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Mg);
 			}
 		}
 
@@ -393,7 +393,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.s, value)) return;
 				this.s = value;
-				this.OnPropertyChanged(kh.S);
+				this.OnPropertyChanged(NomesSerializados.S);
 			}
 		}
 
@@ -404,7 +404,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.ctc, value)) return;
 				this.ctc = value;
-				this.OnPropertyChanged(kh.Ctc);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Ctc);
 			}
 		}
 
@@ -415,7 +415,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.v, value)) return;
 				this.v = value;
-				this.OnPropertyChanged(kh.V);
+				this.OnPropertyChanged(NomesSerializados.V);
 			}
 		}
 
@@ -426,7 +426,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.anoFormatado, value, System.StringComparison.Ordinal)) return;
 				this.anoFormatado = value;
-				this.OnPropertyChanged(kh.AnoFormatado);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.AnoFormatado);
 			}
 		}
 
@@ -437,7 +437,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.nomeDaEmpresa, value, System.StringComparison.Ordinal)) return;
 				this.nomeDaEmpresa = value;
-				this.OnPropertyChanged(kh.NomeDaEmpresa);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
 			}
 		}
 
@@ -448,7 +448,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.nomeDaFazenda, value, System.StringComparison.Ordinal)) return;
 				this.nomeDaFazenda = value;
-				this.OnPropertyChanged(kh.NomeDaFazenda);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaFazenda);
 			}
 		}
 
@@ -459,7 +459,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.codigoDoTalhao, value, System.StringComparison.Ordinal)) return;
 				this.codigoDoTalhao = value;
-				this.OnPropertyChanged(kh.CodigoDoTalhao);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTalhao);
 			}
 		}
 
@@ -470,7 +470,7 @@ namespace DataTransfer.DTO
 			{
 				if (string.Equals(this.nomeDoTalhao, value, System.StringComparison.Ordinal)) return;
 				this.nomeDoTalhao = value;
-				this.OnPropertyChanged(kh.NomeDoTalhao);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoTalhao);
 			}
 		}
 

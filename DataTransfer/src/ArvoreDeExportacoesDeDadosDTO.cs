@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.tipos = value;
-                arvoreDeExportacoesDeDadosDTO.OnPropertyChanged(kh.Tipos);
+                arvoreDeExportacoesDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Tipos);
             }
         }
 

@@ -38,7 +38,7 @@ namespace DataTransfer.DTO
                 if (this.id != value)
                 {
                     this.id = value;
-                    this.OnPropertyChanged(kh.Id);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
         }
@@ -56,7 +56,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(this.timeStamp, value))
                 {
                     this.timeStamp = value;
-                    this.OnPropertyChanged(kh.TimeStamp);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.nome, value, System.StringComparison.Ordinal))
                 {
                     this.nome = value;
-                    this.OnPropertyChanged(kh.Nome);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace DataTransfer.DTO
                 if (!System.Nullable.Equals(this.idContaMae, value))
                 {
                     this.idContaMae = value;
-                    this.OnPropertyChanged(kh.IdContaMae);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaMae);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.nomeDaContaMae, value, System.StringComparison.Ordinal))
                 {
                     this.nomeDaContaMae = value;
-                    this.OnPropertyChanged(kh.NomeDaContaMae);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaMae);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
                 if (this.grau != value)
                 {
                     this.grau = value;
-                    this.OnPropertyChanged(kh.Grau);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Grau);
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace DataTransfer.DTO
                 if (this.ordem != value)
                 {
                     this.ordem = value;
-                    this.OnPropertyChanged(kh.Ordem);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Ordem);
                 }
             }
         }
@@ -157,7 +157,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.natureza, value, System.StringComparison.Ordinal))
                 {
                     this.natureza = value;
-                    this.OnPropertyChanged(kh.Natureza);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Natureza);
                 }
             }
         }

@@ -91,7 +91,7 @@ namespace DataTransfer.DTO
                 if (this.id != value)
                 {
                     this.id = value;
-                    this.OnPropertyChanged(kh.Id);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(this.timeStamp, value))
                 {
                     this.timeStamp = value;
-                    this.OnPropertyChanged(kh.TimeStamp);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(this.codigoReduzido, value))
                 {
                     this.codigoReduzido = value;
-                    this.OnPropertyChanged(kh.CodigoReduzido);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoReduzido);
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace DataTransfer.DTO
                 if ((atual.GetValueOrDefault() != value.GetValueOrDefault()) || (atual.HasValue != value.HasValue))
                 {
                     this.idContaMae = value;
-                    this.OnPropertyChanged(kh.IdContaMae);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaMae);
                 }
             }
         }
@@ -160,7 +160,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.nomeDaContaMae, value, StringComparison.Ordinal))
                 {
                     this.nomeDaContaMae = value;
-                    this.OnPropertyChanged(kh.NomeDaContaMae);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaMae);
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.classificacaoDaContaMae, value, StringComparison.Ordinal))
                 {
                     this.classificacaoDaContaMae = value;
-                    this.OnPropertyChanged(kh.ClassificacaoDaContaMae);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaMae);
                 }
             }
         }
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.natureza, value, StringComparison.Ordinal))
                 {
                     this.natureza = value;
-                    this.OnPropertyChanged(kh.Natureza);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Natureza);
                 }
             }
         }
@@ -211,7 +211,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.nome, value, StringComparison.Ordinal))
                 {
                     this.nome = value;
-                    this.OnPropertyChanged(kh.Nome);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
         }
@@ -228,7 +228,7 @@ namespace DataTransfer.DTO
                 if (this.sequenciaClassificacao != value)
                 {
                     this.sequenciaClassificacao = value;
-                    this.OnPropertyChanged(kh.SequenciaClassificacao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.SequenciaClassificacao);
                 }
             }
         }
@@ -245,7 +245,7 @@ namespace DataTransfer.DTO
                 if (this.grau != value)
                 {
                     this.grau = value;
-                    this.OnPropertyChanged(kh.Grau);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Grau);
                 }
             }
         }
@@ -262,7 +262,7 @@ namespace DataTransfer.DTO
                 if (this.ativa != value)
                 {
                     this.ativa = value;
-                    this.OnPropertyChanged(kh.Ativa);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Ativa);
                 }
             }
         }
@@ -279,10 +279,10 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.grupoDoDRE, value, StringComparison.Ordinal))
                 {
                     this.grupoDoDRE = value;
-                    this.OnPropertyChanged(kh.IsDespesa);
-                    this.OnPropertyChanged(kh.IsResultado);
-                    this.OnPropertyChanged(kh.IsReceita);
-                    this.OnPropertyChanged(kh.GrupoDoDRE);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsDespesa);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsResultado);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsReceita);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.GrupoDoDRE);
                 }
             }
         }
@@ -299,7 +299,7 @@ namespace DataTransfer.DTO
                 if (this.digitosDoGrau != value)
                 {
                     this.digitosDoGrau = value;
-                    this.OnPropertyChanged(kh.DigitosDoGrau);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DigitosDoGrau);
                 }
             }
         }
@@ -316,9 +316,9 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.classificacao, value, StringComparison.Ordinal))
                 {
                     this.classificacao = value;
-                    this.OnPropertyChanged(kh.IsAtivo);
-                    this.OnPropertyChanged(kh.IsPassivo);
-                    this.OnPropertyChanged(kh.Classificacao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsAtivo);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsPassivo);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Classificacao);
                 }
             }
         }
@@ -335,7 +335,7 @@ namespace DataTransfer.DTO
                 if (!string.Equals(this.classificacaoDestino, value, StringComparison.Ordinal))
                 {
                     this.classificacaoDestino = value;
-                    this.OnPropertyChanged(kh.ClassificacaoDestino);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDestino);
                 }
             }
         }
@@ -352,7 +352,7 @@ namespace DataTransfer.DTO
                 if (this.isChecked != value)
                 {
                     this.isChecked = value;
-                    this.OnPropertyChanged(kh.IsChecked);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsChecked);
                 }
             }
         }

@@ -112,7 +112,7 @@ namespace DataTransfer.DTO
                     if (idContaAPagar != value)
                     {
                         idContaAPagar = value;
-                        OnPropertyChanged(kh.IdContaAPagar);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
                     }
                 }
             }
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
                     if (idEmpresa != value)
                     {
                         idEmpresa = value;
-                        OnPropertyChanged(kh.IdEmpresa);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
                     }
                 }
             }
@@ -140,7 +140,7 @@ namespace DataTransfer.DTO
                     if (idCliente != value)
                     {
                         idCliente = value;
-                        OnPropertyChanged(kh.IdCliente);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.IdCliente);
                     }
                 }
             }
@@ -156,7 +156,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(numeroDocumento, value, StringComparison.Ordinal))
                     {
                         numeroDocumento = value;
-                        OnPropertyChanged(kh.NumeroDocumento);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento);
                     }
                 }
             }
@@ -170,7 +170,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(numeroDoPedido, value, StringComparison.Ordinal))
                     {
                         numeroDoPedido = value;
-                        OnPropertyChanged(kh.NumeroDoPedido);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoPedido);
                     }
                 }
             }
@@ -191,7 +191,7 @@ namespace DataTransfer.DTO
                         // 10:00 is stored as 10:00 UTC, so the caller must already supply UTC
                         // clock values.
                         dataEmissao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                        OnPropertyChanged(kh.DataEmissao);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.DataEmissao);
                     }
                 }
             }
@@ -208,7 +208,7 @@ namespace DataTransfer.DTO
                         // Same rule as DataEmissao: the value is relabelled as UTC with no
                         // conversion.
                         dataVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                        OnPropertyChanged(kh.DataVencimento);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.DataVencimento);
                     }
                 }
             }
@@ -222,7 +222,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(numeroParcela, value, StringComparison.Ordinal))
                     {
                         numeroParcela = value;
-                        OnPropertyChanged(kh.NumeroParcela);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NumeroParcela);
                     }
                 }
             }
@@ -238,7 +238,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorPrincipal, value))
                     {
                         valorPrincipal = value;
-                        OnPropertyChanged(kh.ValorPrincipal);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipal);
                     }
                 }
             }
@@ -252,7 +252,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorPago, value))
                     {
                         valorPago = value;
-                        OnPropertyChanged(kh.ValorPago);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorPago);
                     }
                 }
             }
@@ -278,7 +278,7 @@ namespace DataTransfer.DTO
                         dataDoUltimoPagamento = value == null ?
                             (DateTime?)null :
                             DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
-                        OnPropertyChanged(kh.DataDoUltimoPagamento);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.DataDoUltimoPagamento);
                     }
                 }
             }
@@ -292,7 +292,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorRecebido, value))
                     {
                         valorRecebido = value;
-                        OnPropertyChanged(kh.ValorRecebido);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorRecebido);
                     }
                 }
             }
@@ -306,7 +306,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorFaturado, value))
                     {
                         valorFaturado = value;
-                        OnPropertyChanged(kh.ValorFaturado);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorFaturado);
                     }
                 }
             }
@@ -320,7 +320,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorRecebidoPorAdiantamento, value))
                     {
                         valorRecebidoPorAdiantamento = value;
-                        OnPropertyChanged(kh.ValorRecebidoPorAdiantamento);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorRecebidoPorAdiantamento);
                     }
                 }
             }
@@ -334,7 +334,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorFaturamentoAutorizado, value))
                     {
                         valorFaturamentoAutorizado = value;
-                        OnPropertyChanged(kh.ValorFaturamentoAutorizado);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorFaturamentoAutorizado);
                     }
                 }
             }
@@ -348,7 +348,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorAguardandoAutorizacao, value))
                     {
                         valorAguardandoAutorizacao = value;
-                        OnPropertyChanged(kh.ValorAguardandoAutorizacao);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorAguardandoAutorizacao);
                     }
                 }
             }
@@ -362,7 +362,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorAguardandoEncaminhamento, value))
                     {
                         valorAguardandoEncaminhamento = value;
-                        OnPropertyChanged(kh.ValorAguardandoEncaminhamento);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorAguardandoEncaminhamento);
                     }
                 }
             }
@@ -376,7 +376,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorBrutoNotasFiscais, value))
                     {
                         valorBrutoNotasFiscais = value;
-                        OnPropertyChanged(kh.ValorBrutoNotasFiscais);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorBrutoNotasFiscais);
                     }
                 }
             }
@@ -390,7 +390,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorLiquidoNotasFiscais, value))
                     {
                         valorLiquidoNotasFiscais = value;
-                        OnPropertyChanged(kh.ValorLiquidoNotasFiscais);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorLiquidoNotasFiscais);
                     }
                 }
             }
@@ -408,7 +408,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(nomeDaEmpresaKey, value))
                     {
                         nomeDaEmpresaKey = value;
-                        OnPropertyChanged(kh.NomeDaEmpresaKey);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresaKey);
                     }
                 }
             }
@@ -422,7 +422,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(nomeDoClienteKey, value))
                     {
                         nomeDoClienteKey = value;
-                        OnPropertyChanged(kh.NomeDoClienteKey);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoClienteKey);
                     }
                 }
             }
@@ -436,7 +436,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(nomeDoFornecedorKey, value))
                     {
                         nomeDoFornecedorKey = value;
-                        OnPropertyChanged(kh.NomeDoFornecedorKey);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoFornecedorKey);
                     }
                 }
             }
@@ -450,7 +450,7 @@ namespace DataTransfer.DTO
                     if (!Nullable.Equals(cnpjDoFornecedorKey, value))
                     {
                         cnpjDoFornecedorKey = value;
-                        OnPropertyChanged(kh.CnpjDoFornecedorKey);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.CnpjDoFornecedorKey);
                     }
                 }
             }
@@ -468,7 +468,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(nomeDaEmpresa, value, StringComparison.Ordinal))
                     {
                         nomeDaEmpresa = value;
-                        OnPropertyChanged(kh.NomeDaEmpresa);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
                     }
                 }
             }
@@ -482,7 +482,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(nomeDoCliente, value, StringComparison.Ordinal))
                     {
                         nomeDoCliente = value;
-                        OnPropertyChanged(kh.NomeDoCliente);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoCliente);
                     }
                 }
             }
@@ -496,7 +496,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(nomeDoFornecedor, value, StringComparison.Ordinal))
                     {
                         nomeDoFornecedor = value;
-                        OnPropertyChanged(kh.NomeDoFornecedor);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoFornecedor);
                     }
                 }
             }
@@ -510,7 +510,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(cnpjDoFornecedor, value, StringComparison.Ordinal))
                     {
                         cnpjDoFornecedor = value;
-                        OnPropertyChanged(kh.CnpjDoFornecedor);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.CnpjDoFornecedor);
                     }
                 }
             }
@@ -533,7 +533,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(itens, value))
                 {
                     itens = value;
-                    OnPropertyChanged(kh.Itens);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
                 }
             }
         }
@@ -550,7 +550,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(empresas, value))
                 {
                     empresas = value;
-                    OnPropertyChanged(kh.Empresas);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
                 }
             }
         }
@@ -565,7 +565,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(clientes, value))
                 {
                     clientes = value;
-                    OnPropertyChanged(kh.Clientes);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Clientes);
                 }
             }
         }
@@ -580,7 +580,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(nomesDeFornecedores, value))
                 {
                     nomesDeFornecedores = value;
-                    OnPropertyChanged(kh.NomesDeFornecedores);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomesDeFornecedores);
                 }
             }
         }
@@ -595,7 +595,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(cnpjsDeFornecedores, value))
                 {
                     cnpjsDeFornecedores = value;
-                    OnPropertyChanged(kh.CnpjsDeFornecedores);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.CnpjsDeFornecedores);
                 }
             }
         }

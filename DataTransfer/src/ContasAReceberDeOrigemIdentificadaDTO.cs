@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
                     if (idContaAReceber != value)
                     {
                         idContaAReceber = value;
-                        OnPropertyChanged(kh.IdContaAReceber);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAReceber);
                     }
                 }
             }
@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
                         // The ticks are relabelled as UTC, not converted, so a local 08:00 becomes
                         // 08:00 UTC.
                         dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                        OnPropertyChanged(kh.DataDeVencimento);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.DataDeVencimento);
                     }
                 }
             }
@@ -54,7 +54,7 @@ namespace DataTransfer.DTO
                     if (!string.Equals(tipo, value, StringComparison.Ordinal))
                     {
                         tipo = value;
-                        OnPropertyChanged(kh.Tipo);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.Tipo);
                     }
                 }
             }
@@ -69,7 +69,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(valorPrincipal, value))
                     {
                         valorPrincipal = value;
-                        OnPropertyChanged(kh.ValorPrincipal);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipal);
                     }
                 }
             }
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO
                     if (!decimal.Equals(saldoPrincipalAReceber, value))
                     {
                         saldoPrincipalAReceber = value;
-                        OnPropertyChanged(kh.SaldoPrincipalAReceber);
+                        OnPropertyChanged(PropertyChangedEventArgsCache.SaldoPrincipalAReceber);
                     }
                 }
             }
@@ -106,8 +106,8 @@ namespace DataTransfer.DTO
                     // ValorPrincipal is computed from Itens, so its change is announced alongside
                     // the list change. This keeps listeners bound to the total in step with the
                     // list.
-                    OnPropertyChanged(kh.ValorPrincipal);
-                    OnPropertyChanged(kh.Itens);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipal);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
                 }
             }
         }

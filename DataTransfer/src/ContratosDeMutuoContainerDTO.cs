@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
             {
                 if (Object.Equals(this.contratos, value)) return;
                 this.contratos = value;
-                this.OnPropertyChanged(kh.Contratos);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Contratos);
             }
         }
 
@@ -36,7 +36,7 @@ namespace DataTransfer.DTO
             {
                 if (Object.Equals(this.empresas, value)) return;
                 this.empresas = value;
-                this.OnPropertyChanged(kh.Empresas);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
             }
         }
 
@@ -47,7 +47,7 @@ namespace DataTransfer.DTO
             {
                 if (Object.Equals(this.contasContabeis, value)) return;
                 this.contasContabeis = value;
-                this.OnPropertyChanged(kh.ContasContabeis);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.ContasContabeis);
             }
         }
 
@@ -58,7 +58,7 @@ namespace DataTransfer.DTO
             {
                 if (Object.Equals(this.contasCorrentes, value)) return;
                 this.contasCorrentes = value;
-                this.OnPropertyChanged(kh.ContasCorrentes);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.ContasCorrentes);
             }
         }
 

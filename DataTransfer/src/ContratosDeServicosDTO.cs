@@ -52,7 +52,7 @@ namespace DataTransfer.DTO
                     // SpecifyKind relabels the value as Utc without converting it; 10:00 local
                     // stays 10:00, now marked Utc.
                     this.dataContratacao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    this.OnPropertyChanged(kh.DataContratacao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataContratacao);
                 }
             }
 
@@ -79,7 +79,7 @@ namespace DataTransfer.DTO
                     // 2020-03-05 00:00 Utc. The equality test still compares the untruncated
                     // input, so setting 14:30 again after storing midnight raises the event again.
                     this.dataInicio = DateTime.SpecifyKind(value.Date, DateTimeKind.Utc);
-                    this.OnPropertyChanged(kh.DataInicio);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicio);
                 }
             }
 
@@ -92,7 +92,7 @@ namespace DataTransfer.DTO
                     if (DateTime.Equals(this.dataTermino, value)) return;
                     // Unlike DataInicio, the end date keeps its time part.
                     this.dataTermino = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    this.OnPropertyChanged(kh.DataTermino);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataTermino);
                 }
             }
 
@@ -113,7 +113,7 @@ namespace DataTransfer.DTO
                     if (DateTime.Equals(this.dataDoUltimoReajuste, value)) return;
                     // Null stays null; any value is relabelled Utc as in the other date setters.
                     this.dataDoUltimoReajuste = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
-                    this.OnPropertyChanged(kh.DataDoUltimoReajuste);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDoUltimoReajuste);
                 }
             }
 

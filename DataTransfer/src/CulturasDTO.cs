@@ -5,7 +5,7 @@ namespace DataTransfer.DTO
 {
   /// <summary>
   /// Holds the crop list for display and binding. Change notification goes through the base class
-  /// method OnPropertyChanged, keyed by the static kh members, and fires only when the assigned value differs
+  /// method OnPropertyChanged, keyed by the static PropertyChangedEventArgsCache members, and fires only when the assigned value differs
   /// from the stored one.
   /// </summary>
   public class CulturasDTO : DTOBase
@@ -27,7 +27,7 @@ namespace DataTransfer.DTO
         if (object.Equals((object) culturasDto1.itens, (object) culturasDtoItemList))
           return;
         culturasDto1.itens = (List<DataTransfer.DTO.CulturasDTO.Item>) culturasDtoItemList;
-        culturasDto1.OnPropertyChanged(kh.Itens);
+        culturasDto1.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
       }
     }
     /// <summary>
@@ -83,7 +83,7 @@ namespace DataTransfer.DTO
           if (itemInformac.idCultura == num)
             return;
           itemInformac.idCultura = num;
-          itemInformac.OnPropertyChanged(kh.IdCultura);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdCultura);
         }
       }
       public string Nome
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nome, str, StringComparison.Ordinal))
             return;
           itemInformac.nome = str;
-          itemInformac.OnPropertyChanged(kh.Nome);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
         }
       }
       public bool IsComercial
@@ -117,7 +117,7 @@ namespace DataTransfer.DTO
           if (itemInformac.isComercial == flag)
             return;
           itemInformac.isComercial = flag;
-          itemInformac.OnPropertyChanged(kh.IsComercial);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IsComercial);
         }
       }
       public bool IsCobertura
@@ -133,7 +133,7 @@ namespace DataTransfer.DTO
           if (itemInformac.isCobertura == flag)
             return;
           itemInformac.isCobertura = flag;
-          itemInformac.OnPropertyChanged(kh.IsCobertura);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IsCobertura);
         }
       }
       public bool IsAtiva
@@ -149,7 +149,7 @@ namespace DataTransfer.DTO
           if (itemInformac.isAtiva == flag)
             return;
           itemInformac.isAtiva = flag;
-          itemInformac.OnPropertyChanged(kh.IsAtiva);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IsAtiva);
         }
       }
       public int? IdContaCulturasEmFormacao
@@ -168,7 +168,7 @@ namespace DataTransfer.DTO
           if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
           itemInformac.idContaCulturasEmFormacao = nullable;
-          itemInformac.OnPropertyChanged(kh.IdContaCulturasEmFormacao);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCulturasEmFormacao);
         }
       }
       public int? IdContaCmv
@@ -185,7 +185,7 @@ namespace DataTransfer.DTO
           if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
           itemInformac.idContaCmv = nullable;
-          itemInformac.OnPropertyChanged(kh.IdContaCmv);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCmv);
         }
       }
       public int? IdContaDeReceita
@@ -202,7 +202,7 @@ namespace DataTransfer.DTO
           if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
           itemInformac.idContaDeReceita = nullable;
-          itemInformac.OnPropertyChanged(kh.IdContaDeReceita);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaDeReceita);
         }
       }
       public string ClassificacaoDaContaDeCulturasEmFormacao
@@ -218,7 +218,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.classificacaoDaContaDeCulturasEmFormacao, str, StringComparison.Ordinal))
             return;
           itemInformac.classificacaoDaContaDeCulturasEmFormacao = str;
-          itemInformac.OnPropertyChanged(kh.ClassificacaoDaContaDeCulturasEmFormacao);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeCulturasEmFormacao);
         }
       }
       public string ClassificacaoDaContaDeCmv
@@ -234,7 +234,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.classificacaoDaContaDeCmv, str, StringComparison.Ordinal))
             return;
           itemInformac.classificacaoDaContaDeCmv = str;
-          itemInformac.OnPropertyChanged(kh.ClassificacaoDaContaDeCmv);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeCmv);
         }
       }
       public string ClassificacaoDaContaDeReceita
@@ -250,7 +250,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.classificacaoDaContaDeReceita, str, StringComparison.Ordinal))
             return;
           itemInformac.classificacaoDaContaDeReceita = str;
-          itemInformac.OnPropertyChanged(kh.ClassificacaoDaContaDeReceita);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeReceita);
         }
       }
       public string NomeDaContaDeCulturasEmFormacao
@@ -266,7 +266,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nomeDaContaDeCulturasEmFormacao, str, StringComparison.Ordinal))
             return;
           itemInformac.nomeDaContaDeCulturasEmFormacao = str;
-          itemInformac.OnPropertyChanged(kh.NomeDaContaDeCulturasEmFormacao);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeCulturasEmFormacao);
         }
       }
       public string NomeDaContaDeCmv
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nomeDaContaDeCmv, str, StringComparison.Ordinal))
             return;
           itemInformac.nomeDaContaDeCmv = str;
-          itemInformac.OnPropertyChanged(kh.NomeDaContaDeCmv);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeCmv);
         }
       }
       public string NomeDaContaDeReceita
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO
           if (string.Equals(itemInformac.nomeDaContaDeReceita, str, StringComparison.Ordinal))
             return;
           itemInformac.nomeDaContaDeReceita = str;
-          itemInformac.OnPropertyChanged(kh.NomeDaContaDeReceita);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeReceita);
         }
       }
       public Decimal FatorDeConversaoBushelSaca
@@ -316,7 +316,7 @@ namespace DataTransfer.DTO
           if (Decimal.Equals(itemInformac.fatorDeConversaoBushelSaca, num))
             return;
           itemInformac.fatorDeConversaoBushelSaca = num;
-          itemInformac.OnPropertyChanged(kh.FatorDeConversaoBushelSaca);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.FatorDeConversaoBushelSaca);
         }
       }
       public int PesoEspecifico
@@ -332,7 +332,7 @@ namespace DataTransfer.DTO
           if (itemInformac.pesoEspecifico == num)
             return;
           itemInformac.pesoEspecifico = num;
-          itemInformac.OnPropertyChanged(kh.PesoEspecifico);
+          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.PesoEspecifico);
         }
       }
     }

@@ -57,7 +57,7 @@ namespace DataTransfer.DTO
         if (dto.id == num)
           return;
         dto.id = num;
-        dto.OnPropertyChanged(kh.Id);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
       }
     }
 
@@ -75,7 +75,7 @@ namespace DataTransfer.DTO
         if (dto.idLocalDeArmazenagem == num)
           return;
         dto.idLocalDeArmazenagem = num;
-        dto.OnPropertyChanged(kh.IdLocalDeArmazenagem);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdLocalDeArmazenagem);
       }
     }
 
@@ -93,7 +93,7 @@ namespace DataTransfer.DTO
         if (dto.idItemDeEstoque == num)
           return;
         dto.idItemDeEstoque = num;
-        dto.OnPropertyChanged(kh.IdItemDeEstoque);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeEstoque);
       }
     }
 
@@ -111,7 +111,7 @@ namespace DataTransfer.DTO
         if (object.Equals((object) dto.quinzena, (object) novaQuinzena))
           return;
         dto.quinzena = novaQuinzena;
-        dto.OnPropertyChanged(kh.Quinzena);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Quinzena);
       }
     }
 
@@ -129,7 +129,7 @@ namespace DataTransfer.DTO
         if (dto.entradas == num)
           return;
         dto.entradas = num;
-        dto.OnPropertyChanged(kh.Entradas);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Entradas);
       }
     }
 
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
         if (dto.saidas == num)
           return;
         dto.saidas = num;
-        dto.OnPropertyChanged(kh.Saidas);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Saidas);
       }
     }
 
@@ -165,7 +165,7 @@ namespace DataTransfer.DTO
         if (dto.estoque == num)
           return;
         dto.estoque = num;
-        dto.OnPropertyChanged(kh.Estoque);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Estoque);
       }
     }
 
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
         if (dto.baseDeCalculo == num)
           return;
         dto.baseDeCalculo = num;
-        dto.OnPropertyChanged(kh.BaseDeCalculo);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.BaseDeCalculo);
       }
     }
 
@@ -201,7 +201,7 @@ namespace DataTransfer.DTO
         if (dto.quebraTecnica == num)
           return;
         dto.quebraTecnica = num;
-        dto.OnPropertyChanged(kh.QuebraTecnica);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.QuebraTecnica);
       }
     }
 
@@ -219,8 +219,8 @@ namespace DataTransfer.DTO
         if (Decimal.Equals(dto.custoRecepcao, num))
           return;
         dto.custoRecepcao = num;
-        dto.OnPropertyChanged(kh.CustoTotal);
-        dto.OnPropertyChanged(kh.CustoRecepcao);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoTotal);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoRecepcao);
       }
     }
 
@@ -238,7 +238,7 @@ namespace DataTransfer.DTO
         if (dto.retencaoRecepcao == num)
           return;
         dto.retencaoRecepcao = num;
-        dto.OnPropertyChanged(kh.RetencaoRecepcao);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.RetencaoRecepcao);
       }
     }
 
@@ -256,8 +256,8 @@ namespace DataTransfer.DTO
         if (Decimal.Equals(dto.custoArmazenagem, num))
           return;
         dto.custoArmazenagem = num;
-        dto.OnPropertyChanged(kh.CustoTotal);
-        dto.OnPropertyChanged(kh.CustoArmazenagem);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoTotal);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoArmazenagem);
       }
     }
 
@@ -276,7 +276,7 @@ namespace DataTransfer.DTO
         if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
           return;
         dto.idQuebraTecnica = nullable;
-        dto.OnPropertyChanged(kh.IdQuebraTecnica);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdQuebraTecnica);
       }
     }
 
@@ -295,7 +295,7 @@ namespace DataTransfer.DTO
         if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
           return;
         dto.idRetencaoRecepcaoSaida = nullable;
-        dto.OnPropertyChanged(kh.IdRetencaoRecepcaoSaida);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdRetencaoRecepcaoSaida);
       }
     }
 
@@ -314,7 +314,7 @@ namespace DataTransfer.DTO
         if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
           return;
         dto.idRetencaoRecepcaoEntrada = nullable;
-        dto.OnPropertyChanged(kh.IdRetencaoRecepcaoEntrada);
+        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdRetencaoRecepcaoEntrada);
       }
     }
 

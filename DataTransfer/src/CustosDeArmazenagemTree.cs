@@ -22,7 +22,7 @@ namespace DataTransfer.DTO
         if (object.Equals((object) armazenagemTree1.rootNode, (object) node))
           return;
         armazenagemTree1.rootNode = node;
-        armazenagemTree1.OnPropertyChanged(kh.RootNode);
+        armazenagemTree1.OnPropertyChanged(PropertyChangedEventArgsCache.RootNode);
       }
     }
 

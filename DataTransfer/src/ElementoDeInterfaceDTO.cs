@@ -36,7 +36,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Id = value;
-                RaisePropertyChanged(kh.Id);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -60,7 +60,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._TimeStamp = value;
-                RaisePropertyChanged(kh.TimeStamp);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
 
@@ -82,7 +82,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._IdElementoPai = value;
-                RaisePropertyChanged(kh.IdElementoPai);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.IdElementoPai);
             }
         }
 
@@ -104,7 +104,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Nome = value;
-                RaisePropertyChanged(kh.Nome);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
             }
         }
 
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Disponivel = value;
-                RaisePropertyChanged(kh.Disponivel);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Disponivel);
             }
         }
 
@@ -154,7 +154,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Itens = value;
-                RaisePropertyChanged(kh.Itens);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
         #region PropertyChanged

@@ -26,7 +26,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._IdContaCorrente = value;
-                RaisePropertyChanged(kh.IdContaCorrente);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.IdContaCorrente);
             }
         }
 
@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
                 // The Kind is relabelled as Utc without converting the clock time, so a local
                 // 10:00 is stored as 10:00 UTC.
                 this._Data = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-                RaisePropertyChanged(kh.Data);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Data);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._NumeroDoPrimeiroChequeDisponivel = value;
-                RaisePropertyChanged(kh.NumeroDoPrimeiroChequeDisponivel);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDoPrimeiroChequeDisponivel);
             }
         }
 
@@ -95,7 +95,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._NumeroDoUltimoChequeDisponivel = value;
-                RaisePropertyChanged(kh.NumeroDoUltimoChequeDisponivel);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDoUltimoChequeDisponivel);
             }
         }
 
@@ -118,7 +118,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._ChequesAEmitir = value;
-                RaisePropertyChanged(kh.ChequesAEmitir);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.ChequesAEmitir);
             }
         }
     }

@@ -30,7 +30,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._CnpjCpf = value;
-                RaisePropertyChanged(kh.CnpjCpf);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.CnpjCpf);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Nome = value;
-                RaisePropertyChanged(kh.Nome);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
             }
         }
 
@@ -71,7 +71,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._NomeFantasia = value;
-                RaisePropertyChanged(kh.NomeFantasia);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NomeFantasia);
             }
         }
 
@@ -92,7 +92,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Logradouro = value;
-                RaisePropertyChanged(kh.Logradouro);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Logradouro);
             }
         }
 
@@ -113,7 +113,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Numero = value;
-                RaisePropertyChanged(kh.Numero);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Numero);
             }
         }
 
@@ -134,7 +134,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Complemento = value;
-                RaisePropertyChanged(kh.Complemento);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Complemento);
             }
         }
 
@@ -155,7 +155,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Bairro = value;
-                RaisePropertyChanged(kh.Bairro);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Bairro);
             }
         }
 
@@ -180,7 +180,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._CodigoDoMunicipio = value;
-                RaisePropertyChanged(kh.CodigoDoMunicipio);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoDoMunicipio);
             }
         }
 
@@ -201,7 +201,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._NomeDoMunicipio = value;
-                RaisePropertyChanged(kh.NomeDoMunicipio);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoMunicipio);
             }
         }
 
@@ -222,7 +222,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._SiglaDoEstado = value;
-                RaisePropertyChanged(kh.SiglaDoEstado);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.SiglaDoEstado);
             }
         }
 
@@ -247,7 +247,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Cep = value;
-                RaisePropertyChanged(kh.Cep);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Cep);
             }
         }
 
@@ -268,7 +268,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Telefone = value;
-                RaisePropertyChanged(kh.Telefone);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Telefone);
             }
         }
 
@@ -289,7 +289,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._InscricaoEstadual = value;
-                RaisePropertyChanged(kh.InscricaoEstadual);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.InscricaoEstadual);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -309,7 +309,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._InscricaoMunicipal = value;
-                RaisePropertyChanged(kh.InscricaoMunicipal);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.InscricaoMunicipal);
             }
         }
     }

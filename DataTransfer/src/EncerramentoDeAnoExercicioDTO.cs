@@ -28,7 +28,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._IdEmpresa = value;
-                RaisePropertyChanged(kh.IdEmpresa);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
 
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._IdAnoAgricola = value;
-                RaisePropertyChanged(kh.IdAnoAgricola);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.IdAnoAgricola);
             }
         }
 
@@ -71,7 +71,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._NomeDaEmpresa = value;
-                RaisePropertyChanged(kh.NomeDaEmpresa);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
             }
         }
 
@@ -92,7 +92,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Situacao = value;
-                RaisePropertyChanged(kh.Situacao);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Situacao);
             }
         }
         #region PropertyChanged

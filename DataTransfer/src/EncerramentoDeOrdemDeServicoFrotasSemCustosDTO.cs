@@ -45,7 +45,7 @@ namespace DataTransfer.DTO
 					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 					{
 						valorPecas = value;
-						faturavel.OnPropertyChanged(kh.ValorPecas);
+						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorPecas);
 					}
 				}
 			}
@@ -63,7 +63,7 @@ namespace DataTransfer.DTO
 					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 					{
 						valorServicos = value;
-						faturavel.OnPropertyChanged(kh.ValorServicos);
+						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicos);
 					}
 				}
 			}
@@ -80,7 +80,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorTotal, value))
 					{
 						valorTotal = value;
-						faturavel.OnPropertyChanged(kh.ValorTotal);
+						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
 					}
 				}
 			}
@@ -97,7 +97,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(situacao, value, StringComparison.Ordinal))
 					{
 						situacao = value;
-						faturavel.OnPropertyChanged(kh.Situacao);
+						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
 					}
 				}
 			}
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(numeroDaNotaFiscal, value, StringComparison.Ordinal))
 					{
 						numeroDaNotaFiscal = value;
-						faturavel.OnPropertyChanged(kh.NumeroDaNotaFiscal);
+						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaNotaFiscal);
 					}
 				}
 			}
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
 				if (idOrdem != value)
 				{
 					idOrdem = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.IdOrdem);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdOrdem);
 				}
 			}
 		}
@@ -164,7 +164,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(justificativa, value, StringComparison.Ordinal))
 				{
 					justificativa = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.Justificativa);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Justificativa);
 				}
 			}
 		}
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(conteudoDoArquivoDeAutorizacao, value))
 				{
 					conteudoDoArquivoDeAutorizacao = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.ConteudoDoArquivoDeAutorizacao);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.ConteudoDoArquivoDeAutorizacao);
 				}
 			}
 		}
@@ -200,7 +200,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(extensaoDoArquivoDeAutorizacao, value, StringComparison.Ordinal))
 				{
 					extensaoDoArquivoDeAutorizacao = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.ExtensaoDoArquivoDeAutorizacao);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.ExtensaoDoArquivoDeAutorizacao);
 				}
 			}
 		}
@@ -219,7 +219,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(faturaveis, value))
 				{
 					faturaveis = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(kh.Faturaveis);
+					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Faturaveis);
 				}
 			}
 		}

@@ -29,7 +29,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._Dominio = value;
-                RaisePropertyChanged(kh.Dominio);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Dominio);
             }
         }
 
@@ -54,7 +54,7 @@ namespace DataTransfer.DTO
                 }
 
                 this._ContemAlteracoes = value;
-                RaisePropertyChanged(kh.ContemAlteracoes);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.ContemAlteracoes);
             }
         }
 
@@ -106,7 +106,7 @@ namespace DataTransfer.DTO
                     }
 
                     this._Id = value;
-                    RaisePropertyChanged(kh.Id);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -127,7 +127,7 @@ namespace DataTransfer.DTO
                     }
 
                     this._TimeStamp = value;
-                    RaisePropertyChanged(kh.TimeStamp);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
                 }
             }
 
@@ -148,7 +148,7 @@ namespace DataTransfer.DTO
                     }
 
                     this._Variavel = value;
-                    RaisePropertyChanged(kh.Variavel);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.Variavel);
                 }
             }
 
@@ -169,7 +169,7 @@ namespace DataTransfer.DTO
                     }
 
                     this._ValorOriginal = value;
-                    RaisePropertyChanged(kh.ValorOriginal);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorOriginal);
                 }
             }
 
@@ -192,12 +192,12 @@ namespace DataTransfer.DTO
                     this._ValorEquivalente = value;
                     // The typed views derive from this text, so each is notified before the text
                     // itself to keep bound views in sync.
-                    RaisePropertyChanged(kh.ValorEquivalenteAsInt);
-                    RaisePropertyChanged(kh.ValorEquivalenteAsNulableInt);
-                    RaisePropertyChanged(kh.ValorEquivalenteAsDecimal);
-                    RaisePropertyChanged(kh.ValorEquivalenteAsDateTime);
-                    RaisePropertyChanged(kh.ValorEquivalenteAsBool);
-                    RaisePropertyChanged(kh.ValorEquivalente);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEquivalenteAsInt);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEquivalenteAsNulableInt);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEquivalenteAsDecimal);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEquivalenteAsDateTime);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEquivalenteAsBool);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEquivalente);
                 }
             }
 
@@ -223,7 +223,7 @@ namespace DataTransfer.DTO
                     }
 
                     this._Dominio = value;
-                    RaisePropertyChanged(kh.Dominio);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.Dominio);
                 }
             }
 

@@ -56,7 +56,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.id = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.Id);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -72,7 +72,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.tipo = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.Tipo);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Tipo);
             }
         }
 
@@ -90,7 +90,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataEHora = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.DataEHora);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataEHora);
             }
         }
 
@@ -106,7 +106,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUsuario = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.IdUsuario);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
             }
         }
 
@@ -122,7 +122,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.nomeDoUsuario = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.NomeDoUsuario);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
             }
         }
 
@@ -138,7 +138,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.IdUnidadeDeNegocio);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
             }
         }
 
@@ -154,7 +154,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataInicial = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.DataInicial);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
             }
         }
 
@@ -170,7 +170,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataFinal = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.DataFinal);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
             }
         }
 
@@ -186,7 +186,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.sumario = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.Sumario);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Sumario);
             }
         }
 
@@ -206,7 +206,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.itens = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(kh.Itens);
+                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
 

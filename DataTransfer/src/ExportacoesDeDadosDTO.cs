@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.exportacoes = value;
-                exportacoesDeDadosDTO.OnPropertyChanged(kh.Exportacoes);
+                exportacoesDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Exportacoes);
             }
         }
 

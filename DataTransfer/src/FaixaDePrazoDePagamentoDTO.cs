@@ -48,7 +48,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						id = value;
-						prazo.OnPropertyChanged(kh.Id);
+						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -66,7 +66,7 @@ namespace DataTransfer.DTO
 					if (idFaixa != value)
 					{
 						idFaixa = value;
-						prazo.OnPropertyChanged(kh.IdFaixa);
+						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.IdFaixa);
 					}
 				}
 			}
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO
 					if (numeroDaParcela != value)
 					{
 						numeroDaParcela = value;
-						prazo.OnPropertyChanged(kh.NumeroDaParcela);
+						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaParcela);
 					}
 				}
 			}
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(percentagem, value))
 					{
 						percentagem = value;
-						prazo.OnPropertyChanged(kh.Percentagem);
+						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.Percentagem);
 					}
 				}
 			}
@@ -120,7 +120,7 @@ namespace DataTransfer.DTO
 					if (diasDePrazo != value)
 					{
 						diasDePrazo = value;
-						prazo.OnPropertyChanged(kh.DiasDePrazo);
+						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.DiasDePrazo);
 					}
 				}
 			}
@@ -192,7 +192,7 @@ namespace DataTransfer.DTO
 				if (id != value)
 				{
 					id = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.Id);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -210,7 +210,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.TimeStamp);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -228,7 +228,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(valorLimite, value))
 				{
 					valorLimite = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.ValorLimite);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.ValorLimite);
 				}
 			}
 		}
@@ -246,7 +246,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(prazos, value))
 				{
 					prazos = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(kh.Prazos);
+					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Prazos);
 				}
 			}
 		}

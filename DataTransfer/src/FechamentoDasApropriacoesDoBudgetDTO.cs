@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(movimentacaoFinanceira, value))
 				{
 					movimentacaoFinanceira = value;
-					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(kh.MovimentacaoFinanceira);
+					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(PropertyChangedEventArgsCache.MovimentacaoFinanceira);
 				}
 			}
 		}
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(budget, value))
 				{
 					budget = value;
-					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(kh.Budget);
+					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Budget);
 				}
 			}
 		}

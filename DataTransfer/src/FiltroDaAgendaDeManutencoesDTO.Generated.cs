@@ -20,31 +20,31 @@ namespace DataTransfer.DTO
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public bool IsFiltrarCategorias { get { return isFiltrarCategorias; } set { if (isFiltrarCategorias != value) { isFiltrarCategorias = value;this.NotifyPropertyChanged(kh.IsFiltrarCategorias); } } }
+        public bool IsFiltrarCategorias { get { return isFiltrarCategorias; } set { if (isFiltrarCategorias != value) { isFiltrarCategorias = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IsFiltrarCategorias); } } }
 
         bool isFiltrarTiposDeManutencao;
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public bool IsFiltrarTiposDeManutencao { get { return isFiltrarTiposDeManutencao; } set { if (isFiltrarTiposDeManutencao != value) { isFiltrarTiposDeManutencao = value;this.NotifyPropertyChanged(kh.IsFiltrarTiposDeManutencao); } } }
+        public bool IsFiltrarTiposDeManutencao { get { return isFiltrarTiposDeManutencao; } set { if (isFiltrarTiposDeManutencao != value) { isFiltrarTiposDeManutencao = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IsFiltrarTiposDeManutencao); } } }
 
         bool isFiltrarUnidadesDeNegocio;
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public bool IsFiltrarUnidadesDeNegocio { get { return isFiltrarUnidadesDeNegocio; } set { if (isFiltrarUnidadesDeNegocio != value) { isFiltrarUnidadesDeNegocio = value;this.NotifyPropertyChanged(kh.IsFiltrarUnidadesDeNegocio); } } }
+        public bool IsFiltrarUnidadesDeNegocio { get { return isFiltrarUnidadesDeNegocio; } set { if (isFiltrarUnidadesDeNegocio != value) { isFiltrarUnidadesDeNegocio = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IsFiltrarUnidadesDeNegocio); } } }
 
         bool isFiltrarSituacoes;
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public bool IsFiltrarSituacoes { get { return isFiltrarSituacoes; } set { if (isFiltrarSituacoes != value) { isFiltrarSituacoes = value;this.NotifyPropertyChanged(kh.IsFiltrarSituacoes); } } }
+        public bool IsFiltrarSituacoes { get { return isFiltrarSituacoes; } set { if (isFiltrarSituacoes != value) { isFiltrarSituacoes = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IsFiltrarSituacoes); } } }
 
         bool isFiltrarPeriodoRealizacao;
         /// <summary>
         ///O período de realização será filtrado[non-nullable]
         /// </summary>
-        public bool IsFiltrarPeriodoRealizacao { get { return isFiltrarPeriodoRealizacao; } set { if (isFiltrarPeriodoRealizacao != value) { isFiltrarPeriodoRealizacao = value;this.NotifyPropertyChanged(kh.IsFiltrarPeriodoRealizacao); } } }
+        public bool IsFiltrarPeriodoRealizacao { get { return isFiltrarPeriodoRealizacao; } set { if (isFiltrarPeriodoRealizacao != value) { isFiltrarPeriodoRealizacao = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IsFiltrarPeriodoRealizacao); } } }
 
         /// <summary>
         /// Lists are compared by reference, so only assigning a different list notifies; Add,
@@ -54,19 +54,19 @@ namespace DataTransfer.DTO
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public System.Collections.Generic.List<int> IdsCategorias { get { return idsCategorias; } set { if (idsCategorias != value) { idsCategorias = value;this.NotifyPropertyChanged(kh.IdsCategorias); } } }
+        public System.Collections.Generic.List<int> IdsCategorias { get { return idsCategorias; } set { if (idsCategorias != value) { idsCategorias = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IdsCategorias); } } }
 
         System.Collections.Generic.List<int> idsTiposDeManutencao;
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public System.Collections.Generic.List<int> IdsTiposDeManutencao { get { return idsTiposDeManutencao; } set { if (idsTiposDeManutencao != value) { idsTiposDeManutencao = value;this.NotifyPropertyChanged(kh.IdsTiposDeManutencao); } } }
+        public System.Collections.Generic.List<int> IdsTiposDeManutencao { get { return idsTiposDeManutencao; } set { if (idsTiposDeManutencao != value) { idsTiposDeManutencao = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IdsTiposDeManutencao); } } }
 
         System.Collections.Generic.List<int> idsUnidadesDeNegocio;
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public System.Collections.Generic.List<int> IdsUnidadesDeNegocio { get { return idsUnidadesDeNegocio; } set { if (idsUnidadesDeNegocio != value) { idsUnidadesDeNegocio = value;this.NotifyPropertyChanged(kh.IdsUnidadesDeNegocio); } } }
+        public System.Collections.Generic.List<int> IdsUnidadesDeNegocio { get { return idsUnidadesDeNegocio; } set { if (idsUnidadesDeNegocio != value) { idsUnidadesDeNegocio = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IdsUnidadesDeNegocio); } } }
 
         /// <summary>
         /// Replacing the list also notifies IsIncluirRealizadas and IsIncluirARealizar, which are
@@ -77,7 +77,7 @@ namespace DataTransfer.DTO
         /// <summary>
         ///Lista de situações de manutenção[non-nullable]
         /// </summary>
-        public System.Collections.Generic.List<string> Situacoes { get { return situacoes; } set { if (situacoes != value) { situacoes = value;this.NotifyPropertyChanged(kh.IsIncluirRealizadas); this.NotifyPropertyChanged(kh.IsIncluirARealizar); this.NotifyPropertyChanged(kh.Situacoes); } } }
+        public System.Collections.Generic.List<string> Situacoes { get { return situacoes; } set { if (situacoes != value) { situacoes = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IsIncluirRealizadas); this.NotifyPropertyChanged(PropertyChangedEventArgsCache.IsIncluirARealizar); this.NotifyPropertyChanged(PropertyChangedEventArgsCache.Situacoes); } } }
 
         /// <summary>
         /// A new period object notifies, but changing fields inside the current period does not
@@ -87,7 +87,7 @@ namespace DataTransfer.DTO
         /// <summary>
         ///[non-nullable]
         /// </summary>
-        public BasicPeriodoDTO PeriodoRealizacao { get { return periodoRealizacao; } set { if (periodoRealizacao != value) { periodoRealizacao = value;this.NotifyPropertyChanged(kh.PeriodoRealizacao); } } }
+        public BasicPeriodoDTO PeriodoRealizacao { get { return periodoRealizacao; } set { if (periodoRealizacao != value) { periodoRealizacao = value;this.NotifyPropertyChanged(PropertyChangedEventArgsCache.PeriodoRealizacao); } } }
 
         /// <summary>
         /// Subscribers are left out of serialization, so a deserialized copy starts with no

@@ -30,7 +30,7 @@ namespace DataTransfer.DTO
 				if (DateTime.Equals(this.dataInicial, value))
 					return ;
 				this.dataInicial = value.ToUtc();
-				this.OnPropertyChanged(kh.DataInicial);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
 			}
 		}
 
@@ -42,7 +42,7 @@ namespace DataTransfer.DTO
 				if (DateTime.Equals(this.dataFinal, value))
 					return ;
 				this.dataFinal = value.ToUtc();
-				this.OnPropertyChanged(kh.DataFinal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
 			}
 		}
 		public List<int> IdsEmpresas
@@ -53,7 +53,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.idsEmpresas, value))
 					return ;
 				this.idsEmpresas = value;
-				this.OnPropertyChanged(kh.IdsEmpresas);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdsEmpresas);
 			}
 		}
 		public List<int> IdsContas
@@ -64,7 +64,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.idsContas, value))
 					return ;
 				this.idsContas = value;
-				this.OnPropertyChanged(kh.IdsContas);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdsContas);
 			}
 		}
 		public bool IncluirTermosDeAberturaEEncerramento
@@ -75,7 +75,7 @@ namespace DataTransfer.DTO
 				if (this.incluirTermosDeAberturaEEncerramento == value)
 					return ;
 				this.incluirTermosDeAberturaEEncerramento = value;
-				this.OnPropertyChanged(kh.IncluirTermosDeAberturaEEncerramento);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IncluirTermosDeAberturaEEncerramento);
 			}
 		}
 		#endregion //Properties

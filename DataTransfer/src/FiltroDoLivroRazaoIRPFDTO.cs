@@ -33,7 +33,7 @@ namespace DataTransfer.DTO
 				// SpecifyKind relabels the kind without shifting the clock time, so 10:00 local is
 				// stored as 10:00 Utc.
 				this.dataInicial = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				this.OnPropertyChanged(kh.DataInicial);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
 			}
 		}
 
@@ -46,7 +46,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.dataFinal = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				this.OnPropertyChanged(kh.DataFinal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
 			}
 		}
 		
@@ -61,7 +61,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.idsEmpresas = value;
-				this.OnPropertyChanged(kh.IdsEmpresas);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdsEmpresas);
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.idsContas = value;
-				this.OnPropertyChanged(kh.IdsContas);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdsContas);
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.incluirTermosDeAberturaEEncerramento = value;
-				this.OnPropertyChanged(kh.IncluirTermosDeAberturaEEncerramento);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IncluirTermosDeAberturaEEncerramento);
 			}
 		}		
 		

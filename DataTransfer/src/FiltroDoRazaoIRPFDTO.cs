@@ -29,7 +29,7 @@ namespace DataTransfer.DTO
 				// The kind is relabelled as Utc without converting the time; equality above
 				// ignores the kind.
 				this.dataInicial = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				this.OnPropertyChanged(kh.DataInicial);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
 			}
 		}
 
@@ -42,7 +42,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.dataFinal = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				this.OnPropertyChanged(kh.DataFinal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
 			}
 		}
 		
@@ -55,7 +55,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.idContaContabil = value;
-				this.OnPropertyChanged(kh.IdContaContabil);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.contaDoDRE = value;
-				this.OnPropertyChanged(kh.ContaDoDRE);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ContaDoDRE);
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.isConsiderarEncerramentoExercicio = value;
-				this.OnPropertyChanged(kh.IsConsiderarEncerramentoExercicio);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IsConsiderarEncerramentoExercicio);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.idsEmpresas = value;
-				this.OnPropertyChanged(kh.IdsEmpresas);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdsEmpresas);
 			}
 		}
 

@@ -31,7 +31,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.dataReferencia = value.ToUtc();
-				this.OnPropertyChanged(kh.DataReferencia);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataReferencia);
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.isListarItensSemSaldo = value;
-				this.OnPropertyChanged(kh.IsListarItensSemSaldo);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IsListarItensSemSaldo);
 			}
 		}
 		public bool IsIncluirComprasAReceber
@@ -56,7 +56,7 @@ namespace DataTransfer.DTO
 					return;
 
 				this.isIncluirComprasAReceber = value;
-				this.OnPropertyChanged(kh.IsIncluirComprasAReceber);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IsIncluirComprasAReceber);
 			}
 		}
 		public List<int> IdsLocaisDeArmazenagem
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.idsLocaisDeArmazenagem, value))
 					return ;
 				this.idsLocaisDeArmazenagem = value;
-				this.OnPropertyChanged(kh.IdsLocaisDeArmazenagem);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdsLocaisDeArmazenagem);
 			}
 		}
 		public List<int> IdsGruposDeEstoque
@@ -78,7 +78,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.idsGruposDeEstoque, value))
 					return ;
 				this.idsGruposDeEstoque = value;
-				this.OnPropertyChanged(kh.IdsGruposDeEstoque);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdsGruposDeEstoque);
 			}
 		}
 		#endregion //Properties

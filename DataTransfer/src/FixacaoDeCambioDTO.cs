@@ -26,7 +26,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(tipoDeDocumento, value, StringComparison.Ordinal))
                     return;
                 tipoDeDocumento = value;
-                OnPropertyChanged(kh.TipoDeDocumento);
+                OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeDocumento);
             }
         }
 
@@ -44,7 +44,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(documentos, value))
                     return;
                 documentos = value;
-                OnPropertyChanged(kh.Documentos);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Documentos);
             }
         }
     }

@@ -26,7 +26,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(item, value))
                     return;
                 item = value;
-                OnPropertyChanged(kh.Item);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Item);
             }
         }
 
@@ -43,7 +43,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(leituras, value))
                     return;
                 leituras = value;
-                OnPropertyChanged(kh.Leituras);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Leituras);
             }
         }
 
@@ -111,7 +111,7 @@ namespace DataTransfer.DTO
                     if (idItemDeImobilizado == value)
                         return;
                     idItemDeImobilizado = value;
-                    OnPropertyChanged(kh.IdItemDeImobilizado);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeImobilizado);
                 }
             }
 
@@ -133,7 +133,7 @@ namespace DataTransfer.DTO
                     // ignores Kind, so the same ticks with a different Kind are not stored or
                     // notified.
                     dataDeReferencia = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    OnPropertyChanged(kh.DataDeReferencia);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DataDeReferencia);
                 }
             }
 
@@ -145,7 +145,7 @@ namespace DataTransfer.DTO
                     if (string.Equals(origem, value, StringComparison.Ordinal))
                         return;
                     origem = value;
-                    OnPropertyChanged(kh.Origem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Origem);
                 }
             }
 
@@ -157,7 +157,7 @@ namespace DataTransfer.DTO
                     if (idOrigem == value)
                         return;
                     idOrigem = value;
-                    OnPropertyChanged(kh.IdOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdOrigem);
                 }
             }
 
@@ -169,7 +169,7 @@ namespace DataTransfer.DTO
                     if (string.Equals(detalhes, value, StringComparison.Ordinal))
                         return;
                     detalhes = value;
-                    OnPropertyChanged(kh.Detalhes);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Detalhes);
                 }
             }
 
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
                     if (decimal.Equals(valor, value))
                         return;
                     valor = value;
-                    OnPropertyChanged(kh.Valor);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
                 }
             }
          }

@@ -9,7 +9,7 @@ using Constants;
 namespace DataTransfer.DTO {
 	/// <summary>
 	/// Each setter returns early when the new value equals the stored one. Only an actual change is
-	/// stored and followed by the call that uses the matching kh member.
+	/// stored and followed by the call that uses the matching PropertyChangedEventArgsCache member.
 	/// </summary>
 	public class ImovelRuralDTO : DTOBase {
 
@@ -23,7 +23,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.id == value)) return;
 				this.id = value;
-				dto.OnPropertyChanged(kh.Id);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO {
 				// array is not detected here.
 				if ((object.Equals(this.timeStamp, value))) return;
 				this.timeStamp = value;
-				dto.OnPropertyChanged(kh.TimeStamp);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 			}
 		}
 
@@ -56,7 +56,7 @@ namespace DataTransfer.DTO {
 				// values, so switching between them counts as a change.
 				if ((string.Equals(this.matricula, value, StringComparison.Ordinal))) return;
 				this.matricula = value;
-				dto.OnPropertyChanged(kh.Matricula);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Matricula);
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.nirf, value, StringComparison.Ordinal))) return;
 				this.nirf = value;
-				dto.OnPropertyChanged(kh.Nirf);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Nirf);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.caepf, value, StringComparison.Ordinal))) return;
 				this.caepf = value;
-				dto.OnPropertyChanged(kh.Caepf);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Caepf);
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace DataTransfer.DTO {
 				// that was 0 counts as a change.
 				if ((this.idInscricaoEstadual == value)) return;
 				this.idInscricaoEstadual = value;
-				dto.OnPropertyChanged(kh.IdInscricaoEstadual);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdInscricaoEstadual);
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.numeroDaInscricaoEstadual, value, StringComparison.Ordinal))) return;
 				this.numeroDaInscricaoEstadual = value;
-				dto.OnPropertyChanged(kh.NumeroDaInscricaoEstadual);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaInscricaoEstadual);
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.isImovelPrincipalDaInscricao == value)) return;
 				this.isImovelPrincipalDaInscricao = value;
-				dto.OnPropertyChanged(kh.IsImovelPrincipalDaInscricao);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IsImovelPrincipalDaInscricao);
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.isHabilitadoParaLancamentos == value)) return;
 				this.isHabilitadoParaLancamentos = value;
-				dto.OnPropertyChanged(kh.IsHabilitadoParaLancamentos);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IsHabilitadoParaLancamentos);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.nome, value, StringComparison.Ordinal))) return;
 				this.nome = value;
-				dto.OnPropertyChanged(kh.Nome);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.endereco, value, StringComparison.Ordinal))) return;
 				this.endereco = value;
-				dto.OnPropertyChanged(kh.Endereco);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Endereco);
 			}
 		}
 
@@ -184,7 +184,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.numero, value, StringComparison.Ordinal))) return;
 				this.numero = value;
-				dto.OnPropertyChanged(kh.Numero);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Numero);
 			}
 		}
 
@@ -198,7 +198,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.complemento, value, StringComparison.Ordinal))) return;
 				this.complemento = value;
-				dto.OnPropertyChanged(kh.Complemento);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Complemento);
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.bairro, value, StringComparison.Ordinal))) return;
 				this.bairro = value;
-				dto.OnPropertyChanged(kh.Bairro);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Bairro);
 			}
 		}
 
@@ -226,7 +226,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((this.idMunicipio == value)) return;
 				this.idMunicipio = value;
-				dto.OnPropertyChanged(kh.IdMunicipio);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdMunicipio);
 			}
 		}
 
@@ -240,7 +240,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.cep, value, StringComparison.Ordinal))) return;
 				this.cep = value;
-				dto.OnPropertyChanged(kh.Cep);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Cep);
 			}
 		}
 
@@ -254,7 +254,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.nomeDoMunicipio, value, StringComparison.Ordinal))) return;
 				this.nomeDoMunicipio = value;
-				dto.OnPropertyChanged(kh.NomeDoMunicipio);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoMunicipio);
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.codigoIbgeDoMunicipio, value, StringComparison.Ordinal))) return;
 				this.codigoIbgeDoMunicipio = value;
-				dto.OnPropertyChanged(kh.CodigoIbgeDoMunicipio);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoIbgeDoMunicipio);
 			}
 		}
 
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO {
 				var dto = this;
 				if ((string.Equals(this.siglaDoEstado, value, StringComparison.Ordinal))) return;
 				this.siglaDoEstado = value;
-				dto.OnPropertyChanged(kh.SiglaDoEstado);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.SiglaDoEstado);
 			}
 		}
 
@@ -299,7 +299,7 @@ namespace DataTransfer.DTO {
 				// null) does.
 				if ((object.Equals(this.contrapartes, value))) return;
 				this.contrapartes = value;
-				dto.OnPropertyChanged(kh.Contrapartes);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Contrapartes);
 			}
 		}
 
@@ -315,7 +315,7 @@ namespace DataTransfer.DTO {
 				// here.
 				if ((object.Equals(this.exploracoes, value))) return;
 				this.exploracoes = value;
-				dto.OnPropertyChanged(kh.Exploracoes);
+				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Exploracoes);
 			}
 		}
 
@@ -331,7 +331,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.id == value)) return;
 					this.id = value;
-					dto.OnPropertyChanged(kh.Id);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 
@@ -345,7 +345,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idImovel == value)) return;
 					this.idImovel = value;
-					dto.OnPropertyChanged(kh.IdImovel);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
 				}
 			}
 
@@ -359,7 +359,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.codigoDoTipo == value)) return;
 					this.codigoDoTipo = value;
-					dto.OnPropertyChanged(kh.CodigoDoTipo);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTipo);
 				}
 			}
 
@@ -377,7 +377,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idEmpresa == value)) return;
 					this.idEmpresa = value;
-					dto.OnPropertyChanged(kh.IdEmpresa);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
 				}
 			}
 
@@ -391,7 +391,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.nomeDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.nomeDaEmpresa = value;
-					dto.OnPropertyChanged(kh.NomeDaEmpresa);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
 				}
 			}
 
@@ -405,7 +405,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.cnpjCpfDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.cnpjCpfDaEmpresa = value;
-					dto.OnPropertyChanged(kh.CnpjCpfDaEmpresa);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.CnpjCpfDaEmpresa);
 				}
 			}
 
@@ -419,7 +419,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.nome, value, StringComparison.Ordinal))) return;
 					this.nome = value;
-					dto.OnPropertyChanged(kh.Nome);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
 				}
 			}
 
@@ -433,7 +433,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.natureza, value, StringComparison.Ordinal))) return;
 					this.natureza = value;
-					dto.OnPropertyChanged(kh.Natureza);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Natureza);
 				}
 			}
 
@@ -447,7 +447,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.cnpj, value, StringComparison.Ordinal))) return;
 					this.cnpj = value;
-					dto.OnPropertyChanged(kh.Cnpj);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Cnpj);
 				}
 			}
 
@@ -461,7 +461,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.cpf, value, StringComparison.Ordinal))) return;
 					this.cpf = value;
-					dto.OnPropertyChanged(kh.Cpf);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Cpf);
 				}
 			}
 
@@ -477,7 +477,7 @@ namespace DataTransfer.DTO {
 					// value that differs only in scale is dropped and the old scale is kept.
 					if ((decimal.Equals(this.percentagemDeParticipacao, value))) return;
 					this.percentagemDeParticipacao = value;
-					dto.OnPropertyChanged(kh.PercentagemDeParticipacao);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeParticipacao);
 				}
 			}
 
@@ -526,7 +526,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.id == value)) return;
 					this.id = value;
-					dto.OnPropertyChanged(kh.Id);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 
@@ -540,7 +540,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idImovel == value)) return;
 					this.idImovel = value;
-					dto.OnPropertyChanged(kh.IdImovel);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
 				}
 			}
 
@@ -558,7 +558,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.idEmpresa == value)) return;
 					this.idEmpresa = value;
-					dto.OnPropertyChanged(kh.IdEmpresa);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
 				}
 			}
 
@@ -582,7 +582,7 @@ namespace DataTransfer.DTO {
 					// 10:00 Utc, not shifted by the offset, so callers must pass a time that is
 					// already UTC. The stored value always has Kind Utc.
 					this.dataInicial = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					dto.OnPropertyChanged(kh.DataInicial);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
 				}
 			}
 
@@ -598,7 +598,7 @@ namespace DataTransfer.DTO {
 					// with DataInicial. The lifted == above compares ticks only, so a change of
 					// Kind alone is ignored.
 					this.dataFinal = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
-					dto.OnPropertyChanged(kh.DataFinal);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
 				}
 			}
 
@@ -612,7 +612,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((string.Equals(this.nomeDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.nomeDaEmpresa = value;
-					dto.OnPropertyChanged(kh.NomeDaEmpresa);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
 				}
 			}
 
@@ -626,7 +626,7 @@ namespace DataTransfer.DTO {
 					var dto = this;
 					if ((this.codigoDoTipoDeExploracao == value)) return;
 					this.codigoDoTipoDeExploracao = value;
-					dto.OnPropertyChanged(kh.CodigoDoTipoDeExploracao);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTipoDeExploracao);
 				}
 			}
 
@@ -642,7 +642,7 @@ namespace DataTransfer.DTO {
 					// against 50.00, is not stored.
 					if ((decimal.Equals(this.percentagemDeParticipacao, value))) return;
 					this.percentagemDeParticipacao = value;
-					dto.OnPropertyChanged(kh.PercentagemDeParticipacao);
+					dto.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeParticipacao);
 				}
 			}
 

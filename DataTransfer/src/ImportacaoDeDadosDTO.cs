@@ -66,7 +66,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.id = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.Id);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -82,7 +82,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.tipo = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.Tipo);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Tipo);
             }
         }
 
@@ -98,7 +98,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataEHora = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.DataEHora);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataEHora);
             }
         }
 
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUsuario = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.IdUsuario);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
             }
         }
 
@@ -130,7 +130,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.nomeDoUsuario = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.NomeDoUsuario);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
             }
         }
 
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.IdUnidadeDeNegocio);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
             }
         }
 
@@ -163,7 +163,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idContaContabil = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.IdContaContabil);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
             }
         }
 
@@ -179,7 +179,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataDaTransacao = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.DataDaTransacao);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataDaTransacao);
             }
         }
 
@@ -195,7 +195,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.sumario = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.Sumario);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Sumario);
             }
         }
         
@@ -212,7 +212,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.itens = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.Itens);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
 
@@ -229,7 +229,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.erros = value;
-                importacaoDeDadosDTO.OnPropertyChanged(kh.Erros);
+                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Erros);
             }
         }
 

@@ -24,7 +24,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.importacoes = value;
-                importacoesDeDadosDTO.OnPropertyChanged(kh.Importacoes);
+                importacoesDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Importacoes);
             }
         }
 

@@ -55,7 +55,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _id = value;
-                NotifyPropertyChanged(F.Id);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _timestamp = value;
-                NotifyPropertyChanged(F.TimeStamp);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
 
@@ -96,8 +96,8 @@ namespace DataTransfer.DTO
                 _nome = value;
                 // Caption is computed from Nome, so bindings on Caption are told to refresh as
                 // well as those on Nome.
-                NotifyPropertyChanged(F.Caption);
-                NotifyPropertyChanged(F.Nome);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Caption);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Nome);
             }
         }
 
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _ativo = value;
-                NotifyPropertyChanged(F.Ativo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Ativo);
             }
         }
 
@@ -137,12 +137,12 @@ namespace DataTransfer.DTO
                 // The Is* read-only flags are all computed from IdTipo and raise no events of
                 // their own, so each one is announced here. A new flag based on IdTipo needs a
                 // line added here too.
-                NotifyPropertyChanged(F.IsCombustivel);
-                NotifyPropertyChanged(F.IsRacao);
-                NotifyPropertyChanged(F.IsIngredienteParaRacao);
-                NotifyPropertyChanged(F.IsMedicamentoVeterinario);
-                NotifyPropertyChanged(F.IsProdutoDaFruticultura);
-                NotifyPropertyChanged(F.IdTipo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IsCombustivel);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IsRacao);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IsIngredienteParaRacao);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IsMedicamentoVeterinario);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IsProdutoDaFruticultura);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IdTipo);
             }
         }
 
@@ -159,7 +159,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idGrupo = value;
-                NotifyPropertyChanged(F.IdGrupo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IdGrupo);
             }
         }
 
@@ -176,7 +176,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _codigo = value;
-                NotifyPropertyChanged(F.Codigo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Codigo);
             }
         }
 
@@ -196,7 +196,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idUnidade = value;
-                NotifyPropertyChanged(F.IdUnidade);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IdUnidade);
             }
         }
 
@@ -215,7 +215,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _precoReferenciaDescontoFrete = value;
-                NotifyPropertyChanged(F.PrecoReferenciaDescontoFrete);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.PrecoReferenciaDescontoFrete);
             }
         }
 
@@ -234,7 +234,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idCultura = value;
-                NotifyPropertyChanged(F.IdCultura);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IdCultura);
             }
         }
 
@@ -251,7 +251,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _temRequisicao = value;
-                NotifyPropertyChanged(F.ExigeRequisicao);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.ExigeRequisicao);
             }
         }
 
@@ -268,7 +268,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _estoqueMinimo = value;
-                NotifyPropertyChanged(F.EstoqueMinimo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.EstoqueMinimo);
             }
         }
 
@@ -285,7 +285,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _deduzirDescontos = value;
-                NotifyPropertyChanged(F.DeduzirDescontos);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.DeduzirDescontos);
             }
         }
 
@@ -302,7 +302,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _referenciaAlternativa = value;
-                NotifyPropertyChanged(F.ReferenciaAlternativa);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.ReferenciaAlternativa);
             }
         }
 
@@ -319,7 +319,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _aplicacao = value;
-                NotifyPropertyChanged(F.Aplicacao);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Aplicacao);
             }
         }
 
@@ -336,7 +336,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _gtin = value;
-                NotifyPropertyChanged(F.GTIN);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.GTIN);
             }
         }
 
@@ -353,7 +353,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _controlarEstoquePorLote = value;
-                NotifyPropertyChanged(F.ControlarEstoquePorLote);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.ControlarEstoquePorLote);
             }
         }
 
@@ -370,7 +370,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesagemHabilitada = value;
-                NotifyPropertyChanged(F.PesagemHabilitada);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.PesagemHabilitada);
             }
         }
 
@@ -387,7 +387,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesagemObrigatoria = value;
-                NotifyPropertyChanged(F.PesagemObrigatoria);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.PesagemObrigatoria);
             }
         }
 
@@ -404,7 +404,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _codigoNCM = value;
-                NotifyPropertyChanged(F.CodigoNcm);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.CodigoNcm);
             }
         }
 
@@ -421,7 +421,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _origemMercadoria = value;
-                NotifyPropertyChanged(F.OrigemMercadoria);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.OrigemMercadoria);
             }
         }
 
@@ -438,7 +438,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idUnidadeDeMedidaTributavel = value;
-                NotifyPropertyChanged(F.IdUnidadeDeMedidaTributavel);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeMedidaTributavel);
             }
         }
 
@@ -455,7 +455,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _codigoSped = value;
-                NotifyPropertyChanged(F.CodigoSped);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.CodigoSped);
             }
         }
 
@@ -472,7 +472,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _codigoExcecaoIPI = value;
-                NotifyPropertyChanged(F.CodigoExcecaoIpi);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.CodigoExcecaoIpi);
             }
         }
 
@@ -489,7 +489,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idServicoISS = value;
-                NotifyPropertyChanged(F.IdServicoISS);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IdServicoISS);
             }
         }
 
@@ -506,7 +506,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _aliquotaIcms = value;
-                NotifyPropertyChanged(F.AliquotaIcms);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.AliquotaIcms);
             }
         }
 
@@ -523,7 +523,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _codigoServicoISS = value;
-                NotifyPropertyChanged(F.CodigoServicoISS);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.CodigoServicoISS);
             }
         }
 
@@ -540,7 +540,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _descricaoServicoISS = value;
-                NotifyPropertyChanged(F.DescricaoServicoISS);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.DescricaoServicoISS);
             }
         }
 
@@ -557,7 +557,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _cest = value;
-                NotifyPropertyChanged(F.Cest);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Cest);
             }
         }
 
@@ -577,7 +577,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idClasseDeIngrediente = value;
-                NotifyPropertyChanged(F.IdClasseDeIngrediente);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IdClasseDeIngrediente);
             }
         }
 
@@ -594,7 +594,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _custoUnitarioEstimado = value;
-                NotifyPropertyChanged(F.CustoUnitarioEstimado);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.CustoUnitarioEstimado);
             }
         }
 
@@ -1095,7 +1095,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _categoriaDeRacao = value;
-                NotifyPropertyChanged(F.CategoriaDeRacao);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.CategoriaDeRacao);
             }
         }
 
@@ -1116,7 +1116,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _nutrientes = value;
-                NotifyPropertyChanged(F.Nutrientes);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Nutrientes);
             }
         }
 
@@ -1136,7 +1136,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _infoCombustivelDTO = value;
-                NotifyPropertyChanged(F.InfoCombustivel);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.InfoCombustivel);
             }
         }
 
@@ -1156,7 +1156,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _infoInsumo = value;
-                NotifyPropertyChanged(F.InfoInsumo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.InfoInsumo);
             }
         }
 
@@ -1178,7 +1178,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _granjasConsumidoras = value;
-                NotifyPropertyChanged(F.GranjasConsumidoras);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.GranjasConsumidoras);
             }
         }
 
@@ -1206,8 +1206,8 @@ namespace DataTransfer.DTO
                 _tipo = value;
                 // IsRequerCultura reads Tipo, not IdTipo, so it is refreshed only when Tipo
                 // changes. Setting IdTipo alone leaves it unchanged.
-                NotifyPropertyChanged(F.IsRequerCultura);
-                NotifyPropertyChanged(F.Tipo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.IsRequerCultura);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Tipo);
             }
         }
 
@@ -1227,7 +1227,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _tipoSped = value;
-                NotifyPropertyChanged(F.TipoSped);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.TipoSped);
             }
         }
 
@@ -1244,7 +1244,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _grupoDeEstoque = value;
-                NotifyPropertyChanged(F.Grupo);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Grupo);
             }
         }
 
@@ -1263,8 +1263,8 @@ namespace DataTransfer.DTO
                 _unidade = value;
                 // Caption also reads Unidade, so its listeners are notified together with
                 // Unidade's.
-                NotifyPropertyChanged(F.Caption);
-                NotifyPropertyChanged(F.Unidade);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Caption);
+                NotifyPropertyChanged(PropertyChangedEventArgsCache.Unidade);
             }
         }
         #endregion Properties

@@ -29,7 +29,7 @@ namespace DataTransfer.DTO
                     return;
 
                 mly = value;
-                RaisePropertyChanged(kh.Movimentos);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Movimentos);
             }
         }
         #endregion
@@ -93,16 +93,16 @@ namespace DataTransfer.DTO
         /// Serialized item of the list. Every member omits its default, so a zero balance, a null
         /// count or DateTime.MinValue is not sent and the receiver sees the default.
         /// </summary>
-        [DataContractAttribute(Name = kh.DC196, Namespace = kh.vazio)]
+        [DataContractAttribute(Name = NomesSerializados.DC196, Namespace = NomesSerializados.vazio)]
         public class Movimento : DTOBase
         {
             #region data do movimento
             DateTime data;
             /// <summary>
-            /// Members use short serialized names from kh, so renaming a property does not change
-            /// the wire format, but changing a name in kh does.
+            /// Members use short serialized names from NomesSerializados, so renaming a property does not change
+            /// the wire format, but changing a name in NomesSerializados does.
             /// </summary>
-            [DataMemberAttribute(Name = kh.B, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.B, EmitDefaultValue = false)]
             public DateTime Data
             {
                 get
@@ -118,7 +118,7 @@ namespace DataTransfer.DTO
                     // The equality check runs on the incoming value and compares ticks only, so
                     // the same ticks with a different kind return early.
                     data = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    RaisePropertyChanged(kh.Data);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.Data);
                 }
             }
             #endregion
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
             #region id do movimento
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int mlz;
-            [DataMemberAttribute(Name = kh.A, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.A, EmitDefaultValue = false)]
             public int IdMovimento
             {
                 get { return mlz; }
@@ -136,7 +136,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mlz = value;
-                    RaisePropertyChanged(kh.IdMovimento);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.IdMovimento);
                 }
             }
             #endregion
@@ -144,7 +144,7 @@ namespace DataTransfer.DTO
             #region id do local
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int mma;
-            [DataMemberAttribute(Name = kh.C, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.C, EmitDefaultValue = false)]
             public int IdLocal
             {
                 get { return mma; }
@@ -154,7 +154,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mma = value;
-                    RaisePropertyChanged(kh.IdLocal);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.IdLocal);
                 }
             }
             #endregion
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO
             #region id da empresa da gta
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int? mmb;
-            [DataMemberAttribute(Name = kh.D, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.D, EmitDefaultValue = false)]
             public int? IdEmpresaGTA
             {
                 get { return mmb; }
@@ -172,7 +172,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmb = value;
-                    RaisePropertyChanged(kh.IdEmpresaGTA);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.IdEmpresaGTA);
                 }
             }
             #endregion
@@ -180,7 +180,7 @@ namespace DataTransfer.DTO
             #region id do tipo de movimento
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int mmc;
-            [DataMemberAttribute(Name = kh.E, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.E, EmitDefaultValue = false)]
             public int IdTipoDeMovimento
             {
                 get { return mmc; }
@@ -190,7 +190,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmc = value;
-                    RaisePropertyChanged(kh.IdTipoDeMovimento);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.IdTipoDeMovimento);
                 }
             }
             #endregion
@@ -198,7 +198,7 @@ namespace DataTransfer.DTO
             #region natureza da operação
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             string mmd;
-            [DataMemberAttribute(Name = kh.F, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.F, EmitDefaultValue = false)]
             public string Natureza
             {
                 get { return mmd; }
@@ -208,7 +208,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmd = value;
-                    RaisePropertyChanged(kh.Natureza);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.Natureza);
                 }
             }
             #endregion
@@ -216,7 +216,7 @@ namespace DataTransfer.DTO
             #region id da transferência
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int? mme;
-            [DataMemberAttribute(Name = kh.G, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.G, EmitDefaultValue = false)]
             public int? IdTransferencia
             {
                 get { return mme; }
@@ -226,7 +226,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mme = value;
-                    RaisePropertyChanged(kh.IdTransferencia);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.IdTransferencia);
                 }
             }
             #endregion
@@ -234,7 +234,7 @@ namespace DataTransfer.DTO
             #region número da GTA
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             string mmf;
-            [DataMemberAttribute(Name = kh.H, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.H, EmitDefaultValue = false)]
             public string NumeroDaGTA
             {
                 get { return mmf; }
@@ -244,7 +244,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmf = value;
-                    RaisePropertyChanged(kh.NumeroDaGTA);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDaGTA);
                 }
             }
             #endregion
@@ -252,7 +252,7 @@ namespace DataTransfer.DTO
             #region nome da empresa da GTA
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             string mmg;
-            [DataMemberAttribute(Name = kh.I, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.I, EmitDefaultValue = false)]
             public string NomeDaEmpresaGTA
             {
                 get { return mmg; }
@@ -262,7 +262,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmg = value;
-                    RaisePropertyChanged(kh.NomeDaEmpresaGTA);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresaGTA);
                 }
             }
             #endregion
@@ -270,7 +270,7 @@ namespace DataTransfer.DTO
             #region número do documento
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             string mmh;
-            [DataMemberAttribute(Name = kh.J, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.J, EmitDefaultValue = false)]
             public string NumeroDocumento
             {
                 get { return mmh; }
@@ -280,7 +280,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmh = value;
-                    RaisePropertyChanged(kh.NumeroDocumento);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento);
                 }
             }
             #endregion
@@ -288,7 +288,7 @@ namespace DataTransfer.DTO
             #region nome do local
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             string mmi;
-            [DataMemberAttribute(Name = kh.K, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.K, EmitDefaultValue = false)]
             public string NomeDoLocal
             {
                 get { return mmi; }
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmi = value;
-                    RaisePropertyChanged(kh.NomeDoLocal);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoLocal);
                 }
             }
             #endregion
@@ -306,7 +306,7 @@ namespace DataTransfer.DTO
             #region número de animais de entrada
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int? mmj;
-            [DataMemberAttribute(Name = kh.L, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.L, EmitDefaultValue = false)]
             public int? NumeroDeAnimaisEntrada
             {
                 get { return mmj; }
@@ -316,7 +316,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmj = value;
-                    RaisePropertyChanged(kh.NumeroDeAnimaisEntrada);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDeAnimaisEntrada);
                 }
             }
             #endregion
@@ -324,7 +324,7 @@ namespace DataTransfer.DTO
             #region número de animais de saida
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int? mmk;
-            [DataMemberAttribute(Name = kh.M, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.M, EmitDefaultValue = false)]
             public int? NumeroDeAnimaisSaida
             {
                 get { return mmk; }
@@ -334,7 +334,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmk = value;
-                    RaisePropertyChanged(kh.NumeroDeAnimaisSaida);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDeAnimaisSaida);
                 }
             }
             #endregion
@@ -345,7 +345,7 @@ namespace DataTransfer.DTO
             /// <summary>
             /// Derived by CalculaSaldos; setting it directly is overwritten on the next recompute.
             /// </summary>
-            [DataMemberAttribute(Name = kh.N, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.N, EmitDefaultValue = false)]
             public int NumeroDeAnimaisSaldo
             {
                 get { return mml; }
@@ -355,7 +355,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mml = value;
-                    RaisePropertyChanged(kh.NumeroDeAnimaisSaldo);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDeAnimaisSaldo);
                 }
             }
             #endregion
@@ -363,7 +363,7 @@ namespace DataTransfer.DTO
             #region peso de entrada
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             decimal? mmm;
-            [DataMemberAttribute(Name = kh.O, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.O, EmitDefaultValue = false)]
             public decimal? PesoEntrada
             {
                 get { return mmm; }
@@ -373,7 +373,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmm = value;
-                    RaisePropertyChanged(kh.PesoEntrada);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.PesoEntrada);
                 }
             }
             #endregion
@@ -381,7 +381,7 @@ namespace DataTransfer.DTO
             #region peso de saida
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             decimal? mmn;
-            [DataMemberAttribute(Name = kh.P, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.P, EmitDefaultValue = false)]
             public decimal? PesoSaida
             {
                 get { return mmn; }
@@ -391,7 +391,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmn = value;
-                    RaisePropertyChanged(kh.PesoSaida);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.PesoSaida);
                 }
             }
             #endregion
@@ -402,7 +402,7 @@ namespace DataTransfer.DTO
             /// <summary>
             /// Derived by CalculaSaldos from PesoEntrada and PesoSaida.
             /// </summary>
-            [DataMemberAttribute(Name = kh.Q, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.Q, EmitDefaultValue = false)]
             public decimal PesoSaldo
             {
                 get { return mmo; }
@@ -412,7 +412,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmo = value;
-                    RaisePropertyChanged(kh.PesoSaldo);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.PesoSaldo);
                 }
             }
             #endregion
@@ -420,7 +420,7 @@ namespace DataTransfer.DTO
             #region valor de entrada
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             decimal? mmp;
-            [DataMemberAttribute(Name = kh.R, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.R, EmitDefaultValue = false)]
             public decimal? ValorEntrada
             {
                 get { return mmp; }
@@ -430,7 +430,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmp = value;
-                    RaisePropertyChanged(kh.ValorEntrada);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEntrada);
                 }
             }
             #endregion
@@ -438,7 +438,7 @@ namespace DataTransfer.DTO
             #region valor de saida
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             decimal? mmq;
-            [DataMemberAttribute(Name = kh.S, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.S, EmitDefaultValue = false)]
             public decimal? ValorSaida
             {
                 get { return mmq; }
@@ -448,7 +448,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmq = value;
-                    RaisePropertyChanged(kh.ValorSaida);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorSaida);
                 }
             }
             #endregion
@@ -459,7 +459,7 @@ namespace DataTransfer.DTO
             /// <summary>
             /// Derived by CalculaSaldos from ValorEntrada and ValorSaida.
             /// </summary>
-            [DataMemberAttribute(Name = kh.T, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.T, EmitDefaultValue = false)]
             public decimal ValorSaldo
             {
                 get { return mmr; }
@@ -469,7 +469,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmr = value;
-                    RaisePropertyChanged(kh.ValorSaldo);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.ValorSaldo);
                 }
             }
             #endregion
@@ -477,7 +477,7 @@ namespace DataTransfer.DTO
             #region indica se houve pesagem ou vacinação
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             int? mms;
-            [DataMemberAttribute(Name = kh.U, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.U, EmitDefaultValue = false)]
             public int? IdPesagemVacinacao
             {
                 get { return mms; }
@@ -487,7 +487,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mms = value;
-                    RaisePropertyChanged(kh.IdPesagemVacinacao);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.IdPesagemVacinacao);
                 }
             }
             #endregion
@@ -495,7 +495,7 @@ namespace DataTransfer.DTO
             #region lista of notas
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             List<NotaFiscalVinculada> mmt;
-            [DataMemberAttribute(Name = kh.V, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.V, EmitDefaultValue = false)]
             public List<NotaFiscalVinculada> NotasDeFornecedores
             {
                 get { return mmt; }
@@ -505,7 +505,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmt = value;
-                    RaisePropertyChanged(kh.NotasDeFornecedores);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NotasDeFornecedores);
                 }
             }
             #endregion
@@ -513,7 +513,7 @@ namespace DataTransfer.DTO
             #region lista of notas
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             List<NotaFiscalVinculada> mmu;
-            [DataMemberAttribute(Name = kh.W, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.W, EmitDefaultValue = false)]
             public List<NotaFiscalVinculada> NotasDeSaida
             {
                 get { return mmu; }
@@ -523,7 +523,7 @@ namespace DataTransfer.DTO
                         return;
 
                     mmu = value;
-                    RaisePropertyChanged(kh.NotasDeSaida);
+                    RaisePropertyChanged(PropertyChangedEventArgsCache.NotasDeSaida);
                 }
             }
             #endregion
@@ -544,16 +544,16 @@ namespace DataTransfer.DTO
         /// Only the note number and the client or supplier name cross the wire; the ignored members
         /// arrive with their defaults and must be filled in by the receiving side.
         /// </summary>
-        [DataContractAttribute(Name = kh.DC196a, Namespace = kh.vazio)]
+        [DataContractAttribute(Name = NomesSerializados.DC196a, Namespace = NomesSerializados.vazio)]
         public class NotaFiscalVinculada
         {
             #region número da nota fiscal
-            [DataMemberAttribute(Name = kh.A, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.A, EmitDefaultValue = false)]
             public string NumeroDaNota { get; set; }
             #endregion
 
             #region nome do cliente/fornecedor
-            [DataMemberAttribute(Name = kh.B, EmitDefaultValue = false)]
+            [DataMemberAttribute(Name = NomesSerializados.B, EmitDefaultValue = false)]
             public string NomeDoClienteFornecedor { get; set; }
             #endregion
 

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 
 namespace DataTransfer.DTO
 {
-    [DataContractAttribute(Name = kh.DC004, Namespace = kh.vazio)]
+    [DataContractAttribute(Name = NomesSerializados.DC004, Namespace = NomesSerializados.vazio)]
     public class MunicipioDTO : INotifyPropertyChanged
     {
         #region id
@@ -15,7 +15,7 @@ namespace DataTransfer.DTO
         /// <summary>
         /// Unlike Movimento, these members are always emitted, including zero and null values.
         /// </summary>
-        [DataMemberAttribute(Name = kh.A)]
+        [DataMemberAttribute(Name = NomesSerializados.A)]
         public Int32 Id
         {
             get { return mmy; }
@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
                     return;
 
                 mmy = value;
-                RaisePropertyChanged(kh.Id);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
         #endregion
@@ -33,7 +33,7 @@ namespace DataTransfer.DTO
         #region timestamp
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         byte[] mmz;
-        [DataMemberAttribute(Name = kh.B)]
+        [DataMemberAttribute(Name = NomesSerializados.B)]
         public byte[] TimeStamp
         {
             get { return mmz; }
@@ -45,7 +45,7 @@ namespace DataTransfer.DTO
                     return;
 
                 mmz = value;
-                RaisePropertyChanged(kh.TimeStamp);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
         #endregion
@@ -53,7 +53,7 @@ namespace DataTransfer.DTO
         #region nome
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         string mna;
-        [DataMemberAttribute(Name = kh.C)]
+        [DataMemberAttribute(Name = NomesSerializados.C)]
         public string Nome
         {
             get { return mna; }
@@ -64,8 +64,8 @@ namespace DataTransfer.DTO
 
                 mna = value;
                 // Raised before Nome itself so bound displays of the combined text refresh too.
-                RaisePropertyChanged(kh.NomeESiglaDoEstado);
-                RaisePropertyChanged(kh.Nome);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NomeESiglaDoEstado);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
             }
         }
         #endregion
@@ -73,7 +73,7 @@ namespace DataTransfer.DTO
         #region codigo do municipio no IBGE
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         string mnb;
-        [DataMemberAttribute(Name = kh.D)]
+        [DataMemberAttribute(Name = NomesSerializados.D)]
         public string CodigoIBGE
         {
             get { return mnb; }
@@ -83,7 +83,7 @@ namespace DataTransfer.DTO
                     return;
 
                 mnb = value;
-                RaisePropertyChanged(kh.CodigoIBGE);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoIBGE);
             }
         }
         #endregion
@@ -91,7 +91,7 @@ namespace DataTransfer.DTO
         #region código de tom
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         string mnc;
-        [DataMemberAttribute(Name = kh.E)]
+        [DataMemberAttribute(Name = NomesSerializados.E)]
         public string CodigoTom
         {
             get { return mnc; }
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
                     return;
 
                 mnc = value;
-                RaisePropertyChanged(kh.CodigoTom);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoTom);
             }
         }
         #endregion
@@ -109,7 +109,7 @@ namespace DataTransfer.DTO
         #region id do estado
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         Int32 mnd;
-        [DataMemberAttribute(Name = kh.F)]
+        [DataMemberAttribute(Name = NomesSerializados.F)]
         public Int32 IdEstado
         {
             get { return mnd; }
@@ -119,7 +119,7 @@ namespace DataTransfer.DTO
                     return;
 
                 mnd = value;
-                RaisePropertyChanged(kh.IdEstado);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.IdEstado);
             }
         }
         #endregion
@@ -127,7 +127,7 @@ namespace DataTransfer.DTO
         #region nome do estado
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         string mne;
-        [DataMemberAttribute(Name = kh.G)]
+        [DataMemberAttribute(Name = NomesSerializados.G)]
         public string NomeDoEstado
         {
             get { return mne; }
@@ -137,7 +137,7 @@ namespace DataTransfer.DTO
                     return;
 
                 mne = value;
-                RaisePropertyChanged(kh.NomeDoEstado);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoEstado);
             }
         }
         #endregion
@@ -145,7 +145,7 @@ namespace DataTransfer.DTO
         #region sigla do estado
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         string mnf;
-        [DataMemberAttribute(Name = kh.H)]
+        [DataMemberAttribute(Name = NomesSerializados.H)]
         public string SiglaDoEstado
         {
             get { return mnf; }
@@ -155,8 +155,8 @@ namespace DataTransfer.DTO
                     return;
 
                 mnf = value;
-                RaisePropertyChanged(kh.NomeESiglaDoEstado);
-                RaisePropertyChanged(kh.SiglaDoEstado);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.NomeESiglaDoEstado);
+                RaisePropertyChanged(PropertyChangedEventArgsCache.SiglaDoEstado);
             }
         }
         #endregion

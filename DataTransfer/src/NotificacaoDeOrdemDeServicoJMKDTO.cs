@@ -37,7 +37,7 @@ namespace DataTransfer.DTO
                 if (idContaDeEmail == value)
                     return;
                 idContaDeEmail = value;
-                Alterou(kh.IdContaDeEmail);
+                Alterou(PropertyChangedEventArgsCache.IdContaDeEmail);
             }
         }
         
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
                 if (idOrdemDeServico == value)
                     return;
                 idOrdemDeServico = value;
-                Alterou(kh.IdOrdemDeServico);
+                Alterou(PropertyChangedEventArgsCache.IdOrdemDeServico);
             }
         }
 
@@ -61,7 +61,7 @@ namespace DataTransfer.DTO
                 if (numeroDaOS == value)
                     return;
                 numeroDaOS = value;
-                Alterou(kh.NumeroDaOS);
+                Alterou(PropertyChangedEventArgsCache.NumeroDaOS);
             }
         }
 
@@ -77,7 +77,7 @@ namespace DataTransfer.DTO
                 if (dataDoEnvio == value)
                     return;
                 dataDoEnvio = value;
-                Alterou(kh.DataDoEnvio);
+                Alterou(PropertyChangedEventArgsCache.DataDoEnvio);
             }
         }
         
@@ -93,7 +93,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(url, value, StringComparison.Ordinal))
                     return;
                 url = value;
-                Alterou(kh.Url);
+                Alterou(PropertyChangedEventArgsCache.Url);
             }
         }
 
@@ -105,7 +105,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(email, value, StringComparison.Ordinal))
                     return;
                 email = value;
-                Alterou(kh.Email);
+                Alterou(PropertyChangedEventArgsCache.Email);
             }
         }
 
@@ -117,7 +117,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(texto, value, StringComparison.Ordinal))
                     return;
                 texto = value;
-                Alterou(kh.Texto);
+                Alterou(PropertyChangedEventArgsCache.Texto);
             }
         }
     }

@@ -26,7 +26,7 @@ namespace DataTransfer.DTO
                 if (id == value)
                     return;
                 id = value;
-                Alterou(kh.Id);
+                Alterou(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(timeStamp, value))
                     return;
                 timeStamp = value;
-                Alterou(kh.TimeStamp);
+                Alterou(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
 
@@ -52,7 +52,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(texto, value, StringComparison.Ordinal))
                     return;
                 texto = value;
-                Alterou(kh.Texto);
+                Alterou(PropertyChangedEventArgsCache.Texto);
             }
         }
         #endregion

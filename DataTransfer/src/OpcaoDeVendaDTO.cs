@@ -83,7 +83,7 @@ namespace DataTransfer.DTO
 				if ((this.id != value))
 				{
 					this.id = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.Id);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -103,7 +103,7 @@ namespace DataTransfer.DTO
 				if ((global::System.Object.Equals(this.timeStamp, value) == false))
 				{
 					this.timeStamp = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.TimeStamp);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -121,7 +121,7 @@ namespace DataTransfer.DTO
 				if ((this.idProduto != value))
 				{
 					this.idProduto = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdProduto);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdProduto);
 				}
 			}
 		}
@@ -139,7 +139,7 @@ namespace DataTransfer.DTO
 				if ((this.idVendedor != value))
 				{
 					this.idVendedor = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdVendedor);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdVendedor);
 				}
 			}
 		}
@@ -157,7 +157,7 @@ namespace DataTransfer.DTO
 				if ((this.idComprador != value))
 				{
 					this.idComprador = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdComprador);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdComprador);
 				}
 			}
 		}
@@ -175,7 +175,7 @@ namespace DataTransfer.DTO
 				if ((this.idAnoAgricola != value))
 				{
 					this.idAnoAgricola = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdAnoAgricola);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdAnoAgricola);
 				}
 			}
 		}
@@ -196,7 +196,7 @@ namespace DataTransfer.DTO
 					// time is kept as the same clock time. The equality check compares only ticks,
 					// so a value that differs only in Kind is not re-stored.
 					this.dataDaOpcao = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.DataDaOpcao);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDaOpcao);
 				}
 			}
 		}
@@ -217,11 +217,11 @@ namespace DataTransfer.DTO
 					// The calculated totals all read Quantidade, so their notifications are raised
 					// here as well as the one for Quantidade. Anyone bound to the projected values
 					// would otherwise show stale figures.
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorBrutoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.DescontosProjetados);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.Quantidade);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorBrutoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Quantidade);
 				}
 			}
 		}
@@ -241,11 +241,11 @@ namespace DataTransfer.DTO
 					this.preco = value;
 					// The four projected values depend on Preco, so each gets its own notification
 					// alongside Preco's.
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorBrutoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.DescontosProjetados);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.Preco);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorBrutoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Preco);
 				}
 			}
 		}
@@ -265,10 +265,10 @@ namespace DataTransfer.DTO
 					this.taxaDeDescontos = value;
 					// Gross value does not use the discount rate, so only the three values built
 					// on the discount are raised here.
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.DescontosProjetados);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.PrecoLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.TaxaDeDescontos);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.TaxaDeDescontos);
 				}
 			}
 		}
@@ -289,9 +289,9 @@ namespace DataTransfer.DTO
 					// DataDaOpcao is. AExercer and Exercida read this date, so they are notified
 					// too.
 					this.dataDoExercicio = ((System.Nullable<System.DateTime>)(value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : ((System.Nullable<System.DateTime>)(default(System.Nullable<System.DateTime>)))));
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.AExercer);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.Exercida);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.DataDoExercicio);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Exercida);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDoExercicio);
 				}
 			}
 		}
@@ -311,10 +311,10 @@ namespace DataTransfer.DTO
 					this.dataDoCancelamento = ((System.Nullable<System.DateTime>)(value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : ((System.Nullable<System.DateTime>)(default(System.Nullable<System.DateTime>)))));
 					// Cancellation overrides exercise in every state flag, so all three flags are
 					// raised here.
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.AExercer);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.Exercida);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.Cancelada);
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.DataDoCancelamento);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Exercida);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Cancelada);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDoCancelamento);
 				}
 			}
 		}
@@ -332,7 +332,7 @@ namespace DataTransfer.DTO
 				if ((this.idUnidadeDeNegocio != value))
 				{
 					this.idUnidadeDeNegocio = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdUnidadeDeNegocio);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -350,7 +350,7 @@ namespace DataTransfer.DTO
 				if ((this.idMoeda != value))
 				{
 					this.idMoeda = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.IdMoeda);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdMoeda);
 				}
 			}
 		}
@@ -370,7 +370,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoAnoAgricola, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoAnoAgricola = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoAnoAgricola);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoAnoAgricola);
 				}
 			}
 		}
@@ -388,7 +388,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoProduto, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoProduto = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoProduto);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoProduto);
 				}
 			}
 		}
@@ -406,7 +406,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoVendedor, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoVendedor = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoVendedor);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoVendedor);
 				}
 			}
 		}
@@ -424,7 +424,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDoComprador, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoComprador = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDoComprador);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoComprador);
 				}
 			}
 		}
@@ -442,7 +442,7 @@ namespace DataTransfer.DTO
 				if ((string.Equals(this.nomeDaMoeda, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDaMoeda = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.NomeDaMoeda);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDaMoeda);
 				}
 			}
 		}
@@ -460,7 +460,7 @@ namespace DataTransfer.DTO
 				if ((global::System.Nullable.Equals(this.valorContasAReceber, value) == false))
 				{
 					this.valorContasAReceber = value;
-					instance.OnPropertyChanged(DataTransfer.DTO.kh.ValorContasAReceber);
+					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorContasAReceber);
 				}
 			}
 		}

@@ -34,9 +34,9 @@ namespace DataTransfer.DTO {
                 if (!(idItemDeOrdem == val))
                 {
                     this.idItemDeOrdem = val;
-                    // kh holds the event argument for each property name. Every setter passes the
+                    // PropertyChangedEventArgsCache holds the event argument for each property name. Every setter passes the
                     // entry that matches its own property.
-                    this.OnPropertyChanged(kh.IdItemDeOrdem);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeOrdem);
                 }
             }
         }
@@ -53,7 +53,7 @@ namespace DataTransfer.DTO {
                 if (!(idOrdem == val))
                 {
                     this.idOrdem = val;
-                    this.OnPropertyChanged(kh.IdOrdem);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdOrdem);
                 }
             }
         }
@@ -70,7 +70,7 @@ namespace DataTransfer.DTO {
                 if (!(idFornecedor == val))
                 {
                     this.idFornecedor = val;
-                    this.OnPropertyChanged(kh.IdFornecedor);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFornecedor);
                 }
             }
         }
@@ -89,7 +89,7 @@ namespace DataTransfer.DTO {
                 if (!(idItemDeEstoque.Equals(val)))
                 {
                     this.idItemDeEstoque = val;
-                    this.OnPropertyChanged(kh.IdItemDeEstoque);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeEstoque);
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace DataTransfer.DTO {
                 if (!(numeroDaOS == val))
                 {
                     this.numeroDaOS = val;
-                    this.OnPropertyChanged(kh.NumeroDaOS);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaOS);
                 }
             }
         }
@@ -123,7 +123,7 @@ namespace DataTransfer.DTO {
                 if (!(medicao.Equals(val)))
                 {
                     this.medicao = val;
-                    this.OnPropertyChanged(kh.Medicao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Medicao);
                 }
             }
         }
@@ -140,7 +140,7 @@ namespace DataTransfer.DTO {
                 if (!(numeroDoOrcamento.Equals(val)))
                 {
                     this.numeroDoOrcamento = val;
-                    this.OnPropertyChanged(kh.NumeroDoOrcamento);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoOrcamento);
                 }
             }
         }
@@ -159,7 +159,7 @@ namespace DataTransfer.DTO {
                 if (!(string.Equals(placaOuIdentificacao, val, StringComparison.Ordinal)))
                 {
                     this.placaOuIdentificacao = val;
-                    this.OnPropertyChanged(kh.PlacaOuIdentificacao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.PlacaOuIdentificacao);
                 }
             }
         }
@@ -178,7 +178,7 @@ namespace DataTransfer.DTO {
                 if (!(DateTime.Equals(dataDeElaboracao, val)))
                 {
                     this.dataDeElaboracao = val;
-                    this.OnPropertyChanged(kh.DataDeElaboracao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeElaboracao);
                 }
             }
         }
@@ -198,9 +198,9 @@ namespace DataTransfer.DTO {
                     // ValorAFaturar and PercentagemDeDesconto are computed from ValorBruto and
                     // have no setters, so they are raised here. Listeners bound to them would not
                     // refresh otherwise.
-                    this.OnPropertyChanged(kh.ValorAFaturar);
-                    this.OnPropertyChanged(kh.PercentagemDeDesconto);
-                    this.OnPropertyChanged(kh.ValorBruto);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorAFaturar);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeDesconto);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorBruto);
                 }
             }
         }
@@ -219,8 +219,8 @@ namespace DataTransfer.DTO {
                     this.valorDosDescontos = val;
                     // PercentagemDeDesconto depends on this value and has no setter of its own, so
                     // its change is raised here.
-                    this.OnPropertyChanged(kh.PercentagemDeDesconto);
-                    this.OnPropertyChanged(kh.ValorDosDescontos);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeDesconto);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDosDescontos);
                 }
             }
         }
@@ -239,7 +239,7 @@ namespace DataTransfer.DTO {
                     this.valorLiquido = val;
                     // ValorLiquido is stored separately and is not checked against ValorBruto
                     // minus ValorDosDescontos. Neither derived property uses it.
-                    this.OnPropertyChanged(kh.ValorLiquido);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorLiquido);
                 }
             }
         }
@@ -258,8 +258,8 @@ namespace DataTransfer.DTO {
                     this.valorFaturado = val;
                     // ValorAFaturar is ValorBruto minus this value, so it changes whenever this
                     // does.
-                    this.OnPropertyChanged(kh.ValorAFaturar);
-                    this.OnPropertyChanged(kh.ValorFaturado);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorAFaturar);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorFaturado);
                 }
             }
         }
@@ -276,7 +276,7 @@ namespace DataTransfer.DTO {
                 if (!(idCliente.Equals(val)))
                 {
                     this.idCliente = val;
-                    this.OnPropertyChanged(kh.IdCliente);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCliente);
                 }
             }
         }
@@ -293,7 +293,7 @@ namespace DataTransfer.DTO {
                 if (!(decimal.Equals(valorNaoReembolsavel, val)))
                 {
                     this.valorNaoReembolsavel = val;
-                    this.OnPropertyChanged(kh.ValorNaoReembolsavel);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorNaoReembolsavel);
                 }
             }
         }
@@ -310,7 +310,7 @@ namespace DataTransfer.DTO {
                 if (!(decimal.Equals(valorDoRebateAFaturar, val)))
                 {
                     this.valorDoRebateAFaturar = val;
-                    this.OnPropertyChanged(kh.ValorDoRebateAFaturar);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDoRebateAFaturar);
                 }
             }
         }
@@ -331,7 +331,7 @@ namespace DataTransfer.DTO {
                 if (!(situacao == val))
                 {
                     this.situacao = val;
-                    this.OnPropertyChanged(kh.Situacao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
                 }
             }
         }

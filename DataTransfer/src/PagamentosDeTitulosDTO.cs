@@ -25,7 +25,7 @@ namespace DataTransfer.DTO {
                 PagamentosDeTitulosDTO self = this;
                 if (object.Equals(itens, value)) return;
                 itens = value;
-                self.OnPropertyChanged(kh.Itens);
+                self.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
 
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO {
                 PagamentosDeTitulosDTO self = this;
                 if (object.Equals(empresas, value)) return;
                 empresas = value;
-                self.OnPropertyChanged(kh.Empresas);
+                self.OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
             }
         }
 
@@ -51,7 +51,7 @@ namespace DataTransfer.DTO {
                 PagamentosDeTitulosDTO self = this;
                 if (object.Equals(fornecedores, value)) return;
                 fornecedores = value;
-                self.OnPropertyChanged(kh.Fornecedores);
+                self.OnPropertyChanged(PropertyChangedEventArgsCache.Fornecedores);
             }
         }
 
@@ -64,7 +64,7 @@ namespace DataTransfer.DTO {
                 PagamentosDeTitulosDTO self = this;
                 if (object.Equals(contasCorrentes, value)) return;
                 contasCorrentes = value;
-                self.OnPropertyChanged(kh.ContasCorrentes);
+                self.OnPropertyChanged(PropertyChangedEventArgsCache.ContasCorrentes);
             }
         }
 
@@ -172,7 +172,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (idPagamento == value) return;
                     idPagamento = value;
-                    self.OnPropertyChanged(kh.IdPagamento);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdPagamento);
                 }
             }
 
@@ -186,7 +186,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (idContaAPagar == value) return;
                     idContaAPagar = value;
-                    self.OnPropertyChanged(kh.IdContaAPagar);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
                 }
             }
 
@@ -200,7 +200,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (DateTime.Equals(dataPagamento, value)) return;
                     dataPagamento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    self.OnPropertyChanged(kh.DataPagamento);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.DataPagamento);
                 }
             }
 
@@ -214,7 +214,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(formaPagamento, value, StringComparison.Ordinal)) return;
                     formaPagamento = value;
-                    self.OnPropertyChanged(kh.FormaPagamento);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.FormaPagamento);
                 }
             }
 
@@ -228,7 +228,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroCheque, value, StringComparison.Ordinal)) return;
                     numeroCheque = value;
-                    self.OnPropertyChanged(kh.NumeroCheque);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroCheque);
                 }
             }
 
@@ -242,7 +242,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroComprovante, value, StringComparison.Ordinal)) return;
                     numeroComprovante = value;
-                    self.OnPropertyChanged(kh.NumeroComprovante);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroComprovante);
                 }
             }
 
@@ -256,7 +256,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (Nullable.Equals(idMovimentacaoFinanceira, value)) return;
                     idMovimentacaoFinanceira = value;
-                    self.OnPropertyChanged(kh.IdMovimentacaoFinanceira);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdMovimentacaoFinanceira);
                 }
             }
 
@@ -270,7 +270,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (Nullable.Equals(idContaCorrente, value)) return;
                     idContaCorrente = value;
-                    self.OnPropertyChanged(kh.IdContaCorrente);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCorrente);
                 }
             }
 
@@ -284,7 +284,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorTotalDaContaAPagar, value)) return;
                     valorTotalDaContaAPagar = value;
-                    self.OnPropertyChanged(kh.ValorTotalDaContaAPagar);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalDaContaAPagar);
                 }
             }
 
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorPrincipalPago, value)) return;
                     valorPrincipalPago = value;
-                    self.OnPropertyChanged(kh.ValorPrincipalPago);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipalPago);
                 }
             }
 
@@ -312,7 +312,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDosJurosPagos, value)) return;
                     valorDosJurosPagos = value;
-                    self.OnPropertyChanged(kh.ValorDosJurosPagos);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDosJurosPagos);
                 }
             }
 
@@ -326,7 +326,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDaMultaPaga, value)) return;
                     valorDaMultaPaga = value;
-                    self.OnPropertyChanged(kh.ValorDaMultaPaga);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDaMultaPaga);
                 }
             }
 
@@ -340,7 +340,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDeOutrosAcrescimosPagos, value)) return;
                     valorDeOutrosAcrescimosPagos = value;
-                    self.OnPropertyChanged(kh.ValorDeOutrosAcrescimosPagos);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDeOutrosAcrescimosPagos);
                 }
             }
 
@@ -354,7 +354,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDosDescontosObtidos, value)) return;
                     valorDosDescontosObtidos = value;
-                    self.OnPropertyChanged(kh.ValorDosDescontosObtidos);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDosDescontosObtidos);
                 }
             }
 
@@ -368,7 +368,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDaVariacaoCambialPaga, value)) return;
                     valorDaVariacaoCambialPaga = value;
-                    self.OnPropertyChanged(kh.ValorDaVariacaoCambialPaga);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDaVariacaoCambialPaga);
                 }
             }
 
@@ -382,7 +382,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorTotalPago, value)) return;
                     valorTotalPago = value;
-                    self.OnPropertyChanged(kh.ValorTotalPago);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalPago);
                 }
             }
 
@@ -396,7 +396,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (idEmpresa == value) return;
                     idEmpresa = value;
-                    self.OnPropertyChanged(kh.IdEmpresa);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
                 }
             }
 
@@ -410,7 +410,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (idFornecedor == value) return;
                     idFornecedor = value;
-                    self.OnPropertyChanged(kh.IdFornecedor);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdFornecedor);
                 }
             }
 
@@ -424,7 +424,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (DateTime.Equals(dataVencimento, value)) return;
                     dataVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    self.OnPropertyChanged(kh.DataVencimento);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.DataVencimento);
                 }
             }
 
@@ -438,7 +438,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroDocumento, value, StringComparison.Ordinal)) return;
                     numeroDocumento = value;
-                    self.OnPropertyChanged(kh.NumeroDocumento);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento);
                 }
             }
 
@@ -452,7 +452,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroParcela, value, StringComparison.Ordinal)) return;
                     numeroParcela = value;
-                    self.OnPropertyChanged(kh.NumeroParcela);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroParcela);
                 }
             }
 
@@ -466,7 +466,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (object.Equals(codigosDocumentosFiscais, value)) return;
                     codigosDocumentosFiscais = value;
-                    self.OnPropertyChanged(kh.CodigosDocumentosFiscais);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigosDocumentosFiscais);
                 }
             }
 
@@ -480,7 +480,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (object.Equals(cfopsDeEntrada, value)) return;
                     cfopsDeEntrada = value;
-                    self.OnPropertyChanged(kh.CfopsDeEntrada);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CfopsDeEntrada);
                 }
             }
 
@@ -494,7 +494,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(nomeDaEmpresa, value, StringComparison.Ordinal)) return;
                     nomeDaEmpresa = value;
-                    self.OnPropertyChanged(kh.NomeDaEmpresa);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
                 }
             }
 
@@ -508,7 +508,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(nomeDoFornecedor, value, StringComparison.Ordinal)) return;
                     nomeDoFornecedor = value;
-                    self.OnPropertyChanged(kh.NomeDoFornecedor);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoFornecedor);
                 }
             }
 
@@ -522,7 +522,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(cnpjDoFornecedor, value, StringComparison.Ordinal)) return;
                     cnpjDoFornecedor = value;
-                    self.OnPropertyChanged(kh.CnpjDoFornecedor);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CnpjDoFornecedor);
                 }
             }
 
@@ -536,7 +536,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(cpfDoFornecedor, value, StringComparison.Ordinal)) return;
                     cpfDoFornecedor = value;
-                    self.OnPropertyChanged(kh.CpfDoFornecedor);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CpfDoFornecedor);
                 }
             }
 
@@ -550,7 +550,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(nomeDaContaCorrente, value, StringComparison.Ordinal)) return;
                     nomeDaContaCorrente = value;
-                    self.OnPropertyChanged(kh.NomeDaContaCorrente);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaCorrente);
                 }
             }
 
@@ -608,7 +608,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Empresa self = this;
                     if (id == value) return;
                     id = value;
-                    self.OnPropertyChanged(kh.Id);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -622,7 +622,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Empresa self = this;
                     if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                     nome = value;
-                    self.OnPropertyChanged(kh.Nome);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 
@@ -683,7 +683,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (id == value) return;
                     id = value;
-                    self.OnPropertyChanged(kh.Id);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -697,7 +697,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                     nome = value;
-                    self.OnPropertyChanged(kh.Nome);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 
@@ -711,7 +711,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (string.Equals(cnpj, value, StringComparison.Ordinal)) return;
                     cnpj = value;
-                    self.OnPropertyChanged(kh.Cnpj);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Cnpj);
                 }
             }
 
@@ -725,7 +725,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (string.Equals(cpf, value, StringComparison.Ordinal)) return;
                     cpf = value;
-                    self.OnPropertyChanged(kh.Cpf);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Cpf);
                 }
             }
 
@@ -782,7 +782,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.ContaCorrente self = this;
                     if (id == value) return;
                     id = value;
-                    self.OnPropertyChanged(kh.Id);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -796,7 +796,7 @@ namespace DataTransfer.DTO {
                     PagamentosDeTitulosDTO.ContaCorrente self = this;
                     if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                     nome = value;
-                    self.OnPropertyChanged(kh.Nome);
+                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 

@@ -53,7 +53,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _idItemDeEstoquePecas, value ) )
           return;
         _idItemDeEstoquePecas = value;
-        OnPropertyChanged( kh.IdItemDeEstoquePecas );
+        OnPropertyChanged( PropertyChangedEventArgsCache.IdItemDeEstoquePecas );
       }
     }
 
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _nomeDoItemDeEstoquePecas, value ) )
           return;
         _nomeDoItemDeEstoquePecas = value;
-        OnPropertyChanged( kh.NomeDoItemDeEstoquePecas );
+        OnPropertyChanged( PropertyChangedEventArgsCache.NomeDoItemDeEstoquePecas );
       }
     }
 
@@ -79,7 +79,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _idItemDeEstoqueServicos, value ) )
           return;
         _idItemDeEstoqueServicos = value;
-        OnPropertyChanged( kh.IdItemDeEstoqueServicos );
+        OnPropertyChanged( PropertyChangedEventArgsCache.IdItemDeEstoqueServicos );
       }
     }
 
@@ -91,7 +91,7 @@ namespace DataTransfer.DTO {
         if ( _leituraAtiva == value )
           return;
         _leituraAtiva = value;
-        OnPropertyChanged( kh.LeituraAtiva );
+        OnPropertyChanged( PropertyChangedEventArgsCache.LeituraAtiva );
       }
     }
 
@@ -103,7 +103,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _nomeDoItemDeEstoqueServicos, value ) )
           return;
         _nomeDoItemDeEstoqueServicos = value;
-        OnPropertyChanged( kh.NomeDoItemDeEstoqueServicos );
+        OnPropertyChanged( PropertyChangedEventArgsCache.NomeDoItemDeEstoqueServicos );
       }
     }
 
@@ -115,7 +115,7 @@ namespace DataTransfer.DTO {
         if ( _intervaloEntreLeituras == value )
           return;
         _intervaloEntreLeituras = value;
-        OnPropertyChanged( kh.IntervaloEntreLeituras );
+        OnPropertyChanged( PropertyChangedEventArgsCache.IntervaloEntreLeituras );
       }
     }
 
@@ -127,7 +127,7 @@ namespace DataTransfer.DTO {
         if ( _notificacaoAtiva == value )
           return;
         _notificacaoAtiva = value;
-        OnPropertyChanged( kh.NotificacaoAtiva );
+        OnPropertyChanged( PropertyChangedEventArgsCache.NotificacaoAtiva );
       }
     }
 
@@ -139,7 +139,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _idContaDeEmail, value ) )
           return;
         _idContaDeEmail = value;
-        OnPropertyChanged( kh.IdContaDeEmail );
+        OnPropertyChanged( PropertyChangedEventArgsCache.IdContaDeEmail );
       }
     }
 
@@ -151,7 +151,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _nomeDaContaDeEmail, value ) )
           return;
         _nomeDaContaDeEmail = value;
-        OnPropertyChanged( kh.NomeDaContaDeEmail );
+        OnPropertyChanged( PropertyChangedEventArgsCache.NomeDaContaDeEmail );
       }
     }
 
@@ -163,7 +163,7 @@ namespace DataTransfer.DTO {
         if ( string.Equals( _emailsANotificar, value ) )
           return;
         _emailsANotificar = value;
-        OnPropertyChanged( kh.EmailsANotificar );
+        OnPropertyChanged( PropertyChangedEventArgsCache.EmailsANotificar );
       }
     }
 
@@ -175,7 +175,7 @@ namespace DataTransfer.DTO {
         if ( _retornoFornecedoresAtivo == value )
           return;
         _retornoFornecedoresAtivo = value;
-        OnPropertyChanged( kh.RetornoFornecedoresAtivo );
+        OnPropertyChanged( PropertyChangedEventArgsCache.RetornoFornecedoresAtivo );
       }
     }
 
@@ -188,7 +188,7 @@ namespace DataTransfer.DTO {
         if ( _intervaloEntreRetornosFornecedores == value )
           return;
         _intervaloEntreRetornosFornecedores = value;
-        OnPropertyChanged( kh.IntervaloEntreRetornosFornecedores );
+        OnPropertyChanged( PropertyChangedEventArgsCache.IntervaloEntreRetornosFornecedores );
       }
     }
 
@@ -200,7 +200,7 @@ namespace DataTransfer.DTO {
         if ( _retornoClientesAtivo == value )
           return;
         _retornoClientesAtivo = value;
-        OnPropertyChanged( kh.RetornoClientesAtivo );
+        OnPropertyChanged( PropertyChangedEventArgsCache.RetornoClientesAtivo );
       }
     }
 
@@ -212,7 +212,7 @@ namespace DataTransfer.DTO {
         if ( _intervaloEntreRetornosClientes == value )
           return;
         _intervaloEntreRetornosClientes = value;
-        OnPropertyChanged( kh.IntervaloEntreRetornosClientes );
+        OnPropertyChanged( PropertyChangedEventArgsCache.IntervaloEntreRetornosClientes );
       }
     }
 
@@ -231,7 +231,7 @@ namespace DataTransfer.DTO {
         if ( Equals( _origens, value ) )
           return;
         _origens = value;
-        OnPropertyChanged( kh.Origens );
+        OnPropertyChanged( PropertyChangedEventArgsCache.Origens );
       }
     }
 
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO {
           if ( _id == value )
             return;
           _id = value;
-          OnPropertyChanged( kh.Id );
+          OnPropertyChanged( PropertyChangedEventArgsCache.Id );
         }
       }
 
@@ -313,8 +313,8 @@ namespace DataTransfer.DTO {
           // IsSegmentarPecasEServicos is computed from IdCliente and has no setter of its own, so
           // its change notice has to be raised here. Without it, anything bound to that flag would
           // keep showing the value for the previous client.
-          OnPropertyChanged( kh.IsSegmentarPecasEServicos );
-          OnPropertyChanged( kh.IdCliente );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IsSegmentarPecasEServicos );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdCliente );
         }
       }
 
@@ -335,7 +335,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _nomeDoServidor, value ) )
             return;
           _nomeDoServidor = value;
-          OnPropertyChanged( kh.NomeDoServidor );
+          OnPropertyChanged( PropertyChangedEventArgsCache.NomeDoServidor );
         }
       }
 
@@ -347,7 +347,7 @@ namespace DataTransfer.DTO {
           if ( _porta == value )
             return;
           _porta = value;
-          OnPropertyChanged( kh.Porta );
+          OnPropertyChanged( PropertyChangedEventArgsCache.Porta );
         }
       }
 
@@ -359,7 +359,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _nomeDoBancoDeDados, value ) )
             return;
           _nomeDoBancoDeDados = value;
-          OnPropertyChanged( kh.NomeDoBancoDeDados );
+          OnPropertyChanged( PropertyChangedEventArgsCache.NomeDoBancoDeDados );
         }
       }
 
@@ -371,7 +371,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _nomeDoUsuario, value ) )
             return;
           _nomeDoUsuario = value;
-          OnPropertyChanged( kh.NomeDoUsuario );
+          OnPropertyChanged( PropertyChangedEventArgsCache.NomeDoUsuario );
         }
       }
 
@@ -383,7 +383,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _senha, value ) )
             return;
           _senha = value;
-          OnPropertyChanged( kh.Senha );
+          OnPropertyChanged( PropertyChangedEventArgsCache.Senha );
         }
       }
 
@@ -395,7 +395,7 @@ namespace DataTransfer.DTO {
           if ( _diasVencimentoFaturas == value )
             return;
           _diasVencimentoFaturas = value;
-          OnPropertyChanged( kh.DiasVencimentoFaturas );
+          OnPropertyChanged( PropertyChangedEventArgsCache.DiasVencimentoFaturas );
         }
       }
 
@@ -407,7 +407,7 @@ namespace DataTransfer.DTO {
           if ( string.Equals( _metodoDeCalculoVencimentoFaturas, value ) )
             return;
           _metodoDeCalculoVencimentoFaturas = value;
-          OnPropertyChanged( kh.MetodoDeCalculoVencimentoFaturas );
+          OnPropertyChanged( PropertyChangedEventArgsCache.MetodoDeCalculoVencimentoFaturas );
         }
       }
 
@@ -419,7 +419,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaDebito, value ) )
             return;
           _idContaDebito = value;
-          OnPropertyChanged( kh.IdContaDebito );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdContaDebito );
         }
       }
 
@@ -431,7 +431,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaCreditoFornecedores, value ) )
             return;
           _idContaCreditoFornecedores = value;
-          OnPropertyChanged( kh.IdContaCreditoFornecedores );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdContaCreditoFornecedores );
         }
       }
 
@@ -443,7 +443,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaCreditoRebates, value ) )
             return;
           _idContaCreditoRebates = value;
-          OnPropertyChanged( kh.IdContaCreditoRebates );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdContaCreditoRebates );
         }
       }
 
@@ -455,7 +455,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idCentroDeCustos, value ) )
             return;
           _idCentroDeCustos = value;
-          OnPropertyChanged( kh.IdCentroDeCustos );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdCentroDeCustos );
         }
       }
 
@@ -467,7 +467,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idUnidadeDeNegocio, value ) )
             return;
           _idUnidadeDeNegocio = value;
-          OnPropertyChanged( kh.IdUnidadeDeNegocio );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdUnidadeDeNegocio );
         }
       }
 
@@ -479,7 +479,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idContaDebitoValorNaoReembolsavel, value ) )
             return;
           _idContaDebitoValorNaoReembolsavel = value;
-          OnPropertyChanged( kh.IdContaDebitoValorNaoReembolsavel );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdContaDebitoValorNaoReembolsavel );
         }
       }
 
@@ -492,7 +492,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _idCentroDeCustoValorNaoReembolsavel, value ) )
             return;
           _idCentroDeCustoValorNaoReembolsavel = value;
-          OnPropertyChanged( kh.IdCentroDeCustoValorNaoReembolsavel );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IdCentroDeCustoValorNaoReembolsavel );
         }
       }
 
@@ -509,7 +509,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _descontoContratualPecas, value ) )
             return;
           _descontoContratualPecas = value;
-          OnPropertyChanged( kh.DescontoContratualPecas );
+          OnPropertyChanged( PropertyChangedEventArgsCache.DescontoContratualPecas );
         }
       }
 
@@ -521,7 +521,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _descontoContratualServicos, value ) )
             return;
           _descontoContratualServicos = value;
-          OnPropertyChanged( kh.DescontoContratualServicos );
+          OnPropertyChanged( PropertyChangedEventArgsCache.DescontoContratualServicos );
         }
       }
 
@@ -533,7 +533,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _isNotificarFornecedores, value ) )
             return;
           _isNotificarFornecedores = value;
-          OnPropertyChanged( kh.IsNotificarFornecedores );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IsNotificarFornecedores );
         }
       }
 
@@ -547,7 +547,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _isNomearXmlComChaveDeAcesso, value ) )
             return;
           _isNomearXmlComChaveDeAcesso = value;
-          OnPropertyChanged( kh.IsNomearXmlComChaveDeAcesso );
+          OnPropertyChanged( PropertyChangedEventArgsCache.IsNomearXmlComChaveDeAcesso );
         }
       }
 
@@ -565,7 +565,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _numeroDeOrdensDeServico, value ) )
             return;
           _numeroDeOrdensDeServico = value;
-          OnPropertyChanged( kh.NumeroDeOrdensDeServico );
+          OnPropertyChanged( PropertyChangedEventArgsCache.NumeroDeOrdensDeServico );
         }
       }
 
@@ -577,7 +577,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _numeroDeOrcamentos, value ) )
             return;
           _numeroDeOrcamentos = value;
-          OnPropertyChanged( kh.NumeroDeOrcamentos );
+          OnPropertyChanged( PropertyChangedEventArgsCache.NumeroDeOrcamentos );
         }
       }
 
@@ -590,7 +590,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _numeroDeTaxasAdm, value ) )
             return;
           _numeroDeTaxasAdm = value;
-          OnPropertyChanged( kh.NumeroDeTaxasAdm );
+          OnPropertyChanged( PropertyChangedEventArgsCache.NumeroDeTaxasAdm );
         }
       }
 
@@ -606,7 +606,7 @@ namespace DataTransfer.DTO {
           if ( Equals( _cliente, value ) )
             return;
           _cliente = value;
-          OnPropertyChanged( kh.Cliente );
+          OnPropertyChanged( PropertyChangedEventArgsCache.Cliente );
         }
       }
 

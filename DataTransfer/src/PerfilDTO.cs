@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
 				if (id != value)
 				{
 					id = value;
-					perfilDTO.OnPropertyChanged(kh.Id);
+					perfilDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					perfilDTO.OnPropertyChanged(kh.TimeStamp);
+					perfilDTO.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -66,7 +66,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(nome, value, StringComparison.Ordinal))
 				{
 					nome = value;
-					perfilDTO.OnPropertyChanged(kh.Nome);
+					perfilDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
 				}
 			}
 		}

@@ -46,7 +46,7 @@ namespace DataTransfer.DTO
 				if (id != value)
 				{
 					id = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.Id);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -66,7 +66,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.TimeStamp);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO
 				if (idPerfil != value)
 				{
 					idPerfil = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.IdPerfil);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdPerfil);
 				}
 			}
 		}
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
 				if (idElementoDeInterface != value)
 				{
 					idElementoDeInterface = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.IdElementoDeInterface);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdElementoDeInterface);
 				}
 			}
 		}
@@ -120,7 +120,7 @@ namespace DataTransfer.DTO
 				if (idVersao != value)
 				{
 					idVersao = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(kh.IdVersao);
+					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdVersao);
 				}
 			}
 		}

@@ -27,7 +27,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idUsuario = value;
-                permissoesDeAcessoAEmpresasDTO.OnPropertyChanged(kh.IdUsuario);
+                permissoesDeAcessoAEmpresasDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
             }
         }
 
@@ -42,7 +42,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.empresas = value;
-                permissoesDeAcessoAEmpresasDTO.OnPropertyChanged(kh.Empresas);
+                permissoesDeAcessoAEmpresasDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
             }
         }
 
@@ -71,7 +71,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.isAcessoPermitido = value;
-                    empresa.OnPropertyChanged(kh.IsAcessoPermitido);
+                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.IsAcessoPermitido);
                 }
             }
 
@@ -86,7 +86,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.idPermissao = value;
-                    empresa.OnPropertyChanged(kh.IdPermissao);
+                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.IdPermissao);
                 }
             }
 
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.idEmpresa = value;
-                    empresa.OnPropertyChanged(kh.IdEmpresa);
+                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
                 }
             }
 
@@ -116,7 +116,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.nome = value;
-                    empresa.OnPropertyChanged(kh.Nome);
+                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 

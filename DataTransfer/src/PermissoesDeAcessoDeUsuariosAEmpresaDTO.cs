@@ -29,7 +29,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idEmpresa = value;
-                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(kh.IdEmpresa);
+                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
 
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.usuarios = value;
-                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(kh.Usuarios);
+                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Usuarios);
             }
         }
 
@@ -85,7 +85,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.isAcessoPermitido = value;
-                    usuario.OnPropertyChanged(kh.IsAcessoPermitido);
+                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.IsAcessoPermitido);
                 }
             }
 
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.idPermissao = value;
-                    usuario.OnPropertyChanged(kh.IdPermissao);
+                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.IdPermissao);
                 }
             }
 
@@ -117,7 +117,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.idUsuario = value;
-                    usuario.OnPropertyChanged(kh.IdUsuario);
+                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
                 }
             }
 
@@ -135,7 +135,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.nome = value;
-                    usuario.OnPropertyChanged(kh.Nome);
+                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
         }

@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
         public int IdContaCorrente
         {
             get { return idContaCorrente; }
-            set { if (idContaCorrente != value) { this.Set(ref this.idContaCorrente, value, kh.IdContaCorrente); } }
+            set { if (idContaCorrente != value) { this.Set(ref this.idContaCorrente, value, PropertyChangedEventArgsCache.IdContaCorrente); } }
         }
 
         public DateTime DataDeReferencia
@@ -34,14 +34,14 @@ namespace DataTransfer.DTO
             // The kind is forced to UTC without converting the clock value, so a local 10:00 stays
             // 10:00 marked UTC. The equality check runs before that, and DateTime equality ignores
             // kind.
-            set { if (this.dataDeReferencia != value) { this.Set(ref this.dataDeReferencia, DateTime.SpecifyKind(value, DateTimeKind.Utc), kh.DataDeReferencia); } }
+            set { if (this.dataDeReferencia != value) { this.Set(ref this.dataDeReferencia, DateTime.SpecifyKind(value, DateTimeKind.Utc), PropertyChangedEventArgsCache.DataDeReferencia); } }
         }
 
         public decimal ValorDoSaldoAtual
         {
             get { return valorDoSaldoAtual; }
             // Also signals ValorDoSaldoProjetado, because that value is computed from this one.
-            set { if (valorDoSaldoAtual != value) { this.Set(ref valorDoSaldoAtual, value, kh.ValorDoSaldoProjetado, kh.ValorDoSaldoAtual); } }
+            set { if (valorDoSaldoAtual != value) { this.Set(ref valorDoSaldoAtual, value, PropertyChangedEventArgsCache.ValorDoSaldoProjetado, PropertyChangedEventArgsCache.ValorDoSaldoAtual); } }
         }
 
         public decimal ValorDaMovimentacaoFutura
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
             get { return valorDaMovimentacaoFutura; }
             // Also signals ValorDoSaldoProjetado; for example a balance of 100 with future
             // movements of -30 projects 70.
-            set { if (valorDaMovimentacaoFutura != value) { this.Set(ref valorDaMovimentacaoFutura, value, kh.ValorDoSaldoProjetado, kh.ValorDaMovimentacaoFutura); } }
+            set { if (valorDaMovimentacaoFutura != value) { this.Set(ref valorDaMovimentacaoFutura, value, PropertyChangedEventArgsCache.ValorDoSaldoProjetado, PropertyChangedEventArgsCache.ValorDaMovimentacaoFutura); } }
         }
 
         public decimal ValorDoSaldoProjetado

@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
         public Int32 Id
         {
             get { return id; }
-            set { if (id != value) { this.Set(ref id, value, kh.Id); } }
+            set { if (id != value) { this.Set(ref id, value, PropertyChangedEventArgsCache.Id); } }
         }
 
         [DataMember(Name = "B", IsRequired = false, EmitDefaultValue = false)]
@@ -48,14 +48,14 @@ namespace DataTransfer.DTO
             get { return timeStamp; }
             // object.Equals compares array references, not contents, so assigning an equal copy
             // still counts as a change.
-            set { if (object.Equals(timeStamp, value) == false) { this.Set(ref timeStamp, value, kh.TimeStamp); } }
+            set { if (object.Equals(timeStamp, value) == false) { this.Set(ref timeStamp, value, PropertyChangedEventArgsCache.TimeStamp); } }
         }
 
         [DataMember(Name = "C")]
         public String Nome
         {
             get { return nome; }
-            set { if (nome != value) { this.Set(ref nome, value, kh.Nome); } }
+            set { if (nome != value) { this.Set(ref nome, value, PropertyChangedEventArgsCache.Nome); } }
         }
 
         [DataMember(Name = "D", IsRequired = false, EmitDefaultValue = false)]
@@ -63,35 +63,35 @@ namespace DataTransfer.DTO
         {
             get { return idPasta; }
             // Null means no folder, and EmitDefaultValue false leaves it out of the payload.
-            set { if (idPasta != value) { this.Set(ref idPasta, value, kh.IdPasta); } }
+            set { if (idPasta != value) { this.Set(ref idPasta, value, PropertyChangedEventArgsCache.IdPasta); } }
         }
 
         [DataMember(Name = "E")]
         public Int32 IdTipoDeDocumento
         {
             get { return idTipoDeDocumento; }
-            set { if (idTipoDeDocumento != value) { this.Set(ref idTipoDeDocumento, value, kh.IdTipoDeDocumento); } }
+            set { if (idTipoDeDocumento != value) { this.Set(ref idTipoDeDocumento, value, PropertyChangedEventArgsCache.IdTipoDeDocumento); } }
         }
 
         [DataMember(Name = "F", IsRequired = false, EmitDefaultValue = false)]
         public String NomeTipoDeDocumento
         {
             get { return nomeTipoDeDocumento; }
-            set { if (nomeTipoDeDocumento != value) { this.Set(ref nomeTipoDeDocumento, value, kh.NomeTipoDeDocumento); } }
+            set { if (nomeTipoDeDocumento != value) { this.Set(ref nomeTipoDeDocumento, value, PropertyChangedEventArgsCache.NomeTipoDeDocumento); } }
         }
 
         [DataMember(Name = "G", IsRequired = false, EmitDefaultValue = false)]
         public String Extensao
         {
             get { return extensao; }
-            set { if (extensao != value) { this.Set(ref extensao, value, kh.Extensao); } }
+            set { if (extensao != value) { this.Set(ref extensao, value, PropertyChangedEventArgsCache.Extensao); } }
         }
 
         [DataMember(Name = "H", IsRequired = false, EmitDefaultValue = false)]
         public String Comentarios
         {
             get { return comentarios; }
-            set { if (comentarios != value) { this.Set(ref comentarios, value, kh.Comentarios); } }
+            set { if (comentarios != value) { this.Set(ref comentarios, value, PropertyChangedEventArgsCache.Comentarios); } }
         }
 
         #endregion

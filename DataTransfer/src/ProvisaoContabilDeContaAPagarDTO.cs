@@ -51,7 +51,7 @@ namespace DataTransfer.DTO
 				if (idContaAPagar != value)
 				{
 					idContaAPagar = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdContaAPagar);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
 				}
 			}
 		}
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
 				if (idLancamento != value)
 				{
 					idLancamento = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdLancamento);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdLancamento);
 				}
 			}
 		}
@@ -85,7 +85,7 @@ namespace DataTransfer.DTO
 				if (idPartida != value)
 				{
 					idPartida = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdPartida);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdPartida);
 				}
 			}
 		}
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
 				if (idContaContabil != value)
 				{
 					idContaContabil = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdContaContabil);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
 				}
 			}
 		}
@@ -122,7 +122,7 @@ namespace DataTransfer.DTO
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idClienteFornecedor = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdClienteFornecedor);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdClienteFornecedor);
 				}
 			}
 		}
@@ -140,7 +140,7 @@ namespace DataTransfer.DTO
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idUnidadeDeNegocio = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdUnidadeDeNegocio);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -158,7 +158,7 @@ namespace DataTransfer.DTO
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idCentroDeCusto = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdCentroDeCusto);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdCentroDeCusto);
 				}
 			}
 		}
@@ -176,7 +176,7 @@ namespace DataTransfer.DTO
 				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
 				{
 					idImovel = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.IdImovel);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
 				}
 			}
 		}
@@ -195,7 +195,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(historico, value, StringComparison.Ordinal))
 				{
 					historico = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.Historico);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Historico);
 				}
 			}
 		}
@@ -214,7 +214,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(valor, value))
 				{
 					valor = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(kh.Valor);
+					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
 				}
 			}
 		}

@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
         public Int32 Id
         {
             get { return id; }
-            set { if (id != value) { this.Set(ref id, value, kh.Id); } }
+            set { if (id != value) { this.Set(ref id, value, PropertyChangedEventArgsCache.Id); } }
         }
 
 
@@ -44,7 +44,7 @@ namespace DataTransfer.DTO
             get { return timeStamp; }
             // Array comparison is by reference, so a new array with the same bytes is treated as a
             // change.
-            set { if (object.Equals(timeStamp, value) == false) { this.Set(ref timeStamp, value, kh.TimeStamp); } }
+            set { if (object.Equals(timeStamp, value) == false) { this.Set(ref timeStamp, value, PropertyChangedEventArgsCache.TimeStamp); } }
         }
 
 
@@ -52,28 +52,28 @@ namespace DataTransfer.DTO
         {
             get { return data; }
             // Unlike other dates in these carriers, the kind is kept as given, not forced to UTC.
-            set { if (data != value) { this.Set(ref data, value, kh.Data); } }
+            set { if (data != value) { this.Set(ref data, value, PropertyChangedEventArgsCache.Data); } }
         }
 
 
         public Int32 IdItemDeEstoque
         {
             get { return idItemDeEstoque; }
-            set { if (idItemDeEstoque != value) { this.Set(ref idItemDeEstoque, value, kh.IdItemDeEstoque); } }
+            set { if (idItemDeEstoque != value) { this.Set(ref idItemDeEstoque, value, PropertyChangedEventArgsCache.IdItemDeEstoque); } }
         }
 
 
         public Int32 IdLocalDeArmazenagem
         {
             get { return idLocalDeArmazenagem; }
-            set { if (idLocalDeArmazenagem != value) { this.Set(ref idLocalDeArmazenagem, value, kh.IdLocalDeArmazenagem); } }
+            set { if (idLocalDeArmazenagem != value) { this.Set(ref idLocalDeArmazenagem, value, PropertyChangedEventArgsCache.IdLocalDeArmazenagem); } }
         }
 
 
         public String NumeroDoLote
         {
             get { return numeroDoLote; }
-            set { if (numeroDoLote != value) { this.Set(ref numeroDoLote, value, kh.NumeroDoLote); } }
+            set { if (numeroDoLote != value) { this.Set(ref numeroDoLote, value, PropertyChangedEventArgsCache.NumeroDoLote); } }
         }
 
 
@@ -82,14 +82,14 @@ namespace DataTransfer.DTO
             get { return percentagem; }
             // The percentage and the quantity are stored independently; neither setter updates the
             // other.
-            set { if (percentagem != value) { this.Set(ref percentagem, value, kh.Percentagem); } }
+            set { if (percentagem != value) { this.Set(ref percentagem, value, PropertyChangedEventArgsCache.Percentagem); } }
         }
 
 
         public Decimal Quantidade
         {
             get { return quantidade; }
-            set { if (quantidade != value) { this.Set(ref quantidade, value, kh.Quantidade); } }
+            set { if (quantidade != value) { this.Set(ref quantidade, value, PropertyChangedEventArgsCache.Quantidade); } }
         }
 
 

@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_descricaoDaContaContabil, value, StringComparison.Ordinal)) return;
 
 				_descricaoDaContaContabil = value;
-				OnPropertyChanged(kh.DescricaoDaContaContabil);
+				OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDaContaContabil);
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_nomesDasEmpresas, value, StringComparison.Ordinal)) return;
 
 				_nomesDasEmpresas = value;
-				OnPropertyChanged(kh.NomesDasEmpresas);
+				OnPropertyChanged(PropertyChangedEventArgsCache.NomesDasEmpresas);
 			}
 		}
 
@@ -56,7 +56,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_nomesDasUnidadesDeNegocios, value, StringComparison.Ordinal)) return;
 
 				_nomesDasUnidadesDeNegocios = value;
-				OnPropertyChanged(kh.NomesDasUnidadesDeNegocios);
+				OnPropertyChanged(PropertyChangedEventArgsCache.NomesDasUnidadesDeNegocios);
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_nomesDosCentrosDeCustos, value, StringComparison.Ordinal)) return;
 
 				_nomesDosCentrosDeCustos = value;
-				OnPropertyChanged(kh.NomesDosCentrosDeCustos);
+				OnPropertyChanged(PropertyChangedEventArgsCache.NomesDosCentrosDeCustos);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_periodo, value, StringComparison.Ordinal)) return;
 
 				_periodo = value;
-				OnPropertyChanged(kh.Periodo);
+				OnPropertyChanged(PropertyChangedEventArgsCache.Periodo);
 			}
 		}
 
@@ -96,8 +96,8 @@ namespace DataTransfer.DTO
 					_partidas = value;
 					// SaldoInicial is computed from Partidas, so it is notified along with the
 					// list that feeds it.
-					OnPropertyChanged(kh.SaldoInicial);
-					OnPropertyChanged(kh.Partidas);
+					OnPropertyChanged(PropertyChangedEventArgsCache.SaldoInicial);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Partidas);
 				}
 			}
 		}
@@ -165,7 +165,7 @@ namespace DataTransfer.DTO
 					if (!(_data).Equals(value))
 					{
 						_data = value;
-						OnPropertyChanged(kh.Data);
+						OnPropertyChanged(PropertyChangedEventArgsCache.Data);
 					}
 				}
 			}
@@ -179,7 +179,7 @@ namespace DataTransfer.DTO
 					if (_idLancamento != value)
 					{
 						_idLancamento = value;
-						OnPropertyChanged(kh.IdLancamento);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IdLancamento);
 					}
 				}
 			}
@@ -193,7 +193,7 @@ namespace DataTransfer.DTO
 					if (!(_idLancamentoBaixa).Equals(value))
 					{
 						_idLancamentoBaixa = value;
-						OnPropertyChanged(kh.IdLancamentoBaixa);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IdLancamentoBaixa);
 					}
 				}
 			}
@@ -207,7 +207,7 @@ namespace DataTransfer.DTO
 					if (_idPartida != value)
 					{
 						_idPartida = value;
-						OnPropertyChanged(kh.IdPartida);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IdPartida);
 					}
 				}
 			}
@@ -221,7 +221,7 @@ namespace DataTransfer.DTO
 					if (string.Equals(_numeroDocumento, value, StringComparison.Ordinal)) return;
 
 					_numeroDocumento = value;
-					OnPropertyChanged(kh.NumeroDocumento);
+					OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento);
 				}
 			}
 
@@ -234,7 +234,7 @@ namespace DataTransfer.DTO
 					if (string.Equals(_historico, value, StringComparison.Ordinal)) return;
 
 					_historico = value;
-					OnPropertyChanged(kh.Historico);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Historico);
 				}
 			}
 
@@ -249,8 +249,8 @@ namespace DataTransfer.DTO
 						_valorDebito = value;
 						// Valor reads ValorDebito, so bindings to Valor must refresh whenever the
 						// debit changes.
-						OnPropertyChanged(kh.Valor);
-						OnPropertyChanged(kh.ValorDebito);
+						OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
+						OnPropertyChanged(PropertyChangedEventArgsCache.ValorDebito);
 					}
 				}
 			}
@@ -264,8 +264,8 @@ namespace DataTransfer.DTO
 					if (!(_valorCredito).Equals(value))
 					{
 						_valorCredito = value;
-						OnPropertyChanged(kh.Valor);
-						OnPropertyChanged(kh.ValorCredito);
+						OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
+						OnPropertyChanged(PropertyChangedEventArgsCache.ValorCredito);
 					}
 				}
 			}
@@ -279,7 +279,7 @@ namespace DataTransfer.DTO
 					if (!(_valorSaldo).Equals(value))
 					{
 						_valorSaldo = value;
-						OnPropertyChanged(kh.ValorSaldo);
+						OnPropertyChanged(PropertyChangedEventArgsCache.ValorSaldo);
 					}
 				}
 			}
@@ -293,7 +293,7 @@ namespace DataTransfer.DTO
 					if (_isSaldoInicial != value)
 					{
 						_isSaldoInicial = value;
-						OnPropertyChanged(kh.IsSaldoInicial);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IsSaldoInicial);
 					}
 				}
 			}
@@ -307,7 +307,7 @@ namespace DataTransfer.DTO
 					if (_isSaldoFinal != value)
 					{
 						_isSaldoFinal = value;
-						OnPropertyChanged(kh.IsSaldoFinal);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IsSaldoFinal);
 					}
 				}
 			}
@@ -321,7 +321,7 @@ namespace DataTransfer.DTO
 					if (string.Equals(_natureza, value, StringComparison.Ordinal)) return;
 
 					_natureza = value;
-					OnPropertyChanged(kh.Natureza);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Natureza);
 				}
 			}
 
@@ -334,7 +334,7 @@ namespace DataTransfer.DTO
 					if (string.Equals(_contraPartidas, value, StringComparison.Ordinal)) return;
 
 					_contraPartidas = value;
-					OnPropertyChanged(kh.ContraPartidas);
+					OnPropertyChanged(PropertyChangedEventArgsCache.ContraPartidas);
 				}
 			}
 
@@ -351,7 +351,7 @@ namespace DataTransfer.DTO
 					if (_idContaIRPF != value)
 					{
 						_idContaIRPF = value;
-						OnPropertyChanged(kh.IdContaIRPF);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IdContaIRPF);
 					}
 				}
 			}
@@ -377,7 +377,7 @@ namespace DataTransfer.DTO
 			#region Protected Methods
 
 			/// <summary>
-			/// Takes prebuilt event arguments from kh rather than a property name string.
+			/// Takes prebuilt event arguments from PropertyChangedEventArgsCache rather than a property name string.
 			/// </summary>
 			protected void OnPropertyChanged(PropertyChangedEventArgs eventArgs)
 			{

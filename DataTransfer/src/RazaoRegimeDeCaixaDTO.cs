@@ -41,7 +41,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_descricaoDaContaContabil, value, StringComparison.Ordinal)) return;
 
 				_descricaoDaContaContabil = value;
-				OnPropertyChanged(kh.DescricaoDaContaContabil);
+				OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDaContaContabil);
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_nomesDasEmpresas, value, StringComparison.Ordinal)) return;
 
 				_nomesDasEmpresas = value;
-				OnPropertyChanged(kh.NomesDasEmpresas);
+				OnPropertyChanged(PropertyChangedEventArgsCache.NomesDasEmpresas);
 			}
 		}
 
@@ -65,7 +65,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_nomesDasUnidadesDeNegocios, value, StringComparison.Ordinal)) return;
 
 				_nomesDasUnidadesDeNegocios = value;
-				OnPropertyChanged(kh.NomesDasUnidadesDeNegocios);
+				OnPropertyChanged(PropertyChangedEventArgsCache.NomesDasUnidadesDeNegocios);
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_nomesDosCentrosDeCustos, value, StringComparison.Ordinal)) return;
 
 				_nomesDosCentrosDeCustos = value;
-				OnPropertyChanged(kh.NomesDosCentrosDeCustos);
+				OnPropertyChanged(PropertyChangedEventArgsCache.NomesDosCentrosDeCustos);
 			}
 		}
 
@@ -89,7 +89,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(_periodo, value, StringComparison.Ordinal)) return;
 
 				_periodo = value;
-				OnPropertyChanged(kh.Periodo);
+				OnPropertyChanged(PropertyChangedEventArgsCache.Periodo);
 			}
 		}
 
@@ -105,8 +105,8 @@ namespace DataTransfer.DTO
 					_detalhes = value;
 					// SaldoInicial derives from Detalhes, so it is refreshed whenever the list is
 					// replaced.
-					OnPropertyChanged(kh.SaldoInicial);
-					OnPropertyChanged(kh.Detalhes);
+					OnPropertyChanged(PropertyChangedEventArgsCache.SaldoInicial);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Detalhes);
 				}
 			}
 		}
@@ -159,7 +159,7 @@ namespace DataTransfer.DTO
 					if (!(_data).Equals(value))
 					{
 						_data = value;
-						OnPropertyChanged(kh.Data);
+						OnPropertyChanged(PropertyChangedEventArgsCache.Data);
 					}
 				}
 			}
@@ -172,7 +172,7 @@ namespace DataTransfer.DTO
 					if (_idLancamento != value)
 					{
 						_idLancamento = value;
-						OnPropertyChanged(kh.IdLancamento);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IdLancamento);
 					}
 				}
 			}
@@ -185,7 +185,7 @@ namespace DataTransfer.DTO
 					if (string.Equals(_historico, value, StringComparison.Ordinal)) return;
 
 					_historico = value;
-					OnPropertyChanged(kh.Historico);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Historico);
 				}
 			}
 
@@ -199,8 +199,8 @@ namespace DataTransfer.DTO
 						_valorDebito = value;
 						// Only Valor depends on the debit; Natureza ignores ValorDebito, so it is
 						// not notified here.
-						OnPropertyChanged(kh.Valor);
-						OnPropertyChanged(kh.ValorDebito);
+						OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
+						OnPropertyChanged(PropertyChangedEventArgsCache.ValorDebito);
 					}
 				}
 			}
@@ -215,9 +215,9 @@ namespace DataTransfer.DTO
 						_valorCredito = value;
 						// Natureza and Valor both read ValorCredito, so each is notified when the
 						// credit changes.
-						OnPropertyChanged(kh.Natureza);
-						OnPropertyChanged(kh.Valor);
-						OnPropertyChanged(kh.ValorCredito);
+						OnPropertyChanged(PropertyChangedEventArgsCache.Natureza);
+						OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
+						OnPropertyChanged(PropertyChangedEventArgsCache.ValorCredito);
 					}
 				}
 			}
@@ -230,7 +230,7 @@ namespace DataTransfer.DTO
 					if (!(_valorSaldo).Equals(value))
 					{
 						_valorSaldo = value;
-						OnPropertyChanged(kh.ValorSaldo);
+						OnPropertyChanged(PropertyChangedEventArgsCache.ValorSaldo);
 					}
 				}
 			}
@@ -243,7 +243,7 @@ namespace DataTransfer.DTO
 					if (_isSaldoInicial != value)
 					{
 						_isSaldoInicial = value;
-						OnPropertyChanged(kh.IsSaldoInicial);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IsSaldoInicial);
 					}
 				}
 			}
@@ -256,7 +256,7 @@ namespace DataTransfer.DTO
 					if (_isSaldoFinal != value)
 					{
 						_isSaldoFinal = value;
-						OnPropertyChanged(kh.IsSaldoFinal);
+						OnPropertyChanged(PropertyChangedEventArgsCache.IsSaldoFinal);
 					}
 				}
 			}

@@ -21,7 +21,7 @@ namespace DataTransfer.DTO
 	            if (this._MaxNSU != value)
 	            {
 	                this._MaxNSU = value;
-	                this.OnPropertyChanged(kh.MaxNSU);
+	                this.OnPropertyChanged(PropertyChangedEventArgsCache.MaxNSU);
 	            }
 	        }
 	    }
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO
 	            if (this._Resumos != value)
 	            {
 	                this._Resumos = value;
-	                this.OnPropertyChanged(kh.Resumos);
+	                this.OnPropertyChanged(PropertyChangedEventArgsCache.Resumos);
 	            }
 	        }
 	    }

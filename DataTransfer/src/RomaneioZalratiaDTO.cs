@@ -6,7 +6,7 @@ namespace DataTransfer.DTO
 {
     /// <summary>
     /// Ticket DTO whose setters all follow one pattern: skip when the new value equals the current
-    /// one, otherwise store it and call OnPropertyChanged with the matching kh member, so a notification is
+    /// one, otherwise store it and call OnPropertyChanged with the matching PropertyChangedEventArgsCache member, so a notification is
     /// raised only on a real change. Keep that order (assign before OnPropertyChanged) so anything reacting to
     /// the notification reads the new value.
     /// </summary>
@@ -89,7 +89,7 @@ namespace DataTransfer.DTO
                     return;
 
                 matricula = value;
-                OnPropertyChanged(kh.Matricula);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Matricula);
             }
         }
 
@@ -105,7 +105,7 @@ namespace DataTransfer.DTO
                     return;
 
                 safra = value;
-                OnPropertyChanged(kh.Safra);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Safra);
             }
         }
 
@@ -119,7 +119,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDaCultura = value;
-                OnPropertyChanged(kh.NomeDaCultura);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaCultura);
             }
         }
 
@@ -133,7 +133,7 @@ namespace DataTransfer.DTO
                     return;
 
                 codigoDoProduto = value;
-                OnPropertyChanged(kh.CodigoDoProduto);
+                OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoProduto);
             }
         }
 
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDoProduto = value;
-                OnPropertyChanged(kh.NomeDoProduto);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoProduto);
             }
         }
 
@@ -161,7 +161,7 @@ namespace DataTransfer.DTO
                     return;
 
                 placaDoVeiculo = value;
-                OnPropertyChanged(kh.PlacaDoVeiculo);
+                OnPropertyChanged(PropertyChangedEventArgsCache.PlacaDoVeiculo);
             }
         }
 
@@ -180,7 +180,7 @@ namespace DataTransfer.DTO
                     return;
 
                 pesoBruto = value;
-                OnPropertyChanged(kh.PesoBruto);
+                OnPropertyChanged(PropertyChangedEventArgsCache.PesoBruto);
             }
         }
 
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO
                     return;
 
                 desconto = value;
-                OnPropertyChanged(kh.Desconto);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Desconto);
             }
         }
 
@@ -208,7 +208,7 @@ namespace DataTransfer.DTO
                     return;
 
                 pesoLiquido = value;
-                OnPropertyChanged(kh.PesoLiquido);
+                OnPropertyChanged(PropertyChangedEventArgsCache.PesoLiquido);
             }
         }
 
@@ -224,7 +224,7 @@ namespace DataTransfer.DTO
                     return;
 
                 data = value;
-                OnPropertyChanged(kh.Data);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Data);
             }
         }
 
@@ -238,7 +238,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDoLocalDeArmazenagem = value;
-                OnPropertyChanged(kh.NomeDoLocalDeArmazenagem);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoLocalDeArmazenagem);
             }
         }
 
@@ -252,7 +252,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDaVariedade = value;
-                OnPropertyChanged(kh.NomeDaVariedade);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaVariedade);
             }
         }
 
@@ -266,7 +266,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDaFazenda = value;
-                OnPropertyChanged(kh.NomeDaFazenda);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaFazenda);
             }
         }
 
@@ -280,7 +280,7 @@ namespace DataTransfer.DTO
                     return;
 
                 nomeDoMunicipio = value;
-                OnPropertyChanged(kh.NomeDoMunicipio);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoMunicipio);
             }
         }
 
@@ -297,7 +297,7 @@ namespace DataTransfer.DTO
                     return;
 
                 numeroDoRomaneio = value;
-                OnPropertyChanged(kh.NumeroDoRomaneio);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoRomaneio);
             }
         }
 
@@ -310,7 +310,7 @@ namespace DataTransfer.DTO
                     return;
 
                 numeroDaNotaFiscalDoProdutor = value;
-                OnPropertyChanged(kh.NumeroDaNotaFiscalDoProdutor);
+                OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaNotaFiscalDoProdutor);
             }
         }
 
@@ -326,7 +326,7 @@ namespace DataTransfer.DTO
                     return;
 
                 custoDeRecepcao = value;
-                OnPropertyChanged(kh.CustoDeRecepcao);
+                OnPropertyChanged(PropertyChangedEventArgsCache.CustoDeRecepcao);
             }
         }
 
@@ -340,7 +340,7 @@ namespace DataTransfer.DTO
                     return;
 
                 umidade = value;
-                OnPropertyChanged(kh.Umidade);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Umidade);
             }
         }
 
@@ -354,7 +354,7 @@ namespace DataTransfer.DTO
                     return;
 
                 pesoHectolitrico = value;
-                OnPropertyChanged(kh.PesoHectolitrico);
+                OnPropertyChanged(PropertyChangedEventArgsCache.PesoHectolitrico);
             }
         }
 
@@ -368,7 +368,7 @@ namespace DataTransfer.DTO
                     return;
 
                 germinados = value;
-                OnPropertyChanged(kh.Germinados);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Germinados);
             }
         }
 
@@ -382,7 +382,7 @@ namespace DataTransfer.DTO
                     return;
 
                 germinacao = value;
-                OnPropertyChanged(kh.Germinacao);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Germinacao);
             }
         }
 
@@ -396,7 +396,7 @@ namespace DataTransfer.DTO
                     return;
 
                 proteina = value;
-                OnPropertyChanged(kh.Proteina);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Proteina);
             }
         }
 
@@ -410,7 +410,7 @@ namespace DataTransfer.DTO
                     return;
 
                 impurezas = value;
-                OnPropertyChanged(kh.Impurezas);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Impurezas);
             }
         }
 
@@ -424,7 +424,7 @@ namespace DataTransfer.DTO
                     return;
 
                 ardidos = value;
-                OnPropertyChanged(kh.Ardidos);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Ardidos);
             }
         }
 
@@ -438,7 +438,7 @@ namespace DataTransfer.DTO
                     return;
 
                 avariados = value;
-                OnPropertyChanged(kh.Avariados);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Avariados);
             }
         }
 
@@ -452,7 +452,7 @@ namespace DataTransfer.DTO
                     return;
 
                 primeiroSortimento = value;
-                OnPropertyChanged(kh.PrimeiroSortimento);
+                OnPropertyChanged(PropertyChangedEventArgsCache.PrimeiroSortimento);
             }
         }
 
@@ -466,7 +466,7 @@ namespace DataTransfer.DTO
                     return;
 
                 segundoSortimento = value;
-                OnPropertyChanged(kh.SegundoSortimento);
+                OnPropertyChanged(PropertyChangedEventArgsCache.SegundoSortimento);
             }
         }
 
@@ -480,7 +480,7 @@ namespace DataTransfer.DTO
                     return;
 
                 terceiroSortimento = value;
-                OnPropertyChanged(kh.TerceiroSortimento);
+                OnPropertyChanged(PropertyChangedEventArgsCache.TerceiroSortimento);
             }
         }
 
@@ -494,7 +494,7 @@ namespace DataTransfer.DTO
                     return;
 
                 quartoSortimento = value;
-                OnPropertyChanged(kh.QuartoSortimento);
+                OnPropertyChanged(PropertyChangedEventArgsCache.QuartoSortimento);
             }
         }
 
@@ -516,7 +516,7 @@ namespace DataTransfer.DTO
                     return;
 
                 romaneio = value;
-                OnPropertyChanged(kh.Romaneio);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Romaneio);
             }
         }
 
@@ -533,7 +533,7 @@ namespace DataTransfer.DTO
                     return;
 
                 id = value;
-                OnPropertyChanged(kh.Id);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 

@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
                 // still does.
                 if (Equals(itens, value)) return;
                 itens = value;
-                OnPropertyChanged(kh.Itens);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
 
@@ -46,7 +46,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(talhoes, value)) return;
                 talhoes = value;
-                OnPropertyChanged(kh.Talhoes);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Talhoes);
             }
         }
 
@@ -57,7 +57,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(culturas, value)) return;
                 culturas = value;
-                OnPropertyChanged(kh.Culturas);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Culturas);
             }
         }
 
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(variedades, value)) return;
                 variedades = value;
-                OnPropertyChanged(kh.Variedades);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Variedades);
             }
         }
 
@@ -79,7 +79,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(clientes, value)) return;
                 clientes = value;
-                OnPropertyChanged(kh.Clientes);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Clientes);
             }
         }
 
@@ -90,7 +90,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(produtores, value)) return;
                 produtores = value;
-                OnPropertyChanged(kh.Produtores);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Produtores);
             }
         }
 
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(contratos, value)) return;
                 contratos = value;
-                OnPropertyChanged(kh.Contratos);
+                OnPropertyChanged(PropertyChangedEventArgsCache.Contratos);
             }
         }
 
@@ -340,7 +340,7 @@ namespace DataTransfer.DTO
                 {
                     if (id == value) return;
                     id = value;
-                    OnPropertyChanged(kh.Id);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -352,7 +352,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroRomaneioOrigem == value) return;
                     numeroRomaneioOrigem = value;
-                    OnPropertyChanged(kh.NumeroRomaneioOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroRomaneioOrigem);
                 }
             }
 
@@ -364,7 +364,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroRomaneioDestino == value) return;
                     numeroRomaneioDestino = value;
-                    OnPropertyChanged(kh.NumeroRomaneioDestino);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroRomaneioDestino);
                 }
             }
 
@@ -376,7 +376,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroNotaFiscalOrigem == value) return;
                     numeroNotaFiscalOrigem = value;
-                    OnPropertyChanged(kh.NumeroNotaFiscalOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalOrigem);
                 }
             }
 
@@ -388,7 +388,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroNotaFiscalDestino == value) return;
                     numeroNotaFiscalDestino = value;
-                    OnPropertyChanged(kh.NumeroNotaFiscalDestino);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalDestino);
                 }
             }
 
@@ -403,7 +403,7 @@ namespace DataTransfer.DTO
                     // time equal in ticks to the stored UTC value is treated as unchanged and not
                     // converted.
                     dataDaSaida = value.ToUtc();
-                    OnPropertyChanged(kh.DataDaSaida);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DataDaSaida);
                 }
             }
 
@@ -417,8 +417,8 @@ namespace DataTransfer.DTO
                     dataDaEntrada = value.ToUtc();
                     // DataEHoraDaEntrada is formatted from this value, so its display text changes
                     // too.
-                    OnPropertyChanged(kh.DataEHoraDaEntrada);
-                    OnPropertyChanged(kh.DataDaEntrada);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DataEHoraDaEntrada);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DataDaEntrada);
                 }
             }
 
@@ -430,7 +430,7 @@ namespace DataTransfer.DTO
                 {
                     if (placaDoVeiculo1 == value) return;
                     placaDoVeiculo1 = value;
-                    OnPropertyChanged(kh.PlacaDoVeiculo1);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PlacaDoVeiculo1);
                 }
             }
 
@@ -444,8 +444,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoOrigem = value;
                     // PesoDescontadoOrigem is the difference between this weight and the final
                     // origin weight, so it must be refreshed with either one.
-                    OnPropertyChanged(kh.PesoDescontadoOrigem);
-                    OnPropertyChanged(kh.PesoLiquidoOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoDescontadoOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoLiquidoOrigem);
                 }
             }
 
@@ -459,8 +459,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoDestino = value;
                     // PesoDescontadoDestino depends on this weight and on the final destination
                     // weight.
-                    OnPropertyChanged(kh.PesoDescontadoDestino);
-                    OnPropertyChanged(kh.PesoLiquidoDestino);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoDescontadoDestino);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoLiquidoDestino);
                 }
             }
 
@@ -474,8 +474,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoFinalOrigem = value;
                     // Part of PesoDescontadoOrigem; for example net 30000 and final 29500 give a
                     // discount of 500.
-                    OnPropertyChanged(kh.PesoDescontadoOrigem);
-                    OnPropertyChanged(kh.PesoLiquidoFinalOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoDescontadoOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoLiquidoFinalOrigem);
                 }
             }
 
@@ -489,8 +489,8 @@ namespace DataTransfer.DTO
                     pesoLiquidoFinalDestino = value;
                     // Part of PesoDescontadoDestino; for example net 28000 and final 27650 give a
                     // discount of 350.
-                    OnPropertyChanged(kh.PesoDescontadoDestino);
-                    OnPropertyChanged(kh.PesoLiquidoFinalDestino);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoDescontadoDestino);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoLiquidoFinalDestino);
                 }
             }
 
@@ -502,7 +502,7 @@ namespace DataTransfer.DTO
                 {
                     if (diferencaPesosLiquidosFinais == value) return;
                     diferencaPesosLiquidosFinais = value;
-                    OnPropertyChanged(kh.DiferencaPesosLiquidosFinais);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DiferencaPesosLiquidosFinais);
                 }
             }
 
@@ -514,7 +514,7 @@ namespace DataTransfer.DTO
                 {
                     if (idTalhao == value) return;
                     idTalhao = value;
-                    OnPropertyChanged(kh.IdTalhao);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdTalhao);
                 }
             }
 
@@ -526,7 +526,7 @@ namespace DataTransfer.DTO
                 {
                     if (idFatura == value) return;
                     idFatura = value;
-                    OnPropertyChanged(kh.IdFatura);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdFatura);
                 }
             }
 
@@ -538,7 +538,7 @@ namespace DataTransfer.DTO
                 {
                     if (idDeterminacaoDeUmidade == value) return;
                     idDeterminacaoDeUmidade = value;
-                    OnPropertyChanged(kh.IdDeterminacaoDeUmidade);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdDeterminacaoDeUmidade);
                 }
             }
 
@@ -550,7 +550,7 @@ namespace DataTransfer.DTO
                 {
                     if (idAutorizacaoDePagamentoDoFrete == value) return;
                     idAutorizacaoDePagamentoDoFrete = value;
-                    OnPropertyChanged(kh.IdAutorizacaoDePagamentoDoFrete);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdAutorizacaoDePagamentoDoFrete);
                 }
             }
 
@@ -564,9 +564,9 @@ namespace DataTransfer.DTO
                     declarouSojaIntacta = value;
                     // Both texts depend on this flag: the test result text is null whenever the
                     // declaration is true.
-                    OnPropertyChanged(kh.TextoDeclarouSojaIntacta);
-                    OnPropertyChanged(kh.TextoTesteSojaIntactaPositivo);
-                    OnPropertyChanged(kh.DeclarouSojaIntacta);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.TextoDeclarouSojaIntacta);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.TextoTesteSojaIntactaPositivo);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DeclarouSojaIntacta);
                 }
             }
 
@@ -578,7 +578,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroTesteSojaIntacta == value) return;
                     numeroTesteSojaIntacta = value;
-                    OnPropertyChanged(kh.NumeroTesteSojaIntacta);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroTesteSojaIntacta);
                 }
             }
 
@@ -591,8 +591,8 @@ namespace DataTransfer.DTO
                     if (testeSojaIntactaPositivo == value) return;
                     testeSojaIntactaPositivo = value;
                     // Only affects the visible text when DeclarouSojaIntacta is false.
-                    OnPropertyChanged(kh.TextoTesteSojaIntactaPositivo);
-                    OnPropertyChanged(kh.TesteSojaIntactaPositivo);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.TextoTesteSojaIntactaPositivo);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.TesteSojaIntactaPositivo);
                 }
             }
 
@@ -604,7 +604,7 @@ namespace DataTransfer.DTO
                 {
                     if (idCultura == value) return;
                     idCultura = value;
-                    OnPropertyChanged(kh.IdCultura);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdCultura);
                 }
             }
 
@@ -616,7 +616,7 @@ namespace DataTransfer.DTO
                 {
                     if (idVariedade == value) return;
                     idVariedade = value;
-                    OnPropertyChanged(kh.IdVariedade);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdVariedade);
                 }
             }
 
@@ -628,7 +628,7 @@ namespace DataTransfer.DTO
                 {
                     if (idCliente == value) return;
                     idCliente = value;
-                    OnPropertyChanged(kh.IdCliente);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdCliente);
                 }
             }
 
@@ -640,7 +640,7 @@ namespace DataTransfer.DTO
                 {
                     if (idProdutor == value) return;
                     idProdutor = value;
-                    OnPropertyChanged(kh.IdProdutor);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdProdutor);
                 }
             }
 
@@ -652,7 +652,7 @@ namespace DataTransfer.DTO
                 {
                     if (idContrato == value) return;
                     idContrato = value;
-                    OnPropertyChanged(kh.IdContrato);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdContrato);
                 }
             }
 
@@ -664,7 +664,7 @@ namespace DataTransfer.DTO
                 {
                     if (idLocalDeOrigem == value) return;
                     idLocalDeOrigem = value;
-                    OnPropertyChanged(kh.IdLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.IdLocalDeOrigem);
                 }
             }
 
@@ -676,7 +676,7 @@ namespace DataTransfer.DTO
                 {
                     if (finalidade == value) return;
                     finalidade = value;
-                    OnPropertyChanged(kh.Finalidade);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.Finalidade);
                 }
             }
 
@@ -690,8 +690,8 @@ namespace DataTransfer.DTO
                     tipoDeOrigem = value;
                     // DescricaoDoLocalDeOrigem switches between the origin name and the plot-based
                     // text depending on this value.
-                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
-                    OnPropertyChanged(kh.TipoDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeOrigem);
                 }
             }
 
@@ -705,8 +705,8 @@ namespace DataTransfer.DTO
                     nomeDoLocalDeOrigem = value;
                     // Used directly as the description when the origin type is the warehouse
                     // value.
-                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
-                    OnPropertyChanged(kh.NomeDoLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoLocalDeOrigem);
                 }
             }
 
@@ -718,7 +718,7 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoLocalDeDestino == value) return;
                     nomeDoLocalDeDestino = value;
-                    OnPropertyChanged(kh.NomeDoLocalDeDestino);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoLocalDeDestino);
                 }
             }
 
@@ -730,7 +730,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroDoLote == value) return;
                     numeroDoLote = value;
-                    OnPropertyChanged(kh.NumeroDoLote);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoLote);
                 }
             }
 
@@ -742,7 +742,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroDoTicket == value) return;
                     numeroDoTicket = value;
-                    OnPropertyChanged(kh.NumeroDoTicket);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoTicket);
                 }
             }
 
@@ -754,7 +754,7 @@ namespace DataTransfer.DTO
                 {
                     if (numeroDeContentores == value) return;
                     numeroDeContentores = value;
-                    OnPropertyChanged(kh.NumeroDeContentores);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDeContentores);
                 }
             }
 
@@ -766,7 +766,7 @@ namespace DataTransfer.DTO
                 {
                     if (pesoPorContentor == value) return;
                     pesoPorContentor = value;
-                    OnPropertyChanged(kh.PesoPorContentor);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.PesoPorContentor);
                 }
             }
 
@@ -778,7 +778,7 @@ namespace DataTransfer.DTO
                 {
                     if (quantidadeDescartePreLimpeza == value) return;
                     quantidadeDescartePreLimpeza = value;
-                    OnPropertyChanged(kh.QuantidadeDescartePreLimpeza);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.QuantidadeDescartePreLimpeza);
                 }
             }
 
@@ -790,7 +790,7 @@ namespace DataTransfer.DTO
                 {
                     if (quantidadeDescarteDeColheita == value) return;
                     quantidadeDescarteDeColheita = value;
-                    OnPropertyChanged(kh.QuantidadeDescarteDeColheita);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.QuantidadeDescarteDeColheita);
                 }
             }
 
@@ -802,7 +802,7 @@ namespace DataTransfer.DTO
                 {
                     if (quantidadeDescarteDeEmbalamento == value) return;
                     quantidadeDescarteDeEmbalamento = value;
-                    OnPropertyChanged(kh.QuantidadeDescarteDeEmbalamento);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.QuantidadeDescarteDeEmbalamento);
                 }
             }
 
@@ -818,7 +818,7 @@ namespace DataTransfer.DTO
                 {
                     if (descricaoDoContrato == value) return;
                     descricaoDoContrato = value;
-                    OnPropertyChanged(kh.DescricaoDoContrato);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoContrato);
                 }
             }
 
@@ -833,7 +833,7 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoProdutor == value) return;
                     nomeDoProdutor = value;
-                    OnPropertyChanged(kh.NomeDoProdutor);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoProdutor);
                 }
             }
 
@@ -849,8 +849,8 @@ namespace DataTransfer.DTO
                 {
                     if (codigoDoTalhao == value) return;
                     codigoDoTalhao = value;
-                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
-                    OnPropertyChanged(kh.CodigoDoTalhao);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTalhao);
                 }
             }
 
@@ -866,8 +866,8 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoTalhao == value) return;
                     nomeDoTalhao = value;
-                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
-                    OnPropertyChanged(kh.NomeDoTalhao);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoTalhao);
                 }
             }
 
@@ -883,8 +883,8 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDaCultura == value) return;
                     nomeDaCultura = value;
-                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
-                    OnPropertyChanged(kh.NomeDaCultura);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaCultura);
                 }
             }
 
@@ -900,8 +900,8 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDaVariedade == value) return;
                     nomeDaVariedade = value;
-                    OnPropertyChanged(kh.DescricaoDoLocalDeOrigem);
-                    OnPropertyChanged(kh.NomeDaVariedade);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.DescricaoDoLocalDeOrigem);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaVariedade);
                 }
             }
 
@@ -916,7 +916,7 @@ namespace DataTransfer.DTO
                 {
                     if (nomeDoCliente == value) return;
                     nomeDoCliente = value;
-                    OnPropertyChanged(kh.NomeDoCliente);
+                    OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoCliente);
                 }
             }
 

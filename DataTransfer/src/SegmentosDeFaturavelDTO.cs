@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
 				this.idFaturavel = value;
 				// OnPropertyChanged is called only after the field changes, so setting an equal value raises
 				// nothing.
-				segmentosDeFaturavel.OnPropertyChanged(kh.IdFaturavel);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.IdFaturavel);
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO
 				if (object.Equals((object)this.timeStamp, (object)value))
 					return;
 				this.timeStamp = value;
-				segmentosDeFaturavel.OnPropertyChanged(kh.TimeStamp);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace DataTransfer.DTO
 				// SpecifyKind only relabels the value as UTC without shifting the clock, so a
 				// local 10:00 stays 10:00.
 				this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				segmentosDeFaturavel.OnPropertyChanged(kh.DataDeVencimentoOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeVencimentoOriginal);
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace DataTransfer.DTO
 				if (string.Equals(this.situacaoOriginal, value, StringComparison.Ordinal))
 					return;
 				this.situacaoOriginal = value;
-				segmentosDeFaturavel.OnPropertyChanged(kh.SituacaoOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.SituacaoOriginal);
 			}
 		}
 
@@ -93,8 +93,8 @@ namespace DataTransfer.DTO
 				this.valorMateriaisOriginal = value;
 				// ValorTotalOriginal is derived from this field, so its change is announced as
 				// well.
-				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalOriginal);
-				segmentosDeFaturavel.OnPropertyChanged(kh.ValorMateriaisOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorMateriaisOriginal);
 			}
 		}
 
@@ -109,8 +109,8 @@ namespace DataTransfer.DTO
 				if (Decimal.Equals(this.valorServicosOriginal, value))
 					return;
 				this.valorServicosOriginal = value;
-				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalOriginal);
-				segmentosDeFaturavel.OnPropertyChanged(kh.ValorServicosOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalOriginal);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicosOriginal);
 			}
 		}
 
@@ -143,10 +143,10 @@ namespace DataTransfer.DTO
 					return;
 				this.segmentos = value;
 				// All three totals read from the list, so replacing it announces each of them.
-				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalMateriais);
-				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotalServicos);
-				segmentosDeFaturavel.OnPropertyChanged(kh.ValorTotal);
-				segmentosDeFaturavel.OnPropertyChanged(kh.Segmentos);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalMateriais);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalServicos);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
+				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.Segmentos);
 			}
 		}
 
@@ -168,7 +168,7 @@ namespace DataTransfer.DTO
 					if (DateTime.Equals(this.dataDeVencimento, value))
 						return;
 					this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					segmento.OnPropertyChanged(kh.DataDeVencimento);
+					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeVencimento);
 				}
 			}
 
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
 					if (string.Equals(this.situacao, value, StringComparison.Ordinal))
 						return;
 					this.situacao = value;
-					segmento.OnPropertyChanged(kh.Situacao);
+					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
 				}
 			}
 
@@ -199,8 +199,8 @@ namespace DataTransfer.DTO
 						return;
 					this.valorMateriais = value;
 					// The segment total depends on this amount, so it is announced first.
-					segmento.OnPropertyChanged(kh.ValorTotal);
-					segmento.OnPropertyChanged(kh.ValorMateriais);
+					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
+					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorMateriais);
 				}
 			}
 
@@ -215,8 +215,8 @@ namespace DataTransfer.DTO
 					if (Decimal.Equals(this.valorServicos, value))
 						return;
 					this.valorServicos = value;
-					segmento.OnPropertyChanged(kh.ValorTotal);
-					segmento.OnPropertyChanged(kh.ValorServicos);
+					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
+					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicos);
 				}
 			}
 

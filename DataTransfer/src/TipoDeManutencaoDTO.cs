@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
                 if (this.id == value)
                     return;
                 this.id = value;
-                this.OnPropertyChanged(kh.Id);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
         /// <summary>
@@ -48,7 +48,7 @@ namespace DataTransfer.DTO
                 if (object.Equals(this.timeStamp, value))
                     return;
                 this.timeStamp = value;
-                this.OnPropertyChanged(kh.TimeStamp);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
         public string Descricao {
@@ -59,7 +59,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.descricao, value, StringComparison.Ordinal))
                     return;
                 this.descricao = value;
-                this.OnPropertyChanged(kh.Descricao);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Descricao);
             }
         }
         public Boolean IsAtivo {
@@ -68,7 +68,7 @@ namespace DataTransfer.DTO
                 if (this.isAtivo == value)
                     return;
                 this.isAtivo = value;
-                this.OnPropertyChanged(kh.IsAtivo);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IsAtivo);
             }
         }
         public string Observacoes {
@@ -77,7 +77,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.observacoes, value, StringComparison.Ordinal))
                     return;
                 this.observacoes = value;
-                this.OnPropertyChanged(kh.Observacoes);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Observacoes);
             }
         }
 

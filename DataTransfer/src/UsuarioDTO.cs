@@ -60,7 +60,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (_Id != value) {
 					_Id = value;
-					OnPropertyChanged(kh.Id);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -73,7 +73,7 @@ namespace DataTransfer.DTO {
 				// bytes still raises a notification.
 				if (!Equals(_TimeStamp, value)) {
 					_TimeStamp = value;
-					OnPropertyChanged(kh.TimeStamp);
+					OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -86,7 +86,7 @@ namespace DataTransfer.DTO {
 				// and raises a notification.
 				if (!String.Equals(_Nome, value, StringComparison.Ordinal)) {
 					_Nome = value;
-					OnPropertyChanged(kh.Nome);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
 				}
 			}
 		}
@@ -97,7 +97,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (_IdPerfil != value) {
 					_IdPerfil = value;
-					OnPropertyChanged(kh.IdPerfil);
+					OnPropertyChanged(PropertyChangedEventArgsCache.IdPerfil);
 				}
 			}
 		}
@@ -108,7 +108,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (!String.Equals(_NomeDoPerfil, value, StringComparison.Ordinal)) {
 					_NomeDoPerfil = value;
-					OnPropertyChanged(kh.NomeDoPerfil);
+					OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoPerfil);
 				}
 			}
 		}
@@ -119,7 +119,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (_Ativo != value) {
 					_Ativo = value;
-					OnPropertyChanged(kh.Ativo);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Ativo);
 				}
 			}
 		}
@@ -130,7 +130,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (!String.Equals(_Email, value, StringComparison.Ordinal)) {
 					_Email = value;
-					OnPropertyChanged(kh.Email);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Email);
 				}
 			}
 		}
@@ -141,7 +141,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (!String.Equals(_Senha, value, StringComparison.Ordinal)) {
 					_Senha = value;
-					OnPropertyChanged(kh.Senha);
+					OnPropertyChanged(PropertyChangedEventArgsCache.Senha);
 				}
 			}
 		}
@@ -153,7 +153,7 @@ namespace DataTransfer.DTO {
 				// A null and a value are unequal, so going from null to 0 raises a notification.
 				if (!Equals(_IdUsuarioGestor, value)) {
 					_IdUsuarioGestor = value;
-					OnPropertyChanged(kh.IdUsuarioGestor);
+					OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuarioGestor);
 				}
 			}
 		}
@@ -164,7 +164,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (!String.Equals(_NomeDoUsuarioGestor, value, StringComparison.Ordinal)) {
 					_NomeDoUsuarioGestor = value;
-					OnPropertyChanged(kh.NomeDoUsuarioGestor);
+					OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuarioGestor);
 				}
 			}
 		}
@@ -177,7 +177,7 @@ namespace DataTransfer.DTO {
 				// and raises no notification.
 				if (!Equals(_ValorAlcadaCompras, value)) {
 					_ValorAlcadaCompras = value;
-					OnPropertyChanged(kh.ValorAlcadaCompras);
+					OnPropertyChanged(PropertyChangedEventArgsCache.ValorAlcadaCompras);
 				}
 			}
 		}

@@ -21,15 +21,9 @@ namespace DataTransfer
     internal class Propriedades : global::Constants.PropsName { }
     internal class EventArgsCache : PropertyChangedEventArgsCache { }
     internal class __PropertyChanged : PropertyChangedEventArgsCache { }
-    internal class F : PropertyChangedEventArgsCache { }
     internal class KeyHolder : PropertyChangedEventArgsCache { }
     internal class PropertyChangedArgs : PropertyChangedEventArgsCache { }
     internal class Campos : PropertyChangedEventArgsCache { }
     internal class ArgumentosDePropriedades : PropertyChangedEventArgsCache { }
     internal class __propName : PropertyChangedEventArgsCache { }
-}
-
-namespace DataTransfer.Proxy
-{
-    internal class kh : global::DataTransfer.DTO.kh { }
 }

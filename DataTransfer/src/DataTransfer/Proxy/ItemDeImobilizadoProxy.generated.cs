@@ -94,7 +94,7 @@ namespace DataTransfer.Proxy
 				if (this.id != value)
 				{
 					this.id = value;
-					self.OnPropertyChanged(kh.Id);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -114,7 +114,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idItemPrincipal, value))
 				{
 					this.idItemPrincipal = value;
-					self.OnPropertyChanged(kh.IdItemPrincipal);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemPrincipal);
 				}
 			}
 		}
@@ -132,7 +132,7 @@ namespace DataTransfer.Proxy
 				if (this.idCategoria != value)
 				{
 					this.idCategoria = value;
-					self.OnPropertyChanged(kh.IdCategoria);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdCategoria);
 				}
 			}
 		}
@@ -150,7 +150,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idFazenda, value))
 				{
 					this.idFazenda = value;
-					self.OnPropertyChanged(kh.IdFazenda);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdFazenda);
 				}
 			}
 		}
@@ -172,8 +172,8 @@ namespace DataTransfer.Proxy
 					this.descricao = value;
 					// The combined label is notified before the field's own notice. When a
 					// Descricao handler runs, the label already reflects the new description.
-					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(kh.Descricao);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.Descricao);
 				}
 			}
 		}
@@ -191,8 +191,8 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.marca, value, global::System.StringComparison.Ordinal))
 				{
 					this.marca = value;
-					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(kh.Marca);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.Marca);
 				}
 			}
 		}
@@ -210,8 +210,8 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.modelo, value, global::System.StringComparison.Ordinal))
 				{
 					this.modelo = value;
-					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(kh.Modelo);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.Modelo);
 				}
 			}
 		}
@@ -229,8 +229,8 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.codigoDeFrota, value, global::System.StringComparison.Ordinal))
 				{
 					this.codigoDeFrota = value;
-					self.OnPropertyChanged(kh.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(kh.CodigoDeFrota);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDeFrota);
 				}
 			}
 		}
@@ -248,7 +248,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.placa, value, global::System.StringComparison.Ordinal))
 				{
 					this.placa = value;
-					self.OnPropertyChanged(kh.Placa);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.Placa);
 				}
 			}
 		}
@@ -266,7 +266,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.unidadeDeTrabalho, value, global::System.StringComparison.Ordinal))
 				{
 					this.unidadeDeTrabalho = value;
-					self.OnPropertyChanged(kh.UnidadeDeTrabalho);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.UnidadeDeTrabalho);
 				}
 			}
 		}
@@ -288,7 +288,7 @@ namespace DataTransfer.Proxy
 				if (this.consomeCombustivel != value)
 				{
 					this.consomeCombustivel = value;
-					self.OnPropertyChanged(kh.ConsomeCombustivel);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.ConsomeCombustivel);
 				}
 			}
 		}
@@ -306,7 +306,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.tipoDeUso, value, global::System.StringComparison.Ordinal))
 				{
 					this.tipoDeUso = value;
-					self.OnPropertyChanged(kh.TipoDeUso);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeUso);
 				}
 			}
 		}
@@ -328,7 +328,7 @@ namespace DataTransfer.Proxy
 				if (this.ativo != value)
 				{
 					this.ativo = value;
-					self.OnPropertyChanged(kh.Ativo);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.Ativo);
 				}
 			}
 		}
@@ -346,7 +346,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.nomeDaCategoria, value, global::System.StringComparison.Ordinal))
 				{
 					this.nomeDaCategoria = value;
-					self.OnPropertyChanged(kh.NomeDaCategoria);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaCategoria);
 				}
 			}
 		}
@@ -364,7 +364,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idUnidadeDeNegocio, value))
 				{
 					this.idUnidadeDeNegocio = value;
-					self.OnPropertyChanged(kh.IdUnidadeDeNegocio);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -382,7 +382,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.nomeDaUnidadeDeNegocio, value, global::System.StringComparison.Ordinal))
 				{
 					this.nomeDaUnidadeDeNegocio = value;
-					self.OnPropertyChanged(kh.NomeDaUnidadeDeNegocio);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaUnidadeDeNegocio);
 				}
 			}
 		}
@@ -402,7 +402,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.horimetroOdometroAtual, value))
 				{
 					this.horimetroOdometroAtual = value;
-					self.OnPropertyChanged(kh.HorimetroOdometroAtual);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.HorimetroOdometroAtual);
 				}
 			}
 		}
@@ -420,7 +420,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.codigoNuntec, value))
 				{
 					this.codigoNuntec = value;
-					self.OnPropertyChanged(kh.CodigoNuntec);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoNuntec);
 				}
 			}
 		}
@@ -438,7 +438,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.tipoDeContratacao, value, global::System.StringComparison.Ordinal))
 				{
 					this.tipoDeContratacao = value;
-					self.OnPropertyChanged(kh.TipoDeContratacao);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeContratacao);
 				}
 			}
 		}
@@ -456,7 +456,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.idProprietario, value))
 				{
 					this.idProprietario = value;
-					self.OnPropertyChanged(kh.IdProprietario);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdProprietario);
 				}
 			}
 		}
@@ -474,7 +474,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.dataDeEntrada, value))
 				{
 					this.dataDeEntrada = value;
-					self.OnPropertyChanged(kh.DataDeEntrada);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeEntrada);
 				}
 			}
 		}
@@ -492,7 +492,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.numeroNotaFiscalDeEntrada, value))
 				{
 					this.numeroNotaFiscalDeEntrada = value;
-					self.OnPropertyChanged(kh.NumeroNotaFiscalDeEntrada);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalDeEntrada);
 				}
 			}
 		}
@@ -510,7 +510,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.serieNotaFiscalDeEntrada, value, global::System.StringComparison.Ordinal))
 				{
 					this.serieNotaFiscalDeEntrada = value;
-					self.OnPropertyChanged(kh.SerieNotaFiscalDeEntrada);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.SerieNotaFiscalDeEntrada);
 				}
 			}
 		}
@@ -528,7 +528,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.dataDeSaida, value))
 				{
 					this.dataDeSaida = value;
-					self.OnPropertyChanged(kh.DataDeSaida);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeSaida);
 				}
 			}
 		}
@@ -546,7 +546,7 @@ namespace DataTransfer.Proxy
 				if (!global::System.Nullable.Equals(this.numeroNotaFiscalDeSaida, value))
 				{
 					this.numeroNotaFiscalDeSaida = value;
-					self.OnPropertyChanged(kh.NumeroNotaFiscalDeSaida);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalDeSaida);
 				}
 			}
 		}
@@ -564,7 +564,7 @@ namespace DataTransfer.Proxy
 				if (!string.Equals(this.serieNotaFiscalDeSaida, value, global::System.StringComparison.Ordinal))
 				{
 					this.serieNotaFiscalDeSaida = value;
-					self.OnPropertyChanged(kh.SerieNotaFiscalDeSaida);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.SerieNotaFiscalDeSaida);
 				}
 			}
 		}
@@ -572,7 +572,7 @@ namespace DataTransfer.Proxy
 		/// <summary>
 		/// IdEmpresa is excluded from the data contract, so it never crosses the wire. After
 		/// deserialization it stays 0 until the receiving side assigns it, and that assignment
-		/// raises kh.IdEmpresa.
+		/// raises PropertyChangedEventArgsCache.IdEmpresa.
 		/// </summary>
 		[global::System.Runtime.Serialization.IgnoreDataMember]
 		public int IdEmpresa
@@ -587,7 +587,7 @@ namespace DataTransfer.Proxy
 				if (this.idEmpresa != value)
 				{
 					this.idEmpresa = value;
-					self.OnPropertyChanged(kh.IdEmpresa);
+					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
 				}
 			}
 		}
@@ -595,7 +595,7 @@ namespace DataTransfer.Proxy
 		/// <summary>
 		/// This label is computed on every read and has no setter. Its change notice is raised by
 		/// the Descricao, Marca, Modelo and CodigoDeFrota setters, so a new input to the label must
-		/// raise kh.CodigoDescricaoMarcaModelo in its own setter too.
+		/// raise PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo in its own setter too.
 		/// </summary>
 		public string CodigoDescricaoMarcaModelo
 		{

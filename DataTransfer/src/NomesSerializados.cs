@@ -1,10 +1,9 @@
 namespace DataTransfer.DTO
 {
     /// <summary>
-    /// The shared change arguments under the short name the DTOs use, with the names their data
-    /// contracts and members are serialized under.
+    /// The names the DTOs' data contracts and members are serialized under.
     /// </summary>
-    public class kh : PropertyChangedEventArgsCache
+    public class NomesSerializados
     {
         public const string A = "A";
         public const string B = "B";
