@@ -15,20 +15,20 @@ namespace DataTransfer.DTO
     {
         #region lista de movimentos
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        List<Movimento> mly;
+        List<Movimento> movimentos;
         /// <summary>
         /// The setter compares list references, so changing the contents in place raises no
         /// notification. Only assigning another list does.
         /// </summary>
         public List<Movimento> Movimentos
         {
-            get { return mly; }
+            get { return movimentos; }
             set
             {
-                if (object.Equals(mly, value))
+                if (object.Equals(movimentos, value))
                     return;
 
-                mly = value;
+                movimentos = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.Movimentos);
             }
         }
@@ -125,17 +125,17 @@ namespace DataTransfer.DTO
 
             #region id do movimento
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int mlz;
+            int idMovimento;
             [DataMemberAttribute(Name = NomesSerializados.A, EmitDefaultValue = false)]
             public int IdMovimento
             {
-                get { return mlz; }
+                get { return idMovimento; }
                 set
                 {
-                    if (mlz == value)
+                    if (idMovimento == value)
                         return;
 
-                    mlz = value;
+                    idMovimento = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.IdMovimento);
                 }
             }
@@ -143,17 +143,17 @@ namespace DataTransfer.DTO
 
             #region id do local
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int mma;
+            int idLocal;
             [DataMemberAttribute(Name = NomesSerializados.C, EmitDefaultValue = false)]
             public int IdLocal
             {
-                get { return mma; }
+                get { return idLocal; }
                 set
                 {
-                    if (mma == value)
+                    if (idLocal == value)
                         return;
 
-                    mma = value;
+                    idLocal = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.IdLocal);
                 }
             }
@@ -161,17 +161,17 @@ namespace DataTransfer.DTO
 
             #region id da empresa da gta
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int? mmb;
+            int? idEmpresaGTA;
             [DataMemberAttribute(Name = NomesSerializados.D, EmitDefaultValue = false)]
             public int? IdEmpresaGTA
             {
-                get { return mmb; }
+                get { return idEmpresaGTA; }
                 set
                 {
-                    if ((mmb == value))
+                    if ((idEmpresaGTA == value))
                         return;
 
-                    mmb = value;
+                    idEmpresaGTA = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.IdEmpresaGTA);
                 }
             }
@@ -179,17 +179,17 @@ namespace DataTransfer.DTO
 
             #region id do tipo de movimento
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int mmc;
+            int idTipoDeMovimento;
             [DataMemberAttribute(Name = NomesSerializados.E, EmitDefaultValue = false)]
             public int IdTipoDeMovimento
             {
-                get { return mmc; }
+                get { return idTipoDeMovimento; }
                 set
                 {
-                    if (mmc == value)
+                    if (idTipoDeMovimento == value)
                         return;
 
-                    mmc = value;
+                    idTipoDeMovimento = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.IdTipoDeMovimento);
                 }
             }
@@ -197,17 +197,17 @@ namespace DataTransfer.DTO
 
             #region natureza da operação
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            string mmd;
+            string natureza;
             [DataMemberAttribute(Name = NomesSerializados.F, EmitDefaultValue = false)]
             public string Natureza
             {
-                get { return mmd; }
+                get { return natureza; }
                 set
                 {
-                    if (string.Equals(mmd, value, StringComparison.Ordinal))
+                    if (string.Equals(natureza, value, StringComparison.Ordinal))
                         return;
 
-                    mmd = value;
+                    natureza = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.Natureza);
                 }
             }
@@ -215,17 +215,17 @@ namespace DataTransfer.DTO
 
             #region id da transferência
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int? mme;
+            int? idTransferencia;
             [DataMemberAttribute(Name = NomesSerializados.G, EmitDefaultValue = false)]
             public int? IdTransferencia
             {
-                get { return mme; }
+                get { return idTransferencia; }
                 set
                 {
-                    if ((mme == value))
+                    if ((idTransferencia == value))
                         return;
 
-                    mme = value;
+                    idTransferencia = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.IdTransferencia);
                 }
             }
@@ -233,17 +233,17 @@ namespace DataTransfer.DTO
 
             #region número da GTA
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            string mmf;
+            string numeroDaGTA;
             [DataMemberAttribute(Name = NomesSerializados.H, EmitDefaultValue = false)]
             public string NumeroDaGTA
             {
-                get { return mmf; }
+                get { return numeroDaGTA; }
                 set
                 {
-                    if (string.Equals(mmf, value, StringComparison.Ordinal))
+                    if (string.Equals(numeroDaGTA, value, StringComparison.Ordinal))
                         return;
 
-                    mmf = value;
+                    numeroDaGTA = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDaGTA);
                 }
             }
@@ -251,17 +251,17 @@ namespace DataTransfer.DTO
 
             #region nome da empresa da GTA
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            string mmg;
+            string nomeDaEmpresaGTA;
             [DataMemberAttribute(Name = NomesSerializados.I, EmitDefaultValue = false)]
             public string NomeDaEmpresaGTA
             {
-                get { return mmg; }
+                get { return nomeDaEmpresaGTA; }
                 set
                 {
-                    if (string.Equals(mmg, value, StringComparison.Ordinal))
+                    if (string.Equals(nomeDaEmpresaGTA, value, StringComparison.Ordinal))
                         return;
 
-                    mmg = value;
+                    nomeDaEmpresaGTA = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresaGTA);
                 }
             }
@@ -269,17 +269,17 @@ namespace DataTransfer.DTO
 
             #region número do documento
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            string mmh;
+            string numeroDocumento;
             [DataMemberAttribute(Name = NomesSerializados.J, EmitDefaultValue = false)]
             public string NumeroDocumento
             {
-                get { return mmh; }
+                get { return numeroDocumento; }
                 set
                 {
-                    if (string.Equals(mmh, value, StringComparison.Ordinal))
+                    if (string.Equals(numeroDocumento, value, StringComparison.Ordinal))
                         return;
 
-                    mmh = value;
+                    numeroDocumento = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento);
                 }
             }
@@ -287,17 +287,17 @@ namespace DataTransfer.DTO
 
             #region nome do local
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            string mmi;
+            string nomeDoLocal;
             [DataMemberAttribute(Name = NomesSerializados.K, EmitDefaultValue = false)]
             public string NomeDoLocal
             {
-                get { return mmi; }
+                get { return nomeDoLocal; }
                 set
                 {
-                    if (string.Equals(mmi, value, StringComparison.Ordinal))
+                    if (string.Equals(nomeDoLocal, value, StringComparison.Ordinal))
                         return;
 
-                    mmi = value;
+                    nomeDoLocal = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoLocal);
                 }
             }
@@ -305,17 +305,17 @@ namespace DataTransfer.DTO
 
             #region número de animais de entrada
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int? mmj;
+            int? numeroDeAnimaisEntrada;
             [DataMemberAttribute(Name = NomesSerializados.L, EmitDefaultValue = false)]
             public int? NumeroDeAnimaisEntrada
             {
-                get { return mmj; }
+                get { return numeroDeAnimaisEntrada; }
                 set
                 {
-                    if ((mmj == value))
+                    if ((numeroDeAnimaisEntrada == value))
                         return;
 
-                    mmj = value;
+                    numeroDeAnimaisEntrada = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDeAnimaisEntrada);
                 }
             }
@@ -323,17 +323,17 @@ namespace DataTransfer.DTO
 
             #region número de animais de saida
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int? mmk;
+            int? numeroDeAnimaisSaida;
             [DataMemberAttribute(Name = NomesSerializados.M, EmitDefaultValue = false)]
             public int? NumeroDeAnimaisSaida
             {
-                get { return mmk; }
+                get { return numeroDeAnimaisSaida; }
                 set
                 {
-                    if ((mmk == value))
+                    if ((numeroDeAnimaisSaida == value))
                         return;
 
-                    mmk = value;
+                    numeroDeAnimaisSaida = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDeAnimaisSaida);
                 }
             }
@@ -341,20 +341,20 @@ namespace DataTransfer.DTO
 
             #region número de animais de saldo
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int mml;
+            int numeroDeAnimaisSaldo;
             /// <summary>
             /// Derived by CalculaSaldos; setting it directly is overwritten on the next recompute.
             /// </summary>
             [DataMemberAttribute(Name = NomesSerializados.N, EmitDefaultValue = false)]
             public int NumeroDeAnimaisSaldo
             {
-                get { return mml; }
+                get { return numeroDeAnimaisSaldo; }
                 set
                 {
-                    if (mml == value)
+                    if (numeroDeAnimaisSaldo == value)
                         return;
 
-                    mml = value;
+                    numeroDeAnimaisSaldo = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDeAnimaisSaldo);
                 }
             }
@@ -362,17 +362,17 @@ namespace DataTransfer.DTO
 
             #region peso de entrada
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            decimal? mmm;
+            decimal? pesoEntrada;
             [DataMemberAttribute(Name = NomesSerializados.O, EmitDefaultValue = false)]
             public decimal? PesoEntrada
             {
-                get { return mmm; }
+                get { return pesoEntrada; }
                 set
                 {
-                    if ((mmm == value))
+                    if ((pesoEntrada == value))
                         return;
 
-                    mmm = value;
+                    pesoEntrada = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.PesoEntrada);
                 }
             }
@@ -380,17 +380,17 @@ namespace DataTransfer.DTO
 
             #region peso de saida
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            decimal? mmn;
+            decimal? pesoSaida;
             [DataMemberAttribute(Name = NomesSerializados.P, EmitDefaultValue = false)]
             public decimal? PesoSaida
             {
-                get { return mmn; }
+                get { return pesoSaida; }
                 set
                 {
-                    if ((mmn == value))
+                    if ((pesoSaida == value))
                         return;
 
-                    mmn = value;
+                    pesoSaida = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.PesoSaida);
                 }
             }
@@ -398,20 +398,20 @@ namespace DataTransfer.DTO
 
             #region peso de saldo
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            decimal mmo;
+            decimal pesoSaldo;
             /// <summary>
             /// Derived by CalculaSaldos from PesoEntrada and PesoSaida.
             /// </summary>
             [DataMemberAttribute(Name = NomesSerializados.Q, EmitDefaultValue = false)]
             public decimal PesoSaldo
             {
-                get { return mmo; }
+                get { return pesoSaldo; }
                 set
                 {
-                    if (decimal.Equals(mmo, value))
+                    if (decimal.Equals(pesoSaldo, value))
                         return;
 
-                    mmo = value;
+                    pesoSaldo = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.PesoSaldo);
                 }
             }
@@ -419,17 +419,17 @@ namespace DataTransfer.DTO
 
             #region valor de entrada
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            decimal? mmp;
+            decimal? valorEntrada;
             [DataMemberAttribute(Name = NomesSerializados.R, EmitDefaultValue = false)]
             public decimal? ValorEntrada
             {
-                get { return mmp; }
+                get { return valorEntrada; }
                 set
                 {
-                    if ((mmp == value))
+                    if ((valorEntrada == value))
                         return;
 
-                    mmp = value;
+                    valorEntrada = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.ValorEntrada);
                 }
             }
@@ -437,17 +437,17 @@ namespace DataTransfer.DTO
 
             #region valor de saida
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            decimal? mmq;
+            decimal? valorSaida;
             [DataMemberAttribute(Name = NomesSerializados.S, EmitDefaultValue = false)]
             public decimal? ValorSaida
             {
-                get { return mmq; }
+                get { return valorSaida; }
                 set
                 {
-                    if ((mmq == value))
+                    if ((valorSaida == value))
                         return;
 
-                    mmq = value;
+                    valorSaida = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.ValorSaida);
                 }
             }
@@ -455,20 +455,20 @@ namespace DataTransfer.DTO
 
             #region valor de saldo
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            decimal mmr;
+            decimal valorSaldo;
             /// <summary>
             /// Derived by CalculaSaldos from ValorEntrada and ValorSaida.
             /// </summary>
             [DataMemberAttribute(Name = NomesSerializados.T, EmitDefaultValue = false)]
             public decimal ValorSaldo
             {
-                get { return mmr; }
+                get { return valorSaldo; }
                 set
                 {
-                    if (decimal.Equals(mmr, value))
+                    if (decimal.Equals(valorSaldo, value))
                         return;
 
-                    mmr = value;
+                    valorSaldo = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.ValorSaldo);
                 }
             }
@@ -476,17 +476,17 @@ namespace DataTransfer.DTO
 
             #region indica se houve pesagem ou vacinação
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            int? mms;
+            int? idPesagemVacinacao;
             [DataMemberAttribute(Name = NomesSerializados.U, EmitDefaultValue = false)]
             public int? IdPesagemVacinacao
             {
-                get { return mms; }
+                get { return idPesagemVacinacao; }
                 set
                 {
-                    if ((mms == value))
+                    if ((idPesagemVacinacao == value))
                         return;
 
-                    mms = value;
+                    idPesagemVacinacao = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.IdPesagemVacinacao);
                 }
             }
@@ -494,17 +494,17 @@ namespace DataTransfer.DTO
 
             #region lista of notas
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            List<NotaFiscalVinculada> mmt;
+            List<NotaFiscalVinculada> notasDeFornecedores;
             [DataMemberAttribute(Name = NomesSerializados.V, EmitDefaultValue = false)]
             public List<NotaFiscalVinculada> NotasDeFornecedores
             {
-                get { return mmt; }
+                get { return notasDeFornecedores; }
                 set
                 {
-                    if (object.Equals(mmt, value))
+                    if (object.Equals(notasDeFornecedores, value))
                         return;
 
-                    mmt = value;
+                    notasDeFornecedores = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NotasDeFornecedores);
                 }
             }
@@ -512,17 +512,17 @@ namespace DataTransfer.DTO
 
             #region lista of notas
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            List<NotaFiscalVinculada> mmu;
+            List<NotaFiscalVinculada> notasDeSaida;
             [DataMemberAttribute(Name = NomesSerializados.W, EmitDefaultValue = false)]
             public List<NotaFiscalVinculada> NotasDeSaida
             {
-                get { return mmu; }
+                get { return notasDeSaida; }
                 set
                 {
-                    if (object.Equals(mmu, value))
+                    if (object.Equals(notasDeSaida, value))
                         return;
 
-                    mmu = value;
+                    notasDeSaida = value;
                     RaisePropertyChanged(PropertyChangedEventArgsCache.NotasDeSaida);
                 }
             }

@@ -11,20 +11,20 @@ namespace DataTransfer.DTO
     {
         #region id
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        Int32 mmy;
+        Int32 id;
         /// <summary>
         /// Unlike Movimento, these members are always emitted, including zero and null values.
         /// </summary>
         [DataMemberAttribute(Name = NomesSerializados.A)]
         public Int32 Id
         {
-            get { return mmy; }
+            get { return id; }
             set
             {
-                if (mmy == value)
+                if (id == value)
                     return;
 
-                mmy = value;
+                id = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
@@ -32,19 +32,19 @@ namespace DataTransfer.DTO
 
         #region timestamp
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        byte[] mmz;
+        byte[] timeStamp;
         [DataMemberAttribute(Name = NomesSerializados.B)]
         public byte[] TimeStamp
         {
-            get { return mmz; }
+            get { return timeStamp; }
             set
             {
                 // Arrays compare by reference, so assigning a new array with the same bytes still
                 // notifies.
-                if (object.Equals(mmz, value))
+                if (object.Equals(timeStamp, value))
                     return;
 
-                mmz = value;
+                timeStamp = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
@@ -52,17 +52,17 @@ namespace DataTransfer.DTO
 
         #region nome
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        string mna;
+        string nome;
         [DataMemberAttribute(Name = NomesSerializados.C)]
         public string Nome
         {
-            get { return mna; }
+            get { return nome; }
             set
             {
-                if (string.Equals(mna, value, StringComparison.Ordinal))
+                if (string.Equals(nome, value, StringComparison.Ordinal))
                     return;
 
-                mna = value;
+                nome = value;
                 // Raised before Nome itself so bound displays of the combined text refresh too.
                 RaisePropertyChanged(PropertyChangedEventArgsCache.NomeESiglaDoEstado);
                 RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
@@ -72,17 +72,17 @@ namespace DataTransfer.DTO
 
         #region codigo do municipio no IBGE
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        string mnb;
+        string codigoIBGE;
         [DataMemberAttribute(Name = NomesSerializados.D)]
         public string CodigoIBGE
         {
-            get { return mnb; }
+            get { return codigoIBGE; }
             set
             {
-                if (string.Equals(mnb, value, StringComparison.Ordinal))
+                if (string.Equals(codigoIBGE, value, StringComparison.Ordinal))
                     return;
 
-                mnb = value;
+                codigoIBGE = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoIBGE);
             }
         }
@@ -90,17 +90,17 @@ namespace DataTransfer.DTO
 
         #region código de tom
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        string mnc;
+        string codigoTom;
         [DataMemberAttribute(Name = NomesSerializados.E)]
         public string CodigoTom
         {
-            get { return mnc; }
+            get { return codigoTom; }
             set
             {
-                if (string.Equals(mnc, value, StringComparison.Ordinal))
+                if (string.Equals(codigoTom, value, StringComparison.Ordinal))
                     return;
 
-                mnc = value;
+                codigoTom = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoTom);
             }
         }
@@ -108,17 +108,17 @@ namespace DataTransfer.DTO
 
         #region id do estado
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        Int32 mnd;
+        Int32 idEstado;
         [DataMemberAttribute(Name = NomesSerializados.F)]
         public Int32 IdEstado
         {
-            get { return mnd; }
+            get { return idEstado; }
             set
             {
-                if (mnd == value)
+                if (idEstado == value)
                     return;
 
-                mnd = value;
+                idEstado = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.IdEstado);
             }
         }
@@ -126,17 +126,17 @@ namespace DataTransfer.DTO
 
         #region nome do estado
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        string mne;
+        string nomeDoEstado;
         [DataMemberAttribute(Name = NomesSerializados.G)]
         public string NomeDoEstado
         {
-            get { return mne; }
+            get { return nomeDoEstado; }
             set
             {
-                if (string.Equals(mne, value, StringComparison.Ordinal))
+                if (string.Equals(nomeDoEstado, value, StringComparison.Ordinal))
                     return;
 
-                mne = value;
+                nomeDoEstado = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoEstado);
             }
         }
@@ -144,17 +144,17 @@ namespace DataTransfer.DTO
 
         #region sigla do estado
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        string mnf;
+        string siglaDoEstado;
         [DataMemberAttribute(Name = NomesSerializados.H)]
         public string SiglaDoEstado
         {
-            get { return mnf; }
+            get { return siglaDoEstado; }
             set
             {
-                if (string.Equals(mnf, value, StringComparison.Ordinal))
+                if (string.Equals(siglaDoEstado, value, StringComparison.Ordinal))
                     return;
 
-                mnf = value;
+                siglaDoEstado = value;
                 RaisePropertyChanged(PropertyChangedEventArgsCache.NomeESiglaDoEstado);
                 RaisePropertyChanged(PropertyChangedEventArgsCache.SiglaDoEstado);
             }

@@ -15,12 +15,12 @@ namespace DataTransfer.DTO
 		#region Propriedades
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		List<Item> hto;
+		List<Item> itens;
 		/// <summary>
 		/// The setter raises a change notice only when the reference differs. Changes made inside
 		/// the list raise nothing.
 		/// </summary>
-		public List<Item> Itens { get { return hto; } set { if (Equals(hto, value)) return; hto = value; RaisePropertyChanged(nameof(Itens)); } }
+		public List<Item> Itens { get { return itens; } set { if (Equals(itens, value)) return; itens = value; RaisePropertyChanged(nameof(Itens)); } }
 
 		public Dictionary<int, AnoAgricola> AnosAgricolas;
 		public Dictionary<int, ItemDeEstoque> ItensDeEstoque;
