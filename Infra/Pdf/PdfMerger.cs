@@ -210,7 +210,7 @@ namespace Infra.Pdf
                 if (!m.Groups[2].Success) return valor;
                 if (!candidatos.TryGetValue(valor, out int posicao)) return null;
                 var numero = Regex.Match(texto.Substring(posicao, Math.Min(40, texto.Length - posicao)), @"^\s*(\d+)");
-                return numero.Success ? int.Parse(numero.Groups[1].Value, CultureInfo.InvariantCulture) : (int?)null;
+                return numero.Success ? int.Parse(numero.Groups[1].Value, CultureInfo.InvariantCulture) : null;
             }
 
             private static readonly Regex fluxo = new Regex(@">>\s*stream(\r\n|\n|\r)");
@@ -292,7 +292,7 @@ namespace Infra.Pdf
             public static int? Referencia(string corpo, string chave)
             {
                 var m = referencia.Match(Valor(corpo, chave) ?? "");
-                return m.Success ? int.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) : (int?)null;
+                return m.Success ? int.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) : null;
             }
 
             /// <summary>

@@ -53,7 +53,7 @@ namespace Infra.TypeExtension
             if (string.IsNullOrWhiteSpace(valor)) return null;
             return DateTime.TryParseExact(valor.Trim(), formatos, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime data)
                 ? data
-                : (DateTime?)null;
+                : null;
         }
 
         /// <summary>
