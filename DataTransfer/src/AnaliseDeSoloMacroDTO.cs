@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
 			{
 				// object.Equals on arrays compares references. A new array with the same bytes
 				// counts as a change and calls OnPropertyChanged, while the same array instance does not.
-				if (object.Equals((object)this.timeStamp, (object)value)) return;
+				if (object.Equals(this.timeStamp, value)) return;
 				this.timeStamp = value;
 				this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 			}

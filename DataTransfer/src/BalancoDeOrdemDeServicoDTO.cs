@@ -95,7 +95,7 @@ namespace DataTransfer.DTO
                 // through as null instead of calling Value, which would throw.
                 set => dataReferencia = value.HasValue
                                             ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)
-                                            : (DateTime?)null;
+                                            : null;
             }
 
             /// <summary>

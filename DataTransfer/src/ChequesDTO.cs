@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
 	                if (dataDeEmissao == value)
 		                return;
 
-                    dataDeEmissao = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                    dataDeEmissao = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     NotificaChange(Field.DataDeEmissao);
                 }
             }

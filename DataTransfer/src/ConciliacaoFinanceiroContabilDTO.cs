@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
             set
             {
                 // Reference comparison only: edits inside the same list do not notify.
-                if (object.Equals((object)this.lancamentos, (object)value))
+                if (object.Equals(this.lancamentos, value))
                 {
                     return;
                 }

@@ -26,7 +26,7 @@ namespace DataTransfer.DTO
             {
                 // Compares list references, not contents; changing items inside the same list
                 // raises no notification here.
-                if (object.Equals((object)this.lancamentos, (object)value))
+                if (object.Equals(this.lancamentos, value))
                 {
                     return;
                 }

@@ -215,7 +215,7 @@ namespace DataTransfer.DTO {
       public DateTime? DataDaConfirmacaoDeEntrega {
         get { return dataDaConfirmacaoDeEntrega; }
         // Null stays null; any other value is marked UTC as in DataDeSaida.
-        set { dataDaConfirmacaoDeEntrega = value == null ? (DateTime?)null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
+        set { dataDaConfirmacaoDeEntrega = value == null ? null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
       }
       [DataMember(Name = "W", EmitDefaultValue = false)]
       public Decimal? QuantidadeBrutaConfirmada { get; set; }

@@ -46,7 +46,7 @@ namespace DataTransfer.DTO
     /// </summary>
     public virtual int Trabalho { get { return this.HorimetroOdometroFinal - this.HorimetroOdometroInicial; } }
 
-    public virtual string TrabalhoAsString { get { return string.Format("{0} {1}", (object) this.Trabalho, (object) this.UnidadeDeTrabalho); } }
+    public virtual string TrabalhoAsString { get { return string.Format("{0} {1}", this.Trabalho, this.UnidadeDeTrabalho); } }
 
     public virtual decimal ConsumoMedio { get
       {
@@ -54,7 +54,7 @@ namespace DataTransfer.DTO
         // decimal. For example, 75 over 150 hours gives 0.5. It is 0 when no work was recorded.
         if (UnidadeDeTrabalho != "Hora")
           return 0M;
-        return this.Trabalho == 0 ? 0M : Decimal.Round(this.Consumo / (decimal) this.Trabalho, 1);
+        return this.Trabalho == 0 ? 0M : Decimal.Round(this.Consumo / this.Trabalho, 1);
       } }
 
     public virtual decimal RendimentoMedio
@@ -65,7 +65,7 @@ namespace DataTransfer.DTO
         // to one decimal. For example, 150 km over 40 gives 3.8. It is 0 when consumption is zero.
         if (UnidadeDeTrabalho != "Km")
           return 0M;
-        return this.Consumo == 0M ? 0M : Decimal.Round((Decimal) this.Trabalho / this.Consumo, 1);
+        return this.Consumo == 0M ? 0M : Decimal.Round(this.Trabalho / this.Consumo, 1);
       }
     }
     

@@ -165,7 +165,7 @@ namespace DataTransfer.DTO
                 return this.IsFrequenciaMensal
                     && this.AnoDeReferencia >= 1 && this.AnoDeReferencia <= 9999
                     && this.MesDeReferencia >= 1 && this.MesDeReferencia <= 12
-                    ? new DateTime(this.AnoDeReferencia, this.MesDeReferencia, 1) : (DateTime?)null;
+                    ? new DateTime(this.AnoDeReferencia, this.MesDeReferencia, 1) : null;
             }
         }
 

@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
                 get => dataEmissao;
                 // SpecifyKind relabels the value as UTC without converting it, so a local time
                 // keeps its clock reading and only changes its Kind.
-                set => dataEmissao = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                set => dataEmissao = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
             }
 
             private DateTime dataVencimento;
@@ -59,7 +59,7 @@ namespace DataTransfer.DTO
             public DateTime? DataDoUltimoPagamento
             {
                 get => dataDoUltimoPagamento;
-                set => dataDoUltimoPagamento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                set => dataDoUltimoPagamento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
             }
 
             [DataMember(Name = "E", EmitDefaultValue = false)]

@@ -276,7 +276,7 @@ namespace DataTransfer.DTO
                         // Null is kept as null. Only a present value is relabelled as UTC, since
                         // SpecifyKind cannot take a null.
                         dataDoUltimoPagamento = value == null ?
-                            (DateTime?)null :
+                            null :
                             DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
                         OnPropertyChanged(PropertyChangedEventArgsCache.DataDoUltimoPagamento);
                     }

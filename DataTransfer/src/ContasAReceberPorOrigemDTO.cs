@@ -156,11 +156,11 @@ namespace DataTransfer.DTO
       {
         item.NomeDoClienteDORNEVO = ClientesDORNEVO.ContainsKey(item.IdClienteDORNEVO) ? ClientesDORNEVO[item.IdClienteDORNEVO].Nome : string.Empty;
         item.NomeDoCliente = Clientes.ContainsKey(item.IdCliente) ? Clientes[item.IdCliente].Nome : string.Empty;
-        item.NumeroDaDotacao = !item.HashDaDotacao.HasValue ? (string)null : Dotacoes.ContainsKey(item.HashDaDotacao.Value) ? Dotacoes[item.HashDaDotacao.Value].Nome : null;
-        item.NumeroDaNotaDeEmpenho = !item.HashDaNotaDeEmpenho.HasValue ? (string)null : NotasDeEmpenho.ContainsKey(item.HashDaNotaDeEmpenho.Value) ? NotasDeEmpenho[item.HashDaNotaDeEmpenho.Value].Nome : null;
-        item.NomeDoDepartamento = !item.HashDoDepartamento.HasValue ? (string)null : Departamentos.ContainsKey(item.HashDoDepartamento.Value) ? Departamentos[item.HashDoDepartamento.Value].Nome : null;
-        item.NomeDaUnidade = !item.HashDaUnidade.HasValue ? (string)null : Unidades.ContainsKey(item.HashDaUnidade.Value) ? Unidades[item.HashDaUnidade.Value].Nome : null;
-        item.NomeDoCentroDeCustos = !item.HashDoCentroDeCustos.HasValue ? (string)null : CentrosDeCustos.ContainsKey(item.HashDoCentroDeCustos.Value) ? CentrosDeCustos[item.HashDoCentroDeCustos.Value].Nome : null;
+        item.NumeroDaDotacao = !item.HashDaDotacao.HasValue ? null : Dotacoes.ContainsKey(item.HashDaDotacao.Value) ? Dotacoes[item.HashDaDotacao.Value].Nome : null;
+        item.NumeroDaNotaDeEmpenho = !item.HashDaNotaDeEmpenho.HasValue ? null : NotasDeEmpenho.ContainsKey(item.HashDaNotaDeEmpenho.Value) ? NotasDeEmpenho[item.HashDaNotaDeEmpenho.Value].Nome : null;
+        item.NomeDoDepartamento = !item.HashDoDepartamento.HasValue ? null : Departamentos.ContainsKey(item.HashDoDepartamento.Value) ? Departamentos[item.HashDoDepartamento.Value].Nome : null;
+        item.NomeDaUnidade = !item.HashDaUnidade.HasValue ? null : Unidades.ContainsKey(item.HashDaUnidade.Value) ? Unidades[item.HashDaUnidade.Value].Nome : null;
+        item.NomeDoCentroDeCustos = !item.HashDoCentroDeCustos.HasValue ? null : CentrosDeCustos.ContainsKey(item.HashDoCentroDeCustos.Value) ? CentrosDeCustos[item.HashDoCentroDeCustos.Value].Nome : null;
       }
     }
 
@@ -173,11 +173,11 @@ namespace DataTransfer.DTO
     {
       foreach (var item in Itens)
       {
-        item.HashDaDotacao = item.NumeroDaDotacao != null ? (int?)item.NumeroDaDotacao.GetHashCode() : null;
-        item.HashDaNotaDeEmpenho = item.NumeroDaNotaDeEmpenho != null ? (int?)item.NumeroDaNotaDeEmpenho.GetHashCode() : null;
-        item.HashDoDepartamento = item.NomeDoDepartamento != null ? (int?)item.NomeDoDepartamento.GetHashCode() : null;
-        item.HashDaUnidade = item.NomeDaUnidade != null ? (int?)item.NomeDaUnidade.GetHashCode() : null;
-        item.HashDoCentroDeCustos = item.NomeDoCentroDeCustos != null ? (int?)item.NomeDoCentroDeCustos.GetHashCode() : null;
+        item.HashDaDotacao = item.NumeroDaDotacao != null ? item.NumeroDaDotacao.GetHashCode() : null;
+        item.HashDaNotaDeEmpenho = item.NumeroDaNotaDeEmpenho != null ? item.NumeroDaNotaDeEmpenho.GetHashCode() : null;
+        item.HashDoDepartamento = item.NomeDoDepartamento != null ? item.NomeDoDepartamento.GetHashCode() : null;
+        item.HashDaUnidade = item.NomeDaUnidade != null ? item.NomeDaUnidade.GetHashCode() : null;
+        item.HashDoCentroDeCustos = item.NomeDoCentroDeCustos != null ? item.NomeDoCentroDeCustos.GetHashCode() : null;
       }
     }
     private void normalizaClientesDORNEVO()

@@ -2208,7 +2208,7 @@ namespace DataTransfer.DTO
 						// without conversion. The equality check runs before the relabel, so a
 						// value that differs only in Kind is ignored.
 						this.dataVencimento = 
-	value.HasValue ? (DateTime?)DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+	value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
 						this.RaisePropertyChanged(EventArgsCache.DataVencimento);
 					}
 				}
@@ -2233,7 +2233,7 @@ namespace DataTransfer.DTO
 						// This is the same rule as DataVencimento: null is kept as null, and any
 						// other value is relabelled as UTC with its ticks unchanged.
 						this.dataDoUltimoPagamento = 
-	value.HasValue ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : (DateTime?)null;
+	value.HasValue ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : null;
 						this.RaisePropertyChanged(EventArgsCache.DataDoUltimoPagamento);
 					}
 				}

@@ -112,7 +112,7 @@ namespace DataTransfer.DTO
                     // value counts as a change.
                     if (DateTime.Equals(this.dataDoUltimoReajuste, value)) return;
                     // Null stays null; any value is relabelled Utc as in the other date setters.
-                    this.dataDoUltimoReajuste = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
+                    this.dataDoUltimoReajuste = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDoUltimoReajuste);
                 }
             }

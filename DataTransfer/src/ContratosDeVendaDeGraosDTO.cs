@@ -197,16 +197,16 @@ namespace DataTransfer.DTO
             }
 
             [DataMember(Name = "j", EmitDefaultValue = false)]
-            public DateTime? DataDeEntregaInicial { get => this.dataDeEntregaInicial; set => this.dataDeEntregaInicial = value == null ? (DateTime?)null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
+            public DateTime? DataDeEntregaInicial { get => this.dataDeEntregaInicial; set => this.dataDeEntregaInicial = value == null ? null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
 
             [DataMember(Name = "k", EmitDefaultValue = false)]
-            public DateTime? DataDeEntregaFinal { get => this.dataDeEntregaFinal; set => this.dataDeEntregaFinal = value == null ? (DateTime?)null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
+            public DateTime? DataDeEntregaFinal { get => this.dataDeEntregaFinal; set => this.dataDeEntregaFinal = value == null ? null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
 
             [DataMember(Name = "l", EmitDefaultValue = false)]
-            public DateTime? DataDeVencimentoInicial { get => this.dataDeVencimentoInicial; set => this.dataDeVencimentoInicial = value == null ? (DateTime?)null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
+            public DateTime? DataDeVencimentoInicial { get => this.dataDeVencimentoInicial; set => this.dataDeVencimentoInicial = value == null ? null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
 
             [DataMember(Name = "m", EmitDefaultValue = false)]
-            public DateTime? DataDeVencimentoFinal { get => this.dataDeVencimentoFinal; set => this.dataDeVencimentoFinal = value == null ? (DateTime?)null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
+            public DateTime? DataDeVencimentoFinal { get => this.dataDeVencimentoFinal; set => this.dataDeVencimentoFinal = value == null ? null : DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc); }
 
             [DataMember(Name = "n", EmitDefaultValue = false)]
             public int? NumeroDeArquivos { get; set; }

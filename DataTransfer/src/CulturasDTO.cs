@@ -24,9 +24,9 @@ namespace DataTransfer.DTO
         List<DataTransfer.DTO.CulturasDTO.Item> culturasDtoItemList = value;
         // Compares by reference, so assigning the same list instance never notifies. Items added
         // to or removed from the existing list raise no notification for Itens.
-        if (object.Equals((object) culturasDto1.itens, (object) culturasDtoItemList))
+        if (object.Equals(culturasDto1.itens, culturasDtoItemList))
           return;
-        culturasDto1.itens = (List<DataTransfer.DTO.CulturasDTO.Item>) culturasDtoItemList;
+        culturasDto1.itens = culturasDtoItemList;
         culturasDto1.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
       }
     }

@@ -108,7 +108,7 @@ namespace DataTransfer.DTO
       {
         DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
         Quinzena novaQuinzena = value;
-        if (object.Equals((object) dto.quinzena, (object) novaQuinzena))
+        if (object.Equals(dto.quinzena, novaQuinzena))
           return;
         dto.quinzena = novaQuinzena;
         dto.OnPropertyChanged(PropertyChangedEventArgsCache.Quinzena);
@@ -367,7 +367,7 @@ namespace DataTransfer.DTO
       PropertyChangedEventHandler propertyChanged = this.propertyChangedHandler;
       if (propertyChanged == null)
         return;
-      propertyChanged((object) this, eventArgs);
+      propertyChanged(this, eventArgs);
     }
   }
 }

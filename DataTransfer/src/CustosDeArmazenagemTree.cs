@@ -19,7 +19,7 @@ namespace DataTransfer.DTO
         DataTransfer.DTO.CustosDeArmazenagemTree.Node node = value;
         // Compares the old and new nodes by reference only, so changes inside the tree never raise
         // a notification for RootNode.
-        if (object.Equals((object) armazenagemTree1.rootNode, (object) node))
+        if (object.Equals(armazenagemTree1.rootNode, node))
           return;
         armazenagemTree1.rootNode = node;
         armazenagemTree1.OnPropertyChanged(PropertyChangedEventArgsCache.RootNode);

@@ -125,8 +125,8 @@ namespace DataTransfer.DTO
           List<CustosPorSafraDTO.ItemDTO> itemDtoList = new List<CustosPorSafraDTO.ItemDTO>();
           foreach (CustosPorSafraDTO.ItemDTO itemDto in this.Itens)
           {
-            if (itemDto.Itens != null && ((IEnumerable<CustosPorSafraDTO.ItemDTO>) itemDto.Itens).Any<CustosPorSafraDTO.ItemDTO>())
-              itemDtoList.AddRange((IEnumerable<CustosPorSafraDTO.ItemDTO>) itemDto.Itens);
+            if (itemDto.Itens != null && itemDto.Itens.Any<CustosPorSafraDTO.ItemDTO>())
+              itemDtoList.AddRange(itemDto.Itens);
           }
           return itemDtoList;
         }

@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
       {
         // Reference comparison for these objects unless their types override Equals, so a new
         // instance with equal content still notifies.
-        if (object.Equals((object) this.preferencias, (object) value))
+        if (object.Equals(this.preferencias, value))
           return;
         this.preferencias = value;
         this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(Preferencias)));
@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
       get => this.filtro;
       set
       {
-        if (object.Equals((object) this.filtro, (object) value))
+        if (object.Equals(this.filtro, value))
           return;
         this.filtro = value;
         this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(Filtro)));

@@ -14,13 +14,13 @@ namespace DataTransfer.DTO {
             get => dataDeEntradaInicial;
             // SpecifyKind only relabels the value as UTC without shifting the clock time, so 10:00
             // local is stored as 10:00 UTC; null stays null.
-            set => dataDeEntradaInicial = value == null? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
+            set => dataDeEntradaInicial = value == null? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
         }
 
         DateTime? dataDeEntradaFinal;
         public DateTime? DataDeEntradaFinal {
             get => dataDeEntradaFinal;
-            set => dataDeEntradaFinal = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
+            set => dataDeEntradaFinal = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
         }
         
         /// <summary>

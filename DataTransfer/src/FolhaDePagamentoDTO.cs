@@ -524,8 +524,8 @@ namespace DataTransfer.DTO
 				IdContaContabil = idContaContabil,
 				Natureza = natureza,
 				NomeDaContaContabil = $"{codigoReduzidoDaContaContabil} - {nomeDaContaContabil}",
-				ValorDebito = natureza == "DEBITO" ? 0 : (decimal?)null,
-				ValorCredito = natureza != "DEBITO" ? 0 : (decimal?)null,
+				ValorDebito = natureza == "DEBITO" ? 0 : null,
+				ValorCredito = natureza != "DEBITO" ? 0 : null,
 			};
 		}
 		#endregion Classes de suporte

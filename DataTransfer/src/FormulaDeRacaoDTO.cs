@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
             }
             set
             {
-                this.dataDaAtivacao = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                this.dataDaAtivacao = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
             }
         }
         private DateTime? dataDaInativacao;
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO
             }
             set
             {
-                this.dataDaInativacao = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                this.dataDaInativacao = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
             }
         }
         private DateTime dataDaImplantacao;

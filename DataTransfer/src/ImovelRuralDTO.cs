@@ -597,7 +597,7 @@ namespace DataTransfer.DTO {
 					// Null stays null. Any other value is relabelled as Utc without conversion, as
 					// with DataInicial. The lifted == above compares ticks only, so a change of
 					// Kind alone is ignored.
-					this.dataFinal = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
+					this.dataFinal = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
 					dto.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
 				}
 			}

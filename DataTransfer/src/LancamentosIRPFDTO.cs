@@ -51,13 +51,13 @@ namespace DataTransfer.DTO {
             get => dataEHoraAtualizacao;
             // A null value stays null; any value is relabelled as Utc, keeping its ticks, the same
             // as DataReferencia.
-            set => dataEHoraAtualizacao = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+            set => dataEHoraAtualizacao = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
          }
 
          [DataMember(Name = "I", EmitDefaultValue = false)]
          public DateTime? DataEHoraAtualizacaoOrigem {
             get => dataEHoraAtualizacaoOrigem;
-            set => dataEHoraAtualizacaoOrigem = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+            set => dataEHoraAtualizacaoOrigem = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
          }
 
          /// <summary>

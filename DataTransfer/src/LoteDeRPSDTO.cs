@@ -104,7 +104,7 @@ namespace DataTransfer.DTO
 
 			    // Any incoming DateTime is relabelled as UTC without converting its clock value. A
 			    // local time is therefore kept as the same digits marked Utc.
-			    _dataRecebimento = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
+			    _dataRecebimento = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
 			    RaisePropertyChanged(nameof(DataRecebimento));
 		    }
 	    }

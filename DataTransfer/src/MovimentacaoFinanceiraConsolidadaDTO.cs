@@ -110,7 +110,7 @@ namespace DataTransfer.DTO
                 get { return dataEmissao; }
                 // Marks the date as UTC without converting it, so the clock value is kept and only
                 // its Kind changes; a local 10:00 stays 10:00, now read as UTC.
-                set { dataEmissao = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc); }
+                set { dataEmissao = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc); }
             }
 
             private DateTime? dataVencimento;
@@ -119,7 +119,7 @@ namespace DataTransfer.DTO
             {
                 get { return dataVencimento; }
                 // Same rule as DataEmissao: Kind is forced to Utc with no time shift.
-                set { dataVencimento = value == null ? (DateTime?)null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc); }
+                set { dataVencimento = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc); }
             }
 
             [DataMember(Name = "F", EmitDefaultValue = false)]

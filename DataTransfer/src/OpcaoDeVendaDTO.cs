@@ -288,7 +288,7 @@ namespace DataTransfer.DTO
 					// Null is kept as null. A value present is relabelled as UTC, just as
 					// DataDaOpcao is. AExercer and Exercida read this date, so they are notified
 					// too.
-					this.dataDoExercicio = ((System.Nullable<System.DateTime>)(value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : ((System.Nullable<System.DateTime>)(default(System.Nullable<System.DateTime>)))));
+					this.dataDoExercicio = (value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : default(System.Nullable<System.DateTime>));
 					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);
 					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Exercida);
 					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDoExercicio);
@@ -308,7 +308,7 @@ namespace DataTransfer.DTO
 				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((global::System.Nullable.Equals(this.dataDoCancelamento, value) == false))
 				{
-					this.dataDoCancelamento = ((System.Nullable<System.DateTime>)(value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : ((System.Nullable<System.DateTime>)(default(System.Nullable<System.DateTime>)))));
+					this.dataDoCancelamento = (value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : default(System.Nullable<System.DateTime>));
 					// Cancellation overrides exercise in every state flag, so all three flags are
 					// raised here.
 					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);

@@ -178,7 +178,7 @@ namespace DataTransfer.DTO
 					// A null value is stored as null. A non-null value is relabelled as UTC,
 					// without conversion, so everything read back from this property carries the
 					// UTC kind.
-					this._DataDeEmbarque = (value.HasValue == true) ? System.DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) as DateTime? : null;
+					this._DataDeEmbarque = (value.HasValue == true) ? System.DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
 					NotifyPropertyChanged(PropertyNames.DataDeEmbarque);
 				}
 			}
@@ -211,7 +211,7 @@ namespace DataTransfer.DTO
                 if ((System.Nullable<System.DateTime>.Equals(_DataDeEntrega, value) == false))
                 {
                     // Same UTC relabelling as the shipment date, and null is kept as null.
-                    this._DataDeEntrega = (value.HasValue == true) ? System.DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) as DateTime? : null;
+                    this._DataDeEntrega = (value.HasValue == true) ? System.DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     NotifyPropertyChanged(PropertyNames.DataDeEntrega);
                 }
             }
@@ -680,7 +680,7 @@ namespace DataTransfer.DTO
 						// The kind is relabelled as UTC and the clock value is kept as given. The
 						// equality check above compares ticks only, so a value that differs only
 						// in Kind raises no notification and is not stored.
-						this._DataDeProducao = (value.HasValue == true) ? System.DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) as DateTime? : null;
+						this._DataDeProducao = (value.HasValue == true) ? System.DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
 						// Same reason as with NumeroDaBatelada: a new production date changes the
 						// computed lot number, so both names are raised.
 						NotifyPropertyChanged(PropertyNames.NumeroDoLote);

@@ -131,14 +131,14 @@ namespace DataTransfer.DTO
             {
                 get { return dataDeEmbarque; }
                 // Null stays null; any other value is relabelled as UTC without conversion.
-                set { dataDeEmbarque = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null; }
+                set { dataDeEmbarque = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null; }
             }
 
             [DataMember(Name = "E", EmitDefaultValue = false)]
             public DateTime? DataDeEntrega
             {
                 get { return dataDeEntrega; }
-                set { dataDeEntrega = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null; }
+                set { dataDeEntrega = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null; }
             }
 
             /// <summary>

@@ -29,7 +29,7 @@ namespace DataTransfer.DTO
         public DateTime? DataEntrada {
             get => dataEntrada;
             // Same relabeling as DataVencimento, with null kept as null.
-            set => dataEntrada = value == null ? null : (DateTime?) DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
+            set => dataEntrada = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
         }
         [DataMember(Name = "I", EmitDefaultValue = false)]
         public string Descricao { get; set; }

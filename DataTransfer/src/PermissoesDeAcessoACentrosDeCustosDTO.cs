@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
             {
                 // Reference equality for the list: a fresh list with identical content still
                 // raises CentrosDeCustos.
-                if (object.Equals((object) this.centrosDeCustos, (object) value))
+                if (object.Equals(this.centrosDeCustos, value))
                     return;
                 this.centrosDeCustos = value;
                 this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(CentrosDeCustos)));

@@ -163,7 +163,7 @@ namespace DataTransfer.DTO
                 PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
                 if (propertyChangedEventHandler != null)
                 {
-                    propertyChangedEventHandler((object)this, eventArgs);
+                    propertyChangedEventHandler(this, eventArgs);
                 }
             }
         }
@@ -211,7 +211,7 @@ namespace DataTransfer.DTO
             PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
             if (propertyChangedEventHandler != null)
             {
-                propertyChangedEventHandler((object)this, eventArgs);
+                propertyChangedEventHandler(this, eventArgs);
             }
         }
     }

@@ -40,7 +40,7 @@ namespace DataTransfer.DTO
             {
                 // Reference comparison for List, so assigning a new list with the same items still
                 // notifies, while assigning the same instance does not.
-                if (object.Equals((object) this.unidades, (object) value))
+                if (object.Equals(this.unidades, value))
                     return;
                 this.unidades = value;
                 this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(Unidades)));

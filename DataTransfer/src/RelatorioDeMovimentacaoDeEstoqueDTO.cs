@@ -28,7 +28,7 @@ namespace DataTransfer.DTO
             get { return dataReferencia; }
             // This only relabels the Kind as Utc and never shifts the clock value. For example,
             // 10:00 Local is stored as 10:00 Utc, so callers must already hold UTC values.
-            set { dataReferencia = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null; }
+            set { dataReferencia = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null; }
          }
 
          [DataMember(Name = "B", EmitDefaultValue = false)]

@@ -37,7 +37,7 @@ namespace DataTransfer.DTO
 				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				// object.Equals on arrays compares references, so a new array with the same bytes
 				// still counts as a change.
-				if (object.Equals((object)this.timeStamp, (object)value))
+				if (object.Equals(this.timeStamp, value))
 					return;
 				this.timeStamp = value;
 				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
@@ -139,7 +139,7 @@ namespace DataTransfer.DTO
 				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				// This is a reference comparison; changing items inside the same list raises
 				// nothing here.
-				if (object.Equals((object)this.segmentos, (object)value))
+				if (object.Equals(this.segmentos, value))
 					return;
 				this.segmentos = value;
 				// All three totals read from the list, so replacing it announces each of them.

@@ -604,7 +604,7 @@ namespace DataTransfer.Proxy
       PropertyChangedEventHandler handler = this.propertyChanged;
       if (handler == null)
         return;
-      handler((object) this, eventArgs);
+      handler(this, eventArgs);
     }
   }
 }

@@ -100,7 +100,7 @@ namespace DataTransfer.Proxy
       {
         // A null variety drops the " - variety" segment. An empty variety still adds " - ". Area
         // 12.5 prints as "12.50 ha".
-        return string.Format("{0}-{1} - {2} - {3}{4} - {5:##0.00} ha", (object) this.AnoFormatado, (object) this.Safra, (object) this.CodigoENomeDoTalhao, (object) this.NomeDaCultura, (object) this.NomeDaVariedade == null ? (object) string.Empty : (object) (" - " + this.NomeDaVariedade), (object) this.Area);
+        return string.Format("{0}-{1} - {2} - {3}{4} - {5:##0.00} ha", this.AnoFormatado, this.Safra, this.CodigoENomeDoTalhao, this.NomeDaCultura, this.NomeDaVariedade == null ? string.Empty : (" - " + this.NomeDaVariedade), this.Area);
       }
     }
   }
