@@ -46,7 +46,7 @@ namespace Domain.Administracao
                 this.idUsuarioSolicitante = value;
                 // Clearing the cache makes the next read of UsuarioSolicitante query the
                 // repository with the new id instead of returning the previous user.
-                this.usuarioSoliciante = (UsuarioBO)null;
+                this.usuarioSoliciante = null;
                 // The cached user is cleared before both notices, and the derived
                 // UsuarioSolicitante is announced before the id itself.
                 aBO.lh(jl.UsuarioSolicitante);
@@ -189,7 +189,7 @@ namespace Domain.Administracao
                     return this.usuarioSoliciante;
                 this.usuarioSoliciante = this.repositorio.Usuarios.Consulta(this.idUsuarioSolicitante);
                 if (this.usuarioSoliciante == null)
-                    throw new Exception(string.Format("Usuário {0} não encontrado!", (object)this.idUsuarioSolicitante));
+                    throw new Exception(string.Format("Usuário {0} não encontrado!", this.idUsuarioSolicitante));
                 // The loaded user keeps its own repository when it has one and otherwise inherits
                 // this object's.
                 this.usuarioSoliciante.Repositorio = this.usuarioSoliciante.Repositorio ?? this.repositorio;

@@ -57,7 +57,7 @@ namespace Domain.Administracao
                 // after both notices.
                 mBO.lh(jl.Conta);
                 mBO.lh(jl.IdConta);
-                this.conta = (ContaDeEmailBO)null;
+                this.conta = null;
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -77,22 +77,22 @@ namespace Domain.Administracao
 
         public int ValorAsInt {
             get {
-                return MyInteger.ToInt((object)Valor);
+                return MyInteger.ToInt(Valor);
             }
         }
         public int? ValorAsNulableInt {
             get {
-                return MyInteger.ToNulableInt((object)Valor);
+                return MyInteger.ToNulableInt(Valor);
             }
         }
         public decimal ValorAsDecimal {
             get {
-                return MyDecimal.ToDecimal((object)this.Valor);
+                return MyDecimal.ToDecimal(this.Valor);
             }
         }
         public DateTime ValorAsDateTime {
             get {
-                return MyDate.ToDateTime((object)this.Valor);
+                return MyDate.ToDateTime(this.Valor);
             }
         }
         public DateTime? ValorAsNullableDateTime {

@@ -965,7 +965,7 @@ namespace Domain.Compras
                 {
                     IdOrigem = Id,
                     IdItemDeOrdemDeCompra = IdItemDeOrdemDeCompra.Value,
-                    MesDeReferencia = MesDeReferencia != null ? new DateTime(MesDeReferencia.Ano, MesDeReferencia.Mes, 1) : (DateTime?)null,
+                    MesDeReferencia = MesDeReferencia != null ? new DateTime(MesDeReferencia.Ano, MesDeReferencia.Mes, 1) : null,
                     Origem = OrigemDeEntregaDeCompraVO.ItemDeNotaFiscalDeEntrada.Codigo,
                     PrecoUnitario = (quantidadeEquivalente == 0) ? ValorFinalLiquido : decimal.Round(ValorFinalLiquido / quantidadeEquivalente, 4),
                     Quantidade = quantidadeEquivalente,

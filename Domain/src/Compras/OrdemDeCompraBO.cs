@@ -368,7 +368,7 @@ namespace Domain.Compras
                 set
                 {
                     if (DateTime.Equals(mesDeReferencia, value)) return;
-                    mesDeReferencia = value == null ? value : (DateTime?)DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
+                    mesDeReferencia = value == null ? value : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
                     OnPropertyChanged(new PropertyChangedEventArgs(nameof(MesDeReferencia)));
                 }
             }

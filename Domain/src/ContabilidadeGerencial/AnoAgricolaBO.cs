@@ -215,8 +215,8 @@ namespace Domain.ContabilidadeGerencial
                         IdContaContabil = movimento.IdConta,
                         CodigoReduzidoDaContaContabil = movimento.CodigoReduzidoDaConta,
                         NomeDaContaContabil = string.Format("{0} - {1}", movimento.CodigoReduzidoDaConta, movimento.NomeDaConta),
-                        ValorDebito = saldo > 0 ? (decimal?)saldo : null,
-                        ValorCredito = saldo < 0 ? (decimal?)(-saldo) : null
+                        ValorDebito = saldo > 0 ? saldo : null,
+                        ValorCredito = saldo < 0 ? -saldo : null
                     });
                 }
                 else
@@ -231,8 +231,8 @@ namespace Domain.ContabilidadeGerencial
                         IdContaContabil = movimento.IdConta,
                         CodigoReduzidoDaContaContabil = movimento.CodigoReduzidoDaConta,
                         NomeDaContaContabil = string.Format("{0} - {1}", movimento.CodigoReduzidoDaConta, movimento.NomeDaConta),
-                        ValorDebito = saldo < 0 ? (decimal?)(-saldo) : null,
-                        ValorCredito = saldo > 0 ? (decimal?)saldo : null
+                        ValorDebito = saldo < 0 ? -saldo : null,
+                        ValorCredito = saldo > 0 ? saldo : null
                     });
                 }
             }

@@ -165,8 +165,8 @@ namespace Domain.ContabilidadeGerencial
                 LancamentoContabilBO.Partida partida = new LancamentoContabilBO.Partida
                 {
                     IdContaContabil = custo.IdContaContabil,
-                    ValorDebito = custo.Valor < 0 ? -custo.Valor : (decimal?)null,
-                    ValorCredito = custo.Valor > 0 ? custo.Valor : (decimal?)null
+                    ValorDebito = custo.Valor < 0 ? -custo.Valor : null,
+                    ValorCredito = custo.Valor > 0 ? custo.Valor : null
                 };
 
                 lancamento.AdicionaPartida(partida);
@@ -232,8 +232,8 @@ namespace Domain.ContabilidadeGerencial
             LancamentoContabilBO.Partida partida = new LancamentoContabilBO.Partida
             {
                 IdContaContabil = (int)Cultura.IdContaCulturasEmFormacao,
-                ValorDebito = valor < 0 ? -valor : (decimal?)null,
-                ValorCredito = valor > 0 ? valor : (decimal?)null
+                ValorDebito = valor < 0 ? -valor : null,
+                ValorCredito = valor > 0 ? valor : null
             };
 
             lancamento.AdicionaPartida(partida);
@@ -252,8 +252,8 @@ namespace Domain.ContabilidadeGerencial
                 {
                     IdContaContabil = (int)Cultura.IdContaCmv,
                     IdUnidadeDeNegocios = v.IdUnidadeDeNegocio,
-                    ValorDebito = valor > 0 ? parcela : (decimal?)null,
-                    ValorCredito = valor < 0 ? parcela : (decimal?)null
+                    ValorDebito = valor > 0 ? parcela : null,
+                    ValorCredito = valor < 0 ? parcela : null
                 };
 
                 lancamento.AdicionaPartida(partida);
@@ -291,8 +291,8 @@ namespace Domain.ContabilidadeGerencial
             LancamentoContabilBO.Partida partida = new LancamentoContabilBO.Partida
             {
                 IdContaContabil = (int)Cultura.IdContaCulturasEmFormacao,
-                ValorDebito = totalDeAjustes < 0 ? -totalDeAjustes : (decimal?)null,
-                ValorCredito = totalDeAjustes > 0 ? totalDeAjustes : (decimal?)null
+                ValorDebito = totalDeAjustes < 0 ? -totalDeAjustes : null,
+                ValorCredito = totalDeAjustes > 0 ? totalDeAjustes : null
             };
 
             lancamento.AdicionaPartida(partida);
@@ -307,8 +307,8 @@ namespace Domain.ContabilidadeGerencial
                 partida = new LancamentoContabilBO.Partida
                 {
                     IdContaContabil = saldo.IdContaContabil,
-                    ValorDebito = ajuste > 0 ? ajuste : (decimal?)null,
-                    ValorCredito = ajuste < 0 ? -ajuste : (decimal?)null
+                    ValorDebito = ajuste > 0 ? ajuste : null,
+                    ValorCredito = ajuste < 0 ? -ajuste : null
                 };
 
                 lancamento.AdicionaPartida(partida);

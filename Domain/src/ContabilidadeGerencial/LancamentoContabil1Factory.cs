@@ -384,8 +384,8 @@ namespace Domain.ContabilidadeGerencial
             // the origin weights are used. DeduzirDescontos picks the final weight, after
             // discounts, instead of the plain net weight.
             peso = romaneio.PesoLiquidoFinalDestino > 0 ?
-                Math.Round((decimal)(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalDestino : romaneio.PesoLiquidoDestino)) :
-                Math.Round((decimal)(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalOrigem : romaneio.PesoLiquidoOrigem));
+                Math.Round(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalDestino : romaneio.PesoLiquidoDestino) :
+                Math.Round(itemDeEstoque.DeduzirDescontos ? romaneio.PesoLiquidoFinalOrigem : romaneio.PesoLiquidoOrigem);
             var retorno = new LancamentoContabilBO
             {
                 DataReferencia = romaneio.DataDaSaida.Date,

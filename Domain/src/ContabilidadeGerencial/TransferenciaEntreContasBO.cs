@@ -134,7 +134,7 @@ namespace Domain.ContabilidadeGerencial
             movimentacao.IdContaCorrente = conta.Id;
             movimentacao.IdEmpresa = conta.IdEmpresa;
             movimentacao.IdOperacao = idOperacao;
-            movimentacao.IdTransferencia = Id == 0 ? (int?)null : Id;
+            movimentacao.IdTransferencia = Id == 0 ? null : Id;
             movimentacao.Natureza = natureza;
             movimentacao.NumeroDoDocumento = NumeroDoDocumento;
             movimentacao.Origem = "Transferência";

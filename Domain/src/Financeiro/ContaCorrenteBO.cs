@@ -688,9 +688,9 @@ namespace Domain.Financeiro
 			{
 				IdContaContabil = IdContaContabil.Value,
 				ValorCredito = movimentacaoFinanceira.Natureza == "ENTRADA" ?
-					(decimal?)null : movimentacaoFinanceira.Valor,
+					null : movimentacaoFinanceira.Valor,
 				ValorDebito = movimentacaoFinanceira.Natureza == "SAIDA" ?
-					(decimal?)null : movimentacaoFinanceira.Valor
+					null : movimentacaoFinanceira.Valor
 			};
 
 			lancamento.AdicionaPartida(partida);

@@ -41,7 +41,7 @@ namespace Domain.Financeiro
       {
         // Compares array references, not contents, so a new array with the same bytes still counts
         // as a change.
-        if(object.Equals((object)this.timeStamp, (object)value)) return;
+        if(object.Equals(this.timeStamp, value)) return;
         this.timeStamp = value;
         Changed(Prop.TimeStamp);
       }
@@ -60,7 +60,7 @@ namespace Domain.Financeiro
         Changed((Prop.Grupo));
         Changed(Prop.IdGrupo);
         // Drops the cached group so the next read of Grupo loads the new one.
-        this.grupo = (GrupoDaDemonstracaoDeFluxoDeCaixaBO)null;
+        this.grupo = null;
       }
     }
 
@@ -88,7 +88,7 @@ namespace Domain.Financeiro
         // Loaded once and cached until IdGrupo changes; throws when the group is not found.
         this.grupo = this.repositorio.GruposDaDemonstracaoDeFluxoDeCaixa.ConsultaGrupo(this.idGrupo);
         if(this.grupo == null)
-          throw new Exception(string.Format("Grupo da DFC {0} não encontrado!", (object)this.idGrupo));
+          throw new Exception(string.Format("Grupo da DFC {0} não encontrado!", this.idGrupo));
         this.grupo.Repositorio = this.grupo.Repositorio ?? this.repositorio;
         return this.grupo;
       }

@@ -31,7 +31,7 @@ namespace Domain.Financeiro
                 // below, making the next read load the new supplier.
                 bo.lh(jl.Fornecedor);
                 bo.lh(jl.IdTitular);
-                this.fornecedor = (ClienteFornecedorBO)null;
+                this.fornecedor = null;
             }
         }
 

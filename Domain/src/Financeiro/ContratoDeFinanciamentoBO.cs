@@ -1065,8 +1065,8 @@ namespace Domain.Financeiro
                     {
                         IdContaContabil = this.IdContaDebitoCapital.Value,
                         IdImovelRural = this.IdImovelRural,
-                        ValorDebito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : (decimal?)null),
-                        ValorCredito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : (decimal?)null)
+                        ValorDebito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : null),
+                        ValorCredito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : null)
                     };
             lancamento.AdicionaPartida(p1);
             var p2 =
@@ -1074,8 +1074,8 @@ namespace Domain.Financeiro
                     {
                         IdContaContabil = this.IdContaCredito.Value,
                         IdClienteFornecedor = this.IdFornecedor,
-                        ValorDebito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : (decimal?)null),
-                        ValorCredito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : (decimal?)null)
+                        ValorDebito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : null),
+                        ValorCredito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : null)
                     };
             lancamento.AdicionaPartida(p2);
             lancamento.Valida();
@@ -1108,8 +1108,8 @@ namespace Domain.Financeiro
                 new LancamentoContabilBO.Partida()
                     {
                         IdContaContabil = this.IdContaDebitoProvisaoJuros.Value,
-                        ValorDebito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : (decimal?)null),
-                        ValorCredito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : (decimal?)null)
+                        ValorDebito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : null),
+                        ValorCredito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : null)
                     };
             lancamento.AdicionaPartida(p1);
             var p2 =
@@ -1117,8 +1117,8 @@ namespace Domain.Financeiro
                     {
                         IdContaContabil = this.IdContaCredito.Value,
                         IdClienteFornecedor = this.IdFornecedor,
-                        ValorDebito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : (decimal?)null),
-                        ValorCredito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : (decimal?)null)
+                        ValorDebito = (valorDoAjuste < decimal.Zero ? Math.Abs(valorDoAjuste) : null),
+                        ValorCredito = (valorDoAjuste > decimal.Zero ? valorDoAjuste : null)
                     };
             lancamento.AdicionaPartida(p2);
             lancamento.Valida();

@@ -392,7 +392,7 @@ namespace Domain.Financeiro
                 // Clearing the cache forces the next read of ContaDebitoTributo to load the
                 // account for the new id; without this it would keep returning the account of the
                 // old id.
-                this.contaDebitoTributo = (ContaContabilBO)null;
+                this.contaDebitoTributo = null;
             }
         }
 
@@ -586,7 +586,7 @@ namespace Domain.Financeiro
                 bo.lh(jl.IdContaCreditoTributo);
                 // Same rule as the debit tax account: the cached account must be dropped whenever
                 // the id changes, or the getter returns a stale account.
-                this.contaCreditoTributo = (ContaContabilBO)null;
+                this.contaCreditoTributo = null;
             }
         }
 

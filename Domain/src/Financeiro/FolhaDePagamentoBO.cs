@@ -870,10 +870,10 @@ namespace Domain.Financeiro
                 var partida = new LancamentoContabilBO.Partida
                 {
                     IdContaContabil = item.IdContaContabil,
-                    ValorDebito = item.IsDebito ? item.Valor : (decimal?)null,
-                    ValorCredito = item.IsCredito ? item.Valor : (decimal?)null,
+                    ValorDebito = item.IsDebito ? item.Valor : null,
+                    ValorCredito = item.IsCredito ? item.Valor : null,
                     IdImovelRural = IdImovel,
-                    IdCentroDeCustos = item.ContaContabil.ExigeCentroDeCustos ? (int?)IdCentroDeCusto : null,
+                    IdCentroDeCustos = item.ContaContabil.ExigeCentroDeCustos ? IdCentroDeCusto : null,
                     IdUnidadeDeNegocios = item.ContaContabil.ExigeUnidadeDeNegocios ? CentroDeCusto.IdUnidade : null
                 };
                 // The counterparty is chosen in this order: the commitment's supplier for that

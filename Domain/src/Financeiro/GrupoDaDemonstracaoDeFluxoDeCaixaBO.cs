@@ -36,7 +36,7 @@ namespace Domain.Financeiro
       set
       {
         // Reference comparison: an equal-content new array still raises Changed.
-        if(object.Equals((object)this.timeStamp, (object)value)) return;
+        if(object.Equals(this.timeStamp, value)) return;
         this.timeStamp = value;
         Changed(Prop.TimeStamp);
       }

@@ -125,8 +125,8 @@ namespace Domain.Financeiro
             lancamento.Valor = Valor;
             foreach (var partida in lancamento.Partidas)
             {
-                partida.ValorDebito = Natureza == "SAIDA" ? (decimal?)null : Valor;
-                partida.ValorCredito = Natureza == "ENTRADA" ? (decimal?)null : Valor;
+                partida.ValorDebito = Natureza == "SAIDA" ? null : Valor;
+                partida.ValorCredito = Natureza == "ENTRADA" ? null : Valor;
             }
             return lancamento;
         }

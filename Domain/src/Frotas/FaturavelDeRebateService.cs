@@ -167,7 +167,7 @@ namespace Domain.Frotas
             {
                 var parametrosParaEMail = GeraParametroDeEMail(notificacao, contaDeEmail);
                 var sender = new EmailSender();
-                sender.Send(parametrosParaEMail, (List<Attachment>)null);
+                sender.Send(parametrosParaEMail, null);
             }
         }
         /// <summary>

@@ -189,7 +189,7 @@ namespace Domain.Graos
 				// object.Equals on arrays compares references, so a new array holding the same
 				// bytes still counts as a change and raises a notification; only the same instance
 				// or null over null is skipped.
-				if (object.Equals((object) this.timeStamp, (object) value))
+				if (object.Equals(this.timeStamp, value))
 					return;
 				this.timeStamp = value;
 				entity.OnPropertyValueChanged(RomaneioBO.Cached.TimeStamp);

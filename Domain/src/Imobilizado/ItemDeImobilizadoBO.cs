@@ -684,7 +684,7 @@ namespace Domain.Imobilizado
         /// </summary>
         public DateTime? DataPrimeiraParcelaCiap =>
             NumeroParcelasCiap == null ? null :
-            (DateTime?)DataDeAquisicao.Month.UltimoDiaDoMes(DataDeAquisicao.Year)
+            DataDeAquisicao.Month.UltimoDiaDoMes(DataDeAquisicao.Year)
                 .AddMonths(1);
 
         public DateTime? DataUltimaParcelaCiap

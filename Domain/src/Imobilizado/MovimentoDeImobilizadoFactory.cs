@@ -21,9 +21,9 @@ namespace Domain.Imobilizado
             {
                 var movimento = new MovimentoDeImobilizadoBO
                 {
-                    DataDeReferencia = contabilizacao.IsFrequenciaMensal ? new System.DateTime(contabilizacao.AnoDeReferencia, contabilizacao.MesDeReferencia, 1) : (System.DateTime?)null,
+                    DataDeReferencia = contabilizacao.IsFrequenciaMensal ? new System.DateTime(contabilizacao.AnoDeReferencia, contabilizacao.MesDeReferencia, 1) : null,
                     DataDoMovimento = contabilizacao.DataDoLancamento,
-                    IdAnoAgricola = contabilizacao.IsFrequenciaAnual ? contabilizacao.IdAnoAgricola : (int?)null,
+                    IdAnoAgricola = contabilizacao.IsFrequenciaAnual ? contabilizacao.IdAnoAgricola : null,
                     IdItem = itemDeContabilização.IdItem,
                     IdTipo = TipoDeMovimentoDeImobilizadoVO.Depreciacao.Id,
                     IdUsuario = idUsuario,

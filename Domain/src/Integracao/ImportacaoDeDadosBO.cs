@@ -1705,8 +1705,8 @@ namespace Domain.Integracao
                 // The client or supplier ledger account is assigned only when the matching flag is
                 // "1". Otherwise it is null, and a posting later reads that as account 0 through
                 // GetValueOrDefault.
-                cliente.IdContaCliente = clienteFornecedor.IsCliente == "1" ? contaContabilCliente.Id : (int?)null;
-                cliente.IdContaFornecedor = clienteFornecedor.IsFornecedor == "1" ? contaContabilFornecedor.Id : (int?)null;
+                cliente.IdContaCliente = clienteFornecedor.IsCliente == "1" ? contaContabilCliente.Id : null;
+                cliente.IdContaFornecedor = clienteFornecedor.IsFornecedor == "1" ? contaContabilFornecedor.Id : null;
                 clientesFornecedoresBO.Add(cliente);
             }
             return clientesFornecedoresBO;

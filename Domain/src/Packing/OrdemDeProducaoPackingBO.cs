@@ -192,7 +192,7 @@ namespace Domain.Packing
                 // location.
                 var saldoDeEstoqueAtual = ordem.repositorio.SaldosDeEstoque.ConsultaSaldoAtual(packing.IdLocalDeArmazenagem.Value, item.ItemDeEstoque.Id, null);
                 // Example: 120 boxes times 0.35 per box gives 42.00, rounded to 2 decimals.
-                var quantidadeCalculada = decimal.Round((Decimal)pallet.Caixas * item.Quantidade, 2);
+                var quantidadeCalculada = decimal.Round(pallet.Caixas * item.Quantidade, 2);
                 var movimento = new Domain.Estoques.MovimentoDeEstoqueBO
                 {
                     DataEHora = DateTime.Now,

@@ -972,7 +972,7 @@ namespace Domain.Servicos
           IdContaContabil = receita.IdContaContabil,
           IdUnidadeDeNegocios = receita.ContaContabil.ExigeUnidadeDeNegocios
             ? receita.IdUnidadeDeNegocio : default,
-          IdClienteFornecedor = receita.ContaContabil.ExigeUnidadeDeNegocios ? 0 : (int?)IdCliente,
+          IdClienteFornecedor = receita.ContaContabil.ExigeUnidadeDeNegocios ? 0 : IdCliente,
           ValorCredito = receita.Valor,
           TipoDeVinculo = receita.IdContrato == null ? null : "Contrato de serviços",
           IdVinculo = receita.IdContrato

@@ -343,13 +343,13 @@ namespace Domain.Servicos
         {
             var item = new NotaFiscalDeServicosDTO.Item
             {
-                IdServico = faturavel.IdServico == 0 ? (int?)null : faturavel.IdServico,
+                IdServico = faturavel.IdServico == 0 ? null : faturavel.IdServico,
                 Valor = faturavel.ValorTotalAjustado,
                 Quantidade = faturavel.Quantidade,
                 UnidadeDeMedida = faturavel.UnidadeDeMedida,
                 ValorUnitario = faturavel.ValorUnitario,
                 IdFaturavel = faturavel.Id,
-                IdContrato = faturavel.IdContrato == 0 ? (int?)null : faturavel.IdContrato,
+                IdContrato = faturavel.IdContrato == 0 ? null : faturavel.IdContrato,
                 Descricao = faturavel.Descricao
             };
             return item;
@@ -443,9 +443,9 @@ namespace Domain.Servicos
             {
                 IdContaContabil = contaContabil.Id,
                 NomeDaContaContabil = string.Format("{0} - {1}", contaContabil.CodigoReduzido, contaContabil.Nome),
-                IdUnidadeDeNegocio = unidadeDeNegocio == null ? (int?)null : unidadeDeNegocio.Id,
+                IdUnidadeDeNegocio = unidadeDeNegocio == null ? null : unidadeDeNegocio.Id,
                 NomeDaUnidadeDeNegocio = unidadeDeNegocio == null ? null : string.Format("{0} - {1}", unidadeDeNegocio.Id, unidadeDeNegocio.Nome),
-                IdContrato = faturavel.IdContrato == 0 ? (int?)null : faturavel.IdContrato,
+                IdContrato = faturavel.IdContrato == 0 ? null : faturavel.IdContrato,
                 NumeroDoContrato = faturavel.IdContrato == 0 ? null : faturavel.Contrato?.NumeroContrato,
                 Valor = faturavel.ValorTotalAjustado
             };

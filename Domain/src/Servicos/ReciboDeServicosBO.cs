@@ -49,7 +49,7 @@ namespace Domain.Servicos
                 // reloaded on the next read of AnoAgricola.
                 this.lh(jl.AnoAgricola);
                 this.lh(jl.DataDeEmissao);
-                this.anoAgricola = (AnoAgricolaBO)null;
+                this.anoAgricola = null;
             }
         }
         public DateTime DataDeVencimento
@@ -95,7 +95,7 @@ namespace Domain.Servicos
                 // from the repository.
                 this.lh(jl.Cliente);
                 this.lh(jl.IdCliente);
-                this.cliente = (ClienteFornecedorBO)null;
+                this.cliente = null;
             }
         }
         public decimal ValorDoDesconto
@@ -141,7 +141,7 @@ namespace Domain.Servicos
                 {
                     // Any failure during the sum yields zero, including decimal overflow or a null
                     // item.
-                    return Enumerable.Sum<ReciboDeServicosBO.Item>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens, (Func<ReciboDeServicosBO.Item, decimal>)(i => i.Valor));
+                    return Enumerable.Sum<ReciboDeServicosBO.Item>(this.Itens, i => i.Valor);
                 }
                 catch
                 {
@@ -170,7 +170,7 @@ namespace Domain.Servicos
                 this.anoAgricola = this.repositorio.AnosAgricolas.ConsultaAno(this.DataDeEmissao);
                 
                 if (this.anoAgricola == null)
-                    throw new Exception(string.Format("Ano {0} não cadastrado!", (object)this.DataDeEmissao.Year));
+                    throw new Exception(string.Format("Ano {0} não cadastrado!", this.DataDeEmissao.Year));
                 
                 AnoAgricolaBO local = this.anoAgricola;
                 IRepositorio repositorio = local.Repositorio;
@@ -192,7 +192,7 @@ namespace Domain.Servicos
                 this.cliente = this.repositorio.ClientesFornecedores.Consulta(this.idCliente);
                 
                 if (this.cliente == null)
-                    throw new Exception(string.Format("Cliente {0} não cadastrado!", (object)this.idCliente));
+                    throw new Exception(string.Format("Cliente {0} não cadastrado!", this.idCliente));
                 
                 ClienteFornecedorBO local = this.cliente;
                 IRepositorio repositorio = local.Repositorio;
@@ -248,9 +248,9 @@ namespace Domain.Servicos
             this.TimeStamp = reciboDTO.TimeStamp;
             this.ValorDoDesconto = reciboDTO.ValorDoDesconto;
             // Unsaved items with Id 0 are left out, so they are always rebuilt from the DTO.
-            Dictionary<int, ReciboDeServicosBO.Item> dictionary = Enumerable.ToDictionary<ReciboDeServicosBO.Item, int>(Enumerable.Where<ReciboDeServicosBO.Item>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens, (Func<ReciboDeServicosBO.Item, bool>)(i => i.Id != 0)), (Func<ReciboDeServicosBO.Item, int>)(i => i.Id));
+            Dictionary<int, ReciboDeServicosBO.Item> dictionary = Enumerable.ToDictionary<ReciboDeServicosBO.Item, int>(Enumerable.Where<ReciboDeServicosBO.Item>(this.Itens, i => i.Id != 0), i => i.Id);
             // A snapshot copy is needed because RemoveItem changes Itens during the loop.
-            this.RemoveItens((IEnumerable<ReciboDeServicosBO.Item>)Enumerable.ToList<ReciboDeServicosBO.Item>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens));
+            this.RemoveItens(Enumerable.ToList<ReciboDeServicosBO.Item>(this.Itens));
             foreach (ReciboDeServicosDTO.Item dto in reciboDTO.Itens)
             {
                 ReciboDeServicosBO.Item recibo = dictionary.ContainsKey(dto.Id) ? dictionary[dto.Id] : new ReciboDeServicosBO.Item();
@@ -273,7 +273,7 @@ namespace Domain.Servicos
             {
                 try
                 {
-                    faturaveis.ElementAt<FaturavelBO>(index).IdItemDeRecibo = new int?(Enumerable.ElementAt<ReciboDeServicosBO.Item>((IEnumerable<ReciboDeServicosBO.Item>)this.Itens, index).Id);
+                    faturaveis.ElementAt<FaturavelBO>(index).IdItemDeRecibo = new int?(Enumerable.ElementAt<ReciboDeServicosBO.Item>(this.Itens, index).Id);
                     faturaveis.ElementAt<FaturavelBO>(index).Situacao = "Faturado";
                 }
                 catch
@@ -336,7 +336,7 @@ namespace Domain.Servicos
             {
                 IdEmpresa = this.IdEmpresa,
                 IdOrigem = this.Id,
-                NumeroDocumento = string.Format("Recibo de serviços {0}", (object)this.Id),
+                NumeroDocumento = string.Format("Recibo de serviços {0}", this.Id),
                 Origem = "Recibo de Serviços",
                 DataReferencia = new DateTime?(this.DataDeEmissao),
                 Historico = "SERVIÇOS PRESTADOS A " + this.Cliente.Nome,
@@ -391,7 +391,7 @@ namespace Domain.Servicos
                     IdContaContabil = item.IdContaCredito,
                     IdUnidadeDeNegocios = new int?(item.IdUnidadeDeNegocio),
                     IdVinculo = item.IdContrato,
-                    TipoDeVinculo = !item.IdContrato.HasValue ? (string)null : "Contrato de serviços",
+                    TipoDeVinculo = !item.IdContrato.HasValue ? null : "Contrato de serviços",
                     ValorCredito = new decimal?(item.Valor)
                 };
                 lancamentoContabilBo.AdicionaPartida(p);
@@ -517,10 +517,10 @@ namespace Domain.Servicos
                 switch (e.PropertyName)
                 {
                     case "Id":
-                        this.IdRecibo = (int)sender.GetType().GetProperty(e.PropertyName).GetValue(sender, (object[])null);
+                        this.IdRecibo = (int)sender.GetType().GetProperty(e.PropertyName).GetValue(sender, null);
                         break;
                     case "Repositorio":
-                        this.Repositorio = (IRepositorio)sender.GetType().GetProperty(e.PropertyName).GetValue(sender, (object[])null);
+                        this.Repositorio = (IRepositorio)sender.GetType().GetProperty(e.PropertyName).GetValue(sender, null);
                         break;
                 }
             }

@@ -52,14 +52,14 @@ namespace Domain.Vendas
       get { return idCliente; }
       // Changing the client id clears the cached client, so the next read of Cliente loads the new
       // one.
-      set { if (idCliente == value) return; idCliente = value; FoiAlterado(jl.Cliente); FoiAlterado(jl.IdCliente); this.cliente = (ClienteFornecedorBO) null; }
+      set { if (idCliente == value) return; idCliente = value; FoiAlterado(jl.Cliente); FoiAlterado(jl.IdCliente); this.cliente = null; }
     }
 
     public int? IdFaturaPadrao
     {
       get { return this.idFaturaPadrao; }
       // Changing the standard invoice id clears the cached FaturaPadrao for the same reason.
-      set { if (this.idFaturaPadrao == value) return; this.idFaturaPadrao = value; FoiAlterado(jl.FaturaPadrao); FoiAlterado(jl.IdFaturaPadrao); this.faturaPadrao = (FaturaPadraoBO) null; }
+      set { if (this.idFaturaPadrao == value) return; this.idFaturaPadrao = value; FoiAlterado(jl.FaturaPadrao); FoiAlterado(jl.IdFaturaPadrao); this.faturaPadrao = null; }
     }
 
     public DateTime DataDeEmissao { get => __DataDeEmissao; set { if (__DataDeEmissao == value) return; __DataDeEmissao = value; FoiAlterado(jl.DataDeEmissao); } }
@@ -125,7 +125,7 @@ namespace Domain.Vendas
     public List<int> IdsNotasDeDebito()
     {
       // Unlike IdsNotasFiscais, this list is not made distinct.
-      return Itens != null ? Itens.Where<FaturaBO.Item>((Func<FaturaBO.Item, bool>) (i => i.TipoDeOrigem == "NOTA DE DÉBITO")).Select<FaturaBO.Item, int>((Func<FaturaBO.Item, int>) (i => i.IdOrigem)).ToList<int>() : new List<int>();
+      return Itens != null ? Itens.Where<FaturaBO.Item>(i => i.TipoDeOrigem == "NOTA DE DÉBITO").Select<FaturaBO.Item, int>(i => i.IdOrigem).ToList<int>() : new List<int>();
     }
 
         public string DescricaoDosProdutos {
@@ -146,7 +146,7 @@ namespace Domain.Vendas
         {
           // If an exception is thrown while summing, the total is reported as 0 instead of
           // failing.
-          return this.Duplicatas.Select<FaturaBO.Duplicata, decimal>((Func<FaturaBO.Duplicata, decimal>) (d => d.ValorPrincipal)).Sum();
+          return this.Duplicatas.Select<FaturaBO.Duplicata, decimal>(d => d.ValorPrincipal).Sum();
         }
         catch
         {
@@ -160,7 +160,7 @@ namespace Domain.Vendas
       get
       {
         // Instalments that have no receivable yet (id 0 or less) are left out.
-        return this.Duplicatas.Where<FaturaBO.Duplicata>((Func<FaturaBO.Duplicata, bool>) (d => d.IdContaAReceber > 0)).Select<FaturaBO.Duplicata, int>((Func<FaturaBO.Duplicata, int>) (d => d.IdContaAReceber)).ToList<int>();
+        return this.Duplicatas.Where<FaturaBO.Duplicata>(d => d.IdContaAReceber > 0).Select<FaturaBO.Duplicata, int>(d => d.IdContaAReceber).ToList<int>();
       }
     }
 
@@ -174,7 +174,7 @@ namespace Domain.Vendas
           return notasDeDebito;
         if (!ContemNotasDeDebito())
           return new List<NotaDeDebitoBO>();
-        List<int> list = Itens.Where<FaturaBO.Item>((Func<FaturaBO.Item, bool>) (i => i.TipoDeOrigem == "NOTA DE DÉBITO")).Select<FaturaBO.Item, int>((Func<FaturaBO.Item, int>) (i => i.IdOrigem)).ToList<int>();
+        List<int> list = Itens.Where<FaturaBO.Item>(i => i.TipoDeOrigem == "NOTA DE DÉBITO").Select<FaturaBO.Item, int>(i => i.IdOrigem).ToList<int>();
         this.notasDeDebito = this.repositorio.NotasDeDebito.ListaNotas(list);
         return notasDeDebito;
       }
@@ -191,10 +191,10 @@ namespace Domain.Vendas
       get
       {
         if (NotasFiscaisDeSaida == null || !NotasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>())
-          return (List<NotaFiscalDeSaidaBO.Item>) null;
+          return null;
         List<NotaFiscalDeSaidaBO.Item> itemList = new List<NotaFiscalDeSaidaBO.Item>();
         foreach (NotaFiscalDeSaidaBO notaFiscalDeSaida in NotasFiscaisDeSaida)
-          itemList.AddRange((IEnumerable<NotaFiscalDeSaidaBO.Item>) notaFiscalDeSaida.Itens);
+          itemList.AddRange(notaFiscalDeSaida.Itens);
         return itemList;
       }
     }
@@ -221,7 +221,7 @@ namespace Domain.Vendas
         // An id that does not resolve throws here. Unlike LancamentoContabil, it never returns
         // null.
         if (this.cliente == null)
-          throw new Exception(string.Format("Cliente {0} não encontrado!", (object) this.idCliente));
+          throw new Exception(string.Format("Cliente {0} não encontrado!", this.idCliente));
         this.cliente.Repositorio = this.cliente.Repositorio ?? this.repositorio;
         return cliente;
       }
@@ -236,10 +236,10 @@ namespace Domain.Vendas
         // When no standard invoice is set, the result is null. Frete and commercial discount
         // accounting read members of it, so they need one to be set.
         if (!this.idFaturaPadrao.HasValue)
-          return (FaturaPadraoBO) null;
+          return null;
         this.faturaPadrao = this.repositorio.FaturasPadrao.Consulta(this.idFaturaPadrao.Value);
         if (this.faturaPadrao == null)
-          throw new Exception(string.Format("Fatura padrão {0} não encontrada!", (object) this.idFaturaPadrao.Value));
+          throw new Exception(string.Format("Fatura padrão {0} não encontrada!", this.idFaturaPadrao.Value));
         this.faturaPadrao.Repositorio = this.repositorio;
         return faturaPadrao;
       }
@@ -255,7 +255,7 @@ namespace Domain.Vendas
         // A null entry means the invoice has not been posted yet. It is not cached, so the lookup
         // runs again on the next read.
         if (this.lancamentoContabil == null)
-          return (LancamentoContabilBO) null;
+          return null;
         this.lancamentoContabil.Repositorio = this.lancamentoContabil.Repositorio ?? this.repositorio;
         return lancamentoContabil;
       }
@@ -304,7 +304,7 @@ namespace Domain.Vendas
       this.ValorTotalLiquido = faturaDTO.ValorTotalLiquido;
       // ToDictionary throws if two existing items share an Id. New, unsaved items all have Id 0,
       // so two of them would collide.
-      Dictionary<int, FaturaBO.Item> dictionary1 = this.Itens.ToDictionary<FaturaBO.Item, int>((Func<FaturaBO.Item, int>) (i => i.Id));
+      Dictionary<int, FaturaBO.Item> dictionary1 = this.Itens.ToDictionary<FaturaBO.Item, int>(i => i.Id);
       this.Itens.Clear();
       foreach (FaturaDTO.Item iten in faturaDTO.Itens)
       {
@@ -326,7 +326,7 @@ namespace Domain.Vendas
         obj.ValorLiquido = iten.ValorLiquido;
         AdicionaItem(obj);
       }
-      Dictionary<int, FaturaBO.Desconto> dictionary2 = this.Descontos.ToDictionary<FaturaBO.Desconto, int>((Func<FaturaBO.Desconto, int>) (d => d.Id));
+      Dictionary<int, FaturaBO.Desconto> dictionary2 = this.Descontos.ToDictionary<FaturaBO.Desconto, int>(d => d.Id);
       this.Descontos.Clear();
       foreach (FaturaDTO.Desconto desconto in faturaDTO.Descontos)
       {
@@ -343,7 +343,7 @@ namespace Domain.Vendas
       {
         // Instalments are keyed by receivable id, not by their own Id. Two unsaved instalments
         // (receivable 0) would make ToDictionary throw.
-        Dictionary<int, FaturaBO.Duplicata> dictionary3 = this.Duplicatas.ToDictionary<FaturaBO.Duplicata, int>((Func<FaturaBO.Duplicata, int>) (d => d.IdContaAReceber));
+        Dictionary<int, FaturaBO.Duplicata> dictionary3 = this.Duplicatas.ToDictionary<FaturaBO.Duplicata, int>(d => d.IdContaAReceber);
         this.Duplicatas.Clear();
         foreach (FaturaDTO.Duplicata duplicata in faturaDTO.Duplicatas)
         {
@@ -367,10 +367,10 @@ namespace Domain.Vendas
         }
         if (this.IsContemNotasFiscais)
         {
-          List<NotaFiscalDeSaidaBO> list = this.repositorio.NotasFiscaisDeSaida.Lista((IEnumerable<int>) this.IdsNotasFiscais);
+          List<NotaFiscalDeSaidaBO> list = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
           List<NotaFiscalDeSaidaBO> notasFiscaisDeSaida = list;
           // Inbound tax notes cannot be invoiced through this path.
-          if ((notasFiscaisDeSaida != null ? (notasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>((Func<NotaFiscalDeSaidaBO, bool>) (n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id)) ? 1 : 0) : 0) != 0)
+          if ((notasFiscaisDeSaida != null ? (notasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>(n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id) ? 1 : 0) : 0) != 0)
             throw new Exception("Operação não permitida para notas fiscais de entrada!");
           int? nullable4 = this.IdUnidadeDeNegocio;
           int? nullable5;
@@ -386,31 +386,31 @@ namespace Domain.Vendas
           else
             nullable5 = new int?();
           nullable4 = nullable5;
-          UnidadeDeNegocioBO unidadeDeNegocio = !nullable4.HasValue ? (UnidadeDeNegocioBO) null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(nullable4.Value);
+          UnidadeDeNegocioBO unidadeDeNegocio = !nullable4.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(nullable4.Value);
           // Instalments get the parent unit (IdUnidadeMae) of the resolved unit, not the unit
           // itself.
           this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio);
-          this.vinculaDuplicatasANFsDeSaida((IEnumerable<NotaFiscalDeSaidaBO>) list);
-          List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : (List<ConfirmacaoDeEntregaBO>) null;
-          this.vinculaDuplicatasANFsDeEntrada((IEnumerable<ConfirmacaoDeEntregaBO>) entregasConfirmacoes);
+          this.vinculaDuplicatasANFsDeSaida(list);
+          List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : null;
+          this.vinculaDuplicatasANFsDeEntrada(entregasConfirmacoes);
         }
         if (this.IsContemRomaneios)
         {
           List<RomaneioBO> romaneios = this.repositorio.Romaneios.Lista(this.IdsRomaneios);
           int? idUnidadeDeNegocio = this.IdUnidadeDeNegocio;
-          UnidadeDeNegocioBO unidadeDeNegocio = !idUnidadeDeNegocio.HasValue ? (UnidadeDeNegocioBO) null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(this.IdUnidadeDeNegocio.Value);
+          UnidadeDeNegocioBO unidadeDeNegocio = !idUnidadeDeNegocio.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(this.IdUnidadeDeNegocio.Value);
           this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio);
-          this.vinculaDuplicatasANFsDeSaida((IEnumerable<RomaneioBO>) romaneios);
-          this.vinculaDuplicatasANFsDeEntrada((IEnumerable<RomaneioBO>) romaneios);
+          this.vinculaDuplicatasANFsDeSaida(romaneios);
+          this.vinculaDuplicatasANFsDeEntrada(romaneios);
         }
       }
       // Runs even when instalments came from AlteracaoDeDuplicatas. It only applies when at least
       // one note comes from an order.
-      if (this.IsContemNotasFiscais && this.Duplicatas.Any<FaturaBO.Duplicata>() && this.NotasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>((Func<NotaFiscalDeSaidaBO, bool>) (n => n.IdPedido.HasValue)))
+      if (this.IsContemNotasFiscais && this.Duplicatas.Any<FaturaBO.Duplicata>() && this.NotasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>(n => n.IdPedido.HasValue))
       {
-        List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList1 = this.NotasFiscaisDeSaida.Where<NotaFiscalDeSaidaBO>((Func<NotaFiscalDeSaidaBO, bool>) (n => n.IdPedido.HasValue)).ToList<NotaFiscalDeSaidaBO>();
-        decimal num1 = notaFiscalDeSaidaBoList1.Sum<NotaFiscalDeSaidaBO>((Func<NotaFiscalDeSaidaBO, decimal>) (n => n.Pedido.ValorTotal));
-        decimal num2 = notaFiscalDeSaidaBoList1.Sum<NotaFiscalDeSaidaBO>((Func<NotaFiscalDeSaidaBO, decimal>) (n => n.ValorLiquido));
+        List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList1 = this.NotasFiscaisDeSaida.Where<NotaFiscalDeSaidaBO>(n => n.IdPedido.HasValue).ToList<NotaFiscalDeSaidaBO>();
+        decimal num1 = notaFiscalDeSaidaBoList1.Sum<NotaFiscalDeSaidaBO>(n => n.Pedido.ValorTotal);
+        decimal num2 = notaFiscalDeSaidaBoList1.Sum<NotaFiscalDeSaidaBO>(n => n.ValorLiquido);
         // A positive difference (order total greater than the notes' net value) is a surcharge
         // still to collect. A negative one is a discount. Example: order 10,000.00 and notes
         // 9,800.00 give a surcharge of 200.00.
@@ -418,8 +418,8 @@ namespace Domain.Vendas
         decimal val2_1 = num3 > 0M ? num3 : 0M;
         decimal val2_2 = num3 < 0M ? -num3 : 0M;
         List<RecebimentoDeTituloBO> list = this.IdsContasAReceber.Any<int>() ? this.repositorio.RecebimentosDeTitulos.ListaRecebimentosDosTitulos(this.IdsContasAReceber) : new List<RecebimentoDeTituloBO>();
-        decimal num4 = list.Any<RecebimentoDeTituloBO>() ? list.Sum<RecebimentoDeTituloBO>((Func<RecebimentoDeTituloBO, decimal>) (r => r.ValorDeOutrosAcrescimos)) : 0M;
-        decimal num5 = list.Any<RecebimentoDeTituloBO>() ? list.Sum<RecebimentoDeTituloBO>((Func<RecebimentoDeTituloBO, decimal>) (r => r.ValorDosDescontos)) : 0M;
+        decimal num4 = list.Any<RecebimentoDeTituloBO>() ? list.Sum<RecebimentoDeTituloBO>(r => r.ValorDeOutrosAcrescimos) : 0M;
+        decimal num5 = list.Any<RecebimentoDeTituloBO>() ? list.Sum<RecebimentoDeTituloBO>(r => r.ValorDosDescontos) : 0M;
         // Surcharges and discounts already taken on receipts are subtracted, so only the remainder
         // is spread. Example: 200.00 minus 50.00 received leaves 150.00.
         decimal num6 = val2_1 - num4;
@@ -436,8 +436,8 @@ namespace Domain.Vendas
           }
           // Rounding leftovers go to the last instalment. Example: 100.00 over three equal
           // instalments gives 33.33 each, and the last one gets 0.01 more.
-          decimal num9 = num6 - this.Duplicatas.Sum<FaturaBO.Duplicata>((Func<FaturaBO.Duplicata, decimal>) (d => d.ValorDosAcrescimosAReceber));
-          decimal num10 = num7 - this.Duplicatas.Sum<FaturaBO.Duplicata>((Func<FaturaBO.Duplicata, decimal>) (d => d.ValorDosDescontosAAplicar));
+          decimal num9 = num6 - this.Duplicatas.Sum<FaturaBO.Duplicata>(d => d.ValorDosAcrescimosAReceber);
+          decimal num10 = num7 - this.Duplicatas.Sum<FaturaBO.Duplicata>(d => d.ValorDosDescontosAAplicar);
           this.Duplicatas.Last<FaturaBO.Duplicata>().ValorDosAcrescimosAReceber += num9;
           this.Duplicatas.Last<FaturaBO.Duplicata>().ValorDosDescontosAAplicar += num10;
         }
@@ -448,7 +448,7 @@ namespace Domain.Vendas
       // When this permission exists for the user's profile, a price different from the contract
       // price is accepted.
       PermissaoPorFuncionalidadeBO permissao = this.repositorio.PermissoesPorFuncionalidade.ConsultaPermissao(usuario.IdPerfil, 879);
-      foreach (FaturaBO.Item iten in this.Itens.Where<FaturaBO.Item>((Func<FaturaBO.Item, bool>) (i => i.IdContrato.HasValue)))
+      foreach (FaturaBO.Item iten in this.Itens.Where<FaturaBO.Item>(i => i.IdContrato.HasValue))
       {
         if (iten.ContratoDeVenda.Tipo != Constants.Constants.TipoDeContratoDeVendaDeGraos.PrecoFixo)
         {
@@ -464,7 +464,7 @@ namespace Domain.Vendas
     /// </summary>
     public void AtualizaDuplicatas(AlteracaoDeDuplicatasDTO alteracao)
     {
-      Dictionary<int, FaturaBO.Duplicata> dictionary = this.Duplicatas.ToDictionary<FaturaBO.Duplicata, int>((Func<FaturaBO.Duplicata, int>) (d => d.IdContaAReceber));
+      Dictionary<int, FaturaBO.Duplicata> dictionary = this.Duplicatas.ToDictionary<FaturaBO.Duplicata, int>(d => d.IdContaAReceber);
       this.Duplicatas.Clear();
       foreach (AlteracaoDeDuplicatasDTO.DuplicataDTO duplicataDto in alteracao.DuplicatasPropostas)
       {
@@ -480,9 +480,9 @@ namespace Domain.Vendas
       }
       if (this.IsContemNotasFiscais)
       {
-        List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList = this.repositorio.NotasFiscaisDeSaida.Lista((IEnumerable<int>) this.IdsNotasFiscais);
+        List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
         List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList1 = notaFiscalDeSaidaBoList;
-        if ((notaFiscalDeSaidaBoList1 != null ? (notaFiscalDeSaidaBoList1.Any<NotaFiscalDeSaidaBO>((Func<NotaFiscalDeSaidaBO, bool>) (n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id)) ? 1 : 0) : 0) != 0)
+        if ((notaFiscalDeSaidaBoList1 != null ? (notaFiscalDeSaidaBoList1.Any<NotaFiscalDeSaidaBO>(n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id) ? 1 : 0) : 0) != 0)
           throw new Exception("Operação não permitida para notas fiscais de entrada!");
         int? nullable1 = this.IdUnidadeDeNegocio;
         int? nullable2;
@@ -496,20 +496,20 @@ namespace Domain.Vendas
         else
           nullable2 = new int?();
         nullable1 = nullable2;
-        UnidadeDeNegocioBO unidadeDeNegocio = !nullable1.HasValue ? (UnidadeDeNegocioBO) null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(nullable1.Value);
+        UnidadeDeNegocioBO unidadeDeNegocio = !nullable1.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(nullable1.Value);
         this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio);
-        this.vinculaDuplicatasANFsDeSaida((IEnumerable<NotaFiscalDeSaidaBO>) notaFiscalDeSaidaBoList);
-        List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : (List<ConfirmacaoDeEntregaBO>) null;
-        this.vinculaDuplicatasANFsDeEntrada((IEnumerable<ConfirmacaoDeEntregaBO>) entregasConfirmacoes);
+        this.vinculaDuplicatasANFsDeSaida(notaFiscalDeSaidaBoList);
+        List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : null;
+        this.vinculaDuplicatasANFsDeEntrada(entregasConfirmacoes);
       }
       if (!this.IsContemRomaneios)
         return;
       List<RomaneioBO> romaneios = this.repositorio.Romaneios.Lista(this.IdsRomaneios);
       int? idUnidadeDeNegocio1 = this.IdUnidadeDeNegocio;
-      UnidadeDeNegocioBO unidadeDeNegocio1 = !idUnidadeDeNegocio1.HasValue ? (UnidadeDeNegocioBO) null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(this.IdUnidadeDeNegocio.Value);
+      UnidadeDeNegocioBO unidadeDeNegocio1 = !idUnidadeDeNegocio1.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(this.IdUnidadeDeNegocio.Value);
       this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio1);
-      this.vinculaDuplicatasANFsDeSaida((IEnumerable<RomaneioBO>) romaneios);
-      this.vinculaDuplicatasANFsDeEntrada((IEnumerable<RomaneioBO>) romaneios);
+      this.vinculaDuplicatasANFsDeSaida(romaneios);
+      this.vinculaDuplicatasANFsDeEntrada(romaneios);
     }
 
     /// <summary>
@@ -525,7 +525,7 @@ namespace Domain.Vendas
       // by IdOrigem below.
       if (this.NotasFiscaisDeSaida.Count > this.Itens.Count)
         throw new Exception("A fatura deve conter apenas notas fiscais de saída!");
-      Dictionary<int, NotaFiscalDeSaidaBO> dictionary = this.NotasFiscaisDeSaida.ToDictionary<NotaFiscalDeSaidaBO, int>((Func<NotaFiscalDeSaidaBO, int>) (n => n.Id));
+      Dictionary<int, NotaFiscalDeSaidaBO> dictionary = this.NotasFiscaisDeSaida.ToDictionary<NotaFiscalDeSaidaBO, int>(n => n.Id);
       LancamentoContabilBO lancamentoContabilBo = new LancamentoContabilBO()
       {
         DataReferencia = new DateTime?(this.DataDeEmissao),
@@ -536,7 +536,7 @@ namespace Domain.Vendas
       lancamentoContabilBo.IdAnoAgricola = idAnoAgricola.Value;
       lancamentoContabilBo.IdEmpresa = this.IdEmpresa;
       lancamentoContabilBo.IdOrigem = this.Id;
-      lancamentoContabilBo.NumeroDocumento = string.Format("Fatura {0}", (object) this.Id);
+      lancamentoContabilBo.NumeroDocumento = string.Format("Fatura {0}", this.Id);
       lancamentoContabilBo.Origem = "Fatura";
       lancamentoContabilBo.Repositorio = this.repositorio;
       // The entry total is gross plus freight. Each discount is spread in proportion to a credit's
@@ -598,7 +598,7 @@ namespace Domain.Vendas
       lancamento.AdicionaPartida(partida5);
       // Discounts are spread only over revenue credits. The freight credit is left out when there
       // is freight.
-      List<LancamentoContabilBO.Partida> list = lancamento.Creditos.Where<LancamentoContabilBO.Partida>((Func<LancamentoContabilBO.Partida, bool>) (p => this.ValorDoFrete == 0M || p.IdContaContabil != this.FaturaPadrao.IdContaReceitaFrete)).ToList<LancamentoContabilBO.Partida>();
+      List<LancamentoContabilBO.Partida> list = lancamento.Creditos.Where<LancamentoContabilBO.Partida>(p => this.ValorDoFrete == 0M || p.IdContaContabil != this.FaturaPadrao.IdContaReceitaFrete).ToList<LancamentoContabilBO.Partida>();
       decimal? nullable2;
       if (this.ValorDescontoComercial != 0M)
       {
@@ -626,7 +626,7 @@ namespace Domain.Vendas
         }
         // Rounding differences are adjusted inside these debits so that they add up to the full
         // commercial discount.
-        lancamento.AjustaDebitos((IEnumerable<LancamentoContabilBO.Partida>) creditos, this.ValorDescontoComercial);
+        lancamento.AjustaDebitos(creditos, this.ValorDescontoComercial);
       }
       if (this.ValorDevolucoes != 0M)
       {
@@ -670,7 +670,7 @@ namespace Domain.Vendas
             debitos.Add(partida9);
           }
         }
-        lancamento.AjustaDebitos((IEnumerable<LancamentoContabilBO.Partida>) debitos, desconto.Valor);
+        lancamento.AjustaDebitos(debitos, desconto.Valor);
       }
       // Final balancing against the entry total, after all debits and credits exist. Consolidation
       // and validation must follow.
@@ -737,7 +737,7 @@ namespace Domain.Vendas
     {
       if (notasFiscaisDeSaida == null || !notasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>())
         return;
-      List<string> list = notasFiscaisDeSaida.Where<NotaFiscalDeSaidaBO>((Func<NotaFiscalDeSaidaBO, bool>) (n => !string.IsNullOrEmpty(n.NumeroNotaFiscal))).Select<NotaFiscalDeSaidaBO, string>((Func<NotaFiscalDeSaidaBO, string>) (n => n.NumeroNotaFiscal)).Distinct<string>().ToList<string>();
+      List<string> list = notasFiscaisDeSaida.Where<NotaFiscalDeSaidaBO>(n => !string.IsNullOrEmpty(n.NumeroNotaFiscal)).Select<NotaFiscalDeSaidaBO, string>(n => n.NumeroNotaFiscal).Distinct<string>().ToList<string>();
       if (!list.Any<string>())
         return;
       string str = "NF " + list.FromList(",");
@@ -751,7 +751,7 @@ namespace Domain.Vendas
     {
       if (romaneios == null || !romaneios.Any<RomaneioBO>())
         return;
-      List<string> list = romaneios.Where<RomaneioBO>((Func<RomaneioBO, bool>) (r => !string.IsNullOrEmpty(r.NumeroNotaFiscalOrigem))).Select<RomaneioBO, string>((Func<RomaneioBO, string>) (r => r.NumeroNotaFiscalOrigem)).Distinct<string>().ToList<string>();
+      List<string> list = romaneios.Where<RomaneioBO>(r => !string.IsNullOrEmpty(r.NumeroNotaFiscalOrigem)).Select<RomaneioBO, string>(r => r.NumeroNotaFiscalOrigem).Distinct<string>().ToList<string>();
       if (!list.Any<string>())
         return;
       string str = "NF " + list.FromList(",");
@@ -765,7 +765,7 @@ namespace Domain.Vendas
     {
       if (confirmacoesDeEntrega == null || !confirmacoesDeEntrega.Any<ConfirmacaoDeEntregaBO>())
         return;
-      List<string> list = confirmacoesDeEntrega.Where<ConfirmacaoDeEntregaBO>((Func<ConfirmacaoDeEntregaBO, bool>) (c => !string.IsNullOrEmpty(c.NumeroNFEntrada))).Select<ConfirmacaoDeEntregaBO, string>((Func<ConfirmacaoDeEntregaBO, string>) (c => c.NumeroNFEntrada)).Distinct<string>().ToList<string>();
+      List<string> list = confirmacoesDeEntrega.Where<ConfirmacaoDeEntregaBO>(c => !string.IsNullOrEmpty(c.NumeroNFEntrada)).Select<ConfirmacaoDeEntregaBO, string>(c => c.NumeroNFEntrada).Distinct<string>().ToList<string>();
       if (!list.Any<string>())
         return;
       // Inbound note numbers are truncated to 20 characters.
@@ -778,7 +778,7 @@ namespace Domain.Vendas
     {
       if (romaneios == null || !romaneios.Any<RomaneioBO>())
         return;
-      List<string> list = romaneios.Where<RomaneioBO>((Func<RomaneioBO, bool>) (r => !string.IsNullOrEmpty(r.NumeroNotaFiscalDestino))).Select<RomaneioBO, string>((Func<RomaneioBO, string>) (r => r.NumeroNotaFiscalDestino)).Distinct<string>().ToList<string>();
+      List<string> list = romaneios.Where<RomaneioBO>(r => !string.IsNullOrEmpty(r.NumeroNotaFiscalDestino)).Select<RomaneioBO, string>(r => r.NumeroNotaFiscalDestino).Distinct<string>().ToList<string>();
       if (!list.Any<string>())
         return;
       string str = list.FromList(",").Truncate(20);
@@ -796,15 +796,15 @@ namespace Domain.Vendas
         private string DescricaoDosProdutosItens() {
             List<NotaFiscalDeSaidaBO.Item> nFSsaidaItems = this.ItensDasNotasFiscaisDeSaida;
             if (nFSsaidaItems == null || !nFSsaidaItems.Any<NotaFiscalDeSaidaBO.Item>())
-                return (string)null;
+                return null;
             // Items with no stock item id are left out.
-            ILookup<int?, NotaFiscalDeSaidaBO.Item> lookup = nFSsaidaItems.Where<NotaFiscalDeSaidaBO.Item>((Func<NotaFiscalDeSaidaBO.Item, bool>)(i => i.IdItem.HasValue)).ToLookup<NotaFiscalDeSaidaBO.Item, int?>((Func<NotaFiscalDeSaidaBO.Item, int?>)(i => i.IdItem));
+            ILookup<int?, NotaFiscalDeSaidaBO.Item> lookup = nFSsaidaItems.Where<NotaFiscalDeSaidaBO.Item>(i => i.IdItem.HasValue).ToLookup<NotaFiscalDeSaidaBO.Item, int?>(i => i.IdItem);
             List<string> items = new List<string>();
             foreach (IGrouping<int?, NotaFiscalDeSaidaBO.Item> grouping in (IEnumerable<IGrouping<int?, NotaFiscalDeSaidaBO.Item>>)lookup) {
-                decimal num = grouping.Sum<NotaFiscalDeSaidaBO.Item>((Func<NotaFiscalDeSaidaBO.Item, decimal>)(p => p.Quantidade));
+                decimal num = grouping.Sum<NotaFiscalDeSaidaBO.Item>(p => p.Quantidade);
                 string abreviatura = grouping.First<NotaFiscalDeSaidaBO.Item>().UnidadeDeMedida.Abreviatura;
                 string nome = grouping.First<NotaFiscalDeSaidaBO.Item>().ItemDeEstoque.Nome;
-                items.Add(string.Format("{0:#,###.####} {1} DE {2}", (object)num, (object)abreviatura, (object)nome).ToUpper());
+                items.Add(string.Format("{0:#,###.####} {1} DE {2}", num, abreviatura, nome).ToUpper());
             }
             // Truncated to 150 characters. DescricaoDosProdutosNotasFiscais gives up instead of
             // truncating.
@@ -814,7 +814,7 @@ namespace Domain.Vendas
 		private string DescricaoDosProdutosNotasFiscais() {
 			List<NotaFiscalDeSaidaBO.Item> source = this.ItensDasNotasFiscaisDeSaida;
 			if (source == null || !source.Any<NotaFiscalDeSaidaBO.Item>())
-				return (string) null;
+				return null;
 			Dictionary<string, FaturaBO.Produto> dictionary = new Dictionary<string, FaturaBO.Produto>();
 			foreach (NotaFiscalDeSaidaBO.Item obj in source)
 			{
@@ -837,10 +837,10 @@ namespace Domain.Vendas
 			}
 			List<string> list = new List<string>();
 			foreach (FaturaBO.Produto valueProduto in dictionary.Values)
-				list.Add(string.Format("{0:#,###.####} {1} DE {2}", (object) valueProduto.Quantidade, (object) valueProduto.Unidade, (object) valueProduto.Discriminacao));
+				list.Add(string.Format("{0:#,###.####} {1} DE {2}", valueProduto.Quantidade, valueProduto.Unidade, valueProduto.Discriminacao));
 			string s = list.FromList(", ");
 			// Returns null when too long, so DescricaoDosProdutos falls back to the per-item form.
-			return s.Length <= 150 ? s : (string) null;
+			return s.Length <= 150 ? s : null;
 		}
 
 		private string NomeHistoricoFatura() {
@@ -853,8 +853,8 @@ namespace Domain.Vendas
 
 		private List<NotaFiscalDeSaidaBO> SetNFSaida() {
 			if (!this.IdsNotasFiscais.Any<int>())
-				return (List<NotaFiscalDeSaidaBO>) null;
-			this.notasFiscaisDeSaida = this.repositorio.NotasFiscaisDeSaida.Lista((IEnumerable<int>) this.IdsNotasFiscais);
+				return null;
+			this.notasFiscaisDeSaida = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
 			// Throws when any note id does not resolve to a note.
 			if (this.notasFiscaisDeSaida.Count != this.IdsNotasFiscais.Count)
 				throw new Exception("Uma ou mais notas fiscais de saída não foram encontradas!");

@@ -30,7 +30,7 @@ namespace Domain.Vendas
       public int? IdContrato
       {
         get { return this.idContrato; }
-        set { if (this.idContrato == value) return; this.idContrato = value; this.contratoDeVenda = (ContratoDeVendaDeGraosBO) null; FoiAlterado(jl.ContratoDeVenda); FoiAlterado(jl.IdContrato); }
+        set { if (this.idContrato == value) return; this.idContrato = value; this.contratoDeVenda = null; FoiAlterado(jl.ContratoDeVenda); FoiAlterado(jl.IdContrato); }
       }
 
       public string Especificacao { get => __Especificacao; set { if (__Especificacao == value) return; __Especificacao = value; FoiAlterado(jl.Especificacao); } }
@@ -40,7 +40,7 @@ namespace Domain.Vendas
       {
         get { return this.unidadeDeMedida; }
         // Changing the unit raises PrecoPorKg and clears the cached unit.
-        set { if (this.unidadeDeMedida == value) return; this.unidadeDeMedida = value; this.unidade = (UnidadeDeMedidaBO) null; FoiAlterado(jl.Unidade); FoiAlterado(jl.PrecoPorKg); FoiAlterado(jl.UnidadeDeMedida); }
+        set { if (this.unidadeDeMedida == value) return; this.unidadeDeMedida = value; this.unidade = null; FoiAlterado(jl.Unidade); FoiAlterado(jl.PrecoPorKg); FoiAlterado(jl.UnidadeDeMedida); }
       }
 
       public decimal PrecoUnitario { get => __PrecoUnitario; set { if (__PrecoUnitario == value) return; __PrecoUnitario = value; FoiAlterado(jl.PrecoPorKg); FoiAlterado(jl.PrecoUnitario); } }
@@ -83,7 +83,7 @@ namespace Domain.Vendas
         get
         {
           if (!this.idContrato.HasValue)
-            return (ContratoDeVendaDeGraosBO) null;
+            return null;
           if (this.contratoDeVenda != null)
             return this.contratoDeVenda;
           // A contract id that does not resolve throws instead of returning null.

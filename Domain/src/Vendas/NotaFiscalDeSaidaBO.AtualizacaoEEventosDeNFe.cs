@@ -173,7 +173,7 @@ namespace Domain.Vendas
                     // The business unit comes from the parent unit of the first item's credit
                     // coding. It is null when the first item has no credit coding with a unit. This
                     // runs after the items are rebuilt, so it uses the new items.
-                    duplicataBO.IdUnidadeDeNegocio = Itens.Any() && Itens.First().CodificacaoDoCredito?.IdUnidadeDeNegocio != null ? Itens.First().CodificacaoDoCredito.UnidadeDeNegocio.IdUnidadeMae : (int?)null;
+                    duplicataBO.IdUnidadeDeNegocio = Itens.Any() && Itens.First().CodificacaoDoCredito?.IdUnidadeDeNegocio != null ? Itens.First().CodificacaoDoCredito.UnidadeDeNegocio.IdUnidadeMae : null;
                     duplicataBO.NumeroParcela = duplicataDTO.NumeroParcela;
                     duplicataBO.ValorPrincipal = duplicataDTO.Valor;
                     this.AdicionaDuplicata(duplicataBO);
@@ -291,7 +291,7 @@ namespace Domain.Vendas
                 duplicataBO.IdContaAReceber = duplicataDTO.Id;
                 // The note id is taken from this entity, not from the proposal.
                 duplicataBO.IdNota = Id;
-                duplicataBO.IdUnidadeDeNegocio = Itens.Any() && Itens.First().CodificacaoDoCredito?.IdUnidadeDeNegocio != null ? Itens.First().CodificacaoDoCredito.UnidadeDeNegocio.IdUnidadeMae : (int?)null;
+                duplicataBO.IdUnidadeDeNegocio = Itens.Any() && Itens.First().CodificacaoDoCredito?.IdUnidadeDeNegocio != null ? Itens.First().CodificacaoDoCredito.UnidadeDeNegocio.IdUnidadeMae : null;
                 duplicataBO.NumeroParcela = duplicataDTO.NumeroParcela;
                 duplicataBO.ValorPrincipal = duplicataDTO.Valor;
                 this.AdicionaDuplicata(duplicataBO);

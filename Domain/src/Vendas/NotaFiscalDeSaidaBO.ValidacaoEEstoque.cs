@@ -391,7 +391,7 @@ namespace Domain.Vendas
                 var partida = new LancamentoContabilBO.Partida
                 {
                     IdContaContabil = item.ItemDeEstoque.Cultura?.ContaCmv == null ? ContaCmvGeral.Id : item.ItemDeEstoque.Cultura.ContaCmv.Id,
-                    IdUnidadeDeNegocios = item.CodificacaoDoCredito != null && item.CodificacaoDoCredito.IdContaContabil != 0 ? item.CodificacaoDoCredito.IdUnidadeDeNegocio : (int?)item.LavourasDeOrigem.First().Lavoura.Fazenda.IdUnidadeDeNegocio,
+                    IdUnidadeDeNegocios = item.CodificacaoDoCredito != null && item.CodificacaoDoCredito.IdContaContabil != 0 ? item.CodificacaoDoCredito.IdUnidadeDeNegocio : item.LavourasDeOrigem.First().Lavoura.Fazenda.IdUnidadeDeNegocio,
                     ValorDebito = Math.Round(item.ValorLiquido * (decimal).5, 2),
                 };
 
@@ -459,7 +459,7 @@ namespace Domain.Vendas
                 var partida = new LancamentoContabilBO.Partida
                 {
                     IdContaContabil = item.ItemDeEstoque.Cultura?.ContaCmv == null ? ContaCmvGeral.Id : item.ItemDeEstoque.Cultura.ContaCmv.Id,
-                    IdUnidadeDeNegocios = item.CodificacaoDoCredito != null && item.CodificacaoDoCredito.IdContaContabil != 0 ? item.CodificacaoDoCredito.IdUnidadeDeNegocio : (int?)item.LavourasDeOrigem.First().Lavoura.Fazenda.IdUnidadeDeNegocio,
+                    IdUnidadeDeNegocios = item.CodificacaoDoCredito != null && item.CodificacaoDoCredito.IdContaContabil != 0 ? item.CodificacaoDoCredito.IdUnidadeDeNegocio : item.LavourasDeOrigem.First().Lavoura.Fazenda.IdUnidadeDeNegocio,
                     ValorCredito = Math.Round(item.ValorLiquido * (decimal).5, 2),
                 };
 

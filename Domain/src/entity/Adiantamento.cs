@@ -111,7 +111,7 @@ namespace Domain.entity
             {
                 // object.Equals compares array references, not contents, so assigning a fresh
                 // array with the same bytes still raises the notification.
-                if (object.Equals((object)timeStamp, (object)value))
+                if (object.Equals(timeStamp, value))
                     return;
                 timeStamp = value;
                 RaisePropertyChanged(PropertyNames.TimeStamp);
@@ -501,7 +501,7 @@ namespace Domain.entity
             {
                 // Compared by reference: adding or removing items in the same list raises no
                 // notification, only replacing the list does.
-                if (object.Equals((object)integracoes, (object)value))
+                if (object.Equals(integracoes, value))
                     return;
                 integracoes = value;
                 RaisePropertyChanged(PropertyNames.Integracoes);
@@ -517,7 +517,7 @@ namespace Domain.entity
             get => partidas;
             set
             {
-                if (object.Equals((object)partidas, (object)value))
+                if (object.Equals(partidas, value))
                     return;
                 partidas = value;
                 RaisePropertyChanged(PropertyNames.Partidas);

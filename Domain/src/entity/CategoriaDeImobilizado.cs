@@ -38,7 +38,7 @@ namespace Domain.entity
             {
                 // Reference comparison of the version array, so any new array instance is
                 // announced even with identical bytes.
-                if (object.Equals((object)timeStamp, (object)value))
+                if (object.Equals(timeStamp, value))
                     return;
                 timeStamp = value;
                 RaisePropertyChanged(PropertyNames.TimeStamp);

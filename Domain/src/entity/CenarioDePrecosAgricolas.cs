@@ -42,7 +42,7 @@ namespace Domain.entity
             get => timeStamp;
             set
             {
-                if (object.Equals((object)timeStamp, (object)value))
+                if (object.Equals(timeStamp, value))
                     return;
                 timeStamp = value;
                 RaisePropertyChanged(PropertyNames.TimeStamp);
@@ -99,7 +99,7 @@ namespace Domain.entity
         /// name or user prints as empty text. The slashes follow the current culture's date
         /// separator.
         /// </summary>
-        public override string Caption => string.Format("{0} - {1} - {2:dd/MM/yyyy}", (object)Nome, (object)NomeDoUsuario, (object)DataEHora);
+        public override string Caption => string.Format("{0} - {1} - {2:dd/MM/yyyy}", Nome, NomeDoUsuario, DataEHora);
 
         /// <summary>
         /// Not a column, so it is null after a load unless set; Caption then shows an empty middle

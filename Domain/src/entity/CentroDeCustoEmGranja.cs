@@ -52,7 +52,7 @@ namespace Domain.entity
             get => timeStamp;
             set
             {
-                if (object.Equals((object)timeStamp, (object)value))
+                if (object.Equals(timeStamp, value))
                     return;
                 timeStamp = value;
                 RaisePropertyChanged(PropertyNames.TimeStamp);

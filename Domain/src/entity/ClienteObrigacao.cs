@@ -49,7 +49,7 @@ namespace Domain.entity
             get => this.timeStamp;
             set
             {
-                if (!Equals((object)this.timeStamp, (object)value))
+                if (!Equals(this.timeStamp, value))
                 {
                     this.timeStamp = value;
                     this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(TimeStamp)));
@@ -237,7 +237,7 @@ namespace Domain.entity
                     // Reads Id by reflection, so any sender with a public Id property convertible
                     // to int works. A missing property or a non-int value throws and is swallowed,
                     // leaving IdObrigacao unchanged.
-                    this.IdObrigacao = (int)sender.GetType().GetProperty("Id").GetValue(sender, (object[])null);
+                    this.IdObrigacao = (int)sender.GetType().GetProperty("Id").GetValue(sender, null);
                 }
                 catch
                 {

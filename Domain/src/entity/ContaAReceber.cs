@@ -422,7 +422,7 @@ namespace Domain.entity
                 
                 // Null is kept as null. A present value is stamped UTC in the same way as the due
                 // dates.
-                dataEmissao = value.HasValue ? (DateTime?)DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
+                dataEmissao = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                 OnPropertyChanged("DataEmissao");
             }
         }

@@ -54,7 +54,7 @@ namespace Domain.entity
             {
                 // Equals on arrays compares references, so assigning a new array with the same
                 // bytes still counts as a change and raises the notification.
-                if (!Equals((object)this.timeStamp, (object)value))
+                if (!Equals(this.timeStamp, value))
                 {
                     this.timeStamp = value;
                     this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(TimeStamp)));
@@ -214,7 +214,7 @@ namespace Domain.entity
             set
             {
                 // Only assigning a different list instance counts as a change.
-                if (!Equals((object)this.itens, (object)value))
+                if (!Equals(this.itens, value))
                 {
                     this.itens = value;
                     this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(Itens)));

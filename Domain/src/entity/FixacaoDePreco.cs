@@ -305,7 +305,7 @@ namespace Domain.entity
 				{
 					// Null stays null; any other value is relabelled UTC without converting its
 					// clock time.
-					dataDeVencimento = value != null ? (DateTime?)DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
+					dataDeVencimento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
 					ajk(jl.DataDeVencimento);
 				}
 			}

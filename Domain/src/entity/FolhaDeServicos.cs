@@ -175,7 +175,7 @@ namespace Domain.entity
             {
                 if (!object.Equals(this.dataDeReferenciaInicial, value))
                 {
-                    this.dataDeReferenciaInicial = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                    this.dataDeReferenciaInicial = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     this.NotifyPropertyChanged(e => e.DataDeReferenciaInicial);
                 }
             }
@@ -191,7 +191,7 @@ namespace Domain.entity
             {
                 if (!object.Equals(this.dataDeReferenciaFinal, value))
                 {
-                    this.dataDeReferenciaFinal = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                    this.dataDeReferenciaFinal = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     this.NotifyPropertyChanged(e => e.DataDeReferenciaFinal);
                 }
             }
@@ -374,7 +374,7 @@ namespace Domain.entity
             {
                 if (!object.Equals(this.dataDeVencimento, value))
                 {
-                    this.dataDeVencimento = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                    this.dataDeVencimento = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     this.NotifyPropertyChanged(e => e.DataDeVencimento);
                 }
             }

@@ -163,7 +163,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(dataVencimento, value))
 				{
 					// Relabelled UTC without shifting the time; null is kept as null.
-					dataVencimento = value != null ? (DateTime?)DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
+					dataVencimento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
 					ajk(jl.DataVencimento);
 				}
 			}

@@ -153,7 +153,7 @@ namespace Domain.entity
             {
                 if (!object.Equals(this.dataHoraDeExecucaoInicial, value))
                 {
-                    this.dataHoraDeExecucaoInicial = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                    this.dataHoraDeExecucaoInicial = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     this.NotifyPropertyChanged(e => e.DataHoraDeExecucaoInicial);
                 }
             }
@@ -169,7 +169,7 @@ namespace Domain.entity
             {
                 if (!object.Equals(this.dataHoraDeExecucaoFinal, value))
                 {
-                    this.dataHoraDeExecucaoFinal = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                    this.dataHoraDeExecucaoFinal = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     this.NotifyPropertyChanged(e => e.DataHoraDeExecucaoFinal);
                 }
             }

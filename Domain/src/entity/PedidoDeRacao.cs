@@ -88,7 +88,7 @@ namespace Domain.entity
                 {
                     // A null value stays null and means the order is not cancelled; any other
                     // value is relabelled as Utc without conversion.
-                    this.dataDeCancelamento = value.HasValue ? (DateTime?)DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : (DateTime?)null;
+                    this.dataDeCancelamento = value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
                     NotifyPropertyChanged(PropertyNames.DataDeCancelamento);
                 }
             }

@@ -45,7 +45,7 @@ namespace Domain.entity
             get => this.timeStamp;
             set
             {
-                if (object.Equals((object) this.timeStamp, (object) value))
+                if (object.Equals(this.timeStamp, value))
                     return;
                 this.timeStamp = value;
                 this.ajk(jl.TimeStamp);

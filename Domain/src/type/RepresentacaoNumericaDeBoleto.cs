@@ -23,7 +23,7 @@ namespace Domain.type
                 int valorEmCentavos = Representacao.Substring(37, 10).ToInt();
                 // The ten digits are read as cents and divided by 100, so "0000012345" gives
                 // 123.45.
-                return decimal.Round((decimal)valorEmCentavos / new decimal(100), 2);
+                return decimal.Round(valorEmCentavos / new decimal(100), 2);
             } 
         }
         public int CampoLivre { get { return string.IsNullOrEmpty(Representacao) ? 0 : Representacao.Substring(19, 25).ToInt(); } }
