@@ -15,7 +15,7 @@ namespace DataAccess.Reader
                                  join ano in Db.GetTable<AnoAgricolaEntity>() on abastecimento.IdAnoAgricola equals ano.Id
                                  join local in Db.GetTable<LocalDeArmazenagemEntity>() on abastecimento.IdLocalDeArmazenagem equals local.Id
                                  join item in Db.GetTable<ItemDeEstoqueEntity>() on abastecimento.IdItemDeEstoque equals item.Id
-                                 join operacao in Db.GetTable<OperacaoAgricolaEntity>() on abastecimento.IdOperacao equals (int?)operacao.Id into operacoes
+                                 join operacao in Db.GetTable<OperacaoAgricolaEntity>() on abastecimento.IdOperacao equals operacao.Id into operacoes
                                  from operacao in operacoes.DefaultIfEmpty()
                                  orderby abastecimento.DataReferencia descending, abastecimento.Id descending
                                  select new AbastecimentosDeCombustiveisDTO.Abastecimento
@@ -50,7 +50,7 @@ namespace DataAccess.Reader
                                  join local in Db.GetTable<LocalDeArmazenagemEntity>() on abastecimento.IdLocalDeArmazenagem equals local.Id
                                  join item in Db.GetTable<ItemDeEstoqueEntity>() on abastecimento.IdItemDeEstoque equals item.Id
                                  join usuario in Db.GetTable<UsuarioEntity>() on abastecimento.IdUsuario equals usuario.Id
-                                 join operacao in Db.GetTable<OperacaoAgricolaEntity>() on abastecimento.IdOperacao equals (int?)operacao.Id into operacoes
+                                 join operacao in Db.GetTable<OperacaoAgricolaEntity>() on abastecimento.IdOperacao equals operacao.Id into operacoes
                                  from operacao in operacoes.DefaultIfEmpty()
                                  where abastecimento.Id == idAbastecimento
                                  select new AbastecimentoDeCombustivelDTO

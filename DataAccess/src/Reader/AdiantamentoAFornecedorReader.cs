@@ -16,7 +16,7 @@ namespace DataAccess.Reader
             var adiantamentos = from adiantamento in Db.GetTable<Adiantamento>()
                                 join usuario in Db.GetTable<UsuarioEntity>() on adiantamento.IdUsuario equals usuario.Id into usuarios
                                 from usuario in usuarios.DefaultIfEmpty()
-                                join ordem in Db.GetTable<OrdemDeCompraEntity>() on adiantamento.IdOrdemDeCompra equals (int?)ordem.Id into ordens
+                                join ordem in Db.GetTable<OrdemDeCompraEntity>() on adiantamento.IdOrdemDeCompra equals ordem.Id into ordens
                                 from ordem in ordens.DefaultIfEmpty()
                                 where adiantamento.Id == idAdiantamento
                                 select new AdiantamentoAFornecedorDTO

@@ -37,8 +37,8 @@ namespace DataAccess.Reader
                     NumeroDocumento = movimento.NumeroDocumento,
                     Tipo = movimento.Tipo,
                     Historico = movimento.Historico,
-                    ValorDebito = isDebito ? movimento.Valor : (decimal?)null,
-                    ValorCredito = isDebito ? (decimal?)null : movimento.Valor,
+                    ValorDebito = isDebito ? movimento.Valor : null,
+                    ValorCredito = isDebito ? null : movimento.Valor,
                     Saldo = saldo
                 });
             }

@@ -28,7 +28,7 @@ namespace DataAccess.Reader
             var fornecedores = Db.GetTable<ClienteFornecedorEntity>().Where(f => f.Id == idFornecedor || (raiz != null && f.Cnpj.StartsWith(raiz)));
 
             var saldos = (from conta in contas
-                          join fornecedor in fornecedores on conta.IdTitular equals (int?)fornecedor.Id
+                          join fornecedor in fornecedores on conta.IdTitular equals fornecedor.Id
                           join empresa in Db.GetTable<EmpresaEntity>() on conta.IdEmpresa equals empresa.Id
                           join municipio in Db.GetTable<MunicipioEntity>() on fornecedor.IdMunicipio equals municipio.Id into municipios
                           from municipio in municipios.DefaultIfEmpty()

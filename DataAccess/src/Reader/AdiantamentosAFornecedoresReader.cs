@@ -14,7 +14,7 @@ namespace DataAccess.Reader
         public AdiantamentosAFornecedoresDTO ListaAdiantamentos(FiltroDeAdiantamentosAFornecedoresDTO filtro)
         {
             var itens = (from conta in Db.GetTable<ContaDeAdiantamentoEntity>()
-                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on conta.IdTitular equals (int?)fornecedor.Id
+                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on conta.IdTitular equals fornecedor.Id
                          join empresa in Db.GetTable<EmpresaEntity>() on conta.IdEmpresa equals empresa.Id
                          join contaContabil in Db.GetTable<ContaContabilEntity>() on conta.IdContaContabil equals contaContabil.Id
                          where fornecedor.IsFornecedor

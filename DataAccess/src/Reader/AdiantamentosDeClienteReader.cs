@@ -43,8 +43,8 @@ namespace DataAccess.Reader
                     IdLancamento = partida.Id,
                     NumeroDocumento = partida.NumeroDocumento,
                     Historico = partida.Historico,
-                    ValorCredito = isCredito ? partida.Valor : (decimal?)null,
-                    ValorDebito = isCredito ? (decimal?)null : partida.Valor,
+                    ValorCredito = isCredito ? partida.Valor : null,
+                    ValorDebito = isCredito ? null : partida.Valor,
                     Saldo = saldo
                 });
             }

@@ -23,7 +23,7 @@ namespace DataAccess.Reader
 
             var saldos = (from partida in Db.GetTable<PartidaContabilEntity>()
                           join lancamento in Db.GetTable<LancamentoContabilEntity>() on partida.IdLancamento equals lancamento.Id
-                          join cliente in clientes on partida.IdClienteFornecedor equals (int?)cliente.Id
+                          join cliente in clientes on partida.IdClienteFornecedor equals cliente.Id
                           where partida.IdContaContabil == idConta && !partida.IsPrevisao && !lancamento.IsPrevisao
                           group partida by new { lancamento.IdEmpresa, IdCliente = cliente.Id } into grupo
                           select new

@@ -17,7 +17,7 @@ namespace DataAccess.Reader
                               join item in Db.GetTable<ItemDeImobilizadoEntity>() on manutencao.IdItemDeImobilizado equals item.Id
                               join categoria in Db.GetTable<CategoriaDeImobilizado>() on item.IdCategoria equals categoria.Id
                               join tipo in Db.GetTable<TipoDeManutencaoEntity>() on manutencao.IdTipoDeManutencao equals tipo.Id
-                              join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                              join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals unidade.Id into unidades
                               from unidade in unidades.DefaultIfEmpty()
                               select new { manutencao, item, categoria, tipo, NomeDaUnidade = unidade.Nome };
 

@@ -17,7 +17,7 @@ namespace DataAccess.Reader
             return (from a in Db.GetTable<AnaliseDeMilhoEntity>()
                     join empresa in Db.GetTable<EmpresaEntity>() on a.IdEmpresa equals empresa.Id into empresas
                     from empresa in empresas.DefaultIfEmpty()
-                    join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on a.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                    join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on a.IdFornecedor equals fornecedor.Id into fornecedores
                     from fornecedor in fornecedores.DefaultIfEmpty()
                     where a.Id == idAnalise
                     select new AnaliseDeMilhoDTO

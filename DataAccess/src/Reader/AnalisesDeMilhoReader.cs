@@ -41,7 +41,7 @@ namespace DataAccess.Reader
             var itens = (from a in analises
                          join empresa in Db.GetTable<EmpresaEntity>() on a.IdEmpresa equals empresa.Id into empresas
                          from empresa in empresas.DefaultIfEmpty()
-                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on a.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on a.IdFornecedor equals fornecedor.Id into fornecedores
                          from fornecedor in fornecedores.DefaultIfEmpty()
                          orderby a.DataEHora descending, a.Id descending
                          select new AnalisesDeMilhoDTO.Item

@@ -25,7 +25,7 @@ namespace DataAccess.Reader
                          from fazenda in fazendas.DefaultIfEmpty()
                          join cultura in Db.GetTable<CulturaEntity>() on lavoura.IdCultura equals cultura.Id into culturas
                          from cultura in culturas.DefaultIfEmpty()
-                         join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                         join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                          from variedade in variedades.DefaultIfEmpty()
                          join item in Db.GetTable<ItemDeEstoqueEntity>() on aplicacao.IdItemDeEstoque equals item.Id into itensDeEstoque
                          from item in itensDeEstoque.DefaultIfEmpty()
@@ -73,7 +73,7 @@ namespace DataAccess.Reader
                           from fazenda in fazendas.DefaultIfEmpty()
                           join cultura in Db.GetTable<CulturaEntity>() on lavoura.IdCultura equals cultura.Id into culturas
                           from cultura in culturas.DefaultIfEmpty()
-                          join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                          join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                           from variedade in variedades.DefaultIfEmpty()
                           join item in Db.GetTable<ItemDeEstoqueEntity>() on insumo.IdItemDeEstoque equals item.Id into itensDeEstoque
                           from item in itensDeEstoque.DefaultIfEmpty()

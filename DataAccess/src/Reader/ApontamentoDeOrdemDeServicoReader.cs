@@ -18,17 +18,17 @@ namespace DataAccess.Reader
         {
             var apontamentos = from apontamento in Db.GetTable<ApontamentoDeOrdemDeServicoEntity>()
                                where apontamento.Id == idApontamento
-                               join lavoura in Db.GetTable<Lavoura>() on apontamento.IdLavoura equals (int?)lavoura.Id into lavouras
+                               join lavoura in Db.GetTable<Lavoura>() on apontamento.IdLavoura equals lavoura.Id into lavouras
                                from lavoura in lavouras.DefaultIfEmpty()
                                join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
                                from talhao in talhoes.DefaultIfEmpty()
-                               join operador in Db.GetTable<OperadorEntity>() on apontamento.IdOperador equals (int?)operador.Id into operadores
+                               join operador in Db.GetTable<OperadorEntity>() on apontamento.IdOperador equals operador.Id into operadores
                                from operador in operadores.DefaultIfEmpty()
-                               join maquina in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdMaquina equals (int?)maquina.Id into maquinas
+                               join maquina in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdMaquina equals maquina.Id into maquinas
                                from maquina in maquinas.DefaultIfEmpty()
-                               join implemento1 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento1 equals (int?)implemento1.Id into implementos1
+                               join implemento1 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento1 equals implemento1.Id into implementos1
                                from implemento1 in implementos1.DefaultIfEmpty()
-                               join implemento2 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento2 equals (int?)implemento2.Id into implementos2
+                               join implemento2 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento2 equals implemento2.Id into implementos2
                                from implemento2 in implementos2.DefaultIfEmpty()
                                select new ApontamentoDeOrdemDeServicoDTO
                                {

@@ -17,7 +17,7 @@ namespace DataAccess.Reader
                 return from aprovacao in Db.GetTable<AprovacaoEntity>()
                        join empresa in Db.GetTable<EmpresaEntity>() on aprovacao.IdEmpresa equals empresa.Id
                        join solicitante in usuarios on aprovacao.IdUsuarioSolicitante equals solicitante.Id
-                       join avaliador in usuarios on aprovacao.IdUsuarioAvaliador equals (int?)avaliador.Id into avaliadores
+                       join avaliador in usuarios on aprovacao.IdUsuarioAvaliador equals avaliador.Id into avaliadores
                        from avaliador in avaliadores.DefaultIfEmpty()
                        select new AprovacaoDTO
                        {

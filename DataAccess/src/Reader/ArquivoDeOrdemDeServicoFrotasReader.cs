@@ -14,7 +14,7 @@ namespace DataAccess.Reader
         public List<ArquivoDeOrdemDeServicoFrotasDTO> ListaArquivos(string cnpjDoCliente, int numeroDaOS)
         {
             var arquivos = (from arquivo in Db.GetTable<ArquivoEntity>()
-                            join ordem in Db.GetTable<OrdemDeServicoFrotasEntity>() on arquivo.IdOrigem equals (int?)ordem.Id
+                            join ordem in Db.GetTable<OrdemDeServicoFrotasEntity>() on arquivo.IdOrigem equals ordem.Id
                             join cliente in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdCliente equals cliente.Id
                             where arquivo.Origem == "Ordem de Serviço DORNEVO" && ordem.Numero == numeroDaOS && cliente.Cnpj == cnpjDoCliente
                             orderby arquivo.Id

@@ -80,7 +80,7 @@ namespace DataAccess.Reader
         {
             var pastasPermitidas = Db.GetTable<PermissaoDePastaEntity>().Where(p => p.IdUsuario == idUsuario).Select(p => (int?)p.IdPasta);
             var arquivos = from arquivo in Db.GetTable<ArquivoEntity>()
-                           join ordem in Db.GetTable<OrdemDeServicoFrotasDBView>() on arquivo.IdOrigem equals (int?)ordem.Id
+                           join ordem in Db.GetTable<OrdemDeServicoFrotasDBView>() on arquivo.IdOrigem equals ordem.Id
                            join tipo in Db.GetTable<TipoDeDocumento>() on arquivo.IdTipoDeDocumento equals tipo.Id into tipos
                            from tipo in tipos.DefaultIfEmpty()
                            where arquivo.Origem == "Ordem de Serviço DORNEVO" && pastasPermitidas.Contains(arquivo.IdPasta)

@@ -15,7 +15,7 @@ namespace DataAccess.Reader
             var grupos = (from romaneio in Db.GetTable<Romaneio>()
                           join ano in Db.GetTable<AnoAgricolaEntity>() on romaneio.IdAnoAgricola equals ano.Id
                           join item in Db.GetTable<ItemDeEstoqueEntity>() on romaneio.IdItemDeEstoque equals item.Id
-                          join cultura in Db.GetTable<CulturaEntity>() on item.IdCultura equals (int?)cultura.Id
+                          join cultura in Db.GetTable<CulturaEntity>() on item.IdCultura equals cultura.Id
                           group romaneio by new { romaneio.IdAnoAgricola, ano.AnoFormatado, ano.AnoInicial, IdCultura = cultura.Id, cultura.Nome } into g
                           select new { g.Key.IdAnoAgricola, g.Key.AnoFormatado, g.Key.AnoInicial, g.Key.IdCultura, g.Key.Nome, NumeroDeCargas = g.Count() }).ToList();
 

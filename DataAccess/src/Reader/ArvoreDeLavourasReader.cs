@@ -18,7 +18,7 @@ namespace DataAccess.Reader
                         join fazenda in Db.GetTable<Fazenda>() on lavoura.IdFazenda equals fazenda.Id
                         join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id
                         join cultura in Db.GetTable<CulturaEntity>() on lavoura.IdCultura equals cultura.Id
-                        join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                        join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                         from variedade in variedades.DefaultIfEmpty()
                         orderby ano.AnoInicial descending, fazenda.Nome, talhao.Codigo, lavoura.Safra, cultura.Nome
                         select new ArvoreDeLavourasDTO.Item

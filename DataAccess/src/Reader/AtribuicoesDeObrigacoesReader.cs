@@ -15,7 +15,7 @@ namespace DataAccess.Reader
             var itens = from atribuicao in Db.GetTable<ClienteObrigacao>()
                         join obrigacao in Db.GetTable<Obrigacao>() on atribuicao.IdObrigacao equals obrigacao.Id
                         join cliente in Db.GetTable<ClienteFornecedorEntity>() on atribuicao.IdCliente equals cliente.Id
-                        join usuario in Db.GetTable<UsuarioEntity>() on atribuicao.IdUsuario equals (int?)usuario.Id into usuarios
+                        join usuario in Db.GetTable<UsuarioEntity>() on atribuicao.IdUsuario equals usuario.Id into usuarios
                         from usuario in usuarios.DefaultIfEmpty()
                         where obrigacao.Recorrente
                         orderby cliente.Nome, obrigacao.Nome

@@ -19,7 +19,7 @@ namespace DataAccess.Reader
                         from usuario in usuarios.DefaultIfEmpty()
                         join criador in Db.GetTable<UsuarioEntity>() on a.IdUsuarioCriador equals criador.Id into criadores
                         from criador in criadores.DefaultIfEmpty()
-                        join cancelador in Db.GetTable<UsuarioEntity>() on a.IdUsuarioCancelador equals (int?)cancelador.Id into canceladores
+                        join cancelador in Db.GetTable<UsuarioEntity>() on a.IdUsuarioCancelador equals cancelador.Id into canceladores
                         from cancelador in canceladores.DefaultIfEmpty()
                         select new { a, NomeDoUsuario = usuario.Nome, NomeDoCriador = criador.Nome, NomeDoCancelador = cancelador.Nome };
 

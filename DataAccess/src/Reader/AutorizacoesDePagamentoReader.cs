@@ -26,7 +26,7 @@ namespace DataAccess.Reader
                          where item.IdAutorizacao == idAutorizacao
                          join conta in Db.GetTable<ContaAPagar>() on item.IdContaAPagar equals conta.Id
                          join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on conta.IdFornecedor equals fornecedor.Id
-                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
                          orderby conta.DataVencimento, fornecedor.Nome, item.Id
                          select new AutorizacaoDePagamentoDTO.Item

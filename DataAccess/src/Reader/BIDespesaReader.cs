@@ -17,11 +17,11 @@ namespace DataAccess.Reader
             var despesas = from partida in Db.GetTable<PartidaContabilEntity>()
                            join lancamento in Db.GetTable<LancamentoContabilEntity>() on partida.IdLancamento equals lancamento.Id
                            join conta in contas on partida.IdContaContabil equals conta.Id
-                           join grupo in contas on conta.IdContaMae equals (int?)grupo.Id into grupos
+                           join grupo in contas on conta.IdContaMae equals grupo.Id into grupos
                            from grupo in grupos.DefaultIfEmpty()
                            join empresa in Db.GetTable<EmpresaEntity>() on lancamento.IdEmpresa equals empresa.Id
                            join ano in Db.GetTable<AnoAgricolaEntity>() on lancamento.IdAnoAgricola equals ano.Id
-                           join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on partida.IdClienteFornecedor equals (int?)fornecedor.Id into fornecedores
+                           join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on partida.IdClienteFornecedor equals fornecedor.Id into fornecedores
                            from fornecedor in fornecedores.DefaultIfEmpty()
                            where !lancamento.IsPrevisao && !partida.IsPrevisao
                                  && (conta.GrupoDoDRE == "CUSTOS" || conta.GrupoDoDRE == "DESPESAS")

@@ -17,7 +17,7 @@ namespace DataAccess.Reader
             get
             {
                 return from balanca in Db.GetTable<BalancaEntity>()
-                       join usuario in Db.GetTable<UsuarioEntity>() on balanca.IdUsuarioBloqueador equals (int?)usuario.Id into usuarios
+                       join usuario in Db.GetTable<UsuarioEntity>() on balanca.IdUsuarioBloqueador equals usuario.Id into usuarios
                        from usuario in usuarios.DefaultIfEmpty()
                        orderby balanca.Nome
                        select new BalancaProxy
@@ -54,7 +54,7 @@ namespace DataAccess.Reader
             var dto = (from balanca in Db.GetTable<BalancaEntity>()
                        join empresa in Db.GetTable<EmpresaEntity>() on balanca.IdEmpresa equals empresa.Id into empresas
                        from empresa in empresas.DefaultIfEmpty()
-                       join usuario in Db.GetTable<UsuarioEntity>() on balanca.IdUsuarioBloqueador equals (int?)usuario.Id into usuarios
+                       join usuario in Db.GetTable<UsuarioEntity>() on balanca.IdUsuarioBloqueador equals usuario.Id into usuarios
                        from usuario in usuarios.DefaultIfEmpty()
                        where balanca.Id == id
                        select new BalancaDTO

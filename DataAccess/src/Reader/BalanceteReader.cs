@@ -84,7 +84,7 @@ namespace DataAccess.Reader
             foreach (var conta in contas)
                 conta.SaldoAtual = conta.SaldoAnterior + conta.ValorDebito - conta.ValorCredito;
 
-            var grau = idGrau == 0 ? (int?)null : Db.GetTable<GrauDeContaContabil>().Where(g => g.Id == idGrau).Select(g => (int?)g.Grau).FirstOrDefault();
+            var grau = idGrau == 0 ? null : Db.GetTable<GrauDeContaContabil>().Where(g => g.Id == idGrau).Select(g => (int?)g.Grau).FirstOrDefault();
             return new T
             {
                 Periodo = periodo,

@@ -24,7 +24,7 @@ namespace DataAccess.Reader
 
             var movimentos = (from adiantamento in Db.GetTable<Adiantamento>()
                               join conta in Db.GetTable<ContaDeAdiantamentoEntity>() on adiantamento.IdContaDeAdiantamento equals conta.Id
-                              join funcionario in Db.GetTable<ClienteFornecedorEntity>() on conta.IdTitular equals (int?)funcionario.Id
+                              join funcionario in Db.GetTable<ClienteFornecedorEntity>() on conta.IdTitular equals funcionario.Id
                               where funcionario.IsFuncionario && adiantamento.Data <= fim
                                     && (qualquerEmpresa || idsEmpresas.Contains(conta.IdEmpresa))
                                     && (qualquerFuncionario || idsFuncionarios.Contains(funcionario.Id))

@@ -55,7 +55,7 @@ namespace DataAccess.Reader
             foreach (var balanco in query)
             {
                 // Production per area, 0 when the area is zero.
-                balanco.Produtividade = balanco.AreaDaLavoura == 0 ? 0 : decimal.Round((decimal)balanco.ProducaoDaLavoura / balanco.AreaDaLavoura, 2);
+                balanco.Produtividade = balanco.AreaDaLavoura == 0 ? 0 : decimal.Round(balanco.ProducaoDaLavoura / balanco.AreaDaLavoura, 2);
                 balanco.CustoTotal = balanco.CustosVariaveis + balanco.CustosFixos;
                 var balancoProducao = new
                 {

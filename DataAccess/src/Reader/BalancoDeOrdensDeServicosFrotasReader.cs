@@ -25,7 +25,7 @@ namespace DataAccess.Reader
             var faturaveis = Db.GetTable<FaturavelEntity>().Where(f => f.Origem == "Ordem de serviço");
             var itens = (from ordem in ordens
                          join cliente in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdCliente equals cliente.Id
-                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id into fornecedores
                          from fornecedor in fornecedores.DefaultIfEmpty()
                          orderby ordem.Numero
                          select new BalancoDeOrdensDeServicosFrotasDTO.Item

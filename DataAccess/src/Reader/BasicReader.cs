@@ -20,11 +20,11 @@ namespace DataAccess.Reader
             get
             {
                 return from centro in Db.GetTable<CentroDeCustoEntity>()
-                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on centro.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on centro.IdUnidadeDeNegocio equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
-                       join empresa in Db.GetTable<EmpresaEntity>() on centro.IdEmpresa equals (int?)empresa.Id into empresas
+                       join empresa in Db.GetTable<EmpresaEntity>() on centro.IdEmpresa equals empresa.Id into empresas
                        from empresa in empresas.DefaultIfEmpty()
-                       join unidadeDeMedida in Db.GetTable<UnidadeDeMedidaEntity>() on centro.IdUnidadeDeMedida equals (int?)unidadeDeMedida.Id into unidadesDeMedida
+                       join unidadeDeMedida in Db.GetTable<UnidadeDeMedidaEntity>() on centro.IdUnidadeDeMedida equals unidadeDeMedida.Id into unidadesDeMedida
                        from unidadeDeMedida in unidadesDeMedida.DefaultIfEmpty()
                        orderby centro.Nome
                        select new CentroDeCustoDTO

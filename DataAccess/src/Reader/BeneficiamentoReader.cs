@@ -20,7 +20,7 @@ namespace DataAccess.Reader
                                   from item in itens.DefaultIfEmpty()
                                   join local in Db.GetTable<LocalDeArmazenagemEntity>() on b.IdLocalDeArmazenagemDaMateriaPrima equals local.Id into locais
                                   from local in locais.DefaultIfEmpty()
-                                  join lote in Db.GetTable<LoteDeEstoqueEntity>() on b.IdLoteDeMateriaPrima equals (int?)lote.Id into lotes
+                                  join lote in Db.GetTable<LoteDeEstoqueEntity>() on b.IdLoteDeMateriaPrima equals lote.Id into lotes
                                   from lote in lotes.DefaultIfEmpty()
                                   where b.Id == idBeneficiamento
                                   select new { b, NomeDoItem = item.Nome, NomeDoLocal = local.Nome, NumeroDoLote = lote.Numero }).FirstOrDefault();
@@ -32,7 +32,7 @@ namespace DataAccess.Reader
                             from item in itens.DefaultIfEmpty()
                             join local in Db.GetTable<LocalDeArmazenagemEntity>() on p.IdLocalDeArmazenagem equals local.Id into locais
                             from local in locais.DefaultIfEmpty()
-                            join lote in Db.GetTable<LoteDeEstoqueEntity>() on p.IdLote equals (int?)lote.Id into lotes
+                            join lote in Db.GetTable<LoteDeEstoqueEntity>() on p.IdLote equals lote.Id into lotes
                             from lote in lotes.DefaultIfEmpty()
                             where p.IdBeneficiamento == idBeneficiamento
                             orderby p.Id

@@ -25,7 +25,7 @@ namespace DataAccess.Reader
                         from unidade in unidades.DefaultIfEmpty()
                         join local in Db.GetTable<LocalDeArmazenagemEntity>() on beneficiamento.IdLocalDeArmazenagemDaMateriaPrima equals local.Id into locais
                         from local in locais.DefaultIfEmpty()
-                        join lote in Db.GetTable<LoteDeEstoqueEntity>() on beneficiamento.IdLoteDeMateriaPrima equals (int?)lote.Id into lotes
+                        join lote in Db.GetTable<LoteDeEstoqueEntity>() on beneficiamento.IdLoteDeMateriaPrima equals lote.Id into lotes
                         from lote in lotes.DefaultIfEmpty()
                         where (!considerarInicio || beneficiamento.Data >= inicio) && beneficiamento.Data < limite
                         orderby beneficiamento.Data descending, beneficiamento.Id descending

@@ -67,7 +67,7 @@ namespace DataAccess.Reader
                         from fim in fins.DefaultIfEmpty()
                         join ufFim in Db.GetTable<UnidadeDaFederacaoEntity>() on fim.IdEstado equals ufFim.Id into ufsFim
                         from ufFim in ufsFim.DefaultIfEmpty()
-                        join mdfe in Db.GetTable<MDFeEntity>() on cte.IdMDFe equals (int?)mdfe.Id into mdfes
+                        join mdfe in Db.GetTable<MDFeEntity>() on cte.IdMDFe equals mdfe.Id into mdfes
                         from mdfe in mdfes.DefaultIfEmpty()
                         orderby cte.DataDeEmissao, cte.NumeroDoCTe
                         select new

@@ -15,9 +15,9 @@ namespace DataAccess.Reader
             var unidadesDeMedida = Db.GetTable<UnidadeDeMedidaEntity>();
             var itens = from centro in Db.GetTable<CentroDeCustoEntity>()
                         where centro.Ativo
-                        join unidade in unidadesDeMedida on centro.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                        join unidade in unidadesDeMedida on centro.IdUnidadeDeMedida equals unidade.Id into unidades
                         from unidade in unidades.DefaultIfEmpty()
-                        join item in Db.GetTable<ItemDeEstoqueEntity>() on centro.IdItemDeEstoque equals (int?)item.Id into itensDeEstoque
+                        join item in Db.GetTable<ItemDeEstoqueEntity>() on centro.IdItemDeEstoque equals item.Id into itensDeEstoque
                         from item in itensDeEstoque.DefaultIfEmpty()
                         join unidadeDoProduto in unidadesDeMedida on item.IdUnidade equals unidadeDoProduto.Id into unidadesDoProduto
                         from unidadeDoProduto in unidadesDoProduto.DefaultIfEmpty()

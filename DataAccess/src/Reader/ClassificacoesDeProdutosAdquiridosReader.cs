@@ -17,7 +17,7 @@ namespace DataAccess.Reader
             var query = from item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>()
                         where item.IdClassificaoDeProduto != null && item.IdItem != null
                         join nota in Db.GetTable<NotaFiscalDeCompraEntity>() on item.IdNota equals nota.Id
-                        join classificacao in Db.GetTable<ClassificacaoDeProdutoEntity>() on item.IdClassificaoDeProduto equals (int?)classificacao.Id
+                        join classificacao in Db.GetTable<ClassificacaoDeProdutoEntity>() on item.IdClassificaoDeProduto equals classificacao.Id
                         select new { item, nota, classificacao };
 
             if (filtro.IsFiltrarDataDeEntrada && filtro.PeriodoDeEntrada != null)
@@ -38,9 +38,9 @@ namespace DataAccess.Reader
             }
 
             var itens = (from q in query
-                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on q.item.IdItem equals (int?)itemDeEstoque.Id into itensDeEstoque
+                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on q.item.IdItem equals itemDeEstoque.Id into itensDeEstoque
                          from itemDeEstoque in itensDeEstoque.DefaultIfEmpty()
-                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on q.item.IdUnidade equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on q.item.IdUnidade equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
                          join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on q.nota.IdFornecedor equals fornecedor.Id into fornecedores
                          from fornecedor in fornecedores.DefaultIfEmpty()

@@ -19,7 +19,7 @@ namespace DataAccess.Reader
             var fim = dataFinal.Date.AddDays(1);
 
             var compras = (from os in Db.GetTable<OrdemDeServicoFrotasEntity>()
-                           join ordem in Db.GetTable<OrdemDeCompraEntity>() on os.IdOrdemDeCompra equals (int?)ordem.Id
+                           join ordem in Db.GetTable<OrdemDeCompraEntity>() on os.IdOrdemDeCompra equals ordem.Id
                            where ordem.DataDeElaboracao >= inicio && ordem.DataDeElaboracao < fim
                            join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id into fornecedores
                            from fornecedor in fornecedores.DefaultIfEmpty()

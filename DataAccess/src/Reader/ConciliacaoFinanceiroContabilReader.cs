@@ -74,12 +74,12 @@ namespace DataAccess.Reader
                     IdMovimentacao = movimento.Id,
                     Data = movimento.Data,
                     Historico = movimento.Descricao,
-                    ValorEntrada = movimento.Natureza == "ENTRADA" ? movimento.Valor : (decimal?)null,
-                    ValorSaida = movimento.Natureza == "ENTRADA" ? (decimal?)null : movimento.Valor,
+                    ValorEntrada = movimento.Natureza == "ENTRADA" ? movimento.Valor : null,
+                    ValorSaida = movimento.Natureza == "ENTRADA" ? null : movimento.Valor,
                     IdLancamento = ligada?.Id,
                     OrigemDoLancamento = ligada?.Origem,
-                    ValorDebito = ligada != null && ligada.Natureza == "DEBITO" ? ligada.Valor : (decimal?)null,
-                    ValorCredito = ligada != null && ligada.Natureza != "DEBITO" ? ligada.Valor : (decimal?)null,
+                    ValorDebito = ligada != null && ligada.Natureza == "DEBITO" ? ligada.Valor : null,
+                    ValorCredito = ligada != null && ligada.Natureza != "DEBITO" ? ligada.Valor : null,
                     IdAdiantamento = ligada?.IdAdiantamento
                 });
             }
@@ -91,8 +91,8 @@ namespace DataAccess.Reader
                     Historico = partida.Historico,
                     IdLancamento = partida.Id,
                     OrigemDoLancamento = partida.Origem,
-                    ValorDebito = partida.Natureza == "DEBITO" ? partida.Valor : (decimal?)null,
-                    ValorCredito = partida.Natureza == "DEBITO" ? (decimal?)null : partida.Valor,
+                    ValorDebito = partida.Natureza == "DEBITO" ? partida.Valor : null,
+                    ValorCredito = partida.Natureza == "DEBITO" ? null : partida.Valor,
                     IdAdiantamento = partida.IdAdiantamento
                 });
             }

@@ -23,7 +23,7 @@ namespace DataAccess.Reader
                             && (inicio == null || m.Data >= inicio) && (fimExclusivo == null || m.Data < fimExclusivo))
                 .OrderBy(m => m.Data).ThenBy(m => m.Id).ToList();
             var idsContasIRPF = (from conta in Db.GetTable<ContaCorrenteEntity>()
-                                 join contabil in Db.GetTable<ContaContabilEntity>() on conta.IdContaContabil equals (int?)contabil.Id
+                                 join contabil in Db.GetTable<ContaContabilEntity>() on conta.IdContaContabil equals contabil.Id
                                  where idsContas.Contains(conta.Id) && contabil.IdContaIRPF != null
                                  select contabil.IdContaIRPF.Value).Distinct().ToList();
             var partidas = (from partida in Db.GetTable<PartidaIRPFEntity>()
@@ -50,8 +50,8 @@ namespace DataAccess.Reader
                     IdMovimentacao = movimento.Id,
                     Data = movimento.Data,
                     Historico = movimento.Descricao,
-                    ValorEntrada = isEntrada ? movimento.Valor : (decimal?)null,
-                    ValorSaida = isEntrada ? (decimal?)null : movimento.Valor
+                    ValorEntrada = isEntrada ? movimento.Valor : null,
+                    ValorSaida = isEntrada ? null : movimento.Valor
                 };
                 var partida = partidas.FirstOrDefault(p => p.IdOrigem == movimento.Id);
                 if (partida != null)

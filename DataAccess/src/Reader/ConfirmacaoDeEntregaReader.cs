@@ -39,11 +39,11 @@ namespace DataAccess.Reader
 
             var idConfirmacao = dto.Id;
             var itens = (from item in Db.GetTable<ItemDeNotaFiscalDeSaidaEntity>()
-                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals (int?)itemDeEstoque.Id into itensDeEstoque
+                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals itemDeEstoque.Id into itensDeEstoque
                          from itemDeEstoque in itensDeEstoque.DefaultIfEmpty()
-                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals (int?)contrato.Id into contratos
+                         join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals contrato.Id into contratos
                          from contrato in contratos.DefaultIfEmpty()
                          join confirmado in Db.GetTable<ItemDeConfirmacaoDeEntregaEntity>().Where(c => c.IdConfirmacao == idConfirmacao) on item.Id equals confirmado.IdItemDeNota into confirmados
                          from confirmado in confirmados.DefaultIfEmpty()

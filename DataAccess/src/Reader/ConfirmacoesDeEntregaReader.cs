@@ -17,15 +17,15 @@ namespace DataAccess.Reader
                           join nota in Db.GetTable<NotaFiscalDeSaidaEntity>() on item.IdNota equals nota.Id
                           join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals empresa.Id
                           join cliente in Db.GetTable<ClienteFornecedorEntity>() on nota.IdCliente equals cliente.Id
-                          join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals (int?)itemDeEstoque.Id
-                          join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                          join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals itemDeEstoque.Id
+                          join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidade.Id into unidades
                           from unidade in unidades.DefaultIfEmpty()
-                          join inscricao in Db.GetTable<InscricaoEstadualEntity>() on nota.IdInscricaoEstadual equals (int?)inscricao.Id into inscricoes
+                          join inscricao in Db.GetTable<InscricaoEstadualEntity>() on nota.IdInscricaoEstadual equals inscricao.Id into inscricoes
                           from inscricao in inscricoes.DefaultIfEmpty()
                           join natureza in Db.GetTable<NaturezaDeOperacaoEntity>() on nota.IdNaturezaDeOperacao equals natureza.Id
-                          join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals (int?)local.Id into locais
+                          join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals local.Id into locais
                           from local in locais.DefaultIfEmpty()
-                          join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals (int?)contrato.Id into contratos
+                          join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals contrato.Id into contratos
                           from contrato in contratos.DefaultIfEmpty()
                           join confirmacao in Db.GetTable<ConfirmacaoDeEntregaEntity>() on nota.Id equals confirmacao.IdNota into confirmacoes
                           from confirmacao in confirmacoes.DefaultIfEmpty()
@@ -36,8 +36,8 @@ namespace DataAccess.Reader
                           {
                               IdNota = nota.Id,
                               IdItemDeNota = item.Id,
-                              IdConfirmacao = (int?)confirmacao.Id,
-                              IdItemDeConfirmacao = (int?)confirmado.Id,
+                              IdConfirmacao = confirmacao.Id,
+                              IdItemDeConfirmacao = confirmado.Id,
                               IdEmpresa = nota.IdEmpresa,
                               NumeroNotaFiscal = nota.NumeroNotaFiscal,
                               SerieNotaFiscal = nota.SerieNotaFiscal,
@@ -55,7 +55,7 @@ namespace DataAccess.Reader
                               ValorLiquidoSaida = item.ValorLiquido,
                               IsDispensaConfirmacao = nota.DispensaConfirmacao,
                               DataDaConfirmacaoDeEntrega = nota.DataDaConfirmacaoDeEntrega,
-                              QuantidadeBrutaConfirmada = (decimal?)confirmado.PesoBruto,
+                              QuantidadeBrutaConfirmada = confirmado.PesoBruto,
                               QuantidadeLiquidaConfirmada = confirmado.Quantidade,
                               ValorLiquidoConfirmado = confirmado.ValorTotal,
                               NomeDaEmpresa = empresa.Nome,

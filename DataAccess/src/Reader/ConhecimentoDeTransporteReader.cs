@@ -17,9 +17,9 @@ namespace DataAccess.Reader
                 return from conhecimento in Db.GetTable<ConhecimentoDeTransporteEntity>()
                        join ano in Db.GetTable<AnoAgricolaEntity>() on conhecimento.IdAnoAgricola equals ano.Id into anos
                        from ano in anos.DefaultIfEmpty()
-                       join transportadora in Db.GetTable<ClienteFornecedorEntity>() on conhecimento.IdTransportadora equals (int?)transportadora.Id into transportadoras
+                       join transportadora in Db.GetTable<ClienteFornecedorEntity>() on conhecimento.IdTransportadora equals transportadora.Id into transportadoras
                        from transportadora in transportadoras.DefaultIfEmpty()
-                       join item in Db.GetTable<ItemDeOrdemDeCompraEntity>() on conhecimento.IdItemDeOrdemDeCompra equals (int?)item.Id into itens
+                       join item in Db.GetTable<ItemDeOrdemDeCompraEntity>() on conhecimento.IdItemDeOrdemDeCompra equals item.Id into itens
                        from item in itens.DefaultIfEmpty()
                        join ordem in Db.GetTable<OrdemDeCompraEntity>() on item.IdOrdem equals ordem.Id into ordens
                        from ordem in ordens.DefaultIfEmpty()

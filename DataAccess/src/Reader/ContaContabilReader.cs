@@ -15,9 +15,9 @@ namespace DataAccess.Reader
             get
             {
                 return from conta in Db.GetTable<ContaContabilEntity>()
-                       join mae in Db.GetTable<ContaContabilEntity>() on conta.IdContaMae equals (int?)mae.Id into maes
+                       join mae in Db.GetTable<ContaContabilEntity>() on conta.IdContaMae equals mae.Id into maes
                        from mae in maes.DefaultIfEmpty()
-                       join dfc in Db.GetTable<ContaDaDemonstracaoDeFluxoDeCaixaEntity>() on conta.IdContaDaDfc equals (int?)dfc.Id into dfcs
+                       join dfc in Db.GetTable<ContaDaDemonstracaoDeFluxoDeCaixaEntity>() on conta.IdContaDaDfc equals dfc.Id into dfcs
                        from dfc in dfcs.DefaultIfEmpty()
                        select new ContaContabilDTO
                        {

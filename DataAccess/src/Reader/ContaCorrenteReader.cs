@@ -24,11 +24,11 @@ namespace DataAccess.Reader
                        from empresa in empresas.DefaultIfEmpty()
                        join banco in Db.GetTable<Banco>() on conta.IdBanco equals banco.Id into bancos
                        from banco in bancos.DefaultIfEmpty()
-                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
-                       join contaContabil in Db.GetTable<ContaContabilEntity>() on conta.IdContaContabil equals (int?)contaContabil.Id into contasContabeis
+                       join contaContabil in Db.GetTable<ContaContabilEntity>() on conta.IdContaContabil equals contaContabil.Id into contasContabeis
                        from contaContabil in contasContabeis.DefaultIfEmpty()
-                       join vinculada in Db.GetTable<ContaCorrenteEntity>() on conta.IdContaCorrenteVinculada equals (int?)vinculada.Id into vinculadas
+                       join vinculada in Db.GetTable<ContaCorrenteEntity>() on conta.IdContaCorrenteVinculada equals vinculada.Id into vinculadas
                        from vinculada in vinculadas.DefaultIfEmpty()
                        orderby conta.Nome
                        select new ContaCorrenteDTO
@@ -51,7 +51,7 @@ namespace DataAccess.Reader
                            NomeDaUnidadeDeNegocio = unidade.Nome,
                            NomeDaContaContabil = contaContabil.Nome,
                            ClassificacaoDaContaContabil = contaContabil.Classificacao,
-                           CodigoReduzidoDaContaContabil = (int?)contaContabil.CodigoReduzido,
+                           CodigoReduzidoDaContaContabil = contaContabil.CodigoReduzido,
                            PossuiCobranca = conta.PossuiCobranca,
                            CodigoDoCedente = conta.CodigoDoCedente,
                            ProximoNossoNumero = conta.ProximoNossoNumero,

@@ -17,7 +17,7 @@ namespace DataAccess.Reader
             get
             {
                 return from conta in Db.GetTable<ContaDeAdiantamentoEntity>()
-                       join titular in Db.GetTable<ClienteFornecedorEntity>() on conta.IdTitular equals (int?)titular.Id into titulares
+                       join titular in Db.GetTable<ClienteFornecedorEntity>() on conta.IdTitular equals titular.Id into titulares
                        from titular in titulares.DefaultIfEmpty()
                        join empresa in Db.GetTable<EmpresaEntity>() on conta.IdEmpresa equals empresa.Id into empresas
                        from empresa in empresas.DefaultIfEmpty()

@@ -14,7 +14,7 @@ namespace DataAccess.Reader
         public ContaDoBudgetDTO ConsultaConta(int idConta)
         {
             return (from conta in Db.GetTable<ContaDoBudgetEntity>()
-                    join mae in Db.GetTable<ContaDoBudgetEntity>() on conta.IdContaMae equals (int?)mae.Id into maes
+                    join mae in Db.GetTable<ContaDoBudgetEntity>() on conta.IdContaMae equals mae.Id into maes
                     from mae in maes.DefaultIfEmpty()
                     where conta.Id == idConta
                     select new ContaDoBudgetDTO

@@ -56,7 +56,7 @@ namespace DataAccess.Reader
                                && (!hasDataFinal || conta.DataVencimento < dataFinal)
                          join empresa in Db.GetTable<EmpresaEntity>() on conta.IdEmpresa equals empresa.Id
                          join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on conta.IdFornecedor equals fornecedor.Id
-                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
                          let pago = Db.GetTable<PagamentoDeTitulo>().Where(p => p.IdContaAPagar == conta.Id).Sum(p => (decimal?)(p.ValorPrincipal + p.ValorDaVariacaoCambial)) ?? 0m
                          let saldo = conta.ValorPrincipal + conta.ValorDaVariacaoCambial - pago

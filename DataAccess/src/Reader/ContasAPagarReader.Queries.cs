@@ -23,7 +23,7 @@ namespace DataAccess.Reader
                        join empresa in Db.GetTable<EmpresaEntity>() on conta.IdEmpresa equals empresa.Id
                        join ano in Db.GetTable<AnoAgricolaEntity>() on conta.IdAnoAgricola equals ano.Id
                        join moeda in Db.GetTable<MoedaEntity>() on conta.IdMoeda equals moeda.Id
-                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on conta.IdUnidadeDeNegocio equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
                        let pagamentosDaConta = pagamentos.Where(p => p.IdContaAPagar == conta.Id)
                        orderby conta.DataVencimento, conta.Id

@@ -52,11 +52,11 @@ namespace DataAccess.Reader
                              join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on c.IdFornecedor equals fornecedor.Id
                              join moeda in Db.GetTable<MoedaEntity>() on c.IdMoeda equals moeda.Id into moedas
                              from moeda in moedas.DefaultIfEmpty()
-                             join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on c.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                             join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on c.IdUnidadeDeNegocio equals unidade.Id into unidades
                              from unidade in unidades.DefaultIfEmpty()
-                             join categoria in Db.GetTable<CategoriaDeFinanciamentoEntity>() on c.IdCategoria equals (int?)categoria.Id into categorias
+                             join categoria in Db.GetTable<CategoriaDeFinanciamentoEntity>() on c.IdCategoria equals categoria.Id into categorias
                              from categoria in categorias.DefaultIfEmpty()
-                             join imovel in Db.GetTable<ImovelRuralEntity>() on c.IdImovelRural equals (int?)imovel.Id into imoveis
+                             join imovel in Db.GetTable<ImovelRuralEntity>() on c.IdImovelRural equals imovel.Id into imoveis
                              from imovel in imoveis.DefaultIfEmpty()
                              orderby c.DataDaContratacao, c.Id
                              select new { c, empresa, fornecedor, moeda, unidade, categoria, imovel }).ToList();

@@ -24,7 +24,7 @@ namespace DataAccess.Reader
                        from cliente in clientes.DefaultIfEmpty()
                        join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on contrato.IdUnidadeDeNegocio equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
-                       join representante in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdRepresentante equals (int?)representante.Id into representantes
+                       join representante in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdRepresentante equals representante.Id into representantes
                        from representante in representantes.DefaultIfEmpty()
                        join empresa in Db.GetTable<EmpresaEntity>() on contrato.IdEmpresa equals empresa.Id into empresas
                        from empresa in empresas.DefaultIfEmpty()
@@ -78,7 +78,7 @@ namespace DataAccess.Reader
                        from sacado in sacados.DefaultIfEmpty()
                        join conta in Db.GetTable<ContaContabilEntity>() on item.IdContaDeReceita equals conta.Id into contas
                        from conta in contas.DefaultIfEmpty()
-                       join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                       join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
                        orderby item.Id
                        select new ContratoDeServicosDTO.ItemDTO

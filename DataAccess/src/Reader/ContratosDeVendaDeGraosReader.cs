@@ -18,7 +18,7 @@ namespace DataAccess.Reader
                              join empresa in Db.GetTable<EmpresaEntity>() on contrato.IdEmpresa equals empresa.Id
                              join cliente in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdCliente equals cliente.Id
                              join item in Db.GetTable<ItemDeEstoqueEntity>() on contrato.IdItemDeEstoque equals item.Id
-                             join corretor in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdCorretor equals (int?)corretor.Id into corretores
+                             join corretor in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdCorretor equals corretor.Id into corretores
                              from corretor in corretores.DefaultIfEmpty()
                              where contrato.IdAnoAgricola == idAnoAgricola
                              orderby contrato.DataDoContrato, contrato.Numero

@@ -18,11 +18,11 @@ namespace DataAccess.Reader
             {
                 var contas = Db.GetTable<ContaContabilEntity>();
                 return from cultura in Db.GetTable<CulturaEntity>()
-                       join formacao in contas on cultura.IdContaCulturasEmFormacao equals (int?)formacao.Id into formacoes
+                       join formacao in contas on cultura.IdContaCulturasEmFormacao equals formacao.Id into formacoes
                        from formacao in formacoes.DefaultIfEmpty()
-                       join cmv in contas on cultura.IdContaCmv equals (int?)cmv.Id into cmvs
+                       join cmv in contas on cultura.IdContaCmv equals cmv.Id into cmvs
                        from cmv in cmvs.DefaultIfEmpty()
-                       join receita in contas on cultura.IdContaDeReceita equals (int?)receita.Id into receitas
+                       join receita in contas on cultura.IdContaDeReceita equals receita.Id into receitas
                        from receita in receitas.DefaultIfEmpty()
                        select new CulturaDTO
                        {

@@ -18,11 +18,11 @@ namespace DataAccess.Reader
                          join item in Db.GetTable<ItemDeImobilizadoEntity>() on manutencao.IdItemDeImobilizado equals item.Id
                          join categoria in Db.GetTable<CategoriaDeImobilizado>() on item.IdCategoria equals categoria.Id
                          join ano in Db.GetTable<AnoAgricolaEntity>() on manutencao.IdAnoAgricola equals ano.Id
-                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join fazenda in Db.GetTable<Fazenda>() on item.IdFazenda equals (int?)fazenda.Id into fazendas
+                         join fazenda in Db.GetTable<Fazenda>() on item.IdFazenda equals fazenda.Id into fazendas
                          from fazenda in fazendas.DefaultIfEmpty()
-                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on manutencao.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on manutencao.IdFornecedor equals fornecedor.Id into fornecedores
                          from fornecedor in fornecedores.DefaultIfEmpty()
                          select new { itemDaManutencao, manutencao, item, NomeDaCategoria = categoria.Nome, ano.AnoFormatado, NomeDaUnidade = unidade.Nome, NomeDaFazenda = fazenda.Nome, NomeDoFornecedor = fornecedor.Nome };
 

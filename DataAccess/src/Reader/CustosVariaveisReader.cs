@@ -39,7 +39,7 @@ namespace DataAccess.Reader
                             from talhao in talhoes.DefaultIfEmpty()
                             join cultura in Db.GetTable<CulturaEntity>() on lavoura.IdCultura equals cultura.Id into culturas
                             from cultura in culturas.DefaultIfEmpty()
-                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                             from variedade in variedades.DefaultIfEmpty()
                             orderby talhao.Codigo
                             select new CustosVariaveisDTO.ItemDTO

@@ -32,7 +32,7 @@ namespace DataAccess.Reader
 
             var itensDoPlano = (from item in Db.GetTable<ItemDePlanoDiarioDeProducaoDeRacoesEntity>()
                                 join racao in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItemDeEstoque equals racao.Id
-                                join itemDePedido in Db.GetTable<ItemDePedidoDeRacao>() on item.IdItemDePedido equals (int?)itemDePedido.Id into itensDePedidos
+                                join itemDePedido in Db.GetTable<ItemDePedidoDeRacao>() on item.IdItemDePedido equals itemDePedido.Id into itensDePedidos
                                 from itemDePedido in itensDePedidos.DefaultIfEmpty()
                                 join pedido in Db.GetTable<PedidoDeRacao>() on itemDePedido.IdPedidoDeRacao equals pedido.Id into pedidos
                                 from pedido in pedidos.DefaultIfEmpty()

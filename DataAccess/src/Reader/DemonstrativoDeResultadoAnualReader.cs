@@ -15,7 +15,7 @@ namespace DataAccess.Reader {
     /// </summary>
     bool IsVerticalServicos =>
       isVerticalServicos == null
-        ? (bool)(isVerticalServicos = (bool?)(repositorio.ParametrosDeSistema.ValorDeParametro("VERTICAL") == "Serviços"))
+        ? (bool)(isVerticalServicos = repositorio.ParametrosDeSistema.ValorDeParametro("VERTICAL") == "Serviços")
         : Convert.ToBoolean(isVerticalServicos);
 
     readonly Domain.interfaces.IRepositorio repositorio = new Context.Repositorio();

@@ -22,11 +22,11 @@ namespace DataAccess.Reader
                                join empresa in Db.GetTable<EmpresaEntity>() on item.IdEmpresa equals empresa.Id
                                join categoria in Db.GetTable<CategoriaDeImobilizado>() on item.IdCategoria equals categoria.Id
                                join conta in Db.GetTable<ContaContabilEntity>() on item.IdContaContabil equals conta.Id
-                               join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                               join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals unidade.Id into unidades
                                from unidade in unidades.DefaultIfEmpty()
-                               join contaDepreciacao in Db.GetTable<ContaContabilEntity>() on item.IdContaContabilDepreciacao equals (int?)contaDepreciacao.Id into contasDepreciacao
+                               join contaDepreciacao in Db.GetTable<ContaContabilEntity>() on item.IdContaContabilDepreciacao equals contaDepreciacao.Id into contasDepreciacao
                                from contaDepreciacao in contasDepreciacao.DefaultIfEmpty()
-                               join centro in Db.GetTable<CentroDeCustoEntity>() on item.IdCentroDeCustoDepreciacao equals (int?)centro.Id into centros
+                               join centro in Db.GetTable<CentroDeCustoEntity>() on item.IdCentroDeCustoDepreciacao equals centro.Id into centros
                                from centro in centros.DefaultIfEmpty()
                                orderby item.Codigo
                                select new DepreciacoesDTO.Item
@@ -50,7 +50,7 @@ namespace DataAccess.Reader
                                    ClassificacaoDaContaContabilImobilizado = conta.Classificacao,
                                    NomeDaContaContabilImobilizado = conta.Nome,
                                    IdContaContabilDepreciacao = item.IdContaContabilDepreciacao,
-                                   CodigoReduzidoDaContaContabilDepreciacao = (int?)contaDepreciacao.CodigoReduzido,
+                                   CodigoReduzidoDaContaContabilDepreciacao = contaDepreciacao.CodigoReduzido,
                                    ClassificacaoDaContaContabilDepreciacao = contaDepreciacao.Classificacao,
                                    NomeDaContaContabilDepreciacao = contaDepreciacao.Nome,
                                    IdCentroDeCustoDepreciacao = item.IdCentroDeCustoDepreciacao,

@@ -37,7 +37,7 @@ namespace DataAccess.Reader
                               from local in locais.DefaultIfEmpty()
                               join empresa in Db.GetTable<EmpresaEntity>() on local.IdEmpresa equals empresa.Id into empresas
                               from empresa in empresas.DefaultIfEmpty()
-                              join centro in Db.GetTable<CentroDeCustoEntity>().Where(c => c.Origem == "Local de pecuária") on (int?)movimento.IdLocal equals centro.IdOrigem into centros
+                              join centro in Db.GetTable<CentroDeCustoEntity>().Where(c => c.Origem == "Local de pecuária") on movimento.IdLocal equals centro.IdOrigem into centros
                               from centro in centros.DefaultIfEmpty()
                               orderby movimento.Data, movimento.Id
                               select new { item, movimento.Data, movimento.IdTipoDeMovimento, NomeDoLocal = local.Nome, NomeDaEmpresa = empresa.Nome, IdCentroDeCusto = centro == null ? 0 : centro.Id })

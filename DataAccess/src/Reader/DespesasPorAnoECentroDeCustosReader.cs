@@ -20,7 +20,7 @@ namespace DataAccess.Reader
             return (from partida in Db.GetTable<PartidaContabilEntity>()
                     join lancamento in Db.GetTable<LancamentoContabilEntity>() on partida.IdLancamento equals lancamento.Id
                     join conta in Db.GetTable<ContaContabilEntity>() on partida.IdContaContabil equals conta.Id
-                    join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals (int?)centro.Id
+                    join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals centro.Id
                     join ano in Db.GetTable<AnoAgricolaEntity>() on lancamento.IdAnoAgricola equals ano.Id
                     where !lancamento.IsPrevisao && !partida.IsPrevisao
                           && (!filtrarAnos || idsAnos.Contains(lancamento.IdAnoAgricola))

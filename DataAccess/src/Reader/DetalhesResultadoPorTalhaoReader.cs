@@ -30,8 +30,8 @@ namespace DataAccess.Reader
                                 Data = lancamento.DataReferencia,
                                 Descricao = partida.Historico ?? lancamento.Historico,
                                 Documento = lancamento.NumeroDocumento,
-                                ValorDebito = partida.Natureza == "DEBITO" ? (decimal?)partida.Valor : null,
-                                ValorCredito = partida.Natureza == "CREDITO" ? (decimal?)partida.Valor : null
+                                ValorDebito = partida.Natureza == "DEBITO" ? partida.Valor : null,
+                                ValorCredito = partida.Natureza == "CREDITO" ? partida.Valor : null
                             }).ToList();
             decimal saldo = 0;
             foreach (var detalhe in detalhes)

@@ -51,7 +51,7 @@ namespace DataAccess.Reader
             var partidas = (from partida in Db.GetTable<PartidaContabilEntity>()
                             join lancamento in Db.GetTable<LancamentoContabilEntity>() on partida.IdLancamento equals lancamento.Id
                             join conta in Db.GetTable<ContaContabilEntity>() on partida.IdContaContabil equals conta.Id
-                            join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals (int?)centro.Id into centros
+                            join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals centro.Id into centros
                             from centro in centros.DefaultIfEmpty()
                             where lancamento.DataReferencia >= inicio && lancamento.DataReferencia < fim && !lancamento.IsPrevisao && !partida.IsPrevisao
                                   && (todasEmpresas || idsEmpresas.Contains(lancamento.IdEmpresa))

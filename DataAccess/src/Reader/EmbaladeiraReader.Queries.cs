@@ -14,7 +14,7 @@ namespace DataAccess.Reader
             get
             {
                 return from embaladeira in Db.GetTable<EmbaladeiraEntity>()
-                       join packing in Db.GetTable<PackingHouseEntity>() on embaladeira.IdPackingHouse equals (int?)packing.Id into packings
+                       join packing in Db.GetTable<PackingHouseEntity>() on embaladeira.IdPackingHouse equals packing.Id into packings
                        from packing in packings.DefaultIfEmpty()
                        select new EmbaladeiraDTO
                        {

@@ -20,10 +20,10 @@ namespace DataAccess.Reader
 
             var linhas = (from movimento in Db.GetTable<MovimentoDeEstoque>()
                           join local in Db.GetTable<LocalDeArmazenagemEntity>() on movimento.IdLocal equals local.Id
-                          join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on local.IdUnidadeDeNegocio equals (int?)unidade.Id
+                          join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on local.IdUnidadeDeNegocio equals unidade.Id
                           join item in Db.GetTable<ItemDeEstoqueEntity>() on movimento.IdItem equals item.Id
                           join grupo in Db.GetTable<GrupoDeEstoqueEntity>() on item.IdGrupo equals grupo.Id
-                          join lote in Db.GetTable<LoteDeEstoqueEntity>() on movimento.IdLote equals (int?)lote.Id into lotes
+                          join lote in Db.GetTable<LoteDeEstoqueEntity>() on movimento.IdLote equals lote.Id into lotes
                           from lote in lotes.DefaultIfEmpty()
                           where movimento.DataReferencia < limite
                           group movimento by new

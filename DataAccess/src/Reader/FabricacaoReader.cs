@@ -22,7 +22,7 @@ namespace DataAccess.Reader
                           from item in itens.DefaultIfEmpty()
                           join local in Db.GetTable<LocalDeArmazenagemEntity>() on f.IdLocalDeArmazenagemDoProduto equals local.Id into locais
                           from local in locais.DefaultIfEmpty()
-                          join lote in Db.GetTable<LoteDeEstoqueEntity>() on f.IdLoteDeProduto equals (int?)lote.Id into lotes
+                          join lote in Db.GetTable<LoteDeEstoqueEntity>() on f.IdLoteDeProduto equals lote.Id into lotes
                           from lote in lotes.DefaultIfEmpty()
                           orderby f.Data descending, f.Id descending
                           select new { f, NomeDoItem = item.Nome, NomeDoLocal = local.Nome, NumeroDoLote = lote.Numero }).ToList();
@@ -52,7 +52,7 @@ namespace DataAccess.Reader
                                   from item in itens.DefaultIfEmpty()
                                   join local in Db.GetTable<LocalDeArmazenagemEntity>() on m.IdLocalDeArmazenagem equals local.Id into locais
                                   from local in locais.DefaultIfEmpty()
-                                  join lote in Db.GetTable<LoteDeEstoqueEntity>() on m.IdLote equals (int?)lote.Id into lotes
+                                  join lote in Db.GetTable<LoteDeEstoqueEntity>() on m.IdLote equals lote.Id into lotes
                                   from lote in lotes.DefaultIfEmpty()
                                   where ids.Contains(m.IdFabricacao)
                                   orderby m.Id

@@ -98,7 +98,7 @@ namespace DataAccess.Reader
                        from empresa in empresas.DefaultIfEmpty()
                        join cliente in Db.GetTable<ClienteFornecedorEntity>() on fatura.IdCliente equals cliente.Id into clientes
                        from cliente in clientes.DefaultIfEmpty()
-                       join anoAgricola in Db.GetTable<AnoAgricolaEntity>() on fatura.IdAnoAgricola equals (int?)anoAgricola.Id into anos
+                       join anoAgricola in Db.GetTable<AnoAgricolaEntity>() on fatura.IdAnoAgricola equals anoAgricola.Id into anos
                        from anoAgricola in anos.DefaultIfEmpty()
                        orderby fatura.DataDeEmissao, fatura.Id
                        select new FaturaDTO

@@ -59,11 +59,11 @@ namespace DataAccess.Reader
                     Historico = movimento.Historico,
                     NumeroDocumento = movimento.NumeroDocumento,
                     NomeDoUsuario = linha.NomeDoUsuario,
-                    QuantidadeEntrada = isEntrada ? movimento.Quantidade : (decimal?)null,
-                    QuantidadeSaida = isEntrada ? (decimal?)null : movimento.Quantidade,
-                    ValorEntrada = isEntrada ? movimento.Valor : (decimal?)null,
-                    ValorSaida = isEntrada ? (decimal?)null : movimento.Valor,
-                    ValorOriginalSaida = isEntrada ? (decimal?)null : movimento.Valor,
+                    QuantidadeEntrada = isEntrada ? movimento.Quantidade : null,
+                    QuantidadeSaida = isEntrada ? null : movimento.Quantidade,
+                    ValorEntrada = isEntrada ? movimento.Valor : null,
+                    ValorSaida = isEntrada ? null : movimento.Valor,
+                    ValorOriginalSaida = isEntrada ? null : movimento.Valor,
                     Movimento = comMovimentos ? movimento : null
                 });
             }

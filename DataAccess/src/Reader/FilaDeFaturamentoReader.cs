@@ -67,7 +67,7 @@ namespace DataAccess.Reader
                          join cliente in Db.GetTable<ClienteFornecedorEntity>() on f.IdCliente equals cliente.Id
                          join sacado in Db.GetTable<ClienteFornecedorEntity>() on f.IdSacado equals sacado.Id into sacados
                          from sacado in sacados.DefaultIfEmpty()
-                         join itemDeRecibo in Db.GetTable<ItemDeReciboDeServicosEntity>() on f.IdItemDeRecibo equals (int?)itemDeRecibo.Id into itensDeRecibos
+                         join itemDeRecibo in Db.GetTable<ItemDeReciboDeServicosEntity>() on f.IdItemDeRecibo equals itemDeRecibo.Id into itensDeRecibos
                          from itemDeRecibo in itensDeRecibos.DefaultIfEmpty()
                          orderby f.DataDeVencimento, f.Id
                          select new FilaDeFaturamentoDTO.Item
@@ -85,7 +85,7 @@ namespace DataAccess.Reader
                              DataDeVencimento = f.DataDeVencimento,
                              IdItemDeNotaFiscal = f.IdItemDeNotaFiscal,
                              IdItemDeRecibo = f.IdItemDeRecibo,
-                             NumeroDoRecibo = (int?)itemDeRecibo.IdRecibo,
+                             NumeroDoRecibo = itemDeRecibo.IdRecibo,
                              SaldoFaturamentoAntecipado = f.SaldoFaturamentoAntecipado,
                              ValorMateriais = f.ValorMateriais,
                              ValorServicos = f.ValorServicos,
@@ -145,7 +145,7 @@ namespace DataAccess.Reader
             if (!idsOrdens.Any()) return;
 
             var ordens = (from ordem in Db.GetTable<OrdemDeServicoFrotasEntity>()
-                          join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                          join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id into fornecedores
                           from fornecedor in fornecedores.DefaultIfEmpty()
                           where idsOrdens.Contains(ordem.Id)
                           select new

@@ -22,9 +22,9 @@ namespace DataAccess.Reader
                          from centro in centros.DefaultIfEmpty()
                          join ano in Db.GetTable<AnoAgricolaEntity>() on f.IdAnoAgricola equals ano.Id into anos
                          from ano in anos.DefaultIfEmpty()
-                         join funcionario in Db.GetTable<ClienteFornecedorEntity>() on f.IdFuncionario equals (int?)funcionario.Id into funcionarios
+                         join funcionario in Db.GetTable<ClienteFornecedorEntity>() on f.IdFuncionario equals funcionario.Id into funcionarios
                          from funcionario in funcionarios.DefaultIfEmpty()
-                         join imovel in Db.GetTable<ImovelRuralEntity>() on f.IdImovel equals (int?)imovel.Id into imoveis
+                         join imovel in Db.GetTable<ImovelRuralEntity>() on f.IdImovel equals imovel.Id into imoveis
                          from imovel in imoveis.DefaultIfEmpty()
                          select new { f, NomeDoCentro = centro.Nome, IdUnidade = centro.IdUnidadeDeNegocio, NomeDoAno = ano.AnoFormatado, NomeDoFuncionario = funcionario.Nome, imovel.Matricula, NomeDoImovel = imovel.Nome })
                         .FirstOrDefault();

@@ -30,7 +30,7 @@ namespace DataAccess.Reader
                          join empresa in Db.GetTable<EmpresaEntity>() on folha.IdEmpresa equals empresa.Id
                          join centro in Db.GetTable<CentroDeCustoEntity>() on folha.IdCentroDeCusto equals centro.Id into centros
                          from centro in centros.DefaultIfEmpty()
-                         join funcionario in Db.GetTable<ClienteFornecedorEntity>() on folha.IdFuncionario equals (int?)funcionario.Id into funcionarios
+                         join funcionario in Db.GetTable<ClienteFornecedorEntity>() on folha.IdFuncionario equals funcionario.Id into funcionarios
                          from funcionario in funcionarios.DefaultIfEmpty()
                          orderby folha.DataDeReferencia, empresa.Nome, folha.Id
                          select new FolhaDePagamentoProxy

@@ -15,7 +15,7 @@ namespace DataAccess.Reader
             var ids = idsNotasFiscais.Distinct().ToList();
             var formas = (from item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>()
                           where ids.Contains(item.IdNota)
-                          join itemDaOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals (int?)itemDaOrdem.Id
+                          join itemDaOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals itemDaOrdem.Id
                           join ordem in Db.GetTable<OrdemDeCompraEntity>() on itemDaOrdem.IdOrdem equals ordem.Id
                           select ordem.FormaDePagamento).Distinct().ToList();
             return formas.Count == 1 && !string.IsNullOrEmpty(formas[0]) ? formas[0] : "Padrão";

@@ -32,12 +32,12 @@ namespace DataAccess.Reader
         {
             var fretes = (from conhecimento in conhecimentos
                           where conhecimento.Origem == OrigemNotaFiscalDeFornecedor
-                          join nota in Db.GetTable<NotaFiscalDeCompraEntity>() on conhecimento.IdOrigem equals (int?)nota.Id
+                          join nota in Db.GetTable<NotaFiscalDeCompraEntity>() on conhecimento.IdOrigem equals nota.Id
                           join empresa in Db.GetTable<EmpresaEntity>() on conhecimento.IdEmpresa equals empresa.Id into empresas
                           from empresa in empresas.DefaultIfEmpty()
                           join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on nota.IdFornecedor equals fornecedor.Id into fornecedores
                           from fornecedor in fornecedores.DefaultIfEmpty()
-                          join transportadora in Db.GetTable<ClienteFornecedorEntity>() on conhecimento.IdTransportadora equals (int?)transportadora.Id into transportadoras
+                          join transportadora in Db.GetTable<ClienteFornecedorEntity>() on conhecimento.IdTransportadora equals transportadora.Id into transportadoras
                           from transportadora in transportadoras.DefaultIfEmpty()
                           orderby conhecimento.DataDeEntrada, conhecimento.Id
                           select new
@@ -74,7 +74,7 @@ namespace DataAccess.Reader
             var idsNotas = fretes.Select(f => f.IdNota).Distinct().ToList();
             var locais = (from item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>()
                           where idsNotas.Contains(item.IdNota)
-                          join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals (int?)local.Id
+                          join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals local.Id
                           select new { item.IdNota, local.Nome }).Distinct().ToList().ToLookup(l => l.IdNota, l => l.Nome);
 
             foreach (var frete in fretes)

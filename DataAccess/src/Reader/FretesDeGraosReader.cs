@@ -19,11 +19,11 @@ namespace DataAccess.Reader
             {
                 return from romaneio in Db.GetTable<RomaneioDeEntradaEntity>()
                        join local in Db.GetTable<LocalDeArmazenagemEntity>() on romaneio.IdLocalDeArmazenagem equals local.Id
-                       join lavoura in Db.GetTable<Lavoura>() on romaneio.IdLavoura equals (int?)lavoura.Id into lavouras
+                       join lavoura in Db.GetTable<Lavoura>() on romaneio.IdLavoura equals lavoura.Id into lavouras
                        from lavoura in lavouras.DefaultIfEmpty()
                        join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
                        from talhao in talhoes.DefaultIfEmpty()
-                       join fazenda in Db.GetTable<Fazenda>() on romaneio.IdFazenda equals (int?)fazenda.Id into fazendas
+                       join fazenda in Db.GetTable<Fazenda>() on romaneio.IdFazenda equals fazenda.Id into fazendas
                        from fazenda in fazendas.DefaultIfEmpty()
                        where romaneio.IdTransportadora != null
                        orderby romaneio.DataDaEntrada, romaneio.Id
@@ -56,7 +56,7 @@ namespace DataAccess.Reader
                            IdContaContabil = romaneio.IdContaDebitoFrete,
                            IdCentroDeCustos = romaneio.IdCentroDeCustoFrete,
                            CodigoDoTalhao = talhao.Codigo,
-                           AreaDaLavoura = (decimal?)lavoura.Area,
+                           AreaDaLavoura = lavoura.Area,
                            NomeDoLocalDeDestino = local.Nome,
                            IdAnoAgricola = romaneio.IdAnoAgricola,
                            Safra = romaneio.Safra

@@ -18,9 +18,9 @@ namespace DataAccess.Reader
             {
                 return from conhecimento in Db.GetTable<ConhecimentoDeTransporteEntity>()
                        join empresa in Db.GetTable<EmpresaEntity>() on conhecimento.IdEmpresa equals empresa.Id
-                       join transportadora in Db.GetTable<ClienteFornecedorEntity>() on conhecimento.IdTransportadora equals (int?)transportadora.Id into transportadoras
+                       join transportadora in Db.GetTable<ClienteFornecedorEntity>() on conhecimento.IdTransportadora equals transportadora.Id into transportadoras
                        from transportadora in transportadoras.DefaultIfEmpty()
-                       join nota in Db.GetTable<NotaFiscalDeSaidaEntity>() on conhecimento.IdOrigem equals (int?)nota.Id into notas
+                       join nota in Db.GetTable<NotaFiscalDeSaidaEntity>() on conhecimento.IdOrigem equals nota.Id into notas
                        from nota in notas.DefaultIfEmpty()
                        join cliente in Db.GetTable<ClienteFornecedorEntity>() on nota.IdCliente equals cliente.Id into clientes
                        from cliente in clientes.DefaultIfEmpty()

@@ -16,7 +16,7 @@ namespace DataAccess.Reader
             get
             {
                 return from imovel in Db.GetTable<ImovelRuralEntity>()
-                       join inscricao in Db.GetTable<InscricaoEstadualEntity>() on imovel.IdInscricaoEstadual equals (int?)inscricao.Id into inscricoes
+                       join inscricao in Db.GetTable<InscricaoEstadualEntity>() on imovel.IdInscricaoEstadual equals inscricao.Id into inscricoes
                        from inscricao in inscricoes.DefaultIfEmpty()
                        join municipio in Db.GetTable<MunicipioEntity>() on imovel.IdMunicipio equals municipio.Id into municipios
                        from municipio in municipios.DefaultIfEmpty()
@@ -107,7 +107,7 @@ namespace DataAccess.Reader
             };
 
             dto.Contrapartes = (from contraparte in Db.GetTable<ContraparteDeImovelRuralEntity>()
-                                join empresa in Db.GetTable<EmpresaEntity>() on contraparte.IdEmpresa equals (int?)empresa.Id into empresas
+                                join empresa in Db.GetTable<EmpresaEntity>() on contraparte.IdEmpresa equals empresa.Id into empresas
                                 from empresa in empresas.DefaultIfEmpty()
                                 where contraparte.IdImovel == idImovel
                                 orderby contraparte.Id

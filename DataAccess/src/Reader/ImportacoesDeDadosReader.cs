@@ -16,7 +16,7 @@ namespace DataAccess.Reader
                 Importacoes = (from importacao in Db.GetTable<ImportacaoDeDadosEntity>()
                                join usuario in Db.GetTable<UsuarioEntity>() on importacao.IdUsuario equals usuario.Id into usuarios
                                from usuario in usuarios.DefaultIfEmpty()
-                               join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on importacao.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                               join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on importacao.IdUnidadeDeNegocio equals unidade.Id into unidades
                                from unidade in unidades.DefaultIfEmpty()
                                where importacao.Tipo == tipo && importacao.DataEHora.Year == ano && importacao.DataEHora.Month == mes
                                orderby importacao.DataEHora descending

@@ -27,7 +27,7 @@ namespace DataAccess.Reader
                                   Data = i.Data,
                                   IdObjeto = i.IdObjeto,
                                   Valor = i.Valor,
-                                  DataVencimento = conta == null ? (System.DateTime?)null : conta.DataVencimento,
+                                  DataVencimento = conta == null ? null : conta.DataVencimento,
                                   ValorDoObjeto = conta == null ? 0m : conta.ValorPrincipal,
                                   ValorPago = conta == null ? 0m : (Db.GetTable<PagamentoDeTitulo>().Where(p => p.IdContaAPagar == conta.Id).Sum(p => (decimal?)p.ValorPrincipal) ?? 0m)
                               };

@@ -46,7 +46,7 @@ namespace DataAccess.Reader
             var idAnoAgricola = Db.GetTable<AnoAgricolaEntity>().Where(a => a.DataInicial <= inicio && a.DataFinal >= inicio).Select(a => (int?)a.Id).FirstOrDefault() ?? 0;
 
             var granjas = (from granja in Db.GetTable<Granja>()
-                           join local in Db.GetTable<LocalDeArmazenagemEntity>() on granja.IdLocalDeArmazenagem equals (int?)local.Id
+                           join local in Db.GetTable<LocalDeArmazenagemEntity>() on granja.IdLocalDeArmazenagem equals local.Id
                            where idsGranjas.Contains(granja.Id)
                            orderby granja.Nome
                            select new { granja.Id, granja.Nome, IdLocal = local.Id, NomeDoLocal = local.Nome }).ToList();

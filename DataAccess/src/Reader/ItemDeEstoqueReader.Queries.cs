@@ -15,7 +15,7 @@ namespace DataAccess.Reader
             get
             {
                 return from item in Db.GetTable<ItemDeEstoqueEntity>()
-                       join servico in Db.GetTable<ServicoISSEntity>() on item.IdServicoISS equals (int?)servico.Id into servicos
+                       join servico in Db.GetTable<ServicoISSEntity>() on item.IdServicoISS equals servico.Id into servicos
                        from servico in servicos.DefaultIfEmpty()
                        select new ItemDeEstoqueDTO
                        {

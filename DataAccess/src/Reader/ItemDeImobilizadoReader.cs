@@ -59,9 +59,9 @@ namespace DataAccess.Reader
                        from conta in contas.DefaultIfEmpty()
                        join unidadeDeMedida in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidadeDeMedida.Id into unidadesDeMedida
                        from unidadeDeMedida in unidadesDeMedida.DefaultIfEmpty()
-                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
-                       join inscricao in Db.GetTable<InscricaoEstadualEntity>() on item.IdInscricaoEstadual equals (int?)inscricao.Id into inscricoes
+                       join inscricao in Db.GetTable<InscricaoEstadualEntity>() on item.IdInscricaoEstadual equals inscricao.Id into inscricoes
                        from inscricao in inscricoes.DefaultIfEmpty()
                        orderby item.Descricao, item.Codigo
                        select new ItemDeImobilizadoDTO

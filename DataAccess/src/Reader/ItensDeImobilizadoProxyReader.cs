@@ -16,7 +16,7 @@ namespace DataAccess.Reader
             return (from item in Db.GetTable<ItemDeImobilizadoEntity>()
                     join categoria in Db.GetTable<CategoriaDeImobilizado>() on item.IdCategoria equals categoria.Id into categorias
                     from categoria in categorias.DefaultIfEmpty()
-                    join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                    join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals unidade.Id into unidades
                     from unidade in unidades.DefaultIfEmpty()
                     orderby item.Descricao, item.Codigo
                     select new ItemDeImobilizadoProxy

@@ -21,23 +21,23 @@ namespace DataAccess.Reader
             return (from item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>()
                     join nota in Db.GetTable<NotaFiscalDeCompraEntity>() on item.IdNota equals nota.Id
                     where nota.DataDeEntrada >= inicio && nota.DataDeEntrada < fim
-                    join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals (int?)empresa.Id into empresas
+                    join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals empresa.Id into empresas
                     from empresa in empresas.DefaultIfEmpty()
                     join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on nota.IdFornecedor equals fornecedor.Id into fornecedores
                     from fornecedor in fornecedores.DefaultIfEmpty()
-                    join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals (int?)itemDeEstoque.Id into itensDeEstoque
+                    join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals itemDeEstoque.Id into itensDeEstoque
                     from itemDeEstoque in itensDeEstoque.DefaultIfEmpty()
                     join grupo in Db.GetTable<GrupoDeEstoqueEntity>() on itemDeEstoque.IdGrupo equals grupo.Id into grupos
                     from grupo in grupos.DefaultIfEmpty()
-                    join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidade equals (int?)unidade.Id into unidades
+                    join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidade equals unidade.Id into unidades
                     from unidade in unidades.DefaultIfEmpty()
-                    join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals (int?)local.Id into locais
+                    join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals local.Id into locais
                     from local in locais.DefaultIfEmpty()
-                    join unidadeDeNegocio in Db.GetTable<UnidadeDeNegocioEntity>() on nota.IdUnidadeDeNegocio equals (int?)unidadeDeNegocio.Id into unidadesDeNegocio
+                    join unidadeDeNegocio in Db.GetTable<UnidadeDeNegocioEntity>() on nota.IdUnidadeDeNegocio equals unidadeDeNegocio.Id into unidadesDeNegocio
                     from unidadeDeNegocio in unidadesDeNegocio.DefaultIfEmpty()
-                    join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on item.IdItemDeImobilizado equals (int?)imobilizado.Id into imobilizados
+                    join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on item.IdItemDeImobilizado equals imobilizado.Id into imobilizados
                     from imobilizado in imobilizados.DefaultIfEmpty()
-                    join itemDeOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals (int?)itemDeOrdem.Id into itensDeOrdens
+                    join itemDeOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals itemDeOrdem.Id into itensDeOrdens
                     from itemDeOrdem in itensDeOrdens.DefaultIfEmpty()
                     orderby nota.DataDeEntrada, nota.Id, item.Id
                     select new ItemDeNotaFiscalDeFornecedorProxy
@@ -56,7 +56,7 @@ namespace DataAccess.Reader
                         NumeroNotaFiscal = nota.NumeroNotaFiscal,
                         Destino = item.Destino,
                         Especificacoes = item.Especificacoes,
-                        IdOrdemDeCompra = (int?)itemDeOrdem.IdOrdem,
+                        IdOrdemDeCompra = itemDeOrdem.IdOrdem,
                         Quantidade = item.Quantidade,
                         ValorUnitario = item.ValorUnitario,
                         ValorBruto = item.Valor,

@@ -37,19 +37,19 @@ namespace DataAccess.Reader
                          from fornecedor in fornecedores.DefaultIfEmpty()
                          join moeda in Db.GetTable<MoedaEntity>() on q.ordem.IdMoeda equals moeda.Id into moedas
                          from moeda in moedas.DefaultIfEmpty()
-                         join ano in Db.GetTable<AnoAgricolaEntity>() on q.ordem.IdAnoAgricola equals (int?)ano.Id into anos
+                         join ano in Db.GetTable<AnoAgricolaEntity>() on q.ordem.IdAnoAgricola equals ano.Id into anos
                          from ano in anos.DefaultIfEmpty()
-                         join cultura in Db.GetTable<CulturaEntity>() on q.ordem.IdCultura equals (int?)cultura.Id into culturas
+                         join cultura in Db.GetTable<CulturaEntity>() on q.ordem.IdCultura equals cultura.Id into culturas
                          from cultura in culturas.DefaultIfEmpty()
-                         join unidadeDeNegocio in Db.GetTable<UnidadeDeNegocioEntity>() on q.ordem.IdUnidadeDeNegocio equals (int?)unidadeDeNegocio.Id into unidadesDeNegocio
+                         join unidadeDeNegocio in Db.GetTable<UnidadeDeNegocioEntity>() on q.ordem.IdUnidadeDeNegocio equals unidadeDeNegocio.Id into unidadesDeNegocio
                          from unidadeDeNegocio in unidadesDeNegocio.DefaultIfEmpty()
-                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on q.item.IdItemDeEstoque equals (int?)itemDeEstoque.Id into itensDeEstoque
+                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on q.item.IdItemDeEstoque equals itemDeEstoque.Id into itensDeEstoque
                          from itemDeEstoque in itensDeEstoque.DefaultIfEmpty()
                          join grupo in Db.GetTable<GrupoDeEstoqueEntity>() on itemDeEstoque.IdGrupo equals grupo.Id into grupos
                          from grupo in grupos.DefaultIfEmpty()
                          join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on q.item.IdUnidadeDeMedida equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on q.item.IdItemDeImobilizado equals (int?)imobilizado.Id into imobilizados
+                         join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on q.item.IdItemDeImobilizado equals imobilizado.Id into imobilizados
                          from imobilizado in imobilizados.DefaultIfEmpty()
                          orderby q.ordem.DataDeElaboracao, q.ordem.Id, q.item.Id
                          select new ItensDeOrdensDeCompraDTO.Item
@@ -88,7 +88,7 @@ namespace DataAccess.Reader
                              ValorBruto = q.item.Quantidade * q.item.PrecoUnitario,
                              ValorDoDesconto = q.item.Desconto,
                              ValorLiquido = q.item.Quantidade * q.item.PrecoUnitario - q.item.Desconto,
-                             ValorUnitarioMedio = q.item.Quantidade == 0 ? (decimal?)null : (q.item.Quantidade * q.item.PrecoUnitario - q.item.Desconto) / q.item.Quantidade,
+                             ValorUnitarioMedio = q.item.Quantidade == 0 ? null : (q.item.Quantidade * q.item.PrecoUnitario - q.item.Desconto) / q.item.Quantidade,
                              IdMoeda = q.ordem.IdMoeda,
                              IdItemDeImobilizado = q.item.IdItemDeImobilizado,
                              ValorDaMercadoriaRecebida = q.valorRecebido,

@@ -54,7 +54,7 @@ namespace DataAccess.Reader
             var fimExclusivo = filtro.Periodo.DataFinal.Date.AddDays(1);
 
             var linhas = (from lancamento in Db.GetTable<LancamentoIRPFEntity>()
-                          join movimento in Db.GetTable<MovimentacaoFinanceiraEntity>() on lancamento.IdOrigem equals (int?)movimento.Id
+                          join movimento in Db.GetTable<MovimentacaoFinanceiraEntity>() on lancamento.IdOrigem equals movimento.Id
                           join empresa in Db.GetTable<EmpresaEntity>() on lancamento.IdEmpresa equals empresa.Id
                           join conta in Db.GetTable<ContaCorrenteEntity>() on movimento.IdContaCorrente equals conta.Id
                           join banco in Db.GetTable<Banco>() on conta.IdBanco equals banco.Id into bancos
@@ -105,8 +105,8 @@ namespace DataAccess.Reader
                 NomeDoClienteFornecedor = l.NomeDoCliente,
                 CnpjCpfDoClienteFornecedor = l.CnpjCpf?.Replace(".", "").Replace("/", "").Replace("-", ""),
                 TipoLanc = l.movimento.Natureza == "ENTRADA" ? 1 : 2,
-                ValorEntrada = l.movimento.Natureza == "ENTRADA" ? l.lancamento.Valor : (decimal?)null,
-                ValorSaida = l.movimento.Natureza == "ENTRADA" ? (decimal?)null : l.lancamento.Valor
+                ValorEntrada = l.movimento.Natureza == "ENTRADA" ? l.lancamento.Valor : null,
+                ValorSaida = l.movimento.Natureza == "ENTRADA" ? null : l.lancamento.Valor
             }).ToList();
             return itens;
         }
@@ -153,7 +153,7 @@ namespace DataAccess.Reader
         {
             var exploracoes = (from exploracao in Db.GetTable<ExploracaoDeImovelRuralEntity>()
                                join imovel in Db.GetTable<ImovelRuralEntity>() on exploracao.IdImovel equals imovel.Id
-                               join inscricao in Db.GetTable<InscricaoEstadualEntity>() on imovel.IdInscricaoEstadual equals (int?)inscricao.Id into inscricoes
+                               join inscricao in Db.GetTable<InscricaoEstadualEntity>() on imovel.IdInscricaoEstadual equals inscricao.Id into inscricoes
                                from inscricao in inscricoes.DefaultIfEmpty()
                                join municipio in Db.GetTable<MunicipioEntity>() on imovel.IdMunicipio equals municipio.Id into municipios
                                from municipio in municipios.DefaultIfEmpty()
@@ -162,7 +162,7 @@ namespace DataAccess.Reader
                                select new { exploracao.IdEmpresa, imovel, NumeroDaInscricao = inscricao.Numero, municipio.CodigoIBGE }).ToList();
             var idsImoveis = exploracoes.Select(e => e.imovel.Id).Distinct().ToList();
             var contrapartes = (from contraparte in Db.GetTable<ContraparteDeImovelRuralEntity>()
-                                join empresa in Db.GetTable<EmpresaEntity>() on contraparte.IdEmpresa equals (int?)empresa.Id into empresas
+                                join empresa in Db.GetTable<EmpresaEntity>() on contraparte.IdEmpresa equals empresa.Id into empresas
                                 from empresa in empresas.DefaultIfEmpty()
                                 where idsImoveis.Contains(contraparte.IdImovel)
                                 select new LCDPRDTO.ContraparteDeImovelRural

@@ -146,8 +146,8 @@ namespace DataAccess.Reader
                                    IdVinculo = p.partida.IdVinculo,
                                    IsPrevisao = p.partida.IsPrevisao,
                                    Quantidade = p.partida.Quantidade,
-                                   ValorDebito = isDebito ? p.partida.Valor : (decimal?)null,
-                                   ValorCredito = isDebito ? (decimal?)null : p.partida.Valor
+                                   ValorDebito = isDebito ? p.partida.Valor : null,
+                                   ValorCredito = isDebito ? null : p.partida.Valor
                                };
                            })
                            .ToLookup(p => p.IdLancamento);

@@ -75,8 +75,8 @@ namespace DataAccess.Reader
                 IdContaIRPF = conta.Id,
                 CodigoReduzidoDaConta = conta.CodigoReduzido,
                 NomeDaConta = conta.Nome,
-                ValorDebito = valor > 0 ? valor : (decimal?)null,
-                ValorCredito = valor < 0 ? -valor : (decimal?)null
+                ValorDebito = valor > 0 ? valor : null,
+                ValorCredito = valor < 0 ? -valor : null
             };
         }
 
@@ -111,7 +111,7 @@ namespace DataAccess.Reader
             var ids = lancamentos.Select(l => l.Id).ToList();
             if (!ids.Any()) return lancamentos;
             var partidas = (from partida in Db.GetTable<PartidaIRPFEntity>()
-                            join cliente in Db.GetTable<ClienteFornecedorEntity>() on partida.IdClienteFornecedor equals (int?)cliente.Id into clientes
+                            join cliente in Db.GetTable<ClienteFornecedorEntity>() on partida.IdClienteFornecedor equals cliente.Id into clientes
                             from cliente in clientes.DefaultIfEmpty()
                             where ids.Contains(partida.IdLancamento)
                             orderby partida.Id

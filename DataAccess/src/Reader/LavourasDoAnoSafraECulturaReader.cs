@@ -20,7 +20,7 @@ namespace DataAccess.Reader
             var lavouras = (from lavoura in Db.GetTable<Lavoura>()
                             join fazenda in Db.GetTable<Fazenda>() on lavoura.IdFazenda equals fazenda.Id
                             join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id
-                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                             from variedade in variedades.DefaultIfEmpty()
                             where lavoura.IdAnoAgricola == idAnoAgricola && lavoura.Safra == safra && lavoura.IdCultura == idCultura &&
                                   (idBalanca == null || idsFazendasDaBalanca.Contains(lavoura.IdFazenda))

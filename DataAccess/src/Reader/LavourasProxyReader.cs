@@ -23,7 +23,7 @@ namespace DataAccess.Reader
                        join ano in Db.GetTable<AnoAgricolaEntity>() on lavoura.IdAnoAgricola equals ano.Id
                        join centro in Db.GetTable<CentroDeCustoEntity>() on lavoura.IdCentroDeCusto equals centro.Id into centros
                        from centro in centros.DefaultIfEmpty()
-                       join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                       join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                        from variedade in variedades.DefaultIfEmpty()
                        orderby ano.AnoInicial, lavoura.Safra, fazenda.Nome, talhao.Codigo
                        select new LavouraProxy

@@ -26,10 +26,10 @@ namespace DataAccess.Reader
                             join movimentacao in Db.GetTable<MovimentacaoFinanceiraEntity>() on lancamento.IdOrigem equals movimentacao.Id
                             join contaCorrente in Db.GetTable<ContaCorrenteEntity>() on movimentacao.IdContaCorrente equals contaCorrente.Id
                             join conta in Db.GetTable<ContaContabilEntity>() on partida.IdContaContabil equals conta.Id
-                            join caixa in Db.GetTable<ContaContabilEntity>() on contaCorrente.IdContaContabil equals (int?)caixa.Id
-                            join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on partida.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                            join caixa in Db.GetTable<ContaContabilEntity>() on contaCorrente.IdContaContabil equals caixa.Id
+                            join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on partida.IdUnidadeDeNegocio equals unidade.Id into unidades
                             from unidade in unidades.DefaultIfEmpty()
-                            join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals (int?)centro.Id into centros
+                            join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals centro.Id into centros
                             from centro in centros.DefaultIfEmpty()
                             where lancamento.Origem == "MovimentacaoFinanceira" && lancamento.DataReferencia < fim
                                   && !lancamento.IsPrevisao && !partida.IsPrevisao && partida.IdContaContabil != caixa.Id
@@ -56,8 +56,8 @@ namespace DataAccess.Reader
                                     ClassificacaoDaContraPartida = caixa.Classificacao,
                                     NomeDaContraPartida = caixa.Nome,
                                     Historico = partida.Historico ?? lancamento.Historico,
-                                    ValorEntrada = partida.Natureza == "CREDITO" ? (decimal?)partida.Valor : null,
-                                    ValorSaida = partida.Natureza == "DEBITO" ? (decimal?)partida.Valor : null
+                                    ValorEntrada = partida.Natureza == "CREDITO" ? partida.Valor : null,
+                                    ValorSaida = partida.Natureza == "DEBITO" ? partida.Valor : null
                                 }
                             }).ToList();
 

@@ -44,7 +44,7 @@ namespace DataAccess.Reader
                 return from local in Db.GetTable<LocalDeArmazenagemEntity>()
                        join empresa in Db.GetTable<EmpresaEntity>() on local.IdEmpresa equals empresa.Id into empresas
                        from empresa in empresas.DefaultIfEmpty()
-                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on local.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on local.IdUnidadeDeNegocio equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
                        select new LocalDeArmazenagemDTO
                        {

@@ -18,14 +18,14 @@ namespace DataAccess.Reader
             var inicio = dataInicial.Date;
             var fim = dataFinal.Date.AddDays(1);
             var itens = (from transacao in Db.GetTable<TransacaoRealizada>()
-                         join lancamento in Db.GetTable<LancamentoContabilEntity>() on transacao.IdOrigem equals (int?)lancamento.Id
+                         join lancamento in Db.GetTable<LancamentoContabilEntity>() on transacao.IdOrigem equals lancamento.Id
                          join partida in Db.GetTable<PartidaContabilEntity>() on lancamento.Id equals partida.IdLancamento
                          join conta in Db.GetTable<ContaContabilEntity>() on partida.IdContaContabil equals conta.Id
                          join empresa in Db.GetTable<EmpresaEntity>() on lancamento.IdEmpresa equals empresa.Id into empresas
                          from empresa in empresas.DefaultIfEmpty()
-                         join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals (int?)centro.Id into centros
+                         join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals centro.Id into centros
                          from centro in centros.DefaultIfEmpty()
-                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on partida.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on partida.IdUnidadeDeNegocio equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
                          where transacao.Tela == "LANÇAMENTOS CONTÁBEIS" && transacao.DataEHora >= inicio && transacao.DataEHora < fim
                          orderby transacao.DataEHora descending, lancamento.Id, partida.Id

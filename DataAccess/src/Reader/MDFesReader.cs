@@ -39,11 +39,11 @@ namespace DataAccess.Reader
 
             var mdfes = (from mdfe in query
                          join empresa in Db.GetTable<EmpresaEntity>() on mdfe.IdEmpresa equals empresa.Id
-                         join origem in Db.GetTable<MunicipioEntity>() on mdfe.IdMunicipioDeOrigem equals (int?)origem.Id into origens
+                         join origem in Db.GetTable<MunicipioEntity>() on mdfe.IdMunicipioDeOrigem equals origem.Id into origens
                          from origem in origens.DefaultIfEmpty()
                          join ufOrigem in Db.GetTable<UnidadeDaFederacaoEntity>() on origem.IdEstado equals ufOrigem.Id into ufsOrigem
                          from ufOrigem in ufsOrigem.DefaultIfEmpty()
-                         join destino in Db.GetTable<MunicipioEntity>() on mdfe.IdMunicipioDeDestino equals (int?)destino.Id into destinos
+                         join destino in Db.GetTable<MunicipioEntity>() on mdfe.IdMunicipioDeDestino equals destino.Id into destinos
                          from destino in destinos.DefaultIfEmpty()
                          join ufDestino in Db.GetTable<UnidadeDaFederacaoEntity>() on destino.IdEstado equals ufDestino.Id into ufsDestino
                          from ufDestino in ufsDestino.DefaultIfEmpty()

@@ -23,7 +23,7 @@ namespace DataAccess.Reader
         {
             var lista = (from m in manutencoes
                          join item in Db.GetTable<ItemDeImobilizadoEntity>() on m.IdItemDeImobilizado equals item.Id
-                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on m.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on m.IdFornecedor equals fornecedor.Id into fornecedores
                          from fornecedor in fornecedores.DefaultIfEmpty()
                          orderby m.DataReferencia, m.Id
                          select new { m, item.CodigoDeFrota, item.Descricao, NomeDoFornecedor = fornecedor.Nome }).ToList();

@@ -40,7 +40,7 @@ namespace DataAccess.Reader
                 // The query stays deferred, and callers filter on IdMedicao before it runs.
                 return
                    (from medicao in Db.GetTable<MedicaoDeServicoEntity>()
-                    join itemDeNota in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>() on (int?)medicao.IdItemDeOrdemDeCompra equals itemDeNota.IdItemDeOrdemDeCompra
+                    join itemDeNota in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>() on medicao.IdItemDeOrdemDeCompra equals itemDeNota.IdItemDeOrdemDeCompra
                     join nota in Db.GetTable<NotaFiscalDeCompraEntity>() on itemDeNota.IdNota equals nota.Id
                     select new MedicaoDeServicoDTO.ItemDeNotaFiscalDTO
                     {

@@ -20,11 +20,11 @@ namespace DataAccess.Reader
             var bateladas = (from batelada in Db.GetTable<BateladaDeRacaoEntity>()
                              join itemDoPlano in Db.GetTable<ItemDePlanoDiarioDeProducaoDeRacoesEntity>() on batelada.IdItemDePlanoDeProducao equals itemDoPlano.Id
                              join racao in Db.GetTable<ItemDeEstoqueEntity>() on itemDoPlano.IdItemDeEstoque equals racao.Id
-                             join categoria in Db.GetTable<CategoriaDeRacaoEntity>() on racao.IdCategoriaDeRacao equals (int?)categoria.Id into categorias
+                             join categoria in Db.GetTable<CategoriaDeRacaoEntity>() on racao.IdCategoriaDeRacao equals categoria.Id into categorias
                              from categoria in categorias.DefaultIfEmpty()
-                             join local in Db.GetTable<LocalDeArmazenagemEntity>() on batelada.IdLocalDeArmazenagem equals (int?)local.Id into locais
+                             join local in Db.GetTable<LocalDeArmazenagemEntity>() on batelada.IdLocalDeArmazenagem equals local.Id into locais
                              from local in locais.DefaultIfEmpty()
-                             join usuario in Db.GetTable<UsuarioEntity>() on batelada.IdUsuarioDaProducao equals (int?)usuario.Id into usuarios
+                             join usuario in Db.GetTable<UsuarioEntity>() on batelada.IdUsuarioDaProducao equals usuario.Id into usuarios
                              from usuario in usuarios.DefaultIfEmpty()
                              where batelada.DataDeProducao >= inicio && batelada.DataDeProducao < fim
                              orderby batelada.NumeroDaBatelada

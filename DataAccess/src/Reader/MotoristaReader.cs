@@ -15,7 +15,7 @@ namespace DataAccess.Reader
         public List<MotoristaDTO> ListaMotoristas()
         {
             var registros = (from romaneio in Db.GetTable<RomaneioDeEntradaEntity>()
-                             join pesagem in Db.GetTable<PesagemEntity>() on romaneio.IdPesagem equals (int?)pesagem.Id into pesagens
+                             join pesagem in Db.GetTable<PesagemEntity>() on romaneio.IdPesagem equals pesagem.Id into pesagens
                              from pesagem in pesagens.DefaultIfEmpty()
                              where romaneio.NomeDoMotorista != null && romaneio.NomeDoMotorista != ""
                              select new MotoristaDTO { Nome = romaneio.NomeDoMotorista, Placa1 = pesagem.PrimeiraPlaca, Placa2 = pesagem.SegundaPlaca, DataDeReferencia = romaneio.DataDaEntrada }).ToList();

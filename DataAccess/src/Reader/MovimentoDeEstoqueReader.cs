@@ -40,7 +40,7 @@ namespace DataAccess.Reader
             get
             {
                 return from movimento in Db.GetTable<MovimentoDeEstoque>()
-                       join lote in Db.GetTable<LoteDeEstoqueEntity>() on movimento.IdLote equals (int?)lote.Id into lotes
+                       join lote in Db.GetTable<LoteDeEstoqueEntity>() on movimento.IdLote equals lote.Id into lotes
                        from lote in lotes.DefaultIfEmpty()
                        select new MovimentoDeEstoqueDTO
                        {

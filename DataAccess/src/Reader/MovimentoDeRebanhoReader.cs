@@ -139,7 +139,7 @@ namespace DataAccess.Reader
             return from movimento in movimentos
                    join local in Db.GetTable<LocalDePecuariaEntity>() on movimento.IdLocal equals local.Id into locais
                    from local in locais.DefaultIfEmpty()
-                   join empresa in Db.GetTable<EmpresaEntity>() on movimento.IdEmpresaGTA equals (int?)empresa.Id into empresas
+                   join empresa in Db.GetTable<EmpresaEntity>() on movimento.IdEmpresaGTA equals empresa.Id into empresas
                    from empresa in empresas.DefaultIfEmpty()
                    orderby movimento.Data, movimento.Id
                    select new MovimentosDeRebanhoDTO.Movimento

@@ -135,9 +135,9 @@ namespace DataAccess.Reader
                             }).ToLookup(i => i.IdNota);
 
             var itens = (from item in Db.GetTable<ItemDeNotaFiscalDeServicosEntity>()
-                         join faturavel in Db.GetTable<FaturavelEntity>() on item.IdFaturavel equals (int?)faturavel.Id into faturaveis
+                         join faturavel in Db.GetTable<FaturavelEntity>() on item.IdFaturavel equals faturavel.Id into faturaveis
                          from faturavel in faturaveis.DefaultIfEmpty()
-                         join contrato in Db.GetTable<ContratoDeServicosEntity>() on item.IdContrato equals (int?)contrato.Id into contratos
+                         join contrato in Db.GetTable<ContratoDeServicosEntity>() on item.IdContrato equals contrato.Id into contratos
                          from contrato in contratos.DefaultIfEmpty()
                          where idsNotas.Contains(item.IdNota)
                          orderby item.Id
@@ -162,9 +162,9 @@ namespace DataAccess.Reader
 
             var receitas = (from receita in Db.GetTable<ReceitaDeNotaFiscalDeServicosEntity>()
                             join conta in Db.GetTable<ContaContabilEntity>() on receita.IdContaContabil equals conta.Id
-                            join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on receita.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                            join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on receita.IdUnidadeDeNegocio equals unidade.Id into unidades
                             from unidade in unidades.DefaultIfEmpty()
-                            join contrato in Db.GetTable<ContratoDeServicosEntity>() on receita.IdContrato equals (int?)contrato.Id into contratos
+                            join contrato in Db.GetTable<ContratoDeServicosEntity>() on receita.IdContrato equals contrato.Id into contratos
                             from contrato in contratos.DefaultIfEmpty()
                             where idsNotas.Contains(receita.IdNota)
                             orderby receita.Id

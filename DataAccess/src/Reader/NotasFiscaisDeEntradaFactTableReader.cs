@@ -20,7 +20,7 @@ namespace DataAccess.Reader
             var chaves = (from nota in notas
                           join item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>() on nota.Id equals item.IdNota into itens
                           from item in itens.DefaultIfEmpty()
-                          select new { nota.Id, nota.IdEmpresa, nota.IdFornecedor, IdLocalDeArmazenagem = (int?)item.IdLocalDeArmazenagem })
+                          select new { nota.Id, nota.IdEmpresa, nota.IdFornecedor, IdLocalDeArmazenagem = item.IdLocalDeArmazenagem })
                          .Distinct().ToList();
 
             var idsEmpresas = chaves.Where(c => c.IdEmpresa.HasValue).Select(c => c.IdEmpresa.Value).Distinct().ToList();

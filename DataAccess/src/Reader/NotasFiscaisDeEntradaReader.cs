@@ -266,7 +266,7 @@ namespace DataAccess.Reader
             var conhecimentos = Db.GetTable<ConhecimentoDeTransporteEntity>().Where(c => c.Origem == "NotaFiscalDeFornecedor");
 
             var linhas = (from nota in query
-                          join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals (int?)empresa.Id into empresas
+                          join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals empresa.Id into empresas
                           from empresa in empresas.DefaultIfEmpty()
                           join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on nota.IdFornecedor equals fornecedor.Id into fornecedores
                           from fornecedor in fornecedores.DefaultIfEmpty()
@@ -274,9 +274,9 @@ namespace DataAccess.Reader
                           from municipio in municipios.DefaultIfEmpty()
                           join estado in Db.GetTable<UnidadeDaFederacaoEntity>() on municipio.IdEstado equals estado.Id into estados
                           from estado in estados.DefaultIfEmpty()
-                          join inscricao in Db.GetTable<InscricaoEstadualEntity>() on nota.IdInscricaoEstadual equals (int?)inscricao.Id into inscricoes
+                          join inscricao in Db.GetTable<InscricaoEstadualEntity>() on nota.IdInscricaoEstadual equals inscricao.Id into inscricoes
                           from inscricao in inscricoes.DefaultIfEmpty()
-                          join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on nota.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                          join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on nota.IdUnidadeDeNegocio equals unidade.Id into unidades
                           from unidade in unidades.DefaultIfEmpty()
                           orderby nota.DataDeEntrada, nota.Id
                           select new
@@ -307,7 +307,7 @@ namespace DataAccess.Reader
             var idsNotas = linhas.Select(l => l.nota.Id).ToList();
             var itens = (from item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>()
                          where idsNotas.Contains(item.IdNota)
-                         join itemDaOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals (int?)itemDaOrdem.Id into itensDaOrdem
+                         join itemDaOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals itemDaOrdem.Id into itensDaOrdem
                          from itemDaOrdem in itensDaOrdem.DefaultIfEmpty()
                          join ordem in Db.GetTable<OrdemDeCompraEntity>() on itemDaOrdem.IdOrdem equals ordem.Id into ordens
                          from ordem in ordens.DefaultIfEmpty()

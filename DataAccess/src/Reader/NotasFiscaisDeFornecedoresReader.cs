@@ -38,13 +38,13 @@ namespace DataAccess.Reader
         {
             var integracoes = Db.GetTable<IntegracaoDeNotaFiscalDeFornecedor>();
             var proxies = (from nota in notas
-                           join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals (int?)empresa.Id into empresas
+                           join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals empresa.Id into empresas
                            from empresa in empresas.DefaultIfEmpty()
                            join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on nota.IdFornecedor equals fornecedor.Id into fornecedores
                            from fornecedor in fornecedores.DefaultIfEmpty()
-                           join inscricao in Db.GetTable<InscricaoEstadualEntity>() on nota.IdInscricaoEstadual equals (int?)inscricao.Id into inscricoes
+                           join inscricao in Db.GetTable<InscricaoEstadualEntity>() on nota.IdInscricaoEstadual equals inscricao.Id into inscricoes
                            from inscricao in inscricoes.DefaultIfEmpty()
-                           join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on nota.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                           join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on nota.IdUnidadeDeNegocio equals unidade.Id into unidades
                            from unidade in unidades.DefaultIfEmpty()
                            let integrado = integracoes.Where(i => i.IdNotaFiscal == nota.Id).Sum(i => (decimal?)i.Valor) ?? 0
                            orderby nota.DataDeEntrada, nota.Id
@@ -80,7 +80,7 @@ namespace DataAccess.Reader
             var idsNotas = proxies.Select(p => p.Id).ToList();
             var ordens = (from item in Db.GetTable<ItemDeNotaFiscalDeCompraEntity>()
                           where idsNotas.Contains(item.IdNota)
-                          join itemDaOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals (int?)itemDaOrdem.Id
+                          join itemDaOrdem in Db.GetTable<ItemDeOrdemDeCompraEntity>() on item.IdItemDeOrdemDeCompra equals itemDaOrdem.Id
                           join ordem in Db.GetTable<OrdemDeCompraEntity>() on itemDaOrdem.IdOrdem equals ordem.Id
                           select new { item.IdNota, ordem.Id, ordem.NumeroDoPedido }).Distinct().ToList().ToLookup(o => o.IdNota);
             foreach (var proxy in proxies)

@@ -110,7 +110,7 @@ namespace DataAccess.Reader
         // adding quantities across units has no meaning. Example: two items in "kg" of 10 and 5
         // give Quantidade 15. One "kg" item and one "t" item give null.
         nota.AbreviaturaDaUnidadeDeMedida = abreviaturasDaUnidadeDeMedida.Count == 1 ? abreviaturasDaUnidadeDeMedida.First() : null;
-        nota.Quantidade = nota.AbreviaturaDaUnidadeDeMedida != null ? itensDaNota.Sum(i => i.Quantidade) : (decimal?) null;
+        nota.Quantidade = nota.AbreviaturaDaUnidadeDeMedida != null ? itensDaNota.Sum(i => i.Quantidade) : null;
 
         nota.IdsContratos = itensDaNota.Where(i => i.IdContrato.HasValue).Select(i => i.IdContrato.Value).Distinct().ToList();
         nota.Cfops = itensDaNota.Where(i => i.Cfop.HasValue).Select(i => i.Cfop.Value).Distinct().ToList();
@@ -129,14 +129,14 @@ namespace DataAccess.Reader
             nota.IdsFaturas = faturasDaNota.Select(f => f.IdFatura).ToList();
           // Max over nullable dates skips nulls, but the Any check keeps this null when no bill
           // has a receipt date. It is also null when the note has no bills.
-          nota.DataRecebimento = faturasDaNota.Any(f => f.DataRecebimento != null) ? faturasDaNota.Max(f => f.DataRecebimento) : (DateTime?) null;
+          nota.DataRecebimento = faturasDaNota.Any(f => f.DataRecebimento != null) ? faturasDaNota.Max(f => f.DataRecebimento) : null;
           nota.ValorRecebido = faturasDaNota.Sum(f => f.ValorRecebido);
           nota.ValorTotalDasDuplicatas = faturasDaNota.Sum(f => f.ValorTotalLiquido);
         }
         else
         {
           var contasDaNota = contasAReceber[nota.Id];
-          nota.DataRecebimento = contasDaNota.Any(c => c.DataRecebimento != null) ? contasDaNota.Max(c => c.DataRecebimento) : (DateTime?) null;
+          nota.DataRecebimento = contasDaNota.Any(c => c.DataRecebimento != null) ? contasDaNota.Max(c => c.DataRecebimento) : null;
           nota.ValorRecebido = contasDaNota.Sum(c => c.ValorRecebido);
           nota.ValorTotalDasDuplicatas = contasDaNota.Sum(c => c.ValorTotal);
         }
@@ -233,7 +233,7 @@ namespace DataAccess.Reader
 
         var abreviaturasDaUnidadeDeMedida = itensDaNota.Select(i => i.AbreviaturaDaUnidadeDeMedida).Distinct().ToList();
         nota.AbreviaturaDaUnidadeDeMedida = abreviaturasDaUnidadeDeMedida.Count == 1 ? abreviaturasDaUnidadeDeMedida.First() : null;
-        nota.Quantidade = nota.AbreviaturaDaUnidadeDeMedida != null ? itensDaNota.Sum(i => i.Quantidade) : (decimal?) null;
+        nota.Quantidade = nota.AbreviaturaDaUnidadeDeMedida != null ? itensDaNota.Sum(i => i.Quantidade) : null;
 
         nota.IdsContratos = itensDaNota.Where(i => i.IdContrato.HasValue).Select(i => i.IdContrato.Value).Distinct().ToList();
         nota.Cfops = itensDaNota.Where(i => i.Cfop.HasValue).Select(i => i.Cfop.Value).Distinct().ToList();
@@ -324,7 +324,7 @@ namespace DataAccess.Reader
 
         var abreviaturasDaUnidadeDeMedida = itensDaNota.Select(i => i.AbreviaturaDaUnidadeDeMedida).Distinct().ToList();
         nota.AbreviaturaDaUnidadeDeMedida = abreviaturasDaUnidadeDeMedida.Count == 1 ? abreviaturasDaUnidadeDeMedida.First() : null;
-        nota.Quantidade = nota.AbreviaturaDaUnidadeDeMedida != null ? itensDaNota.Sum(i => i.Quantidade) : (decimal?) null;
+        nota.Quantidade = nota.AbreviaturaDaUnidadeDeMedida != null ? itensDaNota.Sum(i => i.Quantidade) : null;
 
         nota.IdsContratos = itensDaNota.Where(i => i.IdContrato.HasValue).Select(i => i.IdContrato.Value).Distinct().ToList();
         nota.Cfops = itensDaNota.Where(i => i.Cfop.HasValue).Select(i => i.Cfop.Value).Distinct().ToList();

@@ -19,7 +19,7 @@ namespace DataAccess.Reader
 
             var notas = from nota in Db.GetTable<NotaFiscalDeServicosEntity>()
                         join cliente in Db.GetTable<ClienteFornecedorEntity>() on nota.IdCliente equals cliente.Id
-                        join lote in Db.GetTable<LoteDeRPSEntity>() on nota.IdLoteDeRPS equals (int?)lote.Id into lotes
+                        join lote in Db.GetTable<LoteDeRPSEntity>() on nota.IdLoteDeRPS equals lote.Id into lotes
                         from lote in lotes.DefaultIfEmpty()
                         where nota.IdEmpresa == idEmpresa && nota.DataDeEmissao >= inicio && nota.DataDeEmissao < fim
                         orderby nota.Serie, nota.NumeroDaNota

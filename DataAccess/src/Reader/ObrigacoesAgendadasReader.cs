@@ -48,9 +48,9 @@ namespace DataAccess.Reader
             var fimExclusivo = dataFinal.Date.AddDays(1);
             var query = from obrigacao in Db.GetTable<ObrigacaoAgendadaDBView>()
                         join cliente in Db.GetTable<ClienteFornecedorEntity>() on obrigacao.IdCliente equals cliente.Id
-                        join usuario in Db.GetTable<UsuarioEntity>() on obrigacao.IdUsuario equals (int?)usuario.Id into usuarios
+                        join usuario in Db.GetTable<UsuarioEntity>() on obrigacao.IdUsuario equals usuario.Id into usuarios
                         from usuario in usuarios.DefaultIfEmpty()
-                        join gestor in Db.GetTable<UsuarioEntity>() on usuario.IdUsuarioGestor equals (int?)gestor.Id into gestores
+                        join gestor in Db.GetTable<UsuarioEntity>() on usuario.IdUsuarioGestor equals gestor.Id into gestores
                         from gestor in gestores.DefaultIfEmpty()
                         where obrigacao.DataAgendada >= inicio && obrigacao.DataAgendada < fimExclusivo &&
                               (idUsuario == null || obrigacao.IdUsuario == idUsuario)
@@ -107,7 +107,7 @@ namespace DataAccess.Reader
             {
                 return from obrigacao in Db.GetTable<ObrigacaoAgendadaDBView>()
                        join cliente in Db.GetTable<ClienteFornecedorEntity>() on obrigacao.IdCliente equals cliente.Id
-                       join usuario in Db.GetTable<UsuarioEntity>() on obrigacao.IdUsuario equals (int?)usuario.Id into usuarios
+                       join usuario in Db.GetTable<UsuarioEntity>() on obrigacao.IdUsuario equals usuario.Id into usuarios
                        from usuario in usuarios.DefaultIfEmpty()
                        select new ObrigacaoAgendadaDTO
                        {

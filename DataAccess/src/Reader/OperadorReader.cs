@@ -16,9 +16,9 @@ namespace DataAccess.Reader
             get
             {
                 return from operador in Db.GetTable<OperadorEntity>()
-                       join fazenda in Db.GetTable<Fazenda>() on operador.IdFazenda equals (int?)fazenda.Id into fazendas
+                       join fazenda in Db.GetTable<Fazenda>() on operador.IdFazenda equals fazenda.Id into fazendas
                        from fazenda in fazendas.DefaultIfEmpty()
-                       join funcionario in Db.GetTable<ClienteFornecedorEntity>() on operador.IdFuncionario equals (int?)funcionario.Id into funcionarios
+                       join funcionario in Db.GetTable<ClienteFornecedorEntity>() on operador.IdFuncionario equals funcionario.Id into funcionarios
                        from funcionario in funcionarios.DefaultIfEmpty()
                        orderby operador.Nome
                        select new OperadorDTO

@@ -36,11 +36,11 @@ namespace DataAccess.Reader
                              from granja in granjas.DefaultIfEmpty()
                              join emissor in Db.GetTable<UsuarioEntity>() on ordem.IdUsuarioDeEmissao equals emissor.Id into emissores
                              from emissor in emissores.DefaultIfEmpty()
-                             join embarcador in Db.GetTable<UsuarioEntity>() on ordem.IdUsuarioDeEmbarque equals (int?)embarcador.Id into embarcadores
+                             join embarcador in Db.GetTable<UsuarioEntity>() on ordem.IdUsuarioDeEmbarque equals embarcador.Id into embarcadores
                              from embarcador in embarcadores.DefaultIfEmpty()
-                             join entregador in Db.GetTable<UsuarioEntity>() on ordem.IdUsuarioDeEntrega equals (int?)entregador.Id into entregadores
+                             join entregador in Db.GetTable<UsuarioEntity>() on ordem.IdUsuarioDeEntrega equals entregador.Id into entregadores
                              from entregador in entregadores.DefaultIfEmpty()
-                             join pesagem in Db.GetTable<PesagemEntity>() on ordem.IdPesagem equals (int?)pesagem.Id into pesagens
+                             join pesagem in Db.GetTable<PesagemEntity>() on ordem.IdPesagem equals pesagem.Id into pesagens
                              from pesagem in pesagens.DefaultIfEmpty()
                              orderby ordem.DataDeEmissao descending, ordem.Id descending
                              select new OrdemDeCarregamentoDeRacaoDTO
@@ -61,7 +61,7 @@ namespace DataAccess.Reader
                                  NomeDoMotorista = ordem.NomeDoMotorista,
                                  PlacaDoVeiculo = ordem.PlacaDoVeiculo,
                                  IdPesagem = ordem.IdPesagem,
-                                 QuantidadeExpedida = (decimal?)pesagem.PesoLiquido
+                                 QuantidadeExpedida = pesagem.PesoLiquido
                              }).ToList();
 
             var ids = ordensDTO.Select(o => o.Id).ToList();
@@ -70,7 +70,7 @@ namespace DataAccess.Reader
                          from itemDePedido in itensDePedidos.DefaultIfEmpty()
                          join racao in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItemDeEstoque equals racao.Id into racoes
                          from racao in racoes.DefaultIfEmpty()
-                         join batelada in Db.GetTable<BateladaDeRacaoEntity>() on item.IdBatelada equals (int?)batelada.Id into bateladas
+                         join batelada in Db.GetTable<BateladaDeRacaoEntity>() on item.IdBatelada equals batelada.Id into bateladas
                          from batelada in bateladas.DefaultIfEmpty()
                          where ids.Contains(item.IdOrdem)
                          orderby item.Id
@@ -87,7 +87,7 @@ namespace DataAccess.Reader
                                  NomeDoItem = racao.Nome,
                                  Quantidade = item.Quantidade,
                                  IdBatelada = item.IdBatelada,
-                                 NumeroDaBatelada = (int?)batelada.NumeroDaBatelada,
+                                 NumeroDaBatelada = batelada.NumeroDaBatelada,
                                  DataDeProducao = batelada.DataDeProducao,
                                  NumeroDaCaixa = item.NumeroDaCaixa,
                                  NumeroDoLacre = item.NumeroDoLacre

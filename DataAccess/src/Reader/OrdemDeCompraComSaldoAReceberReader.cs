@@ -25,7 +25,7 @@ namespace DataAccess.Reader
                          where item.Quantidade > recebida
                          join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on item.IdItemDeImobilizado equals (int?)imobilizado.Id into imobilizados
+                         join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on item.IdItemDeImobilizado equals imobilizado.Id into imobilizados
                          from imobilizado in imobilizados.DefaultIfEmpty()
                          orderby item.Id
                          select new OrdemDeCompraComSaldoAReceberDTO.Item
@@ -58,7 +58,7 @@ namespace DataAccess.Reader
                           from empresa in empresas.DefaultIfEmpty()
                           join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id into fornecedores
                           from fornecedor in fornecedores.DefaultIfEmpty()
-                          join cultura in Db.GetTable<CulturaEntity>() on ordem.IdCultura equals (int?)cultura.Id into culturas
+                          join cultura in Db.GetTable<CulturaEntity>() on ordem.IdCultura equals cultura.Id into culturas
                           from cultura in culturas.DefaultIfEmpty()
                           join moeda in Db.GetTable<MoedaEntity>() on ordem.IdMoeda equals moeda.Id into moedas
                           from moeda in moedas.DefaultIfEmpty()

@@ -32,7 +32,7 @@ namespace DataAccess.Reader
         {
             var cancelada = (int)global::Constants.Enumeration.SituacaoDeOrdemDeCompra.CANCELADA;
             var query = from os in Db.GetTable<OrdemDeServicoFrotasEntity>()
-                        join ordem in Db.GetTable<OrdemDeCompraEntity>() on os.IdOrdemDeCompra equals (int?)ordem.Id
+                        join ordem in Db.GetTable<OrdemDeCompraEntity>() on os.IdOrdemDeCompra equals ordem.Id
                         join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id
                         where ordem.Situacao != cancelada
                         select new { os, ordem, fornecedor };

@@ -50,7 +50,7 @@ namespace DataAccess.Reader
 
             var municipios = Db.GetTable<MunicipioEntity>();
             var fornecedores = (from ordem in ordens
-                                join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals (int?)fornecedor.Id
+                                join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id
                                 join municipio in municipios on fornecedor.IdMunicipio equals municipio.Id into ms
                                 from municipio in ms.DefaultIfEmpty()
                                 select new { ordem.Id, fornecedor, NomeDoMunicipio = municipio.Nome }).ToList().ToDictionary(f => f.Id);
@@ -91,7 +91,7 @@ namespace DataAccess.Reader
         {
             var linhas = (from ordem in ordens
                           join cliente in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdCliente equals cliente.Id
-                          join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                          join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id into fornecedores
                           from fornecedor in fornecedores.DefaultIfEmpty()
                           orderby ordem.Numero
                           select new { ordem, cliente, fornecedor }).ToList();
@@ -134,10 +134,10 @@ namespace DataAccess.Reader
                             IdTipoDeEntrada = g.First().IdTipoDeEntrada,
                             DataDeEntrada = g.First().DataDeEntrada,
                             NumeroNotaFiscal = g.First().NumeroNotaFiscal,
-                            ValorBrutoPecas = pecas.Any() ? pecas.Sum(i => i.Valor) : (decimal?)null,
-                            ValorLiquidoPecas = pecas.Any() ? pecas.Sum(i => i.ValorLiquido) : (decimal?)null,
-                            ValorBrutoServicos = servicos.Any() ? servicos.Sum(i => i.Valor) : (decimal?)null,
-                            ValorLiquidoServicos = servicos.Any() ? servicos.Sum(i => i.ValorLiquido) : (decimal?)null,
+                            ValorBrutoPecas = pecas.Any() ? pecas.Sum(i => i.Valor) : null,
+                            ValorLiquidoPecas = pecas.Any() ? pecas.Sum(i => i.ValorLiquido) : null,
+                            ValorBrutoServicos = servicos.Any() ? servicos.Sum(i => i.Valor) : null,
+                            ValorLiquidoServicos = servicos.Any() ? servicos.Sum(i => i.ValorLiquido) : null,
                             ValorBruto = g.Sum(i => i.Valor),
                             ValorLiquido = g.Sum(i => i.ValorLiquido),
                             IdArquivoPdf = g.First().IdArquivoPdf,
@@ -210,8 +210,8 @@ namespace DataAccess.Reader
                 Servicos = new OrdemDeServicoFrotasDTO.ItemDTO { ValorBruto = brutoServicos, ValorLiquido = liquidoServicos },
                 Total = new OrdemDeServicoFrotasDTO.ItemDTO
                 {
-                    ValorBruto = brutoPecas == null && brutoServicos == null ? (decimal?)null : (brutoPecas ?? 0) + (brutoServicos ?? 0),
-                    ValorLiquido = liquidoPecas == null && liquidoServicos == null ? (decimal?)null : (liquidoPecas ?? 0) + (liquidoServicos ?? 0)
+                    ValorBruto = brutoPecas == null && brutoServicos == null ? null : (brutoPecas ?? 0) + (brutoServicos ?? 0),
+                    ValorLiquido = liquidoPecas == null && liquidoServicos == null ? null : (liquidoPecas ?? 0) + (liquidoServicos ?? 0)
                 },
                 PrejuizoPecas = new OrdemDeServicoFrotasDTO.ItemDTO { ValorBruto = brutoPrejuizoPecas, ValorLiquido = liquidoPrejuizoPecas },
                 PrejuizoServicos = new OrdemDeServicoFrotasDTO.ItemDTO { ValorBruto = brutoPrejuizoServicos, ValorLiquido = liquidoPrejuizoServicos }

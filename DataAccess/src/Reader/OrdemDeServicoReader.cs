@@ -34,9 +34,9 @@ namespace DataAccess.Reader
                           from cultura in culturas.DefaultIfEmpty()
                           join operacao in Db.GetTable<OperacaoAgricolaEntity>() on ordem.IdOperacaoAgricola equals operacao.Id into operacoes
                           from operacao in operacoes.DefaultIfEmpty()
-                          join coordenador in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdCoordenadorDeCampo equals (int?)coordenador.Id into coordenadores
+                          join coordenador in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdCoordenadorDeCampo equals coordenador.Id into coordenadores
                           from coordenador in coordenadores.DefaultIfEmpty()
-                          join responsavel in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdResponsavelTecnico equals (int?)responsavel.Id into responsaveis
+                          join responsavel in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdResponsavelTecnico equals responsavel.Id into responsaveis
                           from responsavel in responsaveis.DefaultIfEmpty()
                           orderby ordem.Numero
                           select new
@@ -57,7 +57,7 @@ namespace DataAccess.Reader
                             join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id
                             join cultura in Db.GetTable<CulturaEntity>() on lavoura.IdCultura equals cultura.Id into culturas
                             from cultura in culturas.DefaultIfEmpty()
-                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                             from variedade in variedades.DefaultIfEmpty()
                             join fazenda in Db.GetTable<Fazenda>() on lavoura.IdFazenda equals fazenda.Id into fazendas
                             from fazenda in fazendas.DefaultIfEmpty()
@@ -86,7 +86,7 @@ namespace DataAccess.Reader
             var operadores = (from operadorDaOrdem in Db.GetTable<OperadorDeOrdemDeServicoEntity>()
                               where ids.Contains(operadorDaOrdem.IdOrdemDeServico)
                               join operador in Db.GetTable<OperadorEntity>() on operadorDaOrdem.IdOperador equals operador.Id
-                              join funcionario in Db.GetTable<ClienteFornecedorEntity>() on operador.IdFuncionario equals (int?)funcionario.Id into funcionarios
+                              join funcionario in Db.GetTable<ClienteFornecedorEntity>() on operador.IdFuncionario equals funcionario.Id into funcionarios
                               from funcionario in funcionarios.DefaultIfEmpty()
                               orderby operador.Nome
                               select new OrdemDeServicoDTO.Operador
@@ -107,7 +107,7 @@ namespace DataAccess.Reader
                            from unidade in unidades.DefaultIfEmpty()
                            join grupo in Db.GetTable<GrupoDeEstoqueEntity>() on item.IdGrupo equals grupo.Id into grupos
                            from grupo in grupos.DefaultIfEmpty()
-                           join conta in Db.GetTable<ContaContabilEntity>() on grupo.IdCustoDespesa equals (int?)conta.Id into contas
+                           join conta in Db.GetTable<ContaContabilEntity>() on grupo.IdCustoDespesa equals conta.Id into contas
                            from conta in contas.DefaultIfEmpty()
                            orderby insumo.Sequencia
                            select new OrdemDeServicoDTO.Insumo
@@ -145,17 +145,17 @@ namespace DataAccess.Reader
                             }).ToList();
             var apontamentos = (from apontamento in Db.GetTable<ApontamentoDeOrdemDeServicoEntity>()
                                 where ids.Contains(apontamento.IdOrdemDeServico)
-                                join lavoura in Db.GetTable<Lavoura>() on apontamento.IdLavoura equals (int?)lavoura.Id into lavourasDoApontamento
+                                join lavoura in Db.GetTable<Lavoura>() on apontamento.IdLavoura equals lavoura.Id into lavourasDoApontamento
                                 from lavoura in lavourasDoApontamento.DefaultIfEmpty()
                                 join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
                                 from talhao in talhoes.DefaultIfEmpty()
-                                join operador in Db.GetTable<OperadorEntity>() on apontamento.IdOperador equals (int?)operador.Id into operadoresDoApontamento
+                                join operador in Db.GetTable<OperadorEntity>() on apontamento.IdOperador equals operador.Id into operadoresDoApontamento
                                 from operador in operadoresDoApontamento.DefaultIfEmpty()
-                                join maquina in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdMaquina equals (int?)maquina.Id into maquinasDoApontamento
+                                join maquina in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdMaquina equals maquina.Id into maquinasDoApontamento
                                 from maquina in maquinasDoApontamento.DefaultIfEmpty()
-                                join implemento1 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento1 equals (int?)implemento1.Id into implementos1
+                                join implemento1 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento1 equals implemento1.Id into implementos1
                                 from implemento1 in implementos1.DefaultIfEmpty()
-                                join implemento2 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento2 equals (int?)implemento2.Id into implementos2
+                                join implemento2 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento2 equals implemento2.Id into implementos2
                                 from implemento2 in implementos2.DefaultIfEmpty()
                                 orderby apontamento.DataEHoraInicio, apontamento.Id
                                 select new OrdemDeServicoDTO.Apontamento
@@ -264,7 +264,7 @@ namespace DataAccess.Reader
         private static int? ParaInteiro(string texto)
         {
             int valor;
-            return int.TryParse(texto, out valor) ? valor : (int?)null;
+            return int.TryParse(texto, out valor) ? valor : null;
         }
     }
 }

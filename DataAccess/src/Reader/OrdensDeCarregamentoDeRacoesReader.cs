@@ -42,7 +42,7 @@ namespace DataAccess.Reader
 
             var itens = (from ordem in ordens
                          join granja in Db.GetTable<Granja>() on ordem.IdGranja equals granja.Id
-                         join pesagem in Db.GetTable<PesagemEntity>() on ordem.IdPesagem equals (int?)pesagem.Id into pesagens
+                         join pesagem in Db.GetTable<PesagemEntity>() on ordem.IdPesagem equals pesagem.Id into pesagens
                          from pesagem in pesagens.DefaultIfEmpty()
                          orderby ordem.DataDeEmissao descending, ordem.Id descending
                          select new OrdensDeCarregamentoDeRacoesDTO.Item
@@ -59,7 +59,7 @@ namespace DataAccess.Reader
                                  .Where(item => item.IdOrdem == ordem.Id)
                                  .Sum(item => (decimal?)item.Quantidade) ?? 0,
                              IdPesagem = ordem.IdPesagem,
-                             NumeroDoTicket = (int?)pesagem.NumeroDoTicket,
+                             NumeroDoTicket = pesagem.NumeroDoTicket,
                              PesoBalanca = pesagem.PesoLiquido
                          }).ToList();
 

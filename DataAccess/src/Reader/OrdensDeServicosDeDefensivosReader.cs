@@ -290,7 +290,7 @@ namespace DataAccess.Reader
 					// Only indications for the order's crop that state a waiting period count. The
 					// shortest one is used, and it stays null when there are none.
 					var indicacoes				= insumo.ItemDeEstoque.IndicacoesDeUso.Where(i => i.IdCultura == ordem.IdCultura && i.Carencia.HasValue);
-					insumo.Carencia				= indicacoes.Any() ? indicacoes.Min(i => i.Carencia) : (int?)null;
+					insumo.Carencia				= indicacoes.Any() ? indicacoes.Min(i => i.Carencia) : null;
 					// The harvest date counts from the final execution date. For example, 10 Mar
 					// plus a 30-day waiting period gives 9 Apr. With no waiting period, the date
 					// is the execution day itself.
@@ -665,7 +665,7 @@ namespace DataAccess.Reader
 					// TimeSpan.Days counts whole days and drops the rest, so 10 Mar 18:00 to 12
 					// Mar 08:00 gives 1. The first application in date order has no predecessor,
 					// so its interval stays null.
-					aplicacaoAtual.Intervalo			= aplicacaoAnterior == null ? (int?)null : (aplicacaoAtual.Data - aplicacaoAnterior.Data).Days;
+					aplicacaoAtual.Intervalo			= aplicacaoAnterior == null ? null : (aplicacaoAtual.Data - aplicacaoAnterior.Data).Days;
 				}
 
 				IsEstatisticasCalculadas			= true;

@@ -176,7 +176,7 @@ namespace DataAccess.Reader
 				// Withholding period is the smallest Carencia among this crop's label indications
 				// that have one, or null when none does. Example: indications of 14 and 21 days
 				// for the crop give 14.
-				insumo.Carencia = carencias.Any() ? carencias.Min(i => i.Carencia) : (int?)null;
+				insumo.Carencia = carencias.Any() ? carencias.Min(i => i.Carencia) : null;
 			}
 		}
 
@@ -288,7 +288,7 @@ namespace DataAccess.Reader
 		/// interval in executaVerificacoes.
 		/// </summary>
 		internal static int? combinaIntervalos(int? intervalo1, int? intervalo2) {
-			if (intervalo1.GetValueOrDefault() == 0 && intervalo2.GetValueOrDefault() == 0) return (int?) null;
+			if (intervalo1.GetValueOrDefault() == 0 && intervalo2.GetValueOrDefault() == 0) return null;
 			else if (intervalo1.GetValueOrDefault() == 0) return intervalo2;
 			else if (intervalo2.GetValueOrDefault() == 0) return intervalo1;
 			else return Math.Min(intervalo1.Value, intervalo2.Value);
@@ -599,7 +599,7 @@ namespace DataAccess.Reader
                     // The first application has no interval. Later ones count whole days from the
                     // previous one. Example: 1 March then 15 March gives 14. A 0-day interval is
                     // later treated like null by combinaIntervalos.
-                    aplicacao.Intervalo = anterior == null ? (int?) null : (aplicacao.Data - anterior.Data).Days;
+                    aplicacao.Intervalo = anterior == null ? null : (aplicacao.Data - anterior.Data).Days;
                 }
 
                 IsEstatisticasCalculadas = true;

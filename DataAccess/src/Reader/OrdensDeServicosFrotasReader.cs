@@ -18,7 +18,7 @@ namespace DataAccess.Reader
             {
                 return from ordem in Db.GetTable<OrdemDeServicoFrotasEntity>()
                        join cliente in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdCliente equals cliente.Id
-                       join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals (int?)fornecedor.Id into fornecedores
+                       join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordem.IdFornecedor equals fornecedor.Id into fornecedores
                        from fornecedor in fornecedores.DefaultIfEmpty()
                        select new OrdensDeServicosFrotasDTO.Ordem
                        {

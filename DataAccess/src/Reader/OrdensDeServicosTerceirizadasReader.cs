@@ -22,7 +22,7 @@ namespace DataAccess.Reader
                 ordens = ordens.Where(o => o.IdAutorizacaoDePagamento == null);
 
             var itens = (from ordem in ordens
-                         join ordemDeCompra in Db.GetTable<OrdemDeCompraEntity>() on ordem.IdOrdemDeCompra equals (int?)ordemDeCompra.Id
+                         join ordemDeCompra in Db.GetTable<OrdemDeCompraEntity>() on ordem.IdOrdemDeCompra equals ordemDeCompra.Id
                          join fazenda in Db.GetTable<Fazenda>() on ordem.IdFazenda equals fazenda.Id into fazendas
                          from fazenda in fazendas.DefaultIfEmpty()
                          join empresa in Db.GetTable<EmpresaEntity>() on fazenda.IdEmpresa equals empresa.Id into empresas

@@ -35,15 +35,15 @@ namespace DataAccess.Reader
             var fim = dataFinal.Date.AddDays(1);
 
             var cargas = (from romaneio in Db.GetTable<RomaneioDeEntradaEntity>()
-                          join produtor in Db.GetTable<ClienteFornecedorEntity>() on romaneio.IdProdutor equals (int?)produtor.Id into produtores
+                          join produtor in Db.GetTable<ClienteFornecedorEntity>() on romaneio.IdProdutor equals produtor.Id into produtores
                           from produtor in produtores.DefaultIfEmpty()
-                          join fazenda in Db.GetTable<Fazenda>() on romaneio.IdFazenda equals (int?)fazenda.Id into fazendas
+                          join fazenda in Db.GetTable<Fazenda>() on romaneio.IdFazenda equals fazenda.Id into fazendas
                           from fazenda in fazendas.DefaultIfEmpty()
-                          join lavoura in Db.GetTable<Lavoura>() on romaneio.IdLavoura equals (int?)lavoura.Id into lavouras
+                          join lavoura in Db.GetTable<Lavoura>() on romaneio.IdLavoura equals lavoura.Id into lavouras
                           from lavoura in lavouras.DefaultIfEmpty()
                           join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
                           from talhao in talhoes.DefaultIfEmpty()
-                          join pesagem in Db.GetTable<PesagemEntity>() on romaneio.IdPesagem equals (int?)pesagem.Id into pesagens
+                          join pesagem in Db.GetTable<PesagemEntity>() on romaneio.IdPesagem equals pesagem.Id into pesagens
                           from pesagem in pesagens.DefaultIfEmpty()
                           where romaneio.DataDaEntrada >= inicio && romaneio.DataDaEntrada < fim
                                 && itens.Contains(romaneio.IdItemDeEstoque) && locais.Contains(romaneio.IdLocalDeArmazenagem)

@@ -45,9 +45,9 @@ namespace DataAccess.Reader
             var itens = (from item in Db.GetTable<ItemDePedidoDeVendaEntity>()
                          join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItemDeEstoque equals itemDeEstoque.Id
                          join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on itemDeEstoque.IdUnidade equals unidade.Id
-                         join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals (int?)local.Id into locais
+                         join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals local.Id into locais
                          from local in locais.DefaultIfEmpty()
-                         join lavoura in Db.GetTable<Lavoura>() on item.IdLavoura equals (int?)lavoura.Id into lavouras
+                         join lavoura in Db.GetTable<Lavoura>() on item.IdLavoura equals lavoura.Id into lavouras
                          from lavoura in lavouras.DefaultIfEmpty()
                          join fazenda in Db.GetTable<Fazenda>() on lavoura.IdFazenda equals fazenda.Id into fazendas
                          from fazenda in fazendas.DefaultIfEmpty()

@@ -14,7 +14,7 @@ namespace DataAccess.Reader
         public PermissoesPorPerfilDTO Consulta()
         {
             var versao = (from v in Db.GetTable<VersaoDePermissaoPorFuncionalidadeEntity>()
-                          join usuario in Db.GetTable<UsuarioEntity>() on v.IdUsuario equals (int?)usuario.Id into usuarios
+                          join usuario in Db.GetTable<UsuarioEntity>() on v.IdUsuario equals usuario.Id into usuarios
                           from usuario in usuarios.DefaultIfEmpty()
                           orderby v.Id descending
                           select new PermissoesPorPerfilDTO.VersaoDTO { Id = v.Id, DataEHora = v.DataEHora, NomeDoUsuario = usuario.Nome }).FirstOrDefault();

@@ -19,11 +19,11 @@ namespace DataAccess.Reader
             {
                 return from pesagem in Db.GetTable<PesagemEntity>()
                        join balanca in Db.GetTable<BalancaEntity>() on pesagem.IdBalanca equals balanca.Id
-                       join item in Db.GetTable<ItemDeEstoqueEntity>() on pesagem.IdItemDeEstoque equals (int?)item.Id into itens
+                       join item in Db.GetTable<ItemDeEstoqueEntity>() on pesagem.IdItemDeEstoque equals item.Id into itens
                        from item in itens.DefaultIfEmpty()
                        join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidade equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
-                       join lavoura in Db.GetTable<Lavoura>() on pesagem.IdLavoura equals (int?)lavoura.Id into lavouras
+                       join lavoura in Db.GetTable<Lavoura>() on pesagem.IdLavoura equals lavoura.Id into lavouras
                        from lavoura in lavouras.DefaultIfEmpty()
                        join ano in Db.GetTable<AnoAgricolaEntity>() on lavoura.IdAnoAgricola equals ano.Id into anos
                        from ano in anos.DefaultIfEmpty()
@@ -31,9 +31,9 @@ namespace DataAccess.Reader
                        from fazenda in fazendas.DefaultIfEmpty()
                        join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
                        from talhao in talhoes.DefaultIfEmpty()
-                       join cultura in Db.GetTable<CulturaEntity>() on item.IdCultura equals (int?)cultura.Id into culturas
+                       join cultura in Db.GetTable<CulturaEntity>() on item.IdCultura equals cultura.Id into culturas
                        from cultura in culturas.DefaultIfEmpty()
-                       join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                       join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                        from variedade in variedades.DefaultIfEmpty()
                        orderby pesagem.DataEHoraDaEntrada, pesagem.NumeroDoTicket
                        select new PesagemProxy
@@ -55,10 +55,10 @@ namespace DataAccess.Reader
                            DataEHoraDoCancelamento = pesagem.DataEHoraDoCancelamento,
                            IdItemDeEstoque = pesagem.IdItemDeEstoque,
                            NomeDoItemDeEstoque = item.Nome,
-                           IdUnidadeDeMedida = (int?)unidade.Id,
+                           IdUnidadeDeMedida = unidade.Id,
                            AbreviaturaDaUnidadeDeMedida = unidade.Abreviatura,
                            IdLavoura = pesagem.IdLavoura,
-                           IdFazenda = (int?)fazenda.Id,
+                           IdFazenda = fazenda.Id,
                            IdCultura = item.IdCultura,
                            NomeDoAnoAgricola = ano.AnoFormatado,
                            Safra = lavoura.Safra,
@@ -66,7 +66,7 @@ namespace DataAccess.Reader
                            NomeDaFazenda = fazenda.Nome,
                            NomeDaCultura = cultura.Nome,
                            NomeDaVariedade = variedade.Nome,
-                           AreaDaLavoura = (decimal?)lavoura.Area,
+                           AreaDaLavoura = lavoura.Area,
                            Observacoes = pesagem.Observacoes
                        };
             }

@@ -27,7 +27,7 @@ namespace DataAccess.Reader
             var itens = from pesagem in pesagens
                         join localDePecuaria in Db.GetTable<LocalDePecuariaEntity>() on pesagem.IdLocalDePecuaria equals localDePecuaria.Id into locaisDePecuaria
                         from localDePecuaria in locaisDePecuaria.DefaultIfEmpty()
-                        join localDeArmazenagem in Db.GetTable<LocalDeArmazenagemEntity>() on pesagem.IdLocalDeArmazenagem equals (int?)localDeArmazenagem.Id into locaisDeArmazenagem
+                        join localDeArmazenagem in Db.GetTable<LocalDeArmazenagemEntity>() on pesagem.IdLocalDeArmazenagem equals localDeArmazenagem.Id into locaisDeArmazenagem
                         from localDeArmazenagem in locaisDeArmazenagem.DefaultIfEmpty()
                         orderby pesagem.DataRealizacao descending, pesagem.Id descending
                         select new PesagensVacinacoesDTO.Item

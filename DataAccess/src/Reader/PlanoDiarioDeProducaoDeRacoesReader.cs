@@ -53,7 +53,7 @@ namespace DataAccess.Reader
 
             var itens = (from plano in Db.GetTable<PlanoDiarioDeProducaoDeRacoesEntity>()
                          join item in Db.GetTable<ItemDePlanoDiarioDeProducaoDeRacoesEntity>() on plano.Id equals item.IdPlano
-                         join itemDePedido in Db.GetTable<ItemDePedidoDeRacao>() on item.IdItemDePedido equals (int?)itemDePedido.Id into itensDePedidos
+                         join itemDePedido in Db.GetTable<ItemDePedidoDeRacao>() on item.IdItemDePedido equals itemDePedido.Id into itensDePedidos
                          from itemDePedido in itensDePedidos.DefaultIfEmpty()
                          where (!considerarInicio || plano.DataDeProducao >= inicio) && plano.DataDeProducao < limite
                          select new
@@ -102,9 +102,9 @@ namespace DataAccess.Reader
 
             var itens = (from item in Db.GetTable<ItemDePlanoDiarioDeProducaoDeRacoesEntity>()
                          join racao in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItemDeEstoque equals racao.Id
-                         join categoria in Db.GetTable<CategoriaDeRacaoEntity>() on racao.IdCategoriaDeRacao equals (int?)categoria.Id into categorias
+                         join categoria in Db.GetTable<CategoriaDeRacaoEntity>() on racao.IdCategoriaDeRacao equals categoria.Id into categorias
                          from categoria in categorias.DefaultIfEmpty()
-                         join itemDePedido in Db.GetTable<ItemDePedidoDeRacao>() on item.IdItemDePedido equals (int?)itemDePedido.Id into itensDePedidos
+                         join itemDePedido in Db.GetTable<ItemDePedidoDeRacao>() on item.IdItemDePedido equals itemDePedido.Id into itensDePedidos
                          from itemDePedido in itensDePedidos.DefaultIfEmpty()
                          join pedido in Db.GetTable<PedidoDeRacao>() on itemDePedido.IdPedidoDeRacao equals pedido.Id into pedidos
                          from pedido in pedidos.DefaultIfEmpty()

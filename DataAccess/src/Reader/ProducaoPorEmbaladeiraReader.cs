@@ -22,7 +22,7 @@ namespace DataAccess.Reader
             var idsPackingHouses = filtro.IdsPackingHouses.ToList();
 
             var linhas = (from embaladeira in Db.GetTable<EmbaladeiraEntity>()
-                          join item in Db.GetTable<ItemDeApontamentoDeMaoDeObraEntity>() on embaladeira.IdFuncionario equals (int?)item.IdFuncionario
+                          join item in Db.GetTable<ItemDeApontamentoDeMaoDeObraEntity>() on embaladeira.IdFuncionario equals item.IdFuncionario
                           join apontamento in Db.GetTable<ApontamentoDeMaoDeObraEntity>() on item.IdApontamento equals apontamento.Id
                           join funcionario in Db.GetTable<ClienteFornecedorEntity>() on item.IdFuncionario equals funcionario.Id
                           where apontamento.DataDeReferencia >= inicio && apontamento.DataDeReferencia < fim

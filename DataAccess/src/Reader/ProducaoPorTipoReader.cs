@@ -18,7 +18,7 @@ namespace DataAccess.Reader
             var anos = filtro.IdsAnosAgricolas ?? new List<int>();
             var fazendas = filtro.IdsFazendas ?? new List<int>();
             var query = from romaneio in Db.GetTable<RomaneioDeEntradaEntity>()
-                        join lavoura in Db.GetTable<Lavoura>() on romaneio.IdLavoura equals (int?)lavoura.Id
+                        join lavoura in Db.GetTable<Lavoura>() on romaneio.IdLavoura equals lavoura.Id
                         where lavoura.IdCultura == filtro.IdCultura
                         select new { romaneio, lavoura };
             if (filtro.IsFiltrarAnosAgricolas)
@@ -41,7 +41,7 @@ namespace DataAccess.Reader
                             join ano in Db.GetTable<AnoAgricolaEntity>() on lavoura.IdAnoAgricola equals ano.Id
                             join fazenda in Db.GetTable<Fazenda>() on lavoura.IdFazenda equals fazenda.Id
                             join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id
-                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                             from variedade in variedades.DefaultIfEmpty()
                             where idsLavouras.Contains(lavoura.Id)
                             orderby ano.AnoInicial, fazenda.Nome, talhao.Codigo

@@ -19,7 +19,7 @@ namespace DataAccess.Reader
             var itens = (from partida in Db.GetTable<PartidaContabilEntity>()
                          join lancamento in Db.GetTable<LancamentoContabilEntity>() on partida.IdLancamento equals lancamento.Id
                          join conta in Db.GetTable<ContaContabilEntity>() on partida.IdContaContabil equals conta.Id
-                         join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals (int?)centro.Id
+                         join centro in Db.GetTable<CentroDeCustoEntity>() on partida.IdCentroDeCusto equals centro.Id
                          join empresa in Db.GetTable<EmpresaEntity>() on lancamento.IdEmpresa equals empresa.Id
                          where lancamento.IdAnoAgricola == idAnoAgricola && lancamento.DataReferencia >= inicio && lancamento.DataReferencia < fim
                                && !lancamento.IsPrevisao && !partida.IsPrevisao

@@ -48,9 +48,9 @@ namespace DataAccess.Reader
             var linhas = (from p in partidas
                           join ano in Db.GetTable<AnoAgricolaEntity>() on p.lancamento.IdAnoAgricola equals ano.Id into anos
                           from ano in anos.DefaultIfEmpty()
-                          join centro in Db.GetTable<CentroDeCustoEntity>() on p.partida.IdCentroDeCusto equals (int?)centro.Id into centros
+                          join centro in Db.GetTable<CentroDeCustoEntity>() on p.partida.IdCentroDeCusto equals centro.Id into centros
                           from centro in centros.DefaultIfEmpty()
-                          join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on p.partida.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                          join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on p.partida.IdUnidadeDeNegocio equals unidade.Id into unidades
                           from unidade in unidades.DefaultIfEmpty()
                           where p.lancamento.DataReferencia >= inicio && p.lancamento.DataReferencia < fimExclusivo
                           orderby p.lancamento.DataReferencia, p.lancamento.Id, p.partida.Id
@@ -83,8 +83,8 @@ namespace DataAccess.Reader
                     Data = linha.DataReferencia,
                     Descricao = linha.Descricao,
                     Documento = linha.NumeroDocumento,
-                    ValorDebito = isDebito ? linha.Valor : (decimal?)null,
-                    ValorCredito = isDebito ? (decimal?)null : linha.Valor,
+                    ValorDebito = isDebito ? linha.Valor : null,
+                    ValorCredito = isDebito ? null : linha.Valor,
                     ValorSaldo = saldo,
                     AnoAgricola = linha.AnoAgricola,
                     NomeDoCentroDeCusto = linha.NomeDoCentroDeCusto,

@@ -31,7 +31,7 @@ namespace DataAccess.Reader
                                   && (todasContas || idsContas.Contains(partida.IdContaContabil))
                                   && (todosClientes || idsClientes.Contains(partida.IdClienteFornecedor.Value))
                             join conta in Db.GetTable<ContaContabilEntity>() on partida.IdContaContabil equals conta.Id
-                            join cliente in Db.GetTable<ClienteFornecedorEntity>() on partida.IdClienteFornecedor equals (int?)cliente.Id
+                            join cliente in Db.GetTable<ClienteFornecedorEntity>() on partida.IdClienteFornecedor equals cliente.Id
                             orderby conta.Classificacao, cliente.Nome, lancamento.DataReferencia, partida.Id
                             select new
                             {

@@ -58,8 +58,8 @@ namespace DataAccess.Reader
                     Data = partida.DataReferencia,
                     IdLancamento = partida.IdLancamento,
                     Historico = partida.Historico,
-                    ValorDebito = partida.Natureza == "DEBITO" ? (decimal?)partida.Valor : null,
-                    ValorCredito = partida.Natureza == "CREDITO" ? (decimal?)partida.Valor : null,
+                    ValorDebito = partida.Natureza == "DEBITO" ? partida.Valor : null,
+                    ValorCredito = partida.Natureza == "CREDITO" ? partida.Valor : null,
                     ValorSaldo = saldo
                 });
             }

@@ -22,7 +22,7 @@ namespace DataAccess.Reader
 
             return (from recebimento in Db.GetTable<RecebimentoDeTitulo>()
                     join conta in Db.GetTable<ContaAReceber>() on recebimento.IdContaAReceber equals conta.Id
-                    join movimentacao in Db.GetTable<MovimentacaoFinanceiraEntity>() on recebimento.IdMovimentacaoFinanceira equals (int?)movimentacao.Id into movimentacoes
+                    join movimentacao in Db.GetTable<MovimentacaoFinanceiraEntity>() on recebimento.IdMovimentacaoFinanceira equals movimentacao.Id into movimentacoes
                     from movimentacao in movimentacoes.DefaultIfEmpty()
                     where conta.IdUnidadeDeNegocio == idUnidadeDeNegocio &&
                           recebimento.DataRecebimento >= inicio && recebimento.DataRecebimento < fimExclusivo

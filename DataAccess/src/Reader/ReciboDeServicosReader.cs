@@ -43,7 +43,7 @@ namespace DataAccess.Reader
                            join cliente in Db.GetTable<ClienteFornecedorEntity>() on recibo.IdCliente equals cliente.Id
                            join municipio in Db.GetTable<MunicipioEntity>() on cliente.IdMunicipio equals municipio.Id into municipios
                            from municipio in municipios.DefaultIfEmpty()
-                           join fatura in Db.GetTable<FaturaEntity>() on recibo.IdFatura equals (int?)fatura.Id into faturas
+                           join fatura in Db.GetTable<FaturaEntity>() on recibo.IdFatura equals fatura.Id into faturas
                            from fatura in faturas.DefaultIfEmpty()
                            where idsRecibos.Contains(recibo.Id)
                            select new ReciboDeServicosDTO

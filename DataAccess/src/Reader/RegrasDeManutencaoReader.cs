@@ -22,7 +22,7 @@ namespace DataAccess.Reader
                         from categoria in categorias.DefaultIfEmpty()
                         join tipo in Db.GetTable<TipoDeManutencaoEntity>() on regra.IdTipoDeManutencao equals tipo.Id into tipos
                         from tipo in tipos.DefaultIfEmpty()
-                        join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                        join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals unidade.Id into unidades
                         from unidade in unidades.DefaultIfEmpty()
                         orderby item.CodigoDeFrota, tipo.Descricao
                         select new RegrasDeManutencaoDTO.Item

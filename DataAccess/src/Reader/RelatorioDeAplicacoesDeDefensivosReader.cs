@@ -229,7 +229,7 @@ namespace DataAccess.Reader
                     // application has no interval.
                     aplicacao.Intervalo = i == 0
                         ? default(int?)
-                        : (int?)(aplicacao.DataDaAplicacao - aplicacoes[i - 1].DataDaAplicacao).Days;
+                        : (aplicacao.DataDaAplicacao - aplicacoes[i - 1].DataDaAplicacao).Days;
                 }
             }
         }

@@ -22,7 +22,7 @@ namespace DataAccess.Reader
             var fim = dataFinal.Date.AddDays(1);
             var inicio = mensal ? new DateTime(dataFinal.Year, dataFinal.Month, 1).AddMonths(1 - numeroDeColunas) : fim.AddDays(-numeroDeColunas);
             Func<DateTime, int> coluna = mensal
-                ? (Func<DateTime, int>)(data => (data.Year - inicio.Year) * 12 + data.Month - inicio.Month)
+                ? (data => (data.Year - inicio.Year) * 12 + data.Month - inicio.Month)
                 : (data => (int)(data.Date - inicio).TotalDays);
 
             var pluviometros = (from pluviometro in Db.GetTable<PluviometroEntity>()

@@ -18,9 +18,9 @@ namespace DataAccess.Reader
             var inicio = dataInicial.Date;
             var fim = dataFinal.Date.AddDays(1);
             var abastecimentos = (from abastecimento in Db.GetTable<AbastecimentoDeCombustivelEntity>()
-                                  join item in Db.GetTable<ItemDeImobilizadoEntity>() on abastecimento.IdItemDeImobilizado equals (int?)item.Id
+                                  join item in Db.GetTable<ItemDeImobilizadoEntity>() on abastecimento.IdItemDeImobilizado equals item.Id
                                   join categoria in Db.GetTable<CategoriaDeImobilizado>() on item.IdCategoria equals categoria.Id
-                                  join fazenda in Db.GetTable<Fazenda>() on abastecimento.IdFazenda equals (int?)fazenda.Id into fazendas
+                                  join fazenda in Db.GetTable<Fazenda>() on abastecimento.IdFazenda equals fazenda.Id into fazendas
                                   from fazenda in fazendas.DefaultIfEmpty()
                                   where abastecimento.DataReferencia >= inicio && abastecimento.DataReferencia < fim
                                   select new

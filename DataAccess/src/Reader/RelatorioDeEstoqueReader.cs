@@ -60,7 +60,7 @@ namespace DataAccess.Reader
                          orderby grupo.Nome, item.Nome
                          select new { item.Id, item.Nome, item.Ativo, item.IdTipo, item.EstoqueMinimo, IdGrupo = grupo.Id, NomeDoGrupo = grupo.Nome, unidade.Abreviatura }).ToList();
 
-            var relatorio = new RelatorioDeEstoqueDTO { IdLocalDeArmazenagem = idsLocais.Count == 1 ? idsLocais[0] : (int?)null };
+            var relatorio = new RelatorioDeEstoqueDTO { IdLocalDeArmazenagem = idsLocais.Count == 1 ? idsLocais[0] : null };
             foreach (var item in itens)
             {
                 var temSaldo = saldos.TryGetValue(item.Id, out var saldo) && (saldo.Quantidade != 0 || saldo.Valor != 0);

@@ -24,9 +24,9 @@ namespace DataAccess.Reader
             var idsFornecedores = (filtro.IdsFornecedores ?? new List<int>()).ToList();
 
             var parcelas = (from conta in Db.GetTable<ContaAPagar>()
-                            join contrato in Db.GetTable<ContratoDeFinanciamentoEntity>() on conta.IdContratoDeFinanciamento equals (int?)contrato.Id
+                            join contrato in Db.GetTable<ContratoDeFinanciamentoEntity>() on conta.IdContratoDeFinanciamento equals contrato.Id
                             join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on contrato.IdFornecedor equals fornecedor.Id
-                            join categoria in Db.GetTable<CategoriaDeFinanciamentoEntity>() on contrato.IdCategoria equals (int?)categoria.Id into categorias
+                            join categoria in Db.GetTable<CategoriaDeFinanciamentoEntity>() on contrato.IdCategoria equals categoria.Id into categorias
                             from categoria in categorias.DefaultIfEmpty()
                             where conta.DataVencimento >= dataInicial && conta.DataVencimento <= dataFinal
                                   && (qualquerEmpresa || idsEmpresas.Contains(contrato.IdEmpresa))

@@ -31,7 +31,7 @@ namespace DataAccess.Reader
                          join local in Db.GetTable<LocalDeArmazenagemEntity>() on movimento.IdLocal equals local.Id
                          join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on movimento.IdUnidadeDeMedida equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join lote in Db.GetTable<LoteDeEstoqueEntity>() on movimento.IdLote equals (int?)lote.Id into lotes
+                         join lote in Db.GetTable<LoteDeEstoqueEntity>() on movimento.IdLote equals lote.Id into lotes
                          from lote in lotes.DefaultIfEmpty()
                          where (!considerarInicio || movimento.DataReferencia >= inicio) && (!considerarFim || movimento.DataReferencia < limite)
                          orderby movimento.DataReferencia, movimento.Id
@@ -77,12 +77,12 @@ namespace DataAccess.Reader
 
             var idsRequisicoes = daRequisicao.Select(i => i.IdOrigem).Distinct().ToList();
             var requisicoes = (from requisicao in Db.GetTable<RequisicaoDeMaterialEntity>()
-                               join centro in Db.GetTable<CentroDeCustoEntity>() on requisicao.IdCentroDeCusto equals (int?)centro.Id into centros
+                               join centro in Db.GetTable<CentroDeCustoEntity>() on requisicao.IdCentroDeCusto equals centro.Id into centros
                                from centro in centros.DefaultIfEmpty()
                                where idsRequisicoes.Contains(requisicao.Id)
                                select new { requisicao.Id, requisicao.NomeRequisitante, requisicao.IdCentroDeCusto, NomeDoCentroDeCusto = centro.Nome }).ToList().ToDictionary(r => r.Id);
             var itensDasRequisicoes = (from item in Db.GetTable<ItemDeRequisicaoDeMaterialEntity>()
-                                       join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on item.IdItemDeImobilizado equals (int?)imobilizado.Id into imobilizados
+                                       join imobilizado in Db.GetTable<ItemDeImobilizadoEntity>() on item.IdItemDeImobilizado equals imobilizado.Id into imobilizados
                                        from imobilizado in imobilizados.DefaultIfEmpty()
                                        where idsRequisicoes.Contains(item.IdRequisicaoDeMaterial)
                                        orderby item.Id

@@ -20,7 +20,7 @@ namespace DataAccess.Reader
                     join conta in Db.GetTable<ContaAPagar>() on pagamento.IdContaAPagar equals conta.Id
                     join empresa in Db.GetTable<EmpresaEntity>() on conta.IdEmpresa equals empresa.Id
                     join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on conta.IdFornecedor equals fornecedor.Id
-                    join contaCorrente in Db.GetTable<ContaCorrenteEntity>() on pagamento.IdContaCorrente equals (int?)contaCorrente.Id into contasCorrentes
+                    join contaCorrente in Db.GetTable<ContaCorrenteEntity>() on pagamento.IdContaCorrente equals contaCorrente.Id into contasCorrentes
                     from contaCorrente in contasCorrentes.DefaultIfEmpty()
                     where empresa.Nome == nomeEmpresa && pagamento.DataPagamento >= inicio && pagamento.DataPagamento < fim
                     orderby fornecedor.Nome, pagamento.DataPagamento, conta.Id

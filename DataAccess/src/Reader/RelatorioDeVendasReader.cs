@@ -20,7 +20,7 @@ namespace DataAccess.Reader
                          join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals empresa.Id
                          join cliente in Db.GetTable<ClienteFornecedorEntity>() on nota.IdCliente equals cliente.Id
                          join natureza in Db.GetTable<NaturezaDeOperacaoEntity>() on nota.IdNaturezaDeOperacao equals natureza.Id
-                         join pedido in Db.GetTable<PedidoDeVendaEntity>() on nota.IdPedido equals (int?)pedido.Id into pedidos
+                         join pedido in Db.GetTable<PedidoDeVendaEntity>() on nota.IdPedido equals pedido.Id into pedidos
                          from pedido in pedidos.DefaultIfEmpty()
                          join confirmacao in Db.GetTable<ConfirmacaoDeEntregaEntity>() on nota.Id equals confirmacao.IdNota into confirmacoes
                          from confirmacao in confirmacoes.DefaultIfEmpty()
@@ -40,9 +40,9 @@ namespace DataAccess.Reader
 
             var ids = notas.Select(n => n.nota.Id).ToList();
             var itens = (from item in Db.GetTable<ItemDeNotaFiscalDeSaidaEntity>()
-                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals (int?)contrato.Id into contratos
+                         join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals contrato.Id into contratos
                          from contrato in contratos.DefaultIfEmpty()
                          join confirmado in Db.GetTable<ItemDeConfirmacaoDeEntregaEntity>() on item.Id equals confirmado.IdItemDeNota into confirmados
                          from confirmado in confirmados.DefaultIfEmpty()
@@ -69,10 +69,10 @@ namespace DataAccess.Reader
                         IdFatura = faturas.Where(f => f.IdOrigem == n.nota.Id).Select(f => (int?)f.IdFatura).FirstOrDefault(),
                         DataDeVencimento = n.nota.DataDeSaida,
                         QuantidadeSaida = itensDaNota.Sum(i => i.item.Quantidade),
-                        QuantidadeConfirmada = confirmados.Any() ? confirmados.Sum(i => i.confirmado.Quantidade ?? 0) : (decimal?)null,
-                        PesoLiquidoConfirmado = confirmados.Any() ? confirmados.Sum(i => i.confirmado.PesoLiquido) : (decimal?)null,
+                        QuantidadeConfirmada = confirmados.Any() ? confirmados.Sum(i => i.confirmado.Quantidade ?? 0) : null,
+                        PesoLiquidoConfirmado = confirmados.Any() ? confirmados.Sum(i => i.confirmado.PesoLiquido) : null,
                         ValorTotalSaida = n.nota.ValorLiquido,
-                        ValorTotalConfirmado = confirmados.Any() ? confirmados.Sum(i => i.confirmado.ValorTotal ?? 0) : (decimal?)null,
+                        ValorTotalConfirmado = confirmados.Any() ? confirmados.Sum(i => i.confirmado.ValorTotal ?? 0) : null,
                         ValorDescontoNota = itensDaNota.Sum(i => i.item.ValorDesconto),
                         ValorAcrescimosSaida = n.nota.ValorAcrescimosEDescontos,
                         ValorDoFrete = itensDaNota.Sum(i => i.item.ValorFrete),

@@ -26,7 +26,7 @@ namespace DataAccess.Reader
                           from cultura in culturas.DefaultIfEmpty()
                           join operacao in Db.GetTable<OperacaoAgricolaEntity>() on ordem.IdOperacaoAgricola equals operacao.Id into operacoes
                           from operacao in operacoes.DefaultIfEmpty()
-                          join ordemDeCompra in Db.GetTable<OrdemDeCompraEntity>() on ordem.IdOrdemDeCompra equals (int?)ordemDeCompra.Id into ordensDeCompra
+                          join ordemDeCompra in Db.GetTable<OrdemDeCompraEntity>() on ordem.IdOrdemDeCompra equals ordemDeCompra.Id into ordensDeCompra
                           from ordemDeCompra in ordensDeCompra.DefaultIfEmpty()
                           join fornecedor in Db.GetTable<ClienteFornecedorEntity>() on ordemDeCompra.IdFornecedor equals fornecedor.Id into fornecedores
                           from fornecedor in fornecedores.DefaultIfEmpty()
@@ -48,13 +48,13 @@ namespace DataAccess.Reader
 
             var apontamentos = (from apontamento in Db.GetTable<ApontamentoDeOrdemDeServicoEntity>()
                                 where ids.Contains(apontamento.IdOrdemDeServico)
-                                join operador in Db.GetTable<OperadorEntity>() on apontamento.IdOperador equals (int?)operador.Id into operadores
+                                join operador in Db.GetTable<OperadorEntity>() on apontamento.IdOperador equals operador.Id into operadores
                                 from operador in operadores.DefaultIfEmpty()
-                                join maquina in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdMaquina equals (int?)maquina.Id into maquinas
+                                join maquina in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdMaquina equals maquina.Id into maquinas
                                 from maquina in maquinas.DefaultIfEmpty()
-                                join implemento1 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento1 equals (int?)implemento1.Id into implementos1
+                                join implemento1 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento1 equals implemento1.Id into implementos1
                                 from implemento1 in implementos1.DefaultIfEmpty()
-                                join implemento2 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento2 equals (int?)implemento2.Id into implementos2
+                                join implemento2 in Db.GetTable<ItemDeImobilizadoEntity>() on apontamento.IdImplemento2 equals implemento2.Id into implementos2
                                 from implemento2 in implementos2.DefaultIfEmpty()
                                 orderby apontamento.DataEHoraInicio, apontamento.Id
                                 select new
@@ -75,7 +75,7 @@ namespace DataAccess.Reader
                             where idsLavouras.Contains(lavoura.Id)
                             join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
                             from talhao in talhoes.DefaultIfEmpty()
-                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                             from variedade in variedades.DefaultIfEmpty()
                             select new { lavoura.Id, lavoura.IdTalhao, talhao.Codigo, talhao.Nome, lavoura.Area, lavoura.IdVariedade, NomeDaVariedade = variedade.Nome })
                            .ToList()

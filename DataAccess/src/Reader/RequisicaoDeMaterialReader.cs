@@ -45,7 +45,7 @@ namespace DataAccess.Reader
                 return;
 
             var itens = (from item in Db.GetTable<ItemDeRequisicaoDeMaterialEntity>()
-                         join lote in Db.GetTable<LoteDeEstoqueEntity>() on item.IdLote equals (int?)lote.Id into lotes
+                         join lote in Db.GetTable<LoteDeEstoqueEntity>() on item.IdLote equals lote.Id into lotes
                          from lote in lotes.DefaultIfEmpty()
                          where ids.Contains(item.IdRequisicaoDeMaterial)
                          orderby item.Id

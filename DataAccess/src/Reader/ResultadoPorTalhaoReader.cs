@@ -20,7 +20,7 @@ namespace DataAccess.Reader
             var filtrarEmpresas = idsEmpresas.Any();
             var lavouras = (from lavoura in Db.GetTable<Lavoura>()
                             join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id
-                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                             from variedade in variedades.DefaultIfEmpty()
                             join centro in Db.GetTable<CentroDeCustoEntity>() on lavoura.IdCentroDeCusto equals centro.Id into centros
                             from centro in centros.DefaultIfEmpty()

@@ -195,7 +195,7 @@ namespace DataAccess.Reader
         {
             var ids = idsNotas.Distinct().ToList();
             return (from item in Db.GetTable<ItemDeNotaFiscalDeServicosEntity>()
-                    join faturavel in Db.GetTable<FaturavelEntity>() on item.IdFaturavel equals (int?)faturavel.Id
+                    join faturavel in Db.GetTable<FaturavelEntity>() on item.IdFaturavel equals faturavel.Id
                     join ordem in Db.GetTable<OrdemDeServicoFrotasEntity>() on faturavel.IdOrigem equals ordem.Id
                     where ids.Contains(item.IdNota) && faturavel.Origem == "Ordem de serviço"
                     select new { item.IdNota, ordem.Numero, faturavel.ValorMateriais, faturavel.ValorServicos, faturavel.ValorTotal }).ToList()

@@ -17,15 +17,15 @@ namespace DataAccess.Reader
                      join local in Db.GetTable<LocalDeArmazenagemEntity>() on romaneio.IdLocalDeArmazenagem equals local.Id
                      join item in Db.GetTable<ItemDeEstoqueEntity>() on romaneio.IdItemDeEstoque equals item.Id
                      join ano in Db.GetTable<AnoAgricolaEntity>() on romaneio.IdAnoAgricola equals ano.Id
-                     join produtor in Db.GetTable<ClienteFornecedorEntity>() on romaneio.IdProdutor equals (int?)produtor.Id into produtores
+                     join produtor in Db.GetTable<ClienteFornecedorEntity>() on romaneio.IdProdutor equals produtor.Id into produtores
                      from produtor in produtores.DefaultIfEmpty()
-                     join pesagem in Db.GetTable<PesagemEntity>() on romaneio.IdPesagem equals (int?)pesagem.Id into pesagens
+                     join pesagem in Db.GetTable<PesagemEntity>() on romaneio.IdPesagem equals pesagem.Id into pesagens
                      from pesagem in pesagens.DefaultIfEmpty()
-                     join lote in Db.GetTable<LoteDeEstoqueEntity>() on romaneio.IdLote equals (int?)lote.Id into lotes
+                     join lote in Db.GetTable<LoteDeEstoqueEntity>() on romaneio.IdLote equals lote.Id into lotes
                      from lote in lotes.DefaultIfEmpty()
-                     join conta in Db.GetTable<ContaContabilEntity>() on romaneio.IdContaDebitoFrete equals (int?)conta.Id into contas
+                     join conta in Db.GetTable<ContaContabilEntity>() on romaneio.IdContaDebitoFrete equals conta.Id into contas
                      from conta in contas.DefaultIfEmpty()
-                     join centro in Db.GetTable<CentroDeCustoEntity>() on romaneio.IdCentroDeCustoFrete equals (int?)centro.Id into centros
+                     join centro in Db.GetTable<CentroDeCustoEntity>() on romaneio.IdCentroDeCustoFrete equals centro.Id into centros
                      from centro in centros.DefaultIfEmpty()
                      where romaneio.Id == idRomaneio
                      select new

@@ -19,15 +19,15 @@ namespace DataAccess.Reader
         {
             var itens = (from romaneio in Db.GetTable<Romaneio>()
                          join item in Db.GetTable<ItemDeEstoqueEntity>() on romaneio.IdItemDeEstoque equals item.Id
-                         join origem in Db.GetTable<LocalDeArmazenagemEntity>() on romaneio.IdLocalOrigem equals (int?)origem.Id into origens
+                         join origem in Db.GetTable<LocalDeArmazenagemEntity>() on romaneio.IdLocalOrigem equals origem.Id into origens
                          from origem in origens.DefaultIfEmpty()
-                         join destino in Db.GetTable<LocalDeArmazenagemEntity>() on romaneio.IdLocalDestino equals (int?)destino.Id into destinos
+                         join destino in Db.GetTable<LocalDeArmazenagemEntity>() on romaneio.IdLocalDestino equals destino.Id into destinos
                          from destino in destinos.DefaultIfEmpty()
-                         join lote in Db.GetTable<LoteDeEstoqueEntity>() on romaneio.IdLote equals (int?)lote.Id into lotes
+                         join lote in Db.GetTable<LoteDeEstoqueEntity>() on romaneio.IdLote equals lote.Id into lotes
                          from lote in lotes.DefaultIfEmpty()
-                         join produtor in Db.GetTable<ClienteFornecedorEntity>() on romaneio.IdProdutor equals (int?)produtor.Id into produtores
+                         join produtor in Db.GetTable<ClienteFornecedorEntity>() on romaneio.IdProdutor equals produtor.Id into produtores
                          from produtor in produtores.DefaultIfEmpty()
-                         join cultura in Db.GetTable<CulturaEntity>() on item.IdCultura equals (int?)cultura.Id into culturas
+                         join cultura in Db.GetTable<CulturaEntity>() on item.IdCultura equals cultura.Id into culturas
                          from cultura in culturas.DefaultIfEmpty()
                          where romaneio.IdAnoAgricola == idAnoAgricola && item.IdCultura == idCultura
                          orderby romaneio.DataDaSaida, romaneio.Id

@@ -29,7 +29,7 @@ namespace DataAccess.Reader
                            join recibo in Db.GetTable<ReciboDeServicosEntity>() on item.IdRecibo equals recibo.Id
                            let idFatura = recibo.IdFatura ?? Db.GetTable<ItemDeFaturaEntity>()
                                .Where(i => i.TipoDeOrigem == "RECIBO DE SERVIÇOS" && i.IdOrigem == recibo.Id).Select(i => (int?)i.IdFatura).Min()
-                           join fatura in Db.GetTable<FaturaEntity>() on idFatura equals (int?)fatura.Id
+                           join fatura in Db.GetTable<FaturaEntity>() on idFatura equals fatura.Id
                            join cliente in Db.GetTable<ClienteFornecedorEntity>() on recibo.IdCliente equals cliente.Id
                            let vencimento = contas.Where(c => c.IdFatura == fatura.Id).Min(c => (DateTime?)c.DataVencimento)
                            where (inicioFaturamento == null || fatura.DataDeEmissao >= inicioFaturamento) &&

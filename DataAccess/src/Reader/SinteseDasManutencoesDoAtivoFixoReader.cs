@@ -30,9 +30,9 @@ namespace DataAccess.Reader
             var idsItens = valores.Select(v => v.IdItemDeImobilizado).Distinct().ToList();
             var itens = (from item in Db.GetTable<ItemDeImobilizadoEntity>()
                          join categoria in Db.GetTable<CategoriaDeImobilizado>() on item.IdCategoria equals categoria.Id
-                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on item.IdUnidadeDeNegocio equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join fazenda in Db.GetTable<Fazenda>() on item.IdFazenda equals (int?)fazenda.Id into fazendas
+                         join fazenda in Db.GetTable<Fazenda>() on item.IdFazenda equals fazenda.Id into fazendas
                          from fazenda in fazendas.DefaultIfEmpty()
                          where idsItens.Contains(item.Id)
                          select new { item, NomeDaCategoria = categoria.Nome, NomeDaUnidade = unidade.Nome, NomeDaFazenda = fazenda.Nome }).ToList();

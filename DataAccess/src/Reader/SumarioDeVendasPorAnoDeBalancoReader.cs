@@ -16,8 +16,8 @@ namespace DataAccess.Reader
         {
             return (from itemDaNota in Db.GetTable<ItemDeNotaFiscalDeSaidaEntity>()
                     join nota in Db.GetTable<NotaFiscalDeSaidaEntity>() on itemDaNota.IdNota equals nota.Id
-                    join item in Db.GetTable<ItemDeEstoqueEntity>() on itemDaNota.IdItem equals (int?)item.Id
-                    join local in Db.GetTable<LocalDeArmazenagemEntity>() on itemDaNota.IdLocalDeArmazenagem equals (int?)local.Id into locais
+                    join item in Db.GetTable<ItemDeEstoqueEntity>() on itemDaNota.IdItem equals item.Id
+                    join local in Db.GetTable<LocalDeArmazenagemEntity>() on itemDaNota.IdLocalDeArmazenagem equals local.Id into locais
                     from local in locais.DefaultIfEmpty()
                     where nota.IdEmpresa == idEmpresa && nota.IdAnoAgricola == idAnoAgricola && item.IdCultura == idCultura
                     group new { itemDaNota.Quantidade, nota.DataDeSaida } by new { item.Id, IdUnidadeDeNegocio = local.IdUnidadeDeNegocio ?? 0, nota.DataDeSaida.Year } into itens

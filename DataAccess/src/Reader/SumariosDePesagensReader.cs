@@ -33,15 +33,15 @@ namespace DataAccess.Reader
         {
             var pesagens = (from pesagem in Db.GetTable<PesagemEntity>()
                             join balanca in Db.GetTable<BalancaEntity>() on pesagem.IdBalanca equals balanca.Id
-                            join item in Db.GetTable<ItemDeEstoqueEntity>() on pesagem.IdItemDeEstoque equals (int?)item.Id into itens
+                            join item in Db.GetTable<ItemDeEstoqueEntity>() on pesagem.IdItemDeEstoque equals item.Id into itens
                             from item in itens.DefaultIfEmpty()
                             join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidade equals unidade.Id into unidades
                             from unidade in unidades.DefaultIfEmpty()
-                            join lavoura in Db.GetTable<Lavoura>() on pesagem.IdLavoura equals (int?)lavoura.Id into lavouras
+                            join lavoura in Db.GetTable<Lavoura>() on pesagem.IdLavoura equals lavoura.Id into lavouras
                             from lavoura in lavouras.DefaultIfEmpty()
                             join talhao in Db.GetTable<Talhao>() on lavoura.IdTalhao equals talhao.Id into talhoes
                             from talhao in talhoes.DefaultIfEmpty()
-                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals (int?)variedade.Id into variedades
+                            join variedade in Db.GetTable<VariedadeEntity>() on lavoura.IdVariedade equals variedade.Id into variedades
                             from variedade in variedades.DefaultIfEmpty()
                             where tipos.Contains(pesagem.TipoDeMovimentacao) && pesagem.DataEHoraDoCancelamento == null
                                   && pesagem.PesoLiquido != null && pesagem.PesoLiquido > 0

@@ -21,7 +21,7 @@ namespace DataAccess.Reader
                                  from destino in destinos.DefaultIfEmpty()
                                  join item in Db.GetTable<ItemDeEstoqueEntity>() on t.IdItemDeEstoque equals item.Id into itens
                                  from item in itens.DefaultIfEmpty()
-                                 join lote in Db.GetTable<LoteDeEstoqueEntity>() on t.IdLote equals (int?)lote.Id into lotes
+                                 join lote in Db.GetTable<LoteDeEstoqueEntity>() on t.IdLote equals lote.Id into lotes
                                  from lote in lotes.DefaultIfEmpty()
                                  where t.Id == idTransferencia
                                  select new { t, NomeDaOrigem = origem.Nome, NomeDoDestino = destino.Nome, NomeDoItem = item.Nome, lote }).FirstOrDefault();

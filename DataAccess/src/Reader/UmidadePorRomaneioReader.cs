@@ -25,7 +25,7 @@ namespace DataAccess.Reader
                              where romaneio.IdItemDeEstoque == idItemDeEstoque
                                 && romaneio.IdLocalDestino.HasValue && idsLocaisDeArmazenagem.Contains(romaneio.IdLocalDestino.Value)
                                 && romaneio.DataDaEntrada >= inicio && romaneio.DataDaEntrada < fim
-                             join determinacao in Db.GetTable<DeterminacaoDeUmidadeEntity>() on romaneio.IdDeterminacaoDeUmidade equals (int?)determinacao.Id into determinacoes
+                             join determinacao in Db.GetTable<DeterminacaoDeUmidadeEntity>() on romaneio.IdDeterminacaoDeUmidade equals determinacao.Id into determinacoes
                              from determinacao in determinacoes.DefaultIfEmpty()
                              orderby romaneio.DataDaEntrada, romaneio.Id
                              select new
@@ -35,7 +35,7 @@ namespace DataAccess.Reader
                                  romaneio.IdItemDeEstoque,
                                  romaneio.DataDaEntrada,
                                  romaneio.PesoLiquidoDestino,
-                                 Umidade = (decimal?)determinacao.Umidade
+                                 Umidade = determinacao.Umidade
                              }).ToList();
 
             return romaneios.Select(romaneio => new UmidadePorRomaneioDTO

@@ -50,7 +50,7 @@ namespace DataAccess.Reader
                 return from usuario in Db.GetTable<UsuarioEntity>()
                        join perfil in Db.GetTable<PerfilEntity>() on usuario.IdPerfil equals perfil.Id into perfis
                        from perfil in perfis.DefaultIfEmpty()
-                       join gestor in Db.GetTable<UsuarioEntity>() on usuario.IdUsuarioGestor equals (int?)gestor.Id into gestores
+                       join gestor in Db.GetTable<UsuarioEntity>() on usuario.IdUsuarioGestor equals gestor.Id into gestores
                        from gestor in gestores.DefaultIfEmpty()
                        select new UsuarioDTO
                        {

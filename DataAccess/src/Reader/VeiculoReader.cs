@@ -42,7 +42,7 @@ namespace DataAccess.Reader
             get
             {
                 return from veiculo in Db.GetTable<VeiculoEntity>()
-                       join proprietario in Db.GetTable<ProprietarioDeVeiculoEntity>() on veiculo.IdProprietario equals (int?)proprietario.Id into proprietarios
+                       join proprietario in Db.GetTable<ProprietarioDeVeiculoEntity>() on veiculo.IdProprietario equals proprietario.Id into proprietarios
                        from proprietario in proprietarios.DefaultIfEmpty()
                        join uf in Db.GetTable<UnidadeDaFederacaoEntity>() on veiculo.IdUnidadeDaFederacao equals uf.Id into ufs
                        from uf in ufs.DefaultIfEmpty()

@@ -18,20 +18,20 @@ namespace DataAccess.Reader
             var notas = (from nota in Db.GetTable<NotaFiscalDeSaidaEntity>()
                          join empresa in Db.GetTable<EmpresaEntity>() on nota.IdEmpresa equals empresa.Id
                          join cliente in Db.GetTable<ClienteFornecedorEntity>() on nota.IdCliente equals cliente.Id
-                         join ano in Db.GetTable<AnoAgricolaEntity>() on nota.IdAnoAgricola equals (int?)ano.Id
+                         join ano in Db.GetTable<AnoAgricolaEntity>() on nota.IdAnoAgricola equals ano.Id
                          where nota.IdAnoAgricola == idAnoAgricola && nota.IdCliente == idCliente && !faturadas.Contains(nota.Id)
                          orderby nota.DataDeSaida, nota.NumeroNotaFiscal
                          select new { nota, NomeDaEmpresa = empresa.Nome, NomeDoCliente = cliente.Nome, ano.AnoFormatado }).ToList();
 
             var ids = notas.Select(n => n.nota.Id).ToList();
             var itens = (from item in Db.GetTable<ItemDeNotaFiscalDeSaidaEntity>()
-                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals (int?)itemDeEstoque.Id into itensDeEstoque
+                         join itemDeEstoque in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItem equals itemDeEstoque.Id into itensDeEstoque
                          from itemDeEstoque in itensDeEstoque.DefaultIfEmpty()
-                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                         join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidade.Id into unidades
                          from unidade in unidades.DefaultIfEmpty()
-                         join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals (int?)contrato.Id into contratos
+                         join contrato in Db.GetTable<ContratoDeVendaDeGraosEntity>() on item.IdContratoDeVendaDeGraos equals contrato.Id into contratos
                          from contrato in contratos.DefaultIfEmpty()
-                         join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals (int?)local.Id into locais
+                         join local in Db.GetTable<LocalDeArmazenagemEntity>() on item.IdLocalDeArmazenagem equals local.Id into locais
                          from local in locais.DefaultIfEmpty()
                          where ids.Contains(item.IdNota)
                          orderby item.Id

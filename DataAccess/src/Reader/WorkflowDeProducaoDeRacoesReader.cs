@@ -57,7 +57,7 @@ namespace DataAccess.Reader
                 return null;
 
             var etapas = (from etapa in Db.GetTable<EtapaDeProducaoDeRacoesEntity>()
-                          join usuario in Db.GetTable<UsuarioEntity>() on etapa.IdUsuario equals (int?)usuario.Id into usuarios
+                          join usuario in Db.GetTable<UsuarioEntity>() on etapa.IdUsuario equals usuario.Id into usuarios
                           from usuario in usuarios.DefaultIfEmpty()
                           where etapa.IdWorkflow == workflow.Id
                           orderby etapa.NumeroDaEtapa
@@ -67,7 +67,7 @@ namespace DataAccess.Reader
             var isContemRacoesMedicadas = (from plano in Db.GetTable<PlanoDiarioDeProducaoDeRacoesEntity>()
                                            join item in Db.GetTable<ItemDePlanoDiarioDeProducaoDeRacoesEntity>() on plano.Id equals item.IdPlano
                                            join racao in Db.GetTable<ItemDeEstoqueEntity>() on item.IdItemDeEstoque equals racao.Id
-                                           join categoria in Db.GetTable<CategoriaDeRacaoEntity>() on racao.IdCategoriaDeRacao equals (int?)categoria.Id
+                                           join categoria in Db.GetTable<CategoriaDeRacaoEntity>() on racao.IdCategoriaDeRacao equals categoria.Id
                                            where plano.IdWorkflow == workflow.Id && categoria.IsMedicada
                                            select item.Id).Any();
 

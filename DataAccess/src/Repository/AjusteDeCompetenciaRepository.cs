@@ -21,7 +21,7 @@ namespace DataAccess.Repository
                        from empresa in empresas.DefaultIfEmpty()
                        join conta in Db.GetTable<ContaContabilEntity>() on ajuste.IdContaContabil equals conta.Id into contas
                        from conta in contas.DefaultIfEmpty()
-                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on ajuste.IdUnidadeDeNegocio equals (int?)unidade.Id into unidades
+                       join unidade in Db.GetTable<UnidadeDeNegocioEntity>() on ajuste.IdUnidadeDeNegocio equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
                        select new AjusteDeCompetenciaDTO
                        {

@@ -269,7 +269,7 @@ namespace DataAccess.Repository
             var provisoes = from conta in Db.GetTable<ContaAPagar>()
                             where lista.Contains(conta.Id)
                             from lancamento in Db.GetTable<LancamentoContabilEntity>()
-                            where (lancamento.Origem == conta.Origem && (int?)lancamento.IdOrigem == conta.IdOrigem)
+                            where (lancamento.Origem == conta.Origem && lancamento.IdOrigem == conta.IdOrigem)
                                   || (lancamento.Origem == OrigemDoLancamentoProprio && lancamento.IdOrigem == conta.Id)
                             join partida in Db.GetTable<PartidaContabilEntity>() on lancamento.Id equals partida.IdLancamento
                             where partida.Natureza == "CREDITO" && partida.IdClienteFornecedor == conta.IdFornecedor

@@ -168,7 +168,7 @@ namespace DataAccess.Repository
             var partidas = from conta in Db.GetTable<ContaAReceber>()
                            where ids.Contains(conta.Id)
                            from lancamento in Db.GetTable<LancamentoContabilEntity>()
-                           where (lancamento.Origem == conta.Origem && (int?)lancamento.IdOrigem == conta.IdOrigem)
+                           where (lancamento.Origem == conta.Origem && lancamento.IdOrigem == conta.IdOrigem)
                                  || (lancamento.Origem == OrigemDoLancamentoProprio && lancamento.IdOrigem == conta.Id)
                            join partida in Db.GetTable<PartidaContabilEntity>() on lancamento.Id equals partida.IdLancamento
                            where partida.IdClienteFornecedor == conta.IdCliente

@@ -125,7 +125,7 @@ namespace DataAccess.Repository
                     var conta = new ContaIRPFEntity
                     {
                         CodigoReduzido = gerencial.CodigoReduzido,
-                        IdContaMae = classificacaoMae != null && idsPorClassificacao.ContainsKey(classificacaoMae) ? idsPorClassificacao[classificacaoMae] : (int?)null,
+                        IdContaMae = classificacaoMae != null && idsPorClassificacao.ContainsKey(classificacaoMae) ? idsPorClassificacao[classificacaoMae] : null,
                         Natureza = gerencial.Natureza,
                         Nome = gerencial.Nome,
                         SequenciaClassificacao = gerencial.SequenciaClassificacao,

@@ -226,7 +226,7 @@ namespace DataAccess.Repository
                         from sacado in sacados.DefaultIfEmpty()
                         join conta in Db.GetTable<ContaContabilEntity>() on item.IdContaDeReceita equals conta.Id into contas
                         from conta in contas.DefaultIfEmpty()
-                        join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals (int?)unidade.Id into unidades
+                        join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on item.IdUnidadeDeMedida equals unidade.Id into unidades
                         from unidade in unidades.DefaultIfEmpty()
                         where contrato.IdCliente == idCliente && contrato.Ativo && item.FormaDeRemuneracao == "Apuração mensal"
                         orderby contrato.NumeroContrato, item.Id

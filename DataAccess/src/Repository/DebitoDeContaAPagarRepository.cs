@@ -26,7 +26,7 @@ namespace DataAccess.Repository
                        where lancamento.Origem == OrigemContasAPagar
                        join partida in Db.GetTable<PartidaContabilEntity>() on lancamento.Id equals partida.IdLancamento
                        where partida.Natureza == "DEBITO"
-                       join imovel in Db.GetTable<ImovelRuralEntity>() on partida.IdImovelRural equals (int?)imovel.Id into imoveis
+                       join imovel in Db.GetTable<ImovelRuralEntity>() on partida.IdImovelRural equals imovel.Id into imoveis
                        from imovel in imoveis.DefaultIfEmpty()
                        orderby partida.Id
                        select new DebitoDeContaAPagarDTO

@@ -117,7 +117,7 @@ namespace DataAccess.Repository
                         Multiplo = m.Multiplo,
                         NumeroDeVolumes = m.NumeroDeVolumes,
                         IdUnidadeDeVolume = m.IdUnidadeDeVolume,
-                        IdPesagem = m.IdPesagem == 0 ? (int?)null : m.IdPesagem,
+                        IdPesagem = m.IdPesagem == 0 ? null : m.IdPesagem,
                         QuantidadeMovimento = m.Quantidade,
                         ValorMovimento = m.Valor,
                         ValorOriginalMovimento = m.Valor

@@ -283,8 +283,8 @@ namespace DataAccess.Repository
                     IdVinculo = p.IdVinculo,
                     IsPrevisao = p.IsPrevisao,
                     Quantidade = p.Quantidade,
-                    ValorDebito = p.Natureza == Debito ? p.Valor : (decimal?)null,
-                    ValorCredito = p.Natureza == Debito ? (decimal?)null : p.Valor
+                    ValorDebito = p.Natureza == Debito ? p.Valor : null,
+                    ValorCredito = p.Natureza == Debito ? null : p.Valor
                 })
                 .ToLookup(p => p.IdLancamento);
 

@@ -87,7 +87,7 @@ namespace DataAccess.Repository
                        join empresa in Db.GetTable<EmpresaEntity>() on e.IdEmpresa equals empresa.Id
                        join unidade in Db.GetTable<UnidadeDeMedidaEntity>() on e.IdUnidadeDeMedidaDaCapacidade equals unidade.Id into unidades
                        from unidade in unidades.DefaultIfEmpty()
-                       join centro in Db.GetTable<CentroDeCustoEntity>().Where(c => c.Origem == "Local de pecuária") on (int?)e.Id equals centro.IdOrigem into centros
+                       join centro in Db.GetTable<CentroDeCustoEntity>().Where(c => c.Origem == "Local de pecuária") on e.Id equals centro.IdOrigem into centros
                        from centro in centros.DefaultIfEmpty()
                        select new LocalDePecuariaDTO
                        {

@@ -145,8 +145,8 @@ namespace DataAccess.Repository
             entity.InfoAdicionaisFisco = mdfe.InfoAdicionaisFisco;
             entity.InfoComplementaresContribuinte = mdfe.InfoComplementaresContribuinte;
             entity.ArquivoXml = mdfe.ArquivoXml;
-            entity.IdMunicipioDeOrigem = mdfe.IdMunicipioOrigem == 0 ? (int?)null : mdfe.IdMunicipioOrigem;
-            entity.IdMunicipioDeDestino = mdfe.idMunicipioDestino == 0 ? (int?)null : mdfe.idMunicipioDestino;
+            entity.IdMunicipioDeOrigem = mdfe.IdMunicipioOrigem == 0 ? null : mdfe.IdMunicipioOrigem;
+            entity.IdMunicipioDeDestino = mdfe.idMunicipioDestino == 0 ? null : mdfe.idMunicipioDestino;
             Copia(mdfe.TimeStamp, entity.TimeStamp);
             entity.PropertyChanged += mdfe.EntityChanged;
 
@@ -235,7 +235,7 @@ namespace DataAccess.Repository
                     cte.IdMDFe = null;
                     continue;
                 }
-                cte.IdMDFe = mdfe.Id == 0 ? (int?)null : mdfe.Id;
+                cte.IdMDFe = mdfe.Id == 0 ? null : mdfe.Id;
                 var registro = cte;
                 entity.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(entity.Id)) registro.IdMDFe = entity.Id; };
             }

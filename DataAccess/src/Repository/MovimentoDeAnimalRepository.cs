@@ -30,7 +30,7 @@ namespace DataAccess.Repository
                     join movimento in Db.GetTable<MovimentoDeRebanhoEntity>() on item.IdMovimento equals movimento.Id
                     join local in Db.GetTable<LocalDePecuariaEntity>() on movimento.IdLocal equals local.Id into locais
                     from local in locais.DefaultIfEmpty()
-                    join empresa in Db.GetTable<EmpresaEntity>() on movimento.IdEmpresaGTA equals (int?)empresa.Id into empresas
+                    join empresa in Db.GetTable<EmpresaEntity>() on movimento.IdEmpresaGTA equals empresa.Id into empresas
                     from empresa in empresas.DefaultIfEmpty()
                     where item.IdAnimal == idAnimal
                     orderby movimento.Data, movimento.Id

@@ -34,7 +34,7 @@ namespace DataAccess.Repository
                            IdItem = m.IdItem,
                            IdLocal = m.IdLocal,
                            IdLote = m.IdLote,
-                           IdPesagem = m.IdPesagem == 0 ? (int?)null : m.IdPesagem,
+                           IdPesagem = m.IdPesagem == 0 ? null : m.IdPesagem,
                            IdUnidadeDeMedida = m.IdUnidadeDeMedida,
                            IdUnidadeDeVolume = m.IdUnidadeDeVolume,
                            IdUsuario = m.IdUsuario,

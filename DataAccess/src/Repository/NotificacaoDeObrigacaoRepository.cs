@@ -19,7 +19,7 @@ namespace DataAccess.Repository
                    where notificacao.DataEnvio >= dataInicial && notificacao.DataEnvio < limite
                    join cliente in Db.GetTable<ClienteFornecedorEntity>() on notificacao.IdCliente equals cliente.Id into clientes
                    from cliente in clientes.DefaultIfEmpty()
-                   join usuario in Db.GetTable<UsuarioEntity>() on notificacao.IdUsuario equals (int?)usuario.Id into usuarios
+                   join usuario in Db.GetTable<UsuarioEntity>() on notificacao.IdUsuario equals usuario.Id into usuarios
                    from usuario in usuarios.DefaultIfEmpty()
                    orderby notificacao.DataEnvio, notificacao.Id
                    select new NotificacaoDeObrigacaoDTO

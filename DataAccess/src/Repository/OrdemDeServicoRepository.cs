@@ -372,7 +372,7 @@ namespace DataAccess.Repository
         private static int? inteiro(string valor)
         {
             int numero;
-            return int.TryParse(valor, out numero) ? numero : (int?)null;
+            return int.TryParse(valor, out numero) ? numero : null;
         }
 
         /// <summary>

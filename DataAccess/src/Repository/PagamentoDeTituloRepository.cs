@@ -26,7 +26,7 @@ namespace DataAccess.Repository
             {
                 return from e in Db.GetTable<PagamentoDeTitulo>()
                        join conta in Db.GetTable<ContaAPagar>() on e.IdContaAPagar equals conta.Id
-                       join baixa in Db.GetTable<Adiantamento>().Where(a => a.OrigemDaBaixa == BaixaPorPagamentoDeTitulo) on (int?)e.Id equals baixa.IdOrigemDaBaixa into baixas
+                       join baixa in Db.GetTable<Adiantamento>().Where(a => a.OrigemDaBaixa == BaixaPorPagamentoDeTitulo) on e.Id equals baixa.IdOrigemDaBaixa into baixas
                        from baixa in baixas.DefaultIfEmpty()
                        select new PagamentoDeTituloBO
                        {
@@ -42,7 +42,7 @@ namespace DataAccess.Repository
                            NumeroComprovante = e.NumeroComprovante,
                            NumeroParcela = conta.NumeroParcela,
                            IdMovimentacaoFinanceira = e.IdMovimentacaoFinanceira,
-                           IdAdiantamento = (int?)baixa.Id,
+                           IdAdiantamento = baixa.Id,
                            IdFornecedor = conta.IdFornecedor,
                            ValorPrincipalEmMoedaEstrangeira = e.ValorPrincipalEmMoedaEstrangeira,
                            ValorDosJurosEmMoedaEstrangeira = e.ValorDosJurosEmMoedaEstrangeira,

@@ -60,7 +60,7 @@ namespace DataAccess.Repository
                                  where transacao.Id > idDaUltimaRetornada && transacao.Id <= idDaUltimaTransacao
                                      && transacao.Tela == "CONTAS A PAGAR" && transacao.Transacao == "CANCELAMENTO DE BAIXA"
                                      && transacao.IdOrigem != null
-                                 join conta in Db.ContasAPagar on transacao.IdOrigem equals (int?)conta.Id
+                                 join conta in Db.ContasAPagar on transacao.IdOrigem equals conta.Id
                                  select new { conta.Id, conta.NumeroDocumento, transacao.DataEHora }).ToList();
 
             var idsContas = cancelamentos.Select(c => c.Id).Distinct().ToList();

@@ -22,9 +22,9 @@ namespace DataAccess.Repository
             get
             {
                 return from clienteFornecedor in Db.GetTable<ClienteFornecedorEntity>()
-                       join contaCliente in Db.GetTable<ContaContabilEntity>() on clienteFornecedor.IdContaCliente equals (int?)contaCliente.Id into contasCliente
+                       join contaCliente in Db.GetTable<ContaContabilEntity>() on clienteFornecedor.IdContaCliente equals contaCliente.Id into contasCliente
                        from contaCliente in contasCliente.DefaultIfEmpty()
-                       join contaFornecedor in Db.GetTable<ContaContabilEntity>() on clienteFornecedor.IdContaFornecedor equals (int?)contaFornecedor.Id into contasFornecedor
+                       join contaFornecedor in Db.GetTable<ContaContabilEntity>() on clienteFornecedor.IdContaFornecedor equals contaFornecedor.Id into contasFornecedor
                        from contaFornecedor in contasFornecedor.DefaultIfEmpty()
                        select new ClienteFornecedorProxy
                        {
