@@ -197,7 +197,7 @@ namespace BusinessObjects.manager
                 repositorio.LancamentosContabeis.Salva(lancamento);
                 repositorio.SubmitChanges();
                 //incluir o novo lançamento do IRPF
-                new Domain.IRPF.LancamentoIRPFService(repositorio).Contabiliza(lancamento as Domain.ContabilidadeGerencial.LancamentoContabilBO);
+                new Domain.IRPF.LancamentoIRPFService(repositorio).Contabiliza(lancamento);
 
             }
 
@@ -268,7 +268,7 @@ namespace BusinessObjects.manager
                     repositorio.SubmitChanges();
 
                     //incluir o novo lançamento do IRPF
-                    new Domain.IRPF.LancamentoIRPFService(repositorio).Contabiliza(lancamento as Domain.ContabilidadeGerencial.LancamentoContabilBO);
+                    new Domain.IRPF.LancamentoIRPFService(repositorio).Contabiliza(lancamento);
                 }
             }
 
@@ -497,7 +497,7 @@ namespace BusinessObjects.manager
             this.repositorio.LancamentosContabeis.Salva(lancamento);
             this.repositorio.SubmitChanges();
             //incluir o novo lançamento do IRPF
-            new Domain.IRPF.LancamentoIRPFService(this.repositorio).Contabiliza(lancamento as Domain.ContabilidadeGerencial.LancamentoContabilBO);
+            new Domain.IRPF.LancamentoIRPFService(this.repositorio).Contabiliza(lancamento);
         }
 
         /// <summary>

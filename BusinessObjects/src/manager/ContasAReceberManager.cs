@@ -56,7 +56,7 @@ namespace BusinessObjects.manager
         LancamentoContabilBO lancamento = this.repositorio.LancamentosContabeis.Consulta(contaAReceber.LancamentoContabil.Id);
         if (lancamento == null)
           throw new Exception("Lançamento contábil não encontrado!");
-        lancamento.Repositorio = (Domain.interfaces.IRepositorio) this.repositorio;
+        lancamento.Repositorio = this.repositorio;
         // Valida runs before deletion so an entry that may not be changed blocks the whole delete.
         lancamento.Valida();
         this.repositorio.LancamentosContabeis.Exclui(lancamento.Id);
@@ -106,7 +106,7 @@ namespace BusinessObjects.manager
       {
         RecebimentoDeTitulo recebimentoACancelar = recebimentoDeTitulo;
         // Single throws if the receivable is missing or repeated.
-        ContaAReceber contaAReceber = list.Where<ContaAReceber>((Func<ContaAReceber, bool>) (t => t.Id == recebimentoACancelar.IdContaAReceber)).Single<ContaAReceber>();
+        ContaAReceber contaAReceber = list.Where<ContaAReceber>(t => t.Id == recebimentoACancelar.IdContaAReceber).Single<ContaAReceber>();
         // Reversing a payment moves its discount, fine, interest and other charges back to the
         // amounts still to apply or receive, then subtracts them and the principal from the
         // received totals.
@@ -120,7 +120,7 @@ namespace BusinessObjects.manager
         contaAReceber.ValorDosJurosRecebidos -= recebimentoACancelar.ValorDosJuros;
         contaAReceber.ValorDeOutrosAcrescimosRecebidos -= recebimentoACancelar.ValorDeOutrosAcrescimos;
       }
-      db.GetTable<RecebimentoDeTitulo>().DeleteAllOnSubmit<RecebimentoDeTitulo>((IEnumerable<RecebimentoDeTitulo>) recebimentos);
+      db.GetTable<RecebimentoDeTitulo>().DeleteAllOnSubmit<RecebimentoDeTitulo>(recebimentos);
       // Payments are deleted and committed before the financial transaction they reference is
       // removed.
       db.SubmitChanges();
@@ -129,7 +129,7 @@ namespace BusinessObjects.manager
       LancamentoContabilBO lancamentoContabilBo = this.repositorio.LancamentosContabeis.Consulta("MovimentacaoFinanceira", recebimento.IdMovimentacaoFinanceira.Value);
       if (lancamentoContabilBo != null)
       {
-        lancamentoContabilBo.Repositorio = (Domain.interfaces.IRepositorio) this.repositorio;
+        lancamentoContabilBo.Repositorio = this.repositorio;
         // Only the agricultural-year check runs here, unlike the full Valida in Exclui.
         lancamentoContabilBo.ValidaAnoAgricola();
         this.repositorio.LancamentosContabeis.Exclui("MovimentacaoFinanceira", recebimento.IdMovimentacaoFinanceira.Value);
@@ -142,7 +142,7 @@ namespace BusinessObjects.manager
         }
         this.repositorio.SubmitChanges();
       }
-      List<int> list2 = list.Select<ContaAReceber, int>((Func<ContaAReceber, int>) (t => t.Id)).ToList<int>();
+      List<int> list2 = list.Select<ContaAReceber, int>(t => t.Id).ToList<int>();
       // Reloaded so the caller sees the balances as stored after the reversal.
       return new ContaAReceberDAO().Lista(list2);
     }
@@ -173,7 +173,7 @@ namespace BusinessObjects.manager
       // committed.
       if (lancamentoContabilBo == null)
         return;
-      lancamentoContabilBo.Repositorio = (Domain.interfaces.IRepositorio) this.repositorio;
+      lancamentoContabilBo.Repositorio = this.repositorio;
       lancamentoContabilBo.ValidaAnoAgricola();
       this.repositorio.LancamentosContabeis.Exclui("RecebimentoDeTitulo", recebimento.Id);
       if (this.repositorio.ParametrosDeSistema.IsIrpfAtivado)
@@ -201,19 +201,19 @@ namespace BusinessObjects.manager
       }
       int num1 = new ParametroDeSistemaRepository().ValorDeParametroAsInt("NUMERO_MAXIMO_DE_PARCELAS");
       if (parcelas.Count > num1)
-        throw new Exception(string.Format("O número máximo de parcelas é {0}!", (object) num1));
+        throw new Exception(string.Format("O número máximo de parcelas é {0}!", num1));
       int num2 = new ParametroDeSistemaRepository().ValorDeParametroAsInt("MAIOR_ANO");
       int num3 = new ParametroDeSistemaRepository().ValorDeParametroAsInt("MENOR_ANO");
       DateTime maxDate = new DateTime(num2, 12, 31);
       DateTime minDate = new DateTime(num3, 1, 1);
       // Due dates must fall between 1 January of MENOR_ANO and 31 December of MAIOR_ANO, both
       // inclusive.
-      IEnumerable<ParcelaDTO> source = ((IEnumerable<ParcelaDTO>) parcelas).Where<ParcelaDTO>((Func<ParcelaDTO, bool>) (p => p.DataVencimento < minDate || p.DataVencimento > maxDate));
+      IEnumerable<ParcelaDTO> source = parcelas.Where<ParcelaDTO>(p => p.DataVencimento < minDate || p.DataVencimento > maxDate);
       if (source.Any<ParcelaDTO>())
-        throw new Exception(string.Format("As datas de vencimento das parcelas devem estar entre {0:dd/MM/yyyy} e {1:dd/MM/yyyy}!", (object) minDate, (object) maxDate));
+        throw new Exception(string.Format("As datas de vencimento das parcelas devem estar entre {0:dd/MM/yyyy} e {1:dd/MM/yyyy}!", minDate, maxDate));
       // Total principal of all instalments, the denominator for prorating the template entry's
       // lines.
-      decimal originalValue = parcelas.Select<ParcelaDTO, Decimal>((Func<ParcelaDTO, Decimal>) (p => p.ValorPrincipal)).Sum();
+      decimal originalValue = parcelas.Select<ParcelaDTO, Decimal>(p => p.ValorPrincipal).Sum();
       List<ContaAReceber> contasAReceber = new List<ContaAReceber>();
       foreach (ParcelaDTO parcela in parcelas)
       {
@@ -245,16 +245,16 @@ namespace BusinessObjects.manager
           // appending this instalment's own. Otherwise a split of a split would stack them.
           lancamentoContabilBo.Historico = historicoContabilParser.RemoveParcela(lancamentoContabilBo.Historico);
           lancamentoContabilBo.Historico = historicoContabilParser.RemoveVencimento(lancamentoContabilBo.Historico);
-          lancamentoContabilBo.Historico += string.Format(" PARCELA {0} VENCIMENTO {1:dd/MM/yyyy}", (object) contaAReceber2.NumeroParcela, (object) contaAReceber2.DataVencimento);
+          lancamentoContabilBo.Historico += string.Format(" PARCELA {0} VENCIMENTO {1:dd/MM/yyyy}", contaAReceber2.NumeroParcela, contaAReceber2.DataVencimento);
           // Id 0 and a null TimeStamp make the entry and its lines insert as new rows instead of
           // updating the template's entry.
           lancamentoContabilBo.Id = 0;
           // IdOrigem needs the instalment's database Id, which exists only after the SubmitChanges
           // above.
           lancamentoContabilBo.IdOrigem = contaAReceber2.Id;
-          lancamentoContabilBo.TimeStamp = (byte[]) null;
+          lancamentoContabilBo.TimeStamp = null;
           lancamentoContabilBo.Valor = new Decimal?(contaAReceber2.ValorPrincipal);
-          lancamentoContabilBo.Repositorio = (Domain.interfaces.IRepositorio) this.repositorio;
+          lancamentoContabilBo.Repositorio = this.repositorio;
           foreach (LancamentoContabilBO.Partida partida in lancamentoContabilBo.Partidas)
           {
             partida.Id = 0;
@@ -291,10 +291,10 @@ namespace BusinessObjects.manager
           contaAReceber2.LancamentoContabil = new LancamentoContabilDTO();
           new Domain.ContabilidadeGerencial.LancamentoContabilAdapter().Adapta(lancamentoContabilBo, contaAReceber2.LancamentoContabil);
         }
-        this.repositorio.LancamentosContabeis.Salva((IEnumerable<LancamentoContabilBO>) lancamentos);
+        this.repositorio.LancamentosContabeis.Salva(lancamentos);
         this.repositorio.SubmitChanges();
         // IRPF records are updated from the entries only after they are submitted.
-        new LancamentoIRPFService((Domain.interfaces.IRepositorio) this.repositorio).AtualizaLancamentoIRPF((IEnumerable<LancamentoContabilBO>) lancamentos);
+        new LancamentoIRPFService(this.repositorio).AtualizaLancamentoIRPF(lancamentos);
       }
       // The split's source receivable is deleted last, after its instalments and entries are
       // saved. Exclui throws if it has any amount received, which leaves the new instalments
@@ -309,7 +309,7 @@ namespace BusinessObjects.manager
       AppDataContext db = WorkingUnit.GetDb();
       int num = new ParametroDeSistemaRepository().ValorDeParametroAsInt("NUMERO_MAXIMO_DE_PARCELAS");
       if (recorrencia > num)
-        throw new Exception(string.Format("A recorrência máxima é {0}!", (object) num));
+        throw new Exception(string.Format("A recorrência máxima é {0}!", num));
       List<ContaAReceber> contasAReceber = new List<ContaAReceber>();
       int num2 = parcelaInicial;
       DateTimeService dateTimeService = new DateTimeService();
@@ -322,7 +322,7 @@ namespace BusinessObjects.manager
         t.DataFluxoDeCaixa = t.DataVencimento;
         // Numbering starts at parcelaInicial and uses recorrencia as the total. A parcelaInicial
         // of 0 leaves every occurrence unnumbered.
-        t.NumeroParcela = parcelaInicial == 0 ? string.Empty : string.Format("{0}/{1}", (object) num2++, (object) recorrencia);
+        t.NumeroParcela = parcelaInicial == 0 ? string.Empty : string.Format("{0}/{1}", num2++, recorrencia);
         contasAReceber.Add(t);
         db.GetTable<ContaAReceber>().InsertOnSubmit(t);
         // Advances the caller's own object by one period each pass, so its dates end one period
@@ -331,7 +331,7 @@ namespace BusinessObjects.manager
         contaAReceber.DataVencimento = dateTimeService.Incrementa(contaAReceber.DataVencimento, frequencia);
       }
       db.SubmitChanges();
-      List<int> idsContasAReceber = contasAReceber.Select<ContaAReceber, int>((Func<ContaAReceber, int>) (c => c.Id)).ToList<int>();
+      List<int> idsContasAReceber = contasAReceber.Select<ContaAReceber, int>(c => c.Id).ToList<int>();
       // Reloaded through the DAO so callers get the rows as stored.
       return this.Lista(idsContasAReceber);
     }
@@ -346,7 +346,7 @@ namespace BusinessObjects.manager
         throw new Exception("Falha ao recuperar os títulos baixados!");
       foreach (RecebimentoDeTitulo recebimento in recebimentos)
       {
-        ContaAReceber contaAReceber = list.Where<ContaAReceber>((Func<ContaAReceber, bool>) (t => t.Id == recebimento.IdContaAReceber)).Single<ContaAReceber>();
+        ContaAReceber contaAReceber = list.Where<ContaAReceber>(t => t.Id == recebimento.IdContaAReceber).Single<ContaAReceber>();
         contaAReceber.ValorDosDescontosAAplicar += recebimento.ValorDosDescontos;
         contaAReceber.ValorDaMultaAReceber += recebimento.ValorDaMulta;
         contaAReceber.ValorDosJurosAReceber += recebimento.ValorDosJuros;
@@ -365,20 +365,20 @@ namespace BusinessObjects.manager
       // Sources are tried in order. Each later loader receives only receivables still without an
       // entry, so the first match wins.
       this.carregaLancamentosContabeisDiretos(titulos);
-      this.carregaLancamentosContabeisDeFaturas(titulos.Where<ContaAReceber>((Func<ContaAReceber, bool>) (titulo => titulo.LancamentoContabil == null)).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeNotasFiscaisDeServicos(titulos.Where<ContaAReceber>((Func<ContaAReceber, bool>) (titulo => titulo.LancamentoContabil == null)).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeNotasDeDebito(titulos.Where<ContaAReceber>((Func<ContaAReceber, bool>) (titulo => titulo.LancamentoContabil == null)).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeNotasFiscaisDeSaida(titulos.Where<ContaAReceber>((Func<ContaAReceber, bool>) (titulo => titulo.LancamentoContabil == null)).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeRecibosDeServicos(titulos.Where<ContaAReceber>((Func<ContaAReceber, bool>) (titulo => titulo.LancamentoContabil == null)).ToList<ContaAReceber>());
+      this.carregaLancamentosContabeisDeFaturas(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
+      this.carregaLancamentosContabeisDeNotasFiscaisDeServicos(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
+      this.carregaLancamentosContabeisDeNotasDeDebito(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
+      this.carregaLancamentosContabeisDeNotasFiscaisDeSaida(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
+      this.carregaLancamentosContabeisDeRecibosDeServicos(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
       // With validar, any receivable still without an entry raises an error naming its Id, or all
       // Ids when several are missing.
       if (!validar)
         return;
-      IEnumerable<ContaAReceber> source = titulos.Where<ContaAReceber>((Func<ContaAReceber, bool>) (titulo => titulo.LancamentoContabil == null));
+      IEnumerable<ContaAReceber> source = titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null);
       if (!source.Any<ContaAReceber>())
         return;
       if (source.Count<ContaAReceber>() == 1)
-        throw new Exception(string.Format("O título {0} não foi contabilizado!", (object) source.First<ContaAReceber>().Id));
+        throw new Exception(string.Format("O título {0} não foi contabilizado!", source.First<ContaAReceber>().Id));
       string str = MyString.FromArray<ContaAReceber>(source.ToArray<ContaAReceber>(), ", ");
       throw new Exception("Os títulos " + str + " não foram contabilizados!");
     }
@@ -387,9 +387,9 @@ namespace BusinessObjects.manager
     {
       if (!contasAReceber.Any<ContaAReceber>())
         return;
-      List<int> ids = contasAReceber.Select<ContaAReceber, int>((Func<ContaAReceber, int>) (conta => conta.Id)).ToList<int>();
+      List<int> ids = contasAReceber.Select<ContaAReceber, int>(conta => conta.Id).ToList<int>();
       // ToDictionary throws if two entries share the same IdOrigem.
-      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("ContasAReceber", (IEnumerable<int>) ids).ToDictionary<LancamentoContabilDTO, int>((Func<LancamentoContabilDTO, int>) (lancamento => lancamento.IdOrigem));
+      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("ContasAReceber", ids).ToDictionary<LancamentoContabilDTO, int>(lancamento => lancamento.IdOrigem);
       foreach (ContaAReceber contaAReceber in contasAReceber)
       {
         if (dictionary.ContainsKey(contaAReceber.Id))
@@ -403,8 +403,8 @@ namespace BusinessObjects.manager
       if (!contasAReceber.Any<ContaAReceber>())
         return;
       // Receivables without an invoice are left out of the query and the match.
-      List<int> ids = contasAReceber.Where<ContaAReceber>((Func<ContaAReceber, bool>) (conta => conta.IdFatura.HasValue)).Select<ContaAReceber, int>((Func<ContaAReceber, int>) (conta => conta.IdFatura.Value)).ToList<int>();
-      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("Fatura", (IEnumerable<int>) ids).ToDictionary<LancamentoContabilDTO, int>((Func<LancamentoContabilDTO, int>) (lancamento => lancamento.IdOrigem));
+      List<int> ids = contasAReceber.Where<ContaAReceber>(conta => conta.IdFatura.HasValue).Select<ContaAReceber, int>(conta => conta.IdFatura.Value).ToList<int>();
+      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("Fatura", ids).ToDictionary<LancamentoContabilDTO, int>(lancamento => lancamento.IdOrigem);
       foreach (ContaAReceber contaAReceber in contasAReceber)
       {
         if (contaAReceber.IdFatura.HasValue && dictionary.ContainsKey(contaAReceber.IdFatura.Value))
@@ -436,7 +436,7 @@ namespace BusinessObjects.manager
           // total becomes null and stays null.
           lancamentoContabil.Valor = nullable1.HasValue & nullable2.HasValue ? new Decimal?(nullable1.GetValueOrDefault() + nullable2.GetValueOrDefault()) : new Decimal?();
           // Posting lines of every linked entry are merged into the receivable's DTO.
-          new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, (IEnumerable<LancamentoContabilDTO.Partida>) lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
+          new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
         }
       }
     }
@@ -462,7 +462,7 @@ namespace BusinessObjects.manager
           Decimal? nullable1 = lancamentoContabil.Valor;
           Decimal? nullable2 = lancamentoContabilBo.Valor;
           lancamentoContabil.Valor = nullable1.HasValue & nullable2.HasValue ? new Decimal?(nullable1.GetValueOrDefault() + nullable2.GetValueOrDefault()) : new Decimal?();
-          new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, (IEnumerable<LancamentoContabilDTO.Partida>) lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
+          new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
         }
       }
     }
@@ -488,7 +488,7 @@ namespace BusinessObjects.manager
           Decimal? nullable1 = lancamentoContabil.Valor;
           Decimal? nullable2 = lancamentoContabilBo.Valor;
           lancamentoContabil.Valor = nullable1.HasValue & nullable2.HasValue ? new Decimal?(nullable1.GetValueOrDefault() + nullable2.GetValueOrDefault()) : new Decimal?();
-          new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, (IEnumerable<LancamentoContabilDTO.Partida>) lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
+          new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
         }
       }
     }
@@ -500,8 +500,8 @@ namespace BusinessObjects.manager
         return;
       // Only receivables whose origin is "NF Saída" with an IdOrigem are looked up, under the
       // origin name "Nota Fiscal de Saída".
-      List<int> ids = contasAReceber.Where<ContaAReceber>((Func<ContaAReceber, bool>) (conta => conta.Origem == "NF Saída" && conta.IdOrigem.HasValue)).Select<ContaAReceber, int>((Func<ContaAReceber, int>) (conta => conta.IdOrigem.Value)).ToList<int>();
-      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("Nota Fiscal de Saída", (IEnumerable<int>) ids).ToDictionary<LancamentoContabilDTO, int>((Func<LancamentoContabilDTO, int>) (lancamento => lancamento.IdOrigem));
+      List<int> ids = contasAReceber.Where<ContaAReceber>(conta => conta.Origem == "NF Saída" && conta.IdOrigem.HasValue).Select<ContaAReceber, int>(conta => conta.IdOrigem.Value).ToList<int>();
+      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("Nota Fiscal de Saída", ids).ToDictionary<LancamentoContabilDTO, int>(lancamento => lancamento.IdOrigem);
       foreach (ContaAReceber contaAReceber in contasAReceber)
       {
         if (contaAReceber.Origem == "NF Saída" && contaAReceber.IdOrigem.HasValue && dictionary.ContainsKey(contaAReceber.IdOrigem.Value))
@@ -531,8 +531,8 @@ namespace BusinessObjects.manager
         Observacoes = modelo.Observacoes,
         IdAnoAgricola = modelo.IdAnoAgricola,
         Id = 0,
-        TimeStamp = (byte[]) null,
-        NumeroParcela = string.Format("{0}/{1}", (object) parcela.NumeroParcela, (object) numeroTotalDeParcelas),
+        TimeStamp = null,
+        NumeroParcela = string.Format("{0}/{1}", parcela.NumeroParcela, numeroTotalDeParcelas),
         DataVencimento = parcela.DataVencimento,
         DataFluxoDeCaixa = parcela.DataVencimento,
         ValorPrincipal = modelo.DocumentoEmMoedaEstrangeira == null ? parcela.ValorPrincipal : modelo.DocumentoEmMoedaEstrangeira.ValorPrincipalAoCambioFinal,
@@ -562,7 +562,7 @@ namespace BusinessObjects.manager
         // rate and the difference is stored as exchange variation.
         contaAReceber.DocumentoEmMoedaEstrangeira = modelo.DocumentoEmMoedaEstrangeira.Clona();
         contaAReceber.DocumentoEmMoedaEstrangeira.Id = 0;
-        contaAReceber.DocumentoEmMoedaEstrangeira.TimeStamp = (byte[]) null;
+        contaAReceber.DocumentoEmMoedaEstrangeira.TimeStamp = null;
         contaAReceber.DocumentoEmMoedaEstrangeira.ValorPrincipal = parcela.ValorPrincipal;
         contaAReceber.DocumentoEmMoedaEstrangeira.Calcula();
         contaAReceber.ValorPrincipal = contaAReceber.DocumentoEmMoedaEstrangeira.ValorPrincipalAoCambioInicial;

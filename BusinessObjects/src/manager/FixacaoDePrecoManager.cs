@@ -73,18 +73,18 @@ namespace BusinessObjects.manager
             // Each component, added to the flat R$ volume, must stay within VolumeNegociado. The
             // exchange-rate check leaves out the US$ flat volume. Example: volume 1000, flat R$
             // 600 and CBOT 500 gives 1100, which throws.
-            if (fixacaoPrecoFlat + fixacaoFixadoCambio > (decimal)contratoDeVenda.VolumeNegociado)
+            if (fixacaoPrecoFlat + fixacaoFixadoCambio > contratoDeVenda.VolumeNegociado)
             {
                 throw new Exception("A fixação excede o volume negociado no contrato!");
             }
 
             // US$ flat fixings count toward both the CBOT and the premium limits.
-            if (fixacaoPrecoFlat + fixacaoPrecoFlatUS + fixacaoFixadoCBOT > (decimal)contratoDeVenda.VolumeNegociado)
+            if (fixacaoPrecoFlat + fixacaoPrecoFlatUS + fixacaoFixadoCBOT > contratoDeVenda.VolumeNegociado)
             {
                 throw new Exception("A fixação excede o volume negociado no contrato!");
             }
 
-            if (fixacaoPrecoFlat + fixacaoPrecoFlatUS + fixacaoFixadoPremio > (decimal)contratoDeVenda.VolumeNegociado)
+            if (fixacaoPrecoFlat + fixacaoPrecoFlatUS + fixacaoFixadoPremio > contratoDeVenda.VolumeNegociado)
             {
                 throw new Exception("A fixação excede o volume negociado no contrato!");
             }

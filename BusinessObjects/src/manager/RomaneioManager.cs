@@ -27,7 +27,7 @@ namespace BusinessObjects.manager
             // id. With no entry the list is empty; otherwise only lines with a debit value are
             // kept.
             var lancamentoContabil = new LancamentoContabilReader().Consulta("FreteDeGraos", romaneio.Id);
-            romaneio.DebitosDoFrete = (object)lancamentoContabil == null 
+            romaneio.DebitosDoFrete = lancamentoContabil == null 
                 ? new List<LancamentoContabilDTO.Partida>()
                 : lancamentoContabil.Partidas.Where(p => p.ValorDebito.HasValue).ToList();
 

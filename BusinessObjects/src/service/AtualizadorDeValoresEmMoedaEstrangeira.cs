@@ -280,15 +280,15 @@ namespace BusinessObjects.service
             lancamento.AdicionaPartida(new LancamentoContabilBO.Partida
             {
                 IdContaContabil = contaAReceber.ValorDaVariacaoCambial > 0 ? contaReceitasARealizar.Id : contaDespesasARealizar.Id,
-                ValorCredito = contaAReceber.ValorDaVariacaoCambial > 0 ? contaAReceber.ValorDaVariacaoCambial : (decimal?)null,
-                ValorDebito = contaAReceber.ValorDaVariacaoCambial < 0 ? Math.Abs(contaAReceber.ValorDaVariacaoCambial) : (decimal?)null
+                ValorCredito = contaAReceber.ValorDaVariacaoCambial > 0 ? contaAReceber.ValorDaVariacaoCambial : null,
+                ValorDebito = contaAReceber.ValorDaVariacaoCambial < 0 ? Math.Abs(contaAReceber.ValorDaVariacaoCambial) : null
             });
 
             var partidaDoDocumento = new LancamentoContabilBO.Partida
             {
                 IdClienteFornecedor = contaAReceber.IdCliente,
-                ValorCredito = contaAReceber.ValorDaVariacaoCambial < 0 ? Math.Abs(contaAReceber.ValorDaVariacaoCambial) : (decimal?)null,
-                ValorDebito = contaAReceber.ValorDaVariacaoCambial > 0 ? contaAReceber.ValorDaVariacaoCambial : (decimal?)null
+                ValorCredito = contaAReceber.ValorDaVariacaoCambial < 0 ? Math.Abs(contaAReceber.ValorDaVariacaoCambial) : null,
+                ValorDebito = contaAReceber.ValorDaVariacaoCambial > 0 ? contaAReceber.ValorDaVariacaoCambial : null
             };
 
             if (partidaPrimeiraBaixa != null)

@@ -59,7 +59,7 @@ namespace BusinessObjects.service
 			var idsContasAPagar = formulario.Baixas.Select(b => b.IdContaAPagar).ToList();
 
 			var titulos = repositorio.ContasAPagar.Lista(idsContasAPagar).ToDictionary(t => t.Id);
-			repositorio.Associa((IEnumerable<Domain.BasicBO>)titulos.Values);
+			repositorio.Associa(titulos.Values);
 
 			var provisoesContabeis = repositorio.ContasAPagar.ListaProvisoesContabeis(idsContasAPagar).ToLookup(p => p.IdContaAPagar);
 
@@ -146,7 +146,7 @@ namespace BusinessObjects.service
 			// The bills are loaded again after the entries have been submitted, so the amounts are
 			// updated on fresh instances instead of the ones read earlier.
 			var contasAPagar = repositorio.ContasAPagar.Lista(idContasAPagar).ToDictionary(c => c.Id);
-			repositorio.Associa((IEnumerable<Domain.BasicBO>)contasAPagar.Values);
+			repositorio.Associa(contasAPagar.Values);
 
 			atualizaContas(ref formulario, contasAPagar);
 			// Only the first settlement's rate decides whether exchange variation is updated, and

@@ -234,7 +234,7 @@ namespace BusinessObjects.service
                   novasNotificacoes.Add(novaNotificacao);
                   try{
                      var emailDeNotificacao = criaEmailDeNotificacaoDeCliente(contaDeEmail, novaNotificacao, modeloAssunto, modeloTexto);
-                     new EmailSender().Send(emailDeNotificacao, (List<Attachment>)null);
+                     new EmailSender().Send(emailDeNotificacao, null);
                   }catch (Exception e){
                      new LogNotificacaoDAO().IncluiLog("Falha ao enviar notificação: "+e.Message);
                   }
@@ -440,7 +440,7 @@ namespace BusinessObjects.service
                   {
                      try{
                      var emailDeNotificacao = criaEmailDeNotificacaoDeUsuario(contaDeEmail, usuario, notificacoes, modeloAssunto, modeloTexto);
-                     new EmailSender().Send(emailDeNotificacao, (List<Attachment>)null);
+                     new EmailSender().Send(emailDeNotificacao, null);
                      }catch (Exception e){
                         new LogNotificacaoDAO().IncluiLog("Falha ao enviar notificação: "+e.Message);
                      }
