@@ -458,7 +458,7 @@ namespace VeldeVik
                         WorkingUnit.CommitTransaction();
 
                     // Stock events are handed on only after the data is committed.
-                    EventosService.IncluiEventos(((System.Data.Linq.DataContext)WorkingUnit.GetDb()).Connection.Database, eventos);
+                    EventosService.IncluiEventos(WorkingUnit.GetDb().Connection.Database, eventos);
                 }
                 catch (Exception e)
                 {

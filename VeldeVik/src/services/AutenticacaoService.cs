@@ -101,7 +101,7 @@ namespace VeldeVik.services
 				WorkingUnit.Init(sessionId);
 				WorkingUnit.StartTransaction();
 
-				var usuarioId = (int)SessionController.GetSession(sessionId).Usuario.Id;
+				var usuarioId = SessionController.GetSession(sessionId).Usuario.Id;
 				var preferenciaDeUsuarioRepository = new PreferenciaDeUsuarioRepository();
 				preferenciaDeUsuarioRepository.SalvaPreferencias(preferenciasDoUsuario, usuarioId);
 

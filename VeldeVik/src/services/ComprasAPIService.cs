@@ -965,7 +965,7 @@ namespace VeldeVik.services
                 // Tempo entre verificações igual informado pela SEFAZ conforme https://www.nfe.fazenda.gov.br/portal/principal.aspx?link=ws_nfedistdfe
                 // Informar tempo maior que o pedido pela SEFAZ para os casos em que a última consulta tenha atingido o limite de retorno de NFes
                 TimeSpan tempoLimite = new TimeSpan(0, 0, 16);
-                TimeSpan? tempoDecorrido = ultimaExecucao != null ? (TimeSpan?)(DateTime.Now - ultimaExecucao.DataEHora) : null;
+                TimeSpan? tempoDecorrido = ultimaExecucao != null ? DateTime.Now - ultimaExecucao.DataEHora : null;
                 bool serviceDisponivel = tempoDecorrido == null || tempoDecorrido > tempoLimite;
                 WorkingUnit.CommitTransaction();
                 return new ApiResponseDTO()

@@ -422,7 +422,7 @@ namespace VeldeVik.services {
 
                 // The cache is keyed by the database name of the current connection, so only this
                 // database's cached year list is dropped.
-                CacheContext cache = CacheProvider.RecuperaCache(((adoDataContext)WorkingUnit.GetDb()).Connection.Database);
+                CacheContext cache = CacheProvider.RecuperaCache(WorkingUnit.GetDb().Connection.Database);
                 if (cache.AnosAgricolas != null) cache.AnosAgricolas = null;
 
                 // The DTO's Id still reflects whether the caller sent a new record, while anoBO.Id
@@ -453,7 +453,7 @@ namespace VeldeVik.services {
 
                 // Dropping the cached years ensures lists served afterwards no longer include the
                 // deleted year.
-                CacheContext cache = CacheProvider.RecuperaCache(((adoDataContext)WorkingUnit.GetDb()).Connection.Database);
+                CacheContext cache = CacheProvider.RecuperaCache(WorkingUnit.GetDb().Connection.Database);
                 if (cache.AnosAgricolas != null) cache.AnosAgricolas = null;
 
                 new TransacaoRealizadaService().Salva(sessionId, "ANOS EXERCÍCIO", "EXCLUSÃO", id);
@@ -861,7 +861,7 @@ namespace VeldeVik.services {
                 repositorio.PermissoesDeAcessoAEmpresas.SalvaPermissoesDaEmpresa(permissoesDTO.IdEmpresa, lista);
 
                 repositorio.SubmitChanges();
-                var cache = CacheProvider.RecuperaCache(((adoDataContext)WorkingUnit.GetDb()).Connection.Database);
+                var cache = CacheProvider.RecuperaCache(WorkingUnit.GetDb().Connection.Database);
                 // The cached company data is dropped after the permissions change, so later reads
                 // reload it from the database.
                 if (cache.Empresas != null) cache.Empresas = null;

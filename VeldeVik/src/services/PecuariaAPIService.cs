@@ -501,7 +501,7 @@ namespace VeldeVik.services
 
                 // Events are published only after commit, so a rolled-back request never publishes
                 // them. They are addressed by the current connection's database name.
-                EventosService.IncluiEventos(((DataContext)WorkingUnit.GetDb()).Connection.Database, eventos);
+                EventosService.IncluiEventos(WorkingUnit.GetDb().Connection.Database, eventos);
 
                 // The response carries only the saved record's identifier, not the full record.
                 return new ApiResponseDTO { IsSucesso = true, Dados = JsonConvert.SerializeObject(bo.Identificador) };

@@ -679,10 +679,10 @@ namespace VeldeVik.services
                     IdUsuario = idUsuario,
                     Multiplo = 1,
                     Natureza = "SAIDA",
-                    NumeroDeVolumes = (decimal)consumo.Quantidade,
+                    NumeroDeVolumes = consumo.Quantidade,
                     Origem = "ConsumoDiarioDeRacao",
-                    Quantidade = (decimal)consumo.Quantidade,
-                    Valor = ((decimal)consumo.Quantidade >= saldoDeEstoque.Quantidade) ? saldoDeEstoque.Valor : decimal.Round(((decimal)consumo.Quantidade * saldoDeEstoque.CustoMedio), 2)
+                    Quantidade = consumo.Quantidade,
+                    Valor = (consumo.Quantidade >= saldoDeEstoque.Quantidade) ? saldoDeEstoque.Valor : decimal.Round((consumo.Quantidade * saldoDeEstoque.CustoMedio), 2)
                 };
                 movimentoDeReducao.Repositorio = repositorio;
                 new MovimentoDeEstoqueRepository().SalvaMovimento(movimentoDeReducao);

@@ -577,7 +577,7 @@ namespace VeldeVik.services {
                 StreamReader reader = new StreamReader(inputStream);
                 String inputString = reader.ReadToEnd();
                 MDFeDTO dto = JsonConvert.DeserializeObject<MDFeDTO>(inputString);
-                InscricaoEstadualBO insc = repositorio.InscricoesEstaduais.Consulta((int)dto.IdInscricaoEstadual);
+                InscricaoEstadualBO insc = repositorio.InscricoesEstaduais.Consulta(dto.IdInscricaoEstadual);
                 if (insc == null) throw new Exception("Inscrição estadual não encontrada!");
                 // A registration that already has a repository keeps it; otherwise it gets this
                 // request's repository.
@@ -909,7 +909,7 @@ namespace VeldeVik.services {
                 StreamReader reader = new StreamReader(inputStream);
                 String inputString = reader.ReadToEnd();
                 CTeDTO dto = JsonConvert.DeserializeObject<CTeDTO>(inputString);
-                InscricaoEstadualBO insc = repositorio.InscricoesEstaduais.Consulta((int)dto.IdInscricaoEstadual);
+                InscricaoEstadualBO insc = repositorio.InscricoesEstaduais.Consulta(dto.IdInscricaoEstadual);
                 if (insc == null) throw new Exception("Inscrição estadual não encontrada!");
                 insc.Repositorio = insc.Repositorio ?? repositorio;
                 // Automatic CTe numbering works like the MDFe numbering: the last number plus one,
