@@ -75,7 +75,6 @@ namespace Domain
         protected internal void OnPropertyChanged(string propertyName) => notify(propertyName);
         protected internal void OnPropertyChanged(string propertyName, params string[] propertyNames) { notify(propertyName); NotifyPropertyChanged(propertyNames); }
         protected internal void OnPropertyChanged(PropertyChangedEventArgs e) => notify(e.PropertyName);
-        protected internal void lh(string propertyName) => notify(propertyName);
         protected internal void Changed(string propertyName) => notify(propertyName);
         protected internal void notifica(string propertyName) => notify(propertyName);
         protected internal void OnPropertyValueChanged(string propertyName) => notify(propertyName);

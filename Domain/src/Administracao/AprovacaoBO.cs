@@ -31,7 +31,7 @@ namespace Domain.Administracao
                 // Equal values return early so no change notice is raised for a no-op assignment.
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                aBO.lh(jl.IdEmpresa);
+                aBO.OnPropertyChanged(jl.IdEmpresa);
             }
         }
         public int IdUsuarioSolicitante {
@@ -49,8 +49,8 @@ namespace Domain.Administracao
                 this.usuarioSoliciante = null;
                 // The cached user is cleared before both notices, and the derived
                 // UsuarioSolicitante is announced before the id itself.
-                aBO.lh(jl.UsuarioSolicitante);
-                aBO.lh(jl.IdUsuarioSolicitante);
+                aBO.OnPropertyChanged(jl.UsuarioSolicitante);
+                aBO.OnPropertyChanged(jl.IdUsuarioSolicitante);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -65,7 +65,7 @@ namespace Domain.Administracao
                 // count as equal and raise no notice.
                 if (DateTime.Equals(dataDaSolicitacao, value)) return;
                 dataDaSolicitacao = value;
-                aBO.lh(jl.DataDaSolicitacao);
+                aBO.OnPropertyChanged(jl.DataDaSolicitacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -80,15 +80,15 @@ namespace Domain.Administracao
                 codigoDaOperacao = value;
                 // Every Is* flag of the operation depends on this code, so each one is announced
                 // as changed before the code itself.
-                aBO.lh(jl.IsAlteracaoDeVencimentoDeContaAPagar);
-                aBO.lh(jl.IsAlteracaoDeVencimentoDeContaAReceber);
-                aBO.lh(jl.IsAlteracaoDeDuplicatasDeFaturaDeVenda);
-                aBO.lh(jl.IsAlteracaoDeDuplicatasDeNFDeVenda);
-                aBO.lh(jl.IsAjusteDeEstoque);
-                aBO.lh(jl.IsCompraSemOrdem);
-                aBO.lh(jl.IsMedicaoAcimaDaContratada);
-                aBO.lh(jl.IsPagamentoDeTituloComAcrescimo);
-                aBO.lh(jl.CodigoDaOperacao);
+                aBO.OnPropertyChanged(jl.IsAlteracaoDeVencimentoDeContaAPagar);
+                aBO.OnPropertyChanged(jl.IsAlteracaoDeVencimentoDeContaAReceber);
+                aBO.OnPropertyChanged(jl.IsAlteracaoDeDuplicatasDeFaturaDeVenda);
+                aBO.OnPropertyChanged(jl.IsAlteracaoDeDuplicatasDeNFDeVenda);
+                aBO.OnPropertyChanged(jl.IsAjusteDeEstoque);
+                aBO.OnPropertyChanged(jl.IsCompraSemOrdem);
+                aBO.OnPropertyChanged(jl.IsMedicaoAcimaDaContratada);
+                aBO.OnPropertyChanged(jl.IsPagamentoDeTituloComAcrescimo);
+                aBO.OnPropertyChanged(jl.CodigoDaOperacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -103,7 +103,7 @@ namespace Domain.Administracao
                 // notice.
                 if (Nullable.Equals<int>(idOrigem, value)) return;
                 idOrigem = value;
-                aBO.lh(jl.IdOrigem);
+                aBO.OnPropertyChanged(jl.IdOrigem);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -118,7 +118,7 @@ namespace Domain.Administracao
                 // notified.
                 if (String.Equals(dados, value, StringComparison.Ordinal)) return;
                 dados = value;
-                aBO.lh(jl.Dados);
+                aBO.OnPropertyChanged(jl.Dados);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -133,11 +133,11 @@ namespace Domain.Administracao
                 codigoDaSituacao = value;
                 // The four status flags are derived from this code and are announced before the
                 // code itself.
-                aBO.lh(jl.IsPendente);
-                aBO.lh(jl.IsAprovada);
-                aBO.lh(jl.IsIndeferida);
-                aBO.lh(jl.IsCancelada);
-                aBO.lh(jl.CodigoDaSituacao);
+                aBO.OnPropertyChanged(jl.IsPendente);
+                aBO.OnPropertyChanged(jl.IsAprovada);
+                aBO.OnPropertyChanged(jl.IsIndeferida);
+                aBO.OnPropertyChanged(jl.IsCancelada);
+                aBO.OnPropertyChanged(jl.CodigoDaSituacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -150,7 +150,7 @@ namespace Domain.Administracao
                 AprovacaoBO aBO = this;
                 if (Nullable.Equals<int>(idUsuarioAvaliador, value)) return;
                 idUsuarioAvaliador = value;
-                aBO.lh(jl.IdUsuarioAvaliador);
+                aBO.OnPropertyChanged(jl.IdUsuarioAvaliador);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -163,7 +163,7 @@ namespace Domain.Administracao
                 AprovacaoBO aBO = this;
                 if (Nullable.Equals<DateTime>(dataDaAvaliacao, value)) return;
                 dataDaAvaliacao = value;
-                aBO.lh(jl.DataDaAvaliacao);
+                aBO.OnPropertyChanged(jl.DataDaAvaliacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -176,7 +176,7 @@ namespace Domain.Administracao
                 AprovacaoBO aBO = this;
                 if (String.Equals(justificativa, value, StringComparison.Ordinal)) return;
                 justificativa = value;
-                aBO.lh(jl.Justificativa);
+                aBO.OnPropertyChanged(jl.Justificativa);
             }
         }
         /// <summary>

@@ -22,7 +22,7 @@ namespace Domain.Administracao
                 // Ordinal comparison, so a difference only in case still counts as a change.
                 if (String.Equals(descricao, value, StringComparison.Ordinal)) return;
                 descricao = value;
-                cBO.lh(jl.Descricao);
+                cBO.OnPropertyChanged(jl.Descricao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -35,7 +35,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(servidorSMTP, value, StringComparison.Ordinal)) return;
                 servidorSMTP = value;
-                cBO.lh(jl.ServidorSMTP);
+                cBO.OnPropertyChanged(jl.ServidorSMTP);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -49,7 +49,7 @@ namespace Domain.Administracao
                 // The port is stored as given; no range is enforced here.
                 if (porta == value) return;
                 porta = value;
-                cBO.lh(jl.Porta);
+                cBO.OnPropertyChanged(jl.Porta);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -62,7 +62,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(dominio, value, StringComparison.Ordinal)) return;
                 dominio = value;
-                cBO.lh(jl.Dominio);
+                cBO.OnPropertyChanged(jl.Dominio);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -75,7 +75,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(usuario, value, StringComparison.Ordinal)) return;
                 usuario = value;
-                cBO.lh(jl.Usuario);
+                cBO.OnPropertyChanged(jl.Usuario);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -90,7 +90,7 @@ namespace Domain.Administracao
                 // property of this class.
                 if (String.Equals(senha, value, StringComparison.Ordinal)) return;
                 senha = value;
-                cBO.lh(jl.Senha);
+                cBO.OnPropertyChanged(jl.Senha);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -103,7 +103,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (isSslHabilitado == value) return;
                 isSslHabilitado = value;
-                cBO.lh(jl.IsSslHabilitado);
+                cBO.OnPropertyChanged(jl.IsSslHabilitado);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -116,7 +116,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(token, value, StringComparison.Ordinal)) return;
                 token = value;
-                cBO.lh(jl.Token);
+                cBO.OnPropertyChanged(jl.Token);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -129,7 +129,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(emailParaResposta, value, StringComparison.Ordinal)) return;
                 emailParaResposta = value;
-                cBO.lh(jl.EmailParaResposta);
+                cBO.OnPropertyChanged(jl.EmailParaResposta);
             }
         }
         /// <summary>

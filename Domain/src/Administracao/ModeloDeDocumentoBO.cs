@@ -20,7 +20,7 @@ namespace Domain.Administracao
                 // An ordinal comparison treats "x" and "X" as different document types.
                 if (String.Equals(tipoDeDocumento, value, StringComparison.Ordinal)) return;
                 tipoDeDocumento = value;
-                mBO.lh(jl.TipoDeDocumento);
+                mBO.OnPropertyChanged(jl.TipoDeDocumento);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -33,7 +33,7 @@ namespace Domain.Administracao
                 ModeloDeDocumentoBO mBO = this;
                 if (String.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                mBO.lh(jl.Nome);
+                mBO.OnPropertyChanged(jl.Nome);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -46,7 +46,7 @@ namespace Domain.Administracao
                 ModeloDeDocumentoBO mBO = this;
                 if (String.Equals(texto, value, StringComparison.Ordinal)) return;
                 texto = value;
-                mBO.lh(jl.Texto);
+                mBO.OnPropertyChanged(jl.Texto);
             }
         }
     }

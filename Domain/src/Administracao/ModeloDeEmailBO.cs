@@ -27,7 +27,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (String.Equals(tipo, value, StringComparison.Ordinal)) return;
                 tipo = value;
-                mBO.lh(jl.Tipo);
+                mBO.OnPropertyChanged(jl.Tipo);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -39,7 +39,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                mBO.lh(jl.IdEmpresa);
+                mBO.OnPropertyChanged(jl.IdEmpresa);
             }
         }
 
@@ -55,8 +55,8 @@ namespace Domain.Administracao
                 this.idConta = value;
                 // Conta derives from IdConta, so it is announced first, and the cache is cleared
                 // after both notices.
-                mBO.lh(jl.Conta);
-                mBO.lh(jl.IdConta);
+                mBO.OnPropertyChanged(jl.Conta);
+                mBO.OnPropertyChanged(jl.IdConta);
                 this.conta = null;
             }
         }
@@ -70,7 +70,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (String.Equals(assunto, value, StringComparison.Ordinal)) return;
                 assunto = value;
-                mBO.lh(jl.Assunto);
+                mBO.OnPropertyChanged(jl.Assunto);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -83,7 +83,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (String.Equals(texto, value, StringComparison.Ordinal)) return;
                 texto = value;
-                mBO.lh(jl.Texto);
+                mBO.OnPropertyChanged(jl.Texto);
             }
         }
         /// <summary>

@@ -23,7 +23,7 @@ namespace Domain.Administracao
                 ParametroDeSistemaBO pBO = this;
                 if (String.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                pBO.lh(jl.Nome);
+                pBO.OnPropertyChanged(jl.Nome);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -38,14 +38,14 @@ namespace Domain.Administracao
                 valor = value;
                 // Every typed ValorAs* view derives from the text, so each is announced as changed
                 // before Valor itself.
-                pBO.lh(jl.ValorAsInt);
-                pBO.lh(jl.ValorAsNulableInt);
-                pBO.lh(jl.ValorAsDecimal);
-                pBO.lh(jl.ValorAsDateTime);
-                pBO.lh(jl.ValorAsNullableDateTime);
-                pBO.lh(jl.ValorAsBool);
-                pBO.lh(jl.ValorAsIntList);
-                pBO.lh(jl.Valor);
+                pBO.OnPropertyChanged(jl.ValorAsInt);
+                pBO.OnPropertyChanged(jl.ValorAsNulableInt);
+                pBO.OnPropertyChanged(jl.ValorAsDecimal);
+                pBO.OnPropertyChanged(jl.ValorAsDateTime);
+                pBO.OnPropertyChanged(jl.ValorAsNullableDateTime);
+                pBO.OnPropertyChanged(jl.ValorAsBool);
+                pBO.OnPropertyChanged(jl.ValorAsIntList);
+                pBO.OnPropertyChanged(jl.Valor);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -58,7 +58,7 @@ namespace Domain.Administracao
                 ParametroDeSistemaBO pBO = this;
                 if (String.Equals(descricao, value, StringComparison.Ordinal)) return;
                 descricao = value;
-                pBO.lh(jl.Descricao);
+                pBO.OnPropertyChanged(jl.Descricao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -71,7 +71,7 @@ namespace Domain.Administracao
                 ParametroDeSistemaBO pBO = this;
                 if (protegido == value) return;
                 protegido = value;
-                pBO.lh(jl.Protegido);
+                pBO.OnPropertyChanged(jl.Protegido);
             }
         }
 

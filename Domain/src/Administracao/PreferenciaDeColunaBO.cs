@@ -21,7 +21,7 @@ namespace Domain.Administracao
                 PreferenciaDeColunaBO pBO = this;
                 if (idUsuario == value) return;
                 idUsuario = value;
-                pBO.lh(jl.IdUsuario);
+                pBO.OnPropertyChanged(jl.IdUsuario);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -36,7 +36,7 @@ namespace Domain.Administracao
                 // values.
                 if (String.Equals(nomeDaTela, value, StringComparison.Ordinal)) return;
                 nomeDaTela = value;
-                pBO.lh(jl.NomeDaTela);
+                pBO.OnPropertyChanged(jl.NomeDaTela);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -51,7 +51,7 @@ namespace Domain.Administracao
                 // change.
                 if (String.Equals(nomeDaColuna, value, StringComparison.Ordinal)) return;
                 nomeDaColuna = value;
-                pBO.lh(jl.NomeDaColuna);
+                pBO.OnPropertyChanged(jl.NomeDaColuna);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -64,7 +64,7 @@ namespace Domain.Administracao
                 PreferenciaDeColunaBO pBO = this;
                 if (isVisivel == value) return;
                 isVisivel = value;
-                pBO.lh(jl.IsVisivel);
+                pBO.OnPropertyChanged(jl.IsVisivel);
             }
         }
     }

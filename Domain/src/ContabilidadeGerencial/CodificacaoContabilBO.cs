@@ -36,8 +36,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabil = value;
-                this.lh(jl.ContaContabil);
-                this.lh(jl.IdContaContabil);
+                this.OnPropertyChanged(jl.ContaContabil);
+                this.OnPropertyChanged(jl.IdContaContabil);
                 // Clears the cached account so that ContaContabil reloads it for the new id.
                 this.contaContabil = null;
             }
@@ -53,7 +53,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idCentroDeCusto = value;
-                this.lh(jl.IdCentroDeCusto);
+                this.OnPropertyChanged(jl.IdCentroDeCusto);
             }
         }
 
@@ -70,8 +70,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                this.lh(jl.UnidadeDeNegocio);
-                this.lh(jl.IdUnidadeDeNegocio);
+                this.OnPropertyChanged(jl.UnidadeDeNegocio);
+                this.OnPropertyChanged(jl.IdUnidadeDeNegocio);
                 // Clears the cached unit so that UnidadeDeNegocio reloads it for the new id.
                 this.unidadeDeNegocio = null;
             }
@@ -87,7 +87,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idImovelRural = value;
-                this.lh(jl.IdImovelRural);
+                this.OnPropertyChanged(jl.IdImovelRural);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Domain.ContabilidadeGerencial
         }
 
         /// <summary>
-        /// The values go through the setters, so each one that differs from the default raises lh.
+        /// The values go through the setters, so each one that differs from the default raises OnPropertyChanged.
         /// </summary>
         public CodificacaoContabilBO(CodificacaoContabilDTO codificacaoDTO)
         {

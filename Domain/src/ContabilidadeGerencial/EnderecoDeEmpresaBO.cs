@@ -6,7 +6,7 @@ namespace Domain.ContabilidadeGerencial
 {
     /// <summary>
     /// Business object for one address of a company, with flags marking which uses the address
-    /// serves. Each setter returns early when the value is unchanged, so lh is called only on a
+    /// serves. Each setter returns early when the value is unchanged, so OnPropertyChanged is called only on a
     /// real change.
     /// </summary>
     public class EnderecoDeEmpresaBO : BasicBO
@@ -29,7 +29,7 @@ namespace Domain.ContabilidadeGerencial
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string roteiro;
 
         /// <summary>
-        /// IdEmpresa, like the other stored fields, raises lh with its own jl member only after the
+        /// IdEmpresa, like the other stored fields, raises OnPropertyChanged with its own jl member only after the
         /// field has been assigned.
         /// </summary>
         public int IdEmpresa
@@ -42,7 +42,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idEmpresa = value;
-                this.lh(jl.IdEmpresa);
+                this.OnPropertyChanged(jl.IdEmpresa);
             }
         }
 
@@ -52,13 +52,13 @@ namespace Domain.ContabilidadeGerencial
             set
             {
                 // Ordinal comparison means a change in letter case counts as a change and raises
-                // lh; null and null compare equal, so setting null twice raises nothing.
+                // OnPropertyChanged; null and null compare equal, so setting null twice raises nothing.
                 if (string.Equals(this.logradouro, value, System.StringComparison.Ordinal))
                 {
                     return;
                 }
                 this.logradouro = value;
-                this.lh(jl.Logradouro);
+                this.OnPropertyChanged(jl.Logradouro);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.numero = value;
-                this.lh(jl.Numero);
+                this.OnPropertyChanged(jl.Numero);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.complemento = value;
-                this.lh(jl.Complemento);
+                this.OnPropertyChanged(jl.Complemento);
             }
         }
 
@@ -100,7 +100,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.bairro = value;
-                this.lh(jl.Bairro);
+                this.OnPropertyChanged(jl.Bairro);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.cep = value;
-                this.lh(jl.Cep);
+                this.OnPropertyChanged(jl.Cep);
             }
         }
 
@@ -128,7 +128,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isCorrespondencia = value;
-                this.lh(jl.IsCorrespondencia);
+                this.OnPropertyChanged(jl.IsCorrespondencia);
             }
         }
 
@@ -142,7 +142,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isEntrega = value;
-                this.lh(jl.IsEntrega);
+                this.OnPropertyChanged(jl.IsEntrega);
             }
         }
 
@@ -156,7 +156,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isCobranca = value;
-                this.lh(jl.IsCobranca);
+                this.OnPropertyChanged(jl.IsCobranca);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isFaturamento = value;
-                this.lh(jl.IsFaturamento);
+                this.OnPropertyChanged(jl.IsFaturamento);
             }
         }
 
@@ -184,7 +184,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isSede = value;
-                this.lh(jl.IsSede);
+                this.OnPropertyChanged(jl.IsSede);
             }
         }
 
@@ -198,7 +198,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.inscricaoEstadual = value;
-                this.lh(jl.InscricaoEstadual);
+                this.OnPropertyChanged(jl.InscricaoEstadual);
             }
         }
 
@@ -212,13 +212,13 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.roteiro = value;
-                this.lh(jl.Roteiro);
+                this.OnPropertyChanged(jl.Roteiro);
             }
         }
 
         /// <summary>
         /// Changing the id also clears the cached municipio, so the next read of Municipio reloads
-        /// it for the new id. Both Municipio and IdMunicipio are passed to lh because the derived
+        /// it for the new id. Both Municipio and IdMunicipio are passed to OnPropertyChanged because the derived
         /// property changes with the id.
         /// </summary>
         public int IdMunicipio
@@ -234,8 +234,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idMunicipio = value;
-                this.lh(jl.Municipio);
-                this.lh(jl.IdMunicipio);
+                this.OnPropertyChanged(jl.Municipio);
+                this.OnPropertyChanged(jl.IdMunicipio);
                 // Without this reset, Municipio would keep returning the entity loaded for the
                 // previous id.
                 this.municipio = null;

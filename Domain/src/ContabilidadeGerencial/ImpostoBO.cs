@@ -43,7 +43,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.id = value;
-                this.lh(jl.Id);
+                this.OnPropertyChanged(jl.Id);
             }
         }
 
@@ -53,13 +53,13 @@ namespace Domain.ContabilidadeGerencial
             set
             {
                 // object.Equals on arrays compares references, so assigning a new array with the
-                // same bytes still counts as a change and raises lh.
+                // same bytes still counts as a change and raises OnPropertyChanged.
                 if (object.Equals(this.timeStamp, value))
                 {
                     return;
                 }
                 this.timeStamp = value;
-                this.lh(jl.TimeStamp);
+                this.OnPropertyChanged(jl.TimeStamp);
             }
         }
 
@@ -73,10 +73,10 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.nome = value;
-                // Setting Nome also raises lh for ContaContabilRetencao, because that property's
+                // Setting Nome also raises OnPropertyChanged for ContaContabilRetencao, because that property's
                 // error messages include the name.
-                this.lh(jl.ContaContabilRetencao);
-                this.lh(jl.Nome);
+                this.OnPropertyChanged(jl.ContaContabilRetencao);
+                this.OnPropertyChanged(jl.Nome);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.ativo = value;
-                this.lh(jl.Ativo);
+                this.OnPropertyChanged(jl.Ativo);
             }
         }
 
@@ -104,7 +104,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.aliquota = value;
-                this.lh(jl.Aliquota);
+                this.OnPropertyChanged(jl.Aliquota);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.retencao = value;
-                this.lh(jl.Retencao);
+                this.OnPropertyChanged(jl.Retencao);
             }
         }
 
@@ -132,7 +132,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.valorMinimoRetencao = value;
-                this.lh(jl.ValorMinimoRetencao);
+                this.OnPropertyChanged(jl.ValorMinimoRetencao);
             }
         }
 
@@ -153,8 +153,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabilRetencao = value;
-                this.lh(jl.ContaContabilRetencao);
-                this.lh(jl.IdContaContabilRetencao);
+                this.OnPropertyChanged(jl.ContaContabilRetencao);
+                this.OnPropertyChanged(jl.IdContaContabilRetencao);
                 this.contaContabilRetencao = null;
             }
         }
@@ -169,7 +169,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabilDebito = value;
-                this.lh(jl.IdContaContabilDebito);
+                this.OnPropertyChanged(jl.IdContaContabilDebito);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabilCredito = value;
-                this.lh(jl.IdContaContabilCredito);
+                this.OnPropertyChanged(jl.IdContaContabilCredito);
             }
         }
 
@@ -197,7 +197,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.protegido = value;
-                this.lh(jl.Protegido);
+                this.OnPropertyChanged(jl.Protegido);
             }
         }
 
@@ -211,7 +211,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idEmpresa = value;
-                this.lh(jl.IdEmpresa);
+                this.OnPropertyChanged(jl.IdEmpresa);
             }
         }
 
@@ -225,7 +225,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.aliquotaFormacaoDePreco = value;
-                this.lh(jl.AliquotaFormacaoDePreco);
+                this.OnPropertyChanged(jl.AliquotaFormacaoDePreco);
             }
         }
 

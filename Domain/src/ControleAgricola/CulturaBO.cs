@@ -5,7 +5,7 @@ using System.Diagnostics;
 namespace Domain.ControleAgricola
 {
     /// <summary>
-    /// Crop record whose setters skip unchanged values and report each real change through lh with
+    /// Crop record whose setters skip unchanged values and report each real change through OnPropertyChanged with
     /// the matching jl member, so unchanged assignments raise nothing.
     /// </summary>
     public class CulturaBO : BasicBO
@@ -39,7 +39,7 @@ namespace Domain.ControleAgricola
                 if (string.Equals(nome, value, StringComparison.Ordinal))
                     return;
                 nome = value;
-                culturaBO.lh(jl.Nome);
+                culturaBO.OnPropertyChanged(jl.Nome);
             }
         }
 
@@ -52,7 +52,7 @@ namespace Domain.ControleAgricola
                 if (comercial == value)
                     return;
                 comercial = value;
-                culturaBo.lh(jl.Comercial);
+                culturaBo.OnPropertyChanged(jl.Comercial);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Domain.ControleAgricola
                 if (cobertura == value)
                     return;
                 cobertura = value;
-                culturaBo.lh(jl.Cobertura);
+                culturaBo.OnPropertyChanged(jl.Cobertura);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Domain.ControleAgricola
                 if (ativo == value)
                     return;
                 ativo = value;
-                culturaBo.lh(jl.Ativo);
+                culturaBo.OnPropertyChanged(jl.Ativo);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.ControleAgricola
                 if (idUnidadeDeMedida == value)
                     return;
                 idUnidadeDeMedida = value;
-                culturaBo.lh(jl.IdUnidadeDeMedida);
+                culturaBo.OnPropertyChanged(jl.IdUnidadeDeMedida);
             }
         }
 
@@ -112,8 +112,8 @@ namespace Domain.ControleAgricola
                 idContaCulturasEmFormacao = value;
                 // Both the navigation member and the id are reported, because
                 // ContaCulturasEmFormacao is derived from this id.
-                culturaBo.lh(jl.ContaCulturasEmFormacao);
-                culturaBo.lh(jl.IdContaCulturasEmFormacao);
+                culturaBo.OnPropertyChanged(jl.ContaCulturasEmFormacao);
+                culturaBo.OnPropertyChanged(jl.IdContaCulturasEmFormacao);
                 // Drop the cached account so the next read of ContaCulturasEmFormacao loads the
                 // one for the new id instead of returning the old one.
                 contaCulturasEmFormacao = null;
@@ -134,8 +134,8 @@ namespace Domain.ControleAgricola
                 idContaCmv = value;
                 // Reported for the same reason as in IdContaCulturasEmFormacao: ContaCmv depends
                 // on this id.
-                culturaBo.lh(jl.ContaCmv);
-                culturaBo.lh(jl.IdContaCmv);
+                culturaBo.OnPropertyChanged(jl.ContaCmv);
+                culturaBo.OnPropertyChanged(jl.IdContaCmv);
                 // Clearing the cache forces ContaCmv to reload; without it the getter would keep
                 // returning the account of the previous id.
                 contaCmv = null;
@@ -153,7 +153,7 @@ namespace Domain.ControleAgricola
                 idContaDeReceita = value;
                 // Unlike the other account ids, this one has no cached account to clear and
                 // reports only itself.
-                culturaBo.lh(jl.IdContaDeReceita);
+                culturaBo.OnPropertyChanged(jl.IdContaDeReceita);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Domain.ControleAgricola
                 if (decimal.Equals(fatorDeConversaoBushelSaca, value))
                     return;
                 fatorDeConversaoBushelSaca = value;
-                culturaBo.lh(jl.FatorDeConversaoBushelSaca);
+                culturaBo.OnPropertyChanged(jl.FatorDeConversaoBushelSaca);
             }
         }
 
@@ -181,7 +181,7 @@ namespace Domain.ControleAgricola
                 if (pesoEspecifico == value)
                     return;
                 pesoEspecifico = value;
-                culturaBo.lh(jl.PesoEspecifico);
+                culturaBo.OnPropertyChanged(jl.PesoEspecifico);
             }
         }
         #endregion

@@ -4,7 +4,7 @@ using DataTransfer.DTO;
 namespace Domain.Estoques
 {
   /// <summary>
-  /// Records why a weighing's entry and exit weights differ. Every setter raises lh only when the
+  /// Records why a weighing's entry and exit weights differ. Every setter raises OnPropertyChanged only when the
   /// value actually changes, so reassigning the same value never marks the object as altered.
   /// </summary>
   public  class JustificativaDeDiferencaDePesagemBO:BasicBO
@@ -24,7 +24,7 @@ namespace Domain.Estoques
                 if (idPesagem != value)
                 {
                     idPesagem = value;
-                    lh(PropertiesNames.IdPesagem);
+                    OnPropertyChanged(PropertiesNames.IdPesagem);
                 }
             }
         }
@@ -36,7 +36,7 @@ namespace Domain.Estoques
                 if (idUsuario != value)
                 {
                     idUsuario = value;
-                    lh(PropertiesNames.IdUsuario);
+                    OnPropertyChanged(PropertiesNames.IdUsuario);
                 }
             }
         }
@@ -49,7 +49,7 @@ namespace Domain.Estoques
                 if (data != value)
                 {
                     data = value;
-                    lh(PropertiesNames.Data);
+                    OnPropertyChanged(PropertiesNames.Data);
                 }
             }
         }
@@ -62,7 +62,7 @@ namespace Domain.Estoques
                 if (pesoJustificadoEntrada != value)
                 {
                     pesoJustificadoEntrada = value;
-                    lh(PropertiesNames.PesoJustificadoEntrada);
+                    OnPropertyChanged(PropertiesNames.PesoJustificadoEntrada);
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace Domain.Estoques
                 if(pesoJustificadoSaida != value)
                 {
                     pesoJustificadoSaida = value;
-                    lh(PropertiesNames.PesoJustificadoSaida);
+                    OnPropertyChanged(PropertiesNames.PesoJustificadoSaida);
                 }
             }
         }
@@ -88,7 +88,7 @@ namespace Domain.Estoques
                 if(texto != value)
                 {
                     texto = value;
-                    lh(PropertiesNames.Texto);
+                    OnPropertyChanged(PropertiesNames.Texto);
                 }
             }
         }

@@ -28,7 +28,7 @@ namespace Domain.Estoques
                 if (data != value)
                 {
                     data = value;
-                    lh(PropertiesNames.Data);
+                    OnPropertyChanged(PropertiesNames.Data);
                 }
             }
         }
@@ -45,8 +45,8 @@ namespace Domain.Estoques
                 if (idItemDeEstoque != value)
                 {
                     idItemDeEstoque = value;
-                    lh(PropertiesNames.ItemDeEstoque);
-                    lh(PropertiesNames.IdItemDeEstoque);
+                    OnPropertyChanged(PropertiesNames.ItemDeEstoque);
+                    OnPropertyChanged(PropertiesNames.IdItemDeEstoque);
                     itemDeEstoque = null;
                 }
             }
@@ -60,8 +60,8 @@ namespace Domain.Estoques
                 if (idLocalDeArmazenagem != value)
                 {
                     idLocalDeArmazenagem = value;
-                    lh(PropertiesNames.LocalDeArmazenagem);
-                    lh(PropertiesNames.IdLocalDeArmazenagem);
+                    OnPropertyChanged(PropertiesNames.LocalDeArmazenagem);
+                    OnPropertyChanged(PropertiesNames.IdLocalDeArmazenagem);
                     localDeArmazenagem = null;
                 }
             }
@@ -75,8 +75,8 @@ namespace Domain.Estoques
                 if (idLote != value)
                 {
                     idLote = value;
-                    lh(PropertiesNames.Lote);
-                    lh(PropertiesNames.IdLote);
+                    OnPropertyChanged(PropertiesNames.Lote);
+                    OnPropertyChanged(PropertiesNames.IdLote);
                     lote = null;
                 }
             }
@@ -90,7 +90,7 @@ namespace Domain.Estoques
                 if (percentagem != value)
                 {
                     percentagem = value;
-                    lh(PropertiesNames.Percentagem);
+                    OnPropertyChanged(PropertiesNames.Percentagem);
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace Domain.Estoques
                 if (quantidade != value)
                 {
                     quantidade = value;
-                    lh(PropertiesNames.Quantidade);
+                    OnPropertyChanged(PropertiesNames.Quantidade);
                 }
             }
         }

@@ -57,8 +57,8 @@ namespace Domain.Estoques
                 }
 
                 this.idLocalDeArmazenagem = value;
-                this.lh(jl.LocalDeArmazenagem);
-                this.lh(jl.IdLocalDeArmazenagem);
+                this.OnPropertyChanged(jl.LocalDeArmazenagem);
+                this.OnPropertyChanged(jl.IdLocalDeArmazenagem);
                 // Clears the cached place so the next read loads the new id.
                 this.localDeArmazenagem = null;
             }
@@ -79,8 +79,8 @@ namespace Domain.Estoques
                 }
 
                 this.idCentroDeCusto = value;
-                this.lh(jl.CentroDeCusto);
-                this.lh(jl.IdCentroDeCusto);
+                this.OnPropertyChanged(jl.CentroDeCusto);
+                this.OnPropertyChanged(jl.IdCentroDeCusto);
                 // Clears the cached cost center so the next read loads the new id.
                 this.centroDeCusto = null;
             }
@@ -101,7 +101,7 @@ namespace Domain.Estoques
                 }
 
                 this._nomeRequisitante = value;
-                this.lh(jl.NomeRequisitante);
+                this.OnPropertyChanged(jl.NomeRequisitante);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Domain.Estoques
                 }
 
                 this._numeroOS = value;
-                this.lh(jl.NumeroOS);
+                this.OnPropertyChanged(jl.NumeroOS);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Domain.Estoques
                 }
 
                 this._idAprovador = value;
-                this.lh(jl.IdAprovador);
+                this.OnPropertyChanged(jl.IdAprovador);
             }
         }
 
@@ -158,7 +158,7 @@ namespace Domain.Estoques
                 }
 
                 this._idAnoAgricola = value;
-                this.lh(jl.IdAnoAgricola);
+                this.OnPropertyChanged(jl.IdAnoAgricola);
             }
         }
 
@@ -177,7 +177,7 @@ namespace Domain.Estoques
                 }
 
                 this._dataDeEmissao = value;
-                this.lh(jl.DataDeEmissao);
+                this.OnPropertyChanged(jl.DataDeEmissao);
             }
         }
 
@@ -196,7 +196,7 @@ namespace Domain.Estoques
                 }
 
                 this._situacao = value;
-                this.lh(jl.Situacao);
+                this.OnPropertyChanged(jl.Situacao);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Domain.Estoques
                 }
 
                 this._observacao = value;
-                this.lh(jl.Observacao);
+                this.OnPropertyChanged(jl.Observacao);
             }
         }
 
@@ -234,7 +234,7 @@ namespace Domain.Estoques
                 }
 
                 this._origem = value;
-                this.lh(jl.Origem);
+                this.OnPropertyChanged(jl.Origem);
             }
         }
 
@@ -934,7 +934,7 @@ namespace Domain.Estoques
                     }
 
                     this._idRequisicaoDeMaterial = value;
-                    this.lh(jl.IdRequisicaoDeMaterial);
+                    this.OnPropertyChanged(jl.IdRequisicaoDeMaterial);
                 }
             }
 
@@ -953,7 +953,7 @@ namespace Domain.Estoques
                     }
 
                     this._idItemDeEstoque = value;
-                    this.lh(jl.IdItemDeEstoque);
+                    this.OnPropertyChanged(jl.IdItemDeEstoque);
                 }
             }
 
@@ -972,8 +972,8 @@ namespace Domain.Estoques
                     }
 
                     this.idLote = value;
-                    this.lh(jl.Lote);
-                    this.lh(jl.IdLote);
+                    this.OnPropertyChanged(jl.Lote);
+                    this.OnPropertyChanged(jl.IdLote);
                     // Drops the cached lot so it reloads for the new id.
                     this.lote = null;
                 }
@@ -994,7 +994,7 @@ namespace Domain.Estoques
                     }
 
                     this._idUnidadeDeMedida = value;
-                    this.lh(jl.IdUnidadeDeMedida);
+                    this.OnPropertyChanged(jl.IdUnidadeDeMedida);
                 }
             }
 
@@ -1013,7 +1013,7 @@ namespace Domain.Estoques
                     }
 
                     this._quantidade = value;
-                    this.lh(jl.Quantidade);
+                    this.OnPropertyChanged(jl.Quantidade);
                 }
             }
 
@@ -1032,7 +1032,7 @@ namespace Domain.Estoques
                     }
 
                     this._destino = value;
-                    this.lh(jl.Destino);
+                    this.OnPropertyChanged(jl.Destino);
                 }
             }
 
@@ -1051,7 +1051,7 @@ namespace Domain.Estoques
                     }
 
                     this._idItemDeImobilizado = value;
-                    this.lh(jl.IdItemDeImobilizado);
+                    this.OnPropertyChanged(jl.IdItemDeImobilizado);
                 }
             }
 
@@ -1070,7 +1070,7 @@ namespace Domain.Estoques
                     }
 
                     this._leituraHorimetro = value;
-                    this.lh(jl.LeituraHorimetro);
+                    this.OnPropertyChanged(jl.LeituraHorimetro);
                 }
             }
 
@@ -1089,7 +1089,7 @@ namespace Domain.Estoques
                     }
 
                     this._especialidade = value;
-                    this.lh(jl.Especialidade);
+                    this.OnPropertyChanged(jl.Especialidade);
                 }
             }
 
@@ -1108,7 +1108,7 @@ namespace Domain.Estoques
                     }
 
                     this._idContaDebito = value;
-                    this.lh(jl.IdContaDebito);
+                    this.OnPropertyChanged(jl.IdContaDebito);
                 }
             }
 
@@ -1201,7 +1201,7 @@ namespace Domain.Estoques
                     }
 
                     this._idRequisicaoDeMaterial = value;
-                    this.lh(jl.IdRequisicaoDeMaterial);
+                    this.OnPropertyChanged(jl.IdRequisicaoDeMaterial);
                 }
             }
 
@@ -1220,8 +1220,8 @@ namespace Domain.Estoques
                     }
 
                     this.idOrdemDeServico = value;
-                    this.lh(jl.OrdemDeServico);
-                    this.lh(jl.IdOrdemDeServico);
+                    this.OnPropertyChanged(jl.OrdemDeServico);
+                    this.OnPropertyChanged(jl.IdOrdemDeServico);
                     // Drops the cached service order so it reloads for the new id.
                     this.ordemDeServico = null;
                 }

@@ -24,7 +24,7 @@ namespace Domain.Evento
          set {
             if (bok == value) { return ; }
             bok = value;
-            lh(jl.Id);
+            OnPropertyChanged(jl.Id);
          }
       } //Id
 
@@ -39,7 +39,7 @@ namespace Domain.Evento
             // counts as a change.
             if (Equals(bol, value)) { return ; }
             bol = value;
-            lh(jl.TimeStamp);
+            OnPropertyChanged(jl.TimeStamp);
          }
       } //TimeStamp
 
@@ -82,7 +82,7 @@ namespace Domain.Evento
          set {
             if (DateTime.Equals(bom, value)) { return ; }
             bom = value;
-            lh(jl.DataEHoraDaCriacao);
+            OnPropertyChanged(jl.DataEHoraDaCriacao);
          }
       } //DataEHoraDaCriacao
 
@@ -92,7 +92,7 @@ namespace Domain.Evento
          set {
             if (bon == value) { return ; }
             bon = value;
-            lh(jl.IdUsuario);
+            OnPropertyChanged(jl.IdUsuario);
          }
       } //IdUsuario
 
@@ -102,7 +102,7 @@ namespace Domain.Evento
          set {
             if (string.Equals(boo, value, StringComparison.Ordinal)) { return ; }
             boo = value;
-            lh(jl.Origem);
+            OnPropertyChanged(jl.Origem);
          }
       } //Origem
 
@@ -112,7 +112,7 @@ namespace Domain.Evento
          set {
             if (bop == value) { return ; }
             bop = value;
-            lh(jl.IdOrigem);
+            OnPropertyChanged(jl.IdOrigem);
          }
       } //IdOrigem
 
@@ -122,7 +122,7 @@ namespace Domain.Evento
          set {
             if (string.Equals(boq, value, StringComparison.Ordinal)) { return ; }
             boq = value;
-            lh(jl.Classe);
+            OnPropertyChanged(jl.Classe);
          }
       } //Classe
 
@@ -132,7 +132,7 @@ namespace Domain.Evento
          set {
             if (string.Equals(bor, value, StringComparison.Ordinal)) { return ; }
             bor = value;
-            lh(jl.Dados);
+            OnPropertyChanged(jl.Dados);
          }
       } //Dados
 
@@ -142,7 +142,7 @@ namespace Domain.Evento
          set {
             if (Nullable.Equals(bot, value)) { return ; }
             bot = value;
-            lh(jl.DataEHoraDoProcessamento);
+            OnPropertyChanged(jl.DataEHoraDoProcessamento);
          }
       } //DataEHoraDoProcessamento
 

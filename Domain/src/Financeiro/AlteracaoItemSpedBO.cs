@@ -46,7 +46,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idItemDeEstoque = value;
-                bo.lh(jl.IdItemDeEstoque);
+                bo.OnPropertyChanged(jl.IdItemDeEstoque);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataAlteracao = value;
-                bo.lh(jl.DataAlteracao);
+                bo.OnPropertyChanged(jl.DataAlteracao);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Domain.Financeiro
                 }
 
                 this.descricaoAnterior = value;
-                bo.lh(jl.DescricaoAnterior);
+                bo.OnPropertyChanged(jl.DescricaoAnterior);
             }
         }
 
@@ -111,7 +111,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataInicial = value;
-                bo.lh(jl.DataInicial);
+                bo.OnPropertyChanged(jl.DataInicial);
             }
         }
 
@@ -132,7 +132,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataFinal = value;
-                bo.lh(jl.DataFinal);
+                bo.OnPropertyChanged(jl.DataFinal);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataExportacao = value;
-                bo.lh(jl.DataExportacao);
+                bo.OnPropertyChanged(jl.DataExportacao);
             }
         }
 

@@ -40,7 +40,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idClienteFornecedor = value;
-                bo.lh(jl.IdClienteFornecedor);
+                bo.OnPropertyChanged(jl.IdClienteFornecedor);
             }
         }
 
@@ -61,7 +61,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataAlteracao = value;
-                bo.lh(jl.DataAlteracao);
+                bo.OnPropertyChanged(jl.DataAlteracao);
             }
         }
 
@@ -82,7 +82,7 @@ namespace Domain.Financeiro
                 }
 
                 this.numeroDoCampo = value;
-                bo.lh(jl.NumeroDoCampo);
+                bo.OnPropertyChanged(jl.NumeroDoCampo);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Domain.Financeiro
                 }
 
                 this.conteudoAnterior = value;
-                bo.lh(jl.ConteudoAnterior);
+                bo.OnPropertyChanged(jl.ConteudoAnterior);
             }
         }
 

@@ -27,7 +27,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.codigo = str;
-                bancoBo.lh(BancoBO.jl.Codigo);
+                bancoBo.OnPropertyChanged(BancoBO.jl.Codigo);
             }
         }
 
@@ -46,7 +46,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.nome = str;
-                bancoBo.lh(BancoBO.jl.Nome);
+                bancoBo.OnPropertyChanged(BancoBO.jl.Nome);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCorrente = value;
-                bo.lh(jl.IdContaCorrente);
+                bo.OnPropertyChanged(jl.IdContaCorrente);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idUsuario = value;
-                bo.lh(jl.IdUsuario);
+                bo.OnPropertyChanged(jl.IdUsuario);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Domain.Financeiro
                 }
 
                 this.data = value;
-                bo.lh(jl.Data);
+                bo.OnPropertyChanged(jl.Data);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Domain.Financeiro
                 }
 
                 this.saldo = value;
-                bo.lh(jl.Saldo);
+                bo.OnPropertyChanged(jl.Saldo);
             }
         }
 

@@ -29,8 +29,8 @@ namespace Domain.Financeiro
                 this.idTitular = value;
                 // Fornecedor depends on this id, so it is announced here and its cache is cleared
                 // below, making the next read load the new supplier.
-                bo.lh(jl.Fornecedor);
-                bo.lh(jl.IdTitular);
+                bo.OnPropertyChanged(jl.Fornecedor);
+                bo.OnPropertyChanged(jl.IdTitular);
                 this.fornecedor = null;
             }
         }
@@ -54,7 +54,7 @@ namespace Domain.Financeiro
                 }
 
                 this.nome = value;
-                bo.lh(jl.Nome);
+                bo.OnPropertyChanged(jl.Nome);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idEmpresa = value;
-                bo.lh(jl.IdEmpresa);
+                bo.OnPropertyChanged(jl.IdEmpresa);
             }
         }
 
@@ -100,7 +100,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaContabil = value;
-                bo.lh(jl.IdContaContabil);
+                bo.OnPropertyChanged(jl.IdContaContabil);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Domain.Financeiro
                 }
 
                 this.ativa = value;
-                bo.lh(jl.Ativa);
+                bo.OnPropertyChanged(jl.Ativa);
             }
         }
 

@@ -81,7 +81,7 @@ namespace Domain.Financeiro
                 this.codigo = value;
                 // The notification is raised only after the field holds the new value, so a
                 // listener reading Codigo already sees it.
-                bo.lh(jl.Codigo);
+                bo.OnPropertyChanged(jl.Codigo);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Domain.Financeiro
                 }
 
                 this.nome = value;
-                bo.lh(jl.Nome);
+                bo.OnPropertyChanged(jl.Nome);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Domain.Financeiro
                 }
 
                 this.tipo = value;
-                bo.lh(jl.Tipo);
+                bo.OnPropertyChanged(jl.Tipo);
             }
         }
 
@@ -144,7 +144,7 @@ namespace Domain.Financeiro
                 }
 
                 this.categoria = value;
-                bo.lh(jl.Categoria);
+                bo.OnPropertyChanged(jl.Categoria);
             }
         }
 
@@ -167,7 +167,7 @@ namespace Domain.Financeiro
                 }
 
                 this.isAtivo = value;
-                bo.lh(jl.IsAtivo);
+                bo.OnPropertyChanged(jl.IsAtivo);
             }
         }
 
@@ -190,7 +190,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoLiquidoAPagar = value;
-                bo.lh(jl.IdContaCreditoLiquidoAPagar);
+                bo.OnPropertyChanged(jl.IdContaCreditoLiquidoAPagar);
             }
         }
 
@@ -211,7 +211,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoSalarioMensal = value;
-                bo.lh(jl.IdContaDebitoSalarioMensal);
+                bo.OnPropertyChanged(jl.IdContaDebitoSalarioMensal);
             }
         }
 
@@ -232,7 +232,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoDecimoTerceiro = value;
-                bo.lh(jl.IdContaDebitoDecimoTerceiro);
+                bo.OnPropertyChanged(jl.IdContaDebitoDecimoTerceiro);
             }
         }
 
@@ -253,7 +253,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoProLabore = value;
-                bo.lh(jl.IdContaDebitoProLabore);
+                bo.OnPropertyChanged(jl.IdContaDebitoProLabore);
             }
         }
 
@@ -274,7 +274,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoAdtoSalario = value;
-                bo.lh(jl.IdContaDebitoAdtoSalario);
+                bo.OnPropertyChanged(jl.IdContaDebitoAdtoSalario);
             }
         }
 
@@ -295,7 +295,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoAdtoDecimoTerceiro = value;
-                bo.lh(jl.IdContaDebitoAdtoDecimoTerceiro);
+                bo.OnPropertyChanged(jl.IdContaDebitoAdtoDecimoTerceiro);
             }
         }
 
@@ -316,7 +316,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoFerias = value;
-                bo.lh(jl.IdContaDebitoFerias);
+                bo.OnPropertyChanged(jl.IdContaDebitoFerias);
             }
         }
 
@@ -337,7 +337,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoRescisao = value;
-                bo.lh(jl.IdContaDebitoRescisao);
+                bo.OnPropertyChanged(jl.IdContaDebitoRescisao);
             }
         }
 
@@ -358,7 +358,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoAutonomos = value;
-                bo.lh(jl.IdContaDebitoAutonomos);
+                bo.OnPropertyChanged(jl.IdContaDebitoAutonomos);
             }
         }
 
@@ -387,8 +387,8 @@ namespace Domain.Financeiro
                 // Both the object property and the id property are announced, because
                 // ContaDebitoTributo is derived from this id and has no setter to raise its own
                 // notification.
-                bo.lh(jl.ContaDebitoTributo);
-                bo.lh(jl.IdContaDebitoTributo);
+                bo.OnPropertyChanged(jl.ContaDebitoTributo);
+                bo.OnPropertyChanged(jl.IdContaDebitoTributo);
                 // Clearing the cache forces the next read of ContaDebitoTributo to load the
                 // account for the new id; without this it would keep returning the account of the
                 // old id.
@@ -413,7 +413,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoSalarioMensal = value;
-                bo.lh(jl.IdContaCreditoSalarioMensal);
+                bo.OnPropertyChanged(jl.IdContaCreditoSalarioMensal);
             }
         }
 
@@ -434,7 +434,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoDecimoTerceiro = value;
-                bo.lh(jl.IdContaCreditoDecimoTerceiro);
+                bo.OnPropertyChanged(jl.IdContaCreditoDecimoTerceiro);
             }
         }
 
@@ -455,7 +455,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoProLabore = value;
-                bo.lh(jl.IdContaCreditoProLabore);
+                bo.OnPropertyChanged(jl.IdContaCreditoProLabore);
             }
         }
 
@@ -476,7 +476,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoAdtoSalario = value;
-                bo.lh(jl.IdContaCreditoAdtoSalario);
+                bo.OnPropertyChanged(jl.IdContaCreditoAdtoSalario);
             }
         }
 
@@ -497,7 +497,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoAdtoDecimoTerceiro = value;
-                bo.lh(jl.IdContaCreditoAdtoDecimoTerceiro);
+                bo.OnPropertyChanged(jl.IdContaCreditoAdtoDecimoTerceiro);
             }
         }
 
@@ -518,7 +518,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoFerias = value;
-                bo.lh(jl.IdContaCreditoFerias);
+                bo.OnPropertyChanged(jl.IdContaCreditoFerias);
             }
         }
 
@@ -539,7 +539,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoRescisao = value;
-                bo.lh(jl.IdContaCreditoRescisao);
+                bo.OnPropertyChanged(jl.IdContaCreditoRescisao);
             }
         }
 
@@ -560,7 +560,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoAutonomos = value;
-                bo.lh(jl.IdContaCreditoAutonomos);
+                bo.OnPropertyChanged(jl.IdContaCreditoAutonomos);
             }
         }
 
@@ -582,8 +582,8 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoTributo = value;
-                bo.lh(jl.ContaCreditoTributo);
-                bo.lh(jl.IdContaCreditoTributo);
+                bo.OnPropertyChanged(jl.ContaCreditoTributo);
+                bo.OnPropertyChanged(jl.IdContaCreditoTributo);
                 // Same rule as the debit tax account: the cached account must be dropped whenever
                 // the id changes, or the getter returns a stale account.
                 this.contaCreditoTributo = null;

@@ -5,7 +5,7 @@ using System.Dynamic;
 namespace Domain.Financeiro
 {
     /// <summary>
-    /// Each setter stores the new value before calling lh, so any handler reading the property sees
+    /// Each setter stores the new value before calling OnPropertyChanged, so any handler reading the property sees
     /// the updated value.
     /// </summary>
     public class UnidadeDaFederacaoBO : BasicBO
@@ -20,7 +20,7 @@ namespace Domain.Financeiro
                 // without notifying.
                 if (string.Equals(_sigla, value, StringComparison.Ordinal)) return;
                 _sigla = value;
-                lh(jl.Sigla);
+                OnPropertyChanged(jl.Sigla);
             }
         }
 
@@ -31,7 +31,7 @@ namespace Domain.Financeiro
             {
                 if (string.Equals(_nome, value, StringComparison.Ordinal)) return;
                 _nome = value;
-                lh(jl.Nome);
+                OnPropertyChanged(jl.Nome);
             }
         }
 

@@ -19,7 +19,7 @@ namespace Domain.Financeiro
         private int idMoeda;
 
         /// <summary>
-        /// Each setter reports a change through lh only when the value actually differs. Assigning
+        /// Each setter reports a change through OnPropertyChanged only when the value actually differs. Assigning
         /// the same value leaves the object unmarked.
         /// </summary>
         public int IdMoeda
@@ -33,7 +33,7 @@ namespace Domain.Financeiro
                 if (nb == num)
                     return;
                 this.idMoeda = num;
-                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.IdMoeda);
+                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.IdMoeda);
             }
         }
 
@@ -53,7 +53,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.valorCompra = num1;
-                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.ValorCompra);
+                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.ValorCompra);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.valorVenda = num1;
-                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.ValorVenda);
+                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.ValorVenda);
             }
         }
 
@@ -90,13 +90,13 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.data = dateTime;
-                valorDeMoedaBo.lh(ValorDeMoedaBO.jl.Data);
+                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.Data);
             }
         }
 
         /// <summary>
         /// Copies every field from the DTO, including TimeStamp. Only the fields whose values
-        /// differ trigger lh.
+        /// differ trigger OnPropertyChanged.
         /// </summary>
         public void Atualiza(ValorDeMoedaDTO valorDeMoedaDTO)
         {

@@ -41,7 +41,7 @@ namespace Domain.Graos
 
       /// <summary>
       /// Like every setter here, assigning the current value is a no-op and raises no change
-      /// notification through lh.
+      /// notification through OnPropertyChanged.
       /// </summary>
       public int IdCultura
       {
@@ -49,7 +49,7 @@ namespace Domain.Graos
          set {
             if (bnl == value) { return ; }
             bnl = value;
-            lh(jl.IdCultura);
+            OnPropertyChanged(jl.IdCultura);
          }
       } //IdCultura
 
@@ -61,7 +61,7 @@ namespace Domain.Graos
             // notified.
             if (string.Equals(bnm, value, StringComparison.Ordinal)) { return ; }
             bnm = value;
-            lh(jl.Nome);
+            OnPropertyChanged(jl.Nome);
          }
       } //Nome
 
@@ -71,7 +71,7 @@ namespace Domain.Graos
          set {
             if (bnn == value) { return ; }
             bnn = value;
-            lh(jl.Ativa);
+            OnPropertyChanged(jl.Ativa);
          }
       } //Ativa
 
@@ -256,7 +256,7 @@ namespace Domain.Graos
             set {
                if (bno == value) { return ; }
                bno = value;
-               lh(jl.IdTabela);
+               OnPropertyChanged(jl.IdTabela);
             }
          } //IdTabela
 
@@ -266,7 +266,7 @@ namespace Domain.Graos
             set {
                if (bnp == value) { return ; }
                bnp = value;
-               lh(jl.Sequencia);
+               OnPropertyChanged(jl.Sequencia);
             }
          } //Sequencia
 
@@ -276,7 +276,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(bnq, value, StringComparison.Ordinal)) { return ; }
                bnq = value;
-               lh(jl.Nome);
+               OnPropertyChanged(jl.Nome);
             }
          } //Nome
 
@@ -286,7 +286,7 @@ namespace Domain.Graos
             set {
                if (decimal.Equals(bnr, value)) { return ; }
                bnr = value;
-               lh(jl.Tolerancia);
+               OnPropertyChanged(jl.Tolerancia);
             }
          } //Tolerancia
 
@@ -296,7 +296,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(bns, value, StringComparison.Ordinal)) { return ; }
                bns = value;
-               lh(jl.MetodoDeArredondamento);
+               OnPropertyChanged(jl.MetodoDeArredondamento);
             }
          } //MetodoDeArredondamento
 
@@ -306,7 +306,7 @@ namespace Domain.Graos
             set {
                if (bnt == value) { return ; }
                bnt = value;
-               lh(jl.DeduzirTolerancia);
+               OnPropertyChanged(jl.DeduzirTolerancia);
             }
          } //DeduzirTolerancia
 
@@ -316,7 +316,7 @@ namespace Domain.Graos
             set {
                if (bnu == value) { return ; }
                bnu = value;
-               lh(jl.ToleranciaConjunta);
+               OnPropertyChanged(jl.ToleranciaConjunta);
             }
          } //ToleranciaConjunta
 
@@ -326,7 +326,7 @@ namespace Domain.Graos
             set {
                if (Equals(bnv, value)) { return ; }
                bnv = value;
-               lh(jl.Tabela);
+               OnPropertyChanged(jl.Tabela);
             }
          } //Tabela
 
@@ -436,7 +436,7 @@ namespace Domain.Graos
             set {
                if (bnw == value) { return ; }
                bnw = value;
-               lh(jl.IdVariavel);
+               OnPropertyChanged(jl.IdVariavel);
             }
          } //IdVariavel
 
@@ -446,7 +446,7 @@ namespace Domain.Graos
             set {
                if (decimal.Equals(bnx, value)) { return ; }
                bnx = value;
-               lh(jl.Tolerancia);
+               OnPropertyChanged(jl.Tolerancia);
             }
          } //Tolerancia
 
@@ -456,7 +456,7 @@ namespace Domain.Graos
             set {
                if (decimal.Equals(bny, value)) { return ; }
                bny = value;
-               lh(jl.Desconto);
+               OnPropertyChanged(jl.Desconto);
             }
          } //Desconto
 
@@ -497,7 +497,7 @@ namespace Domain.Graos
             set {
                if (bnz == value) { return ; }
                bnz = value;
-               lh(jl.IdVariavel);
+               OnPropertyChanged(jl.IdVariavel);
             }
          } //IdVariavel
 
@@ -507,7 +507,7 @@ namespace Domain.Graos
             set {
                if (boa == value) { return ; }
                boa = value;
-               lh(jl.IdVariavelDeducao);
+               OnPropertyChanged(jl.IdVariavelDeducao);
             }
          } //IdVariavelDeducao
 
@@ -517,7 +517,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(bob, value, StringComparison.Ordinal)) { return ; }
                bob = value;
-               lh(jl.NomeVariavel);
+               OnPropertyChanged(jl.NomeVariavel);
             }
          } //NomeVariavel
 
@@ -527,7 +527,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(boc, value, StringComparison.Ordinal)) { return ; }
                boc = value;
-               lh(jl.NomeVariavelDeducao);
+               OnPropertyChanged(jl.NomeVariavelDeducao);
             }
          } //NomeVariavelDeducao
 

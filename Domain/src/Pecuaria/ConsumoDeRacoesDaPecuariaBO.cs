@@ -66,8 +66,8 @@ namespace Domain.Pecuaria
                 foreach (ConsumoDeRacoesDaPecuariaBO.Item item in this.Itens)
                     item.Repositorio = base.Repositorio;
 
-                lh(jl.LocalDePecuaria);
-                lh(jl.Repositorio);
+                OnPropertyChanged(jl.LocalDePecuaria);
+                OnPropertyChanged(jl.Repositorio);
             }
         }
 
@@ -81,7 +81,7 @@ namespace Domain.Pecuaria
 
                 dataDeReferencia = value;
 
-                lh(jl.DataDeReferencia);
+                OnPropertyChanged(jl.DataDeReferencia);
             }
         }
 
@@ -98,8 +98,8 @@ namespace Domain.Pecuaria
 
                 this.idLocalDePecuaria = value;
 
-                lh(jl.LocalDePecuaria);
-                lh(jl.IdLocalDePecuaria);
+                OnPropertyChanged(jl.LocalDePecuaria);
+                OnPropertyChanged(jl.IdLocalDePecuaria);
 
                 // Clears the cached site so the next read of LocalDePecuaria loads the new Id.
                 this.localDePecuaria = null;
@@ -116,7 +116,7 @@ namespace Domain.Pecuaria
 
                 numeroDeBezerros = value;
 
-                lh(jl.NumeroDeBezerros);
+                OnPropertyChanged(jl.NumeroDeBezerros);
             }
         }
 
@@ -130,7 +130,7 @@ namespace Domain.Pecuaria
 
                 numeroDeBezerras = value;
 
-                lh(jl.NumeroDeBezerras);
+                OnPropertyChanged(jl.NumeroDeBezerras);
             }
         }
 
@@ -144,7 +144,7 @@ namespace Domain.Pecuaria
 
                 numeroDeNovilhos = value;
 
-                lh(jl.NumeroDeNovilhos);
+                OnPropertyChanged(jl.NumeroDeNovilhos);
             }
         }
 
@@ -158,7 +158,7 @@ namespace Domain.Pecuaria
 
                 numeroDeNovilhas = value;
 
-                lh(jl.NumeroDeNovilhas);
+                OnPropertyChanged(jl.NumeroDeNovilhas);
             }
         }
 
@@ -172,7 +172,7 @@ namespace Domain.Pecuaria
 
                 numeroDeBois = value;
 
-                lh(jl.NumeroDeBois);
+                OnPropertyChanged(jl.NumeroDeBois);
             }
         }
 
@@ -186,7 +186,7 @@ namespace Domain.Pecuaria
 
                 numeroDeVacas = value;
 
-                lh(jl.NumeroDeVacas);
+                OnPropertyChanged(jl.NumeroDeVacas);
             }
         }
 
@@ -200,7 +200,7 @@ namespace Domain.Pecuaria
 
                 numeroDeTouros = value;
 
-                lh(jl.NumeroDeTouros);
+                OnPropertyChanged(jl.NumeroDeTouros);
             }
         }
 
@@ -493,8 +493,8 @@ namespace Domain.Pecuaria
 
                     consumoDeRacoes= value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.owner);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.owner);
                 }
             }
 
@@ -508,7 +508,7 @@ namespace Domain.Pecuaria
 
                     idConsumoDeRacoes = value;
 
-                    lh(jl.IdConsumoDeRacoes);
+                    OnPropertyChanged(jl.IdConsumoDeRacoes);
                 }
             }
 
@@ -525,8 +525,8 @@ namespace Domain.Pecuaria
 
                     this.idLocalDeArmazenagem = value;
 
-                    lh(jl.LocalDeArmazenagem);
-                    lh(jl.IdLocalDeArmazenagem);
+                    OnPropertyChanged(jl.LocalDeArmazenagem);
+                    OnPropertyChanged(jl.IdLocalDeArmazenagem);
 
                     // Clears the cached location so that it reloads for the new Id.
                     this.localDeArmazenagem = null;
@@ -546,8 +546,8 @@ namespace Domain.Pecuaria
 
                     this.idItemDeEstoque = value;
 
-                    lh(jl.ItemDeEstoque);
-                    lh(jl.IdItemDeEstoque);
+                    OnPropertyChanged(jl.ItemDeEstoque);
+                    OnPropertyChanged(jl.IdItemDeEstoque);
 
                     // Clears the cached stock item so that it reloads for the new Id.
                     this.itemDeEstoque = null;
@@ -564,8 +564,8 @@ namespace Domain.Pecuaria
 
                     consumoPorBezerro = value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.ConsumoPorBezerro);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.ConsumoPorBezerro);
                 }
             }
 
@@ -579,8 +579,8 @@ namespace Domain.Pecuaria
 
                     consumoPorBezerra = value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.ConsumoPorBezerra);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.ConsumoPorBezerra);
                 }
             }
 
@@ -594,8 +594,8 @@ namespace Domain.Pecuaria
 
                     consumoPorNovilho = value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.ConsumoPorNovilho);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.ConsumoPorNovilho);
                 }
             }
 
@@ -609,8 +609,8 @@ namespace Domain.Pecuaria
 
                     consumoPorNovilha = value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.ConsumoPorNovilha);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.ConsumoPorNovilha);
                 }
             }
 
@@ -624,8 +624,8 @@ namespace Domain.Pecuaria
 
                     consumoPorBoi = value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.ConsumoPorBoi);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.ConsumoPorBoi);
                 }
             }
 
@@ -639,8 +639,8 @@ namespace Domain.Pecuaria
 
                     consumoPorVaca = value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.ConsumoPorVaca);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.ConsumoPorVaca);
                 }
             }
 
@@ -654,8 +654,8 @@ namespace Domain.Pecuaria
 
                     consumoPorTouro = value;
 
-                    lh(jl.ConsumoTotal);
-                    lh(jl.ConsumoPorTouro);
+                    OnPropertyChanged(jl.ConsumoTotal);
+                    OnPropertyChanged(jl.ConsumoPorTouro);
                 }
             }
 
@@ -669,7 +669,7 @@ namespace Domain.Pecuaria
 
                     valor = value;
 
-                    lh(jl.Valor);
+                    OnPropertyChanged(jl.Valor);
                 }
             }
 

@@ -31,9 +31,9 @@ namespace Domain.Racoes
                 centroDeCustoPrincipal = null;
                 // Changing the id marks the cost-centre properties as changed too, because both
                 // are loaded by farm id.
-                lh(jl.CentrosDeCustos);
-                lh(jl.CentroDeCustosPrincipal);
-                lh(jl.Id);
+                OnPropertyChanged(jl.CentrosDeCustos);
+                OnPropertyChanged(jl.CentroDeCustosPrincipal);
+                OnPropertyChanged(jl.Id);
             }
         }
 
@@ -43,7 +43,7 @@ namespace Domain.Racoes
             set { 
                 if (timeStamp == value) return; 
                 timeStamp = value; 
-                lh(jl.TimeStamp);
+                OnPropertyChanged(jl.TimeStamp);
             }
         }
 
@@ -53,7 +53,7 @@ namespace Domain.Racoes
             set { 
                 if (nome == value) return;
                 nome = value; 
-                lh(jl.Nome); 
+                OnPropertyChanged(jl.Nome); 
             }
         }
 
@@ -63,7 +63,7 @@ namespace Domain.Racoes
             set {
                 if (idUnidadeDeNegocio == value) return;   
                 idUnidadeDeNegocio = value; 
-                lh(jl.IdUnidadeDeNegocio);
+                OnPropertyChanged(jl.IdUnidadeDeNegocio);
             }
         }
 
@@ -74,8 +74,8 @@ namespace Domain.Racoes
                 if (idLocalDeArmazenagem == value) return;
                 idLocalDeArmazenagem = value;
                 // Clearing the cached location makes the next read load it again for the new id.
-                lh(jl.LocalDeArmazenagem);
-                lh(jl.IdLocalDeArmazenagem);
+                OnPropertyChanged(jl.LocalDeArmazenagem);
+                OnPropertyChanged(jl.IdLocalDeArmazenagem);
                 localDeArmazenagem = null;
             }
         }
@@ -88,8 +88,8 @@ namespace Domain.Racoes
                 situacao = value; 
                 // IsAtiva is computed from Situacao, so it is announced as changed together with
                 // it.
-                lh(jl.IsAtiva); 
-                lh(jl.Situacao); 
+                OnPropertyChanged(jl.IsAtiva); 
+                OnPropertyChanged(jl.Situacao); 
             }
         }
 

@@ -23,27 +23,27 @@ namespace Domain.Racoes
             public int IdInventario
             { 
                 get => idInventario;
-                set { if (idInventario == value) return; idInventario = value; lh(jl.IdInventario); }
+                set { if (idInventario == value) return; idInventario = value; OnPropertyChanged(jl.IdInventario); }
             }
 
             public int IdItemDeEstoque
             {
                 get { return idItemDeEstoque; }
                 // Clearing the cached item makes the next read load the new stock item.
-                set { if (idItemDeEstoque == value) return; idItemDeEstoque = value; lh(jl.ItemDeEstoque); lh(jl.IdItemDeEstoque); itemDeEstoque = null; }
+                set { if (idItemDeEstoque == value) return; idItemDeEstoque = value; OnPropertyChanged(jl.ItemDeEstoque); OnPropertyChanged(jl.IdItemDeEstoque); itemDeEstoque = null; }
             }
 
             public decimal Consumo
             { 
                 get => consumo;
                 // Decimal.Equals ignores scale, so setting 1.0 over 1.00 does not raise a change.
-                set { if (Decimal.Equals(consumo,value)) return; consumo = value; lh(jl.Consumo); }
+                set { if (Decimal.Equals(consumo,value)) return; consumo = value; OnPropertyChanged(jl.Consumo); }
             }
             
             public decimal Valor
             { 
                 get => valor;
-                set { if (Decimal.Equals(valor,value)) return; valor = value; lh(jl.Valor); }
+                set { if (Decimal.Equals(valor,value)) return; valor = value; OnPropertyChanged(jl.Valor); }
             }
 
             public ItemDeEstoqueBO ItemDeEstoque

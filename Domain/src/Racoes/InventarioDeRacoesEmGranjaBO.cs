@@ -27,19 +27,19 @@ namespace Domain.Racoes
         public int IdGranja
         {
             get { return idGranja; }
-            set { if (idGranja == value) return; idGranja = value; lh(jl.Granja); lh(jl.IdGranja); granja = null; }
+            set { if (idGranja == value) return; idGranja = value; OnPropertyChanged(jl.Granja); OnPropertyChanged(jl.IdGranja); granja = null; }
         }
 
         public int IdLocalDeArmazenagem
         {
             get { return idLocalDeArmazenagem; }
-            set { if (idLocalDeArmazenagem == value) return; idLocalDeArmazenagem = value; lh(jl.LocalDeArmazenagem); lh(jl.IdLocalDeArmazenagem); localDeArmazenagem = null; }
+            set { if (idLocalDeArmazenagem == value) return; idLocalDeArmazenagem = value; OnPropertyChanged(jl.LocalDeArmazenagem); OnPropertyChanged(jl.IdLocalDeArmazenagem); localDeArmazenagem = null; }
         }
 
         public int IdAnoAgricola
         { 
             get => idAnoAgricola;
-            set { if (idAnoAgricola == value) return; idAnoAgricola = value; lh(jl.IdAnoAgricola); }
+            set { if (idAnoAgricola == value) return; idAnoAgricola = value; OnPropertyChanged(jl.IdAnoAgricola); }
         }
 
         public int Ano
@@ -47,13 +47,13 @@ namespace Domain.Racoes
             get => ano;
             // Year and month drive the period dates and label, so those are announced as changed
             // as well.
-            set { if (ano == value) return; ano = value; lh(jl.DataInicial); lh(jl.DataFinal); lh(jl.DescricaoDoMesEAno); lh(jl.Ano); }
+            set { if (ano == value) return; ano = value; OnPropertyChanged(jl.DataInicial); OnPropertyChanged(jl.DataFinal); OnPropertyChanged(jl.DescricaoDoMesEAno); OnPropertyChanged(jl.Ano); }
         }
 
         public int Mes
         { 
             get => mes;
-            set { if (mes == value) return; mes = value; lh(jl.DataInicial); lh(jl.DataFinal); lh(jl.DescricaoDoMesEAno); lh(jl.Mes); }
+            set { if (mes == value) return; mes = value; OnPropertyChanged(jl.DataInicial); OnPropertyChanged(jl.DataFinal); OnPropertyChanged(jl.DescricaoDoMesEAno); OnPropertyChanged(jl.Mes); }
         }
 
         public GranjaBO Granja

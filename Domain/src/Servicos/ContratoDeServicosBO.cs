@@ -58,7 +58,7 @@ namespace Domain.Servicos
                     return;
 
                 dataContratacao = value;
-                lh(jl.DataContratacao);
+                OnPropertyChanged(jl.DataContratacao);
             }
 
             get { return this.dataContratacao; }
@@ -72,7 +72,7 @@ namespace Domain.Servicos
                     return;
 
                 idEmpresa = value;
-                lh(jl.IdEmpresa);
+                OnPropertyChanged(jl.IdEmpresa);
             }
 
             get { return this.idEmpresa; }
@@ -86,7 +86,7 @@ namespace Domain.Servicos
                     return;
 
                 idUnidadeDeNegocio = value;
-                lh(jl.IdUnidadeDeNegocio);
+                OnPropertyChanged(jl.IdUnidadeDeNegocio);
             }
 
             get { return this.idUnidadeDeNegocio; }
@@ -100,7 +100,7 @@ namespace Domain.Servicos
                     return;
 
                 idCliente = value;
-                lh(jl.IdCliente);
+                OnPropertyChanged(jl.IdCliente);
             }
 
             get { return this.idCliente; }
@@ -116,7 +116,7 @@ namespace Domain.Servicos
                     return;
 
                 idRepresentante = value;
-                lh(jl.IdRepresentante);
+                OnPropertyChanged(jl.IdRepresentante);
             }
 
             get { return this.idRepresentante; }
@@ -132,7 +132,7 @@ namespace Domain.Servicos
                     return;
 
                 numeroContrato = value;
-                lh(jl.NumeroContrato);
+                OnPropertyChanged(jl.NumeroContrato);
             }
 
             get { return this.numeroContrato; }
@@ -146,7 +146,7 @@ namespace Domain.Servicos
                     return;
 
                 dataInicio = value;
-                lh(jl.DataInicio);
+                OnPropertyChanged(jl.DataInicio);
             }
 
             get { return this.dataInicio; }
@@ -160,7 +160,7 @@ namespace Domain.Servicos
                     return;
 
                 dataTermino = value;
-                lh(jl.DataTermino);
+                OnPropertyChanged(jl.DataTermino);
             }
 
             get { return this.dataTermino; }
@@ -174,7 +174,7 @@ namespace Domain.Servicos
                     return;
 
                 ativo = value;
-                lh(jl.Ativo);
+                OnPropertyChanged(jl.Ativo);
             }
 
             get { return this.ativo; }
@@ -188,7 +188,7 @@ namespace Domain.Servicos
                     return;
 
                 nomeDoProjeto = value;
-                lh(jl.NomeDoProjeto);
+                OnPropertyChanged(jl.NomeDoProjeto);
             }
 
             get { return this.nomeDoProjeto; }
@@ -202,7 +202,7 @@ namespace Domain.Servicos
                     return;
 
                 situacaoDoProjeto = value;
-                lh(jl.SituacaoDoProjeto);
+                OnPropertyChanged(jl.SituacaoDoProjeto);
             }
 
             get { return this.situacaoDoProjeto; }
@@ -216,7 +216,7 @@ namespace Domain.Servicos
                     return;
 
                 nomeDoIndiceDeReajuste = value;
-                lh(jl.NomeDoIndiceDeReajuste);
+                OnPropertyChanged(jl.NomeDoIndiceDeReajuste);
             }
 
             get { return this.nomeDoIndiceDeReajuste; }
@@ -231,7 +231,7 @@ namespace Domain.Servicos
                     return;
 
                 dataDoUltimoReajuste = value;
-                lh(jl.DataDoUltimoReajuste);
+                OnPropertyChanged(jl.DataDoUltimoReajuste);
             }
 
             get { return this.dataDoUltimoReajuste; }
@@ -250,7 +250,7 @@ namespace Domain.Servicos
                     return;
 
                 formaDeCobranca = value;
-                lh(jl.FormaDeCobranca);
+                OnPropertyChanged(jl.FormaDeCobranca);
             }
 
             get { return this.formaDeCobranca; }
@@ -264,7 +264,7 @@ namespace Domain.Servicos
                     return;
 
                 observacao = value;
-                lh(jl.Observacao);
+                OnPropertyChanged(jl.Observacao);
             }
 
             get { return this.observacao; }
@@ -445,7 +445,7 @@ namespace Domain.Servicos
                         return;
 
                     idContrato = value;
-                    lh(jl.IdContrato);
+                    OnPropertyChanged(jl.IdContrato);
                 }
 
                 get { return this.idContrato; }
@@ -459,7 +459,7 @@ namespace Domain.Servicos
                         return;
 
                     idServico = value;
-                    lh(jl.IdServico);
+                    OnPropertyChanged(jl.IdServico);
                 }
 
                 get { return this.idServico; }
@@ -473,7 +473,7 @@ namespace Domain.Servicos
                         return;
 
                     descricaoParaNF = value;
-                    lh(jl.DescricaoParaNF);
+                    OnPropertyChanged(jl.DescricaoParaNF);
                 }
 
                 get { return this.descricaoParaNF; }
@@ -487,7 +487,7 @@ namespace Domain.Servicos
                         return;
 
                     formaDeRemuneracao = value;
-                    lh(jl.FormaDeRemuneracao);
+                    OnPropertyChanged(jl.FormaDeRemuneracao);
                 }
 
                 get { return this.formaDeRemuneracao; }
@@ -503,7 +503,7 @@ namespace Domain.Servicos
                         return;
 
                     valorTotal = value;
-                    lh(jl.ValorTotal);
+                    OnPropertyChanged(jl.ValorTotal);
                 }
 
                 get { return this.valorTotal; }
@@ -517,7 +517,7 @@ namespace Domain.Servicos
                         return;
 
                     diaDeVencimento = value;
-                    lh(jl.DiaDeVencimento);
+                    OnPropertyChanged(jl.DiaDeVencimento);
                 }
 
                 get { return this.diaDeVencimento; }
@@ -533,7 +533,7 @@ namespace Domain.Servicos
                         return;
 
                     vencimentoPrimeiraFatura = value;
-                    lh(jl.VencimentoPrimeiraFatura);
+                    OnPropertyChanged(jl.VencimentoPrimeiraFatura);
                 }
 
                 get { return this.vencimentoPrimeiraFatura; }
@@ -547,7 +547,7 @@ namespace Domain.Servicos
                         return;
 
                     comissao = value;
-                    lh(jl.Comissao);
+                    OnPropertyChanged(jl.Comissao);
                 }
 
                 get { return this.comissao; }
@@ -561,7 +561,7 @@ namespace Domain.Servicos
                         return;
 
                     idSacado = value;
-                    lh(jl.IdSacado);
+                    OnPropertyChanged(jl.IdSacado);
                 }
 
                 get { return this.idSacado; }
@@ -575,7 +575,7 @@ namespace Domain.Servicos
                         return;
 
                     idContaDeReceita = value;
-                    lh(jl.IdContaDeReceita);
+                    OnPropertyChanged(jl.IdContaDeReceita);
                 }
 
                 get { return this.idContaDeReceita; }
@@ -589,7 +589,7 @@ namespace Domain.Servicos
                         return;
 
                     parcelas = value;
-                    lh(jl.Parcelas);
+                    OnPropertyChanged(jl.Parcelas);
                 }
 
                 get { return this.parcelas; }
@@ -687,7 +687,7 @@ namespace Domain.Servicos
                         return;
 
                     idItem = value;
-                    lh(jl.IdItem);
+                    OnPropertyChanged(jl.IdItem);
                 }
 
                 get { return this.idItem; }
@@ -701,7 +701,7 @@ namespace Domain.Servicos
                         return;
 
                     dataDeVencimento = value;
-                    lh(jl.DataDeVencimento);
+                    OnPropertyChanged(jl.DataDeVencimento);
                 }
 
                 get { return this.dataDeVencimento; }
@@ -718,7 +718,7 @@ namespace Domain.Servicos
                         return;
 
                     situacao = value;
-                    lh(jl.Situacao);
+                    OnPropertyChanged(jl.Situacao);
                 }
 
                 get { return this.situacao; }
@@ -732,7 +732,7 @@ namespace Domain.Servicos
                         return;
 
                     numeroDaNotaFiscal = value;
-                    lh(jl.NumeroDaNotaFiscal);
+                    OnPropertyChanged(jl.NumeroDaNotaFiscal);
                 }
 
                 get { return this.numeroDaNotaFiscal; }
@@ -748,7 +748,7 @@ namespace Domain.Servicos
                         return;
 
                     valor = value;
-                    lh(jl.Valor);
+                    OnPropertyChanged(jl.Valor);
                 }
 
                 get { return this.valor; }
@@ -762,7 +762,7 @@ namespace Domain.Servicos
                         return;
 
                     idSacado = value;
-                    lh(jl.IdSacado);
+                    OnPropertyChanged(jl.IdSacado);
                 }
 
                 get { return this.idSacado; }

@@ -8,7 +8,7 @@ namespace Domain.Servicos
 {
     /// <summary>
     /// Batch of provisional service invoices sent to the tax authority. Every setter skips
-    /// unchanged values, so lh fires only on a real change.
+    /// unchanged values, so OnPropertyChanged fires only on a real change.
     /// </summary>
     public class LoteDeRPSBO : BasicBO
     {
@@ -23,7 +23,7 @@ namespace Domain.Servicos
                 if (this.idEmpresa == value)
                     return;
                 this.idEmpresa = value;
-                this.lh(jl.IdEmpresa);
+                this.OnPropertyChanged(jl.IdEmpresa);
             }
         }
         public int NumeroDoLote
@@ -37,7 +37,7 @@ namespace Domain.Servicos
                 if (this.numeroDoLote == value)
                     return;
                 this.numeroDoLote = value;
-                this.lh(jl.NumeroDoLote);
+                this.OnPropertyChanged(jl.NumeroDoLote);
             }
         }
         public DateTime? DataRecebimento
@@ -53,7 +53,7 @@ namespace Domain.Servicos
                 if (Nullable.Equals<DateTime>(this.dataRecebimento, value))
                     return;
                 this.dataRecebimento = value;
-                this.lh(jl.DataRecebimento);
+                this.OnPropertyChanged(jl.DataRecebimento);
             }
         }
         public string NumeroProtocolo
@@ -69,7 +69,7 @@ namespace Domain.Servicos
                 if (string.Equals(this.numeroProtocolo, value, StringComparison.Ordinal))
                     return;
                 this.numeroProtocolo = value;
-                this.lh(jl.NumeroProtocolo);
+                this.OnPropertyChanged(jl.NumeroProtocolo);
             }
         }
         public int Situacao
@@ -83,7 +83,7 @@ namespace Domain.Servicos
                 if (this.situacao == value)
                     return;
                 this.situacao = value;
-                this.lh(jl.Situacao);
+                this.OnPropertyChanged(jl.Situacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -47,8 +47,8 @@ namespace Domain.Servicos
                 this.dataDeEmissao = value;
                 // The farm year depends on the issue date, so the cached year is dropped and
                 // reloaded on the next read of AnoAgricola.
-                this.lh(jl.AnoAgricola);
-                this.lh(jl.DataDeEmissao);
+                this.OnPropertyChanged(jl.AnoAgricola);
+                this.OnPropertyChanged(jl.DataDeEmissao);
                 this.anoAgricola = null;
             }
         }
@@ -63,7 +63,7 @@ namespace Domain.Servicos
                 if (this.dataDeVencimento == value)
                     return;
                 this.dataDeVencimento = value;
-                this.lh(jl.DataDeVencimento);
+                this.OnPropertyChanged(jl.DataDeVencimento);
             }
         }
         public int IdEmpresa
@@ -77,7 +77,7 @@ namespace Domain.Servicos
                 if (this.idEmpresa == value)
                     return;
                 this.idEmpresa = value;
-                this.lh(jl.IdEmpresa);
+                this.OnPropertyChanged(jl.IdEmpresa);
             }
         }
         public int IdCliente
@@ -93,8 +93,8 @@ namespace Domain.Servicos
                 this.idCliente = value;
                 // Clearing the cached client forces the next read of Cliente to load the new id
                 // from the repository.
-                this.lh(jl.Cliente);
-                this.lh(jl.IdCliente);
+                this.OnPropertyChanged(jl.Cliente);
+                this.OnPropertyChanged(jl.IdCliente);
                 this.cliente = null;
             }
         }
@@ -110,8 +110,8 @@ namespace Domain.Servicos
                     return;
                 this.valorDoDesconto = value;
                 // The net total is derived from the discount, so both notifications are raised.
-                this.lh(jl.ValorTotalLiquido);
-                this.lh(jl.ValorDoDesconto);
+                this.OnPropertyChanged(jl.ValorTotalLiquido);
+                this.OnPropertyChanged(jl.ValorDoDesconto);
             }
         }
         public string Observacoes
@@ -125,7 +125,7 @@ namespace Domain.Servicos
                 if (string.Equals(this.observacoes, value, StringComparison.Ordinal))
                     return;
                 this.observacoes = value;
-                this.lh(jl.Observacoes);
+                this.OnPropertyChanged(jl.Observacoes);
             }
         }
         /// <summary>
@@ -430,7 +430,7 @@ namespace Domain.Servicos
                     if (this.idRecibo == value)
                         return;
                     this.idRecibo = value;
-                    this.lh(jl.IdRecibo);
+                    this.OnPropertyChanged(jl.IdRecibo);
                 }
             }
             public int IdContaCredito
@@ -444,7 +444,7 @@ namespace Domain.Servicos
                     if (this.idContaCredito == value)
                         return;
                     this.idContaCredito = value;
-                    this.lh(jl.IdContaCredito);
+                    this.OnPropertyChanged(jl.IdContaCredito);
                 }
             }
             public int IdUnidadeDeNegocio
@@ -458,7 +458,7 @@ namespace Domain.Servicos
                     if (this.idUnidadeDeNegocio == value)
                         return;
                     this.idUnidadeDeNegocio = value;
-                    this.lh(jl.IdUnidadeDeNegocio);
+                    this.OnPropertyChanged(jl.IdUnidadeDeNegocio);
                 }
             }
             public string Descricao
@@ -472,7 +472,7 @@ namespace Domain.Servicos
                     if (string.Equals(this.descricao, value, StringComparison.Ordinal))
                         return;
                     this.descricao = value;
-                    this.lh(jl.Descricao);
+                    this.OnPropertyChanged(jl.Descricao);
                 }
             }
             public Decimal Valor
@@ -486,7 +486,7 @@ namespace Domain.Servicos
                     if (this.valor == value)
                         return;
                     this.valor = value;
-                    this.lh(jl.Valor);
+                    this.OnPropertyChanged(jl.Valor);
                 }
             }
             public int? IdContrato
@@ -504,7 +504,7 @@ namespace Domain.Servicos
                     if ((nullable1.GetValueOrDefault() != nullable2.GetValueOrDefault() ? 1 : (nullable1.HasValue != nullable2.HasValue ? 1 : 0)) == 0)
                         return;
                     this.idContrato = value;
-                    this.lh(jl.IdContrato);
+                    this.OnPropertyChanged(jl.IdContrato);
                 }
             }
 

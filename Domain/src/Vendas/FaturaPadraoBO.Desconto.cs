@@ -30,7 +30,7 @@ namespace Domain.Vendas
                     if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
                     {
                         nome = value;
-                        desconto.lh(jl.Nome);
+                        desconto.OnPropertyChanged(jl.Nome);
                     }
                 }
             }
@@ -47,7 +47,7 @@ namespace Domain.Vendas
                     if (idFaturaPadrao != value)
                     {
                         idFaturaPadrao = value;
-                        desconto.lh(jl.IdFaturaPadrao);
+                        desconto.OnPropertyChanged(jl.IdFaturaPadrao);
                     }
                 }
             }
@@ -64,7 +64,7 @@ namespace Domain.Vendas
                     if (idContaContabil != value)
                     {
                         idContaContabil = value;
-                        desconto.lh(jl.IdContaContabil);
+                        desconto.OnPropertyChanged(jl.IdContaContabil);
                     }
                 }
             }
@@ -81,7 +81,7 @@ namespace Domain.Vendas
                     if (!decimal.Equals(percentagem, value))
                     {
                         percentagem = value;
-                        desconto.lh(jl.Percentagem);
+                        desconto.OnPropertyChanged(jl.Percentagem);
                     }
                 }
             }

@@ -36,7 +36,7 @@ namespace Domain.Vendas
                 if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
                 {
                     nome = value;
-                    faturaPadraoBO.lh(jl.Nome);
+                    faturaPadraoBO.OnPropertyChanged(jl.Nome);
                 }
             }
         }
@@ -53,7 +53,7 @@ namespace Domain.Vendas
                 if (!string.Equals(situacao, value, global::System.StringComparison.Ordinal))
                 {
                     situacao = value;
-                    faturaPadraoBO.lh(jl.Situacao);
+                    faturaPadraoBO.OnPropertyChanged(jl.Situacao);
                 }
             }
         }
@@ -70,7 +70,7 @@ namespace Domain.Vendas
                 if (idContaReceita != value)
                 {
                     idContaReceita = value;
-                    faturaPadraoBO.lh(jl.IdContaReceita);
+                    faturaPadraoBO.OnPropertyChanged(jl.IdContaReceita);
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace Domain.Vendas
                 if (idContaDescontoComercial != value)
                 {
                     idContaDescontoComercial = value;
-                    faturaPadraoBO.lh(jl.IdContaDescontoComercial);
+                    faturaPadraoBO.OnPropertyChanged(jl.IdContaDescontoComercial);
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace Domain.Vendas
                 if (!global::System.Nullable.Equals(idContaReceitaFrete, value))
                 {
                     idContaReceitaFrete = value;
-                    faturaPadraoBO.lh(jl.IdContaReceitaFrete);
+                    faturaPadraoBO.OnPropertyChanged(jl.IdContaReceitaFrete);
                 }
             }
         }
@@ -123,7 +123,7 @@ namespace Domain.Vendas
                 if (!global::System.Nullable.Equals(idUnidadeDeNegocioFrete, value))
                 {
                     idUnidadeDeNegocioFrete = value;
-                    faturaPadraoBO.lh(jl.IdUnidadeDeNegocioFrete);
+                    faturaPadraoBO.OnPropertyChanged(jl.IdUnidadeDeNegocioFrete);
                 }
             }
         }

@@ -8,7 +8,7 @@ namespace Domain.Vendas
 {
     /// <summary>
     /// Holds a state tax registration and its document-issuing settings. Each setter returns early
-    /// on an equal value, so lh runs only on a real change. Related address, accountant and main
+    /// on an equal value, so OnPropertyChanged runs only on a real change. Related address, accountant and main
     /// property are loaded lazily through the repository and cached in fields.
     /// </summary>
     public class InscricaoEstadualBO : BasicBO
@@ -57,7 +57,7 @@ namespace Domain.Vendas
                 // empty string counts as different.
                 if (string.Equals(numero, value, System.StringComparison.Ordinal)) return;
                 numero = value;
-                instancia.lh(jl.Numero);
+                instancia.OnPropertyChanged(jl.Numero);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                instancia.lh(jl.IdEmpresa);
+                instancia.OnPropertyChanged(jl.IdEmpresa);
             }
         }
 
@@ -81,7 +81,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(nome, value, System.StringComparison.Ordinal)) return;
                 nome = value;
-                instancia.lh(jl.Nome);
+                instancia.OnPropertyChanged(jl.Nome);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (ativa == value) return;
                 ativa = value;
-                instancia.lh(jl.Ativa);
+                instancia.OnPropertyChanged(jl.Ativa);
             }
         }
 
@@ -106,10 +106,10 @@ namespace Domain.Vendas
                 // Nullable.Equals treats two nulls as equal, so assigning null again is a no-op.
                 if (System.Nullable.Equals(idEndereco, value)) return;
                 idEndereco = value;
-                instancia.lh(jl.Endereco);
-                instancia.lh(jl.IdEndereco);
+                instancia.OnPropertyChanged(jl.Endereco);
+                instancia.OnPropertyChanged(jl.IdEndereco);
                 // Clears the cached address so the next read of Endereco loads the new id. Both
-                // the Endereco and IdEndereco members are passed to lh, since the derived object
+                // the Endereco and IdEndereco members are passed to OnPropertyChanged, since the derived object
                 // changes with the id.
                 endereco = null;
             }
@@ -123,7 +123,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(serieNF, value, System.StringComparison.Ordinal)) return;
                 serieNF = value;
-                instancia.lh(jl.SerieNF);
+                instancia.OnPropertyChanged(jl.SerieNF);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isNumeracaoAutomatica == value) return;
                 isNumeracaoAutomatica = value;
-                instancia.lh(jl.IsNumeracaoAutomatica);
+                instancia.OnPropertyChanged(jl.IsNumeracaoAutomatica);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isEmissaoDeNFeHabilitada == value) return;
                 isEmissaoDeNFeHabilitada = value;
-                instancia.lh(jl.IsEmissaoDeNFeHabilitada);
+                instancia.OnPropertyChanged(jl.IsEmissaoDeNFeHabilitada);
             }
         }
 
@@ -159,7 +159,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(ambienteNFe, value, System.StringComparison.Ordinal)) return;
                 ambienteNFe = value;
-                instancia.lh(jl.AmbienteNFe);
+                instancia.OnPropertyChanged(jl.AmbienteNFe);
             }
         }
 
@@ -171,7 +171,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(modoNFe, value, System.StringComparison.Ordinal)) return;
                 modoNFe = value;
-                instancia.lh(jl.ModoNFe);
+                instancia.OnPropertyChanged(jl.ModoNFe);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(modoDeProcessamentoNFe, value, System.StringComparison.Ordinal)) return;
                 modoDeProcessamentoNFe = value;
-                instancia.lh(jl.ModoDeProcessamentoNFe);
+                instancia.OnPropertyChanged(jl.ModoDeProcessamentoNFe);
             }
         }
 
@@ -195,7 +195,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (System.Nullable.Equals(dataEHoraContingencia, value)) return;
                 dataEHoraContingencia = value;
-                instancia.lh(jl.DataEHoraContingencia);
+                instancia.OnPropertyChanged(jl.DataEHoraContingencia);
             }
         }
 
@@ -207,7 +207,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(perfilEFD, value, System.StringComparison.Ordinal)) return;
                 perfilEFD = value;
-                instancia.lh(jl.PerfilEFD);
+                instancia.OnPropertyChanged(jl.PerfilEFD);
             }
         }
 
@@ -223,7 +223,7 @@ namespace Domain.Vendas
                 idContabista = value;
                 // Clears the cached accountant so the next read of Contabilista loads the new id.
                 contabilista = null;
-                instancia.lh(jl.IdContabilista);
+                instancia.OnPropertyChanged(jl.IdContabilista);
             }
         }
 
@@ -235,7 +235,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (possuiDireitoCreditoIcms == value) return;
                 possuiDireitoCreditoIcms = value;
-                instancia.lh(jl.PossuiDireitoCreditoIcms);
+                instancia.OnPropertyChanged(jl.PossuiDireitoCreditoIcms);
             }
         }
 
@@ -247,7 +247,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (System.Nullable.Equals(indicadorAtividadeSped, value)) return;
                 indicadorAtividadeSped = value;
-                instancia.lh(jl.IndicadorAtividadeSped);
+                instancia.OnPropertyChanged(jl.IndicadorAtividadeSped);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(serieMDFe, value, System.StringComparison.Ordinal)) return;
                 serieMDFe = value;
-                instancia.lh(jl.SerieMDFe);
+                instancia.OnPropertyChanged(jl.SerieMDFe);
             }
         }
 
@@ -271,7 +271,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isNumeracaoAutomaticaMDFe == value) return;
                 isNumeracaoAutomaticaMDFe = value;
-                instancia.lh(jl.IsNumeracaoAutomaticaMDFe);
+                instancia.OnPropertyChanged(jl.IsNumeracaoAutomaticaMDFe);
             }
         }
 
@@ -283,7 +283,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(ambienteMDFe, value, System.StringComparison.Ordinal)) return;
                 ambienteMDFe = value;
-                instancia.lh(jl.AmbienteMDFe);
+                instancia.OnPropertyChanged(jl.AmbienteMDFe);
             }
         }
 
@@ -295,7 +295,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(serieCTe, value, System.StringComparison.Ordinal)) return;
                 serieCTe = value;
-                instancia.lh(jl.SerieCTe);
+                instancia.OnPropertyChanged(jl.SerieCTe);
             }
         }
 
@@ -307,7 +307,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isNumeracaoAutomaticaCTe == value) return;
                 isNumeracaoAutomaticaCTe = value;
-                instancia.lh(jl.IsNumeracaoAutomaticaCTe);
+                instancia.OnPropertyChanged(jl.IsNumeracaoAutomaticaCTe);
             }
         }
 
@@ -319,7 +319,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(ambienteCTe, value, System.StringComparison.Ordinal)) return;
                 ambienteCTe = value;
-                instancia.lh(jl.AmbienteCTe);
+                instancia.OnPropertyChanged(jl.AmbienteCTe);
             }
         }
 
@@ -331,7 +331,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(modoCTe, value, System.StringComparison.Ordinal)) return;
                 modoCTe = value;
-                instancia.lh(jl.ModoCTe);
+                instancia.OnPropertyChanged(jl.ModoCTe);
             }
         }
 
@@ -412,7 +412,7 @@ namespace Domain.Vendas
 
         /// <summary>
         /// Copies every DTO field through the property setters. Only fields whose value actually
-        /// differs reach lh, and changing the address or accountant id also drops its cached
+        /// differs reach OnPropertyChanged, and changing the address or accountant id also drops its cached
         /// object.
         /// </summary>
         public void Atualiza(InscricaoEstadualDTO inscricaoDTO)

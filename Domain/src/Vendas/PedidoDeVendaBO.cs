@@ -33,22 +33,22 @@ namespace Domain.Vendas
 			/// Each setter returns early on an equal value, so a change notification is raised only
 			/// for real changes.
 			/// </summary>
-			public int IdPedido { get => idPedido; set { if ( idPedido == value ) return; idPedido = value; lh( jl.IdPedido ); } }
+			public int IdPedido { get => idPedido; set { if ( idPedido == value ) return; idPedido = value; OnPropertyChanged( jl.IdPedido ); } }
 			/// <summary>
 			/// Changing the id drops the cached stock item so the next read loads the new one.
 			/// </summary>
-			public int IdItemDeEstoque { get => idItemDeEstoque; set { if ( idItemDeEstoque == value ) return; idItemDeEstoque = value; lh( jl.ItemDeEstoque ); lh( jl.IdItemDeEstoque ); itemDeEstoque = null; } }
-			public int? IdLocalDeArmazenagem { get => idLocalDeArmazenagem; set { if ( idLocalDeArmazenagem == value ) return; idLocalDeArmazenagem = value; lh( jl.LocalDeArmazenagem ); lh( jl.IdLocalDeArmazenagem ); localDeArmazenagem = null; } }
-			public int? IdLavoura { get => idLavoura; set { if ( idLavoura == value ) return; idLavoura = value; lh( jl.Lavoura ); lh( jl.IdLavoura ); lavoura = null; } }
-			public int? IdLote { get => idLote; set { if ( idLote == value ) return; idLote = value; lh( jl.Lote ); lh( jl.IdLote ); lote = null; } }
+			public int IdItemDeEstoque { get => idItemDeEstoque; set { if ( idItemDeEstoque == value ) return; idItemDeEstoque = value; OnPropertyChanged( jl.ItemDeEstoque ); OnPropertyChanged( jl.IdItemDeEstoque ); itemDeEstoque = null; } }
+			public int? IdLocalDeArmazenagem { get => idLocalDeArmazenagem; set { if ( idLocalDeArmazenagem == value ) return; idLocalDeArmazenagem = value; OnPropertyChanged( jl.LocalDeArmazenagem ); OnPropertyChanged( jl.IdLocalDeArmazenagem ); localDeArmazenagem = null; } }
+			public int? IdLavoura { get => idLavoura; set { if ( idLavoura == value ) return; idLavoura = value; OnPropertyChanged( jl.Lavoura ); OnPropertyChanged( jl.IdLavoura ); lavoura = null; } }
+			public int? IdLote { get => idLote; set { if ( idLote == value ) return; idLote = value; OnPropertyChanged( jl.Lote ); OnPropertyChanged( jl.IdLote ); lote = null; } }
 
-			public decimal PrecoUnitario { get => precoUnitario; set { if ( precoUnitario == value ) return; precoUnitario = value; lh( jl.PrecoUnitario ); } }
-			public decimal Quantidade { get => quantidade; set { if ( quantidade == value ) return; quantidade = value; lh( jl.Quantidade ); } }
-			public decimal Valor { get => valor; set { if ( valor == value ) return; valor = value; lh( jl.Valor ); } }
+			public decimal PrecoUnitario { get => precoUnitario; set { if ( precoUnitario == value ) return; precoUnitario = value; OnPropertyChanged( jl.PrecoUnitario ); } }
+			public decimal Quantidade { get => quantidade; set { if ( quantidade == value ) return; quantidade = value; OnPropertyChanged( jl.Quantidade ); } }
+			public decimal Valor { get => valor; set { if ( valor == value ) return; valor = value; OnPropertyChanged( jl.Valor ); } }
 			/// <summary>
 			/// Campo utilizado para apontar o custo do item no momento da BAIXA de seu estoque. Esta informação será utilizada posteriormente para a gravação contábil
 			/// </summary>
-			public decimal ValorDaBaixaDeEstoque { get => valorDaBaixaDeEstoque; set { if ( valorDaBaixaDeEstoque == value ) return; valorDaBaixaDeEstoque = value; lh( jl.ValorDaBaixaDeEstoque ); } }
+			public decimal ValorDaBaixaDeEstoque { get => valorDaBaixaDeEstoque; set { if ( valorDaBaixaDeEstoque == value ) return; valorDaBaixaDeEstoque = value; OnPropertyChanged( jl.ValorDaBaixaDeEstoque ); } }
 
 			public ItemDeEstoqueBO ItemDeEstoque
 			{
@@ -128,10 +128,10 @@ namespace Domain.Vendas
 
 		public List<Item> Itens { get; } = new List<Item>();
 
-		public int IdEmpresa { get => idEmpresa; set { if ( idEmpresa == value ) return; idEmpresa = value; lh( jl.IdEmpresa ); } }
-		public int IdCliente { get => idCliente; set { if ( idCliente == value ) return; idCliente = value; lh( jl.IdCliente ); } }
-		public DateTime DataDeEmissao { get => dataDeEmissao; set { if ( DateTime.Equals( dataDeEmissao, value ) ) return; dataDeEmissao = value; lh( jl.DataDeEmissao ); } }
-		public string NumeroDoPedido { get => numeroDoPedido; set { if ( string.Equals( numeroDoPedido, value, StringComparison.Ordinal ) ) return; numeroDoPedido = value; lh( jl.NumeroDoPedido ); } }
+		public int IdEmpresa { get => idEmpresa; set { if ( idEmpresa == value ) return; idEmpresa = value; OnPropertyChanged( jl.IdEmpresa ); } }
+		public int IdCliente { get => idCliente; set { if ( idCliente == value ) return; idCliente = value; OnPropertyChanged( jl.IdCliente ); } }
+		public DateTime DataDeEmissao { get => dataDeEmissao; set { if ( DateTime.Equals( dataDeEmissao, value ) ) return; dataDeEmissao = value; OnPropertyChanged( jl.DataDeEmissao ); } }
+		public string NumeroDoPedido { get => numeroDoPedido; set { if ( string.Equals( numeroDoPedido, value, StringComparison.Ordinal ) ) return; numeroDoPedido = value; OnPropertyChanged( jl.NumeroDoPedido ); } }
 
 
 		/// <summary>

@@ -33,7 +33,6 @@ namespace Domain.entity
         protected void NotifyPropertyChanging(string propertyName) => OnPropertyChanged(propertyName);
         protected void BasicPCh(string propertyName) => OnPropertyChanged(propertyName);
         protected void Disparar(string propertyName) => OnPropertyChanged(propertyName);
-        protected void ajk(string propertyName) => OnPropertyChanged(propertyName);
         protected void SendMessages(string propertyName) => OnPropertyChanged(propertyName);
         protected void NotifyPropertyChanged(Func<dynamic, object> property) => OnPropertyChanged(NomeDoMembro.De(property));
 

@@ -5,7 +5,7 @@ using System.Diagnostics;
 namespace Domain.entity
 {
 	/// <summary>
-	/// Price fixing of a grain sale contract. Every setter raises ajk only when the value actually
+	/// Price fixing of a grain sale contract. Every setter raises OnPropertyChanged only when the value actually
 	/// changes, so rebinding the same value causes no notification.
 	/// </summary>
 	[Table]
@@ -60,7 +60,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					ajk(jl.Id);
+					OnPropertyChanged(jl.Id);
 				}
 			}
 		}
@@ -79,7 +79,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					ajk(jl.TimeStamp);
+					OnPropertyChanged(jl.TimeStamp);
 				}
 			}
 		}
@@ -93,7 +93,7 @@ namespace Domain.entity
 				if (idContrato != value)
 				{
 					idContrato = value;
-					ajk(jl.IdContrato);
+					OnPropertyChanged(jl.IdContrato);
 				}
 			}
 		}
@@ -107,7 +107,7 @@ namespace Domain.entity
 				if (!String.Equals(numeroDoContratoDeFixacao, value, StringComparison.Ordinal))
 				{
 					numeroDoContratoDeFixacao = value;
-					ajk(jl.NumeroDoContratoDeFixacao);
+					OnPropertyChanged(jl.NumeroDoContratoDeFixacao);
 				}
 			}
 		}
@@ -125,7 +125,7 @@ namespace Domain.entity
 					// The kind is stamped as UTC without converting the clock time, so a local
 					// time keeps its hours and is only relabelled.
 					data = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					ajk(jl.Data);
+					OnPropertyChanged(jl.Data);
 				}
 			}
 		}
@@ -139,7 +139,7 @@ namespace Domain.entity
 				if (!String.Equals(tipo, value, StringComparison.Ordinal))
 				{
 					tipo = value;
-					ajk(jl.Tipo);
+					OnPropertyChanged(jl.Tipo);
 				}
 			}
 		}
@@ -153,7 +153,7 @@ namespace Domain.entity
 				if (volumeFixado != value)
 				{
 					volumeFixado = value;
-					ajk(jl.VolumeFixado);
+					OnPropertyChanged(jl.VolumeFixado);
 				}
 			}
 		}
@@ -171,7 +171,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(precoCBOT, value))
 				{
 					precoCBOT = value;
-					ajk(jl.PrecoCBOT);
+					OnPropertyChanged(jl.PrecoCBOT);
 				}
 			}
 		}
@@ -185,7 +185,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(premio, value))
 				{
 					premio = value;
-					ajk(jl.Premio);
+					OnPropertyChanged(jl.Premio);
 				}
 			}
 		}
@@ -202,7 +202,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(custos, value))
 				{
 					custos = value;
-					ajk(jl.Custos);
+					OnPropertyChanged(jl.Custos);
 				}
 			}
 		}
@@ -216,7 +216,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(cambio, value))
 				{
 					cambio = value;
-					ajk(jl.Cambio);
+					OnPropertyChanged(jl.Cambio);
 				}
 			}
 		}
@@ -230,7 +230,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(precoFlat, value))
 				{
 					precoFlat = value;
-					ajk(jl.PrecoFlat);
+					OnPropertyChanged(jl.PrecoFlat);
 				}
 			}
 		}
@@ -244,7 +244,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(precoFlatUS, value))
 				{
 					precoFlatUS = value;
-					ajk(jl.PrecoFlatUS);
+					OnPropertyChanged(jl.PrecoFlatUS);
 				}
 			}
 		}
@@ -262,7 +262,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(fatorDeConversaoBushelSaca, value))
 				{
 					fatorDeConversaoBushelSaca = value;
-					ajk(jl.FatorDeConversaoBushelSaca);
+					OnPropertyChanged(jl.FatorDeConversaoBushelSaca);
 				}
 			}
 		}
@@ -276,7 +276,7 @@ namespace Domain.entity
 				if (!String.Equals(mesDeReferencia, value, StringComparison.Ordinal))
 				{
 					mesDeReferencia = value;
-					ajk(jl.MesDeReferencia);
+					OnPropertyChanged(jl.MesDeReferencia);
 				}
 			}
 		}
@@ -290,7 +290,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(anoDeReferencia, value))
 				{
 					anoDeReferencia = value;
-					ajk(jl.AnoDeReferencia);
+					OnPropertyChanged(jl.AnoDeReferencia);
 				}
 			}
 		}
@@ -306,7 +306,7 @@ namespace Domain.entity
 					// Null stays null; any other value is relabelled UTC without converting its
 					// clock time.
 					dataDeVencimento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
-					ajk(jl.DataDeVencimento);
+					OnPropertyChanged(jl.DataDeVencimento);
 				}
 			}
 		}

@@ -51,7 +51,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					ajk(jl.Id);
+					OnPropertyChanged(jl.Id);
 				}
 			}
 		}
@@ -65,7 +65,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					ajk(jl.TimeStamp);
+					OnPropertyChanged(jl.TimeStamp);
 				}
 			}
 		}
@@ -79,7 +79,7 @@ namespace Domain.entity
 				if (!String.Equals(nome, value, StringComparison.Ordinal))
 				{
 					nome = value;
-					ajk(jl.Nome);
+					OnPropertyChanged(jl.Nome);
 				}
 			}
 		}
@@ -93,7 +93,7 @@ namespace Domain.entity
 				if (idUnidadeDeNegocio != value)
 				{
 					idUnidadeDeNegocio = value;
-					ajk(jl.IdUnidadeDeNegocio);
+					OnPropertyChanged(jl.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -107,7 +107,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(idLocalDeArmazenagem, value))
 				{
 					idLocalDeArmazenagem = value;
-					ajk(jl.IdLocalDeArmazenagem);
+					OnPropertyChanged(jl.IdLocalDeArmazenagem);
 				}
 			}
 		}
@@ -123,8 +123,8 @@ namespace Domain.entity
 					situacao = value;
 					// SituacaoAsBoolean has no setter or field of its own, so its change
 					// notification is raised here, whenever Situacao changes.
-					ajk(jl.SituacaoAsBoolean);
-					ajk(jl.Situacao);
+					OnPropertyChanged(jl.SituacaoAsBoolean);
+					OnPropertyChanged(jl.Situacao);
 				}
 			}
 		}
@@ -137,7 +137,7 @@ namespace Domain.entity
 				if (!String.Equals(nomeDaUnidadeDeNegocio, value, StringComparison.Ordinal))
 				{
 					nomeDaUnidadeDeNegocio = value;
-					ajk(jl.NomeDaUnidadeDeNegocio);
+					OnPropertyChanged(jl.NomeDaUnidadeDeNegocio);
 				}
 			}
 		}
@@ -150,7 +150,7 @@ namespace Domain.entity
 				if (!String.Equals(nomeDoLocalDeArmazenagem, value, StringComparison.Ordinal))
 				{
 					nomeDoLocalDeArmazenagem = value;
-					ajk(jl.NomeDoLocalDeArmazenagem);
+					OnPropertyChanged(jl.NomeDoLocalDeArmazenagem);
 				}
 			}
 		}
@@ -172,7 +172,7 @@ namespace Domain.entity
 				if (!Object.Equals(usuariosAutorizados, value))
 				{
 					usuariosAutorizados = value;
-					ajk(jl.UsuariosAutorizados);
+					OnPropertyChanged(jl.UsuariosAutorizados);
 				}
 			}
 		}
@@ -185,7 +185,7 @@ namespace Domain.entity
 				if (!Object.Equals(centrosDeCustosAssociados, value))
 				{
 					centrosDeCustosAssociados = value;
-					ajk(jl.CentrosDeCustosAssociados);
+					OnPropertyChanged(jl.CentrosDeCustosAssociados);
 				}
 			}
 		}
@@ -201,7 +201,7 @@ namespace Domain.entity
 				if (selected != value)
 				{
 					selected = value;
-					ajk(jl.Selected);
+					OnPropertyChanged(jl.Selected);
 				}
 			}
 		}

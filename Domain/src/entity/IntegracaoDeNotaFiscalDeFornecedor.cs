@@ -43,7 +43,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					ajk(jl.Id);
+					OnPropertyChanged(jl.Id);
 				}
 			}
 		}
@@ -57,7 +57,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					ajk(jl.TimeStamp);
+					OnPropertyChanged(jl.TimeStamp);
 				}
 			}
 		}
@@ -71,7 +71,7 @@ namespace Domain.entity
 				if (idNotaFiscal != value)
 				{
 					idNotaFiscal = value;
-					ajk(jl.IdNotaFiscal);
+					OnPropertyChanged(jl.IdNotaFiscal);
 				}
 			}
 		}
@@ -85,7 +85,7 @@ namespace Domain.entity
 				if (!String.Equals(tipoDeIntegracao, value, StringComparison.Ordinal))
 				{
 					tipoDeIntegracao = value;
-					ajk(jl.TipoDeIntegracao);
+					OnPropertyChanged(jl.TipoDeIntegracao);
 				}
 			}
 		}
@@ -101,7 +101,7 @@ namespace Domain.entity
 				if (!DateTime.Equals(data, value))
 				{
 					data = value;
-					ajk(jl.Data);
+					OnPropertyChanged(jl.Data);
 				}
 			}
 		}
@@ -115,7 +115,7 @@ namespace Domain.entity
 				if (idObjeto != value)
 				{
 					idObjeto = value;
-					ajk(jl.IdObjeto);
+					OnPropertyChanged(jl.IdObjeto);
 				}
 			}
 		}
@@ -129,7 +129,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(valor, value))
 				{
 					valor = value;
-					ajk(jl.Valor);
+					OnPropertyChanged(jl.Valor);
 				}
 			}
 		}
@@ -146,7 +146,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(uidFatura, value))
 				{
 					uidFatura = value;
-					ajk(jl.UidFatura);
+					OnPropertyChanged(jl.UidFatura);
 				}
 			}
 		}
@@ -164,7 +164,7 @@ namespace Domain.entity
 				{
 					// Relabelled UTC without shifting the time; null is kept as null.
 					dataVencimento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
-					ajk(jl.DataVencimento);
+					OnPropertyChanged(jl.DataVencimento);
 				}
 			}
 		}
@@ -177,7 +177,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(valorDoObjeto, value))
 				{
 					valorDoObjeto = value;
-					ajk(jl.ValorDoObjeto);
+					OnPropertyChanged(jl.ValorDoObjeto);
 				}
 			}
 		}
@@ -193,7 +193,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(valorPago, value))
 				{
 					valorPago = value;
-					ajk(jl.ValorPago);
+					OnPropertyChanged(jl.ValorPago);
 				}
 			}
 		}
@@ -206,7 +206,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(saldoAPagar, value))
 				{
 					saldoAPagar = value;
-					ajk(jl.SaldoAPagar);
+					OnPropertyChanged(jl.SaldoAPagar);
 				}
 			}
 		}

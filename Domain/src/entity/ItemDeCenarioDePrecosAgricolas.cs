@@ -36,7 +36,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					ajk(jl.Id);
+					OnPropertyChanged(jl.Id);
 				}
 			}
 		}
@@ -50,7 +50,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					ajk(jl.TimeStamp);
+					OnPropertyChanged(jl.TimeStamp);
 				}
 			}
 		}
@@ -64,7 +64,7 @@ namespace Domain.entity
 				if (idCenario != value)
 				{
 					idCenario = value;
-					ajk(jl.IdCenario);
+					OnPropertyChanged(jl.IdCenario);
 				}
 			}
 		}
@@ -78,7 +78,7 @@ namespace Domain.entity
 				if (idItemDeEstoque != value)
 				{
 					idItemDeEstoque = value;
-					ajk(jl.IdItemDeEstoque);
+					OnPropertyChanged(jl.IdItemDeEstoque);
 				}
 			}
 		}
@@ -92,7 +92,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(precoBruto, value))
 				{
 					precoBruto = value;
-					ajk(jl.PrecoBruto);
+					OnPropertyChanged(jl.PrecoBruto);
 				}
 			}
 		}
@@ -106,7 +106,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(descontos, value))
 				{
 					descontos = value;
-					ajk(jl.Descontos);
+					OnPropertyChanged(jl.Descontos);
 				}
 			}
 		}
@@ -125,7 +125,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(precoLiquido, value))
 				{
 					precoLiquido = value;
-					ajk(jl.PrecoLiquido);
+					OnPropertyChanged(jl.PrecoLiquido);
 				}
 			}
 		}
@@ -141,7 +141,7 @@ namespace Domain.entity
 				if (!String.Equals(nomeDoItemDeEstoque, value, StringComparison.Ordinal))
 				{
 					nomeDoItemDeEstoque = value;
-					ajk(jl.NomeDoItemDeEstoque);
+					OnPropertyChanged(jl.NomeDoItemDeEstoque);
 				}
 			}
 		}

@@ -31,7 +31,7 @@ namespace Domain.entity
                 if (this.id == value)
                     return;
                 this.id = value;
-                this.ajk(jl.Id);
+                this.OnPropertyChanged(jl.Id);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Domain.entity
                 if (object.Equals(this.timeStamp, value))
                     return;
                 this.timeStamp = value;
-                this.ajk(jl.TimeStamp);
+                this.OnPropertyChanged(jl.TimeStamp);
             }
         }
 
@@ -61,7 +61,7 @@ namespace Domain.entity
                 if (this.idGranja == value)
                     return;
                 this.idGranja = value;
-                this.ajk(jl.IdGranja);
+                this.OnPropertyChanged(jl.IdGranja);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Domain.entity
                 if (this.idUsuario == value)
                     return;
                 this.idUsuario = value;
-                this.ajk(jl.IdUsuario);
+                this.OnPropertyChanged(jl.IdUsuario);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.entity
                 if (string.Equals(this.nomeDaGranja, value, StringComparison.Ordinal))
                     return;
                 this.nomeDaGranja = value;
-                this.ajk(jl.NomeDaGranja);
+                this.OnPropertyChanged(jl.NomeDaGranja);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Domain.entity
                 if (string.Equals(this.nomeDoUsuario, value, StringComparison.Ordinal))
                     return;
                 this.nomeDoUsuario = value;
-                this.ajk(jl.NomeDoUsuario);
+                this.OnPropertyChanged(jl.NomeDoUsuario);
             }
         }
     }
