@@ -122,8 +122,7 @@ namespace Domain
             public static string De(Func<dynamic, object> property) { var n = new NomeDoMembro(); property(n); return n.nome; }
         }
 
-        // Property-name constants that callers reach through a BO type (BancoBO.jl.Codigo, RomaneioBO.Cached.Id).
-        public class jl : global::Constants.Enums.JsonLabels { }
+        // Property-name constants that callers reach through a BO type (RomaneioBO.Cached.Id).
         public class Cached : global::Constants.PropsName { }
     }
 }

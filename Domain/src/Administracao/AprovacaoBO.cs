@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Constants.Enums;
 using Infra;
 using DataTransfer.DTO;
 using VO = Constants.VO;
@@ -31,7 +32,7 @@ namespace Domain.Administracao
                 // Equal values return early so no change notice is raised for a no-op assignment.
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                aBO.OnPropertyChanged(jl.IdEmpresa);
+                aBO.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
         public int IdUsuarioSolicitante {
@@ -49,8 +50,8 @@ namespace Domain.Administracao
                 this.usuarioSoliciante = null;
                 // The cached user is cleared before both notices, and the derived
                 // UsuarioSolicitante is announced before the id itself.
-                aBO.OnPropertyChanged(jl.UsuarioSolicitante);
-                aBO.OnPropertyChanged(jl.IdUsuarioSolicitante);
+                aBO.OnPropertyChanged(JsonLabels.UsuarioSolicitante);
+                aBO.OnPropertyChanged(JsonLabels.IdUsuarioSolicitante);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -65,7 +66,7 @@ namespace Domain.Administracao
                 // count as equal and raise no notice.
                 if (DateTime.Equals(dataDaSolicitacao, value)) return;
                 dataDaSolicitacao = value;
-                aBO.OnPropertyChanged(jl.DataDaSolicitacao);
+                aBO.OnPropertyChanged(JsonLabels.DataDaSolicitacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -80,15 +81,15 @@ namespace Domain.Administracao
                 codigoDaOperacao = value;
                 // Every Is* flag of the operation depends on this code, so each one is announced
                 // as changed before the code itself.
-                aBO.OnPropertyChanged(jl.IsAlteracaoDeVencimentoDeContaAPagar);
-                aBO.OnPropertyChanged(jl.IsAlteracaoDeVencimentoDeContaAReceber);
-                aBO.OnPropertyChanged(jl.IsAlteracaoDeDuplicatasDeFaturaDeVenda);
-                aBO.OnPropertyChanged(jl.IsAlteracaoDeDuplicatasDeNFDeVenda);
-                aBO.OnPropertyChanged(jl.IsAjusteDeEstoque);
-                aBO.OnPropertyChanged(jl.IsCompraSemOrdem);
-                aBO.OnPropertyChanged(jl.IsMedicaoAcimaDaContratada);
-                aBO.OnPropertyChanged(jl.IsPagamentoDeTituloComAcrescimo);
-                aBO.OnPropertyChanged(jl.CodigoDaOperacao);
+                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeVencimentoDeContaAPagar);
+                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeVencimentoDeContaAReceber);
+                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeDuplicatasDeFaturaDeVenda);
+                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeDuplicatasDeNFDeVenda);
+                aBO.OnPropertyChanged(JsonLabels.IsAjusteDeEstoque);
+                aBO.OnPropertyChanged(JsonLabels.IsCompraSemOrdem);
+                aBO.OnPropertyChanged(JsonLabels.IsMedicaoAcimaDaContratada);
+                aBO.OnPropertyChanged(JsonLabels.IsPagamentoDeTituloComAcrescimo);
+                aBO.OnPropertyChanged(JsonLabels.CodigoDaOperacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -103,7 +104,7 @@ namespace Domain.Administracao
                 // notice.
                 if (Nullable.Equals<int>(idOrigem, value)) return;
                 idOrigem = value;
-                aBO.OnPropertyChanged(jl.IdOrigem);
+                aBO.OnPropertyChanged(JsonLabels.IdOrigem);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -118,7 +119,7 @@ namespace Domain.Administracao
                 // notified.
                 if (String.Equals(dados, value, StringComparison.Ordinal)) return;
                 dados = value;
-                aBO.OnPropertyChanged(jl.Dados);
+                aBO.OnPropertyChanged(JsonLabels.Dados);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -133,11 +134,11 @@ namespace Domain.Administracao
                 codigoDaSituacao = value;
                 // The four status flags are derived from this code and are announced before the
                 // code itself.
-                aBO.OnPropertyChanged(jl.IsPendente);
-                aBO.OnPropertyChanged(jl.IsAprovada);
-                aBO.OnPropertyChanged(jl.IsIndeferida);
-                aBO.OnPropertyChanged(jl.IsCancelada);
-                aBO.OnPropertyChanged(jl.CodigoDaSituacao);
+                aBO.OnPropertyChanged(JsonLabels.IsPendente);
+                aBO.OnPropertyChanged(JsonLabels.IsAprovada);
+                aBO.OnPropertyChanged(JsonLabels.IsIndeferida);
+                aBO.OnPropertyChanged(JsonLabels.IsCancelada);
+                aBO.OnPropertyChanged(JsonLabels.CodigoDaSituacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -150,7 +151,7 @@ namespace Domain.Administracao
                 AprovacaoBO aBO = this;
                 if (Nullable.Equals<int>(idUsuarioAvaliador, value)) return;
                 idUsuarioAvaliador = value;
-                aBO.OnPropertyChanged(jl.IdUsuarioAvaliador);
+                aBO.OnPropertyChanged(JsonLabels.IdUsuarioAvaliador);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -163,7 +164,7 @@ namespace Domain.Administracao
                 AprovacaoBO aBO = this;
                 if (Nullable.Equals<DateTime>(dataDaAvaliacao, value)) return;
                 dataDaAvaliacao = value;
-                aBO.OnPropertyChanged(jl.DataDaAvaliacao);
+                aBO.OnPropertyChanged(JsonLabels.DataDaAvaliacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -176,7 +177,7 @@ namespace Domain.Administracao
                 AprovacaoBO aBO = this;
                 if (String.Equals(justificativa, value, StringComparison.Ordinal)) return;
                 justificativa = value;
-                aBO.OnPropertyChanged(jl.Justificativa);
+                aBO.OnPropertyChanged(JsonLabels.Justificativa);
             }
         }
         /// <summary>

@@ -1,3 +1,4 @@
+using Constants.Enums;
 using DataTransfer.DTO;
 using Infra;
 using System;
@@ -22,7 +23,7 @@ namespace Domain.Administracao
                 // Ordinal comparison, so a difference only in case still counts as a change.
                 if (String.Equals(descricao, value, StringComparison.Ordinal)) return;
                 descricao = value;
-                cBO.OnPropertyChanged(jl.Descricao);
+                cBO.OnPropertyChanged(JsonLabels.Descricao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -35,7 +36,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(servidorSMTP, value, StringComparison.Ordinal)) return;
                 servidorSMTP = value;
-                cBO.OnPropertyChanged(jl.ServidorSMTP);
+                cBO.OnPropertyChanged(JsonLabels.ServidorSMTP);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -49,7 +50,7 @@ namespace Domain.Administracao
                 // The port is stored as given; no range is enforced here.
                 if (porta == value) return;
                 porta = value;
-                cBO.OnPropertyChanged(jl.Porta);
+                cBO.OnPropertyChanged(JsonLabels.Porta);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -62,7 +63,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(dominio, value, StringComparison.Ordinal)) return;
                 dominio = value;
-                cBO.OnPropertyChanged(jl.Dominio);
+                cBO.OnPropertyChanged(JsonLabels.Dominio);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -75,7 +76,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(usuario, value, StringComparison.Ordinal)) return;
                 usuario = value;
-                cBO.OnPropertyChanged(jl.Usuario);
+                cBO.OnPropertyChanged(JsonLabels.Usuario);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -90,7 +91,7 @@ namespace Domain.Administracao
                 // property of this class.
                 if (String.Equals(senha, value, StringComparison.Ordinal)) return;
                 senha = value;
-                cBO.OnPropertyChanged(jl.Senha);
+                cBO.OnPropertyChanged(JsonLabels.Senha);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -103,7 +104,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (isSslHabilitado == value) return;
                 isSslHabilitado = value;
-                cBO.OnPropertyChanged(jl.IsSslHabilitado);
+                cBO.OnPropertyChanged(JsonLabels.IsSslHabilitado);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -116,7 +117,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(token, value, StringComparison.Ordinal)) return;
                 token = value;
-                cBO.OnPropertyChanged(jl.Token);
+                cBO.OnPropertyChanged(JsonLabels.Token);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -129,7 +130,7 @@ namespace Domain.Administracao
                 ContaDeEmailBO cBO = this;
                 if (String.Equals(emailParaResposta, value, StringComparison.Ordinal)) return;
                 emailParaResposta = value;
-                cBO.OnPropertyChanged(jl.EmailParaResposta);
+                cBO.OnPropertyChanged(JsonLabels.EmailParaResposta);
             }
         }
         /// <summary>

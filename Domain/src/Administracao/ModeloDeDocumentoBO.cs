@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Constants.Enums;
 
 namespace Domain.Administracao
 {
@@ -20,7 +21,7 @@ namespace Domain.Administracao
                 // An ordinal comparison treats "x" and "X" as different document types.
                 if (String.Equals(tipoDeDocumento, value, StringComparison.Ordinal)) return;
                 tipoDeDocumento = value;
-                mBO.OnPropertyChanged(jl.TipoDeDocumento);
+                mBO.OnPropertyChanged(JsonLabels.TipoDeDocumento);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -33,7 +34,7 @@ namespace Domain.Administracao
                 ModeloDeDocumentoBO mBO = this;
                 if (String.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                mBO.OnPropertyChanged(jl.Nome);
+                mBO.OnPropertyChanged(JsonLabels.Nome);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -46,7 +47,7 @@ namespace Domain.Administracao
                 ModeloDeDocumentoBO mBO = this;
                 if (String.Equals(texto, value, StringComparison.Ordinal)) return;
                 texto = value;
-                mBO.OnPropertyChanged(jl.Texto);
+                mBO.OnPropertyChanged(JsonLabels.Texto);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Constants.Enums;
 using DataTransfer.DTO;
 
 namespace Domain.Administracao
@@ -27,7 +28,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (String.Equals(tipo, value, StringComparison.Ordinal)) return;
                 tipo = value;
-                mBO.OnPropertyChanged(jl.Tipo);
+                mBO.OnPropertyChanged(JsonLabels.Tipo);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -39,7 +40,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                mBO.OnPropertyChanged(jl.IdEmpresa);
+                mBO.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -55,8 +56,8 @@ namespace Domain.Administracao
                 this.idConta = value;
                 // Conta derives from IdConta, so it is announced first, and the cache is cleared
                 // after both notices.
-                mBO.OnPropertyChanged(jl.Conta);
-                mBO.OnPropertyChanged(jl.IdConta);
+                mBO.OnPropertyChanged(JsonLabels.Conta);
+                mBO.OnPropertyChanged(JsonLabels.IdConta);
                 this.conta = null;
             }
         }
@@ -70,7 +71,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (String.Equals(assunto, value, StringComparison.Ordinal)) return;
                 assunto = value;
-                mBO.OnPropertyChanged(jl.Assunto);
+                mBO.OnPropertyChanged(JsonLabels.Assunto);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -83,7 +84,7 @@ namespace Domain.Administracao
                 ModeloDeEmailBO mBO = this;
                 if (String.Equals(texto, value, StringComparison.Ordinal)) return;
                 texto = value;
-                mBO.OnPropertyChanged(jl.Texto);
+                mBO.OnPropertyChanged(JsonLabels.Texto);
             }
         }
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Constants.Enums;
 using Infra;
 using Infra.TypeExtension;
 using DataTransfer.DTO;
@@ -23,7 +24,7 @@ namespace Domain.Administracao
                 ParametroDeSistemaBO pBO = this;
                 if (String.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                pBO.OnPropertyChanged(jl.Nome);
+                pBO.OnPropertyChanged(JsonLabels.Nome);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -38,14 +39,14 @@ namespace Domain.Administracao
                 valor = value;
                 // Every typed ValorAs* view derives from the text, so each is announced as changed
                 // before Valor itself.
-                pBO.OnPropertyChanged(jl.ValorAsInt);
-                pBO.OnPropertyChanged(jl.ValorAsNulableInt);
-                pBO.OnPropertyChanged(jl.ValorAsDecimal);
-                pBO.OnPropertyChanged(jl.ValorAsDateTime);
-                pBO.OnPropertyChanged(jl.ValorAsNullableDateTime);
-                pBO.OnPropertyChanged(jl.ValorAsBool);
-                pBO.OnPropertyChanged(jl.ValorAsIntList);
-                pBO.OnPropertyChanged(jl.Valor);
+                pBO.OnPropertyChanged(JsonLabels.ValorAsInt);
+                pBO.OnPropertyChanged(JsonLabels.ValorAsNulableInt);
+                pBO.OnPropertyChanged(JsonLabels.ValorAsDecimal);
+                pBO.OnPropertyChanged(JsonLabels.ValorAsDateTime);
+                pBO.OnPropertyChanged(JsonLabels.ValorAsNullableDateTime);
+                pBO.OnPropertyChanged(JsonLabels.ValorAsBool);
+                pBO.OnPropertyChanged(JsonLabels.ValorAsIntList);
+                pBO.OnPropertyChanged(JsonLabels.Valor);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -58,7 +59,7 @@ namespace Domain.Administracao
                 ParametroDeSistemaBO pBO = this;
                 if (String.Equals(descricao, value, StringComparison.Ordinal)) return;
                 descricao = value;
-                pBO.OnPropertyChanged(jl.Descricao);
+                pBO.OnPropertyChanged(JsonLabels.Descricao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -71,7 +72,7 @@ namespace Domain.Administracao
                 ParametroDeSistemaBO pBO = this;
                 if (protegido == value) return;
                 protegido = value;
-                pBO.OnPropertyChanged(jl.Protegido);
+                pBO.OnPropertyChanged(JsonLabels.Protegido);
             }
         }
 

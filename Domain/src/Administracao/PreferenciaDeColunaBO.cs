@@ -1,3 +1,4 @@
+using Constants.Enums;
 using DataTransfer.DTO;
 using Infra;
 using System;
@@ -21,7 +22,7 @@ namespace Domain.Administracao
                 PreferenciaDeColunaBO pBO = this;
                 if (idUsuario == value) return;
                 idUsuario = value;
-                pBO.OnPropertyChanged(jl.IdUsuario);
+                pBO.OnPropertyChanged(JsonLabels.IdUsuario);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -36,7 +37,7 @@ namespace Domain.Administracao
                 // values.
                 if (String.Equals(nomeDaTela, value, StringComparison.Ordinal)) return;
                 nomeDaTela = value;
-                pBO.OnPropertyChanged(jl.NomeDaTela);
+                pBO.OnPropertyChanged(JsonLabels.NomeDaTela);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -51,7 +52,7 @@ namespace Domain.Administracao
                 // change.
                 if (String.Equals(nomeDaColuna, value, StringComparison.Ordinal)) return;
                 nomeDaColuna = value;
-                pBO.OnPropertyChanged(jl.NomeDaColuna);
+                pBO.OnPropertyChanged(JsonLabels.NomeDaColuna);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -64,7 +65,7 @@ namespace Domain.Administracao
                 PreferenciaDeColunaBO pBO = this;
                 if (isVisivel == value) return;
                 isVisivel = value;
-                pBO.OnPropertyChanged(jl.IsVisivel);
+                pBO.OnPropertyChanged(JsonLabels.IsVisivel);
             }
         }
     }

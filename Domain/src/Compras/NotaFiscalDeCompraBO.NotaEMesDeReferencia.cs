@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Compras
 {
     public partial class NotaFiscalDeCompraBO : global::Domain.BasicBO
@@ -31,7 +33,7 @@ namespace Domain.Compras
                     // when the id is set to what it already holds.
                     if (this.idNota == value) return;
                     this.idNota = value;
-                    this.OnPropertyChanged(jl.IdNota);
+                    this.OnPropertyChanged(JsonLabels.IdNota);
                 }
             }
 
@@ -44,7 +46,7 @@ namespace Domain.Compras
                     // reference raises no notification.
                     if (global::System.Nullable.Equals(idNotaDeSaidaReferenciada, value)) return;
                     this.idNotaDeSaidaReferenciada = value;
-                    this.OnPropertyChanged(jl.IdNotaDeSaidaReferenciada);
+                    this.OnPropertyChanged(JsonLabels.IdNotaDeSaidaReferenciada);
                 }
             }
 
@@ -55,7 +57,7 @@ namespace Domain.Compras
                 {
                     if (global::System.Nullable.Equals(idNotaDeFornecedorReferenciada, value)) return;
                     this.idNotaDeFornecedorReferenciada = value;
-                    this.OnPropertyChanged(jl.IdNotaDeFornecedorReferenciada);
+                    this.OnPropertyChanged(JsonLabels.IdNotaDeFornecedorReferenciada);
                 }
             }
 
@@ -112,7 +114,7 @@ namespace Domain.Compras
                 {
                     if (this.mes == value) return;
                     this.mes = value;
-                    this.OnPropertyChanged(jl.Mes);
+                    this.OnPropertyChanged(JsonLabels.Mes);
                 }
             }
 
@@ -123,7 +125,7 @@ namespace Domain.Compras
                 {
                     if (this.ano == value) return;
                     this.ano = value;
-                    this.OnPropertyChanged(jl.Ano);
+                    this.OnPropertyChanged(JsonLabels.Ano);
                 }
             }
 

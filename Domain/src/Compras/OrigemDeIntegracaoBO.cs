@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Constants.Enums;
 using Constants.VO;
 using Domain.Financeiro;
 using Domain.Frotas;
@@ -26,8 +27,8 @@ namespace Domain.Compras
                 if (this.idCliente == value) return;
                 this.idCliente = value;
                 // Cliente depends on this id, so its change is reported before the id itself.
-                this.AoModificar(jl.Cliente);
-                this.AoModificar(jl.IdCliente);
+                this.AoModificar(JsonLabels.Cliente);
+                this.AoModificar(JsonLabels.IdCliente);
                 // The cached client belongs to the previous id. Clearing it makes the next read of
                 // Cliente load the client for the new id instead of returning the old one.
                 this.cliente = null;
@@ -68,7 +69,7 @@ namespace Domain.Compras
             {
                 if (nomeDoServidor == value) return;
                 nomeDoServidor = value;
-                this.AoModificar(jl.NomeDoServidor);
+                this.AoModificar(JsonLabels.NomeDoServidor);
             }
         }
 
@@ -82,7 +83,7 @@ namespace Domain.Compras
             {
                 if (porta == value) return;
                 porta = value;
-                this.AoModificar(jl.Porta);
+                this.AoModificar(JsonLabels.Porta);
             }
         }
 
@@ -96,7 +97,7 @@ namespace Domain.Compras
             {
                 if (nomeDoBancoDeDados == value) return;
                 nomeDoBancoDeDados = value;
-                this.AoModificar(jl.NomeDoBancoDeDados);
+                this.AoModificar(JsonLabels.NomeDoBancoDeDados);
             }
         }
 
@@ -109,7 +110,7 @@ namespace Domain.Compras
             {
                 if (nomeDoUsuario == value) return;
                 nomeDoUsuario = value;
-                this.AoModificar(jl.NomeDoUsuario);
+                this.AoModificar(JsonLabels.NomeDoUsuario);
             }
         }
 
@@ -125,7 +126,7 @@ namespace Domain.Compras
                 // different values.
                 if (senha == value) return;
                 senha = value;
-                this.AoModificar(jl.Senha);
+                this.AoModificar(JsonLabels.Senha);
             }
         }
 
@@ -138,7 +139,7 @@ namespace Domain.Compras
             {
                 if (nomeDoLinkedServer == value) return;
                 nomeDoLinkedServer = value;
-                this.AoModificar(jl.NomeDoLinkedServer);
+                this.AoModificar(JsonLabels.NomeDoLinkedServer);
             }
         }
 
@@ -151,7 +152,7 @@ namespace Domain.Compras
             {
                 if (numeroDeOrdensDeServico == value) return;
                 numeroDeOrdensDeServico = value;
-                this.AoModificar(jl.NumeroDeOrdensDeServico);
+                this.AoModificar(JsonLabels.NumeroDeOrdensDeServico);
             }
         }
         
@@ -164,7 +165,7 @@ namespace Domain.Compras
             {
                 if (numeroDeOrcamentos == value) return;
                 numeroDeOrcamentos = value;
-                this.AoModificar(jl.NumeroDeOrcamentos);
+                this.AoModificar(JsonLabels.NumeroDeOrcamentos);
             }
         }
         
@@ -177,7 +178,7 @@ namespace Domain.Compras
             {
                 if (numeroDeTaxasAdm == value) return;
                 numeroDeTaxasAdm = value;
-                this.AoModificar(jl.NumeroDeTaxasAdm);
+                this.AoModificar(JsonLabels.NumeroDeTaxasAdm);
             }
         }
 
@@ -194,7 +195,7 @@ namespace Domain.Compras
             {
                 if (diasVencimentoFaturas == value) return;
                 diasVencimentoFaturas = value;
-                this.AoModificar(jl.DiasVencimentoFaturas);
+                this.AoModificar(JsonLabels.DiasVencimentoFaturas);
             }
         }
 
@@ -211,7 +212,7 @@ namespace Domain.Compras
             {
                 if (metodoDeCalculoVencimentoFaturas == value) return;
                 metodoDeCalculoVencimentoFaturas = value;
-                this.AoModificar(jl.MetodoDeCalculoVencimentoFaturas);
+                this.AoModificar(JsonLabels.MetodoDeCalculoVencimentoFaturas);
             }
         }
 
@@ -226,7 +227,7 @@ namespace Domain.Compras
                 // count as a change. Clearing an account that was already unset is not reported.
                 if (idContaDebito == value) return;
                 idContaDebito = value;
-                this.AoModificar(jl.IdContaDebito);
+                this.AoModificar(JsonLabels.IdContaDebito);
             }
         }
 
@@ -239,7 +240,7 @@ namespace Domain.Compras
             {
                 if (idContaCreditoFornecedores == value) return;
                 idContaCreditoFornecedores = value;
-                this.AoModificar(jl.IdContaCreditoFornecedores);
+                this.AoModificar(JsonLabels.IdContaCreditoFornecedores);
             }
         }
 
@@ -252,7 +253,7 @@ namespace Domain.Compras
             {
                 if (idContaCreditoRebates == value) return;
                 idContaCreditoRebates = value;
-                this.AoModificar(jl.IdContaCreditoRebates);
+                this.AoModificar(JsonLabels.IdContaCreditoRebates);
             }
         }
 
@@ -265,7 +266,7 @@ namespace Domain.Compras
             {
                 if (idCentroDeCustos == value) return;
                 idCentroDeCustos = value;
-                this.AoModificar(jl.IdCentroDeCustos);
+                this.AoModificar(JsonLabels.IdCentroDeCustos);
             }
         }
 
@@ -278,7 +279,7 @@ namespace Domain.Compras
             {
                 if (idUnidadeDeNegocio == value) return;
                 idUnidadeDeNegocio = value;
-                this.AoModificar(jl.IdUnidadeDeNegocio);
+                this.AoModificar(JsonLabels.IdUnidadeDeNegocio);
             }
         }
 
@@ -291,7 +292,7 @@ namespace Domain.Compras
             {
                 if (idContaDebitoValorNaoReembolsavel == value) return;
                 idContaDebitoValorNaoReembolsavel = value;
-                this.AoModificar(jl.IdContaDebitoValorNaoReembolsavel);
+                this.AoModificar(JsonLabels.IdContaDebitoValorNaoReembolsavel);
             }
         }
 
@@ -304,7 +305,7 @@ namespace Domain.Compras
             {
                 if (idCentroDeCustoValorNaoReembolsavel == value) return;
                 idCentroDeCustoValorNaoReembolsavel = value;
-                this.AoModificar(jl.IdCentroDeCustoValorNaoReembolsavel);
+                this.AoModificar(JsonLabels.IdCentroDeCustoValorNaoReembolsavel);
             }
         }
 
@@ -320,8 +321,8 @@ namespace Domain.Compras
                 // TipoDeEntrada is derived from this id, so listeners are told about it as well as
                 // the raw id. Drop that notice and anything bound to TipoDeEntrada keeps showing
                 // the old entry type.
-                this.AoModificar(jl.TipoDeEntrada);
-                this.AoModificar(jl.IdTipoDeEntrada);
+                this.AoModificar(JsonLabels.TipoDeEntrada);
+                this.AoModificar(JsonLabels.IdTipoDeEntrada);
             }
         }
 
@@ -345,7 +346,7 @@ namespace Domain.Compras
                 // number of decimal places is neither stored nor reported.
                 if (descontoContratualPecas == value) return;
                 descontoContratualPecas = value;
-                this.AoModificar(jl.DescontoContratualPecas);
+                this.AoModificar(JsonLabels.DescontoContratualPecas);
             }
         }
 
@@ -358,7 +359,7 @@ namespace Domain.Compras
             {
                 if (descontoContratualServicos == value) return;
                 descontoContratualServicos = value;
-                this.AoModificar(jl.DescontoContratualServicos);
+                this.AoModificar(JsonLabels.DescontoContratualServicos);
             }
         }
 
@@ -371,7 +372,7 @@ namespace Domain.Compras
             {
                 if (isNotificarFornecedores == value) return;
                 isNotificarFornecedores = value;
-                this.AoModificar(jl.IsNotificarFornecedores);
+                this.AoModificar(JsonLabels.IsNotificarFornecedores);
             }
         }
 
@@ -390,7 +391,7 @@ namespace Domain.Compras
                     return;
 
                 isNomearXmlComChaveDeAcesso = value;
-                this.AoModificar(jl.IsNomearXmlComChaveDeAcesso);
+                this.AoModificar(JsonLabels.IsNomearXmlComChaveDeAcesso);
             }
         }        
     }

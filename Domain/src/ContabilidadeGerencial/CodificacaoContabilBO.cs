@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 
+using Constants.Enums;
 using DataTransfer.DTO;
 
 using Domain.interfaces;
@@ -36,8 +37,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabil = value;
-                this.OnPropertyChanged(jl.ContaContabil);
-                this.OnPropertyChanged(jl.IdContaContabil);
+                this.OnPropertyChanged(JsonLabels.ContaContabil);
+                this.OnPropertyChanged(JsonLabels.IdContaContabil);
                 // Clears the cached account so that ContaContabil reloads it for the new id.
                 this.contaContabil = null;
             }
@@ -53,7 +54,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idCentroDeCusto = value;
-                this.OnPropertyChanged(jl.IdCentroDeCusto);
+                this.OnPropertyChanged(JsonLabels.IdCentroDeCusto);
             }
         }
 
@@ -70,8 +71,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                this.OnPropertyChanged(jl.UnidadeDeNegocio);
-                this.OnPropertyChanged(jl.IdUnidadeDeNegocio);
+                this.OnPropertyChanged(JsonLabels.UnidadeDeNegocio);
+                this.OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
                 // Clears the cached unit so that UnidadeDeNegocio reloads it for the new id.
                 this.unidadeDeNegocio = null;
             }
@@ -87,7 +88,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idImovelRural = value;
-                this.OnPropertyChanged(jl.IdImovelRural);
+                this.OnPropertyChanged(JsonLabels.IdImovelRural);
             }
         }
 

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 
+using Constants.Enums;
 using Domain.Financeiro;
 
 namespace Domain.ContabilidadeGerencial
@@ -29,7 +30,7 @@ namespace Domain.ContabilidadeGerencial
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string roteiro;
 
         /// <summary>
-        /// IdEmpresa, like the other stored fields, raises OnPropertyChanged with its own jl member only after the
+        /// IdEmpresa, like the other stored fields, raises OnPropertyChanged with its own JsonLabels member only after the
         /// field has been assigned.
         /// </summary>
         public int IdEmpresa
@@ -42,7 +43,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idEmpresa = value;
-                this.OnPropertyChanged(jl.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -58,7 +59,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.logradouro = value;
-                this.OnPropertyChanged(jl.Logradouro);
+                this.OnPropertyChanged(JsonLabels.Logradouro);
             }
         }
 
@@ -72,7 +73,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.numero = value;
-                this.OnPropertyChanged(jl.Numero);
+                this.OnPropertyChanged(JsonLabels.Numero);
             }
         }
 
@@ -86,7 +87,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.complemento = value;
-                this.OnPropertyChanged(jl.Complemento);
+                this.OnPropertyChanged(JsonLabels.Complemento);
             }
         }
 
@@ -100,7 +101,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.bairro = value;
-                this.OnPropertyChanged(jl.Bairro);
+                this.OnPropertyChanged(JsonLabels.Bairro);
             }
         }
 
@@ -114,7 +115,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.cep = value;
-                this.OnPropertyChanged(jl.Cep);
+                this.OnPropertyChanged(JsonLabels.Cep);
             }
         }
 
@@ -128,7 +129,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isCorrespondencia = value;
-                this.OnPropertyChanged(jl.IsCorrespondencia);
+                this.OnPropertyChanged(JsonLabels.IsCorrespondencia);
             }
         }
 
@@ -142,7 +143,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isEntrega = value;
-                this.OnPropertyChanged(jl.IsEntrega);
+                this.OnPropertyChanged(JsonLabels.IsEntrega);
             }
         }
 
@@ -156,7 +157,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isCobranca = value;
-                this.OnPropertyChanged(jl.IsCobranca);
+                this.OnPropertyChanged(JsonLabels.IsCobranca);
             }
         }
 
@@ -170,7 +171,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isFaturamento = value;
-                this.OnPropertyChanged(jl.IsFaturamento);
+                this.OnPropertyChanged(JsonLabels.IsFaturamento);
             }
         }
 
@@ -184,7 +185,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.isSede = value;
-                this.OnPropertyChanged(jl.IsSede);
+                this.OnPropertyChanged(JsonLabels.IsSede);
             }
         }
 
@@ -198,7 +199,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.inscricaoEstadual = value;
-                this.OnPropertyChanged(jl.InscricaoEstadual);
+                this.OnPropertyChanged(JsonLabels.InscricaoEstadual);
             }
         }
 
@@ -212,7 +213,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.roteiro = value;
-                this.OnPropertyChanged(jl.Roteiro);
+                this.OnPropertyChanged(JsonLabels.Roteiro);
             }
         }
 
@@ -234,8 +235,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idMunicipio = value;
-                this.OnPropertyChanged(jl.Municipio);
-                this.OnPropertyChanged(jl.IdMunicipio);
+                this.OnPropertyChanged(JsonLabels.Municipio);
+                this.OnPropertyChanged(JsonLabels.IdMunicipio);
                 // Without this reset, Municipio would keep returning the entity loaded for the
                 // previous id.
                 this.municipio = null;

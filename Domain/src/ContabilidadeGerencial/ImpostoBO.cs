@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 
+using Constants.Enums;
 using DataTransfer.DTO;
 
 using Domain.entity;
@@ -43,7 +44,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.id = value;
-                this.OnPropertyChanged(jl.Id);
+                this.OnPropertyChanged(JsonLabels.Id);
             }
         }
 
@@ -59,7 +60,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.timeStamp = value;
-                this.OnPropertyChanged(jl.TimeStamp);
+                this.OnPropertyChanged(JsonLabels.TimeStamp);
             }
         }
 
@@ -75,8 +76,8 @@ namespace Domain.ContabilidadeGerencial
                 this.nome = value;
                 // Setting Nome also raises OnPropertyChanged for ContaContabilRetencao, because that property's
                 // error messages include the name.
-                this.OnPropertyChanged(jl.ContaContabilRetencao);
-                this.OnPropertyChanged(jl.Nome);
+                this.OnPropertyChanged(JsonLabels.ContaContabilRetencao);
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -90,7 +91,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.ativo = value;
-                this.OnPropertyChanged(jl.Ativo);
+                this.OnPropertyChanged(JsonLabels.Ativo);
             }
         }
 
@@ -104,7 +105,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.aliquota = value;
-                this.OnPropertyChanged(jl.Aliquota);
+                this.OnPropertyChanged(JsonLabels.Aliquota);
             }
         }
 
@@ -118,7 +119,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.retencao = value;
-                this.OnPropertyChanged(jl.Retencao);
+                this.OnPropertyChanged(JsonLabels.Retencao);
             }
         }
 
@@ -132,7 +133,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.valorMinimoRetencao = value;
-                this.OnPropertyChanged(jl.ValorMinimoRetencao);
+                this.OnPropertyChanged(JsonLabels.ValorMinimoRetencao);
             }
         }
 
@@ -153,8 +154,8 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabilRetencao = value;
-                this.OnPropertyChanged(jl.ContaContabilRetencao);
-                this.OnPropertyChanged(jl.IdContaContabilRetencao);
+                this.OnPropertyChanged(JsonLabels.ContaContabilRetencao);
+                this.OnPropertyChanged(JsonLabels.IdContaContabilRetencao);
                 this.contaContabilRetencao = null;
             }
         }
@@ -169,7 +170,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabilDebito = value;
-                this.OnPropertyChanged(jl.IdContaContabilDebito);
+                this.OnPropertyChanged(JsonLabels.IdContaContabilDebito);
             }
         }
 
@@ -183,7 +184,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabilCredito = value;
-                this.OnPropertyChanged(jl.IdContaContabilCredito);
+                this.OnPropertyChanged(JsonLabels.IdContaContabilCredito);
             }
         }
 
@@ -197,7 +198,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.protegido = value;
-                this.OnPropertyChanged(jl.Protegido);
+                this.OnPropertyChanged(JsonLabels.Protegido);
             }
         }
 
@@ -211,7 +212,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idEmpresa = value;
-                this.OnPropertyChanged(jl.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -225,7 +226,7 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.aliquotaFormacaoDePreco = value;
-                this.OnPropertyChanged(jl.AliquotaFormacaoDePreco);
+                this.OnPropertyChanged(JsonLabels.AliquotaFormacaoDePreco);
             }
         }
 

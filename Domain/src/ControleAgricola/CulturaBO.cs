@@ -1,3 +1,4 @@
+using Constants.Enums;
 using DataTransfer.DTO;
 using System;
 using System.Diagnostics;
@@ -6,7 +7,7 @@ namespace Domain.ControleAgricola
 {
     /// <summary>
     /// Crop record whose setters skip unchanged values and report each real change through OnPropertyChanged with
-    /// the matching jl member, so unchanged assignments raise nothing.
+    /// the matching JsonLabels member, so unchanged assignments raise nothing.
     /// </summary>
     public class CulturaBO : BasicBO
     {
@@ -39,7 +40,7 @@ namespace Domain.ControleAgricola
                 if (string.Equals(nome, value, StringComparison.Ordinal))
                     return;
                 nome = value;
-                culturaBO.OnPropertyChanged(jl.Nome);
+                culturaBO.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -52,7 +53,7 @@ namespace Domain.ControleAgricola
                 if (comercial == value)
                     return;
                 comercial = value;
-                culturaBo.OnPropertyChanged(jl.Comercial);
+                culturaBo.OnPropertyChanged(JsonLabels.Comercial);
             }
         }
 
@@ -65,7 +66,7 @@ namespace Domain.ControleAgricola
                 if (cobertura == value)
                     return;
                 cobertura = value;
-                culturaBo.OnPropertyChanged(jl.Cobertura);
+                culturaBo.OnPropertyChanged(JsonLabels.Cobertura);
             }
         }
 
@@ -78,7 +79,7 @@ namespace Domain.ControleAgricola
                 if (ativo == value)
                     return;
                 ativo = value;
-                culturaBo.OnPropertyChanged(jl.Ativo);
+                culturaBo.OnPropertyChanged(JsonLabels.Ativo);
             }
         }
 
@@ -91,7 +92,7 @@ namespace Domain.ControleAgricola
                 if (idUnidadeDeMedida == value)
                     return;
                 idUnidadeDeMedida = value;
-                culturaBo.OnPropertyChanged(jl.IdUnidadeDeMedida);
+                culturaBo.OnPropertyChanged(JsonLabels.IdUnidadeDeMedida);
             }
         }
 
@@ -112,8 +113,8 @@ namespace Domain.ControleAgricola
                 idContaCulturasEmFormacao = value;
                 // Both the navigation member and the id are reported, because
                 // ContaCulturasEmFormacao is derived from this id.
-                culturaBo.OnPropertyChanged(jl.ContaCulturasEmFormacao);
-                culturaBo.OnPropertyChanged(jl.IdContaCulturasEmFormacao);
+                culturaBo.OnPropertyChanged(JsonLabels.ContaCulturasEmFormacao);
+                culturaBo.OnPropertyChanged(JsonLabels.IdContaCulturasEmFormacao);
                 // Drop the cached account so the next read of ContaCulturasEmFormacao loads the
                 // one for the new id instead of returning the old one.
                 contaCulturasEmFormacao = null;
@@ -134,8 +135,8 @@ namespace Domain.ControleAgricola
                 idContaCmv = value;
                 // Reported for the same reason as in IdContaCulturasEmFormacao: ContaCmv depends
                 // on this id.
-                culturaBo.OnPropertyChanged(jl.ContaCmv);
-                culturaBo.OnPropertyChanged(jl.IdContaCmv);
+                culturaBo.OnPropertyChanged(JsonLabels.ContaCmv);
+                culturaBo.OnPropertyChanged(JsonLabels.IdContaCmv);
                 // Clearing the cache forces ContaCmv to reload; without it the getter would keep
                 // returning the account of the previous id.
                 contaCmv = null;
@@ -153,7 +154,7 @@ namespace Domain.ControleAgricola
                 idContaDeReceita = value;
                 // Unlike the other account ids, this one has no cached account to clear and
                 // reports only itself.
-                culturaBo.OnPropertyChanged(jl.IdContaDeReceita);
+                culturaBo.OnPropertyChanged(JsonLabels.IdContaDeReceita);
             }
         }
 
@@ -168,7 +169,7 @@ namespace Domain.ControleAgricola
                 if (decimal.Equals(fatorDeConversaoBushelSaca, value))
                     return;
                 fatorDeConversaoBushelSaca = value;
-                culturaBo.OnPropertyChanged(jl.FatorDeConversaoBushelSaca);
+                culturaBo.OnPropertyChanged(JsonLabels.FatorDeConversaoBushelSaca);
             }
         }
 
@@ -181,7 +182,7 @@ namespace Domain.ControleAgricola
                 if (pesoEspecifico == value)
                     return;
                 pesoEspecifico = value;
-                culturaBo.OnPropertyChanged(jl.PesoEspecifico);
+                culturaBo.OnPropertyChanged(JsonLabels.PesoEspecifico);
             }
         }
         #endregion

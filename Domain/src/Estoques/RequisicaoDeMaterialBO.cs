@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Estoques
 {
     using System;
@@ -57,8 +59,8 @@ namespace Domain.Estoques
                 }
 
                 this.idLocalDeArmazenagem = value;
-                this.OnPropertyChanged(jl.LocalDeArmazenagem);
-                this.OnPropertyChanged(jl.IdLocalDeArmazenagem);
+                this.OnPropertyChanged(JsonLabels.LocalDeArmazenagem);
+                this.OnPropertyChanged(JsonLabels.IdLocalDeArmazenagem);
                 // Clears the cached place so the next read loads the new id.
                 this.localDeArmazenagem = null;
             }
@@ -79,8 +81,8 @@ namespace Domain.Estoques
                 }
 
                 this.idCentroDeCusto = value;
-                this.OnPropertyChanged(jl.CentroDeCusto);
-                this.OnPropertyChanged(jl.IdCentroDeCusto);
+                this.OnPropertyChanged(JsonLabels.CentroDeCusto);
+                this.OnPropertyChanged(JsonLabels.IdCentroDeCusto);
                 // Clears the cached cost center so the next read loads the new id.
                 this.centroDeCusto = null;
             }
@@ -101,7 +103,7 @@ namespace Domain.Estoques
                 }
 
                 this._nomeRequisitante = value;
-                this.OnPropertyChanged(jl.NomeRequisitante);
+                this.OnPropertyChanged(JsonLabels.NomeRequisitante);
             }
         }
 
@@ -120,7 +122,7 @@ namespace Domain.Estoques
                 }
 
                 this._numeroOS = value;
-                this.OnPropertyChanged(jl.NumeroOS);
+                this.OnPropertyChanged(JsonLabels.NumeroOS);
             }
         }
 
@@ -139,7 +141,7 @@ namespace Domain.Estoques
                 }
 
                 this._idAprovador = value;
-                this.OnPropertyChanged(jl.IdAprovador);
+                this.OnPropertyChanged(JsonLabels.IdAprovador);
             }
         }
 
@@ -158,7 +160,7 @@ namespace Domain.Estoques
                 }
 
                 this._idAnoAgricola = value;
-                this.OnPropertyChanged(jl.IdAnoAgricola);
+                this.OnPropertyChanged(JsonLabels.IdAnoAgricola);
             }
         }
 
@@ -177,7 +179,7 @@ namespace Domain.Estoques
                 }
 
                 this._dataDeEmissao = value;
-                this.OnPropertyChanged(jl.DataDeEmissao);
+                this.OnPropertyChanged(JsonLabels.DataDeEmissao);
             }
         }
 
@@ -196,7 +198,7 @@ namespace Domain.Estoques
                 }
 
                 this._situacao = value;
-                this.OnPropertyChanged(jl.Situacao);
+                this.OnPropertyChanged(JsonLabels.Situacao);
             }
         }
 
@@ -215,7 +217,7 @@ namespace Domain.Estoques
                 }
 
                 this._observacao = value;
-                this.OnPropertyChanged(jl.Observacao);
+                this.OnPropertyChanged(JsonLabels.Observacao);
             }
         }
 
@@ -234,7 +236,7 @@ namespace Domain.Estoques
                 }
 
                 this._origem = value;
-                this.OnPropertyChanged(jl.Origem);
+                this.OnPropertyChanged(JsonLabels.Origem);
             }
         }
 
@@ -934,7 +936,7 @@ namespace Domain.Estoques
                     }
 
                     this._idRequisicaoDeMaterial = value;
-                    this.OnPropertyChanged(jl.IdRequisicaoDeMaterial);
+                    this.OnPropertyChanged(JsonLabels.IdRequisicaoDeMaterial);
                 }
             }
 
@@ -953,7 +955,7 @@ namespace Domain.Estoques
                     }
 
                     this._idItemDeEstoque = value;
-                    this.OnPropertyChanged(jl.IdItemDeEstoque);
+                    this.OnPropertyChanged(JsonLabels.IdItemDeEstoque);
                 }
             }
 
@@ -972,8 +974,8 @@ namespace Domain.Estoques
                     }
 
                     this.idLote = value;
-                    this.OnPropertyChanged(jl.Lote);
-                    this.OnPropertyChanged(jl.IdLote);
+                    this.OnPropertyChanged(JsonLabels.Lote);
+                    this.OnPropertyChanged(JsonLabels.IdLote);
                     // Drops the cached lot so it reloads for the new id.
                     this.lote = null;
                 }
@@ -994,7 +996,7 @@ namespace Domain.Estoques
                     }
 
                     this._idUnidadeDeMedida = value;
-                    this.OnPropertyChanged(jl.IdUnidadeDeMedida);
+                    this.OnPropertyChanged(JsonLabels.IdUnidadeDeMedida);
                 }
             }
 
@@ -1013,7 +1015,7 @@ namespace Domain.Estoques
                     }
 
                     this._quantidade = value;
-                    this.OnPropertyChanged(jl.Quantidade);
+                    this.OnPropertyChanged(JsonLabels.Quantidade);
                 }
             }
 
@@ -1032,7 +1034,7 @@ namespace Domain.Estoques
                     }
 
                     this._destino = value;
-                    this.OnPropertyChanged(jl.Destino);
+                    this.OnPropertyChanged(JsonLabels.Destino);
                 }
             }
 
@@ -1051,7 +1053,7 @@ namespace Domain.Estoques
                     }
 
                     this._idItemDeImobilizado = value;
-                    this.OnPropertyChanged(jl.IdItemDeImobilizado);
+                    this.OnPropertyChanged(JsonLabels.IdItemDeImobilizado);
                 }
             }
 
@@ -1070,7 +1072,7 @@ namespace Domain.Estoques
                     }
 
                     this._leituraHorimetro = value;
-                    this.OnPropertyChanged(jl.LeituraHorimetro);
+                    this.OnPropertyChanged(JsonLabels.LeituraHorimetro);
                 }
             }
 
@@ -1089,7 +1091,7 @@ namespace Domain.Estoques
                     }
 
                     this._especialidade = value;
-                    this.OnPropertyChanged(jl.Especialidade);
+                    this.OnPropertyChanged(JsonLabels.Especialidade);
                 }
             }
 
@@ -1108,7 +1110,7 @@ namespace Domain.Estoques
                     }
 
                     this._idContaDebito = value;
-                    this.OnPropertyChanged(jl.IdContaDebito);
+                    this.OnPropertyChanged(JsonLabels.IdContaDebito);
                 }
             }
 
@@ -1201,7 +1203,7 @@ namespace Domain.Estoques
                     }
 
                     this._idRequisicaoDeMaterial = value;
-                    this.OnPropertyChanged(jl.IdRequisicaoDeMaterial);
+                    this.OnPropertyChanged(JsonLabels.IdRequisicaoDeMaterial);
                 }
             }
 
@@ -1220,8 +1222,8 @@ namespace Domain.Estoques
                     }
 
                     this.idOrdemDeServico = value;
-                    this.OnPropertyChanged(jl.OrdemDeServico);
-                    this.OnPropertyChanged(jl.IdOrdemDeServico);
+                    this.OnPropertyChanged(JsonLabels.OrdemDeServico);
+                    this.OnPropertyChanged(JsonLabels.IdOrdemDeServico);
                     // Drops the cached service order so it reloads for the new id.
                     this.ordemDeServico = null;
                 }

@@ -4,7 +4,7 @@ using DataTransfer.DTO;
 using Infra;
 using DataTransfer;
 using Constants;
-using jl = Constants.Enums.JsonLabels;
+using Constants.Enums;
 
 namespace Domain.Evento
 {
@@ -24,7 +24,7 @@ namespace Domain.Evento
          set {
             if (bok == value) { return ; }
             bok = value;
-            OnPropertyChanged(jl.Id);
+            OnPropertyChanged(JsonLabels.Id);
          }
       } //Id
 
@@ -39,7 +39,7 @@ namespace Domain.Evento
             // counts as a change.
             if (Equals(bol, value)) { return ; }
             bol = value;
-            OnPropertyChanged(jl.TimeStamp);
+            OnPropertyChanged(JsonLabels.TimeStamp);
          }
       } //TimeStamp
 
@@ -82,7 +82,7 @@ namespace Domain.Evento
          set {
             if (DateTime.Equals(bom, value)) { return ; }
             bom = value;
-            OnPropertyChanged(jl.DataEHoraDaCriacao);
+            OnPropertyChanged(JsonLabels.DataEHoraDaCriacao);
          }
       } //DataEHoraDaCriacao
 
@@ -92,7 +92,7 @@ namespace Domain.Evento
          set {
             if (bon == value) { return ; }
             bon = value;
-            OnPropertyChanged(jl.IdUsuario);
+            OnPropertyChanged(JsonLabels.IdUsuario);
          }
       } //IdUsuario
 
@@ -102,7 +102,7 @@ namespace Domain.Evento
          set {
             if (string.Equals(boo, value, StringComparison.Ordinal)) { return ; }
             boo = value;
-            OnPropertyChanged(jl.Origem);
+            OnPropertyChanged(JsonLabels.Origem);
          }
       } //Origem
 
@@ -112,7 +112,7 @@ namespace Domain.Evento
          set {
             if (bop == value) { return ; }
             bop = value;
-            OnPropertyChanged(jl.IdOrigem);
+            OnPropertyChanged(JsonLabels.IdOrigem);
          }
       } //IdOrigem
 
@@ -122,7 +122,7 @@ namespace Domain.Evento
          set {
             if (string.Equals(boq, value, StringComparison.Ordinal)) { return ; }
             boq = value;
-            OnPropertyChanged(jl.Classe);
+            OnPropertyChanged(JsonLabels.Classe);
          }
       } //Classe
 
@@ -132,7 +132,7 @@ namespace Domain.Evento
          set {
             if (string.Equals(bor, value, StringComparison.Ordinal)) { return ; }
             bor = value;
-            OnPropertyChanged(jl.Dados);
+            OnPropertyChanged(JsonLabels.Dados);
          }
       } //Dados
 
@@ -142,7 +142,7 @@ namespace Domain.Evento
          set {
             if (Nullable.Equals(bot, value)) { return ; }
             bot = value;
-            OnPropertyChanged(jl.DataEHoraDoProcessamento);
+            OnPropertyChanged(JsonLabels.DataEHoraDoProcessamento);
          }
       } //DataEHoraDoProcessamento
 

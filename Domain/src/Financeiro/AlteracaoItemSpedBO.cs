@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Financeiro
 {
     using System;
@@ -46,7 +48,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idItemDeEstoque = value;
-                bo.OnPropertyChanged(jl.IdItemDeEstoque);
+                bo.OnPropertyChanged(JsonLabels.IdItemDeEstoque);
             }
         }
 
@@ -69,7 +71,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataAlteracao = value;
-                bo.OnPropertyChanged(jl.DataAlteracao);
+                bo.OnPropertyChanged(JsonLabels.DataAlteracao);
             }
         }
 
@@ -90,7 +92,7 @@ namespace Domain.Financeiro
                 }
 
                 this.descricaoAnterior = value;
-                bo.OnPropertyChanged(jl.DescricaoAnterior);
+                bo.OnPropertyChanged(JsonLabels.DescricaoAnterior);
             }
         }
 
@@ -111,7 +113,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataInicial = value;
-                bo.OnPropertyChanged(jl.DataInicial);
+                bo.OnPropertyChanged(JsonLabels.DataInicial);
             }
         }
 
@@ -132,7 +134,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataFinal = value;
-                bo.OnPropertyChanged(jl.DataFinal);
+                bo.OnPropertyChanged(JsonLabels.DataFinal);
             }
         }
 
@@ -153,7 +155,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataExportacao = value;
-                bo.OnPropertyChanged(jl.DataExportacao);
+                bo.OnPropertyChanged(JsonLabels.DataExportacao);
             }
         }
 

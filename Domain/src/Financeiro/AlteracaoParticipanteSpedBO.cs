@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Financeiro
 {
     using System;
@@ -40,7 +42,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idClienteFornecedor = value;
-                bo.OnPropertyChanged(jl.IdClienteFornecedor);
+                bo.OnPropertyChanged(JsonLabels.IdClienteFornecedor);
             }
         }
 
@@ -61,7 +63,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataAlteracao = value;
-                bo.OnPropertyChanged(jl.DataAlteracao);
+                bo.OnPropertyChanged(JsonLabels.DataAlteracao);
             }
         }
 
@@ -82,7 +84,7 @@ namespace Domain.Financeiro
                 }
 
                 this.numeroDoCampo = value;
-                bo.OnPropertyChanged(jl.NumeroDoCampo);
+                bo.OnPropertyChanged(JsonLabels.NumeroDoCampo);
             }
         }
 
@@ -103,7 +105,7 @@ namespace Domain.Financeiro
                 }
 
                 this.conteudoAnterior = value;
-                bo.OnPropertyChanged(jl.ConteudoAnterior);
+                bo.OnPropertyChanged(JsonLabels.ConteudoAnterior);
             }
         }
 

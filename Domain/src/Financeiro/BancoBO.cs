@@ -1,6 +1,7 @@
 using System;
 using System.Data.Linq.Mapping;
 using System.Diagnostics;
+using Constants.Enums;
 using Infra;
 
 namespace Domain.Financeiro
@@ -27,7 +28,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.codigo = str;
-                bancoBo.OnPropertyChanged(BancoBO.jl.Codigo);
+                bancoBo.OnPropertyChanged(JsonLabels.Codigo);
             }
         }
 
@@ -46,7 +47,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.nome = str;
-                bancoBo.OnPropertyChanged(BancoBO.jl.Nome);
+                bancoBo.OnPropertyChanged(JsonLabels.Nome);
             }
         }
     }

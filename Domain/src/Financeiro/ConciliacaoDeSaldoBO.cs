@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Financeiro
 {
     using System;
@@ -37,7 +39,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCorrente = value;
-                bo.OnPropertyChanged(jl.IdContaCorrente);
+                bo.OnPropertyChanged(JsonLabels.IdContaCorrente);
             }
         }
 
@@ -58,7 +60,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idUsuario = value;
-                bo.OnPropertyChanged(jl.IdUsuario);
+                bo.OnPropertyChanged(JsonLabels.IdUsuario);
             }
         }
 
@@ -79,7 +81,7 @@ namespace Domain.Financeiro
                 }
 
                 this.data = value;
-                bo.OnPropertyChanged(jl.Data);
+                bo.OnPropertyChanged(JsonLabels.Data);
             }
         }
 
@@ -102,7 +104,7 @@ namespace Domain.Financeiro
                 }
 
                 this.saldo = value;
-                bo.OnPropertyChanged(jl.Saldo);
+                bo.OnPropertyChanged(JsonLabels.Saldo);
             }
         }
 

@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Financeiro
 {
     using System;
@@ -29,8 +31,8 @@ namespace Domain.Financeiro
                 this.idTitular = value;
                 // Fornecedor depends on this id, so it is announced here and its cache is cleared
                 // below, making the next read load the new supplier.
-                bo.OnPropertyChanged(jl.Fornecedor);
-                bo.OnPropertyChanged(jl.IdTitular);
+                bo.OnPropertyChanged(JsonLabels.Fornecedor);
+                bo.OnPropertyChanged(JsonLabels.IdTitular);
                 this.fornecedor = null;
             }
         }
@@ -54,7 +56,7 @@ namespace Domain.Financeiro
                 }
 
                 this.nome = value;
-                bo.OnPropertyChanged(jl.Nome);
+                bo.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -77,7 +79,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idEmpresa = value;
-                bo.OnPropertyChanged(jl.IdEmpresa);
+                bo.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -100,7 +102,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaContabil = value;
-                bo.OnPropertyChanged(jl.IdContaContabil);
+                bo.OnPropertyChanged(JsonLabels.IdContaContabil);
             }
         }
 
@@ -123,7 +125,7 @@ namespace Domain.Financeiro
                 }
 
                 this.ativa = value;
-                bo.OnPropertyChanged(jl.Ativa);
+                bo.OnPropertyChanged(JsonLabels.Ativa);
             }
         }
 

@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Financeiro
 {
     using System;
@@ -81,7 +83,7 @@ namespace Domain.Financeiro
                 this.codigo = value;
                 // The notification is raised only after the field holds the new value, so a
                 // listener reading Codigo already sees it.
-                bo.OnPropertyChanged(jl.Codigo);
+                bo.OnPropertyChanged(JsonLabels.Codigo);
             }
         }
 
@@ -102,7 +104,7 @@ namespace Domain.Financeiro
                 }
 
                 this.nome = value;
-                bo.OnPropertyChanged(jl.Nome);
+                bo.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -123,7 +125,7 @@ namespace Domain.Financeiro
                 }
 
                 this.tipo = value;
-                bo.OnPropertyChanged(jl.Tipo);
+                bo.OnPropertyChanged(JsonLabels.Tipo);
             }
         }
 
@@ -144,7 +146,7 @@ namespace Domain.Financeiro
                 }
 
                 this.categoria = value;
-                bo.OnPropertyChanged(jl.Categoria);
+                bo.OnPropertyChanged(JsonLabels.Categoria);
             }
         }
 
@@ -167,7 +169,7 @@ namespace Domain.Financeiro
                 }
 
                 this.isAtivo = value;
-                bo.OnPropertyChanged(jl.IsAtivo);
+                bo.OnPropertyChanged(JsonLabels.IsAtivo);
             }
         }
 
@@ -190,7 +192,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoLiquidoAPagar = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoLiquidoAPagar);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoLiquidoAPagar);
             }
         }
 
@@ -211,7 +213,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoSalarioMensal = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoSalarioMensal);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoSalarioMensal);
             }
         }
 
@@ -232,7 +234,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoDecimoTerceiro = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoDecimoTerceiro);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoDecimoTerceiro);
             }
         }
 
@@ -253,7 +255,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoProLabore = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoProLabore);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoProLabore);
             }
         }
 
@@ -274,7 +276,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoAdtoSalario = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoAdtoSalario);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoAdtoSalario);
             }
         }
 
@@ -295,7 +297,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoAdtoDecimoTerceiro = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoAdtoDecimoTerceiro);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoAdtoDecimoTerceiro);
             }
         }
 
@@ -316,7 +318,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoFerias = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoFerias);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoFerias);
             }
         }
 
@@ -337,7 +339,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoRescisao = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoRescisao);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoRescisao);
             }
         }
 
@@ -358,7 +360,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoAutonomos = value;
-                bo.OnPropertyChanged(jl.IdContaDebitoAutonomos);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoAutonomos);
             }
         }
 
@@ -387,8 +389,8 @@ namespace Domain.Financeiro
                 // Both the object property and the id property are announced, because
                 // ContaDebitoTributo is derived from this id and has no setter to raise its own
                 // notification.
-                bo.OnPropertyChanged(jl.ContaDebitoTributo);
-                bo.OnPropertyChanged(jl.IdContaDebitoTributo);
+                bo.OnPropertyChanged(JsonLabels.ContaDebitoTributo);
+                bo.OnPropertyChanged(JsonLabels.IdContaDebitoTributo);
                 // Clearing the cache forces the next read of ContaDebitoTributo to load the
                 // account for the new id; without this it would keep returning the account of the
                 // old id.
@@ -413,7 +415,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoSalarioMensal = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoSalarioMensal);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoSalarioMensal);
             }
         }
 
@@ -434,7 +436,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoDecimoTerceiro = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoDecimoTerceiro);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoDecimoTerceiro);
             }
         }
 
@@ -455,7 +457,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoProLabore = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoProLabore);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoProLabore);
             }
         }
 
@@ -476,7 +478,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoAdtoSalario = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoAdtoSalario);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoAdtoSalario);
             }
         }
 
@@ -497,7 +499,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoAdtoDecimoTerceiro = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoAdtoDecimoTerceiro);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoAdtoDecimoTerceiro);
             }
         }
 
@@ -518,7 +520,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoFerias = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoFerias);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoFerias);
             }
         }
 
@@ -539,7 +541,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoRescisao = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoRescisao);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoRescisao);
             }
         }
 
@@ -560,7 +562,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoAutonomos = value;
-                bo.OnPropertyChanged(jl.IdContaCreditoAutonomos);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoAutonomos);
             }
         }
 
@@ -582,8 +584,8 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoTributo = value;
-                bo.OnPropertyChanged(jl.ContaCreditoTributo);
-                bo.OnPropertyChanged(jl.IdContaCreditoTributo);
+                bo.OnPropertyChanged(JsonLabels.ContaCreditoTributo);
+                bo.OnPropertyChanged(JsonLabels.IdContaCreditoTributo);
                 // Same rule as the debit tax account: the cached account must be dropped whenever
                 // the id changes, or the getter returns a stale account.
                 this.contaCreditoTributo = null;

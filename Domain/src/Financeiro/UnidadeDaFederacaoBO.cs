@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Dynamic;
+using Constants.Enums;
 
 namespace Domain.Financeiro
 {
@@ -20,7 +21,7 @@ namespace Domain.Financeiro
                 // without notifying.
                 if (string.Equals(_sigla, value, StringComparison.Ordinal)) return;
                 _sigla = value;
-                OnPropertyChanged(jl.Sigla);
+                OnPropertyChanged(JsonLabels.Sigla);
             }
         }
 
@@ -31,7 +32,7 @@ namespace Domain.Financeiro
             {
                 if (string.Equals(_nome, value, StringComparison.Ordinal)) return;
                 _nome = value;
-                OnPropertyChanged(jl.Nome);
+                OnPropertyChanged(JsonLabels.Nome);
             }
         }
 

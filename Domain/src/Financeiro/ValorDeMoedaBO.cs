@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using Constants.Enums;
 using DataTransfer.DTO;
 using System.Data.SqlClient;
 using System.Data.Linq;
@@ -33,7 +34,7 @@ namespace Domain.Financeiro
                 if (nb == num)
                     return;
                 this.idMoeda = num;
-                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.IdMoeda);
+                valorDeMoedaBo.OnPropertyChanged(JsonLabels.IdMoeda);
             }
         }
 
@@ -53,7 +54,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.valorCompra = num1;
-                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.ValorCompra);
+                valorDeMoedaBo.OnPropertyChanged(JsonLabels.ValorCompra);
             }
         }
 
@@ -72,7 +73,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.valorVenda = num1;
-                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.ValorVenda);
+                valorDeMoedaBo.OnPropertyChanged(JsonLabels.ValorVenda);
             }
         }
 
@@ -90,7 +91,7 @@ namespace Domain.Financeiro
                 if (num != 0)
                     return;
                 this.data = dateTime;
-                valorDeMoedaBo.OnPropertyChanged(ValorDeMoedaBO.jl.Data);
+                valorDeMoedaBo.OnPropertyChanged(JsonLabels.Data);
             }
         }
 

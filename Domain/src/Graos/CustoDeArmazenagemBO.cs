@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Constants.Enums;
 using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
 using Infra.Type;
@@ -67,7 +68,7 @@ namespace Domain.Graos
                 if ((this._IdLocalDeArmazenagem != value))
                 {
                     this._IdLocalDeArmazenagem = value;
-                    this.Disparar(jl.IdLocalDeArmazenagem);
+                    this.Disparar(JsonLabels.IdLocalDeArmazenagem);
                 }
             }
         }
@@ -85,8 +86,8 @@ namespace Domain.Graos
                     this.idItemDeEstoque = value;
                     // Changing the item id drops the cached ItemDeEstoque so that the next read
                     // loads the new item.
-                    this.Disparar(jl.ItemDeEstoque);
-                    this.Disparar(jl.IdItemDeEstoque);
+                    this.Disparar(JsonLabels.ItemDeEstoque);
+                    this.Disparar(JsonLabels.IdItemDeEstoque);
                     this.itemDeEstoque = null;
                 }
             }
@@ -105,8 +106,8 @@ namespace Domain.Graos
                     this.ano = value;
                     // Year, month and fortnight number together make up Quinzena; each setter
                     // clears the cached value so it is rebuilt from all three on the next read.
-                    this.Disparar(jl.Quinzena);
-                    this.Disparar(jl.Ano);
+                    this.Disparar(JsonLabels.Quinzena);
+                    this.Disparar(JsonLabels.Ano);
                     this.quinzena = null;
                 }
             }
@@ -123,8 +124,8 @@ namespace Domain.Graos
                 if ((this.mes != value))
                 {
                     this.mes = value;
-                    this.Disparar(jl.Quinzena);
-                    this.Disparar(jl.Mes);
+                    this.Disparar(JsonLabels.Quinzena);
+                    this.Disparar(JsonLabels.Mes);
                     this.quinzena = null;
                 }
             }
@@ -141,8 +142,8 @@ namespace Domain.Graos
                 if ((this.numeroDaQuinzena != value))
                 {
                     this.numeroDaQuinzena = value;
-                    this.Disparar(jl.Quinzena);
-                    this.Disparar(jl.NumeroDaQuinzena);
+                    this.Disparar(JsonLabels.Quinzena);
+                    this.Disparar(JsonLabels.NumeroDaQuinzena);
                     this.quinzena = null;
                 }
             }
@@ -159,7 +160,7 @@ namespace Domain.Graos
                 if ((this._Entradas != value))
                 {
                     this._Entradas = value;
-                    this.Disparar(jl.Entradas);
+                    this.Disparar(JsonLabels.Entradas);
                 }
             }
         }
@@ -175,7 +176,7 @@ namespace Domain.Graos
                 if ((this._Saidas != value))
                 {
                     this._Saidas = value;
-                    this.Disparar(jl.Saidas);
+                    this.Disparar(JsonLabels.Saidas);
                 }
             }
         }
@@ -191,7 +192,7 @@ namespace Domain.Graos
                 if ((this._Estoque != value))
                 {
                     this._Estoque = value;
-                    this.Disparar(jl.Estoque);
+                    this.Disparar(JsonLabels.Estoque);
                 }
             }
         }
@@ -207,7 +208,7 @@ namespace Domain.Graos
                 if ((this._BaseDeCalculo != value))
                 {
                     this._BaseDeCalculo = value;
-                    this.Disparar(jl.BaseDeCalculo);
+                    this.Disparar(JsonLabels.BaseDeCalculo);
                 }
             }
         }
@@ -223,7 +224,7 @@ namespace Domain.Graos
                 if ((this._QuebraTecnica != value))
                 {
                     this._QuebraTecnica = value;
-                    this.Disparar(jl.QuebraTecnica);
+                    this.Disparar(JsonLabels.QuebraTecnica);
                 }
             }
         }
@@ -239,7 +240,7 @@ namespace Domain.Graos
                 if ((this._CustoRecepcao != value))
                 {
                     this._CustoRecepcao = value;
-                    this.Disparar(jl.CustoRecepcao);
+                    this.Disparar(JsonLabels.CustoRecepcao);
                 }
             }
         }
@@ -255,7 +256,7 @@ namespace Domain.Graos
                 if ((this._RetencaoRecepcao != value))
                 {
                     this._RetencaoRecepcao = value;
-                    this.Disparar(jl.RetencaoRecepcao);
+                    this.Disparar(JsonLabels.RetencaoRecepcao);
                 }
             }
         }
@@ -271,7 +272,7 @@ namespace Domain.Graos
                 if ((this._CustoArmazenagem != value))
                 {
                     this._CustoArmazenagem = value;
-                    this.Disparar(jl.CustoArmazenagem);
+                    this.Disparar(JsonLabels.CustoArmazenagem);
                 }
             }
         }
@@ -287,7 +288,7 @@ namespace Domain.Graos
                 if ((this._IdMovimentoQuebraTecnica != value))
                 {
                     this._IdMovimentoQuebraTecnica = value;
-                    this.Disparar(jl.IdMovimentoQuebraTecnica);
+                    this.Disparar(JsonLabels.IdMovimentoQuebraTecnica);
                 }
             }
         }

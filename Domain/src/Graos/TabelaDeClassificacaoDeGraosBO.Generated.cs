@@ -7,7 +7,7 @@ using Infra;
 using System.Linq;
 using DataTransfer;
 using Constants;
-using jl = Constants.Enums.JsonLabels;
+using Constants.Enums;
 
 namespace Domain.Graos
 {
@@ -49,7 +49,7 @@ namespace Domain.Graos
          set {
             if (bnl == value) { return ; }
             bnl = value;
-            OnPropertyChanged(jl.IdCultura);
+            OnPropertyChanged(JsonLabels.IdCultura);
          }
       } //IdCultura
 
@@ -61,7 +61,7 @@ namespace Domain.Graos
             // notified.
             if (string.Equals(bnm, value, StringComparison.Ordinal)) { return ; }
             bnm = value;
-            OnPropertyChanged(jl.Nome);
+            OnPropertyChanged(JsonLabels.Nome);
          }
       } //Nome
 
@@ -71,7 +71,7 @@ namespace Domain.Graos
          set {
             if (bnn == value) { return ; }
             bnn = value;
-            OnPropertyChanged(jl.Ativa);
+            OnPropertyChanged(JsonLabels.Ativa);
          }
       } //Ativa
 
@@ -256,7 +256,7 @@ namespace Domain.Graos
             set {
                if (bno == value) { return ; }
                bno = value;
-               OnPropertyChanged(jl.IdTabela);
+               OnPropertyChanged(JsonLabels.IdTabela);
             }
          } //IdTabela
 
@@ -266,7 +266,7 @@ namespace Domain.Graos
             set {
                if (bnp == value) { return ; }
                bnp = value;
-               OnPropertyChanged(jl.Sequencia);
+               OnPropertyChanged(JsonLabels.Sequencia);
             }
          } //Sequencia
 
@@ -276,7 +276,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(bnq, value, StringComparison.Ordinal)) { return ; }
                bnq = value;
-               OnPropertyChanged(jl.Nome);
+               OnPropertyChanged(JsonLabels.Nome);
             }
          } //Nome
 
@@ -286,7 +286,7 @@ namespace Domain.Graos
             set {
                if (decimal.Equals(bnr, value)) { return ; }
                bnr = value;
-               OnPropertyChanged(jl.Tolerancia);
+               OnPropertyChanged(JsonLabels.Tolerancia);
             }
          } //Tolerancia
 
@@ -296,7 +296,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(bns, value, StringComparison.Ordinal)) { return ; }
                bns = value;
-               OnPropertyChanged(jl.MetodoDeArredondamento);
+               OnPropertyChanged(JsonLabels.MetodoDeArredondamento);
             }
          } //MetodoDeArredondamento
 
@@ -306,7 +306,7 @@ namespace Domain.Graos
             set {
                if (bnt == value) { return ; }
                bnt = value;
-               OnPropertyChanged(jl.DeduzirTolerancia);
+               OnPropertyChanged(JsonLabels.DeduzirTolerancia);
             }
          } //DeduzirTolerancia
 
@@ -316,7 +316,7 @@ namespace Domain.Graos
             set {
                if (bnu == value) { return ; }
                bnu = value;
-               OnPropertyChanged(jl.ToleranciaConjunta);
+               OnPropertyChanged(JsonLabels.ToleranciaConjunta);
             }
          } //ToleranciaConjunta
 
@@ -326,7 +326,7 @@ namespace Domain.Graos
             set {
                if (Equals(bnv, value)) { return ; }
                bnv = value;
-               OnPropertyChanged(jl.Tabela);
+               OnPropertyChanged(JsonLabels.Tabela);
             }
          } //Tabela
 
@@ -436,7 +436,7 @@ namespace Domain.Graos
             set {
                if (bnw == value) { return ; }
                bnw = value;
-               OnPropertyChanged(jl.IdVariavel);
+               OnPropertyChanged(JsonLabels.IdVariavel);
             }
          } //IdVariavel
 
@@ -446,7 +446,7 @@ namespace Domain.Graos
             set {
                if (decimal.Equals(bnx, value)) { return ; }
                bnx = value;
-               OnPropertyChanged(jl.Tolerancia);
+               OnPropertyChanged(JsonLabels.Tolerancia);
             }
          } //Tolerancia
 
@@ -456,7 +456,7 @@ namespace Domain.Graos
             set {
                if (decimal.Equals(bny, value)) { return ; }
                bny = value;
-               OnPropertyChanged(jl.Desconto);
+               OnPropertyChanged(JsonLabels.Desconto);
             }
          } //Desconto
 
@@ -497,7 +497,7 @@ namespace Domain.Graos
             set {
                if (bnz == value) { return ; }
                bnz = value;
-               OnPropertyChanged(jl.IdVariavel);
+               OnPropertyChanged(JsonLabels.IdVariavel);
             }
          } //IdVariavel
 
@@ -507,7 +507,7 @@ namespace Domain.Graos
             set {
                if (boa == value) { return ; }
                boa = value;
-               OnPropertyChanged(jl.IdVariavelDeducao);
+               OnPropertyChanged(JsonLabels.IdVariavelDeducao);
             }
          } //IdVariavelDeducao
 
@@ -517,7 +517,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(bob, value, StringComparison.Ordinal)) { return ; }
                bob = value;
-               OnPropertyChanged(jl.NomeVariavel);
+               OnPropertyChanged(JsonLabels.NomeVariavel);
             }
          } //NomeVariavel
 
@@ -527,7 +527,7 @@ namespace Domain.Graos
             set {
                if (string.Equals(boc, value, StringComparison.Ordinal)) { return ; }
                boc = value;
-               OnPropertyChanged(jl.NomeVariavelDeducao);
+               OnPropertyChanged(JsonLabels.NomeVariavelDeducao);
             }
          } //NomeVariavelDeducao
 

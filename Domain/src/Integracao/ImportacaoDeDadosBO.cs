@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Constants.Enums;
 using Constants;
 using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
@@ -37,7 +38,7 @@ namespace Domain.Integracao
                     return;
 
                 tipo = value;
-                NotifyPropertyChanged(jl.Tipo);
+                NotifyPropertyChanged(JsonLabels.Tipo);
             }
         }
 
@@ -50,7 +51,7 @@ namespace Domain.Integracao
                     return;
 
                 dataEHora = value;
-                NotifyPropertyChanged(jl.DataEHora);
+                NotifyPropertyChanged(JsonLabels.DataEHora);
             }
         }
 
@@ -63,7 +64,7 @@ namespace Domain.Integracao
                     return;
 
                 idUsuario = value;
-                NotifyPropertyChanged(jl.IdUsuario);
+                NotifyPropertyChanged(JsonLabels.IdUsuario);
             }
         }
 
@@ -76,7 +77,7 @@ namespace Domain.Integracao
                     return;
 
                 idUnidadeDeNegocio = value;
-                NotifyPropertyChanged(jl.IdUnidadeDeNegocio);
+                NotifyPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
             }
         }
 
@@ -89,7 +90,7 @@ namespace Domain.Integracao
                     return;
 
                 idContaContabil = value;
-                NotifyPropertyChanged(jl.IdContaContabil);
+                NotifyPropertyChanged(JsonLabels.IdContaContabil);
             }
         }
 
@@ -102,7 +103,7 @@ namespace Domain.Integracao
                     return;
 
                 dataDaTransacao = value;
-                NotifyPropertyChanged(jl.DataDaTransacao);
+                NotifyPropertyChanged(JsonLabels.DataDaTransacao);
             }
         }
 
@@ -115,7 +116,7 @@ namespace Domain.Integracao
                     return;
 
                 sumario = value;
-                NotifyPropertyChanged(jl.Sumario);
+                NotifyPropertyChanged(JsonLabels.Sumario);
             }
         }
 
@@ -196,7 +197,7 @@ namespace Domain.Integracao
                         return;
 
                     idImportacao = value;
-                    NotifyPropertyChanged(jl.IdImportacao);
+                    NotifyPropertyChanged(JsonLabels.IdImportacao);
                 }
             }
 
@@ -209,7 +210,7 @@ namespace Domain.Integracao
                         return;
 
                     sequencia = value;
-                    NotifyPropertyChanged(jl.Sequencia);
+                    NotifyPropertyChanged(JsonLabels.Sequencia);
                 }
             }
 
@@ -222,7 +223,7 @@ namespace Domain.Integracao
                         return;
 
                     dados = value;
-                    NotifyPropertyChanged(jl.Dados);
+                    NotifyPropertyChanged(JsonLabels.Dados);
                 }
             }
 
@@ -302,7 +303,7 @@ namespace Domain.Integracao
                         return;
 
                     idImportacao = value;
-                    NotifyPropertyChanged(jl.IdImportacao);
+                    NotifyPropertyChanged(JsonLabels.IdImportacao);
                 }
             }
 
@@ -315,7 +316,7 @@ namespace Domain.Integracao
                         return;
 
                     sequenciaDoItem = value;
-                    NotifyPropertyChanged(jl.SequenciaDoItem);
+                    NotifyPropertyChanged(JsonLabels.SequenciaDoItem);
                 }
             }
 
@@ -328,7 +329,7 @@ namespace Domain.Integracao
                         return;
 
                     sequencia = value;
-                    NotifyPropertyChanged(jl.Sequencia);
+                    NotifyPropertyChanged(JsonLabels.Sequencia);
                 }
             }
 
@@ -341,7 +342,7 @@ namespace Domain.Integracao
                         return;
 
                     descricaoDoErro = value;
-                    NotifyPropertyChanged(jl.DescricaoDoErro);
+                    NotifyPropertyChanged(JsonLabels.DescricaoDoErro);
                 }
             }
 

@@ -1,3 +1,4 @@
+using Constants.Enums;
 using Domain.Administracao;
 using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
@@ -66,8 +67,8 @@ namespace Domain.Pecuaria
                 foreach (ConsumoDeRacoesDaPecuariaBO.Item item in this.Itens)
                     item.Repositorio = base.Repositorio;
 
-                OnPropertyChanged(jl.LocalDePecuaria);
-                OnPropertyChanged(jl.Repositorio);
+                OnPropertyChanged(JsonLabels.LocalDePecuaria);
+                OnPropertyChanged(JsonLabels.Repositorio);
             }
         }
 
@@ -81,7 +82,7 @@ namespace Domain.Pecuaria
 
                 dataDeReferencia = value;
 
-                OnPropertyChanged(jl.DataDeReferencia);
+                OnPropertyChanged(JsonLabels.DataDeReferencia);
             }
         }
 
@@ -98,8 +99,8 @@ namespace Domain.Pecuaria
 
                 this.idLocalDePecuaria = value;
 
-                OnPropertyChanged(jl.LocalDePecuaria);
-                OnPropertyChanged(jl.IdLocalDePecuaria);
+                OnPropertyChanged(JsonLabels.LocalDePecuaria);
+                OnPropertyChanged(JsonLabels.IdLocalDePecuaria);
 
                 // Clears the cached site so the next read of LocalDePecuaria loads the new Id.
                 this.localDePecuaria = null;
@@ -116,7 +117,7 @@ namespace Domain.Pecuaria
 
                 numeroDeBezerros = value;
 
-                OnPropertyChanged(jl.NumeroDeBezerros);
+                OnPropertyChanged(JsonLabels.NumeroDeBezerros);
             }
         }
 
@@ -130,7 +131,7 @@ namespace Domain.Pecuaria
 
                 numeroDeBezerras = value;
 
-                OnPropertyChanged(jl.NumeroDeBezerras);
+                OnPropertyChanged(JsonLabels.NumeroDeBezerras);
             }
         }
 
@@ -144,7 +145,7 @@ namespace Domain.Pecuaria
 
                 numeroDeNovilhos = value;
 
-                OnPropertyChanged(jl.NumeroDeNovilhos);
+                OnPropertyChanged(JsonLabels.NumeroDeNovilhos);
             }
         }
 
@@ -158,7 +159,7 @@ namespace Domain.Pecuaria
 
                 numeroDeNovilhas = value;
 
-                OnPropertyChanged(jl.NumeroDeNovilhas);
+                OnPropertyChanged(JsonLabels.NumeroDeNovilhas);
             }
         }
 
@@ -172,7 +173,7 @@ namespace Domain.Pecuaria
 
                 numeroDeBois = value;
 
-                OnPropertyChanged(jl.NumeroDeBois);
+                OnPropertyChanged(JsonLabels.NumeroDeBois);
             }
         }
 
@@ -186,7 +187,7 @@ namespace Domain.Pecuaria
 
                 numeroDeVacas = value;
 
-                OnPropertyChanged(jl.NumeroDeVacas);
+                OnPropertyChanged(JsonLabels.NumeroDeVacas);
             }
         }
 
@@ -200,7 +201,7 @@ namespace Domain.Pecuaria
 
                 numeroDeTouros = value;
 
-                OnPropertyChanged(jl.NumeroDeTouros);
+                OnPropertyChanged(JsonLabels.NumeroDeTouros);
             }
         }
 
@@ -493,8 +494,8 @@ namespace Domain.Pecuaria
 
                     consumoDeRacoes= value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.owner);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.owner);
                 }
             }
 
@@ -508,7 +509,7 @@ namespace Domain.Pecuaria
 
                     idConsumoDeRacoes = value;
 
-                    OnPropertyChanged(jl.IdConsumoDeRacoes);
+                    OnPropertyChanged(JsonLabels.IdConsumoDeRacoes);
                 }
             }
 
@@ -525,8 +526,8 @@ namespace Domain.Pecuaria
 
                     this.idLocalDeArmazenagem = value;
 
-                    OnPropertyChanged(jl.LocalDeArmazenagem);
-                    OnPropertyChanged(jl.IdLocalDeArmazenagem);
+                    OnPropertyChanged(JsonLabels.LocalDeArmazenagem);
+                    OnPropertyChanged(JsonLabels.IdLocalDeArmazenagem);
 
                     // Clears the cached location so that it reloads for the new Id.
                     this.localDeArmazenagem = null;
@@ -546,8 +547,8 @@ namespace Domain.Pecuaria
 
                     this.idItemDeEstoque = value;
 
-                    OnPropertyChanged(jl.ItemDeEstoque);
-                    OnPropertyChanged(jl.IdItemDeEstoque);
+                    OnPropertyChanged(JsonLabels.ItemDeEstoque);
+                    OnPropertyChanged(JsonLabels.IdItemDeEstoque);
 
                     // Clears the cached stock item so that it reloads for the new Id.
                     this.itemDeEstoque = null;
@@ -564,8 +565,8 @@ namespace Domain.Pecuaria
 
                     consumoPorBezerro = value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.ConsumoPorBezerro);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.ConsumoPorBezerro);
                 }
             }
 
@@ -579,8 +580,8 @@ namespace Domain.Pecuaria
 
                     consumoPorBezerra = value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.ConsumoPorBezerra);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.ConsumoPorBezerra);
                 }
             }
 
@@ -594,8 +595,8 @@ namespace Domain.Pecuaria
 
                     consumoPorNovilho = value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.ConsumoPorNovilho);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.ConsumoPorNovilho);
                 }
             }
 
@@ -609,8 +610,8 @@ namespace Domain.Pecuaria
 
                     consumoPorNovilha = value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.ConsumoPorNovilha);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.ConsumoPorNovilha);
                 }
             }
 
@@ -624,8 +625,8 @@ namespace Domain.Pecuaria
 
                     consumoPorBoi = value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.ConsumoPorBoi);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.ConsumoPorBoi);
                 }
             }
 
@@ -639,8 +640,8 @@ namespace Domain.Pecuaria
 
                     consumoPorVaca = value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.ConsumoPorVaca);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.ConsumoPorVaca);
                 }
             }
 
@@ -654,8 +655,8 @@ namespace Domain.Pecuaria
 
                     consumoPorTouro = value;
 
-                    OnPropertyChanged(jl.ConsumoTotal);
-                    OnPropertyChanged(jl.ConsumoPorTouro);
+                    OnPropertyChanged(JsonLabels.ConsumoTotal);
+                    OnPropertyChanged(JsonLabels.ConsumoPorTouro);
                 }
             }
 
@@ -669,7 +670,7 @@ namespace Domain.Pecuaria
 
                     valor = value;
 
-                    OnPropertyChanged(jl.Valor);
+                    OnPropertyChanged(JsonLabels.Valor);
                 }
             }
 

@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Racoes
 {
     using Domain.ContabilidadeGerencial;
@@ -31,9 +33,9 @@ namespace Domain.Racoes
                 centroDeCustoPrincipal = null;
                 // Changing the id marks the cost-centre properties as changed too, because both
                 // are loaded by farm id.
-                OnPropertyChanged(jl.CentrosDeCustos);
-                OnPropertyChanged(jl.CentroDeCustosPrincipal);
-                OnPropertyChanged(jl.Id);
+                OnPropertyChanged(JsonLabels.CentrosDeCustos);
+                OnPropertyChanged(JsonLabels.CentroDeCustosPrincipal);
+                OnPropertyChanged(JsonLabels.Id);
             }
         }
 
@@ -43,7 +45,7 @@ namespace Domain.Racoes
             set { 
                 if (timeStamp == value) return; 
                 timeStamp = value; 
-                OnPropertyChanged(jl.TimeStamp);
+                OnPropertyChanged(JsonLabels.TimeStamp);
             }
         }
 
@@ -53,7 +55,7 @@ namespace Domain.Racoes
             set { 
                 if (nome == value) return;
                 nome = value; 
-                OnPropertyChanged(jl.Nome); 
+                OnPropertyChanged(JsonLabels.Nome); 
             }
         }
 
@@ -63,7 +65,7 @@ namespace Domain.Racoes
             set {
                 if (idUnidadeDeNegocio == value) return;   
                 idUnidadeDeNegocio = value; 
-                OnPropertyChanged(jl.IdUnidadeDeNegocio);
+                OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
             }
         }
 
@@ -74,8 +76,8 @@ namespace Domain.Racoes
                 if (idLocalDeArmazenagem == value) return;
                 idLocalDeArmazenagem = value;
                 // Clearing the cached location makes the next read load it again for the new id.
-                OnPropertyChanged(jl.LocalDeArmazenagem);
-                OnPropertyChanged(jl.IdLocalDeArmazenagem);
+                OnPropertyChanged(JsonLabels.LocalDeArmazenagem);
+                OnPropertyChanged(JsonLabels.IdLocalDeArmazenagem);
                 localDeArmazenagem = null;
             }
         }
@@ -88,8 +90,8 @@ namespace Domain.Racoes
                 situacao = value; 
                 // IsAtiva is computed from Situacao, so it is announced as changed together with
                 // it.
-                OnPropertyChanged(jl.IsAtiva); 
-                OnPropertyChanged(jl.Situacao); 
+                OnPropertyChanged(JsonLabels.IsAtiva); 
+                OnPropertyChanged(JsonLabels.Situacao); 
             }
         }
 

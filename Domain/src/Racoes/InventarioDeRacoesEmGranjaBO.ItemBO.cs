@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Racoes
 {
     using DataTransfer;
@@ -23,27 +25,27 @@ namespace Domain.Racoes
             public int IdInventario
             { 
                 get => idInventario;
-                set { if (idInventario == value) return; idInventario = value; OnPropertyChanged(jl.IdInventario); }
+                set { if (idInventario == value) return; idInventario = value; OnPropertyChanged(JsonLabels.IdInventario); }
             }
 
             public int IdItemDeEstoque
             {
                 get { return idItemDeEstoque; }
                 // Clearing the cached item makes the next read load the new stock item.
-                set { if (idItemDeEstoque == value) return; idItemDeEstoque = value; OnPropertyChanged(jl.ItemDeEstoque); OnPropertyChanged(jl.IdItemDeEstoque); itemDeEstoque = null; }
+                set { if (idItemDeEstoque == value) return; idItemDeEstoque = value; OnPropertyChanged(JsonLabels.ItemDeEstoque); OnPropertyChanged(JsonLabels.IdItemDeEstoque); itemDeEstoque = null; }
             }
 
             public decimal Consumo
             { 
                 get => consumo;
                 // Decimal.Equals ignores scale, so setting 1.0 over 1.00 does not raise a change.
-                set { if (Decimal.Equals(consumo,value)) return; consumo = value; OnPropertyChanged(jl.Consumo); }
+                set { if (Decimal.Equals(consumo,value)) return; consumo = value; OnPropertyChanged(JsonLabels.Consumo); }
             }
             
             public decimal Valor
             { 
                 get => valor;
-                set { if (Decimal.Equals(valor,value)) return; valor = value; OnPropertyChanged(jl.Valor); }
+                set { if (Decimal.Equals(valor,value)) return; valor = value; OnPropertyChanged(JsonLabels.Valor); }
             }
 
             public ItemDeEstoqueBO ItemDeEstoque

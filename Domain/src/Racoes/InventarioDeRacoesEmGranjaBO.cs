@@ -1,3 +1,5 @@
+using Constants.Enums;
+
 namespace Domain.Racoes
 {
     using Domain.ContabilidadeGerencial;
@@ -27,19 +29,19 @@ namespace Domain.Racoes
         public int IdGranja
         {
             get { return idGranja; }
-            set { if (idGranja == value) return; idGranja = value; OnPropertyChanged(jl.Granja); OnPropertyChanged(jl.IdGranja); granja = null; }
+            set { if (idGranja == value) return; idGranja = value; OnPropertyChanged(JsonLabels.Granja); OnPropertyChanged(JsonLabels.IdGranja); granja = null; }
         }
 
         public int IdLocalDeArmazenagem
         {
             get { return idLocalDeArmazenagem; }
-            set { if (idLocalDeArmazenagem == value) return; idLocalDeArmazenagem = value; OnPropertyChanged(jl.LocalDeArmazenagem); OnPropertyChanged(jl.IdLocalDeArmazenagem); localDeArmazenagem = null; }
+            set { if (idLocalDeArmazenagem == value) return; idLocalDeArmazenagem = value; OnPropertyChanged(JsonLabels.LocalDeArmazenagem); OnPropertyChanged(JsonLabels.IdLocalDeArmazenagem); localDeArmazenagem = null; }
         }
 
         public int IdAnoAgricola
         { 
             get => idAnoAgricola;
-            set { if (idAnoAgricola == value) return; idAnoAgricola = value; OnPropertyChanged(jl.IdAnoAgricola); }
+            set { if (idAnoAgricola == value) return; idAnoAgricola = value; OnPropertyChanged(JsonLabels.IdAnoAgricola); }
         }
 
         public int Ano
@@ -47,13 +49,13 @@ namespace Domain.Racoes
             get => ano;
             // Year and month drive the period dates and label, so those are announced as changed
             // as well.
-            set { if (ano == value) return; ano = value; OnPropertyChanged(jl.DataInicial); OnPropertyChanged(jl.DataFinal); OnPropertyChanged(jl.DescricaoDoMesEAno); OnPropertyChanged(jl.Ano); }
+            set { if (ano == value) return; ano = value; OnPropertyChanged(JsonLabels.DataInicial); OnPropertyChanged(JsonLabels.DataFinal); OnPropertyChanged(JsonLabels.DescricaoDoMesEAno); OnPropertyChanged(JsonLabels.Ano); }
         }
 
         public int Mes
         { 
             get => mes;
-            set { if (mes == value) return; mes = value; OnPropertyChanged(jl.DataInicial); OnPropertyChanged(jl.DataFinal); OnPropertyChanged(jl.DescricaoDoMesEAno); OnPropertyChanged(jl.Mes); }
+            set { if (mes == value) return; mes = value; OnPropertyChanged(JsonLabels.DataInicial); OnPropertyChanged(JsonLabels.DataFinal); OnPropertyChanged(JsonLabels.DescricaoDoMesEAno); OnPropertyChanged(JsonLabels.Mes); }
         }
 
         public GranjaBO Granja

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.ComponentModel;
+using Constants.Enums;
 using Infra;
 
 namespace Domain.Servicos
@@ -58,7 +59,7 @@ namespace Domain.Servicos
                     return;
 
                 dataContratacao = value;
-                OnPropertyChanged(jl.DataContratacao);
+                OnPropertyChanged(JsonLabels.DataContratacao);
             }
 
             get { return this.dataContratacao; }
@@ -72,7 +73,7 @@ namespace Domain.Servicos
                     return;
 
                 idEmpresa = value;
-                OnPropertyChanged(jl.IdEmpresa);
+                OnPropertyChanged(JsonLabels.IdEmpresa);
             }
 
             get { return this.idEmpresa; }
@@ -86,7 +87,7 @@ namespace Domain.Servicos
                     return;
 
                 idUnidadeDeNegocio = value;
-                OnPropertyChanged(jl.IdUnidadeDeNegocio);
+                OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
             }
 
             get { return this.idUnidadeDeNegocio; }
@@ -100,7 +101,7 @@ namespace Domain.Servicos
                     return;
 
                 idCliente = value;
-                OnPropertyChanged(jl.IdCliente);
+                OnPropertyChanged(JsonLabels.IdCliente);
             }
 
             get { return this.idCliente; }
@@ -116,7 +117,7 @@ namespace Domain.Servicos
                     return;
 
                 idRepresentante = value;
-                OnPropertyChanged(jl.IdRepresentante);
+                OnPropertyChanged(JsonLabels.IdRepresentante);
             }
 
             get { return this.idRepresentante; }
@@ -132,7 +133,7 @@ namespace Domain.Servicos
                     return;
 
                 numeroContrato = value;
-                OnPropertyChanged(jl.NumeroContrato);
+                OnPropertyChanged(JsonLabels.NumeroContrato);
             }
 
             get { return this.numeroContrato; }
@@ -146,7 +147,7 @@ namespace Domain.Servicos
                     return;
 
                 dataInicio = value;
-                OnPropertyChanged(jl.DataInicio);
+                OnPropertyChanged(JsonLabels.DataInicio);
             }
 
             get { return this.dataInicio; }
@@ -160,7 +161,7 @@ namespace Domain.Servicos
                     return;
 
                 dataTermino = value;
-                OnPropertyChanged(jl.DataTermino);
+                OnPropertyChanged(JsonLabels.DataTermino);
             }
 
             get { return this.dataTermino; }
@@ -174,7 +175,7 @@ namespace Domain.Servicos
                     return;
 
                 ativo = value;
-                OnPropertyChanged(jl.Ativo);
+                OnPropertyChanged(JsonLabels.Ativo);
             }
 
             get { return this.ativo; }
@@ -188,7 +189,7 @@ namespace Domain.Servicos
                     return;
 
                 nomeDoProjeto = value;
-                OnPropertyChanged(jl.NomeDoProjeto);
+                OnPropertyChanged(JsonLabels.NomeDoProjeto);
             }
 
             get { return this.nomeDoProjeto; }
@@ -202,7 +203,7 @@ namespace Domain.Servicos
                     return;
 
                 situacaoDoProjeto = value;
-                OnPropertyChanged(jl.SituacaoDoProjeto);
+                OnPropertyChanged(JsonLabels.SituacaoDoProjeto);
             }
 
             get { return this.situacaoDoProjeto; }
@@ -216,7 +217,7 @@ namespace Domain.Servicos
                     return;
 
                 nomeDoIndiceDeReajuste = value;
-                OnPropertyChanged(jl.NomeDoIndiceDeReajuste);
+                OnPropertyChanged(JsonLabels.NomeDoIndiceDeReajuste);
             }
 
             get { return this.nomeDoIndiceDeReajuste; }
@@ -231,7 +232,7 @@ namespace Domain.Servicos
                     return;
 
                 dataDoUltimoReajuste = value;
-                OnPropertyChanged(jl.DataDoUltimoReajuste);
+                OnPropertyChanged(JsonLabels.DataDoUltimoReajuste);
             }
 
             get { return this.dataDoUltimoReajuste; }
@@ -250,7 +251,7 @@ namespace Domain.Servicos
                     return;
 
                 formaDeCobranca = value;
-                OnPropertyChanged(jl.FormaDeCobranca);
+                OnPropertyChanged(JsonLabels.FormaDeCobranca);
             }
 
             get { return this.formaDeCobranca; }
@@ -264,7 +265,7 @@ namespace Domain.Servicos
                     return;
 
                 observacao = value;
-                OnPropertyChanged(jl.Observacao);
+                OnPropertyChanged(JsonLabels.Observacao);
             }
 
             get { return this.observacao; }
@@ -445,7 +446,7 @@ namespace Domain.Servicos
                         return;
 
                     idContrato = value;
-                    OnPropertyChanged(jl.IdContrato);
+                    OnPropertyChanged(JsonLabels.IdContrato);
                 }
 
                 get { return this.idContrato; }
@@ -459,7 +460,7 @@ namespace Domain.Servicos
                         return;
 
                     idServico = value;
-                    OnPropertyChanged(jl.IdServico);
+                    OnPropertyChanged(JsonLabels.IdServico);
                 }
 
                 get { return this.idServico; }
@@ -473,7 +474,7 @@ namespace Domain.Servicos
                         return;
 
                     descricaoParaNF = value;
-                    OnPropertyChanged(jl.DescricaoParaNF);
+                    OnPropertyChanged(JsonLabels.DescricaoParaNF);
                 }
 
                 get { return this.descricaoParaNF; }
@@ -487,7 +488,7 @@ namespace Domain.Servicos
                         return;
 
                     formaDeRemuneracao = value;
-                    OnPropertyChanged(jl.FormaDeRemuneracao);
+                    OnPropertyChanged(JsonLabels.FormaDeRemuneracao);
                 }
 
                 get { return this.formaDeRemuneracao; }
@@ -503,7 +504,7 @@ namespace Domain.Servicos
                         return;
 
                     valorTotal = value;
-                    OnPropertyChanged(jl.ValorTotal);
+                    OnPropertyChanged(JsonLabels.ValorTotal);
                 }
 
                 get { return this.valorTotal; }
@@ -517,7 +518,7 @@ namespace Domain.Servicos
                         return;
 
                     diaDeVencimento = value;
-                    OnPropertyChanged(jl.DiaDeVencimento);
+                    OnPropertyChanged(JsonLabels.DiaDeVencimento);
                 }
 
                 get { return this.diaDeVencimento; }
@@ -533,7 +534,7 @@ namespace Domain.Servicos
                         return;
 
                     vencimentoPrimeiraFatura = value;
-                    OnPropertyChanged(jl.VencimentoPrimeiraFatura);
+                    OnPropertyChanged(JsonLabels.VencimentoPrimeiraFatura);
                 }
 
                 get { return this.vencimentoPrimeiraFatura; }
@@ -547,7 +548,7 @@ namespace Domain.Servicos
                         return;
 
                     comissao = value;
-                    OnPropertyChanged(jl.Comissao);
+                    OnPropertyChanged(JsonLabels.Comissao);
                 }
 
                 get { return this.comissao; }
@@ -561,7 +562,7 @@ namespace Domain.Servicos
                         return;
 
                     idSacado = value;
-                    OnPropertyChanged(jl.IdSacado);
+                    OnPropertyChanged(JsonLabels.IdSacado);
                 }
 
                 get { return this.idSacado; }
@@ -575,7 +576,7 @@ namespace Domain.Servicos
                         return;
 
                     idContaDeReceita = value;
-                    OnPropertyChanged(jl.IdContaDeReceita);
+                    OnPropertyChanged(JsonLabels.IdContaDeReceita);
                 }
 
                 get { return this.idContaDeReceita; }
@@ -589,7 +590,7 @@ namespace Domain.Servicos
                         return;
 
                     parcelas = value;
-                    OnPropertyChanged(jl.Parcelas);
+                    OnPropertyChanged(JsonLabels.Parcelas);
                 }
 
                 get { return this.parcelas; }
@@ -687,7 +688,7 @@ namespace Domain.Servicos
                         return;
 
                     idItem = value;
-                    OnPropertyChanged(jl.IdItem);
+                    OnPropertyChanged(JsonLabels.IdItem);
                 }
 
                 get { return this.idItem; }
@@ -701,7 +702,7 @@ namespace Domain.Servicos
                         return;
 
                     dataDeVencimento = value;
-                    OnPropertyChanged(jl.DataDeVencimento);
+                    OnPropertyChanged(JsonLabels.DataDeVencimento);
                 }
 
                 get { return this.dataDeVencimento; }
@@ -718,7 +719,7 @@ namespace Domain.Servicos
                         return;
 
                     situacao = value;
-                    OnPropertyChanged(jl.Situacao);
+                    OnPropertyChanged(JsonLabels.Situacao);
                 }
 
                 get { return this.situacao; }
@@ -732,7 +733,7 @@ namespace Domain.Servicos
                         return;
 
                     numeroDaNotaFiscal = value;
-                    OnPropertyChanged(jl.NumeroDaNotaFiscal);
+                    OnPropertyChanged(JsonLabels.NumeroDaNotaFiscal);
                 }
 
                 get { return this.numeroDaNotaFiscal; }
@@ -748,7 +749,7 @@ namespace Domain.Servicos
                         return;
 
                     valor = value;
-                    OnPropertyChanged(jl.Valor);
+                    OnPropertyChanged(JsonLabels.Valor);
                 }
 
                 get { return this.valor; }
@@ -762,7 +763,7 @@ namespace Domain.Servicos
                         return;
 
                     idSacado = value;
-                    OnPropertyChanged(jl.IdSacado);
+                    OnPropertyChanged(JsonLabels.IdSacado);
                 }
 
                 get { return this.idSacado; }

@@ -1,3 +1,4 @@
+using Constants.Enums;
 using DataTransfer.DTO;
 using Domain.interfaces;
 using Newtonsoft.Json;
@@ -23,7 +24,7 @@ namespace Domain.Servicos
                 if (this.idEmpresa == value)
                     return;
                 this.idEmpresa = value;
-                this.OnPropertyChanged(jl.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
         public int NumeroDoLote
@@ -37,7 +38,7 @@ namespace Domain.Servicos
                 if (this.numeroDoLote == value)
                     return;
                 this.numeroDoLote = value;
-                this.OnPropertyChanged(jl.NumeroDoLote);
+                this.OnPropertyChanged(JsonLabels.NumeroDoLote);
             }
         }
         public DateTime? DataRecebimento
@@ -53,7 +54,7 @@ namespace Domain.Servicos
                 if (Nullable.Equals<DateTime>(this.dataRecebimento, value))
                     return;
                 this.dataRecebimento = value;
-                this.OnPropertyChanged(jl.DataRecebimento);
+                this.OnPropertyChanged(JsonLabels.DataRecebimento);
             }
         }
         public string NumeroProtocolo
@@ -69,7 +70,7 @@ namespace Domain.Servicos
                 if (string.Equals(this.numeroProtocolo, value, StringComparison.Ordinal))
                     return;
                 this.numeroProtocolo = value;
-                this.OnPropertyChanged(jl.NumeroProtocolo);
+                this.OnPropertyChanged(JsonLabels.NumeroProtocolo);
             }
         }
         public int Situacao
@@ -83,7 +84,7 @@ namespace Domain.Servicos
                 if (this.situacao == value)
                     return;
                 this.situacao = value;
-                this.OnPropertyChanged(jl.Situacao);
+                this.OnPropertyChanged(JsonLabels.Situacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -1,3 +1,4 @@
+using Constants.Enums;
 using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;
@@ -47,8 +48,8 @@ namespace Domain.Servicos
                 this.dataDeEmissao = value;
                 // The farm year depends on the issue date, so the cached year is dropped and
                 // reloaded on the next read of AnoAgricola.
-                this.OnPropertyChanged(jl.AnoAgricola);
-                this.OnPropertyChanged(jl.DataDeEmissao);
+                this.OnPropertyChanged(JsonLabels.AnoAgricola);
+                this.OnPropertyChanged(JsonLabels.DataDeEmissao);
                 this.anoAgricola = null;
             }
         }
@@ -63,7 +64,7 @@ namespace Domain.Servicos
                 if (this.dataDeVencimento == value)
                     return;
                 this.dataDeVencimento = value;
-                this.OnPropertyChanged(jl.DataDeVencimento);
+                this.OnPropertyChanged(JsonLabels.DataDeVencimento);
             }
         }
         public int IdEmpresa
@@ -77,7 +78,7 @@ namespace Domain.Servicos
                 if (this.idEmpresa == value)
                     return;
                 this.idEmpresa = value;
-                this.OnPropertyChanged(jl.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
         public int IdCliente
@@ -93,8 +94,8 @@ namespace Domain.Servicos
                 this.idCliente = value;
                 // Clearing the cached client forces the next read of Cliente to load the new id
                 // from the repository.
-                this.OnPropertyChanged(jl.Cliente);
-                this.OnPropertyChanged(jl.IdCliente);
+                this.OnPropertyChanged(JsonLabels.Cliente);
+                this.OnPropertyChanged(JsonLabels.IdCliente);
                 this.cliente = null;
             }
         }
@@ -110,8 +111,8 @@ namespace Domain.Servicos
                     return;
                 this.valorDoDesconto = value;
                 // The net total is derived from the discount, so both notifications are raised.
-                this.OnPropertyChanged(jl.ValorTotalLiquido);
-                this.OnPropertyChanged(jl.ValorDoDesconto);
+                this.OnPropertyChanged(JsonLabels.ValorTotalLiquido);
+                this.OnPropertyChanged(JsonLabels.ValorDoDesconto);
             }
         }
         public string Observacoes
@@ -125,7 +126,7 @@ namespace Domain.Servicos
                 if (string.Equals(this.observacoes, value, StringComparison.Ordinal))
                     return;
                 this.observacoes = value;
-                this.OnPropertyChanged(jl.Observacoes);
+                this.OnPropertyChanged(JsonLabels.Observacoes);
             }
         }
         /// <summary>
@@ -430,7 +431,7 @@ namespace Domain.Servicos
                     if (this.idRecibo == value)
                         return;
                     this.idRecibo = value;
-                    this.OnPropertyChanged(jl.IdRecibo);
+                    this.OnPropertyChanged(JsonLabels.IdRecibo);
                 }
             }
             public int IdContaCredito
@@ -444,7 +445,7 @@ namespace Domain.Servicos
                     if (this.idContaCredito == value)
                         return;
                     this.idContaCredito = value;
-                    this.OnPropertyChanged(jl.IdContaCredito);
+                    this.OnPropertyChanged(JsonLabels.IdContaCredito);
                 }
             }
             public int IdUnidadeDeNegocio
@@ -458,7 +459,7 @@ namespace Domain.Servicos
                     if (this.idUnidadeDeNegocio == value)
                         return;
                     this.idUnidadeDeNegocio = value;
-                    this.OnPropertyChanged(jl.IdUnidadeDeNegocio);
+                    this.OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
                 }
             }
             public string Descricao
@@ -472,7 +473,7 @@ namespace Domain.Servicos
                     if (string.Equals(this.descricao, value, StringComparison.Ordinal))
                         return;
                     this.descricao = value;
-                    this.OnPropertyChanged(jl.Descricao);
+                    this.OnPropertyChanged(JsonLabels.Descricao);
                 }
             }
             public Decimal Valor
@@ -486,7 +487,7 @@ namespace Domain.Servicos
                     if (this.valor == value)
                         return;
                     this.valor = value;
-                    this.OnPropertyChanged(jl.Valor);
+                    this.OnPropertyChanged(JsonLabels.Valor);
                 }
             }
             public int? IdContrato
@@ -504,7 +505,7 @@ namespace Domain.Servicos
                     if ((nullable1.GetValueOrDefault() != nullable2.GetValueOrDefault() ? 1 : (nullable1.HasValue != nullable2.HasValue ? 1 : 0)) == 0)
                         return;
                     this.idContrato = value;
-                    this.OnPropertyChanged(jl.IdContrato);
+                    this.OnPropertyChanged(JsonLabels.IdContrato);
                 }
             }
 

@@ -1,3 +1,4 @@
+using Constants.Enums;
 using DataTransfer.DTO;
 using System;
 
@@ -14,10 +15,10 @@ namespace Domain.Vendas
 		/// Setters return early on an equal value, so only real changes raise notifications. Text
 		/// uses an ordinal, case-sensitive comparison.
 		/// </summary>
-		public int? IdFornecedor { get => idFornecedor; set { if ( idFornecedor == value ) return; idFornecedor = value; OnPropertyChanged( jl.IdFornecedor ); } }
-		public bool IsAtivo { get => isAtivo; set { if ( isAtivo == value ) return; isAtivo = value; OnPropertyChanged( jl.IsAtivo ); } }
-		public string Cpf { get => cpf; set { if ( string.Equals( cpf, value, StringComparison.Ordinal ) ) return; cpf = value; OnPropertyChanged( jl.Cpf ); } }
-		public string Nome { get => nome; set { if ( string.Equals( nome, value, StringComparison.Ordinal ) ) return; nome = value; OnPropertyChanged( jl.Nome ); } }
+		public int? IdFornecedor { get => idFornecedor; set { if ( idFornecedor == value ) return; idFornecedor = value; OnPropertyChanged( JsonLabels.IdFornecedor ); } }
+		public bool IsAtivo { get => isAtivo; set { if ( isAtivo == value ) return; isAtivo = value; OnPropertyChanged( JsonLabels.IsAtivo ); } }
+		public string Cpf { get => cpf; set { if ( string.Equals( cpf, value, StringComparison.Ordinal ) ) return; cpf = value; OnPropertyChanged( JsonLabels.Cpf ); } }
+		public string Nome { get => nome; set { if ( string.Equals( nome, value, StringComparison.Ordinal ) ) return; nome = value; OnPropertyChanged( JsonLabels.Nome ); } }
 
 		/// <summary>
 		/// Copies every field from the DTO, nulls included, along with its timestamp.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Constants.Enums;
 using Constants;
 using Domain.ContabilidadeGerencial;
 using Domain.Estoques;
@@ -354,7 +355,7 @@ namespace Domain.Vendas
                 {
                     if (idContratoDeVenda == value) return;
                     idContratoDeVenda = value;
-                    OnPropertyChanged(JL.IdContratoDeVenda);
+                    OnPropertyChanged(JsonLabels.IdContratoDeVenda);
                 }
             }
             private int idContratoDeVenda;
@@ -366,7 +367,7 @@ namespace Domain.Vendas
                 {
                     if (dataInicial == value) return;
                     dataInicial = value;
-                    OnPropertyChanged(JL.DataInicial);
+                    OnPropertyChanged(JsonLabels.DataInicial);
                 }
             }
             private DateTime dataInicial;
@@ -378,7 +379,7 @@ namespace Domain.Vendas
                 {
                     if (dataFinal == value) return;
                     dataFinal = value;
-                    OnPropertyChanged(JL.DataFinal);
+                    OnPropertyChanged(JsonLabels.DataFinal);
                 }
             }
             private DateTime dataFinal;
@@ -390,7 +391,7 @@ namespace Domain.Vendas
                 {
                     if (quantidade == value) return;
                     quantidade = value;
-                    OnPropertyChanged(JL.Quantidade);
+                    OnPropertyChanged(JsonLabels.Quantidade);
                 }
             }
             private int quantidade;
@@ -403,7 +404,7 @@ namespace Domain.Vendas
             {
                 switch (e.PropertyName)
                 {
-                    case JL.Id: IdContratoDeVenda = (sender as ContratoDeVendaDeGraosBO).Id; break;
+                    case JsonLabels.Id: IdContratoDeVenda = (sender as ContratoDeVendaDeGraosBO).Id; break;
                     case "Repositorio": Repositorio = (sender as ContratoDeVendaDeGraosBO).Repositorio; break;
                 }
             }
@@ -418,7 +419,7 @@ namespace Domain.Vendas
                 {
                     if (idContratoDeVenda == value) return;
                     idContratoDeVenda = value;
-                    OnPropertyChanged(JL.IdContratoDeVenda);
+                    OnPropertyChanged(JsonLabels.IdContratoDeVenda);
                 }
             }
             private int idContratoDeVenda;
@@ -430,7 +431,7 @@ namespace Domain.Vendas
                 {
                     if (data == value) return;
                     data = value;
-                    OnPropertyChanged(JL.Data);
+                    OnPropertyChanged(JsonLabels.Data);
                 }
             }
             private DateTime data;
@@ -442,7 +443,7 @@ namespace Domain.Vendas
                 {
                     if (quantidade == value) return;
                     quantidade = value;
-                    OnPropertyChanged(JL.Quantidade);
+                    OnPropertyChanged(JsonLabels.Quantidade);
                 }
             }
             private int quantidade;
@@ -454,7 +455,7 @@ namespace Domain.Vendas
                 {
                     if (valorEstimado == value) return;
                     valorEstimado = value;
-                    OnPropertyChanged(JL.ValorEstimado);
+                    OnPropertyChanged(JsonLabels.ValorEstimado);
                 }
             }
             private decimal valorEstimado;
@@ -466,7 +467,7 @@ namespace Domain.Vendas
             {
                 switch (e.PropertyName)
                 {
-                    case JL.Id: IdContratoDeVenda = (sender as ContratoDeVendaDeGraosBO).Id; break;
+                    case JsonLabels.Id: IdContratoDeVenda = (sender as ContratoDeVendaDeGraosBO).Id; break;
                     case "Repositorio": Repositorio = (sender as ContratoDeVendaDeGraosBO).Repositorio; break;
                 }
             }
@@ -481,7 +482,7 @@ namespace Domain.Vendas
                 {
                     if (idContrato == value) return;
                     idContrato = value;
-                    OnPropertyChanged(JL.IdContrato);
+                    OnPropertyChanged(JsonLabels.IdContrato);
                 }
             }
             private int idContrato;
@@ -493,7 +494,7 @@ namespace Domain.Vendas
                 {
                     if (idItemDeOrdem == value) return;
                     idItemDeOrdem = value;
-                    OnPropertyChanged(JL.IdItemDeOrdem);
+                    OnPropertyChanged(JsonLabels.IdItemDeOrdem);
                 }
             }
             private int idItemDeOrdem;
@@ -505,7 +506,7 @@ namespace Domain.Vendas
                 {
                     if (quantidade == value) return;
                     quantidade = value;
-                    OnPropertyChanged(JL.Quantidade);
+                    OnPropertyChanged(JsonLabels.Quantidade);
                 }
             }
             private decimal quantidade;
@@ -517,7 +518,7 @@ namespace Domain.Vendas
             {
                 switch (e.PropertyName)
                 {
-                    case JL.Id: IdContrato = (sender as ContratoDeVendaDeGraosBO).Id; break;
+                    case JsonLabels.Id: IdContrato = (sender as ContratoDeVendaDeGraosBO).Id; break;
                     case "Repositorio": Repositorio = (sender as ContratoDeVendaDeGraosBO).Repositorio; break;
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Constants.Enums;
 using Domain.Financeiro;
 using Domain.ContabilidadeGerencial;
 using System.Data.Linq.Mapping;
@@ -17,7 +18,7 @@ namespace Domain.Vendas
             {
                 if (idAnoAgricola == value) return;
                 idAnoAgricola = value;
-                OnPropertyChanged(JL.IdAnoAgricola);
+                OnPropertyChanged(JsonLabels.IdAnoAgricola);
             }
         }
         private int idAnoAgricola;
@@ -29,7 +30,7 @@ namespace Domain.Vendas
             {
                 if (dataDoContrato == value) return;
                 dataDoContrato = value;
-                OnPropertyChanged(JL.DataDoContrato);
+                OnPropertyChanged(JsonLabels.DataDoContrato);
             }
         }
         private DateTime dataDoContrato;
@@ -47,10 +48,10 @@ namespace Domain.Vendas
 
                 tipo = value;
 
-                OnPropertyChanged(JL.IsPrecoFixo);
-                OnPropertyChanged(JL.IsPrecoAFixar);
+                OnPropertyChanged(JsonLabels.IsPrecoFixo);
+                OnPropertyChanged(JsonLabels.IsPrecoAFixar);
 
-                OnPropertyChanged(JL.Tipo);
+                OnPropertyChanged(JsonLabels.Tipo);
             }
         }
         private string tipo;
@@ -67,10 +68,10 @@ namespace Domain.Vendas
 
                 criterio = value;
 
-                OnPropertyChanged(JL.IsPesoEClassificacaoNaOrigem);
-                OnPropertyChanged(JL.IsPesoEClassificacaoNoDestino);
+                OnPropertyChanged(JsonLabels.IsPesoEClassificacaoNaOrigem);
+                OnPropertyChanged(JsonLabels.IsPesoEClassificacaoNoDestino);
 
-                OnPropertyChanged(JL.Criterio);
+                OnPropertyChanged(JsonLabels.Criterio);
             }
         }
         private string criterio;
@@ -82,7 +83,7 @@ namespace Domain.Vendas
             {
                 if (responsabilidadeDoFrete == value) return;
                 responsabilidadeDoFrete = value;
-                OnPropertyChanged(JL.ResponsabilidadeDoFrete);
+                OnPropertyChanged(JsonLabels.ResponsabilidadeDoFrete);
             }
         }
         private string responsabilidadeDoFrete;
@@ -94,7 +95,7 @@ namespace Domain.Vendas
             {
                 if (numero == value) return;
                 numero = value;
-                OnPropertyChanged(JL.Numero);
+                OnPropertyChanged(JsonLabels.Numero);
             }
         }
         private string numero;
@@ -106,7 +107,7 @@ namespace Domain.Vendas
             {
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                OnPropertyChanged(JL.IdEmpresa);
+                OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
         private int idEmpresa;
@@ -124,7 +125,7 @@ namespace Domain.Vendas
                 idCliente = value;
                 // Drops the cached client so the next read of Cliente loads the new one.
                 cliente = null;
-                OnPropertyChanged(JL.IdCliente);
+                OnPropertyChanged(JsonLabels.IdCliente);
             }
         }
         private int? idCliente;
@@ -140,7 +141,7 @@ namespace Domain.Vendas
                 if (IdItemDeEstoque == value) return;
                 idItemDeEstoque = value;
                 itemDeEstoque = null;
-                OnPropertyChanged(JL.IdItemDeEstoque);
+                OnPropertyChanged(JsonLabels.IdItemDeEstoque);
             }
         }
         private int? idItemDeEstoque;
@@ -152,7 +153,7 @@ namespace Domain.Vendas
             {
                 if (localDeEntrega == value) return;
                 localDeEntrega = value;
-                OnPropertyChanged(JL.LocalDeEntrega);
+                OnPropertyChanged(JsonLabels.LocalDeEntrega);
             }
         }
         private string localDeEntrega;
@@ -167,8 +168,8 @@ namespace Domain.Vendas
             {
                 if (volumeNegociado == value) return;
                 volumeNegociado = value;
-                OnPropertyChanged(JL.ValorTotalBruto);
-                OnPropertyChanged(JL.VolumeNegociado);
+                OnPropertyChanged(JsonLabels.ValorTotalBruto);
+                OnPropertyChanged(JsonLabels.VolumeNegociado);
             }
         }
         private int volumeNegociado;
@@ -184,9 +185,9 @@ namespace Domain.Vendas
             {
                 if (precoDeVenda == value) return;
                 precoDeVenda = value;
-                OnPropertyChanged(JL.PrecoPorKg);
-                OnPropertyChanged(JL.ValorTotalBruto);
-                OnPropertyChanged(JL.PrecoDeVenda);
+                OnPropertyChanged(JsonLabels.PrecoPorKg);
+                OnPropertyChanged(JsonLabels.ValorTotalBruto);
+                OnPropertyChanged(JsonLabels.PrecoDeVenda);
             }
         }
         private decimal precoDeVenda;
@@ -198,7 +199,7 @@ namespace Domain.Vendas
             {
                 if (custos == value) return;
                 custos = value;
-                OnPropertyChanged(JL.Custos);
+                OnPropertyChanged(JsonLabels.Custos);
             }
         }
         private decimal custos;
@@ -210,7 +211,7 @@ namespace Domain.Vendas
             {
                 if (observacoes == value) return;
                 observacoes = value;
-                OnPropertyChanged(JL.Observacoes);
+                OnPropertyChanged(JsonLabels.Observacoes);
             }
         }
         private string observacoes;
@@ -222,7 +223,7 @@ namespace Domain.Vendas
             {
                 if (numeroDoContratoDoCliente == value) return;
                 numeroDoContratoDoCliente = value;
-                OnPropertyChanged(JL.NumeroDoContratoDoCliente);
+                OnPropertyChanged(JsonLabels.NumeroDoContratoDoCliente);
             }
         }
         private string numeroDoContratoDoCliente;
@@ -234,7 +235,7 @@ namespace Domain.Vendas
             {
                 if (situacao == value) return;
                 situacao = value;
-                OnPropertyChanged(JL.Situacao);
+                OnPropertyChanged(JsonLabels.Situacao);
             }
         }
         private string situacao;
@@ -250,7 +251,7 @@ namespace Domain.Vendas
                 if (IdUnidadeDeNegocio == value) return;
                 idUnidadeDeNegocio = value;
                 unidadeDeNegocio = null;
-                OnPropertyChanged(JL.IdUnidadeDeNegocio);
+                OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
             }
         }
         private int? idUnidadeDeNegocio;
@@ -262,7 +263,7 @@ namespace Domain.Vendas
             {
                 if (idCorretor == value) return;
                 idCorretor = value;
-                OnPropertyChanged(JL.IdCorretor);
+                OnPropertyChanged(JsonLabels.IdCorretor);
             }
         }
         private int? idCorretor;
@@ -274,7 +275,7 @@ namespace Domain.Vendas
             {
                 if (dispensaFatura == value) return;
                 dispensaFatura = value;
-                OnPropertyChanged(JL.DispensaFatura);
+                OnPropertyChanged(JsonLabels.DispensaFatura);
             }
         }
         private bool dispensaFatura;
@@ -286,7 +287,7 @@ namespace Domain.Vendas
             {
                 if (possuiPrevisaoFinanceira == value) return;
                 possuiPrevisaoFinanceira = value;
-                OnPropertyChanged(JL.PossuiPrevisaoFinanceira);
+                OnPropertyChanged(JsonLabels.PossuiPrevisaoFinanceira);
             }
         }
         private bool possuiPrevisaoFinanceira;

@@ -1,3 +1,4 @@
+using Constants.Enums;
 using Constants;
 using Constants.VO;
 using DataTransfer.DTO;
@@ -41,10 +42,10 @@ namespace Domain.Vendas
     private decimal __ValorDoFrete;
     private decimal __ValorDevolucoes;
 
-    public int? IdAnoAgricola { get => __IdAnoAgricola; set { if (__IdAnoAgricola == value) return; __IdAnoAgricola = value; FoiAlterado(jl.IdAnoAgricola); } }
-    public int IdEmpresa { get => __IdEmpresa; set { if (__IdEmpresa == value) return; __IdEmpresa = value; FoiAlterado(jl.IdEmpresa); } }
-    public int? IdImovelRural { get => __IdImovelRural; set { if (__IdImovelRural == value) return; __IdImovelRural = value; FoiAlterado(jl.IdImovelRural); } }
-    public int? IdUnidadeDeNegocio { get => __IdUnidadeDeNegocio; set { if (__IdUnidadeDeNegocio == value) return; __IdUnidadeDeNegocio = value; FoiAlterado(jl.IdUnidadeDeNegocio); } }
+    public int? IdAnoAgricola { get => __IdAnoAgricola; set { if (__IdAnoAgricola == value) return; __IdAnoAgricola = value; FoiAlterado(JsonLabels.IdAnoAgricola); } }
+    public int IdEmpresa { get => __IdEmpresa; set { if (__IdEmpresa == value) return; __IdEmpresa = value; FoiAlterado(JsonLabels.IdEmpresa); } }
+    public int? IdImovelRural { get => __IdImovelRural; set { if (__IdImovelRural == value) return; __IdImovelRural = value; FoiAlterado(JsonLabels.IdImovelRural); } }
+    public int? IdUnidadeDeNegocio { get => __IdUnidadeDeNegocio; set { if (__IdUnidadeDeNegocio == value) return; __IdUnidadeDeNegocio = value; FoiAlterado(JsonLabels.IdUnidadeDeNegocio); } }
     public List<FaturaBO.Item> Itens { get; } = new List<FaturaBO.Item>();
 
     public int IdCliente
@@ -52,35 +53,35 @@ namespace Domain.Vendas
       get { return idCliente; }
       // Changing the client id clears the cached client, so the next read of Cliente loads the new
       // one.
-      set { if (idCliente == value) return; idCliente = value; FoiAlterado(jl.Cliente); FoiAlterado(jl.IdCliente); this.cliente = null; }
+      set { if (idCliente == value) return; idCliente = value; FoiAlterado(JsonLabels.Cliente); FoiAlterado(JsonLabels.IdCliente); this.cliente = null; }
     }
 
     public int? IdFaturaPadrao
     {
       get { return this.idFaturaPadrao; }
       // Changing the standard invoice id clears the cached FaturaPadrao for the same reason.
-      set { if (this.idFaturaPadrao == value) return; this.idFaturaPadrao = value; FoiAlterado(jl.FaturaPadrao); FoiAlterado(jl.IdFaturaPadrao); this.faturaPadrao = null; }
+      set { if (this.idFaturaPadrao == value) return; this.idFaturaPadrao = value; FoiAlterado(JsonLabels.FaturaPadrao); FoiAlterado(JsonLabels.IdFaturaPadrao); this.faturaPadrao = null; }
     }
 
-    public DateTime DataDeEmissao { get => __DataDeEmissao; set { if (__DataDeEmissao == value) return; __DataDeEmissao = value; FoiAlterado(jl.DataDeEmissao); } }
-    public decimal ValorTotalBruto { get => __ValorTotalBruto; set { if (__ValorTotalBruto == value) return; __ValorTotalBruto = value; FoiAlterado(jl.ValorTotalBruto); } }
-    public decimal ValorLiquidoDosItens { get => __ValorLiquidoDosItens; set { if (__ValorLiquidoDosItens == value) return; __ValorLiquidoDosItens = value; FoiAlterado(jl.ValorLiquidoDosItens); } }
-    public decimal ValorTotalLiquido { get => __ValorTotalLiquido; set { if (__ValorTotalLiquido == value) return; __ValorTotalLiquido = value; FoiAlterado(jl.ValorTotalLiquido); } }
-    public decimal ValorDescontoComercial { get => __ValorDescontoComercial; set { if (__ValorDescontoComercial == value) return; __ValorDescontoComercial = value; FoiAlterado(jl.ValorDescontoComercial); } }
-    public decimal ValorDescontoCalculado { get => __ValorDescontoCalculado; set { if (__ValorDescontoCalculado == value) return; __ValorDescontoCalculado = value; FoiAlterado(jl.ValorDescontoCalculado); } }
+    public DateTime DataDeEmissao { get => __DataDeEmissao; set { if (__DataDeEmissao == value) return; __DataDeEmissao = value; FoiAlterado(JsonLabels.DataDeEmissao); } }
+    public decimal ValorTotalBruto { get => __ValorTotalBruto; set { if (__ValorTotalBruto == value) return; __ValorTotalBruto = value; FoiAlterado(JsonLabels.ValorTotalBruto); } }
+    public decimal ValorLiquidoDosItens { get => __ValorLiquidoDosItens; set { if (__ValorLiquidoDosItens == value) return; __ValorLiquidoDosItens = value; FoiAlterado(JsonLabels.ValorLiquidoDosItens); } }
+    public decimal ValorTotalLiquido { get => __ValorTotalLiquido; set { if (__ValorTotalLiquido == value) return; __ValorTotalLiquido = value; FoiAlterado(JsonLabels.ValorTotalLiquido); } }
+    public decimal ValorDescontoComercial { get => __ValorDescontoComercial; set { if (__ValorDescontoComercial == value) return; __ValorDescontoComercial = value; FoiAlterado(JsonLabels.ValorDescontoComercial); } }
+    public decimal ValorDescontoCalculado { get => __ValorDescontoCalculado; set { if (__ValorDescontoCalculado == value) return; __ValorDescontoCalculado = value; FoiAlterado(JsonLabels.ValorDescontoCalculado); } }
     public List<FaturaBO.Desconto> Descontos { get; } = new List<FaturaBO.Desconto>();
     public List<FaturaBO.Duplicata> Duplicatas { get; } = new List<FaturaBO.Duplicata>();
-    public decimal BaseDeCalculoDosDescontos { get => __BaseDeCalculoDosDescontos; set { if (__BaseDeCalculoDosDescontos == value) return; __BaseDeCalculoDosDescontos = value; FoiAlterado(jl.BaseDeCalculoDosDescontos); } }
+    public decimal BaseDeCalculoDosDescontos { get => __BaseDeCalculoDosDescontos; set { if (__BaseDeCalculoDosDescontos == value) return; __BaseDeCalculoDosDescontos = value; FoiAlterado(JsonLabels.BaseDeCalculoDosDescontos); } }
 
     /// <summary>
     /// This setter also raises DescricaoDosProdutos, because that property returns Observacoes
     /// whenever it is not blank.
     /// </summary>
-    public string Observacoes { get => __Observacoes; set { if (__Observacoes == value) return; __Observacoes = value; FoiAlterado(jl.DescricaoDosProdutos); FoiAlterado(jl.Observacoes); } }
+    public string Observacoes { get => __Observacoes; set { if (__Observacoes == value) return; __Observacoes = value; FoiAlterado(JsonLabels.DescricaoDosProdutos); FoiAlterado(JsonLabels.Observacoes); } }
 
-    public string TipoDeFatura { get => __TipoDeFatura; set { if (__TipoDeFatura == value) return; __TipoDeFatura = value; FoiAlterado(jl.TipoDeFatura); } }
-    public decimal ValorDoFrete { get => __ValorDoFrete; set { if (__ValorDoFrete == value) return; __ValorDoFrete = value; FoiAlterado(jl.ValorDoFrete); } }
-    public decimal ValorDevolucoes { get => __ValorDevolucoes; set { if (__ValorDevolucoes == value) return; __ValorDevolucoes = value; FoiAlterado(jl.ValorDevolucoes); } }
+    public string TipoDeFatura { get => __TipoDeFatura; set { if (__TipoDeFatura == value) return; __TipoDeFatura = value; FoiAlterado(JsonLabels.TipoDeFatura); } }
+    public decimal ValorDoFrete { get => __ValorDoFrete; set { if (__ValorDoFrete == value) return; __ValorDoFrete = value; FoiAlterado(JsonLabels.ValorDoFrete); } }
+    public decimal ValorDevolucoes { get => __ValorDevolucoes; set { if (__ValorDevolucoes == value) return; __ValorDevolucoes = value; FoiAlterado(JsonLabels.ValorDevolucoes); } }
 
     public List<int> IdsNotasFiscais
     {

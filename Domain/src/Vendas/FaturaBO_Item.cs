@@ -1,3 +1,4 @@
+using Constants.Enums;
 using Constants;
 using Domain.Estoques;
 using System;
@@ -23,31 +24,31 @@ namespace Domain.Vendas
       private decimal __ValorLiquido;
       private decimal __ValorDaBaseDeCalculoDasRetencoes;
 
-      public int IdFatura { get => __IdFatura; set { if (__IdFatura == value) return; __IdFatura = value; FoiAlterado(jl.IdFatura); } }
-      public string TipoDeOrigem { get => __TipoDeOrigem; set { if (__TipoDeOrigem == value) return; __TipoDeOrigem = value; FoiAlterado(jl.TipoDeOrigem); } }
-      public int IdOrigem { get => __IdOrigem; set { if (__IdOrigem == value) return; __IdOrigem = value; FoiAlterado(jl.IdOrigem); } }
+      public int IdFatura { get => __IdFatura; set { if (__IdFatura == value) return; __IdFatura = value; FoiAlterado(JsonLabels.IdFatura); } }
+      public string TipoDeOrigem { get => __TipoDeOrigem; set { if (__TipoDeOrigem == value) return; __TipoDeOrigem = value; FoiAlterado(JsonLabels.TipoDeOrigem); } }
+      public int IdOrigem { get => __IdOrigem; set { if (__IdOrigem == value) return; __IdOrigem = value; FoiAlterado(JsonLabels.IdOrigem); } }
 
       public int? IdContrato
       {
         get { return this.idContrato; }
-        set { if (this.idContrato == value) return; this.idContrato = value; this.contratoDeVenda = null; FoiAlterado(jl.ContratoDeVenda); FoiAlterado(jl.IdContrato); }
+        set { if (this.idContrato == value) return; this.idContrato = value; this.contratoDeVenda = null; FoiAlterado(JsonLabels.ContratoDeVenda); FoiAlterado(JsonLabels.IdContrato); }
       }
 
-      public string Especificacao { get => __Especificacao; set { if (__Especificacao == value) return; __Especificacao = value; FoiAlterado(jl.Especificacao); } }
-      public decimal Quantidade { get => __Quantidade; set { if (__Quantidade == value) return; __Quantidade = value; FoiAlterado(jl.Quantidade); } }
+      public string Especificacao { get => __Especificacao; set { if (__Especificacao == value) return; __Especificacao = value; FoiAlterado(JsonLabels.Especificacao); } }
+      public decimal Quantidade { get => __Quantidade; set { if (__Quantidade == value) return; __Quantidade = value; FoiAlterado(JsonLabels.Quantidade); } }
 
       public string UnidadeDeMedida
       {
         get { return this.unidadeDeMedida; }
         // Changing the unit raises PrecoPorKg and clears the cached unit.
-        set { if (this.unidadeDeMedida == value) return; this.unidadeDeMedida = value; this.unidade = null; FoiAlterado(jl.Unidade); FoiAlterado(jl.PrecoPorKg); FoiAlterado(jl.UnidadeDeMedida); }
+        set { if (this.unidadeDeMedida == value) return; this.unidadeDeMedida = value; this.unidade = null; FoiAlterado(JsonLabels.Unidade); FoiAlterado(JsonLabels.PrecoPorKg); FoiAlterado(JsonLabels.UnidadeDeMedida); }
       }
 
-      public decimal PrecoUnitario { get => __PrecoUnitario; set { if (__PrecoUnitario == value) return; __PrecoUnitario = value; FoiAlterado(jl.PrecoPorKg); FoiAlterado(jl.PrecoUnitario); } }
-      public decimal ValorAcrescimosEDescontos { get => __ValorAcrescimosEDescontos; set { if (__ValorAcrescimosEDescontos == value) return; __ValorAcrescimosEDescontos = value; FoiAlterado(jl.ValorAcrescimosEDescontos); } }
-      public decimal ValorBruto { get => __ValorBruto; set { if (__ValorBruto == value) return; __ValorBruto = value; FoiAlterado(jl.ValorBruto); } }
-      public decimal ValorLiquido { get => __ValorLiquido; set { if (__ValorLiquido == value) return; __ValorLiquido = value; FoiAlterado(jl.ValorLiquido); } }
-      public decimal ValorDaBaseDeCalculoDasRetencoes { get => __ValorDaBaseDeCalculoDasRetencoes; set { if (__ValorDaBaseDeCalculoDasRetencoes == value) return; __ValorDaBaseDeCalculoDasRetencoes = value; FoiAlterado(jl.ValorDaBaseDeCalculoDasRetencoes); } }
+      public decimal PrecoUnitario { get => __PrecoUnitario; set { if (__PrecoUnitario == value) return; __PrecoUnitario = value; FoiAlterado(JsonLabels.PrecoPorKg); FoiAlterado(JsonLabels.PrecoUnitario); } }
+      public decimal ValorAcrescimosEDescontos { get => __ValorAcrescimosEDescontos; set { if (__ValorAcrescimosEDescontos == value) return; __ValorAcrescimosEDescontos = value; FoiAlterado(JsonLabels.ValorAcrescimosEDescontos); } }
+      public decimal ValorBruto { get => __ValorBruto; set { if (__ValorBruto == value) return; __ValorBruto = value; FoiAlterado(JsonLabels.ValorBruto); } }
+      public decimal ValorLiquido { get => __ValorLiquido; set { if (__ValorLiquido == value) return; __ValorLiquido = value; FoiAlterado(JsonLabels.ValorLiquido); } }
+      public decimal ValorDaBaseDeCalculoDasRetencoes { get => __ValorDaBaseDeCalculoDasRetencoes; set { if (__ValorDaBaseDeCalculoDasRetencoes == value) return; __ValorDaBaseDeCalculoDasRetencoes = value; FoiAlterado(JsonLabels.ValorDaBaseDeCalculoDasRetencoes); } }
 
       public decimal PrecoPorKg
       {

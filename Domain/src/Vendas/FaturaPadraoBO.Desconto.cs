@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics;
+using Constants.Enums;
 
 namespace Domain.Vendas
 {
@@ -30,7 +31,7 @@ namespace Domain.Vendas
                     if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
                     {
                         nome = value;
-                        desconto.OnPropertyChanged(jl.Nome);
+                        desconto.OnPropertyChanged(JsonLabels.Nome);
                     }
                 }
             }
@@ -47,7 +48,7 @@ namespace Domain.Vendas
                     if (idFaturaPadrao != value)
                     {
                         idFaturaPadrao = value;
-                        desconto.OnPropertyChanged(jl.IdFaturaPadrao);
+                        desconto.OnPropertyChanged(JsonLabels.IdFaturaPadrao);
                     }
                 }
             }
@@ -64,7 +65,7 @@ namespace Domain.Vendas
                     if (idContaContabil != value)
                     {
                         idContaContabil = value;
-                        desconto.OnPropertyChanged(jl.IdContaContabil);
+                        desconto.OnPropertyChanged(JsonLabels.IdContaContabil);
                     }
                 }
             }
@@ -81,7 +82,7 @@ namespace Domain.Vendas
                     if (!decimal.Equals(percentagem, value))
                     {
                         percentagem = value;
-                        desconto.OnPropertyChanged(jl.Percentagem);
+                        desconto.OnPropertyChanged(JsonLabels.Percentagem);
                     }
                 }
             }

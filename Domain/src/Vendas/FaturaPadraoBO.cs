@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
+using Constants.Enums;
 
 namespace Domain.Vendas
 {
@@ -36,7 +37,7 @@ namespace Domain.Vendas
                 if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
                 {
                     nome = value;
-                    faturaPadraoBO.OnPropertyChanged(jl.Nome);
+                    faturaPadraoBO.OnPropertyChanged(JsonLabels.Nome);
                 }
             }
         }
@@ -53,7 +54,7 @@ namespace Domain.Vendas
                 if (!string.Equals(situacao, value, global::System.StringComparison.Ordinal))
                 {
                     situacao = value;
-                    faturaPadraoBO.OnPropertyChanged(jl.Situacao);
+                    faturaPadraoBO.OnPropertyChanged(JsonLabels.Situacao);
                 }
             }
         }
@@ -70,7 +71,7 @@ namespace Domain.Vendas
                 if (idContaReceita != value)
                 {
                     idContaReceita = value;
-                    faturaPadraoBO.OnPropertyChanged(jl.IdContaReceita);
+                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdContaReceita);
                 }
             }
         }
@@ -87,7 +88,7 @@ namespace Domain.Vendas
                 if (idContaDescontoComercial != value)
                 {
                     idContaDescontoComercial = value;
-                    faturaPadraoBO.OnPropertyChanged(jl.IdContaDescontoComercial);
+                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdContaDescontoComercial);
                 }
             }
         }
@@ -106,7 +107,7 @@ namespace Domain.Vendas
                 if (!global::System.Nullable.Equals(idContaReceitaFrete, value))
                 {
                     idContaReceitaFrete = value;
-                    faturaPadraoBO.OnPropertyChanged(jl.IdContaReceitaFrete);
+                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdContaReceitaFrete);
                 }
             }
         }
@@ -123,7 +124,7 @@ namespace Domain.Vendas
                 if (!global::System.Nullable.Equals(idUnidadeDeNegocioFrete, value))
                 {
                     idUnidadeDeNegocioFrete = value;
-                    faturaPadraoBO.OnPropertyChanged(jl.IdUnidadeDeNegocioFrete);
+                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdUnidadeDeNegocioFrete);
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Constants.Enums;
 using Domain.Imobilizado;
 using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
@@ -57,7 +58,7 @@ namespace Domain.Vendas
                 // empty string counts as different.
                 if (string.Equals(numero, value, System.StringComparison.Ordinal)) return;
                 numero = value;
-                instancia.OnPropertyChanged(jl.Numero);
+                instancia.OnPropertyChanged(JsonLabels.Numero);
             }
         }
 
@@ -69,7 +70,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                instancia.OnPropertyChanged(jl.IdEmpresa);
+                instancia.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -81,7 +82,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(nome, value, System.StringComparison.Ordinal)) return;
                 nome = value;
-                instancia.OnPropertyChanged(jl.Nome);
+                instancia.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -93,7 +94,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (ativa == value) return;
                 ativa = value;
-                instancia.OnPropertyChanged(jl.Ativa);
+                instancia.OnPropertyChanged(JsonLabels.Ativa);
             }
         }
 
@@ -106,8 +107,8 @@ namespace Domain.Vendas
                 // Nullable.Equals treats two nulls as equal, so assigning null again is a no-op.
                 if (System.Nullable.Equals(idEndereco, value)) return;
                 idEndereco = value;
-                instancia.OnPropertyChanged(jl.Endereco);
-                instancia.OnPropertyChanged(jl.IdEndereco);
+                instancia.OnPropertyChanged(JsonLabels.Endereco);
+                instancia.OnPropertyChanged(JsonLabels.IdEndereco);
                 // Clears the cached address so the next read of Endereco loads the new id. Both
                 // the Endereco and IdEndereco members are passed to OnPropertyChanged, since the derived object
                 // changes with the id.
@@ -123,7 +124,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(serieNF, value, System.StringComparison.Ordinal)) return;
                 serieNF = value;
-                instancia.OnPropertyChanged(jl.SerieNF);
+                instancia.OnPropertyChanged(JsonLabels.SerieNF);
             }
         }
 
@@ -135,7 +136,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isNumeracaoAutomatica == value) return;
                 isNumeracaoAutomatica = value;
-                instancia.OnPropertyChanged(jl.IsNumeracaoAutomatica);
+                instancia.OnPropertyChanged(JsonLabels.IsNumeracaoAutomatica);
             }
         }
 
@@ -147,7 +148,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isEmissaoDeNFeHabilitada == value) return;
                 isEmissaoDeNFeHabilitada = value;
-                instancia.OnPropertyChanged(jl.IsEmissaoDeNFeHabilitada);
+                instancia.OnPropertyChanged(JsonLabels.IsEmissaoDeNFeHabilitada);
             }
         }
 
@@ -159,7 +160,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(ambienteNFe, value, System.StringComparison.Ordinal)) return;
                 ambienteNFe = value;
-                instancia.OnPropertyChanged(jl.AmbienteNFe);
+                instancia.OnPropertyChanged(JsonLabels.AmbienteNFe);
             }
         }
 
@@ -171,7 +172,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(modoNFe, value, System.StringComparison.Ordinal)) return;
                 modoNFe = value;
-                instancia.OnPropertyChanged(jl.ModoNFe);
+                instancia.OnPropertyChanged(JsonLabels.ModoNFe);
             }
         }
 
@@ -183,7 +184,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(modoDeProcessamentoNFe, value, System.StringComparison.Ordinal)) return;
                 modoDeProcessamentoNFe = value;
-                instancia.OnPropertyChanged(jl.ModoDeProcessamentoNFe);
+                instancia.OnPropertyChanged(JsonLabels.ModoDeProcessamentoNFe);
             }
         }
 
@@ -195,7 +196,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (System.Nullable.Equals(dataEHoraContingencia, value)) return;
                 dataEHoraContingencia = value;
-                instancia.OnPropertyChanged(jl.DataEHoraContingencia);
+                instancia.OnPropertyChanged(JsonLabels.DataEHoraContingencia);
             }
         }
 
@@ -207,7 +208,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(perfilEFD, value, System.StringComparison.Ordinal)) return;
                 perfilEFD = value;
-                instancia.OnPropertyChanged(jl.PerfilEFD);
+                instancia.OnPropertyChanged(JsonLabels.PerfilEFD);
             }
         }
 
@@ -223,7 +224,7 @@ namespace Domain.Vendas
                 idContabista = value;
                 // Clears the cached accountant so the next read of Contabilista loads the new id.
                 contabilista = null;
-                instancia.OnPropertyChanged(jl.IdContabilista);
+                instancia.OnPropertyChanged(JsonLabels.IdContabilista);
             }
         }
 
@@ -235,7 +236,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (possuiDireitoCreditoIcms == value) return;
                 possuiDireitoCreditoIcms = value;
-                instancia.OnPropertyChanged(jl.PossuiDireitoCreditoIcms);
+                instancia.OnPropertyChanged(JsonLabels.PossuiDireitoCreditoIcms);
             }
         }
 
@@ -247,7 +248,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (System.Nullable.Equals(indicadorAtividadeSped, value)) return;
                 indicadorAtividadeSped = value;
-                instancia.OnPropertyChanged(jl.IndicadorAtividadeSped);
+                instancia.OnPropertyChanged(JsonLabels.IndicadorAtividadeSped);
             }
         }
 
@@ -259,7 +260,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(serieMDFe, value, System.StringComparison.Ordinal)) return;
                 serieMDFe = value;
-                instancia.OnPropertyChanged(jl.SerieMDFe);
+                instancia.OnPropertyChanged(JsonLabels.SerieMDFe);
             }
         }
 
@@ -271,7 +272,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isNumeracaoAutomaticaMDFe == value) return;
                 isNumeracaoAutomaticaMDFe = value;
-                instancia.OnPropertyChanged(jl.IsNumeracaoAutomaticaMDFe);
+                instancia.OnPropertyChanged(JsonLabels.IsNumeracaoAutomaticaMDFe);
             }
         }
 
@@ -283,7 +284,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(ambienteMDFe, value, System.StringComparison.Ordinal)) return;
                 ambienteMDFe = value;
-                instancia.OnPropertyChanged(jl.AmbienteMDFe);
+                instancia.OnPropertyChanged(JsonLabels.AmbienteMDFe);
             }
         }
 
@@ -295,7 +296,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(serieCTe, value, System.StringComparison.Ordinal)) return;
                 serieCTe = value;
-                instancia.OnPropertyChanged(jl.SerieCTe);
+                instancia.OnPropertyChanged(JsonLabels.SerieCTe);
             }
         }
 
@@ -307,7 +308,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (isNumeracaoAutomaticaCTe == value) return;
                 isNumeracaoAutomaticaCTe = value;
-                instancia.OnPropertyChanged(jl.IsNumeracaoAutomaticaCTe);
+                instancia.OnPropertyChanged(JsonLabels.IsNumeracaoAutomaticaCTe);
             }
         }
 
@@ -319,7 +320,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(ambienteCTe, value, System.StringComparison.Ordinal)) return;
                 ambienteCTe = value;
-                instancia.OnPropertyChanged(jl.AmbienteCTe);
+                instancia.OnPropertyChanged(JsonLabels.AmbienteCTe);
             }
         }
 
@@ -331,7 +332,7 @@ namespace Domain.Vendas
                 var instancia = this;
                 if (string.Equals(modoCTe, value, System.StringComparison.Ordinal)) return;
                 modoCTe = value;
-                instancia.OnPropertyChanged(jl.ModoCTe);
+                instancia.OnPropertyChanged(JsonLabels.ModoCTe);
             }
         }
 

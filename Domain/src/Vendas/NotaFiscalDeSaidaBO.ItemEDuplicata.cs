@@ -1,3 +1,4 @@
+using Constants.Enums;
 using Constants;
 using Domain.Administracao;
 using Domain.ContabilidadeGerencial;
@@ -45,7 +46,7 @@ namespace Domain.Vendas
                     // assigned.
                     if (string.Equals(dgm, value, StringComparison.Ordinal)) return;
                     dgm = value;
-                    RaisePropertyChanged(jl.MotivoDesoneracaoIcms);
+                    RaisePropertyChanged(JsonLabels.MotivoDesoneracaoIcms);
                 }
             }
 
@@ -59,7 +60,7 @@ namespace Domain.Vendas
                 {
                     if (decimal.Equals(dgn, value)) return;
                     dgn = value;
-                    RaisePropertyChanged(jl.PercDiferimentoIcms);
+                    RaisePropertyChanged(JsonLabels.PercDiferimentoIcms);
                 }
             }
 
@@ -70,7 +71,7 @@ namespace Domain.Vendas
                 {
                     if (string.Equals(dgo, value, StringComparison.Ordinal)) return;
                     dgo = value;
-                    RaisePropertyChanged(jl.CodigoBeneficioFiscalUF);
+                    RaisePropertyChanged(JsonLabels.CodigoBeneficioFiscalUF);
                 }
             }
 
@@ -81,7 +82,7 @@ namespace Domain.Vendas
                 {
                     if (Nullable.Equals(dgp, value)) return;
                     dgp = value;
-                    RaisePropertyChanged(jl.IdImovelRural);
+                    RaisePropertyChanged(JsonLabels.IdImovelRural);
                 }
             }
 
@@ -92,7 +93,7 @@ namespace Domain.Vendas
                 {
                     if (dgq == value) return;
                     dgq = value;
-                    RaisePropertyChanged(jl.IsIsentoDeRetencoes);
+                    RaisePropertyChanged(JsonLabels.IsIsentoDeRetencoes);
                 }
             }
 
@@ -103,7 +104,7 @@ namespace Domain.Vendas
                 {
                     if (decimal.Equals(dgr, value)) return;
                     dgr = value;
-                    RaisePropertyChanged(jl.PercReducaoBcIcms);
+                    RaisePropertyChanged(JsonLabels.PercReducaoBcIcms);
                 }
             }
 
@@ -114,7 +115,7 @@ namespace Domain.Vendas
                 {
                     if (string.Equals(dgs, value, StringComparison.Ordinal)) return;
                     dgs = value;
-                    RaisePropertyChanged(jl.CEnqIpi);
+                    RaisePropertyChanged(JsonLabels.CEnqIpi);
                 }
             }
 
@@ -125,7 +126,7 @@ namespace Domain.Vendas
                 {
                     if (string.Equals(dgt, value, StringComparison.Ordinal)) return;
                     dgt = value;
-                    RaisePropertyChanged(jl.CstIpi);
+                    RaisePropertyChanged(JsonLabels.CstIpi);
                 }
             }
 
@@ -136,7 +137,7 @@ namespace Domain.Vendas
                 {
                     if (decimal.Equals(dgu, value)) return;
                     dgu = value;
-                    RaisePropertyChanged(jl.AliquotaIpi);
+                    RaisePropertyChanged(JsonLabels.AliquotaIpi);
                 }
             }
 
@@ -147,7 +148,7 @@ namespace Domain.Vendas
                 {
                     if (object.Equals(dgv, value)) return;
                     dgv = value;
-                    RaisePropertyChanged(jl.CodificacaoDoDebito);
+                    RaisePropertyChanged(JsonLabels.CodificacaoDoDebito);
                 }
             }
 
@@ -158,7 +159,7 @@ namespace Domain.Vendas
                 {
                     if (object.Equals(dgw, value)) return;
                     dgw = value;
-                    RaisePropertyChanged(jl.CodificacaoDoCredito);
+                    RaisePropertyChanged(JsonLabels.CodificacaoDoCredito);
                 }
             }
 
@@ -188,8 +189,8 @@ namespace Domain.Vendas
                     dgx = value;
                     // ItemDeConfirmacaoDeEntrega is looked up through Nota, so listeners are told
                     // it may have changed as well.
-                    RaisePropertyChanged(jl.ItemDeConfirmacaoDeEntrega);
-                    RaisePropertyChanged(jl.Nota);
+                    RaisePropertyChanged(JsonLabels.ItemDeConfirmacaoDeEntrega);
+                    RaisePropertyChanged(JsonLabels.Nota);
                 }
             }
 
@@ -251,7 +252,7 @@ namespace Domain.Vendas
                 {
                     if (object.Equals(dgy, value)) return;
                     dgy = value;
-                    RaisePropertyChanged(jl.MovimentoDeEstoque);
+                    RaisePropertyChanged(JsonLabels.MovimentoDeEstoque);
                 }
             }
 
@@ -529,7 +530,7 @@ namespace Domain.Vendas
                 {
                     if (idNota == value) return;
                     idNota = value;
-                    RaisePropertyChanged(jl.IdNota);
+                    RaisePropertyChanged(JsonLabels.IdNota);
                 }
             }
 
@@ -542,7 +543,7 @@ namespace Domain.Vendas
                 {
                     if (idContaAReceber == value) return;
                     idContaAReceber = value;
-                    RaisePropertyChanged(jl.IdContaAReceber);
+                    RaisePropertyChanged(JsonLabels.IdContaAReceber);
                 }
             }
 
@@ -555,7 +556,7 @@ namespace Domain.Vendas
                 {
                     if (string.Equals(numeroParcela, value, StringComparison.Ordinal)) return;
                     numeroParcela = value;
-                    RaisePropertyChanged(jl.NumeroParcela);
+                    RaisePropertyChanged(JsonLabels.NumeroParcela);
                 }
             }
 
@@ -568,7 +569,7 @@ namespace Domain.Vendas
                 {
                     if (DateTime.Equals(dataVencimento, value)) return;
                     dataVencimento = value;
-                    RaisePropertyChanged(jl.DataVencimento);
+                    RaisePropertyChanged(JsonLabels.DataVencimento);
                 }
             }
 
@@ -581,7 +582,7 @@ namespace Domain.Vendas
                 {
                     if (decimal.Equals(valorPrincipal, value)) return;
                     valorPrincipal = value;
-                    RaisePropertyChanged(jl.ValorPrincipal);
+                    RaisePropertyChanged(JsonLabels.ValorPrincipal);
                 }
             }
 
@@ -594,7 +595,7 @@ namespace Domain.Vendas
                 {
                     if (decimal.Equals(valorDosAcrescimosAReceber, value)) return;
                     valorDosAcrescimosAReceber = value;
-                    RaisePropertyChanged(jl.ValorDosAcrescimosAReceber);
+                    RaisePropertyChanged(JsonLabels.ValorDosAcrescimosAReceber);
                 }
             }
 
@@ -607,7 +608,7 @@ namespace Domain.Vendas
                 {
                     if (decimal.Equals(valorDosDescontosAAplicar, value)) return;
                     valorDosDescontosAAplicar = value;
-                    RaisePropertyChanged(jl.ValorDosDescontosAAplicar);
+                    RaisePropertyChanged(JsonLabels.ValorDosDescontosAAplicar);
                 }
             }
 
@@ -620,7 +621,7 @@ namespace Domain.Vendas
                 {
                     if (Nullable.Equals(idUnidadeDeNegocio, value)) return;
                     idUnidadeDeNegocio = value;
-                    RaisePropertyChanged(jl.IdUnidadeDeNegocio);
+                    RaisePropertyChanged(JsonLabels.IdUnidadeDeNegocio);
                 }
             }
 
@@ -633,7 +634,7 @@ namespace Domain.Vendas
                 {
                     if (Nullable.Equals(idPrevisao, value)) return;
                     idPrevisao = value;
-                    RaisePropertyChanged(jl.IdPrevisao);
+                    RaisePropertyChanged(JsonLabels.IdPrevisao);
                 }
             }
 
@@ -695,7 +696,7 @@ namespace Domain.Vendas
                 {
                     if (idNota == value) return;
                     idNota = value;
-                    RaisePropertyChanged(jl.IdNota);
+                    RaisePropertyChanged(JsonLabels.IdNota);
                 }
             }
 
@@ -708,7 +709,7 @@ namespace Domain.Vendas
                 {
                     if (Nullable.Equals(quantidade, value)) return;
                     quantidade = value;
-                    RaisePropertyChanged(jl.Quantidade);
+                    RaisePropertyChanged(JsonLabels.Quantidade);
                 }
             }
 

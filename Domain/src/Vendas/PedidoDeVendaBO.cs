@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Constants.Enums;
 using DataTransfer.DTO;
 using Domain.Administracao;
 using Domain.ContabilidadeGerencial;
@@ -33,22 +34,22 @@ namespace Domain.Vendas
 			/// Each setter returns early on an equal value, so a change notification is raised only
 			/// for real changes.
 			/// </summary>
-			public int IdPedido { get => idPedido; set { if ( idPedido == value ) return; idPedido = value; OnPropertyChanged( jl.IdPedido ); } }
+			public int IdPedido { get => idPedido; set { if ( idPedido == value ) return; idPedido = value; OnPropertyChanged( JsonLabels.IdPedido ); } }
 			/// <summary>
 			/// Changing the id drops the cached stock item so the next read loads the new one.
 			/// </summary>
-			public int IdItemDeEstoque { get => idItemDeEstoque; set { if ( idItemDeEstoque == value ) return; idItemDeEstoque = value; OnPropertyChanged( jl.ItemDeEstoque ); OnPropertyChanged( jl.IdItemDeEstoque ); itemDeEstoque = null; } }
-			public int? IdLocalDeArmazenagem { get => idLocalDeArmazenagem; set { if ( idLocalDeArmazenagem == value ) return; idLocalDeArmazenagem = value; OnPropertyChanged( jl.LocalDeArmazenagem ); OnPropertyChanged( jl.IdLocalDeArmazenagem ); localDeArmazenagem = null; } }
-			public int? IdLavoura { get => idLavoura; set { if ( idLavoura == value ) return; idLavoura = value; OnPropertyChanged( jl.Lavoura ); OnPropertyChanged( jl.IdLavoura ); lavoura = null; } }
-			public int? IdLote { get => idLote; set { if ( idLote == value ) return; idLote = value; OnPropertyChanged( jl.Lote ); OnPropertyChanged( jl.IdLote ); lote = null; } }
+			public int IdItemDeEstoque { get => idItemDeEstoque; set { if ( idItemDeEstoque == value ) return; idItemDeEstoque = value; OnPropertyChanged( JsonLabels.ItemDeEstoque ); OnPropertyChanged( JsonLabels.IdItemDeEstoque ); itemDeEstoque = null; } }
+			public int? IdLocalDeArmazenagem { get => idLocalDeArmazenagem; set { if ( idLocalDeArmazenagem == value ) return; idLocalDeArmazenagem = value; OnPropertyChanged( JsonLabels.LocalDeArmazenagem ); OnPropertyChanged( JsonLabels.IdLocalDeArmazenagem ); localDeArmazenagem = null; } }
+			public int? IdLavoura { get => idLavoura; set { if ( idLavoura == value ) return; idLavoura = value; OnPropertyChanged( JsonLabels.Lavoura ); OnPropertyChanged( JsonLabels.IdLavoura ); lavoura = null; } }
+			public int? IdLote { get => idLote; set { if ( idLote == value ) return; idLote = value; OnPropertyChanged( JsonLabels.Lote ); OnPropertyChanged( JsonLabels.IdLote ); lote = null; } }
 
-			public decimal PrecoUnitario { get => precoUnitario; set { if ( precoUnitario == value ) return; precoUnitario = value; OnPropertyChanged( jl.PrecoUnitario ); } }
-			public decimal Quantidade { get => quantidade; set { if ( quantidade == value ) return; quantidade = value; OnPropertyChanged( jl.Quantidade ); } }
-			public decimal Valor { get => valor; set { if ( valor == value ) return; valor = value; OnPropertyChanged( jl.Valor ); } }
+			public decimal PrecoUnitario { get => precoUnitario; set { if ( precoUnitario == value ) return; precoUnitario = value; OnPropertyChanged( JsonLabels.PrecoUnitario ); } }
+			public decimal Quantidade { get => quantidade; set { if ( quantidade == value ) return; quantidade = value; OnPropertyChanged( JsonLabels.Quantidade ); } }
+			public decimal Valor { get => valor; set { if ( valor == value ) return; valor = value; OnPropertyChanged( JsonLabels.Valor ); } }
 			/// <summary>
 			/// Campo utilizado para apontar o custo do item no momento da BAIXA de seu estoque. Esta informação será utilizada posteriormente para a gravação contábil
 			/// </summary>
-			public decimal ValorDaBaixaDeEstoque { get => valorDaBaixaDeEstoque; set { if ( valorDaBaixaDeEstoque == value ) return; valorDaBaixaDeEstoque = value; OnPropertyChanged( jl.ValorDaBaixaDeEstoque ); } }
+			public decimal ValorDaBaixaDeEstoque { get => valorDaBaixaDeEstoque; set { if ( valorDaBaixaDeEstoque == value ) return; valorDaBaixaDeEstoque = value; OnPropertyChanged( JsonLabels.ValorDaBaixaDeEstoque ); } }
 
 			public ItemDeEstoqueBO ItemDeEstoque
 			{
@@ -128,10 +129,10 @@ namespace Domain.Vendas
 
 		public List<Item> Itens { get; } = new List<Item>();
 
-		public int IdEmpresa { get => idEmpresa; set { if ( idEmpresa == value ) return; idEmpresa = value; OnPropertyChanged( jl.IdEmpresa ); } }
-		public int IdCliente { get => idCliente; set { if ( idCliente == value ) return; idCliente = value; OnPropertyChanged( jl.IdCliente ); } }
-		public DateTime DataDeEmissao { get => dataDeEmissao; set { if ( DateTime.Equals( dataDeEmissao, value ) ) return; dataDeEmissao = value; OnPropertyChanged( jl.DataDeEmissao ); } }
-		public string NumeroDoPedido { get => numeroDoPedido; set { if ( string.Equals( numeroDoPedido, value, StringComparison.Ordinal ) ) return; numeroDoPedido = value; OnPropertyChanged( jl.NumeroDoPedido ); } }
+		public int IdEmpresa { get => idEmpresa; set { if ( idEmpresa == value ) return; idEmpresa = value; OnPropertyChanged( JsonLabels.IdEmpresa ); } }
+		public int IdCliente { get => idCliente; set { if ( idCliente == value ) return; idCliente = value; OnPropertyChanged( JsonLabels.IdCliente ); } }
+		public DateTime DataDeEmissao { get => dataDeEmissao; set { if ( DateTime.Equals( dataDeEmissao, value ) ) return; dataDeEmissao = value; OnPropertyChanged( JsonLabels.DataDeEmissao ); } }
+		public string NumeroDoPedido { get => numeroDoPedido; set { if ( string.Equals( numeroDoPedido, value, StringComparison.Ordinal ) ) return; numeroDoPedido = value; OnPropertyChanged( JsonLabels.NumeroDoPedido ); } }
 
 
 		/// <summary>

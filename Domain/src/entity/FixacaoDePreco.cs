@@ -1,6 +1,7 @@
 using System;
 using System.Data.Linq.Mapping;
 using System.Diagnostics;
+using Constants.Enums;
 
 namespace Domain.entity
 {
@@ -60,7 +61,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					OnPropertyChanged(jl.Id);
+					OnPropertyChanged(JsonLabels.Id);
 				}
 			}
 		}
@@ -79,7 +80,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					OnPropertyChanged(jl.TimeStamp);
+					OnPropertyChanged(JsonLabels.TimeStamp);
 				}
 			}
 		}
@@ -93,7 +94,7 @@ namespace Domain.entity
 				if (idContrato != value)
 				{
 					idContrato = value;
-					OnPropertyChanged(jl.IdContrato);
+					OnPropertyChanged(JsonLabels.IdContrato);
 				}
 			}
 		}
@@ -107,7 +108,7 @@ namespace Domain.entity
 				if (!String.Equals(numeroDoContratoDeFixacao, value, StringComparison.Ordinal))
 				{
 					numeroDoContratoDeFixacao = value;
-					OnPropertyChanged(jl.NumeroDoContratoDeFixacao);
+					OnPropertyChanged(JsonLabels.NumeroDoContratoDeFixacao);
 				}
 			}
 		}
@@ -125,7 +126,7 @@ namespace Domain.entity
 					// The kind is stamped as UTC without converting the clock time, so a local
 					// time keeps its hours and is only relabelled.
 					data = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					OnPropertyChanged(jl.Data);
+					OnPropertyChanged(JsonLabels.Data);
 				}
 			}
 		}
@@ -139,7 +140,7 @@ namespace Domain.entity
 				if (!String.Equals(tipo, value, StringComparison.Ordinal))
 				{
 					tipo = value;
-					OnPropertyChanged(jl.Tipo);
+					OnPropertyChanged(JsonLabels.Tipo);
 				}
 			}
 		}
@@ -153,7 +154,7 @@ namespace Domain.entity
 				if (volumeFixado != value)
 				{
 					volumeFixado = value;
-					OnPropertyChanged(jl.VolumeFixado);
+					OnPropertyChanged(JsonLabels.VolumeFixado);
 				}
 			}
 		}
@@ -171,7 +172,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(precoCBOT, value))
 				{
 					precoCBOT = value;
-					OnPropertyChanged(jl.PrecoCBOT);
+					OnPropertyChanged(JsonLabels.PrecoCBOT);
 				}
 			}
 		}
@@ -185,7 +186,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(premio, value))
 				{
 					premio = value;
-					OnPropertyChanged(jl.Premio);
+					OnPropertyChanged(JsonLabels.Premio);
 				}
 			}
 		}
@@ -202,7 +203,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(custos, value))
 				{
 					custos = value;
-					OnPropertyChanged(jl.Custos);
+					OnPropertyChanged(JsonLabels.Custos);
 				}
 			}
 		}
@@ -216,7 +217,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(cambio, value))
 				{
 					cambio = value;
-					OnPropertyChanged(jl.Cambio);
+					OnPropertyChanged(JsonLabels.Cambio);
 				}
 			}
 		}
@@ -230,7 +231,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(precoFlat, value))
 				{
 					precoFlat = value;
-					OnPropertyChanged(jl.PrecoFlat);
+					OnPropertyChanged(JsonLabels.PrecoFlat);
 				}
 			}
 		}
@@ -244,7 +245,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(precoFlatUS, value))
 				{
 					precoFlatUS = value;
-					OnPropertyChanged(jl.PrecoFlatUS);
+					OnPropertyChanged(JsonLabels.PrecoFlatUS);
 				}
 			}
 		}
@@ -262,7 +263,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(fatorDeConversaoBushelSaca, value))
 				{
 					fatorDeConversaoBushelSaca = value;
-					OnPropertyChanged(jl.FatorDeConversaoBushelSaca);
+					OnPropertyChanged(JsonLabels.FatorDeConversaoBushelSaca);
 				}
 			}
 		}
@@ -276,7 +277,7 @@ namespace Domain.entity
 				if (!String.Equals(mesDeReferencia, value, StringComparison.Ordinal))
 				{
 					mesDeReferencia = value;
-					OnPropertyChanged(jl.MesDeReferencia);
+					OnPropertyChanged(JsonLabels.MesDeReferencia);
 				}
 			}
 		}
@@ -290,7 +291,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(anoDeReferencia, value))
 				{
 					anoDeReferencia = value;
-					OnPropertyChanged(jl.AnoDeReferencia);
+					OnPropertyChanged(JsonLabels.AnoDeReferencia);
 				}
 			}
 		}
@@ -306,7 +307,7 @@ namespace Domain.entity
 					// Null stays null; any other value is relabelled UTC without converting its
 					// clock time.
 					dataDeVencimento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
-					OnPropertyChanged(jl.DataDeVencimento);
+					OnPropertyChanged(JsonLabels.DataDeVencimento);
 				}
 			}
 		}

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data.Linq.Mapping;
 using System.Diagnostics;
+using Constants.Enums;
 
 namespace Domain.entity
 {
@@ -51,7 +52,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					OnPropertyChanged(jl.Id);
+					OnPropertyChanged(JsonLabels.Id);
 				}
 			}
 		}
@@ -65,7 +66,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					OnPropertyChanged(jl.TimeStamp);
+					OnPropertyChanged(JsonLabels.TimeStamp);
 				}
 			}
 		}
@@ -79,7 +80,7 @@ namespace Domain.entity
 				if (!String.Equals(nome, value, StringComparison.Ordinal))
 				{
 					nome = value;
-					OnPropertyChanged(jl.Nome);
+					OnPropertyChanged(JsonLabels.Nome);
 				}
 			}
 		}
@@ -93,7 +94,7 @@ namespace Domain.entity
 				if (idUnidadeDeNegocio != value)
 				{
 					idUnidadeDeNegocio = value;
-					OnPropertyChanged(jl.IdUnidadeDeNegocio);
+					OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -107,7 +108,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(idLocalDeArmazenagem, value))
 				{
 					idLocalDeArmazenagem = value;
-					OnPropertyChanged(jl.IdLocalDeArmazenagem);
+					OnPropertyChanged(JsonLabels.IdLocalDeArmazenagem);
 				}
 			}
 		}
@@ -123,8 +124,8 @@ namespace Domain.entity
 					situacao = value;
 					// SituacaoAsBoolean has no setter or field of its own, so its change
 					// notification is raised here, whenever Situacao changes.
-					OnPropertyChanged(jl.SituacaoAsBoolean);
-					OnPropertyChanged(jl.Situacao);
+					OnPropertyChanged(JsonLabels.SituacaoAsBoolean);
+					OnPropertyChanged(JsonLabels.Situacao);
 				}
 			}
 		}
@@ -137,7 +138,7 @@ namespace Domain.entity
 				if (!String.Equals(nomeDaUnidadeDeNegocio, value, StringComparison.Ordinal))
 				{
 					nomeDaUnidadeDeNegocio = value;
-					OnPropertyChanged(jl.NomeDaUnidadeDeNegocio);
+					OnPropertyChanged(JsonLabels.NomeDaUnidadeDeNegocio);
 				}
 			}
 		}
@@ -150,7 +151,7 @@ namespace Domain.entity
 				if (!String.Equals(nomeDoLocalDeArmazenagem, value, StringComparison.Ordinal))
 				{
 					nomeDoLocalDeArmazenagem = value;
-					OnPropertyChanged(jl.NomeDoLocalDeArmazenagem);
+					OnPropertyChanged(JsonLabels.NomeDoLocalDeArmazenagem);
 				}
 			}
 		}
@@ -172,7 +173,7 @@ namespace Domain.entity
 				if (!Object.Equals(usuariosAutorizados, value))
 				{
 					usuariosAutorizados = value;
-					OnPropertyChanged(jl.UsuariosAutorizados);
+					OnPropertyChanged(JsonLabels.UsuariosAutorizados);
 				}
 			}
 		}
@@ -185,7 +186,7 @@ namespace Domain.entity
 				if (!Object.Equals(centrosDeCustosAssociados, value))
 				{
 					centrosDeCustosAssociados = value;
-					OnPropertyChanged(jl.CentrosDeCustosAssociados);
+					OnPropertyChanged(JsonLabels.CentrosDeCustosAssociados);
 				}
 			}
 		}
@@ -201,7 +202,7 @@ namespace Domain.entity
 				if (selected != value)
 				{
 					selected = value;
-					OnPropertyChanged(jl.Selected);
+					OnPropertyChanged(JsonLabels.Selected);
 				}
 			}
 		}

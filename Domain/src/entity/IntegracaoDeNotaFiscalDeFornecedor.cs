@@ -1,6 +1,7 @@
 using System;
 using System.Data.Linq.Mapping;
 using System.Diagnostics;
+using Constants.Enums;
 
 namespace Domain.entity
 {
@@ -43,7 +44,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					OnPropertyChanged(jl.Id);
+					OnPropertyChanged(JsonLabels.Id);
 				}
 			}
 		}
@@ -57,7 +58,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					OnPropertyChanged(jl.TimeStamp);
+					OnPropertyChanged(JsonLabels.TimeStamp);
 				}
 			}
 		}
@@ -71,7 +72,7 @@ namespace Domain.entity
 				if (idNotaFiscal != value)
 				{
 					idNotaFiscal = value;
-					OnPropertyChanged(jl.IdNotaFiscal);
+					OnPropertyChanged(JsonLabels.IdNotaFiscal);
 				}
 			}
 		}
@@ -85,7 +86,7 @@ namespace Domain.entity
 				if (!String.Equals(tipoDeIntegracao, value, StringComparison.Ordinal))
 				{
 					tipoDeIntegracao = value;
-					OnPropertyChanged(jl.TipoDeIntegracao);
+					OnPropertyChanged(JsonLabels.TipoDeIntegracao);
 				}
 			}
 		}
@@ -101,7 +102,7 @@ namespace Domain.entity
 				if (!DateTime.Equals(data, value))
 				{
 					data = value;
-					OnPropertyChanged(jl.Data);
+					OnPropertyChanged(JsonLabels.Data);
 				}
 			}
 		}
@@ -115,7 +116,7 @@ namespace Domain.entity
 				if (idObjeto != value)
 				{
 					idObjeto = value;
-					OnPropertyChanged(jl.IdObjeto);
+					OnPropertyChanged(JsonLabels.IdObjeto);
 				}
 			}
 		}
@@ -129,7 +130,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(valor, value))
 				{
 					valor = value;
-					OnPropertyChanged(jl.Valor);
+					OnPropertyChanged(JsonLabels.Valor);
 				}
 			}
 		}
@@ -146,7 +147,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(uidFatura, value))
 				{
 					uidFatura = value;
-					OnPropertyChanged(jl.UidFatura);
+					OnPropertyChanged(JsonLabels.UidFatura);
 				}
 			}
 		}
@@ -164,7 +165,7 @@ namespace Domain.entity
 				{
 					// Relabelled UTC without shifting the time; null is kept as null.
 					dataVencimento = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
-					OnPropertyChanged(jl.DataVencimento);
+					OnPropertyChanged(JsonLabels.DataVencimento);
 				}
 			}
 		}
@@ -177,7 +178,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(valorDoObjeto, value))
 				{
 					valorDoObjeto = value;
-					OnPropertyChanged(jl.ValorDoObjeto);
+					OnPropertyChanged(JsonLabels.ValorDoObjeto);
 				}
 			}
 		}
@@ -193,7 +194,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(valorPago, value))
 				{
 					valorPago = value;
-					OnPropertyChanged(jl.ValorPago);
+					OnPropertyChanged(JsonLabels.ValorPago);
 				}
 			}
 		}
@@ -206,7 +207,7 @@ namespace Domain.entity
 				if (!Nullable.Equals(saldoAPagar, value))
 				{
 					saldoAPagar = value;
-					OnPropertyChanged(jl.SaldoAPagar);
+					OnPropertyChanged(JsonLabels.SaldoAPagar);
 				}
 			}
 		}

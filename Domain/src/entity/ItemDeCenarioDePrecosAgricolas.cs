@@ -1,6 +1,7 @@
 using System;
 using System.Data.Linq.Mapping;
 using System.Diagnostics;
+using Constants.Enums;
 
 namespace Domain.entity
 {
@@ -36,7 +37,7 @@ namespace Domain.entity
 				if (id != value)
 				{
 					id = value;
-					OnPropertyChanged(jl.Id);
+					OnPropertyChanged(JsonLabels.Id);
 				}
 			}
 		}
@@ -50,7 +51,7 @@ namespace Domain.entity
 				if (!Object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					OnPropertyChanged(jl.TimeStamp);
+					OnPropertyChanged(JsonLabels.TimeStamp);
 				}
 			}
 		}
@@ -64,7 +65,7 @@ namespace Domain.entity
 				if (idCenario != value)
 				{
 					idCenario = value;
-					OnPropertyChanged(jl.IdCenario);
+					OnPropertyChanged(JsonLabels.IdCenario);
 				}
 			}
 		}
@@ -78,7 +79,7 @@ namespace Domain.entity
 				if (idItemDeEstoque != value)
 				{
 					idItemDeEstoque = value;
-					OnPropertyChanged(jl.IdItemDeEstoque);
+					OnPropertyChanged(JsonLabels.IdItemDeEstoque);
 				}
 			}
 		}
@@ -92,7 +93,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(precoBruto, value))
 				{
 					precoBruto = value;
-					OnPropertyChanged(jl.PrecoBruto);
+					OnPropertyChanged(JsonLabels.PrecoBruto);
 				}
 			}
 		}
@@ -106,7 +107,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(descontos, value))
 				{
 					descontos = value;
-					OnPropertyChanged(jl.Descontos);
+					OnPropertyChanged(JsonLabels.Descontos);
 				}
 			}
 		}
@@ -125,7 +126,7 @@ namespace Domain.entity
 				if (!Decimal.Equals(precoLiquido, value))
 				{
 					precoLiquido = value;
-					OnPropertyChanged(jl.PrecoLiquido);
+					OnPropertyChanged(JsonLabels.PrecoLiquido);
 				}
 			}
 		}
@@ -141,7 +142,7 @@ namespace Domain.entity
 				if (!String.Equals(nomeDoItemDeEstoque, value, StringComparison.Ordinal))
 				{
 					nomeDoItemDeEstoque = value;
-					OnPropertyChanged(jl.NomeDoItemDeEstoque);
+					OnPropertyChanged(JsonLabels.NomeDoItemDeEstoque);
 				}
 			}
 		}

@@ -1,4 +1,5 @@
 using System;
+using Constants.Enums;
 using Infra.Type;
 using Infra;
 using System.Data.Linq.Mapping;
@@ -65,7 +66,7 @@ namespace Domain.entity
                 if ((this._Id != value))
                 {
                     this._Id = value;
-                    this.Disparar(jl.Id);
+                    this.Disparar(JsonLabels.Id);
                 }
             }
         }
@@ -88,7 +89,7 @@ namespace Domain.entity
                 if ((_TimeStamp != value))
                 {
                     this._TimeStamp = value;
-                    Disparar(jl.TimeStamp);
+                    Disparar(JsonLabels.TimeStamp);
                 }
             }
         }
@@ -105,7 +106,7 @@ namespace Domain.entity
                 if ((this._Ip != value))
                 {
                     this._Ip = value;
-                    this.Disparar(jl.Ip);
+                    this.Disparar(JsonLabels.Ip);
                 }
             }
         }
@@ -122,7 +123,7 @@ namespace Domain.entity
                 if ((this._Transacao != value))
                 {
                     this._Transacao = value;
-                    this.Disparar(jl.Transacao);
+                    this.Disparar(JsonLabels.Transacao);
                 }
             }
         }
@@ -139,7 +140,7 @@ namespace Domain.entity
                 if ((this._NomeDoComputador != value))
                 {
                     this._NomeDoComputador = value;
-                    this.Disparar(jl.NomeDoComputador);
+                    this.Disparar(JsonLabels.NomeDoComputador);
                 }
             }
         }
@@ -156,7 +157,7 @@ namespace Domain.entity
                 if ((this._NomeDoUsuario != value))
                 {
                     this._NomeDoUsuario = value;
-                    this.Disparar(jl.NomeDoUsuario);
+                    this.Disparar(JsonLabels.NomeDoUsuario);
                 }
             }
         }
@@ -173,7 +174,7 @@ namespace Domain.entity
                 if ((this._DataEHora != value))
                 {
                     this._DataEHora = value;
-                    this.Disparar(jl.DataEHora);
+                    this.Disparar(JsonLabels.DataEHora);
                 }
             }
         }
@@ -195,7 +196,7 @@ namespace Domain.entity
                     || (this._Tela == null && value != null)))
                 {
                     this._Tela = value;
-                    this.Disparar(jl.Tela);
+                    this.Disparar(JsonLabels.Tela);
                 }
             }
         }
@@ -212,7 +213,7 @@ namespace Domain.entity
                 if ((this._IdOrigem != value))
                 {
                     this._IdOrigem = value;
-                    this.Disparar(jl.IdOrigem);
+                    this.Disparar(JsonLabels.IdOrigem);
                 }
             }
         }
@@ -229,7 +230,7 @@ namespace Domain.entity
                 if ((this._Descricao != value))
                 {
                     this._Descricao = value;
-                    this.Disparar(jl.Descricao);
+                    this.Disparar(JsonLabels.Descricao);
                 }
             }
         }
@@ -250,7 +251,7 @@ namespace Domain.entity
                 if ((this._Duracao != value))
                 {
                     this._Duracao = value;
-                    this.Disparar(jl.Duracao);
+                    this.Disparar(JsonLabels.Duracao);
                 }
             }
         }

@@ -4,6 +4,7 @@ using System.Data.Linq;
 using System.Data.Linq.Mapping;
 using System.Diagnostics;
 using System.Xml.Serialization;
+using Constants.Enums;
 
 namespace Domain.entity
 {
@@ -31,7 +32,7 @@ namespace Domain.entity
                 if (this.id == value)
                     return;
                 this.id = value;
-                this.OnPropertyChanged(jl.Id);
+                this.OnPropertyChanged(JsonLabels.Id);
             }
         }
 
@@ -48,7 +49,7 @@ namespace Domain.entity
                 if (object.Equals(this.timeStamp, value))
                     return;
                 this.timeStamp = value;
-                this.OnPropertyChanged(jl.TimeStamp);
+                this.OnPropertyChanged(JsonLabels.TimeStamp);
             }
         }
 
@@ -61,7 +62,7 @@ namespace Domain.entity
                 if (this.idGranja == value)
                     return;
                 this.idGranja = value;
-                this.OnPropertyChanged(jl.IdGranja);
+                this.OnPropertyChanged(JsonLabels.IdGranja);
             }
         }
 
@@ -74,7 +75,7 @@ namespace Domain.entity
                 if (this.idUsuario == value)
                     return;
                 this.idUsuario = value;
-                this.OnPropertyChanged(jl.IdUsuario);
+                this.OnPropertyChanged(JsonLabels.IdUsuario);
             }
         }
 
@@ -91,7 +92,7 @@ namespace Domain.entity
                 if (string.Equals(this.nomeDaGranja, value, StringComparison.Ordinal))
                     return;
                 this.nomeDaGranja = value;
-                this.OnPropertyChanged(jl.NomeDaGranja);
+                this.OnPropertyChanged(JsonLabels.NomeDaGranja);
             }
         }
 
@@ -103,7 +104,7 @@ namespace Domain.entity
                 if (string.Equals(this.nomeDoUsuario, value, StringComparison.Ordinal))
                     return;
                 this.nomeDoUsuario = value;
-                this.OnPropertyChanged(jl.NomeDoUsuario);
+                this.OnPropertyChanged(JsonLabels.NomeDoUsuario);
             }
         }
     }
