@@ -22,7 +22,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(idRegra, value))
                     return;
                 idRegra = value;
-                OnPropertyChanged(_.IdRegra);
+                OnPropertyChanged(PropertyNames.IdRegra);
             }
         }
 
@@ -35,7 +35,7 @@ namespace Domain.Frota
                 if (idItemDeImobilizado == value)
                     return;
                 idItemDeImobilizado = value;
-                OnPropertyChanged(_.IdItemDeImobilizado);
+                OnPropertyChanged(PropertyNames.IdItemDeImobilizado);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Domain.Frota
                 if (idTipoDeManutencao == value)
                     return;
                 idTipoDeManutencao = value;
-                OnPropertyChanged(_.IdTipoDeManutencao);
+                OnPropertyChanged(PropertyNames.IdTipoDeManutencao);
             }
         }
 
@@ -63,7 +63,7 @@ namespace Domain.Frota
                 if (String.Equals(tipoDeCiclo, value, StringComparison.Ordinal))
                     return;
                 tipoDeCiclo = value;
-                OnPropertyChanged(_.TipoDeCiclo);
+                OnPropertyChanged(PropertyNames.TipoDeCiclo);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(horimetroPrevisto, value))
                     return;
                 horimetroPrevisto = value;
-                OnPropertyChanged(_.HorimetroPrevisto);
+                OnPropertyChanged(PropertyNames.HorimetroPrevisto);
             }
         }
 
@@ -89,7 +89,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(kmPrevisto, value))
                     return;
                 kmPrevisto = value;
-                OnPropertyChanged(_.KmPrevisto);
+                OnPropertyChanged(PropertyNames.KmPrevisto);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(dataPrevista, value))
                     return;
                 dataPrevista = value;
-                OnPropertyChanged(_.DataPrevista);
+                OnPropertyChanged(PropertyNames.DataPrevista);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(horimetroRealizado, value))
                     return;
                 horimetroRealizado = value;
-                OnPropertyChanged(_.HorimetroRealizado);
+                OnPropertyChanged(PropertyNames.HorimetroRealizado);
             }
         }
 
@@ -128,7 +128,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(kmRealizado, value))
                     return;
                 kmRealizado = value;
-                OnPropertyChanged(_.KmRealizado);
+                OnPropertyChanged(PropertyNames.KmRealizado);
             }
         }
 
@@ -141,7 +141,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(dataRealizada, value))
                     return;
                 dataRealizada = value;
-                OnPropertyChanged(_.DataRealizada);
+                OnPropertyChanged(PropertyNames.DataRealizada);
             }
         }
 
@@ -154,7 +154,7 @@ namespace Domain.Frota
                 if (String.Equals(observacoes, value, StringComparison.Ordinal))
                     return;
                 observacoes = value;
-                OnPropertyChanged(_.Observacoes);
+                OnPropertyChanged(PropertyNames.Observacoes);
             }
         }
 

@@ -19,7 +19,7 @@ namespace Domain.Frota
                 if (idItemDeImobilizado == value)
                     return;
                 idItemDeImobilizado = value;
-                OnPropertyChanged(_.IdItemDeImobilizado);
+                OnPropertyChanged(PropertyNames.IdItemDeImobilizado);
             }
         }
 
@@ -32,7 +32,7 @@ namespace Domain.Frota
                 if (idTipoDeManutencao == value)
                     return;
                 idTipoDeManutencao = value;
-                OnPropertyChanged(_.IdTipoDeManutencao);
+                OnPropertyChanged(PropertyNames.IdTipoDeManutencao);
             }
         }
 
@@ -45,7 +45,7 @@ namespace Domain.Frota
                 if (String.Equals(tipoDeCiclo, value, StringComparison.Ordinal))
                     return;
                 tipoDeCiclo = value;
-                OnPropertyChanged(_.TipoDeCiclo);
+                OnPropertyChanged(PropertyNames.TipoDeCiclo);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Domain.Frota
                 if (ciclo == value)
                     return;
                 ciclo = value;
-                OnPropertyChanged(_.Ciclo);
+                OnPropertyChanged(PropertyNames.Ciclo);
             }
         }
 
@@ -75,7 +75,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(horasPrimeiraOcorrencia, value))
                     return;
                 horasPrimeiraOcorrencia = value;
-                OnPropertyChanged(_.HorasPrimeiraOcorrencia);
+                OnPropertyChanged(PropertyNames.HorasPrimeiraOcorrencia);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(kmPrimeiraOcorrencia, value))
                     return;
                 kmPrimeiraOcorrencia = value;
-                OnPropertyChanged(_.KmPrimeiraOcorrencia);
+                OnPropertyChanged(PropertyNames.KmPrimeiraOcorrencia);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Domain.Frota
                 if (Nullable.Equals(dataPrimeiraOcorrencia, value))
                     return;
                 dataPrimeiraOcorrencia = value;
-                OnPropertyChanged(_.DataPrimeiraOcorrencia);
+                OnPropertyChanged(PropertyNames.DataPrimeiraOcorrencia);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Domain.Frota
                 if (isAtiva == value)
                     return;
                 isAtiva = value;
-                OnPropertyChanged(_.IsAtiva);
+                OnPropertyChanged(PropertyNames.IsAtiva);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Domain.Frota
                 if (String.Equals(observacoes, value, StringComparison.Ordinal))
                     return;
                 observacoes = value;
-                OnPropertyChanged(_.Observacoes);
+                OnPropertyChanged(PropertyNames.Observacoes);
             }
         }
 

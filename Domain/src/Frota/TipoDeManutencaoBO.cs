@@ -18,7 +18,7 @@ namespace Domain.Frota
                 if (String.Equals(descricao, value, StringComparison.Ordinal))
                     return;
                 descricao = value;
-                OnPropertyChanged(_.Descricao);
+                OnPropertyChanged(PropertyNames.Descricao);
             }
         }
 
@@ -31,7 +31,7 @@ namespace Domain.Frota
                 if (isAtivo == value)
                     return;
                 isAtivo = value;
-                OnPropertyChanged(_.IsAtivo);
+                OnPropertyChanged(PropertyNames.IsAtivo);
             }
         }
 
@@ -44,7 +44,7 @@ namespace Domain.Frota
                 if (String.Equals(observacoes, value, StringComparison.Ordinal))
                     return;
                 observacoes = value;
-                OnPropertyChanged(_.Observacoes);
+                OnPropertyChanged(PropertyNames.Observacoes);
             }
         }
 

@@ -25,7 +25,7 @@ namespace Domain.Frotas
             {
 				if(this._Id == value) return;
                 _Id = value;
-                this.OnPropertyChanged(__p.Id);
+                this.OnPropertyChanged(PropertyNames.Id);
             }
 		}
 
@@ -39,7 +39,7 @@ namespace Domain.Frotas
 				// reported as changed.
 				if(Object.Equals(this._TimeStamp, value)) return;
                 _TimeStamp = value;
-                this.OnPropertyChanged(__p.TimeStamp);
+                this.OnPropertyChanged(PropertyNames.TimeStamp);
             }
 		}
 
@@ -51,7 +51,7 @@ namespace Domain.Frotas
             {
 				if(this._IdOrdemDeServico == value) return;
                 _IdOrdemDeServico = value;
-                this.OnPropertyChanged(__p.IdOrdemDeServico);
+                this.OnPropertyChanged(PropertyNames.IdOrdemDeServico);
             }
 		}
 
@@ -63,7 +63,7 @@ namespace Domain.Frotas
             {
 				if(DateTime.Equals(this._DataEHora, value)) return;
                 _DataEHora = value;
-                this.OnPropertyChanged(__p.DataEHora);
+                this.OnPropertyChanged(PropertyNames.DataEHora);
             }
 		}
 
@@ -75,7 +75,7 @@ namespace Domain.Frotas
             {
 				if(this._IdUsuario == value) return;
                 _IdUsuario = value;
-                this.OnPropertyChanged(__p.IdUsuario);
+                this.OnPropertyChanged(PropertyNames.IdUsuario);
             }
 		}
 
@@ -87,7 +87,7 @@ namespace Domain.Frotas
             {
 				if(Nullable.Equals(this._DataEHoraDoProcessamento, value)) return;
                 _DataEHoraDoProcessamento = value;
-                this.OnPropertyChanged(__p.DataEHoraDoProcessamento);
+                this.OnPropertyChanged(PropertyNames.DataEHoraDoProcessamento);
             }
 		}
 	}

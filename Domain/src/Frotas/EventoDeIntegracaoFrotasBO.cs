@@ -27,7 +27,7 @@ namespace Domain.Frotas
 				// Skipping equal values avoids spurious change notifications.
 				if(this._Id == value) return;
                 _Id = value;
-                this.OnPropertyChanged(__p.Id);
+                this.OnPropertyChanged(PropertyNames.Id);
             }
 		}
 
@@ -41,7 +41,7 @@ namespace Domain.Frotas
 				// bytes still counts as a change.
 				if(Object.Equals(this._TimeStamp, value)) return;
                 _TimeStamp = value;
-                this.OnPropertyChanged(__p.TimeStamp);
+                this.OnPropertyChanged(PropertyNames.TimeStamp);
             }
 		}
 
@@ -53,7 +53,7 @@ namespace Domain.Frotas
             {
 				if(DateTime.Equals(this._DataEHoraDaCriacao, value)) return;
                 _DataEHoraDaCriacao = value;
-                this.OnPropertyChanged(__p.DataEHoraDaCriacao);
+                this.OnPropertyChanged(PropertyNames.DataEHoraDaCriacao);
             }
 		}
 
@@ -65,7 +65,7 @@ namespace Domain.Frotas
             {
 				if(this._IdUsuario == value) return;
                 _IdUsuario = value;
-                this.OnPropertyChanged(__p.IdUsuario);
+                this.OnPropertyChanged(PropertyNames.IdUsuario);
             }
 		}
 
@@ -78,7 +78,7 @@ namespace Domain.Frotas
 				// Ordinal comparison, so a change in letter case alone counts as a change.
 				if(String.Equals(this._Origem, value, StringComparison.Ordinal)) return;
                 _Origem = value;
-                this.OnPropertyChanged(__p.Origem);
+                this.OnPropertyChanged(PropertyNames.Origem);
             }
 		}
 
@@ -90,7 +90,7 @@ namespace Domain.Frotas
             {
 				if(this._IdOrigem == value) return;
                 _IdOrigem = value;
-                this.OnPropertyChanged(__p.IdOrigem);
+                this.OnPropertyChanged(PropertyNames.IdOrigem);
             }
 		}
 
@@ -102,7 +102,7 @@ namespace Domain.Frotas
             {
 				if(String.Equals(this._Classe, value, StringComparison.Ordinal)) return;
                 _Classe = value;
-                this.OnPropertyChanged(__p.Classe);
+                this.OnPropertyChanged(PropertyNames.Classe);
             }
 		}
 
@@ -117,7 +117,7 @@ namespace Domain.Frotas
             {
 				if(String.Equals(this._Dados, value, StringComparison.Ordinal)) return;
                 _Dados = value;
-                this.OnPropertyChanged(__p.Dados);
+                this.OnPropertyChanged(PropertyNames.Dados);
             }
 		}
 
@@ -129,7 +129,7 @@ namespace Domain.Frotas
             {
 				if(Nullable.Equals(this._DataEHoraDoProcessamento, value)) return;
                 _DataEHoraDoProcessamento = value;
-                this.OnPropertyChanged(__p.DataEHoraDoProcessamento);
+                this.OnPropertyChanged(PropertyNames.DataEHoraDoProcessamento);
             }
 		}
 	}

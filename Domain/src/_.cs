@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class _ : global::Constants.PropsName { }
-}

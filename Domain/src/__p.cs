@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class __p : global::Constants.PropsName { }
-}
