@@ -9,8 +9,6 @@ using D = Domain;
 using DTO = DataTransfer.DTO;
 using VO = Constants.VO;
 
-using Rh = Domain.interfaces.IRepositorio;
-
 namespace Domain.Pecuaria
 {
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-using Rh = Domain.interfaces.IRepositorio;
+using Domain.interfaces;
 
 namespace Domain.Pecuaria
 {
@@ -25,7 +25,7 @@ namespace Domain.Pecuaria
         /// Setting the repository passes it on to both movements that are present, and through them
         /// to their items. A null movement is skipped.
         /// </summary>
-        public Rh Repositorio
+        public IRepositorio Repositorio
         {
             get { return repositorio; }
             set
