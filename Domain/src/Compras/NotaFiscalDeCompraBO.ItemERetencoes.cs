@@ -24,50 +24,50 @@ namespace Domain.Compras
         /// </summary>
         public partial class Item : BasicBO, IEqualityComparer<Item>
         {
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime ibf; // DataDaNotaFiscal
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? ibg; // IdMoedaDaOrdemDeCompra
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibh; // ValorUnitarioMedioDaOrdemDeCompra
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal? ibi; // ValorLiquidoEmMoedaEstrangeira
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibj; // NumeroDoPedido
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? ibk; // IdCliente
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? ibl; // IdUnidadeDeMedidaDaOrdemDeCompra
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibm; // ValorNaoReembolsavel
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibn; // ValorPis
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibo; // ValorPisSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibp; // ValorCofins
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibq; // ValorCofinsSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibr; // CstIcmsOrigem
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibs; // CstIcmsDestino
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibt; // CstPis
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ibu; // CstCofins
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibv; // ValorBcIcms
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibw; // ValorBcIcmsSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibx; // ValorBcPis
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal iby; // ValorBcPisSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ibz; // ValorBcCofins
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ica; // ValorBcCofinsSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icb; // AliquotaIcms
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icc; // AliquotaIcmsSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icd; // AliquotaPis
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal ice; // AliquotaPisSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icf; // AliquotaCofins
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal icg; // AliquotaCofinsSt
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string ich; // CodigoDoProduto
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private NotaFiscalDeCompraBO ici; // NotaFiscal
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private ClassificacaoContabilDTO icj; // ClassificacaoContabil
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime dataDaNotaFiscal;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? idMoedaDaOrdemDeCompra;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorUnitarioMedioDaOrdemDeCompra;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal? valorLiquidoEmMoedaEstrangeira;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string numeroDoPedido;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? idCliente;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? idUnidadeDeMedidaDaOrdemDeCompra;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorNaoReembolsavel;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorPis;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorPisSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorCofins;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorCofinsSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string cstIcmsOrigem;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string cstIcmsDestino;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string cstPis;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string cstCofins;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorBcIcms;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorBcIcmsSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorBcPis;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorBcPisSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorBcCofins;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorBcCofinsSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal aliquotaIcms;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal aliquotaIcmsSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal aliquotaPis;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal aliquotaPisSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal aliquotaCofins;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal aliquotaCofinsSt;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string codigoDoProduto;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private NotaFiscalDeCompraBO notaFiscal;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private ClassificacaoContabilDTO classificacaoContabil;
             /// <summary>
             /// Recupera a data do item conforme a data de emissão da nota fiscal
             /// Usada na nota de débito / crédito
             /// </summary>
             public DateTime DataDaNotaFiscal
             {
-                get { return ibf; }
+                get { return dataDaNotaFiscal; }
                 set
                 {
-                    if (DateTime.Equals(ibf, value))
+                    if (DateTime.Equals(dataDaNotaFiscal, value))
                         return;
 
-                    ibf = value;
+                    dataDaNotaFiscal = value;
                     OnPropertyChanged(nameof(DataDaNotaFiscal));
                 }
             }
@@ -78,13 +78,13 @@ namespace Domain.Compras
             /// </summary>
             public int? IdMoedaDaOrdemDeCompra
             {
-                get { return ibg; }
+                get { return idMoedaDaOrdemDeCompra; }
                 set
                 {
-                    if (object.Equals(ibg, value))
+                    if (object.Equals(idMoedaDaOrdemDeCompra, value))
                         return;
 
-                    ibg = value;
+                    idMoedaDaOrdemDeCompra = value;
                     OnPropertyChanged(nameof(IdMoedaDaOrdemDeCompra));
                 }
             }
@@ -95,13 +95,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorUnitarioMedioDaOrdemDeCompra
             {
-                get { return ibh; }
+                get { return valorUnitarioMedioDaOrdemDeCompra; }
                 set
                 {
-                    if (decimal.Equals(ibh, value))
+                    if (decimal.Equals(valorUnitarioMedioDaOrdemDeCompra, value))
                         return;
 
-                    ibh = value;
+                    valorUnitarioMedioDaOrdemDeCompra = value;
                     OnPropertyChanged(nameof(ValorUnitarioMedioDaOrdemDeCompra));
                 }
             }
@@ -112,13 +112,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal? ValorLiquidoEmMoedaEstrangeira
             {
-                get { return ibi; }
+                get { return valorLiquidoEmMoedaEstrangeira; }
                 set
                 {
-                    if (object.Equals(ibi, value))
+                    if (object.Equals(valorLiquidoEmMoedaEstrangeira, value))
                         return;
 
-                    ibi = value;
+                    valorLiquidoEmMoedaEstrangeira = value;
                     OnPropertyChanged(nameof(ValorLiquidoEmMoedaEstrangeira));
                 }
             }
@@ -128,13 +128,13 @@ namespace Domain.Compras
             /// </summary>
             public string NumeroDoPedido
             {
-                get { return ibj; }
+                get { return numeroDoPedido; }
                 set
                 {
-                    if (string.Equals(ibj, value, StringComparison.Ordinal))
+                    if (string.Equals(numeroDoPedido, value, StringComparison.Ordinal))
                         return;
 
-                    ibj = value;
+                    numeroDoPedido = value;
                     OnPropertyChanged(nameof(NumeroDoPedido));
                 }
             }
@@ -144,13 +144,13 @@ namespace Domain.Compras
             /// </summary>
             public int? IdCliente
             {
-                get { return ibk; }
+                get { return idCliente; }
                 set
                 {
-                    if (object.Equals(ibk, value))
+                    if (object.Equals(idCliente, value))
                         return;
 
-                    ibk = value;
+                    idCliente = value;
                     OnPropertyChanged(nameof(IdCliente));
                 }
             }
@@ -161,13 +161,13 @@ namespace Domain.Compras
             /// </summary>
             public int? IdUnidadeDeMedidaDaOrdemDeCompra
             {
-                get { return ibl; }
+                get { return idUnidadeDeMedidaDaOrdemDeCompra; }
                 set
                 {
-                    if (object.Equals(ibl, value))
+                    if (object.Equals(idUnidadeDeMedidaDaOrdemDeCompra, value))
                         return;
 
-                    ibl = value;
+                    idUnidadeDeMedidaDaOrdemDeCompra = value;
                     // IsVinculadoAOrdemDeCompra depends on this id, so bindings are told it
                     // changed along with the property itself.
                     OnPropertyChanged(nameof(IsVinculadoAOrdemDeCompra));
@@ -180,13 +180,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorNaoReembolsavel
             {
-                get { return ibm; }
+                get { return valorNaoReembolsavel; }
                 set
                 {
-                    if (decimal.Equals(ibm, value))
+                    if (decimal.Equals(valorNaoReembolsavel, value))
                         return;
 
-                    ibm = value;
+                    valorNaoReembolsavel = value;
                     OnPropertyChanged(nameof(ValorNaoReembolsavel));
                 }
             }
@@ -196,13 +196,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorPis
             {
-                get { return ibn; }
+                get { return valorPis; }
                 set
                 {
-                    if (decimal.Equals(ibn, value))
+                    if (decimal.Equals(valorPis, value))
                         return;
 
-                    ibn = value;
+                    valorPis = value;
                     OnPropertyChanged(nameof(ValorPis));
                 }
             }
@@ -212,13 +212,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorPisSt
             {
-                get { return ibo; }
+                get { return valorPisSt; }
                 set
                 {
-                    if (decimal.Equals(ibo, value))
+                    if (decimal.Equals(valorPisSt, value))
                         return;
 
-                    ibo = value;
+                    valorPisSt = value;
                     OnPropertyChanged(nameof(ValorPisSt));
                 }
             }
@@ -228,13 +228,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorCofins
             {
-                get { return ibp; }
+                get { return valorCofins; }
                 set
                 {
-                    if (decimal.Equals(ibp, value))
+                    if (decimal.Equals(valorCofins, value))
                         return;
 
-                    ibp = value;
+                    valorCofins = value;
                     OnPropertyChanged(nameof(ValorCofins));
                 }
             }
@@ -244,13 +244,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorCofinsSt
             {
-                get { return ibq; }
+                get { return valorCofinsSt; }
                 set
                 {
-                    if (decimal.Equals(ibq, value))
+                    if (decimal.Equals(valorCofinsSt, value))
                         return;
 
-                    ibq = value;
+                    valorCofinsSt = value;
                     OnPropertyChanged(nameof(ValorCofinsSt));
                 }
             }
@@ -260,13 +260,13 @@ namespace Domain.Compras
             /// </summary>
             public string CstIcmsOrigem
             {
-                get { return ibr; }
+                get { return cstIcmsOrigem; }
                 set
                 {
-                    if (string.Equals(ibr, value, StringComparison.Ordinal))
+                    if (string.Equals(cstIcmsOrigem, value, StringComparison.Ordinal))
                         return;
 
-                    ibr = value;
+                    cstIcmsOrigem = value;
                     OnPropertyChanged(nameof(CstIcmsOrigem));
                 }
             }
@@ -276,13 +276,13 @@ namespace Domain.Compras
             /// </summary>
             public string CstIcmsDestino
             {
-                get { return ibs; }
+                get { return cstIcmsDestino; }
                 set
                 {
-                    if (string.Equals(ibs, value, StringComparison.Ordinal))
+                    if (string.Equals(cstIcmsDestino, value, StringComparison.Ordinal))
                         return;
 
-                    ibs = value;
+                    cstIcmsDestino = value;
                     // CstIcmsDestinoCompleto is built from this value, so its change is raised
                     // too.
                     OnPropertyChanged(nameof(CstIcmsDestinoCompleto));
@@ -295,13 +295,13 @@ namespace Domain.Compras
             /// </summary>
             public string CstPis
             {
-                get { return ibt; }
+                get { return cstPis; }
                 set
                 {
-                    if (string.Equals(ibt, value, StringComparison.Ordinal))
+                    if (string.Equals(cstPis, value, StringComparison.Ordinal))
                         return;
 
-                    ibt = value;
+                    cstPis = value;
                     OnPropertyChanged(nameof(CstPis));
                 }
             }
@@ -311,13 +311,13 @@ namespace Domain.Compras
             /// </summary>
             public string CstCofins
             {
-                get { return ibu; }
+                get { return cstCofins; }
                 set
                 {
-                    if (string.Equals(ibu, value, StringComparison.Ordinal))
+                    if (string.Equals(cstCofins, value, StringComparison.Ordinal))
                         return;
 
-                    ibu = value;
+                    cstCofins = value;
                     OnPropertyChanged(nameof(CstCofins));
                 }
             }
@@ -327,13 +327,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorBcIcms
             {
-                get { return ibv; }
+                get { return valorBcIcms; }
                 set
                 {
-                    if (decimal.Equals(ibv, value))
+                    if (decimal.Equals(valorBcIcms, value))
                         return;
 
-                    ibv = value;
+                    valorBcIcms = value;
                     OnPropertyChanged(nameof(ValorBcIcms));
                 }
             }
@@ -343,13 +343,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorBcIcmsSt
             {
-                get { return ibw; }
+                get { return valorBcIcmsSt; }
                 set
                 {
-                    if (decimal.Equals(ibw, value))
+                    if (decimal.Equals(valorBcIcmsSt, value))
                         return;
 
-                    ibw = value;
+                    valorBcIcmsSt = value;
                     OnPropertyChanged(nameof(ValorBcIcmsSt));
                 }
             }
@@ -359,13 +359,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorBcPis
             {
-                get { return ibx; }
+                get { return valorBcPis; }
                 set
                 {
-                    if (decimal.Equals(ibx, value))
+                    if (decimal.Equals(valorBcPis, value))
                         return;
 
-                    ibx = value;
+                    valorBcPis = value;
                     OnPropertyChanged(nameof(ValorBcPis));
                 }
             }
@@ -375,13 +375,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorBcPisSt
             {
-                get { return iby; }
+                get { return valorBcPisSt; }
                 set
                 {
-                    if (decimal.Equals(iby, value))
+                    if (decimal.Equals(valorBcPisSt, value))
                         return;
 
-                    iby = value;
+                    valorBcPisSt = value;
                     OnPropertyChanged(nameof(ValorBcPisSt));
                 }
             }
@@ -391,13 +391,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorBcCofins
             {
-                get { return ibz; }
+                get { return valorBcCofins; }
                 set
                 {
-                    if (decimal.Equals(ibz, value))
+                    if (decimal.Equals(valorBcCofins, value))
                         return;
 
-                    ibz = value;
+                    valorBcCofins = value;
                     OnPropertyChanged(nameof(ValorBcCofins));
                 }
             }
@@ -407,13 +407,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal ValorBcCofinsSt
             {
-                get { return ica; }
+                get { return valorBcCofinsSt; }
                 set
                 {
-                    if (decimal.Equals(ica, value))
+                    if (decimal.Equals(valorBcCofinsSt, value))
                         return;
 
-                    ica = value;
+                    valorBcCofinsSt = value;
                     OnPropertyChanged(nameof(ValorBcCofinsSt));
                 }
             }
@@ -423,13 +423,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal AliquotaIcms
             {
-                get { return icb; }
+                get { return aliquotaIcms; }
                 set
                 {
-                    if (decimal.Equals(icb, value))
+                    if (decimal.Equals(aliquotaIcms, value))
                         return;
 
-                    icb = value;
+                    aliquotaIcms = value;
                     OnPropertyChanged(nameof(AliquotaIcms));
                 }
             }
@@ -439,13 +439,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal AliquotaIcmsSt
             {
-                get { return icc; }
+                get { return aliquotaIcmsSt; }
                 set
                 {
-                    if (decimal.Equals(icc, value))
+                    if (decimal.Equals(aliquotaIcmsSt, value))
                         return;
 
-                    icc = value;
+                    aliquotaIcmsSt = value;
                     OnPropertyChanged(nameof(AliquotaIcmsSt));
                 }
             }
@@ -455,13 +455,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal AliquotaPis
             {
-                get { return icd; }
+                get { return aliquotaPis; }
                 set
                 {
-                    if (decimal.Equals(icd, value))
+                    if (decimal.Equals(aliquotaPis, value))
                         return;
 
-                    icd = value;
+                    aliquotaPis = value;
                     OnPropertyChanged(nameof(AliquotaPis));
                 }
             }
@@ -471,13 +471,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal AliquotaPisSt
             {
-                get { return ice; }
+                get { return aliquotaPisSt; }
                 set
                 {
-                    if (decimal.Equals(ice, value))
+                    if (decimal.Equals(aliquotaPisSt, value))
                         return;
 
-                    ice = value;
+                    aliquotaPisSt = value;
                     OnPropertyChanged(nameof(AliquotaPisSt));
                 }
             }
@@ -487,13 +487,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal AliquotaCofins
             {
-                get { return icf; }
+                get { return aliquotaCofins; }
                 set
                 {
-                    if (decimal.Equals(icf, value))
+                    if (decimal.Equals(aliquotaCofins, value))
                         return;
 
-                    icf = value;
+                    aliquotaCofins = value;
                     OnPropertyChanged(nameof(AliquotaCofins));
                 }
             }
@@ -503,13 +503,13 @@ namespace Domain.Compras
             /// </summary>
             public decimal AliquotaCofinsSt
             {
-                get { return icg; }
+                get { return aliquotaCofinsSt; }
                 set
                 {
-                    if (decimal.Equals(icg, value))
+                    if (decimal.Equals(aliquotaCofinsSt, value))
                         return;
 
-                    icg = value;
+                    aliquotaCofinsSt = value;
                     OnPropertyChanged(nameof(AliquotaCofinsSt));
                 }
             }
@@ -520,13 +520,13 @@ namespace Domain.Compras
             /// </summary>
             public string CodigoDoProduto
             {
-                get { return ich; }
+                get { return codigoDoProduto; }
                 set
                 {
-                    if (string.Equals(ich, value, StringComparison.Ordinal))
+                    if (string.Equals(codigoDoProduto, value, StringComparison.Ordinal))
                         return;
 
-                    ich = value;
+                    codigoDoProduto = value;
                     OnPropertyChanged(nameof(CodigoDoProduto));
                 }
             }
@@ -536,13 +536,13 @@ namespace Domain.Compras
             /// </summary>
             public NotaFiscalDeCompraBO NotaFiscal
             {
-                get { return ici; }
+                get { return notaFiscal; }
                 internal set
                 {
-                    if (object.Equals(ici, value))
+                    if (object.Equals(notaFiscal, value))
                         return;
 
-                    ici = value;
+                    notaFiscal = value;
                     OnPropertyChanged(nameof(NotaFiscal));
                 }
             }
@@ -552,13 +552,13 @@ namespace Domain.Compras
             /// </summary>
             public ClassificacaoContabilDTO ClassificacaoContabil
             {
-                get { return icj; }
+                get { return classificacaoContabil; }
                 set
                 {
-                    if (object.Equals(icj, value))
+                    if (object.Equals(classificacaoContabil, value))
                         return;
 
-                    icj = value;
+                    classificacaoContabil = value;
                     OnPropertyChanged(nameof(ClassificacaoContabil));
                 }
             }

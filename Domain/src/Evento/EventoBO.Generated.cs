@@ -16,29 +16,29 @@ namespace Domain.Evento
       #region "Implements IEntidade"
 
       /// <summary> Backing field for property Id. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bok;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int id;
    
       public override int Id
       {
-         get => bok;
+         get => id;
          set {
-            if (bok == value) { return ; }
-            bok = value;
+            if (id == value) { return ; }
+            id = value;
             OnPropertyChanged(JsonLabels.Id);
          }
       } //Id
 
       /// <summary> Backing field for property TimeStamp. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private byte[] bol;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private byte[] timeStamp;
    
       public override byte[] TimeStamp
       {
-         get => bol;
+         get => timeStamp;
          set {
             // Equals on arrays compares references, so a new array with the same bytes still
             // counts as a change.
-            if (Equals(bol, value)) { return ; }
-            bol = value;
+            if (Equals(timeStamp, value)) { return ; }
+            timeStamp = value;
             OnPropertyChanged(JsonLabels.TimeStamp);
          }
       } //TimeStamp
@@ -48,25 +48,25 @@ namespace Domain.Evento
       #region "Implements Mock Up"
 
       /// <summary> Backing field for property DataEHoraDaCriacao. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime bom;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime dataEHoraDaCriacao;
    
       /// <summary> Backing field for property IdUsuario. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bon;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idUsuario;
    
       /// <summary> Backing field for property Origem. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string boo;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string origem;
    
       /// <summary> Backing field for property IdOrigem. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bop;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idOrigem;
    
       /// <summary> Backing field for property Classe. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string boq;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string classe;
    
       /// <summary> Backing field for property Dados. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bor;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dados;
    
       /// <summary> Backing field for property DataEHoraDoProcessamento. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime? bot;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private DateTime? dataEHoraDoProcessamento;
 
       #endregion "Implements Mock Up"
 
@@ -78,70 +78,70 @@ namespace Domain.Evento
 
       public DateTime DataEHoraDaCriacao
       {
-         get => bom;
+         get => dataEHoraDaCriacao;
          set {
-            if (DateTime.Equals(bom, value)) { return ; }
-            bom = value;
+            if (DateTime.Equals(dataEHoraDaCriacao, value)) { return ; }
+            dataEHoraDaCriacao = value;
             OnPropertyChanged(JsonLabels.DataEHoraDaCriacao);
          }
       } //DataEHoraDaCriacao
 
       public int IdUsuario
       {
-         get => bon;
+         get => idUsuario;
          set {
-            if (bon == value) { return ; }
-            bon = value;
+            if (idUsuario == value) { return ; }
+            idUsuario = value;
             OnPropertyChanged(JsonLabels.IdUsuario);
          }
       } //IdUsuario
 
       public string Origem
       {
-         get => boo;
+         get => origem;
          set {
-            if (string.Equals(boo, value, StringComparison.Ordinal)) { return ; }
-            boo = value;
+            if (string.Equals(origem, value, StringComparison.Ordinal)) { return ; }
+            origem = value;
             OnPropertyChanged(JsonLabels.Origem);
          }
       } //Origem
 
       public int IdOrigem
       {
-         get => bop;
+         get => idOrigem;
          set {
-            if (bop == value) { return ; }
-            bop = value;
+            if (idOrigem == value) { return ; }
+            idOrigem = value;
             OnPropertyChanged(JsonLabels.IdOrigem);
          }
       } //IdOrigem
 
       public string Classe
       {
-         get => boq;
+         get => classe;
          set {
-            if (string.Equals(boq, value, StringComparison.Ordinal)) { return ; }
-            boq = value;
+            if (string.Equals(classe, value, StringComparison.Ordinal)) { return ; }
+            classe = value;
             OnPropertyChanged(JsonLabels.Classe);
          }
       } //Classe
 
       public string Dados
       {
-         get => bor;
+         get => dados;
          set {
-            if (string.Equals(bor, value, StringComparison.Ordinal)) { return ; }
-            bor = value;
+            if (string.Equals(dados, value, StringComparison.Ordinal)) { return ; }
+            dados = value;
             OnPropertyChanged(JsonLabels.Dados);
          }
       } //Dados
 
       public DateTime? DataEHoraDoProcessamento
       {
-         get => bot;
+         get => dataEHoraDoProcessamento;
          set {
-            if (Nullable.Equals(bot, value)) { return ; }
-            bot = value;
+            if (Nullable.Equals(dataEHoraDoProcessamento, value)) { return ; }
+            dataEHoraDoProcessamento = value;
             OnPropertyChanged(JsonLabels.DataEHoraDoProcessamento);
          }
       } //DataEHoraDoProcessamento

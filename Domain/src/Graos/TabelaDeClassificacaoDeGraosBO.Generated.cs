@@ -17,13 +17,13 @@ namespace Domain.Graos
       #region "Implements Mock Up"
 
       /// <summary> Backing field for property IdCultura. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnl;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idCultura;
    
       /// <summary> Backing field for property Nome. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bnm;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string nome;
    
       /// <summary> Backing field for property Ativa. </summary> 
-      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool bnn;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool ativa;
    
       /// <summary>
       /// Child variables in table order; Atualiza rebuilds this list and renumbers Sequencia from 1
@@ -45,32 +45,32 @@ namespace Domain.Graos
       /// </summary>
       public int IdCultura
       {
-         get => bnl;
+         get => idCultura;
          set {
-            if (bnl == value) { return ; }
-            bnl = value;
+            if (idCultura == value) { return ; }
+            idCultura = value;
             OnPropertyChanged(JsonLabels.IdCultura);
          }
       } //IdCultura
 
       public string Nome
       {
-         get => bnm;
+         get => nome;
          set {
             // Ordinal comparison, so a change in letter case alone counts as a change and is
             // notified.
-            if (string.Equals(bnm, value, StringComparison.Ordinal)) { return ; }
-            bnm = value;
+            if (string.Equals(nome, value, StringComparison.Ordinal)) { return ; }
+            nome = value;
             OnPropertyChanged(JsonLabels.Nome);
          }
       } //Nome
 
       public bool Ativa
       {
-         get => bnn;
+         get => ativa;
          set {
-            if (bnn == value) { return ; }
-            bnn = value;
+            if (ativa == value) { return ; }
+            ativa = value;
             OnPropertyChanged(JsonLabels.Ativa);
          }
       } //Ativa
@@ -215,28 +215,28 @@ namespace Domain.Graos
       public class Variavel : BasicBO
       {
          /// <summary> Backing field for property IdTabela. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bno;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idTabela;
 
          /// <summary> Backing field for property Sequencia. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnp;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int sequencia;
 
          /// <summary> Backing field for property Nome. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bnq;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string nome;
 
          /// <summary> Backing field for property Tolerancia. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal bnr;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal tolerancia;
 
          /// <summary> Backing field for property MetodoDeArredondamento. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bns;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string metodoDeArredondamento;
 
          /// <summary> Backing field for property DeduzirTolerancia. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool bnt;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool deduzirTolerancia;
 
          /// <summary> Backing field for property ToleranciaConjunta. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool bnu;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool toleranciaConjunta;
 
          /// <summary> Backing field for property Tabela. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private TabelaDeClassificacaoDeGraosBO bnv;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private TabelaDeClassificacaoDeGraosBO tabela;
 
          public List<Parametro> Parametros { get; } = new List<Parametro>();
 
@@ -252,80 +252,80 @@ namespace Domain.Graos
 
          public int IdTabela
          {
-            get => bno;
+            get => idTabela;
             set {
-               if (bno == value) { return ; }
-               bno = value;
+               if (idTabela == value) { return ; }
+               idTabela = value;
                OnPropertyChanged(JsonLabels.IdTabela);
             }
          } //IdTabela
 
          public int Sequencia
          {
-            get => bnp;
+            get => sequencia;
             set {
-               if (bnp == value) { return ; }
-               bnp = value;
+               if (sequencia == value) { return ; }
+               sequencia = value;
                OnPropertyChanged(JsonLabels.Sequencia);
             }
          } //Sequencia
 
          public string Nome
          {
-            get => bnq;
+            get => nome;
             set {
-               if (string.Equals(bnq, value, StringComparison.Ordinal)) { return ; }
-               bnq = value;
+               if (string.Equals(nome, value, StringComparison.Ordinal)) { return ; }
+               nome = value;
                OnPropertyChanged(JsonLabels.Nome);
             }
          } //Nome
 
          public decimal Tolerancia
          {
-            get => bnr;
+            get => tolerancia;
             set {
-               if (decimal.Equals(bnr, value)) { return ; }
-               bnr = value;
+               if (decimal.Equals(tolerancia, value)) { return ; }
+               tolerancia = value;
                OnPropertyChanged(JsonLabels.Tolerancia);
             }
          } //Tolerancia
 
          public string MetodoDeArredondamento
          {
-            get => bns;
+            get => metodoDeArredondamento;
             set {
-               if (string.Equals(bns, value, StringComparison.Ordinal)) { return ; }
-               bns = value;
+               if (string.Equals(metodoDeArredondamento, value, StringComparison.Ordinal)) { return ; }
+               metodoDeArredondamento = value;
                OnPropertyChanged(JsonLabels.MetodoDeArredondamento);
             }
          } //MetodoDeArredondamento
 
          public bool DeduzirTolerancia
          {
-            get => bnt;
+            get => deduzirTolerancia;
             set {
-               if (bnt == value) { return ; }
-               bnt = value;
+               if (deduzirTolerancia == value) { return ; }
+               deduzirTolerancia = value;
                OnPropertyChanged(JsonLabels.DeduzirTolerancia);
             }
          } //DeduzirTolerancia
 
          public bool ToleranciaConjunta
          {
-            get => bnu;
+            get => toleranciaConjunta;
             set {
-               if (bnu == value) { return ; }
-               bnu = value;
+               if (toleranciaConjunta == value) { return ; }
+               toleranciaConjunta = value;
                OnPropertyChanged(JsonLabels.ToleranciaConjunta);
             }
          } //ToleranciaConjunta
 
          public TabelaDeClassificacaoDeGraosBO Tabela
          {
-            get => bnv;
+            get => tabela;
             set {
-               if (Equals(bnv, value)) { return ; }
-               bnv = value;
+               if (Equals(tabela, value)) { return ; }
+               tabela = value;
                OnPropertyChanged(JsonLabels.Tabela);
             }
          } //Tabela
@@ -422,40 +422,40 @@ namespace Domain.Graos
       public class Parametro : BasicBO
       {
          /// <summary> Backing field for property IdVariavel. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnw;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idVariavel;
 
          /// <summary> Backing field for property Tolerancia. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal bnx;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal tolerancia;
 
          /// <summary> Backing field for property Desconto. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal bny;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal desconto;
 
          public int IdVariavel
          {
-            get => bnw;
+            get => idVariavel;
             set {
-               if (bnw == value) { return ; }
-               bnw = value;
+               if (idVariavel == value) { return ; }
+               idVariavel = value;
                OnPropertyChanged(JsonLabels.IdVariavel);
             }
          } //IdVariavel
 
          public decimal Tolerancia
          {
-            get => bnx;
+            get => tolerancia;
             set {
-               if (decimal.Equals(bnx, value)) { return ; }
-               bnx = value;
+               if (decimal.Equals(tolerancia, value)) { return ; }
+               tolerancia = value;
                OnPropertyChanged(JsonLabels.Tolerancia);
             }
          } //Tolerancia
 
          public decimal Desconto
          {
-            get => bny;
+            get => desconto;
             set {
-               if (decimal.Equals(bny, value)) { return ; }
-               bny = value;
+               if (decimal.Equals(desconto, value)) { return ; }
+               desconto = value;
                OnPropertyChanged(JsonLabels.Desconto);
             }
          } //Desconto
@@ -480,53 +480,53 @@ namespace Domain.Graos
       public class Deducao : BasicBO
       {
          /// <summary> Backing field for property IdVariavel. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int bnz;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idVariavel;
 
          /// <summary> Backing field for property IdVariavelDeducao. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int boa;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idVariavelDeducao;
 
          /// <summary> Backing field for property NomeVariavel. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string bob;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string nomeVariavel;
 
          /// <summary> Backing field for property NomeVariavelDeducao. </summary> 
-         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string boc;
+         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string nomeVariavelDeducao;
 
          public int IdVariavel
          {
-            get => bnz;
+            get => idVariavel;
             set {
-               if (bnz == value) { return ; }
-               bnz = value;
+               if (idVariavel == value) { return ; }
+               idVariavel = value;
                OnPropertyChanged(JsonLabels.IdVariavel);
             }
          } //IdVariavel
 
          public int IdVariavelDeducao
          {
-            get => boa;
+            get => idVariavelDeducao;
             set {
-               if (boa == value) { return ; }
-               boa = value;
+               if (idVariavelDeducao == value) { return ; }
+               idVariavelDeducao = value;
                OnPropertyChanged(JsonLabels.IdVariavelDeducao);
             }
          } //IdVariavelDeducao
 
          public string NomeVariavel
          {
-            get => bob;
+            get => nomeVariavel;
             set {
-               if (string.Equals(bob, value, StringComparison.Ordinal)) { return ; }
-               bob = value;
+               if (string.Equals(nomeVariavel, value, StringComparison.Ordinal)) { return ; }
+               nomeVariavel = value;
                OnPropertyChanged(JsonLabels.NomeVariavel);
             }
          } //NomeVariavel
 
          public string NomeVariavelDeducao
          {
-            get => boc;
+            get => nomeVariavelDeducao;
             set {
-               if (string.Equals(boc, value, StringComparison.Ordinal)) { return ; }
-               boc = value;
+               if (string.Equals(nomeVariavelDeducao, value, StringComparison.Ordinal)) { return ; }
+               nomeVariavelDeducao = value;
                OnPropertyChanged(JsonLabels.NomeVariavelDeducao);
             }
          } //NomeVariavelDeducao

@@ -15,84 +15,84 @@ namespace Domain.Racoes {
 				granja = null;
 			}
 		}
-		private System.DateTime eff;
+		private System.DateTime dataDeEmissao;
 		public System.DateTime DataDeEmissao {
-			get => eff;
+			get => dataDeEmissao;
 			set {
-				if (System.DateTime.Equals(eff, value)) return;
-				eff = value;
+				if (System.DateTime.Equals(dataDeEmissao, value)) return;
+				dataDeEmissao = value;
 				Changed(nameof(DataDeEmissao));
 			}
 		}
-		private int efg;
+		private int idUsuarioDeEmissao;
 		public int IdUsuarioDeEmissao {
-			get => efg;
+			get => idUsuarioDeEmissao;
 			set {
-				if (efg == value) return;
-				efg = value;
+				if (idUsuarioDeEmissao == value) return;
+				idUsuarioDeEmissao = value;
 				Changed(nameof(IdUsuarioDeEmissao));
 			}
 		}
-		private System.DateTime? efh;
+		private System.DateTime? dataDeEmbarque;
 		public System.DateTime? DataDeEmbarque {
-			get => efh;
+			get => dataDeEmbarque;
 			set {
-				if (System.Nullable.Equals(efh, value)) return;
-				efh = value;
+				if (System.Nullable.Equals(dataDeEmbarque, value)) return;
+				dataDeEmbarque = value;
 				Changed(nameof(DataDeEmbarque));
 			}
 		}
-		private int? efi;
+		private int? idUsuarioDeEmbarque;
 		public int? IdUsuarioDeEmbarque {
-			get => efi;
+			get => idUsuarioDeEmbarque;
 			set {
-				if (System.Nullable.Equals(efi, value)) return;
-				efi = value;
+				if (System.Nullable.Equals(idUsuarioDeEmbarque, value)) return;
+				idUsuarioDeEmbarque = value;
 				Changed(nameof(IdUsuarioDeEmbarque));
 			}
 		}
-		private System.DateTime? efj;
+		private System.DateTime? dataDeEntrega;
 		public System.DateTime? DataDeEntrega {
-			get => efj;
+			get => dataDeEntrega;
 			set {
-				if (System.Nullable.Equals(efj, value)) return;
-				efj = value;
+				if (System.Nullable.Equals(dataDeEntrega, value)) return;
+				dataDeEntrega = value;
 				Changed(nameof(DataDeEntrega));
 			}
 		}
-		private int? efk;
+		private int? idUsuarioDeEntrega;
 		public int? IdUsuarioDeEntrega {
-			get => efk;
+			get => idUsuarioDeEntrega;
 			set {
-				if (System.Nullable.Equals(efk, value)) return;
-				efk = value;
+				if (System.Nullable.Equals(idUsuarioDeEntrega, value)) return;
+				idUsuarioDeEntrega = value;
 				Changed(nameof(IdUsuarioDeEntrega));
 			}
 		}
-		private string efl;
+		private string nomeDoMotorista;
 		public string NomeDoMotorista {
-			get => efl;
+			get => nomeDoMotorista;
 			set {
-				if (string.Equals(efl, value, System.StringComparison.Ordinal)) return;
-				efl = value;
+				if (string.Equals(nomeDoMotorista, value, System.StringComparison.Ordinal)) return;
+				nomeDoMotorista = value;
 				Changed(nameof(NomeDoMotorista));
 			}
 		}
-		private string efm;
+		private string placaDoVeiculo;
 		public string PlacaDoVeiculo {
-			get => efm;
+			get => placaDoVeiculo;
 			set {
-				if (string.Equals(efm, value, System.StringComparison.Ordinal)) return;
-				efm = value;
+				if (string.Equals(placaDoVeiculo, value, System.StringComparison.Ordinal)) return;
+				placaDoVeiculo = value;
 				Changed(nameof(PlacaDoVeiculo));
 			}
 		}
-		private int? efn;
+		private int? idPesagem;
 		public int? IdPesagem {
-			get => efn;
+			get => idPesagem;
 			set {
-				if (System.Nullable.Equals(efn, value)) return;
-				efn = value;
+				if (System.Nullable.Equals(idPesagem, value)) return;
+				idPesagem = value;
 				Changed(nameof(IdPesagem));
 			}
 		}
@@ -478,66 +478,66 @@ namespace Domain.Racoes {
 		#region Subclasses
 		public class Item : BasicBO {
 			#region Itens
-			private int efo;
+			private int idOrdem;
 			public int IdOrdem {
-				get => efo;
+				get => idOrdem;
 				set {
-					if (efo == value) return;
-					efo = value;
+					if (idOrdem == value) return;
+					idOrdem = value;
 					Changed(nameof(IdOrdem));
 				}
 			}
-			private int efp;
+			private int idItemDePedido;
 			public int IdItemDePedido {
-				get => efp;
+				get => idItemDePedido;
 				set {
-					if (efp == value) return;
-					efp = value;
+					if (idItemDePedido == value) return;
+					idItemDePedido = value;
 					Changed(nameof(IdItemDePedido));
 				}
 			}
-			private decimal efq;
+			private decimal quantidade;
 			public decimal Quantidade {
-				get => efq;
+				get => quantidade;
 				set {
-					if (decimal.Equals(efq, value)) return;
-					efq = value;
+					if (decimal.Equals(quantidade, value)) return;
+					quantidade = value;
 					Changed(nameof(Quantidade));
 				}
 			}
-			private int? efr;
+			private int? idBatelada;
 			public int? IdBatelada {
-				get => efr;
+				get => idBatelada;
 				set {
-					if (System.Nullable.Equals(efr, value)) return;
-					efr = value;
+					if (System.Nullable.Equals(idBatelada, value)) return;
+					idBatelada = value;
 					Changed(nameof(IdBatelada));
 				}
 			}
-			private int? efs;
+			private int? numeroDaCaixa;
 			public int? NumeroDaCaixa {
-				get => efs;
+				get => numeroDaCaixa;
 				set {
-					if (System.Nullable.Equals(efs, value)) return;
-					efs = value;
+					if (System.Nullable.Equals(numeroDaCaixa, value)) return;
+					numeroDaCaixa = value;
 					Changed(nameof(NumeroDaCaixa));
 				}
 			}
-			private string eft;
+			private string numeroDoLacre;
 			public string NumeroDoLacre {
-				get => eft;
+				get => numeroDoLacre;
 				set {
-					if (string.Equals(eft, value, System.StringComparison.Ordinal)) return;
-					eft = value;
+					if (string.Equals(numeroDoLacre, value, System.StringComparison.Ordinal)) return;
+					numeroDoLacre = value;
 					Changed(nameof(NumeroDoLacre));
 				}
 			}
-			private int efu;
+			private int idItemDeEstoque;
 			public int IdItemDeEstoque {
-				get => efu;
+				get => idItemDeEstoque;
 				set {
-					if (efu == value) return;
-					efu = value;
+					if (idItemDeEstoque == value) return;
+					idItemDeEstoque = value;
 					Changed(nameof(IdItemDeEstoque));
 				}
 			}
@@ -560,24 +560,24 @@ namespace Domain.Racoes {
 		public class ItemEntregue : BasicBO {
 			private Estoques.ItemDeEstoqueBO itemDeEstoque;
 
-			private int efv;
+			private int idItemDeEstoque;
 			public int IdItemDeEstoque {
-				get => efv;
+				get => idItemDeEstoque;
 				set {
-					if (efv == value) return;
-					efv = value;
+					if (idItemDeEstoque == value) return;
+					idItemDeEstoque = value;
 					// Raises ItemDeEstoque too, because it derives from this id.
 					Changed(nameof(ItemDeEstoque));
 					Changed(nameof(IdItemDeEstoque));
 				}
 			}
 
-			private decimal efw;
+			private decimal quantidade;
 			public decimal Quantidade {
-				get => efw;
+				get => quantidade;
 				set {
-					if (decimal.Equals(efw, value)) return;
-					efw = value;
+					if (decimal.Equals(quantidade, value)) return;
+					quantidade = value;
 					Changed(nameof(Quantidade));
 				}
 			}

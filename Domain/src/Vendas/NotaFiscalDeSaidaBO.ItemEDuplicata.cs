@@ -23,29 +23,29 @@ namespace Domain.Vendas
     {
         public partial class Item : BasicBO
         {
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgm; // MotivoDesoneracaoIcms
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal dgn; // PercDiferimentoIcms
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgo; // CodigoBeneficioFiscalUF
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? dgp; // IdImovelRural
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool dgq; // IsIsentoDeRetencoes
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal dgr; // PercReducaoBcIcms
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgs; // CEnqIpi
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string dgt; // CstIpi
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal dgu; // AliquotaIpi
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private CodificacaoContabilBO dgv; // CodificacaoDoDebito
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private CodificacaoContabilBO dgw; // CodificacaoDoCredito
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private NotaFiscalDeSaidaBO dgx; // Nota
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private MovimentoDeEstoqueBO dgy; // MovimentoDeEstoque
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string motivoDesoneracaoIcms;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal percDiferimentoIcms;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string codigoBeneficioFiscalUF;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int? idImovelRural;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private bool isIsentoDeRetencoes;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal percReducaoBcIcms;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string cEnqIpi;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private string cstIpi;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal aliquotaIpi;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private CodificacaoContabilBO codificacaoDoDebito;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private CodificacaoContabilBO codificacaoDoCredito;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private NotaFiscalDeSaidaBO nota;
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)] private MovimentoDeEstoqueBO movimentoDeEstoque;
             public string MotivoDesoneracaoIcms
             {
-                get { return dgm; }
+                get { return motivoDesoneracaoIcms; }
                 set
                 {
                     // Setters return early on an equal value, so PropertyChanged is raised only
                     // for real changes, and listeners do not run again when the same value is
                     // assigned.
-                    if (string.Equals(dgm, value, StringComparison.Ordinal)) return;
-                    dgm = value;
+                    if (string.Equals(motivoDesoneracaoIcms, value, StringComparison.Ordinal)) return;
+                    motivoDesoneracaoIcms = value;
                     RaisePropertyChanged(JsonLabels.MotivoDesoneracaoIcms);
                 }
             }
@@ -55,110 +55,110 @@ namespace Domain.Vendas
             /// </summary>
             public decimal PercDiferimentoIcms
             {
-                get { return dgn; }
+                get { return percDiferimentoIcms; }
                 set
                 {
-                    if (decimal.Equals(dgn, value)) return;
-                    dgn = value;
+                    if (decimal.Equals(percDiferimentoIcms, value)) return;
+                    percDiferimentoIcms = value;
                     RaisePropertyChanged(JsonLabels.PercDiferimentoIcms);
                 }
             }
 
             public string CodigoBeneficioFiscalUF
             {
-                get { return dgo; }
+                get { return codigoBeneficioFiscalUF; }
                 set
                 {
-                    if (string.Equals(dgo, value, StringComparison.Ordinal)) return;
-                    dgo = value;
+                    if (string.Equals(codigoBeneficioFiscalUF, value, StringComparison.Ordinal)) return;
+                    codigoBeneficioFiscalUF = value;
                     RaisePropertyChanged(JsonLabels.CodigoBeneficioFiscalUF);
                 }
             }
 
             public int? IdImovelRural
             {
-                get { return dgp; }
+                get { return idImovelRural; }
                 set
                 {
-                    if (Nullable.Equals(dgp, value)) return;
-                    dgp = value;
+                    if (Nullable.Equals(idImovelRural, value)) return;
+                    idImovelRural = value;
                     RaisePropertyChanged(JsonLabels.IdImovelRural);
                 }
             }
 
             public bool IsIsentoDeRetencoes
             {
-                get { return dgq; }
+                get { return isIsentoDeRetencoes; }
                 set
                 {
-                    if (dgq == value) return;
-                    dgq = value;
+                    if (isIsentoDeRetencoes == value) return;
+                    isIsentoDeRetencoes = value;
                     RaisePropertyChanged(JsonLabels.IsIsentoDeRetencoes);
                 }
             }
 
             public decimal PercReducaoBcIcms
             {
-                get { return dgr; }
+                get { return percReducaoBcIcms; }
                 set
                 {
-                    if (decimal.Equals(dgr, value)) return;
-                    dgr = value;
+                    if (decimal.Equals(percReducaoBcIcms, value)) return;
+                    percReducaoBcIcms = value;
                     RaisePropertyChanged(JsonLabels.PercReducaoBcIcms);
                 }
             }
 
             public string CEnqIpi
             {
-                get { return dgs; }
+                get { return cEnqIpi; }
                 set
                 {
-                    if (string.Equals(dgs, value, StringComparison.Ordinal)) return;
-                    dgs = value;
+                    if (string.Equals(cEnqIpi, value, StringComparison.Ordinal)) return;
+                    cEnqIpi = value;
                     RaisePropertyChanged(JsonLabels.CEnqIpi);
                 }
             }
 
             public string CstIpi
             {
-                get { return dgt; }
+                get { return cstIpi; }
                 set
                 {
-                    if (string.Equals(dgt, value, StringComparison.Ordinal)) return;
-                    dgt = value;
+                    if (string.Equals(cstIpi, value, StringComparison.Ordinal)) return;
+                    cstIpi = value;
                     RaisePropertyChanged(JsonLabels.CstIpi);
                 }
             }
 
             public decimal AliquotaIpi
             {
-                get { return dgu; }
+                get { return aliquotaIpi; }
                 set
                 {
-                    if (decimal.Equals(dgu, value)) return;
-                    dgu = value;
+                    if (decimal.Equals(aliquotaIpi, value)) return;
+                    aliquotaIpi = value;
                     RaisePropertyChanged(JsonLabels.AliquotaIpi);
                 }
             }
 
             public CodificacaoContabilBO CodificacaoDoDebito
             {
-                get { return dgv; }
+                get { return codificacaoDoDebito; }
                 set
                 {
-                    if (object.Equals(dgv, value)) return;
-                    dgv = value;
+                    if (object.Equals(codificacaoDoDebito, value)) return;
+                    codificacaoDoDebito = value;
                     RaisePropertyChanged(JsonLabels.CodificacaoDoDebito);
                 }
             }
 
             public CodificacaoContabilBO CodificacaoDoCredito
             {
-                get { return dgw; }
+                get { return codificacaoDoCredito; }
                 set
                 {
-                    if (object.Equals(dgw, value)) return;
-                    dgw = value;
+                    if (object.Equals(codificacaoDoCredito, value)) return;
+                    codificacaoDoCredito = value;
                     RaisePropertyChanged(JsonLabels.CodificacaoDoCredito);
                 }
             }
@@ -181,12 +181,12 @@ namespace Domain.Vendas
             {
                 get
                 {
-                    return dgx;
+                    return nota;
                 }
                 internal set
                 {
-                    if (object.Equals(dgx, value)) return;
-                    dgx = value;
+                    if (object.Equals(nota, value)) return;
+                    nota = value;
                     // ItemDeConfirmacaoDeEntrega is looked up through Nota, so listeners are told
                     // it may have changed as well.
                     RaisePropertyChanged(JsonLabels.ItemDeConfirmacaoDeEntrega);
@@ -247,11 +247,11 @@ namespace Domain.Vendas
 
             public MovimentoDeEstoqueBO MovimentoDeEstoque
             {
-                get { return dgy; }
+                get { return movimentoDeEstoque; }
                 set
                 {
-                    if (object.Equals(dgy, value)) return;
-                    dgy = value;
+                    if (object.Equals(movimentoDeEstoque, value)) return;
+                    movimentoDeEstoque = value;
                     RaisePropertyChanged(JsonLabels.MovimentoDeEstoque);
                 }
             }
@@ -714,13 +714,13 @@ namespace Domain.Vendas
             }
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            private string dhy;
+            private string especie;
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            private decimal? dhz;
+            private decimal? pesoBruto;
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            private decimal? dia;
+            private decimal? pesoLiquido;
         }
     }
 }

@@ -22,13 +22,13 @@ namespace Domain.Vendas
             {
                 get
                 {
-                    return dhy;
+                    return especie;
                 }
                 set
                 {
-                    if (string.Equals(dhy, value))
+                    if (string.Equals(especie, value))
                         return;
-                    dhy = value;
+                    especie = value;
                     NotifyPropertyChanged(Campo.Especie);
                 }
             }
@@ -40,13 +40,13 @@ namespace Domain.Vendas
             {
                 get
                 {
-                    return dhz;
+                    return pesoBruto;
                 }
                 set
                 {
-                    if (Nullable.Equals(dhz, value))
+                    if (Nullable.Equals(pesoBruto, value))
                         return;
-                    dhz = value;
+                    pesoBruto = value;
                     NotifyPropertyChanged(Campo.PesoBruto);
                 }
             }
@@ -54,13 +54,13 @@ namespace Domain.Vendas
             {
                 get
                 {
-                    return dia;
+                    return pesoLiquido;
                 }
                 set
                 {
-                    if (Nullable.Equals(dia, value))
+                    if (Nullable.Equals(pesoLiquido, value))
                         return;
-                    dia = value;
+                    pesoLiquido = value;
                     NotifyPropertyChanged(Campo.PesoLiquido);
                 }
             }
