@@ -140,7 +140,7 @@ namespace BusinessObjects.service
 
                 // The viewing link has to be filled in before batching, because the batches share
                 // the same DTO instances.
-                rj(notasDoCliente);
+                PreencheLinksDeVisualizacaoDaNfse(notasDoCliente);
 
                 var lotesDeNotas = divideEmLotes(notasDoCliente, 50);
                 foreach (var lote in lotesDeNotas)
@@ -357,7 +357,7 @@ namespace BusinessObjects.service
         /// number&amp;cod=verification code. Throws if the base address is not configured or if an
         /// invoice's company cannot be found. Either case aborts the whole database run.
         /// </summary>
-        private void rj(List<RetornoClienteFrotasDTO> retornos)
+        private void PreencheLinksDeVisualizacaoDaNfse(List<RetornoClienteFrotasDTO> retornos)
         {
             var url = repositorio.ParametrosDeSistema.ValorDeParametro("ENDERECO_VISUALIZACAO_NFSE").Trim();
             if (string.IsNullOrWhiteSpace(url)) throw new Exception("Endereço de validação da nota fiscal de serviços não parametrizado!");

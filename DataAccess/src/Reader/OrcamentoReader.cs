@@ -103,9 +103,9 @@ namespace DataAccess.Reader
                 DataInicial = entity.DataInicial,
                 DataFinal = entity.DataFinal,
                 Abrangencia = entity.Abrangencia,
-                IdsEmpresas = ids(entity.IdsEmpresas),
-                IdsUnidadesDeNegocio = ids(entity.IdsUnidadesDeNegocio),
-                IdsCentrosDeCustos = ids(entity.IdsCentrosDeCustos)
+                IdsEmpresas = ListaDeIds(entity.IdsEmpresas),
+                IdsUnidadesDeNegocio = ListaDeIds(entity.IdsUnidadesDeNegocio),
+                IdsCentrosDeCustos = ListaDeIds(entity.IdsCentrosDeCustos)
             };
             orcamento.NomesDasEmpresas = string.Join(", ", Db.GetTable<EmpresaEntity>().Where(e => orcamento.IdsEmpresas.Contains(e.Id)).OrderBy(e => e.Nome).Select(e => e.Nome).ToList());
             orcamento.NomesDasUnidadesDeNegocio = string.Join(", ", Db.GetTable<UnidadeDeNegocioEntity>().Where(u => orcamento.IdsUnidadesDeNegocio.Contains(u.Id)).OrderBy(u => u.Nome).Select(u => u.Nome).ToList());
@@ -144,7 +144,7 @@ namespace DataAccess.Reader
             return orcamento;
         }
 
-        private static List<int> ids(string lista)
+        private static List<int> ListaDeIds(string lista)
         {
             return (lista ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
         }

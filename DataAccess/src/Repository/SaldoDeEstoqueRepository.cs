@@ -56,7 +56,7 @@ namespace DataAccess.Repository
             return table;
         }
 
-        private static SaldoDeEstoqueBO bo(int idLocal, int idItem, int? idLote, IEnumerable<Saldo> saldos)
+        private static SaldoDeEstoqueBO CriaSaldoBO(int idLocal, int idItem, int? idLote, IEnumerable<Saldo> saldos)
         {
             var quantidade = saldos.Sum(s => s.Quantidade);
             var valor = saldos.Sum(s => s.Valor);
@@ -71,7 +71,7 @@ namespace DataAccess.Repository
             };
         }
 
-        private static SaldoDeEstoqueDTO dto(int idLocal, int idItem, int? idLote, DateTime data, IEnumerable<Saldo> saldos)
+        private static SaldoDeEstoqueDTO CriaSaldoDTO(int idLocal, int idItem, int? idLote, DateTime data, IEnumerable<Saldo> saldos)
         {
             return new SaldoDeEstoqueDTO(idLocal, idItem, data)
             {
@@ -84,7 +84,7 @@ namespace DataAccess.Repository
         private SaldoDeEstoqueBO consulta(int idLocalDeArmazenagem, int idItemDeEstoque, int? idLote, DateTime? data)
         {
             var saldos = soma(movimentos(data).Where(m => m.IdLocal == idLocalDeArmazenagem && m.IdItem == idItemDeEstoque && (idLote == null || m.IdLote == idLote)));
-            return bo(idLocalDeArmazenagem, idItemDeEstoque, idLote, saldos);
+            return CriaSaldoBO(idLocalDeArmazenagem, idItemDeEstoque, idLote, saldos);
         }
 
         public SaldoDeEstoqueBO ConsultaSaldo(int idLocalDeArmazenagem, int idItemDeEstoque, int? idLote, DateTime data)
@@ -103,7 +103,7 @@ namespace DataAccess.Repository
         public SaldoDeEstoqueDTO ConsultaSaldoAtualDTO(int idLocalDeArmazenagem, int idItemDeEstoque, int? idLote = null)
         {
             var saldos = soma(movimentos(null).Where(m => m.IdLocal == idLocalDeArmazenagem && m.IdItem == idItemDeEstoque && (idLote == null || m.IdLote == idLote)));
-            return dto(idLocalDeArmazenagem, idItemDeEstoque, idLote, DateTime.Today, saldos);
+            return CriaSaldoDTO(idLocalDeArmazenagem, idItemDeEstoque, idLote, DateTime.Today, saldos);
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace DataAccess.Repository
                 .OrderBy(s => s.IdLocal).ThenBy(s => s.IdLote)
                 .Select(s =>
                 {
-                    var saldo = dto(s.IdLocal, s.IdItem, s.IdLote, dataReferencia, new[] { s });
+                    var saldo = CriaSaldoDTO(s.IdLocal, s.IdItem, s.IdLote, dataReferencia, new[] { s });
                     LoteDeEstoqueEntity lote;
                     if (s.IdLote.HasValue && lotes.TryGetValue(s.IdLote.Value, out lote))
                         saldo.Lote = new SaldoDeEstoqueDTO.LoteDTO { Id = lote.Id, Numero = lote.Numero, DataDeValidade = lote.DataDeValidade };
@@ -145,7 +145,7 @@ namespace DataAccess.Repository
             var idsItens = pedidos.Select(p => p.IdItem).Distinct().ToList();
             var saldos = soma(movimentos(data).Where(m => idsLocais.Contains(m.IdLocal) && idsItens.Contains(m.IdItem)));
 
-            return pedidos.Select(p => bo(p.IdLocal, p.IdItem, p.IdLote,
+            return pedidos.Select(p => CriaSaldoBO(p.IdLocal, p.IdItem, p.IdLote,
                     saldos.Where(s => s.IdLocal == p.IdLocal && s.IdItem == p.IdItem && (p.IdLote == null || s.IdLote == p.IdLote))))
                 .ToList();
         }
@@ -164,7 +164,7 @@ namespace DataAccess.Repository
             var itens = idsItens.ToList();
             var saldos = soma(movimentos(null).Where(m => locais.Contains(m.IdLocal) && itens.Contains(m.IdItem)));
             return saldos.ToDictionary(s => new SaldoDeEstoqueDTO.ChaveLocalItem(s.IdLocal, s.IdItem, s.IdLote),
-                                       s => dto(s.IdLocal, s.IdItem, s.IdLote, DateTime.Today, new[] { s }),
+                                       s => CriaSaldoDTO(s.IdLocal, s.IdItem, s.IdLote, DateTime.Today, new[] { s }),
                                        new SaldoDeEstoqueDTO.ChaveLocalItem.EqualityComparer());
         }
 
@@ -175,7 +175,7 @@ namespace DataAccess.Repository
         {
             var itens = idsItens.ToList();
             var saldos = soma(movimentos(null).Where(m => m.IdLocal == idLocalDeArmazenagem && itens.Contains(m.IdItem)));
-            return itens.Distinct().Select(idItem => dto(idLocalDeArmazenagem, idItem, null, DateTime.Today, saldos.Where(s => s.IdItem == idItem))).ToList();
+            return itens.Distinct().Select(idItem => CriaSaldoDTO(idLocalDeArmazenagem, idItem, null, DateTime.Today, saldos.Where(s => s.IdItem == idItem))).ToList();
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace DataAccess.Repository
         {
             var itens = idsItens.ToList();
             var saldos = soma(movimentos(data).Where(m => m.IdLocal == idLocalDeArmazenagem && itens.Contains(m.IdItem)));
-            return itens.Distinct().Select(idItem => bo(idLocalDeArmazenagem, idItem, null, saldos.Where(s => s.IdItem == idItem))).ToList();
+            return itens.Distinct().Select(idItem => CriaSaldoBO(idLocalDeArmazenagem, idItem, null, saldos.Where(s => s.IdItem == idItem))).ToList();
         }
     }
 }

@@ -79,15 +79,16 @@ namespace Domain.Vendas
         {
             get
             {
-                var pesoDer = der();
-                var pesoDes = des();
-                var pesoDet = det();
+                var pesoBrutoDosVolumes = PesoBrutoDosVolumes();
+                var pesoLiquidoDosVolumes = PesoLiquidoDosVolumes();
+                var pesoDosItens = PesoDosItens();
 
-                // The gross weight prefers der(), and the tare value prefers des(). Each falls
-                // back to det(), then to zero, so the result is never null. With der()=30000,
-                // des()=null and det()=12000, bruto is 30000 and tara is 12000.
-                var bruto = pesoDer ?? pesoDet ?? 0;
-                var tara = pesoDes ?? pesoDet ?? 0;
+                // The gross weight prefers PesoBrutoDosVolumes(), and the tare value prefers
+                // PesoLiquidoDosVolumes(). Each falls back to PesoDosItens(), then to zero, so the
+                // result is never null. With PesoBrutoDosVolumes()=30000, PesoLiquidoDosVolumes()=null
+                // and PesoDosItens()=12000, bruto is 30000 and tara is 12000.
+                var bruto = pesoBrutoDosVolumes ?? pesoDosItens ?? 0;
+                var tara = pesoLiquidoDosVolumes ?? pesoDosItens ?? 0;
 
                 return new PesoTransportadoDTO.Peso
                 {

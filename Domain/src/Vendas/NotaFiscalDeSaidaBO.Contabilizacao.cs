@@ -454,11 +454,6 @@ namespace Domain.Vendas
 
         #region .: Aux :.
 
-        // der, des and det are the names PesoTransportado reads these three weights by.
-        private decimal? der() => PesoBrutoDosVolumes();
-        private decimal? des() => PesoLiquidoDosVolumes();
-        private decimal? det() => PesoDosItens();
-
         /// <summary>
         /// Returns null, not zero, when there are no volumes, so callers can tell "no volumes"
         /// apart from a total weight of zero. Volumes with no weight count as 0.
