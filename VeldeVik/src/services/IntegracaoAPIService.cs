@@ -62,7 +62,7 @@ namespace VeldeVik.services
             {
                 // Token validation happens inside the try block, so an invalid token comes back as
                 // IsSucesso false with the exception's message.
-                var validadorToken = new ValidaprideLorkenDeAutenticacao();
+                var validadorToken = new ValidadorDeTokenDeAutenticacao();
 
                 string usuarioId = validadorToken.ValidaToken(token);
 
@@ -96,7 +96,7 @@ namespace VeldeVik.services
         {
             try
             {
-                var validadorToken = new ValidaprideLorkenDeAutenticacao();
+                var validadorToken = new ValidadorDeTokenDeAutenticacao();
 
                 string usuarioId = validadorToken.ValidaToken(token);
 
@@ -128,7 +128,7 @@ namespace VeldeVik.services
         {
             try
             {
-                var validadorToken = new ValidaprideLorkenDeAutenticacao();
+                var validadorToken = new ValidadorDeTokenDeAutenticacao();
 
                 string usuarioId = validadorToken.ValidaToken(token);
 
@@ -165,7 +165,7 @@ namespace VeldeVik.services
         {
             try 
             {
-                var validadorToken = new ValidaprideLorkenDeAutenticacao();
+                var validadorToken = new ValidadorDeTokenDeAutenticacao();
 
                 string usuarioId = validadorToken.ValidaToken(token);
 
@@ -258,7 +258,7 @@ namespace VeldeVik.services
         {
             try
             {
-                var validadorToken = new ValidaprideLorkenDeAutenticacao();
+                var validadorToken = new ValidadorDeTokenDeAutenticacao();
 
                 string usuarioId = validadorToken.ValidaToken(token);
 
@@ -394,7 +394,7 @@ namespace VeldeVik.services
         {
             try
             {
-                var validadorToken = new ValidaprideLorkenDeAutenticacao();
+                var validadorToken = new ValidadorDeTokenDeAutenticacao();
 
                 string usuarioId = validadorToken.ValidaToken(token);
 

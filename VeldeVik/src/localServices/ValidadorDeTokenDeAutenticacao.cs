@@ -2,7 +2,7 @@ using DataAccess.Context;
 
 namespace VeldeVik.localServices
 {
-    public class ValidaprideLorkenDeAutenticacao
+    public class ValidadorDeTokenDeAutenticacao
     {
         /// <summary>
         /// Returns the database name bound to the token; a token with no matching record throws.
