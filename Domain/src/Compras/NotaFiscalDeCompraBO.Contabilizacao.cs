@@ -17,7 +17,7 @@ namespace Domain.Compras
     public partial class NotaFiscalDeCompraBO : BasicBO
     {
         // ContabilizaNota names each group of postings by its rule; the postings themselves are built
-        // under other names in NotaFiscalDeCompraBO.VerificacoesEPartidas.cs and NotaFiscalDeCompraBO.hz.cs.
+        // under other names in NotaFiscalDeCompraBO.VerificacoesEPartidas.cs and NotaFiscalDeCompraBO.PartidasContabeis.cs.
         private List<LancamentoContabilBO.Partida> ContabilizaItensClassificadosPeloUsuario() => PartidasDebitoParaItensClassificados();
         private List<LancamentoContabilBO.Partida> ContabilizaItensAEstocar() => PartidasDebitoParaItensAEstocar();
         private LancamentoContabilBO.Partida ContabilizaDespesasReembolsaveisRef() => GeraDebitoDeDespesa();
