@@ -253,7 +253,7 @@ namespace BusinessObjects.manager
                                                     .ToList();
 
                     var centrosDeCusto = repositorio.CentrosDeCustos.Lista(idsCentroDeCusto);
-                    var lancamentoContabil = new LancamentoContabil1Factory().Cria(movimento, centrosDeCusto);
+                    var lancamentoContabil = new LancamentoContabilFactory().Cria(movimento, centrosDeCusto);
                     lancamentoContabil.Repositorio = repositorio;
                     lancamentoContabil.Valida();
                     repositorio.LancamentosContabeis.Salva(lancamentoContabil);
@@ -316,7 +316,7 @@ namespace BusinessObjects.manager
                                                 .Where(p => p.IdCentroDeCusto != null && p.IdCentroDeCusto != 0)
                                                 .Select(p => p.IdCentroDeCusto.Value).Distinct().ToList();
                     centrosDeCusto = repositorio.CentrosDeCustos.Lista(idsCentroDeCusto);
-                    lancamentoContabil = new LancamentoContabil1Factory().Cria(movimento, centrosDeCusto);
+                    lancamentoContabil = new LancamentoContabilFactory().Cria(movimento, centrosDeCusto);
                     lancamentoContabil.Repositorio = repositorio;
                     lancamentoContabil.Valida();
                     repositorio.LancamentosContabeis.Salva(lancamentoContabil);

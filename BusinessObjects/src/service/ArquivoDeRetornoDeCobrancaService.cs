@@ -229,7 +229,7 @@ namespace BusinessObjects.service
 
                     foreach (var conta in contasRecebidas)
                     {
-                        var lancamento = new LancamentoContabil1Factory().CriaLancamentoDeVariacaoCambialARealizar(conta, contasContabeisParametrizadas);
+                        var lancamento = new LancamentoContabilFactory().CriaLancamentoDeVariacaoCambialARealizar(conta, contasContabeisParametrizadas);
                         lancamento.Repositorio = repositorio;
                         repositorio.LancamentosContabeis.Salva(lancamento);
                     }

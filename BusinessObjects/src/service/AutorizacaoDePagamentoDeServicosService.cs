@@ -202,7 +202,7 @@ namespace BusinessObjects.service
                 // The order and the ledger entry get the shared repository so that Cria, Valida
                 // and Salva all work in the same unit of work flushed at SubmitChanges below.
                 ordem.Repositorio = repositorio;
-                LancamentoContabilBO lancamentoContabil = new LancamentoContabil1Factory().Cria(ordem, contaServicosInternos.Id);
+                LancamentoContabilBO lancamentoContabil = new LancamentoContabilFactory().Cria(ordem, contaServicosInternos.Id);
                 lancamentoContabil.Repositorio = repositorio;
                 // Any validation failure stops the loop before SubmitChanges, so entries saved
                 // earlier in this loop are not committed here.

@@ -131,7 +131,7 @@ namespace BusinessObjects.service
 					if (provisaoDeJuros == null)
 						throw new Exception($"Provisão contábil dos juros do título {titulo.Id} não encontrada!");
 
-					var lancamento = new LancamentoContabil1Factory().CriaBaixaDeProvisaoDeJuros(baixa, provisaoDeJuros, formulario.DataDaBaixa, formulario.IdEmpresa);
+					var lancamento = new LancamentoContabilFactory().CriaBaixaDeProvisaoDeJuros(baixa, provisaoDeJuros, formulario.DataDaBaixa, formulario.IdEmpresa);
 					lancamento.Repositorio = repositorio;
 					lancamentos.Add(lancamento);
 					repositorio.LancamentosContabeis.Salva(lancamento);

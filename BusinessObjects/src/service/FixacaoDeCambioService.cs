@@ -51,7 +51,7 @@ namespace BusinessObjects.service
                 else
                 {
                     if (conta.LancamentoContabil == null) continue;
-                    var novo = new LancamentoContabil1Factory().CriaLancamentoDeVariacaoCambialARealizar(conta, contasParametrizadas);
+                    var novo = new LancamentoContabilFactory().CriaLancamentoDeVariacaoCambialARealizar(conta, contasParametrizadas);
                     novo.Repositorio = repositorio;
                     if (!lancamentos.ContainsKey(conta.Id)) continue;
 
@@ -96,7 +96,7 @@ namespace BusinessObjects.service
                 else
                 {
                     if (conta.LancamentoContabil == null) continue;
-                    var novo = new LancamentoContabil1Factory().CriaLancamentoDeVariacaoCambialARealizar(conta, contasParametrizadas);
+                    var novo = new LancamentoContabilFactory().CriaLancamentoDeVariacaoCambialARealizar(conta, contasParametrizadas);
                     novo.Repositorio = repositorio;
                     if (!lancamentos.ContainsKey(conta.Id)) continue;
 

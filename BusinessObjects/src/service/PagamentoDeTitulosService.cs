@@ -789,7 +789,7 @@ namespace BusinessObjects.service
                 if (!pagamentosComJurosParaBaixarDaProvisao)
                     continue;
 
-                var lancamentosDeBaixas = new LancamentoContabil1Factory().CriaBaixasDeProvisoesDeJuros(movimentacao, lote.TitulosPagos, ProvisoesDeJuros, Ano.Id);
+                var lancamentosDeBaixas = new LancamentoContabilFactory().CriaBaixasDeProvisoesDeJuros(movimentacao, lote.TitulosPagos, ProvisoesDeJuros, Ano.Id);
                 repositorio.Associa(lancamentosDeBaixas);
                 repositorio.LancamentosContabeis.Salva(lancamentosDeBaixas);
             }

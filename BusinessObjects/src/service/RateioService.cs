@@ -22,7 +22,7 @@ namespace BusinessObjects.service {
 
             rateio.IdAnoAgricola = anoAgricola.Id;
 
-            var lancamentoContabilFactory = new LancamentoContabil1Factory();
+            var lancamentoContabilFactory = new LancamentoContabilFactory();
 
             // If there are no origins, no entries are created, but SubmitChanges is still called.
             foreach (RateioDTO.Origem origem in rateio.Origens) {

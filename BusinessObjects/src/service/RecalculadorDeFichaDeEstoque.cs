@@ -652,7 +652,7 @@ namespace BusinessObjects.service
                 if (movimento == null)
                     continue;
                 movimento.Repositorio = repositorio;
-                LancamentoContabilBO lancamento = new LancamentoContabil1Factory().Cria(consumo, movimento, centroDeCusto);
+                LancamentoContabilBO lancamento = new LancamentoContabilFactory().Cria(consumo, movimento, centroDeCusto);
                 repositorio.LancamentosContabeis.Salva(lancamento);
             }
 
@@ -765,7 +765,7 @@ namespace BusinessObjects.service
                     var localDeArmazenagemDeRomaneioDeArmazenagem =
                         repositorio.LocaisDeArmazenagem.ConsultaLocal((int)romaneio.IdLocalOrigem);
                     localDeArmazenagemDeRomaneioDeArmazenagem.Repositorio = localDeArmazenagemDeRomaneioDeArmazenagem.Repositorio ?? repositorio;
-                    LancamentoContabilBO lancamento = new LancamentoContabil1Factory().Cria(romaneio, movimentoDeEntrada, itemDeEstoque.GrupoDeEstoque, localDeArmazenagemDeRomaneioDeArmazenagem);
+                    LancamentoContabilBO lancamento = new LancamentoContabilFactory().Cria(romaneio, movimentoDeEntrada, itemDeEstoque.GrupoDeEstoque, localDeArmazenagemDeRomaneioDeArmazenagem);
                     lancamento.Repositorio = repositorio;
 
                     repositorio.LancamentosContabeis.Salva(lancamento);
@@ -783,7 +783,7 @@ namespace BusinessObjects.service
                     // Delivery tickets require the item to have a crop and the crop to be listed;
                     // otherwise a cast or lookup exception is thrown.
                     var cultura = culturas[(int)itemDeEstoque.IdCultura];
-                    LancamentoContabilBO lancamento = new LancamentoContabil1Factory().Cria(romaneio, movimentoDeEntrada, itemDeEstoque.GrupoDeEstoque, localDeArmazenagemADeRomaneioDeEntrega, cultura);
+                    LancamentoContabilBO lancamento = new LancamentoContabilFactory().Cria(romaneio, movimentoDeEntrada, itemDeEstoque.GrupoDeEstoque, localDeArmazenagemADeRomaneioDeEntrega, cultura);
                     lancamento.Repositorio = repositorio;
 
                     repositorio.LancamentosContabeis.Salva(lancamento);

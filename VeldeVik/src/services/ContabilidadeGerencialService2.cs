@@ -369,7 +369,7 @@ namespace VeldeVik.services {
 					// DataDeReferencia.
 					rateio.IdAnoAgricola = anoAgricola.Id;
 					// Cria lancamento contabil
-					var lancamentoContabil = new LancamentoContabil1Factory().Cria(rateio);
+					var lancamentoContabil = new LancamentoContabilFactory().Cria(rateio);
 					// The repository is attached before Valida, which may need it to check the
 					// entry.
 					lancamentoContabil.Repositorio = repositorio;

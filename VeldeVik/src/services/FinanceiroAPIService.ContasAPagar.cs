@@ -534,7 +534,7 @@ namespace VeldeVik.services
                     {
                         // Each payable gets its own entry built from the same template. Validating
                         // each one means a single invalid entry aborts the whole batch.
-                        var lancamento = new LancamentoContabil1Factory().Cria(dto.LancamentoContabil, contaAPagar);
+                        var lancamento = new LancamentoContabilFactory().Cria(dto.LancamentoContabil, contaAPagar);
                         lancamento.Repositorio = repositorio;
                         lancamento.Valida();
                         lancamentos.Add(lancamento);
@@ -549,7 +549,7 @@ namespace VeldeVik.services
 
                     foreach (var contaAPagar in contasAPagar)
                     {
-                        var lancamentoDeVariacaoCambial = new LancamentoContabil1Factory().CriaLancamentoDeVariacaoCambialARealizar(dto, contaAPagar, contasContabeisParametrizadas);
+                        var lancamentoDeVariacaoCambial = new LancamentoContabilFactory().CriaLancamentoDeVariacaoCambialARealizar(dto, contaAPagar, contasContabeisParametrizadas);
                         lancamentoDeVariacaoCambial.Repositorio = repositorio;
                         lancamentos.Add(lancamentoDeVariacaoCambial);
                     }

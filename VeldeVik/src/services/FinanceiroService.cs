@@ -980,7 +980,7 @@ namespace VeldeVik.services
                 if (variacaoCambialARealizar != 0 && contaAPagar.LancamentoContabil.Partidas.Any())
                 {
                     var contas = new ContaContabilRepository().ListaContasParametrizadas();
-                    var lancamento = new LancamentoContabil1Factory().CriaLancamentoDeVariacaoCambialARealizar(contaAPagar, contas);
+                    var lancamento = new LancamentoContabilFactory().CriaLancamentoDeVariacaoCambialARealizar(contaAPagar, contas);
                     lancamento.Repositorio = repositorio;
                     repositorio.LancamentosContabeis.Salva(lancamento);
                     repositorio.SubmitChanges();
@@ -1090,7 +1090,7 @@ namespace VeldeVik.services
                     var contas = new ContaContabilRepository().ListaContasParametrizadas();
                     foreach (var conta in contasParceladas)
                     {
-                        var lancamento = new LancamentoContabil1Factory().CriaLancamentoDeVariacaoCambialARealizar(conta, contas);
+                        var lancamento = new LancamentoContabilFactory().CriaLancamentoDeVariacaoCambialARealizar(conta, contas);
                         lancamento.Repositorio = repositorio;
                         lancamento.Valida();
                         repositorio.LancamentosContabeis.Salva(lancamento);

@@ -187,7 +187,7 @@ namespace VeldeVik.services
                 if (contaAReceber.ValorDaVariacaoCambialAReceber != 0.0M)
                 {
                     var contasParametrizadas = new ContaContabilRepository().ListaContasParametrizadas();
-                    var factory = new LancamentoContabil1Factory();
+                    var factory = new LancamentoContabilFactory();
                     var lancamento = factory.CriaLancamentoDeVariacaoCambialARealizar(contaAReceber, contasParametrizadas);
                     lancamento.Repositorio = repositorio;
                     repositorio.LancamentosContabeis.Salva(lancamento);
@@ -263,7 +263,7 @@ namespace VeldeVik.services
                 if (contaAReceber.ValorDaVariacaoCambial != 0.0M && contaAReceber.LancamentoContabil.Partidas.Any())
                 {
                     var contasParametrizadas = new ContaContabilRepository().ListaContasParametrizadas();
-                    var factory = new LancamentoContabil1Factory();
+                    var factory = new LancamentoContabilFactory();
                     foreach (var contaRecebida in lista)
                     {
                         var lancamento = factory.CriaLancamentoDeVariacaoCambialARealizar(contaRecebida, contasParametrizadas);
@@ -325,7 +325,7 @@ namespace VeldeVik.services
                 if (contaAReceber.LancamentoContabil.Partidas.Any())
                 {
                     var lancamentos = new List<LancamentoContabilBO>();
-                    var factory = new LancamentoContabil1Factory();
+                    var factory = new LancamentoContabilFactory();
                     foreach (var contaRecorrente in lista)
                     {
                         var lancamento = factory.Cria(contaAReceber.LancamentoContabil, contaRecorrente);
@@ -344,7 +344,7 @@ namespace VeldeVik.services
                 if (contaAReceber.LancamentoContabil.Partidas.Any() && contaAReceber.ValorDaVariacaoCambial != 0.0m)
                 {
                     var contasParametrizadas = new ContaContabilRepository().ListaContasParametrizadas();
-                    var factory = new LancamentoContabil1Factory();
+                    var factory = new LancamentoContabilFactory();
                     foreach (var contaRecebida in lista)
                     {
                         var lancamento = factory.CriaLancamentoDeVariacaoCambialARealizar(contaRecebida, contasParametrizadas);
@@ -475,7 +475,7 @@ namespace VeldeVik.services
                 if (titulosComVariacaoCambial.Any())
                 {
                     var contasParametrizadas = new ContaContabilRepository().ListaContasParametrizadas();
-                    var factory = new LancamentoContabil1Factory();
+                    var factory = new LancamentoContabilFactory();
                     foreach (var contaRecebida in titulosComVariacaoCambial)
                     {
                         var lancamento = factory.CriaLancamentoDeVariacaoCambialARealizar(contaRecebida, contasParametrizadas);

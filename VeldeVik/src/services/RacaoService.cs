@@ -692,7 +692,7 @@ namespace VeldeVik.services
                 CentroDeCustoBO centroDeCusto = repositorio.CentrosDeCustos.Consulta(consumo.IdCentroDeCusto);
                 // The accounting entry is built from the saved movement, so its amount follows the
                 // value computed above.
-                LancamentoContabilBO lancamentoDeReducao = new LancamentoContabil1Factory().Cria(consumo, movimentoDeReducao, centroDeCusto);
+                LancamentoContabilBO lancamentoDeReducao = new LancamentoContabilFactory().Cria(consumo, movimentoDeReducao, centroDeCusto);
                 lancamentoDeReducao.Repositorio = repositorio;
                 lancamentoDeReducao.Valida();
                 repositorio.LancamentosContabeis.Salva(lancamentoDeReducao);

@@ -1372,7 +1372,7 @@ namespace VeldeVik.services
                 
                 // The accounting entry is built from the record after it is reduced, so it debits
                 // only the offset amount, never the full original value.
-                var lancto = new LancamentoContabil1Factory().Cria(faturavel, idAnoAgricola, conta.Id);
+                var lancto = new LancamentoContabilFactory().Cria(faturavel, idAnoAgricola, conta.Id);
                 repo.LancamentosContabeis.Salva(lancto);
                 repo.SubmitChanges();
 

@@ -17,7 +17,7 @@ namespace Domain.ContabilidadeGerencial
     /// and interest write-offs into journal entries. Each one adds its debit and credit lines
     /// through AdicionaPartida.
     /// </summary>
-    public class LancamentoContabil1Factory
+    public class LancamentoContabilFactory
     {
         public LancamentoContabilBO Cria(LancamentoContabilDTO modelo, ContaAPagarBO contaAPagar)
         {
