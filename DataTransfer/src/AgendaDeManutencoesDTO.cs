@@ -540,7 +540,7 @@ namespace DataTransfer.DTO {
 		{
 			// The grouping is by id and names together. For example, two rows with id 7 and fleet
 			// codes "A1" and "a1" form two groups, and the ToDictionary below then fails on key 7.
-			var array = from item in this.Itens
+			var itensDeImobilizado = from item in this.Itens
 						group item by new {
 							item.IdItemDeImobilizado,
 							item.CodigoDeFrota,
@@ -554,12 +554,12 @@ namespace DataTransfer.DTO {
 
 			// Replaces any earlier table rather than merging with it. An empty Itens yields an
 			// empty table.
-			this.ItensDeImobilizado = array.ToDictionary(c => c.Id);
+			this.ItensDeImobilizado = itensDeImobilizado.ToDictionary(c => c.Id);
 		}
 		
 		private void normalizaCategoriasDeImobilizado()
 		{
-			var array = from item in this.Itens
+			var categoriasDeImobilizado = from item in this.Itens
 						group item by new {
 							item.IdCategoriaDeImobilizado,
 							item.NomeDaCategoriaDeImobilizado
@@ -569,12 +569,12 @@ namespace DataTransfer.DTO {
 							Nome = grupo.Key.NomeDaCategoriaDeImobilizado
 						};
 
-			this.CategoriasDeImobilizado = array.ToDictionary(c => c.Id);
+			this.CategoriasDeImobilizado = categoriasDeImobilizado.ToDictionary(c => c.Id);
 		}
 		
 		private void normalizaTiposDeManutencao()
 		{
-			var array = from item in this.Itens
+			var tiposDeManutencoes = from item in this.Itens
 						group item by new {
 							item.IdTipoDeManutencao,
 							item.DescricaoDoTipoDeManutencao
@@ -584,14 +584,14 @@ namespace DataTransfer.DTO {
 							Descricao = grupo.Key.DescricaoDoTipoDeManutencao
 						};
 
-			this.TiposDeManutencoes = array.ToDictionary(e => e.Id);
+			this.TiposDeManutencoes = tiposDeManutencoes.ToDictionary(e => e.Id);
 		}
 		
 		private void normalizaUnidadesDeNegocio()
 		{
 			// Rows without a business unit are skipped, so the table holds only units that are
 			// actually referenced.
-			var array = from item in this.Itens
+			var unidadesDeNegocios = from item in this.Itens
 						where item.IdUnidadeDeNegocio.HasValue
 						group item by new {
 							item.IdUnidadeDeNegocio.Value,
@@ -602,7 +602,7 @@ namespace DataTransfer.DTO {
 							Nome = grupo.Key.NomeDaUnidadeDeNegocio
 						};
 
-			this.UnidadesDeNegocios = array.ToDictionary(e => e.Id);
+			this.UnidadesDeNegocios = unidadesDeNegocios.ToDictionary(e => e.Id);
 		}
 	}
 }

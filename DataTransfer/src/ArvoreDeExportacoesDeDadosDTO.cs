@@ -17,13 +17,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ArvoreDeExportacoesDeDadosDTO arvoreDeExportacoesDeDadosDTO = this;
                 if (System.Object.Equals(this.tipos, value))
                 {
                     return;
                 }
                 this.tipos = value;
-                arvoreDeExportacoesDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Tipos);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Tipos);
             }
         }
 

@@ -20,14 +20,12 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CulturasDTO culturasDto1 = this;
-        List<DataTransfer.DTO.CulturasDTO.Item> culturasDtoItemList = value;
         // Compares by reference, so assigning the same list instance never notifies. Items added
         // to or removed from the existing list raise no notification for Itens.
-        if (object.Equals(culturasDto1.itens, culturasDtoItemList))
+        if (object.Equals(this.itens, value))
           return;
-        culturasDto1.itens = culturasDtoItemList;
-        culturasDto1.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
+        this.itens = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
       }
     }
     /// <summary>
@@ -76,14 +74,12 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          int num = value;
           // Every setter in this class returns early when the value is unchanged. Only a real
           // change reaches OnPropertyChanged, so re-assigning a loaded value causes no redundant refresh.
-          if (itemInformac.idCultura == num)
+          if (this.idCultura == value)
             return;
-          itemInformac.idCultura = num;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdCultura);
+          this.idCultura = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCultura);
         }
       }
       public string Nome
@@ -94,14 +90,12 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          string str = value;
           // The comparison is ordinal, so a change that only alters letter case still counts as a
           // change. Null equals null, and null differs from any string, including an empty one.
-          if (string.Equals(itemInformac.nome, str, StringComparison.Ordinal))
+          if (string.Equals(this.nome, value, StringComparison.Ordinal))
             return;
-          itemInformac.nome = str;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+          this.nome = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
         }
       }
       public bool IsComercial
@@ -112,12 +106,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          bool flag = value;
-          if (itemInformac.isComercial == flag)
+          if (this.isComercial == value)
             return;
-          itemInformac.isComercial = flag;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IsComercial);
+          this.isComercial = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.IsComercial);
         }
       }
       public bool IsCobertura
@@ -128,12 +120,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          bool flag = value;
-          if (itemInformac.isCobertura == flag)
+          if (this.isCobertura == value)
             return;
-          itemInformac.isCobertura = flag;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IsCobertura);
+          this.isCobertura = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.IsCobertura);
         }
       }
       public bool IsAtiva
@@ -144,12 +134,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          bool flag = value;
-          if (itemInformac.isAtiva == flag)
+          if (this.isAtiva == value)
             return;
-          itemInformac.isAtiva = flag;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IsAtiva);
+          this.isAtiva = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.IsAtiva);
         }
       }
       public int? IdContaCulturasEmFormacao
@@ -160,15 +148,13 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          int? nullable = value;
-          int? current = itemInformac.idContaCulturasEmFormacao;
-          // Two nullable ids are equal when both are null, or when both have a value and the
+          int? current = this.idContaCulturasEmFormacao;
+          // Two value ids are equal when both are null, or when both have a value and the
           // values match. So null to 0 notifies, and null to null does not.
-          if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
+          if ((current.HasValue == value.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == value.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
-          itemInformac.idContaCulturasEmFormacao = nullable;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCulturasEmFormacao);
+          this.idContaCulturasEmFormacao = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCulturasEmFormacao);
         }
       }
       public int? IdContaCmv
@@ -179,13 +165,11 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          int? nullable = value;
-          int? current = itemInformac.idContaCmv;
-          if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
+          int? current = this.idContaCmv;
+          if ((current.HasValue == value.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == value.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
-          itemInformac.idContaCmv = nullable;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCmv);
+          this.idContaCmv = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCmv);
         }
       }
       public int? IdContaDeReceita
@@ -196,13 +180,11 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          int? nullable = value;
-          int? current = itemInformac.idContaDeReceita;
-          if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
+          int? current = this.idContaDeReceita;
+          if ((current.HasValue == value.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == value.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;
-          itemInformac.idContaDeReceita = nullable;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaDeReceita);
+          this.idContaDeReceita = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaDeReceita);
         }
       }
       public string ClassificacaoDaContaDeCulturasEmFormacao
@@ -213,12 +195,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          string str = value;
-          if (string.Equals(itemInformac.classificacaoDaContaDeCulturasEmFormacao, str, StringComparison.Ordinal))
+          if (string.Equals(this.classificacaoDaContaDeCulturasEmFormacao, value, StringComparison.Ordinal))
             return;
-          itemInformac.classificacaoDaContaDeCulturasEmFormacao = str;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeCulturasEmFormacao);
+          this.classificacaoDaContaDeCulturasEmFormacao = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeCulturasEmFormacao);
         }
       }
       public string ClassificacaoDaContaDeCmv
@@ -229,12 +209,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          string str = value;
-          if (string.Equals(itemInformac.classificacaoDaContaDeCmv, str, StringComparison.Ordinal))
+          if (string.Equals(this.classificacaoDaContaDeCmv, value, StringComparison.Ordinal))
             return;
-          itemInformac.classificacaoDaContaDeCmv = str;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeCmv);
+          this.classificacaoDaContaDeCmv = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeCmv);
         }
       }
       public string ClassificacaoDaContaDeReceita
@@ -245,12 +223,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          string str = value;
-          if (string.Equals(itemInformac.classificacaoDaContaDeReceita, str, StringComparison.Ordinal))
+          if (string.Equals(this.classificacaoDaContaDeReceita, value, StringComparison.Ordinal))
             return;
-          itemInformac.classificacaoDaContaDeReceita = str;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeReceita);
+          this.classificacaoDaContaDeReceita = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.ClassificacaoDaContaDeReceita);
         }
       }
       public string NomeDaContaDeCulturasEmFormacao
@@ -261,12 +237,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          string str = value;
-          if (string.Equals(itemInformac.nomeDaContaDeCulturasEmFormacao, str, StringComparison.Ordinal))
+          if (string.Equals(this.nomeDaContaDeCulturasEmFormacao, value, StringComparison.Ordinal))
             return;
-          itemInformac.nomeDaContaDeCulturasEmFormacao = str;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeCulturasEmFormacao);
+          this.nomeDaContaDeCulturasEmFormacao = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeCulturasEmFormacao);
         }
       }
       public string NomeDaContaDeCmv
@@ -277,12 +251,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          string str = value;
-          if (string.Equals(itemInformac.nomeDaContaDeCmv, str, StringComparison.Ordinal))
+          if (string.Equals(this.nomeDaContaDeCmv, value, StringComparison.Ordinal))
             return;
-          itemInformac.nomeDaContaDeCmv = str;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeCmv);
+          this.nomeDaContaDeCmv = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeCmv);
         }
       }
       public string NomeDaContaDeReceita
@@ -293,12 +265,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          string str = value;
-          if (string.Equals(itemInformac.nomeDaContaDeReceita, str, StringComparison.Ordinal))
+          if (string.Equals(this.nomeDaContaDeReceita, value, StringComparison.Ordinal))
             return;
-          itemInformac.nomeDaContaDeReceita = str;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeReceita);
+          this.nomeDaContaDeReceita = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaDeReceita);
         }
       }
       public Decimal FatorDeConversaoBushelSaca
@@ -309,14 +279,12 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          Decimal num = value;
           // The comparison goes by numeric value, so 1.0m and 1.00m count as equal. Changing only
           // the scale never notifies.
-          if (Decimal.Equals(itemInformac.fatorDeConversaoBushelSaca, num))
+          if (Decimal.Equals(this.fatorDeConversaoBushelSaca, value))
             return;
-          itemInformac.fatorDeConversaoBushelSaca = num;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.FatorDeConversaoBushelSaca);
+          this.fatorDeConversaoBushelSaca = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.FatorDeConversaoBushelSaca);
         }
       }
       public int PesoEspecifico
@@ -327,12 +295,10 @@ namespace DataTransfer.DTO
         }
         set
         {
-          DataTransfer.DTO.CulturasDTO.Item itemInformac = this;
-          int num = value;
-          if (itemInformac.pesoEspecifico == num)
+          if (this.pesoEspecifico == value)
             return;
-          itemInformac.pesoEspecifico = num;
-          itemInformac.OnPropertyChanged(PropertyChangedEventArgsCache.PesoEspecifico);
+          this.pesoEspecifico = value;
+          this.OnPropertyChanged(PropertyChangedEventArgsCache.PesoEspecifico);
         }
       }
     }

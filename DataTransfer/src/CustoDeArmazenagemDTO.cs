@@ -52,12 +52,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.id == num)
+        if (this.id == value)
           return;
-        dto.id = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+        this.id = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
       }
     }
 
@@ -70,12 +68,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.idLocalDeArmazenagem == num)
+        if (this.idLocalDeArmazenagem == value)
           return;
-        dto.idLocalDeArmazenagem = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdLocalDeArmazenagem);
+        this.idLocalDeArmazenagem = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.IdLocalDeArmazenagem);
       }
     }
 
@@ -88,12 +84,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.idItemDeEstoque == num)
+        if (this.idItemDeEstoque == value)
           return;
-        dto.idItemDeEstoque = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeEstoque);
+        this.idItemDeEstoque = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeEstoque);
       }
     }
 
@@ -106,12 +100,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        Quinzena novaQuinzena = value;
-        if (object.Equals(dto.quinzena, novaQuinzena))
+        if (object.Equals(this.quinzena, value))
           return;
-        dto.quinzena = novaQuinzena;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Quinzena);
+        this.quinzena = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.Quinzena);
       }
     }
 
@@ -124,12 +116,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.entradas == num)
+        if (this.entradas == value)
           return;
-        dto.entradas = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Entradas);
+        this.entradas = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.Entradas);
       }
     }
 
@@ -142,12 +132,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.saidas == num)
+        if (this.saidas == value)
           return;
-        dto.saidas = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Saidas);
+        this.saidas = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.Saidas);
       }
     }
 
@@ -160,12 +148,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.estoque == num)
+        if (this.estoque == value)
           return;
-        dto.estoque = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.Estoque);
+        this.estoque = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.Estoque);
       }
     }
 
@@ -178,12 +164,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.baseDeCalculo == num)
+        if (this.baseDeCalculo == value)
           return;
-        dto.baseDeCalculo = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.BaseDeCalculo);
+        this.baseDeCalculo = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.BaseDeCalculo);
       }
     }
 
@@ -196,12 +180,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.quebraTecnica == num)
+        if (this.quebraTecnica == value)
           return;
-        dto.quebraTecnica = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.QuebraTecnica);
+        this.quebraTecnica = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.QuebraTecnica);
       }
     }
 
@@ -214,13 +196,11 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        Decimal num = value;
-        if (Decimal.Equals(dto.custoRecepcao, num))
+        if (Decimal.Equals(this.custoRecepcao, value))
           return;
-        dto.custoRecepcao = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoTotal);
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoRecepcao);
+        this.custoRecepcao = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.CustoTotal);
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.CustoRecepcao);
       }
     }
 
@@ -233,12 +213,10 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int num = value;
-        if (dto.retencaoRecepcao == num)
+        if (this.retencaoRecepcao == value)
           return;
-        dto.retencaoRecepcao = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.RetencaoRecepcao);
+        this.retencaoRecepcao = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.RetencaoRecepcao);
       }
     }
 
@@ -251,13 +229,11 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        Decimal num = value;
-        if (Decimal.Equals(dto.custoArmazenagem, num))
+        if (Decimal.Equals(this.custoArmazenagem, value))
           return;
-        dto.custoArmazenagem = num;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoTotal);
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.CustoArmazenagem);
+        this.custoArmazenagem = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.CustoTotal);
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.CustoArmazenagem);
       }
     }
 
@@ -270,13 +246,11 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int? nullable = value;
-        int? current = dto.idQuebraTecnica;
-        if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
+        int? current = this.idQuebraTecnica;
+        if ((current.HasValue == value.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == value.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
           return;
-        dto.idQuebraTecnica = nullable;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdQuebraTecnica);
+        this.idQuebraTecnica = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.IdQuebraTecnica);
       }
     }
 
@@ -289,13 +263,11 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int? nullable = value;
-        int? current = dto.idRetencaoRecepcaoSaida;
-        if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
+        int? current = this.idRetencaoRecepcaoSaida;
+        if ((current.HasValue == value.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == value.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
           return;
-        dto.idRetencaoRecepcaoSaida = nullable;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdRetencaoRecepcaoSaida);
+        this.idRetencaoRecepcaoSaida = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.IdRetencaoRecepcaoSaida);
       }
     }
 
@@ -308,13 +280,11 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustoDeArmazenagemDTO dto = this;
-        int? nullable = value;
-        int? current = dto.idRetencaoRecepcaoEntrada;
-        if ((current.HasValue == nullable.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == nullable.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
+        int? current = this.idRetencaoRecepcaoEntrada;
+        if ((current.HasValue == value.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == value.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
           return;
-        dto.idRetencaoRecepcaoEntrada = nullable;
-        dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdRetencaoRecepcaoEntrada);
+        this.idRetencaoRecepcaoEntrada = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.IdRetencaoRecepcaoEntrada);
       }
     }
 
@@ -336,8 +306,8 @@ namespace DataTransfer.DTO
         do
         {
           comparand = handler;
-          PropertyChangedEventHandler obj = (PropertyChangedEventHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
-          handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, obj, comparand);
+          PropertyChangedEventHandler combined = (PropertyChangedEventHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
+          handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, combined, comparand);
         }
         while (handler != comparand);
       }
@@ -348,8 +318,8 @@ namespace DataTransfer.DTO
         do
         {
           comparand = handler;
-          PropertyChangedEventHandler obj = (PropertyChangedEventHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
-          handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, obj, comparand);
+          PropertyChangedEventHandler removed = (PropertyChangedEventHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
+          handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedHandler, removed, comparand);
         }
         while (handler != comparand);
       }

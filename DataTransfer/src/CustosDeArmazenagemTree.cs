@@ -15,14 +15,12 @@ namespace DataTransfer.DTO
       }
       set
       {
-        DataTransfer.DTO.CustosDeArmazenagemTree armazenagemTree1 = this;
-        DataTransfer.DTO.CustosDeArmazenagemTree.Node node = value;
         // Compares the old and new nodes by reference only, so changes inside the tree never raise
         // a notification for RootNode.
-        if (object.Equals(armazenagemTree1.rootNode, node))
+        if (object.Equals(this.rootNode, value))
           return;
-        armazenagemTree1.rootNode = node;
-        armazenagemTree1.OnPropertyChanged(PropertyChangedEventArgsCache.RootNode);
+        this.rootNode = value;
+        this.OnPropertyChanged(PropertyChangedEventArgsCache.RootNode);
       }
     }
 

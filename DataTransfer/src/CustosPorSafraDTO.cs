@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
           List<CustosPorSafraDTO.ItemDTO> itemDtoList = new List<CustosPorSafraDTO.ItemDTO>();
           foreach (CustosPorSafraDTO.ItemDTO itemDto in this.Itens)
           {
-            if (itemDto.Itens != null && itemDto.Itens.Any<CustosPorSafraDTO.ItemDTO>())
+            if (itemDto.Itens != null && itemDto.Itens.Any())
               itemDtoList.AddRange(itemDto.Itens);
           }
           return itemDtoList;

@@ -42,8 +42,7 @@ namespace DataTransfer.DTO
         {
           if (string.IsNullOrEmpty(this.Documento))
             return this.Documento;
-          string str = this.Documento;
-          return str.Replace(".", "").Replace(",", "").Replace("-", "").Replace("/", "").Replace("_", "").Replace(" ", "");
+          return this.Documento.Replace(".", "").Replace(",", "").Replace("-", "").Replace("/", "").Replace("_", "").Replace(" ", "");
         }
       }
 
@@ -51,21 +50,20 @@ namespace DataTransfer.DTO
       {
         get
         {
-          string str;
+          string natureza;
           // Missing credit is read as a debit entry.
           if (!this.ValorCredito.HasValue)
           {
-            str = "DEBITO";
+            natureza = "DEBITO";
           }
           else
           {
-            decimal? nullable1 = this.ValorCredito;
-            decimal num = 0M;
+            decimal? valorCredito = this.ValorCredito;
             // A credit of exactly zero also counts as debit; any other credit, even negative,
             // gives "CREDITO".
-            str = !(nullable1.GetValueOrDefault() == num & nullable1.HasValue) ? "CREDITO" : "DEBITO";
+            natureza = !(valorCredito.GetValueOrDefault() == 0M & valorCredito.HasValue) ? "CREDITO" : "DEBITO";
           }
-          return str;
+          return natureza;
         }
       }
 
@@ -77,14 +75,13 @@ namespace DataTransfer.DTO
       {
         get
         {
-          decimal? nullable1 = this.ValorCredito;
-          decimal num = 0M;
-          decimal? nullable2;
-          if (nullable1.HasValue && !(nullable1.GetValueOrDefault() == num & nullable1.HasValue))
-            nullable2 = this.ValorCredito;
+          decimal? valorCredito = this.ValorCredito;
+          decimal? valor;
+          if (valorCredito.HasValue && !(valorCredito.GetValueOrDefault() == 0M & valorCredito.HasValue))
+            valor = this.ValorCredito;
           else
-            nullable2 = this.ValorDebito;
-          return nullable2;
+            valor = this.ValorDebito;
+          return valor;
         }
       }
     }

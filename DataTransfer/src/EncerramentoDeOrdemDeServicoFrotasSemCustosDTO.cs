@@ -38,14 +38,13 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Faturavel faturavel = this;
-					decimal? num = valorPecas;
+					decimal? current = valorPecas;
 					// A null and a 0 value count as different, so clearing a value to null calls
 					// OnPropertyChanged.
-					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+					if (!(current.GetValueOrDefault() == value.GetValueOrDefault() && current.HasValue == value.HasValue))
 					{
 						valorPecas = value;
-						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorPecas);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorPecas);
 					}
 				}
 			}
@@ -58,12 +57,11 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Faturavel faturavel = this;
-					decimal? num = valorServicos;
-					if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+					decimal? current = valorServicos;
+					if (!(current.GetValueOrDefault() == value.GetValueOrDefault() && current.HasValue == value.HasValue))
 					{
 						valorServicos = value;
-						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicos);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicos);
 					}
 				}
 			}
@@ -76,11 +74,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Faturavel faturavel = this;
 					if (!decimal.Equals(valorTotal, value))
 					{
 						valorTotal = value;
-						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
 					}
 				}
 			}
@@ -93,11 +90,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Faturavel faturavel = this;
 					if (!string.Equals(situacao, value, StringComparison.Ordinal))
 					{
 						situacao = value;
-						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
 					}
 				}
 			}
@@ -110,11 +106,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Faturavel faturavel = this;
 					if (!string.Equals(numeroDaNotaFiscal, value, StringComparison.Ordinal))
 					{
 						numeroDaNotaFiscal = value;
-						faturavel.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaNotaFiscal);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaNotaFiscal);
 					}
 				}
 			}
@@ -143,11 +138,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
 				if (idOrdem != value)
 				{
 					idOrdem = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdOrdem);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdOrdem);
 				}
 			}
 		}
@@ -160,11 +154,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
 				if (!string.Equals(justificativa, value, StringComparison.Ordinal))
 				{
 					justificativa = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Justificativa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Justificativa);
 				}
 			}
 		}
@@ -177,13 +170,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
 				// object.Equals on arrays compares references. Changing the bytes inside the same
 				// array never calls OnPropertyChanged; only assigning a different array does.
 				if (!object.Equals(conteudoDoArquivoDeAutorizacao, value))
 				{
 					conteudoDoArquivoDeAutorizacao = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.ConteudoDoArquivoDeAutorizacao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ConteudoDoArquivoDeAutorizacao);
 				}
 			}
 		}
@@ -196,11 +188,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
 				if (!string.Equals(extensaoDoArquivoDeAutorizacao, value, StringComparison.Ordinal))
 				{
 					extensaoDoArquivoDeAutorizacao = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.ExtensaoDoArquivoDeAutorizacao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ExtensaoDoArquivoDeAutorizacao);
 				}
 			}
 		}
@@ -213,13 +204,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				EncerramentoDeOrdemDeServicoFrotasSemCustosDTO encerramentoDeOrdemDeServicoFrotasSemCustosDTO = this;
 				// Reference comparison: adding to or removing from the current list does not call
 				// OnPropertyChanged; only assigning another list does.
 				if (!object.Equals(faturaveis, value))
 				{
 					faturaveis = value;
-					encerramentoDeOrdemDeServicoFrotasSemCustosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Faturaveis);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Faturaveis);
 				}
 			}
 		}

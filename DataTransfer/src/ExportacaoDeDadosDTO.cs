@@ -50,13 +50,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (this.id == value)
                 {
                     return;
                 }
                 this.id = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -66,13 +65,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (System.String.Equals(this.tipo, value, System.StringComparison.Ordinal))
                 {
                     return;
                 }
                 this.tipo = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Tipo);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Tipo);
             }
         }
 
@@ -82,7 +80,6 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 // DateTime.Equals compares ticks only, so a value differing just in Kind counts as
                 // unchanged and raises no notification.
                 if (System.DateTime.Equals(this.dataEHora, value))
@@ -90,7 +87,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.dataEHora = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataEHora);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.DataEHora);
             }
         }
 
@@ -100,13 +97,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (this.idUsuario == value)
                 {
                     return;
                 }
                 this.idUsuario = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
             }
         }
 
@@ -116,13 +112,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (System.String.Equals(this.nomeDoUsuario, value, System.StringComparison.Ordinal))
                 {
                     return;
                 }
                 this.nomeDoUsuario = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
             }
         }
 
@@ -132,13 +127,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (this.idUnidadeDeNegocio == value)
                 {
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
             }
         }
 
@@ -148,13 +142,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (System.DateTime.Equals(this.dataInicial, value))
                 {
                     return;
                 }
                 this.dataInicial = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
             }
         }
 
@@ -164,13 +157,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (System.DateTime.Equals(this.dataFinal, value))
                 {
                     return;
                 }
                 this.dataFinal = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
             }
         }
 
@@ -180,13 +172,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (System.String.Equals(this.sumario, value, System.StringComparison.Ordinal))
                 {
                     return;
                 }
                 this.sumario = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Sumario);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Sumario);
             }
         }
 
@@ -200,13 +191,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacaoDeDadosDTO exportacaoDeDadosDTO = this;
                 if (System.Object.Equals(this.itens, value))
                 {
                     return;
                 }
                 this.itens = value;
-                exportacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
 

@@ -19,13 +19,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ExportacoesDeDadosDTO exportacoesDeDadosDTO = this;
                 if (System.Object.Equals(this.exportacoes, value))
                 {
                     return;
                 }
                 this.exportacoes = value;
-                exportacoesDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Exportacoes);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Exportacoes);
             }
         }
 

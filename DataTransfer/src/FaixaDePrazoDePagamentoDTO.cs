@@ -44,11 +44,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Prazo prazo = this;
 					if (id != value)
 					{
 						id = value;
-						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -62,11 +61,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Prazo prazo = this;
 					if (idFaixa != value)
 					{
 						idFaixa = value;
-						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.IdFaixa);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFaixa);
 					}
 				}
 			}
@@ -80,11 +78,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Prazo prazo = this;
 					if (numeroDaParcela != value)
 					{
 						numeroDaParcela = value;
-						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaParcela);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaParcela);
 					}
 				}
 			}
@@ -98,11 +95,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Prazo prazo = this;
 					if (!decimal.Equals(percentagem, value))
 					{
 						percentagem = value;
-						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.Percentagem);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.Percentagem);
 					}
 				}
 			}
@@ -116,11 +112,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					Prazo prazo = this;
 					if (diasDePrazo != value)
 					{
 						diasDePrazo = value;
-						prazo.OnPropertyChanged(PropertyChangedEventArgsCache.DiasDePrazo);
+						this.OnPropertyChanged(PropertyChangedEventArgsCache.DiasDePrazo);
 					}
 				}
 			}
@@ -188,11 +183,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				FaixaDePrazoDePagamentoDTO faixaDePrazoDePagamentoDTO = this;
 				if (id != value)
 				{
 					id = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -206,11 +200,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				FaixaDePrazoDePagamentoDTO faixaDePrazoDePagamentoDTO = this;
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -224,11 +217,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				FaixaDePrazoDePagamentoDTO faixaDePrazoDePagamentoDTO = this;
 				if (!decimal.Equals(valorLimite, value))
 				{
 					valorLimite = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.ValorLimite);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorLimite);
 				}
 			}
 		}
@@ -242,11 +234,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				FaixaDePrazoDePagamentoDTO faixaDePrazoDePagamentoDTO = this;
 				if (!object.Equals(prazos, value))
 				{
 					prazos = value;
-					faixaDePrazoDePagamentoDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Prazos);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Prazos);
 				}
 			}
 		}
@@ -284,23 +275,23 @@ namespace DataTransfer.DTO
 			});
 			// The percentages must add up to exactly 100. For example, 33.33 + 33.33 + 33.33 =
 			// 99.99 fails.
-			decimal? num = Prazos.Sum((Prazo p) => p.Percentagem);
-			if (!((num.GetValueOrDefault() == new decimal(100)) & num.HasValue))
+			decimal? somaDasPercentagens = Prazos.Sum((Prazo p) => p.Percentagem);
+			if (!((somaDasPercentagens.GetValueOrDefault() == new decimal(100)) & somaDasPercentagens.HasValue))
 			{
 				stringBuilder.AppendLine("Soma das percentagens diferente de 100%");
 			}
 			// Days must strictly increase in list order, and the first must be above 0. For
 			// example, 30, 60, 60 fails at the third installment. Only the first fault is
 			// reported.
-			int num2 = 0;
+			int diasDePrazoAnterior = 0;
 			foreach (Prazo prazo in Prazos)
 			{
-				if (prazo.DiasDePrazo <= num2)
+				if (prazo.DiasDePrazo <= diasDePrazoAnterior)
 				{
 					stringBuilder.AppendLine("Dias de prazo incoerentes entre parcelas!");
 					break;
 				}
-				num2 = prazo.DiasDePrazo;
+				diasDePrazoAnterior = prazo.DiasDePrazo;
 			}
 			if (stringBuilder.Length > 0)
 			{

@@ -44,13 +44,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				FechamentoDasApropriacoesDoBudgetDTO fechamentoDasApropriacoesDoBudgetDTO = this;
 				// Item does not override Equals, so this compares references. Changing fields of
 				// the same Item never calls OnPropertyChanged.
 				if (!object.Equals(movimentacaoFinanceira, value))
 				{
 					movimentacaoFinanceira = value;
-					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(PropertyChangedEventArgsCache.MovimentacaoFinanceira);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.MovimentacaoFinanceira);
 				}
 			}
 		}
@@ -63,11 +62,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				FechamentoDasApropriacoesDoBudgetDTO fechamentoDasApropriacoesDoBudgetDTO = this;
 				if (!object.Equals(budget, value))
 				{
 					budget = value;
-					fechamentoDasApropriacoesDoBudgetDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Budget);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Budget);
 				}
 			}
 		}

@@ -29,7 +29,7 @@
 
 /*! 30 !*/         public static void Copia(FiltroDoLCDPRDTO origem, FiltroDoLCDPRDTO destino)
 /*! 31 !*/         {
-/*! 32 !*/             destino.IdsEmpresas = origem.IdsEmpresas == null ? null : Enumerable.ToList<int>(origem.IdsEmpresas);
+/*! 32 !*/             destino.IdsEmpresas = origem.IdsEmpresas == null ? null : Enumerable.ToList(origem.IdsEmpresas);
 /*! 33 !*/             destino.Periodo = origem.Periodo?.Clone();
 /*! 34 !*/             destino.Abrangencia = origem.Abrangencia;
 /*! 35 !*/         }

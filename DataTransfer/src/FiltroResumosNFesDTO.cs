@@ -23,11 +23,10 @@ namespace DataTransfer.DTO
             }
             set
             {
-                FiltroResumosNFesDTO filtroResumosNFesDTO = this;
                 if (this.idEmpresa == value)
                     return;
                 this.idEmpresa = value;
-                filtroResumosNFesDTO.OnPropertyChanged(new PropertyChangedEventArgs(nameof(IdEmpresa)));
+                this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(IdEmpresa)));
             }
         }
 
@@ -39,14 +38,13 @@ namespace DataTransfer.DTO
             }
             set
             {
-                FiltroResumosNFesDTO filtroResumosNFesDTO = this;
                 // object.Equals handles null on either side; for a BasicPeriodoDTO that does not
                 // override Equals this compares references, so assigning a different but equal
                 // period still raises the event.
                 if (object.Equals(this.periodoDeRecebimento, value))
                     return;
                 this.periodoDeRecebimento = value;
-                filtroResumosNFesDTO.OnPropertyChanged(new PropertyChangedEventArgs(nameof(PeriodoDeRecebimento)));
+                this.OnPropertyChanged(new PropertyChangedEventArgs(nameof(PeriodoDeRecebimento)));
             }
         }
 

@@ -126,7 +126,7 @@
 /*! 152 !*/                 CodigoIbge = grupo.Key.CodigoIbgeDoMunicipio
 /*! 153 !*/             });
 
-/*! 155 !*/             this.Municipios = municipios.ToDictionary<ImoveisRuraisDTO.Municipio, int>(i => i.Id);
+/*! 155 !*/             this.Municipios = municipios.ToDictionary(i => i.Id);
 /*! 156 !*/         }
 /*! 157 !*/     }
 /*! 158 !*/ }

@@ -20,10 +20,9 @@ namespace DataTransfer.DTO {
 				return this.id;
 			}
 			set {
-				var dto = this;
 				if ((this.id == value)) return;
 				this.id = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 			}
 		}
 
@@ -34,13 +33,12 @@ namespace DataTransfer.DTO {
 				return this.timeStamp;
 			}
 			set {
-				var dto = this;
 				// object.Equals on arrays compares references. A new array with identical bytes
 				// still counts as a change and is stored, and changing bytes inside the current
 				// array is not detected here.
 				if ((object.Equals(this.timeStamp, value))) return;
 				this.timeStamp = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 			}
 		}
 
@@ -51,12 +49,11 @@ namespace DataTransfer.DTO {
 				return this.matricula;
 			}
 			set {
-				var dto = this;
 				// Ordinal comparison is case-sensitive, and null and "" are treated as different
 				// values, so switching between them counts as a change.
 				if ((string.Equals(this.matricula, value, StringComparison.Ordinal))) return;
 				this.matricula = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Matricula);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Matricula);
 			}
 		}
 
@@ -67,10 +64,9 @@ namespace DataTransfer.DTO {
 				return this.nirf;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.nirf, value, StringComparison.Ordinal))) return;
 				this.nirf = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Nirf);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Nirf);
 			}
 		}
 
@@ -81,10 +77,9 @@ namespace DataTransfer.DTO {
 				return this.caepf;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.caepf, value, StringComparison.Ordinal))) return;
 				this.caepf = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Caepf);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Caepf);
 			}
 		}
 
@@ -95,12 +90,11 @@ namespace DataTransfer.DTO {
 				return this.idInscricaoEstadual;
 			}
 			set {
-				var dto = this;
 				// With the lifted ==, null equals null, but null and 0 differ, so clearing an id
 				// that was 0 counts as a change.
 				if ((this.idInscricaoEstadual == value)) return;
 				this.idInscricaoEstadual = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdInscricaoEstadual);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdInscricaoEstadual);
 			}
 		}
 
@@ -111,10 +105,9 @@ namespace DataTransfer.DTO {
 				return this.numeroDaInscricaoEstadual;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.numeroDaInscricaoEstadual, value, StringComparison.Ordinal))) return;
 				this.numeroDaInscricaoEstadual = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaInscricaoEstadual);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaInscricaoEstadual);
 			}
 		}
 
@@ -125,10 +118,9 @@ namespace DataTransfer.DTO {
 				return this.isImovelPrincipalDaInscricao;
 			}
 			set {
-				var dto = this;
 				if ((this.isImovelPrincipalDaInscricao == value)) return;
 				this.isImovelPrincipalDaInscricao = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IsImovelPrincipalDaInscricao);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IsImovelPrincipalDaInscricao);
 			}
 		}
 
@@ -139,10 +131,9 @@ namespace DataTransfer.DTO {
 				return this.isHabilitadoParaLancamentos;
 			}
 			set {
-				var dto = this;
 				if ((this.isHabilitadoParaLancamentos == value)) return;
 				this.isHabilitadoParaLancamentos = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IsHabilitadoParaLancamentos);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IsHabilitadoParaLancamentos);
 			}
 		}
 
@@ -153,10 +144,9 @@ namespace DataTransfer.DTO {
 				return this.nome;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.nome, value, StringComparison.Ordinal))) return;
 				this.nome = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
 			}
 		}
 
@@ -167,10 +157,9 @@ namespace DataTransfer.DTO {
 				return this.endereco;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.endereco, value, StringComparison.Ordinal))) return;
 				this.endereco = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Endereco);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Endereco);
 			}
 		}
 
@@ -181,10 +170,9 @@ namespace DataTransfer.DTO {
 				return this.numero;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.numero, value, StringComparison.Ordinal))) return;
 				this.numero = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Numero);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Numero);
 			}
 		}
 
@@ -195,10 +183,9 @@ namespace DataTransfer.DTO {
 				return this.complemento;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.complemento, value, StringComparison.Ordinal))) return;
 				this.complemento = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Complemento);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Complemento);
 			}
 		}
 
@@ -209,10 +196,9 @@ namespace DataTransfer.DTO {
 				return this.bairro;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.bairro, value, StringComparison.Ordinal))) return;
 				this.bairro = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Bairro);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Bairro);
 			}
 		}
 
@@ -223,10 +209,9 @@ namespace DataTransfer.DTO {
 				return this.idMunicipio;
 			}
 			set {
-				var dto = this;
 				if ((this.idMunicipio == value)) return;
 				this.idMunicipio = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdMunicipio);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdMunicipio);
 			}
 		}
 
@@ -237,10 +222,9 @@ namespace DataTransfer.DTO {
 				return this.cep;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.cep, value, StringComparison.Ordinal))) return;
 				this.cep = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Cep);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Cep);
 			}
 		}
 
@@ -251,10 +235,9 @@ namespace DataTransfer.DTO {
 				return this.nomeDoMunicipio;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.nomeDoMunicipio, value, StringComparison.Ordinal))) return;
 				this.nomeDoMunicipio = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoMunicipio);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoMunicipio);
 			}
 		}
 
@@ -265,10 +248,9 @@ namespace DataTransfer.DTO {
 				return this.codigoIbgeDoMunicipio;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.codigoIbgeDoMunicipio, value, StringComparison.Ordinal))) return;
 				this.codigoIbgeDoMunicipio = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoIbgeDoMunicipio);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoIbgeDoMunicipio);
 			}
 		}
 
@@ -279,10 +261,9 @@ namespace DataTransfer.DTO {
 				return this.siglaDoEstado;
 			}
 			set {
-				var dto = this;
 				if ((string.Equals(this.siglaDoEstado, value, StringComparison.Ordinal))) return;
 				this.siglaDoEstado = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.SiglaDoEstado);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.SiglaDoEstado);
 			}
 		}
 
@@ -293,13 +274,12 @@ namespace DataTransfer.DTO {
 				return this.contrapartes;
 			}
 			set {
-				var dto = this;
 				// Reference equality only. Adding, removing or editing items in the same list
 				// instance does not pass through this setter; only assigning a different list (or
 				// null) does.
 				if ((object.Equals(this.contrapartes, value))) return;
 				this.contrapartes = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Contrapartes);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Contrapartes);
 			}
 		}
 
@@ -310,12 +290,11 @@ namespace DataTransfer.DTO {
 				return this.exploracoes;
 			}
 			set {
-				var dto = this;
 				// Reference equality only, so changes made inside the current list are not seen
 				// here.
 				if ((object.Equals(this.exploracoes, value))) return;
 				this.exploracoes = value;
-				dto.OnPropertyChanged(PropertyChangedEventArgsCache.Exploracoes);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Exploracoes);
 			}
 		}
 
@@ -328,10 +307,9 @@ namespace DataTransfer.DTO {
 					return this.id;
 				}
 				set {
-					var dto = this;
 					if ((this.id == value)) return;
 					this.id = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 
@@ -342,10 +320,9 @@ namespace DataTransfer.DTO {
 					return this.idImovel;
 				}
 				set {
-					var dto = this;
 					if ((this.idImovel == value)) return;
 					this.idImovel = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
 				}
 			}
 
@@ -356,10 +333,9 @@ namespace DataTransfer.DTO {
 					return this.codigoDoTipo;
 				}
 				set {
-					var dto = this;
 					if ((this.codigoDoTipo == value)) return;
 					this.codigoDoTipo = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTipo);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTipo);
 				}
 			}
 
@@ -374,10 +350,9 @@ namespace DataTransfer.DTO {
 					return this.idEmpresa;
 				}
 				set {
-					var dto = this;
 					if ((this.idEmpresa == value)) return;
 					this.idEmpresa = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
 				}
 			}
 
@@ -388,10 +363,9 @@ namespace DataTransfer.DTO {
 					return this.nomeDaEmpresa;
 				}
 				set {
-					var dto = this;
 					if ((string.Equals(this.nomeDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.nomeDaEmpresa = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
 				}
 			}
 
@@ -402,10 +376,9 @@ namespace DataTransfer.DTO {
 					return this.cnpjCpfDaEmpresa;
 				}
 				set {
-					var dto = this;
 					if ((string.Equals(this.cnpjCpfDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.cnpjCpfDaEmpresa = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.CnpjCpfDaEmpresa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CnpjCpfDaEmpresa);
 				}
 			}
 
@@ -416,10 +389,9 @@ namespace DataTransfer.DTO {
 					return this.nome;
 				}
 				set {
-					var dto = this;
 					if ((string.Equals(this.nome, value, StringComparison.Ordinal))) return;
 					this.nome = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
 				}
 			}
 
@@ -430,10 +402,9 @@ namespace DataTransfer.DTO {
 					return this.natureza;
 				}
 				set {
-					var dto = this;
 					if ((string.Equals(this.natureza, value, StringComparison.Ordinal))) return;
 					this.natureza = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Natureza);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Natureza);
 				}
 			}
 
@@ -444,10 +415,9 @@ namespace DataTransfer.DTO {
 					return this.cnpj;
 				}
 				set {
-					var dto = this;
 					if ((string.Equals(this.cnpj, value, StringComparison.Ordinal))) return;
 					this.cnpj = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Cnpj);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Cnpj);
 				}
 			}
 
@@ -458,10 +428,9 @@ namespace DataTransfer.DTO {
 					return this.cpf;
 				}
 				set {
-					var dto = this;
 					if ((string.Equals(this.cpf, value, StringComparison.Ordinal))) return;
 					this.cpf = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Cpf);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Cpf);
 				}
 			}
 
@@ -472,12 +441,11 @@ namespace DataTransfer.DTO {
 					return this.percentagemDeParticipacao;
 				}
 				set {
-					var dto = this;
 					// decimal.Equals compares numeric value, so 1.0 and 1.00 are equal. A new
 					// value that differs only in scale is dropped and the old scale is kept.
 					if ((decimal.Equals(this.percentagemDeParticipacao, value))) return;
 					this.percentagemDeParticipacao = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeParticipacao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeParticipacao);
 				}
 			}
 
@@ -523,10 +491,9 @@ namespace DataTransfer.DTO {
 					return this.id;
 				}
 				set {
-					var dto = this;
 					if ((this.id == value)) return;
 					this.id = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 
@@ -537,10 +504,9 @@ namespace DataTransfer.DTO {
 					return this.idImovel;
 				}
 				set {
-					var dto = this;
 					if ((this.idImovel == value)) return;
 					this.idImovel = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
 				}
 			}
 
@@ -555,10 +521,9 @@ namespace DataTransfer.DTO {
 					return this.idEmpresa;
 				}
 				set {
-					var dto = this;
 					if ((this.idEmpresa == value)) return;
 					this.idEmpresa = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
 				}
 			}
 
@@ -572,7 +537,6 @@ namespace DataTransfer.DTO {
 					return this.dataInicial;
 				}
 				set {
-					var dto = this;
 					// DateTime.Equals compares ticks only and ignores Kind, so a value with the
 					// same clock reading as the stored one is treated as unchanged even if its
 					// Kind differs. The comparison runs before the Kind is forced, so that check
@@ -582,7 +546,7 @@ namespace DataTransfer.DTO {
 					// 10:00 Utc, not shifted by the offset, so callers must pass a time that is
 					// already UTC. The stored value always has Kind Utc.
 					this.dataInicial = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.DataInicial);
 				}
 			}
 
@@ -592,13 +556,12 @@ namespace DataTransfer.DTO {
 					return this.dataFinal;
 				}
 				set {
-					var dto = this;
 					if ((this.dataFinal == value)) return;
 					// Null stays null. Any other value is relabelled as Utc without conversion, as
 					// with DataInicial. The lifted == above compares ticks only, so a change of
 					// Kind alone is ignored.
 					this.dataFinal = value == null ? null : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc);
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.DataFinal);
 				}
 			}
 
@@ -609,10 +572,9 @@ namespace DataTransfer.DTO {
 					return this.nomeDaEmpresa;
 				}
 				set {
-					var dto = this;
 					if ((string.Equals(this.nomeDaEmpresa, value, StringComparison.Ordinal))) return;
 					this.nomeDaEmpresa = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
 				}
 			}
 
@@ -623,10 +585,9 @@ namespace DataTransfer.DTO {
 					return this.codigoDoTipoDeExploracao;
 				}
 				set {
-					var dto = this;
 					if ((this.codigoDoTipoDeExploracao == value)) return;
 					this.codigoDoTipoDeExploracao = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTipoDeExploracao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDoTipoDeExploracao);
 				}
 			}
 
@@ -637,12 +598,11 @@ namespace DataTransfer.DTO {
 					return this.percentagemDeParticipacao;
 				}
 				set {
-					var dto = this;
 					// Numeric comparison; a value differing only in trailing zeros, such as 50
 					// against 50.00, is not stored.
 					if ((decimal.Equals(this.percentagemDeParticipacao, value))) return;
 					this.percentagemDeParticipacao = value;
-					dto.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeParticipacao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeParticipacao);
 				}
 			}
 

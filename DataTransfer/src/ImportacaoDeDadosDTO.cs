@@ -60,13 +60,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (this.id == value)
                 {
                     return;
                 }
                 this.id = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -76,13 +75,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (System.String.Equals(this.tipo, value, System.StringComparison.Ordinal))
                 {
                     return;
                 }
                 this.tipo = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Tipo);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Tipo);
             }
         }
 
@@ -92,13 +90,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (System.DateTime.Equals(this.dataEHora, value))
                 {
                     return;
                 }
                 this.dataEHora = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataEHora);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.DataEHora);
             }
         }
 
@@ -108,13 +105,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (this.idUsuario == value)
                 {
                     return;
                 }
                 this.idUsuario = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
             }
         }
 
@@ -124,13 +120,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (System.String.Equals(this.nomeDoUsuario, value, System.StringComparison.Ordinal))
                 {
                     return;
                 }
                 this.nomeDoUsuario = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
             }
         }
 
@@ -140,14 +135,13 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 // Nullable.Equals avoids notifying when null is assigned over null.
                 if (System.Nullable.Equals(this.idUnidadeDeNegocio, value))
                 {
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
             }
         }
 
@@ -157,13 +151,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (this.idContaContabil == value)
                 {
                     return;
                 }
                 this.idContaContabil = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
             }
         }
 
@@ -173,13 +166,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (System.DateTime.Equals(this.dataDaTransacao, value))
                 {
                     return;
                 }
                 this.dataDaTransacao = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.DataDaTransacao);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDaTransacao);
             }
         }
 
@@ -189,13 +181,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 if (System.String.Equals(this.sumario, value, System.StringComparison.Ordinal))
                 {
                     return;
                 }
                 this.sumario = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Sumario);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Sumario);
             }
         }
         
@@ -205,14 +196,13 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 // Compared by reference: appending to the current list raises no notification.
                 if (System.Object.Equals(this.itens, value))
                 {
                     return;
                 }
                 this.itens = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
 
@@ -222,14 +212,13 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacaoDeDadosDTO importacaoDeDadosDTO = this;
                 // Same reference rule as Itens: replace the list to notify bound screens.
                 if (System.Object.Equals(this.erros, value))
                 {
                     return;
                 }
                 this.erros = value;
-                importacaoDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Erros);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Erros);
             }
         }
 

@@ -18,13 +18,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                ImportacoesDeDadosDTO importacoesDeDadosDTO = this;
                 if (System.Object.Equals(this.importacoes, value))
                 {
                     return;
                 }
                 this.importacoes = value;
-                importacoesDeDadosDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Importacoes);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Importacoes);
             }
         }
 

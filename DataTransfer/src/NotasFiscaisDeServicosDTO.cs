@@ -130,10 +130,9 @@ namespace DataTransfer.DTO
                 {
                     // Each setter returns early on an equal value, so PropertyChanged fires only
                     // on a real change.
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (id == value) return;
                     id = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -143,10 +142,9 @@ namespace DataTransfer.DTO
                 get => idEmpresa;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (idEmpresa == value) return;
                     idEmpresa = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
                 }
             }
 
@@ -159,13 +157,12 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     // The equality check compares the incoming value before ToUtc, while the
                     // stored value is the converted one. A local time equal to the stored instant
                     // can therefore still pass the check and raise a change.
                     if (System.DateTime.Equals(dataDeEmissao, value)) return;
                     dataDeEmissao = value.ToUtc();
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeEmissao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeEmissao);
                 }
             }
 
@@ -178,10 +175,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (System.Nullable.Equals<System.DateTime>(dataDeReferencia, value)) return;
                     dataDeReferencia = value.ToUtc();
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeReferencia);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeReferencia);
                 }
             }
 
@@ -191,10 +187,9 @@ namespace DataTransfer.DTO
                 get => numeroDaNota;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (numeroDaNota == value) return;
                     numeroDaNota = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaNota);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaNota);
                 }
             }
 
@@ -204,10 +199,9 @@ namespace DataTransfer.DTO
                 get => serie;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (string.Equals(serie, value, System.StringComparison.Ordinal)) return;
                     serie = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.Serie);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Serie);
                 }
             }
 
@@ -217,10 +211,9 @@ namespace DataTransfer.DTO
                 get => idCliente;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (idCliente == value) return;
                     idCliente = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCliente);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCliente);
                 }
             }
 
@@ -230,10 +223,9 @@ namespace DataTransfer.DTO
                 get => valorTotalBruto;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (decimal.Equals(valorTotalBruto, value)) return;
                     valorTotalBruto = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalBruto);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalBruto);
                 }
             }
 
@@ -243,10 +235,9 @@ namespace DataTransfer.DTO
                 get => valorTotalLiquido;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (decimal.Equals(valorTotalLiquido, value)) return;
                     valorTotalLiquido = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalLiquido);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalLiquido);
                 }
             }
 
@@ -256,10 +247,9 @@ namespace DataTransfer.DTO
                 get => idFatura;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (System.Nullable.Equals<int>(idFatura, value)) return;
                     idFatura = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFatura);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFatura);
                 }
             }
 
@@ -269,10 +259,9 @@ namespace DataTransfer.DTO
                 get => numeroDoRPS;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (System.Nullable.Equals<int>(numeroDoRPS, value)) return;
                     numeroDoRPS = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoRPS);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoRPS);
                 }
             }
 
@@ -282,10 +271,9 @@ namespace DataTransfer.DTO
                 get => numeroDoLoteDeRPS;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (numeroDoLoteDeRPS == value) return;
                     numeroDoLoteDeRPS = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoLoteDeRPS);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoLoteDeRPS);
                 }
             }
 
@@ -295,10 +283,9 @@ namespace DataTransfer.DTO
                 get => codigoDeVerificacao;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (string.Equals(codigoDeVerificacao, value, System.StringComparison.Ordinal)) return;
                     codigoDeVerificacao = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDeVerificacao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDeVerificacao);
                 }
             }
 
@@ -308,10 +295,9 @@ namespace DataTransfer.DTO
                 get => formaDeCobranca;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (string.Equals(formaDeCobranca, value, System.StringComparison.Ordinal)) return;
                     formaDeCobranca = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.FormaDeCobranca);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.FormaDeCobranca);
                 }
             }
 
@@ -324,10 +310,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (System.Nullable.Equals<System.DateTime>(dataDoCancelamento, value)) return;
                     dataDoCancelamento = value.ToUtc();
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDoCancelamento);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDoCancelamento);
                 }
             }
 
@@ -337,10 +322,9 @@ namespace DataTransfer.DTO
                 get => situacaoDoLoteDeRPS;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (situacaoDoLoteDeRPS == value) return;
                     situacaoDoLoteDeRPS = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.SituacaoDoLoteDeRPS);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.SituacaoDoLoteDeRPS);
                 }
             }
 
@@ -350,12 +334,11 @@ namespace DataTransfer.DTO
                 get => departamentos;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     // Lists are compared by reference, so adding items to the current list raises
                     // no notification. Only assigning a different list does.
                     if (object.Equals(departamentos, value)) return;
                     departamentos = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.Departamentos);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Departamentos);
                 }
             }
 
@@ -365,10 +348,9 @@ namespace DataTransfer.DTO
                 get => unidades;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (object.Equals(unidades, value)) return;
                     unidades = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.Unidades);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Unidades);
                 }
             }
 
@@ -378,10 +360,9 @@ namespace DataTransfer.DTO
                 get => centrosDeCustos;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (object.Equals(centrosDeCustos, value)) return;
                     centrosDeCustos = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.CentrosDeCustos);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.CentrosDeCustos);
                 }
             }
 
@@ -391,10 +372,9 @@ namespace DataTransfer.DTO
                 get => idContaDeReceita;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (System.Nullable.Equals<int>(idContaDeReceita, value)) return;
                     idContaDeReceita = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaDeReceita);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaDeReceita);
                 }
             }
 
@@ -404,10 +384,9 @@ namespace DataTransfer.DTO
                 get => idUnidadeDeNegocio;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (System.Nullable.Equals<int>(idUnidadeDeNegocio, value)) return;
                     idUnidadeDeNegocio = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
                 }
             }
 
@@ -421,10 +400,9 @@ namespace DataTransfer.DTO
                 get => cliente;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (object.Equals(cliente, value)) return;
                     cliente = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.Cliente);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Cliente);
                 }
             }
 
@@ -434,10 +412,9 @@ namespace DataTransfer.DTO
                 get => contaDeCredito;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (object.Equals(contaDeCredito, value)) return;
                     contaDeCredito = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.ContaDeCredito);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ContaDeCredito);
                 }
             }
 
@@ -447,10 +424,9 @@ namespace DataTransfer.DTO
                 get => unidadeDeNegocio;
                 set
                 {
-                    DataTransfer.DTO.NotasFiscaisDeServicosDTO.Nota @this = this;
                     if (object.Equals(unidadeDeNegocio, value)) return;
                     unidadeDeNegocio = value;
-                    @this.OnPropertyChanged(PropertyChangedEventArgsCache.UnidadeDeNegocio);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.UnidadeDeNegocio);
                 }
             }
 

@@ -79,11 +79,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((this.id != value))
 				{
 					this.id = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Id);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -97,13 +96,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				// Object.Equals compares array references, not contents, so a new array with the
 				// same bytes still counts as a change and raises a notification.
 				if ((global::System.Object.Equals(this.timeStamp, value) == false))
 				{
 					this.timeStamp = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.TimeStamp);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -117,11 +115,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((this.idProduto != value))
 				{
 					this.idProduto = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdProduto);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdProduto);
 				}
 			}
 		}
@@ -135,11 +132,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((this.idVendedor != value))
 				{
 					this.idVendedor = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdVendedor);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdVendedor);
 				}
 			}
 		}
@@ -153,11 +149,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((this.idComprador != value))
 				{
 					this.idComprador = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdComprador);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdComprador);
 				}
 			}
 		}
@@ -171,11 +166,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((this.idAnoAgricola != value))
 				{
 					this.idAnoAgricola = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdAnoAgricola);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdAnoAgricola);
 				}
 			}
 		}
@@ -189,14 +183,13 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((System.DateTime.Equals(this.dataDaOpcao, value) == false))
 				{
 					// The stored value is relabelled as UTC without being converted, so any local
 					// time is kept as the same clock time. The equality check compares only ticks,
 					// so a value that differs only in Kind is not re-stored.
 					this.dataDaOpcao = System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDaOpcao);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDaOpcao);
 				}
 			}
 		}
@@ -210,18 +203,17 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((global::System.Decimal.Equals(this.quantidade, value) == false))
 				{
 					this.quantidade = value;
 					// The calculated totals all read Quantidade, so their notifications are raised
 					// here as well as the one for Quantidade. Anyone bound to the projected values
 					// would otherwise show stale figures.
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorBrutoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Quantidade);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorBrutoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Quantidade);
 				}
 			}
 		}
@@ -235,17 +227,16 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((global::System.Decimal.Equals(this.preco, value) == false))
 				{
 					this.preco = value;
 					// The four projected values depend on Preco, so each gets its own notification
 					// alongside Preco's.
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorBrutoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Preco);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorBrutoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Preco);
 				}
 			}
 		}
@@ -259,16 +250,15 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((global::System.Decimal.Equals(this.taxaDeDescontos, value) == false))
 				{
 					this.taxaDeDescontos = value;
 					// Gross value does not use the discount rate, so only the three values built
 					// on the discount are raised here.
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.TaxaDeDescontos);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DescontosProjetados);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorLiquidoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.PrecoLiquidoProjetado);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.TaxaDeDescontos);
 				}
 			}
 		}
@@ -282,16 +272,15 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((global::System.Nullable.Equals(this.dataDoExercicio, value) == false))
 				{
 					// Null is kept as null. A value present is relabelled as UTC, just as
 					// DataDaOpcao is. AExercer and Exercida read this date, so they are notified
 					// too.
 					this.dataDoExercicio = (value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : default(System.Nullable<System.DateTime>));
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Exercida);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDoExercicio);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Exercida);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDoExercicio);
 				}
 			}
 		}
@@ -305,16 +294,15 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((global::System.Nullable.Equals(this.dataDoCancelamento, value) == false))
 				{
 					this.dataDoCancelamento = (value.HasValue == true ? System.DateTime.SpecifyKind(value.Value, System.DateTimeKind.Utc) : default(System.Nullable<System.DateTime>));
 					// Cancellation overrides exercise in every state flag, so all three flags are
 					// raised here.
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Exercida);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Cancelada);
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDoCancelamento);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.AExercer);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Exercida);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.Cancelada);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.DataDoCancelamento);
 				}
 			}
 		}
@@ -328,11 +316,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((this.idUnidadeDeNegocio != value))
 				{
 					this.idUnidadeDeNegocio = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -346,11 +333,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((this.idMoeda != value))
 				{
 					this.idMoeda = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdMoeda);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.IdMoeda);
 				}
 			}
 		}
@@ -364,13 +350,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				// Names are compared ordinally, so a change only in case or culture still counts
 				// as different and is notified.
 				if ((string.Equals(this.nomeDoAnoAgricola, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoAnoAgricola = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoAnoAgricola);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoAnoAgricola);
 				}
 			}
 		}
@@ -384,11 +369,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((string.Equals(this.nomeDoProduto, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoProduto = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoProduto);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoProduto);
 				}
 			}
 		}
@@ -402,11 +386,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((string.Equals(this.nomeDoVendedor, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoVendedor = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoVendedor);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoVendedor);
 				}
 			}
 		}
@@ -420,11 +403,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((string.Equals(this.nomeDoComprador, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDoComprador = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoComprador);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDoComprador);
 				}
 			}
 		}
@@ -438,11 +420,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((string.Equals(this.nomeDaMoeda, value, global::System.StringComparison.Ordinal) == false))
 				{
 					this.nomeDaMoeda = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDaMoeda);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.NomeDaMoeda);
 				}
 			}
 		}
@@ -456,11 +437,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				DataTransfer.DTO.OpcaoDeVendaDTO instance = this;
 				if ((global::System.Nullable.Equals(this.valorContasAReceber, value) == false))
 				{
 					this.valorContasAReceber = value;
-					instance.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorContasAReceber);
+					this.OnPropertyChanged(DataTransfer.PropertyChangedEventArgsCache.ValorContasAReceber);
 				}
 			}
 		}

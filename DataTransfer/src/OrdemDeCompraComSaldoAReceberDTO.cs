@@ -63,10 +63,9 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 if (id == value) return;
                 id = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Id)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Id)));
             }
         }
 
@@ -79,15 +78,14 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 // DateTime.Equals ignores Kind, so this check decides by ticks alone.
                 if (global::System.DateTime.Equals(dataDeElaboracao, value)) return;
-                // The value is stamped as UTC without conversion, so a Local or Unspecified time
+                // The value is stamped as UTC without conversion, so this Local or Unspecified time
                 // keeps its clock digits and only changes its Kind. The equality check above
-                // compares ticks only, so assigning the same ticks with a different Kind returns
+                // compares ticks only, so assigning the same ticks with this different Kind returns
                 // early and leaves the stored Kind as it was.
                 dataDeElaboracao = global::System.DateTime.SpecifyKind(value, global::System.DateTimeKind.Utc);
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(DataDeElaboracao)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(DataDeElaboracao)));
             }
         }
 
@@ -100,10 +98,9 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 if (idFornecedor == value) return;
                 idFornecedor = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdFornecedor)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdFornecedor)));
             }
         }
 
@@ -116,12 +113,11 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 // Ordinal comparison means strings that differ only in case or culture still count
-                // as a change and raise. Setting null over null does not raise.
+                // as this change and raise. Setting null over null does not raise.
                 if (global::System.StringComparer.Ordinal.Equals(nomeDaEmpresa, value)) return;
                 nomeDaEmpresa = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDaEmpresa)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDaEmpresa)));
             }
         }
 
@@ -134,10 +130,9 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 if (global::System.StringComparer.Ordinal.Equals(nomeFantasiaDoFornecedor, value)) return;
                 nomeFantasiaDoFornecedor = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeFantasiaDoFornecedor)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeFantasiaDoFornecedor)));
             }
         }
 
@@ -150,10 +145,9 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 if (global::System.StringComparer.Ordinal.Equals(numeroDoPedido, value)) return;
                 numeroDoPedido = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NumeroDoPedido)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NumeroDoPedido)));
             }
         }
 
@@ -166,10 +160,9 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 if (global::System.StringComparer.Ordinal.Equals(nomeDaCultura, value)) return;
                 nomeDaCultura = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDaCultura)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDaCultura)));
             }
         }
 
@@ -182,10 +175,9 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 if (global::System.StringComparer.Ordinal.Equals(nomeDaMoeda, value)) return;
                 nomeDaMoeda = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDaMoeda)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDaMoeda)));
             }
         }
 
@@ -198,10 +190,9 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
                 if (global::System.StringComparer.Ordinal.Equals(enderecoDeEntrega, value)) return;
                 enderecoDeEntrega = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(EnderecoDeEntrega)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(EnderecoDeEntrega)));
             }
         }
 
@@ -218,13 +209,12 @@ namespace DataTransfer.DTO
             }
             set
             {
-                var a = this;
-                // This compares references only, so assigning a different list with the same
+                // This compares references only, so assigning this different list with the same
                 // contents still raises. Adding to or removing from the current list raises
                 // nothing, because List<T> does not notify.
                 if (object.Equals(itens, value)) return;
                 itens = value;
-                a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Itens)));
+                this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Itens)));
             }
         }
 
@@ -357,10 +347,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (id == value) return;
                     id = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Id)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Id)));
                 }
             }
 
@@ -373,10 +362,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (idOrdem == value) return;
                     idOrdem = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdOrdem)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdOrdem)));
                 }
             }
 
@@ -389,10 +377,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (global::System.StringComparer.Ordinal.Equals(numeroDoPedido, value)) return;
                     numeroDoPedido = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NumeroDoPedido)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NumeroDoPedido)));
                 }
             }
 
@@ -405,7 +392,6 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     // decimal.Equals compares by value, so 1.0 and 1.00 count as equal. Assigning
                     // one over the other keeps the old scale and raises nothing.
                     if (decimal.Equals(quantidade, value)) return;
@@ -413,8 +399,8 @@ namespace DataTransfer.DTO
                     // SaldoAReceber has no setter and no field, so this is the only way bindings
                     // learn that the balance moved when the ordered quantity changes. Keep this
                     // raise whenever Quantidade is assigned.
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(SaldoAReceber)));
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Quantidade)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(SaldoAReceber)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Quantidade)));
                 }
             }
 
@@ -427,12 +413,11 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
-                    // Comparing boxed nullables means null to null returns early, and null to a
+                    // Comparing boxed nullables means null to null returns early, and null to this
                     // value raises.
                     if (object.Equals(idItemDeEstoque, value)) return;
                     idItemDeEstoque = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdItemDeEstoque)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdItemDeEstoque)));
                 }
             }
 
@@ -445,10 +430,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (idUnidadeDeMedida == value) return;
                     idUnidadeDeMedida = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdUnidadeDeMedida)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdUnidadeDeMedida)));
                 }
             }
 
@@ -461,10 +445,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (global::System.StringComparer.Ordinal.Equals(nomeDoItem, value)) return;
                     nomeDoItem = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDoItem)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDoItem)));
                 }
             }
 
@@ -477,10 +460,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (global::System.StringComparer.Ordinal.Equals(abreviaturaDaUnidade, value)) return;
                     abreviaturaDaUnidade = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(AbreviaturaDaUnidade)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(AbreviaturaDaUnidade)));
                 }
             }
 
@@ -493,12 +475,11 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     // Null and 0 are different values here, so moving between them raises the
                     // event.
                     if (global::System.Nullable.Equals(precoUnitario, value)) return;
                     precoUnitario = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(PrecoUnitario)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(PrecoUnitario)));
                 }
             }
 
@@ -511,10 +492,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (decimal.Equals(valorDoDesconto, value)) return;
                     valorDoDesconto = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(ValorDoDesconto)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(ValorDoDesconto)));
                 }
             }
 
@@ -527,10 +507,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (decimal.Equals(valorUnitarioMedio, value)) return;
                     valorUnitarioMedio = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(ValorUnitarioMedio)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(ValorUnitarioMedio)));
                 }
             }
 
@@ -543,14 +522,13 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (decimal.Equals(quantidadeRecebida, value)) return;
                     quantidadeRecebida = value;
                     // Same rule as in Quantidade: the received quantity feeds SaldoAReceber, so
-                    // both names are raised. If either raise is dropped, a bound balance shows a
+                    // both names are raised. If either raise is dropped, this bound balance shows this
                     // stale value.
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(SaldoAReceber)));
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(QuantidadeRecebida)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(SaldoAReceber)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(QuantidadeRecebida)));
                 }
             }
 
@@ -563,10 +541,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (idMoeda == value) return;
                     idMoeda = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdMoeda)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdMoeda)));
                 }
             }
 
@@ -579,10 +556,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (object.Equals(idItemDeImobilizado, value)) return;
                     idItemDeImobilizado = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdItemDeImobilizado)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(IdItemDeImobilizado)));
                 }
             }
 
@@ -595,10 +571,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (global::System.StringComparer.Ordinal.Equals(unidadeDeTrabalho, value)) return;
                     unidadeDeTrabalho = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(UnidadeDeTrabalho)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(UnidadeDeTrabalho)));
                 }
             }
 
@@ -611,10 +586,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (global::System.StringComparer.Ordinal.Equals(descricaoDeItemDeImobilizado, value)) return;
                     descricaoDeItemDeImobilizado = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(DescricaoDeItemDeImobilizado)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(DescricaoDeItemDeImobilizado)));
                 }
             }
 
@@ -627,10 +601,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (global::System.StringComparer.Ordinal.Equals(destino, value)) return;
                     destino = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Destino)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(Destino)));
                 }
             }
 
@@ -643,10 +616,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (global::System.StringComparer.Ordinal.Equals(codigoDeFrota, value)) return;
                     codigoDeFrota = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(CodigoDeFrota)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(CodigoDeFrota)));
                 }
             }
 
@@ -662,10 +634,9 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    var a = this;
                     if (decimal.Equals(variacaoPercentualPermitida, value)) return;
                     variacaoPercentualPermitida = value;
-                    a.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(VariacaoPercentualPermitida)));
+                    this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(VariacaoPercentualPermitida)));
                 }
             }
 

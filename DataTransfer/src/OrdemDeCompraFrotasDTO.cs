@@ -28,12 +28,11 @@ namespace DataTransfer.DTO {
             get { return this.idItemDeOrdem; }
             set
             {
-                int val = value;
                 // Every setter raises PropertyChanged only when the value actually differs, which
                 // keeps listeners from reacting to no-op assignments.
-                if (!(idItemDeOrdem == val))
+                if (!(idItemDeOrdem == value))
                 {
-                    this.idItemDeOrdem = val;
+                    this.idItemDeOrdem = value;
                     // PropertyChangedEventArgsCache holds the event argument for each property name. Every setter passes the
                     // entry that matches its own property.
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeOrdem);
@@ -49,10 +48,9 @@ namespace DataTransfer.DTO {
             get { return this.idOrdem; }
             set
             {
-                int val = value;
-                if (!(idOrdem == val))
+                if (!(idOrdem == value))
                 {
-                    this.idOrdem = val;
+                    this.idOrdem = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.IdOrdem);
                 }
             }
@@ -66,10 +64,9 @@ namespace DataTransfer.DTO {
             get { return this.idFornecedor; }
             set
             {
-                int val = value;
-                if (!(idFornecedor == val))
+                if (!(idFornecedor == value))
                 {
-                    this.idFornecedor = val;
+                    this.idFornecedor = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFornecedor);
                 }
             }
@@ -83,12 +80,11 @@ namespace DataTransfer.DTO {
             get { return this.idItemDeEstoque; }
             set
             {
-                int? val = value;
                 // Nullable Equals treats two nulls as equal, so setting null over null raises no
                 // event.
-                if (!(idItemDeEstoque.Equals(val)))
+                if (!(idItemDeEstoque.Equals(value)))
                 {
-                    this.idItemDeEstoque = val;
+                    this.idItemDeEstoque = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemDeEstoque);
                 }
             }
@@ -102,10 +98,9 @@ namespace DataTransfer.DTO {
             get { return this.numeroDaOS; }
             set
             {
-                int val = value;
-                if (!(numeroDaOS == val))
+                if (!(numeroDaOS == value))
                 {
-                    this.numeroDaOS = val;
+                    this.numeroDaOS = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDaOS);
                 }
             }
@@ -119,10 +114,9 @@ namespace DataTransfer.DTO {
             get { return this.medicao; }
             set
             {
-                int? val = value;
-                if (!(medicao.Equals(val)))
+                if (!(medicao.Equals(value)))
                 {
-                    this.medicao = val;
+                    this.medicao = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.Medicao);
                 }
             }
@@ -136,10 +130,9 @@ namespace DataTransfer.DTO {
             get { return this.numeroDoOrcamento; }
             set
             {
-                int? val = value;
-                if (!(numeroDoOrcamento.Equals(val)))
+                if (!(numeroDoOrcamento.Equals(value)))
                 {
-                    this.numeroDoOrcamento = val;
+                    this.numeroDoOrcamento = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDoOrcamento);
                 }
             }
@@ -153,12 +146,11 @@ namespace DataTransfer.DTO {
             get { return this.placaOuIdentificacao; }
             set
             {
-                string val = value;
                 // Ordinal comparison means a change of letter case alone still counts as a change
                 // and raises the event.
-                if (!(string.Equals(placaOuIdentificacao, val, StringComparison.Ordinal)))
+                if (!(string.Equals(placaOuIdentificacao, value, StringComparison.Ordinal)))
                 {
-                    this.placaOuIdentificacao = val;
+                    this.placaOuIdentificacao = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.PlacaOuIdentificacao);
                 }
             }
@@ -172,12 +164,11 @@ namespace DataTransfer.DTO {
             get { return this.dataDeElaboracao; }
             set
             {
-                DateTime val = value;
                 // DateTime.Equals compares ticks only, so a value that differs only in Kind is
                 // treated as unchanged and raises no event.
-                if (!(DateTime.Equals(dataDeElaboracao, val)))
+                if (!(DateTime.Equals(dataDeElaboracao, value)))
                 {
-                    this.dataDeElaboracao = val;
+                    this.dataDeElaboracao = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeElaboracao);
                 }
             }
@@ -191,10 +182,9 @@ namespace DataTransfer.DTO {
             get { return this.valorBruto; }
             set
             {
-                decimal val = value;
-                if (!(decimal.Equals(valorBruto, val)))
+                if (!(decimal.Equals(valorBruto, value)))
                 {
-                    this.valorBruto = val;
+                    this.valorBruto = value;
                     // ValorAFaturar and PercentagemDeDesconto are computed from ValorBruto and
                     // have no setters, so they are raised here. Listeners bound to them would not
                     // refresh otherwise.
@@ -213,10 +203,9 @@ namespace DataTransfer.DTO {
             get { return this.valorDosDescontos; }
             set
             {
-                decimal val = value;
-                if (!(decimal.Equals(valorDosDescontos, val)))
+                if (!(decimal.Equals(valorDosDescontos, value)))
                 {
-                    this.valorDosDescontos = val;
+                    this.valorDosDescontos = value;
                     // PercentagemDeDesconto depends on this value and has no setter of its own, so
                     // its change is raised here.
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.PercentagemDeDesconto);
@@ -233,10 +222,9 @@ namespace DataTransfer.DTO {
             get { return this.valorLiquido; }
             set
             {
-                decimal val = value;
-                if (!(decimal.Equals(valorLiquido, val)))
+                if (!(decimal.Equals(valorLiquido, value)))
                 {
-                    this.valorLiquido = val;
+                    this.valorLiquido = value;
                     // ValorLiquido is stored separately and is not checked against ValorBruto
                     // minus ValorDosDescontos. Neither derived property uses it.
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorLiquido);
@@ -252,10 +240,9 @@ namespace DataTransfer.DTO {
             get { return this.valorFaturado; }
             set
             {
-                decimal val = value;
-                if (!(decimal.Equals(valorFaturado, val)))
+                if (!(decimal.Equals(valorFaturado, value)))
                 {
-                    this.valorFaturado = val;
+                    this.valorFaturado = value;
                     // ValorAFaturar is ValorBruto minus this value, so it changes whenever this
                     // does.
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorAFaturar);
@@ -272,10 +259,9 @@ namespace DataTransfer.DTO {
             get { return this.idCliente; }
             set
             {
-                int? val = value;
-                if (!(idCliente.Equals(val)))
+                if (!(idCliente.Equals(value)))
                 {
-                    this.idCliente = val;
+                    this.idCliente = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCliente);
                 }
             }
@@ -289,10 +275,9 @@ namespace DataTransfer.DTO {
             get { return this.valorNaoReembolsavel; }
             set
             {
-                decimal val = value;
-                if (!(decimal.Equals(valorNaoReembolsavel, val)))
+                if (!(decimal.Equals(valorNaoReembolsavel, value)))
                 {
-                    this.valorNaoReembolsavel = val;
+                    this.valorNaoReembolsavel = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorNaoReembolsavel);
                 }
             }
@@ -306,10 +291,9 @@ namespace DataTransfer.DTO {
             get { return this.valorDoRebateAFaturar; }
             set
             {
-                decimal val = value;
-                if (!(decimal.Equals(valorDoRebateAFaturar, val)))
+                if (!(decimal.Equals(valorDoRebateAFaturar, value)))
                 {
-                    this.valorDoRebateAFaturar = val;
+                    this.valorDoRebateAFaturar = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDoRebateAFaturar);
                 }
             }
@@ -327,10 +311,9 @@ namespace DataTransfer.DTO {
             get { return this.situacao; }
             set
             {
-                int val = value;
-                if (!(situacao == val))
+                if (!(situacao == value))
                 {
-                    this.situacao = val;
+                    this.situacao = value;
                     this.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
                 }
             }

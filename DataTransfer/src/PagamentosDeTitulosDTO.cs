@@ -22,10 +22,9 @@ namespace DataTransfer.DTO {
                 return itens;
             }
             set {
-                PagamentosDeTitulosDTO self = this;
                 if (object.Equals(itens, value)) return;
                 itens = value;
-                self.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
 
@@ -35,10 +34,9 @@ namespace DataTransfer.DTO {
                 return empresas;
             }
             set {
-                PagamentosDeTitulosDTO self = this;
                 if (object.Equals(empresas, value)) return;
                 empresas = value;
-                self.OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
             }
         }
 
@@ -48,10 +46,9 @@ namespace DataTransfer.DTO {
                 return fornecedores;
             }
             set {
-                PagamentosDeTitulosDTO self = this;
                 if (object.Equals(fornecedores, value)) return;
                 fornecedores = value;
-                self.OnPropertyChanged(PropertyChangedEventArgsCache.Fornecedores);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Fornecedores);
             }
         }
 
@@ -61,10 +58,9 @@ namespace DataTransfer.DTO {
                 return contasCorrentes;
             }
             set {
-                PagamentosDeTitulosDTO self = this;
                 if (object.Equals(contasCorrentes, value)) return;
                 contasCorrentes = value;
-                self.OnPropertyChanged(PropertyChangedEventArgsCache.ContasCorrentes);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.ContasCorrentes);
             }
         }
 
@@ -169,10 +165,9 @@ namespace DataTransfer.DTO {
                     return idPagamento;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (idPagamento == value) return;
                     idPagamento = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdPagamento);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdPagamento);
                 }
             }
 
@@ -183,10 +178,9 @@ namespace DataTransfer.DTO {
                     return idContaAPagar;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (idContaAPagar == value) return;
                     idContaAPagar = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
                 }
             }
 
@@ -197,10 +191,9 @@ namespace DataTransfer.DTO {
                     return this.dataPagamento;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (DateTime.Equals(dataPagamento, value)) return;
                     dataPagamento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.DataPagamento);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataPagamento);
                 }
             }
 
@@ -211,10 +204,9 @@ namespace DataTransfer.DTO {
                     return formaPagamento;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(formaPagamento, value, StringComparison.Ordinal)) return;
                     formaPagamento = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.FormaPagamento);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.FormaPagamento);
                 }
             }
 
@@ -225,10 +217,9 @@ namespace DataTransfer.DTO {
                     return numeroCheque;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroCheque, value, StringComparison.Ordinal)) return;
                     numeroCheque = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroCheque);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroCheque);
                 }
             }
 
@@ -239,10 +230,9 @@ namespace DataTransfer.DTO {
                     return numeroComprovante;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroComprovante, value, StringComparison.Ordinal)) return;
                     numeroComprovante = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroComprovante);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroComprovante);
                 }
             }
 
@@ -253,10 +243,9 @@ namespace DataTransfer.DTO {
                     return idMovimentacaoFinanceira;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (Nullable.Equals(idMovimentacaoFinanceira, value)) return;
                     idMovimentacaoFinanceira = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdMovimentacaoFinanceira);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdMovimentacaoFinanceira);
                 }
             }
 
@@ -267,10 +256,9 @@ namespace DataTransfer.DTO {
                     return idContaCorrente;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (Nullable.Equals(idContaCorrente, value)) return;
                     idContaCorrente = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCorrente);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaCorrente);
                 }
             }
 
@@ -281,10 +269,9 @@ namespace DataTransfer.DTO {
                     return valorTotalDaContaAPagar;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorTotalDaContaAPagar, value)) return;
                     valorTotalDaContaAPagar = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalDaContaAPagar);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalDaContaAPagar);
                 }
             }
 
@@ -295,10 +282,9 @@ namespace DataTransfer.DTO {
                     return valorPrincipalPago;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorPrincipalPago, value)) return;
                     valorPrincipalPago = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipalPago);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipalPago);
                 }
             }
 
@@ -309,10 +295,9 @@ namespace DataTransfer.DTO {
                     return valorDosJurosPagos;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDosJurosPagos, value)) return;
                     valorDosJurosPagos = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDosJurosPagos);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDosJurosPagos);
                 }
             }
 
@@ -323,10 +308,9 @@ namespace DataTransfer.DTO {
                     return valorDaMultaPaga;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDaMultaPaga, value)) return;
                     valorDaMultaPaga = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDaMultaPaga);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDaMultaPaga);
                 }
             }
 
@@ -337,10 +321,9 @@ namespace DataTransfer.DTO {
                     return valorDeOutrosAcrescimosPagos;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDeOutrosAcrescimosPagos, value)) return;
                     valorDeOutrosAcrescimosPagos = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDeOutrosAcrescimosPagos);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDeOutrosAcrescimosPagos);
                 }
             }
 
@@ -351,10 +334,9 @@ namespace DataTransfer.DTO {
                     return valorDosDescontosObtidos;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDosDescontosObtidos, value)) return;
                     valorDosDescontosObtidos = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDosDescontosObtidos);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDosDescontosObtidos);
                 }
             }
 
@@ -365,10 +347,9 @@ namespace DataTransfer.DTO {
                     return valorDaVariacaoCambialPaga;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorDaVariacaoCambialPaga, value)) return;
                     valorDaVariacaoCambialPaga = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDaVariacaoCambialPaga);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorDaVariacaoCambialPaga);
                 }
             }
 
@@ -379,10 +360,9 @@ namespace DataTransfer.DTO {
                     return valorTotalPago;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (decimal.Equals(valorTotalPago, value)) return;
                     valorTotalPago = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalPago);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalPago);
                 }
             }
 
@@ -393,10 +373,9 @@ namespace DataTransfer.DTO {
                     return idEmpresa;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (idEmpresa == value) return;
                     idEmpresa = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
                 }
             }
 
@@ -407,10 +386,9 @@ namespace DataTransfer.DTO {
                     return idFornecedor;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (idFornecedor == value) return;
                     idFornecedor = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.IdFornecedor);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFornecedor);
                 }
             }
 
@@ -421,10 +399,9 @@ namespace DataTransfer.DTO {
                     return this.dataVencimento;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (DateTime.Equals(dataVencimento, value)) return;
                     dataVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.DataVencimento);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.DataVencimento);
                 }
             }
 
@@ -435,10 +412,9 @@ namespace DataTransfer.DTO {
                     return numeroDocumento;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroDocumento, value, StringComparison.Ordinal)) return;
                     numeroDocumento = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento);
                 }
             }
 
@@ -449,10 +425,9 @@ namespace DataTransfer.DTO {
                     return numeroParcela;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(numeroParcela, value, StringComparison.Ordinal)) return;
                     numeroParcela = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroParcela);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroParcela);
                 }
             }
 
@@ -463,10 +438,9 @@ namespace DataTransfer.DTO {
                     return codigosDocumentosFiscais;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (object.Equals(codigosDocumentosFiscais, value)) return;
                     codigosDocumentosFiscais = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigosDocumentosFiscais);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigosDocumentosFiscais);
                 }
             }
 
@@ -477,10 +451,9 @@ namespace DataTransfer.DTO {
                     return cfopsDeEntrada;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (object.Equals(cfopsDeEntrada, value)) return;
                     cfopsDeEntrada = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CfopsDeEntrada);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.CfopsDeEntrada);
                 }
             }
 
@@ -491,10 +464,9 @@ namespace DataTransfer.DTO {
                     return nomeDaEmpresa;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(nomeDaEmpresa, value, StringComparison.Ordinal)) return;
                     nomeDaEmpresa = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
                 }
             }
 
@@ -505,10 +477,9 @@ namespace DataTransfer.DTO {
                     return nomeDoFornecedor;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(nomeDoFornecedor, value, StringComparison.Ordinal)) return;
                     nomeDoFornecedor = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoFornecedor);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoFornecedor);
                 }
             }
 
@@ -519,10 +490,9 @@ namespace DataTransfer.DTO {
                     return cnpjDoFornecedor;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(cnpjDoFornecedor, value, StringComparison.Ordinal)) return;
                     cnpjDoFornecedor = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CnpjDoFornecedor);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.CnpjDoFornecedor);
                 }
             }
 
@@ -533,10 +503,9 @@ namespace DataTransfer.DTO {
                     return cpfDoFornecedor;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(cpfDoFornecedor, value, StringComparison.Ordinal)) return;
                     cpfDoFornecedor = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.CpfDoFornecedor);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.CpfDoFornecedor);
                 }
             }
 
@@ -547,10 +516,9 @@ namespace DataTransfer.DTO {
                     return nomeDaContaCorrente;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Item self = this;
                     if (string.Equals(nomeDaContaCorrente, value, StringComparison.Ordinal)) return;
                     nomeDaContaCorrente = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaCorrente);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaContaCorrente);
                 }
             }
 
@@ -605,10 +573,9 @@ namespace DataTransfer.DTO {
                     return id;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Empresa self = this;
                     if (id == value) return;
                     id = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -619,10 +586,9 @@ namespace DataTransfer.DTO {
                     return nome;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Empresa self = this;
                     if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                     nome = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 
@@ -680,10 +646,9 @@ namespace DataTransfer.DTO {
                     return id;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (id == value) return;
                     id = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -694,10 +659,9 @@ namespace DataTransfer.DTO {
                     return nome;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                     nome = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 
@@ -708,10 +672,9 @@ namespace DataTransfer.DTO {
                     return cnpj;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (string.Equals(cnpj, value, StringComparison.Ordinal)) return;
                     cnpj = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Cnpj);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Cnpj);
                 }
             }
 
@@ -722,10 +685,9 @@ namespace DataTransfer.DTO {
                     return cpf;
                 }
                 set {
-                    PagamentosDeTitulosDTO.Fornecedor self = this;
                     if (string.Equals(cpf, value, StringComparison.Ordinal)) return;
                     cpf = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Cpf);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Cpf);
                 }
             }
 
@@ -779,10 +741,9 @@ namespace DataTransfer.DTO {
                     return id;
                 }
                 set {
-                    PagamentosDeTitulosDTO.ContaCorrente self = this;
                     if (id == value) return;
                     id = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
                 }
             }
 
@@ -793,10 +754,9 @@ namespace DataTransfer.DTO {
                     return nome;
                 }
                 set {
-                    PagamentosDeTitulosDTO.ContaCorrente self = this;
                     if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                     nome = value;
-                    self.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 

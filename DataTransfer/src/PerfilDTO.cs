@@ -28,11 +28,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PerfilDTO perfilDTO = this;
 				if (id != value)
 				{
 					id = value;
-					perfilDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -45,11 +44,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PerfilDTO perfilDTO = this;
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					perfilDTO.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -62,11 +60,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PerfilDTO perfilDTO = this;
 				if (!string.Equals(nome, value, StringComparison.Ordinal))
 				{
 					nome = value;
-					perfilDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
 				}
 			}
 		}

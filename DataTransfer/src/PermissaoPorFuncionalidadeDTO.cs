@@ -40,13 +40,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PermissaoPorFuncionalidadeDTO permissaoPorFuncionalidadeDTO = this;
 				// Notification is raised only when the value actually changes, so rebinding the
 				// same id does not refresh views.
 				if (id != value)
 				{
 					id = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -60,13 +59,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PermissaoPorFuncionalidadeDTO permissaoPorFuncionalidadeDTO = this;
 				// object.Equals compares byte arrays by reference, so assigning a new array with
 				// equal contents still raises a change notification.
 				if (!object.Equals(timeStamp, value))
 				{
 					timeStamp = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -80,11 +78,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PermissaoPorFuncionalidadeDTO permissaoPorFuncionalidadeDTO = this;
 				if (idPerfil != value)
 				{
 					idPerfil = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdPerfil);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdPerfil);
 				}
 			}
 		}
@@ -98,11 +95,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PermissaoPorFuncionalidadeDTO permissaoPorFuncionalidadeDTO = this;
 				if (idElementoDeInterface != value)
 				{
 					idElementoDeInterface = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdElementoDeInterface);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdElementoDeInterface);
 				}
 			}
 		}
@@ -116,11 +112,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				PermissaoPorFuncionalidadeDTO permissaoPorFuncionalidadeDTO = this;
 				if (idVersao != value)
 				{
 					idVersao = value;
-					permissaoPorFuncionalidadeDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdVersao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdVersao);
 				}
 			}
 		}

@@ -21,13 +21,12 @@ namespace DataTransfer.DTO
             get { return this.idUsuario; }
             
             set {
-                PermissoesDeAcessoAEmpresasDTO permissoesDeAcessoAEmpresasDTO = this;
                 if (this.idUsuario == value)
                 {
                     return;
                 }
                 this.idUsuario = value;
-                permissoesDeAcessoAEmpresasDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
             }
         }
 
@@ -36,13 +35,12 @@ namespace DataTransfer.DTO
             get { return this.empresas; }
             
             set {
-                PermissoesDeAcessoAEmpresasDTO permissoesDeAcessoAEmpresasDTO = this;
                 if (System.Object.Equals(this.empresas, value))
                 {
                     return;
                 }
                 this.empresas = value;
-                permissoesDeAcessoAEmpresasDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Empresas);
             }
         }
 
@@ -65,13 +63,12 @@ namespace DataTransfer.DTO
                 get { return this.isAcessoPermitido; }
                 
                 set {
-                    PermissoesDeAcessoAEmpresasDTO.Empresa empresa = this;
                     if (this.isAcessoPermitido == value)
                     {
                         return;
                     }
                     this.isAcessoPermitido = value;
-                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.IsAcessoPermitido);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsAcessoPermitido);
                 }
             }
 
@@ -80,13 +77,12 @@ namespace DataTransfer.DTO
                 get { return this.idPermissao; }
                 
                 set {
-                    PermissoesDeAcessoAEmpresasDTO.Empresa empresa = this;
                     if (System.Nullable.Equals(this.idPermissao, value))
                     {
                         return;
                     }
                     this.idPermissao = value;
-                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.IdPermissao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdPermissao);
                 }
             }
 
@@ -95,13 +91,12 @@ namespace DataTransfer.DTO
                 get { return this.idEmpresa; }
                 
                 set {
-                    PermissoesDeAcessoAEmpresasDTO.Empresa empresa = this;
                     if (this.idEmpresa == value)
                     {
                         return;
                     }
                     this.idEmpresa = value;
-                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
                 }
             }
 
@@ -110,13 +105,12 @@ namespace DataTransfer.DTO
                 get { return this.nome; }
                 
                 set {
-                    PermissoesDeAcessoAEmpresasDTO.Empresa empresa = this;
                     if (string.Equals(this.nome, value, System.StringComparison.Ordinal))
                     {
                         return;
                     }
                     this.nome = value;
-                    empresa.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
 

@@ -21,7 +21,6 @@ namespace DataTransfer.DTO
 
             set
             {
-                PermissoesDeAcessoDeUsuariosAEmpresaDTO permissoesDeAcessoDeUsuariosAEmpresaDTO = this;
                 // Equal values return early so assigning the same id raises no change
                 // notification.
                 if (this.idEmpresa == value)
@@ -29,7 +28,7 @@ namespace DataTransfer.DTO
                     return;
                 }
                 this.idEmpresa = value;
-                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
 
@@ -43,13 +42,12 @@ namespace DataTransfer.DTO
 
             set
             {
-                PermissoesDeAcessoDeUsuariosAEmpresaDTO permissoesDeAcessoDeUsuariosAEmpresaDTO = this;
                 if (System.Object.Equals(this.usuarios, value))
                 {
                     return;
                 }
                 this.usuarios = value;
-                permissoesDeAcessoDeUsuariosAEmpresaDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Usuarios);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Usuarios);
             }
         }
 
@@ -79,13 +77,12 @@ namespace DataTransfer.DTO
 
                 set
                 {
-                    PermissoesDeAcessoDeUsuariosAEmpresaDTO.Usuario usuario = this;
                     if (this.isAcessoPermitido == value)
                     {
                         return;
                     }
                     this.isAcessoPermitido = value;
-                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.IsAcessoPermitido);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IsAcessoPermitido);
                 }
             }
 
@@ -95,13 +92,12 @@ namespace DataTransfer.DTO
 
                 set
                 {
-                    PermissoesDeAcessoDeUsuariosAEmpresaDTO.Usuario usuario = this;
                     if (System.Nullable.Equals(this.idPermissao, value))
                     {
                         return;
                     }
                     this.idPermissao = value;
-                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.IdPermissao);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdPermissao);
                 }
             }
 
@@ -111,13 +107,12 @@ namespace DataTransfer.DTO
 
                 set
                 {
-                    PermissoesDeAcessoDeUsuariosAEmpresaDTO.Usuario usuario = this;
                     if (this.idUsuario == value)
                     {
                         return;
                     }
                     this.idUsuario = value;
-                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUsuario);
                 }
             }
 
@@ -127,7 +122,6 @@ namespace DataTransfer.DTO
 
                 set
                 {
-                    PermissoesDeAcessoDeUsuariosAEmpresaDTO.Usuario usuario = this;
                     // Ordinal comparison: names differing only in case or culture still count as a
                     // change.
                     if (string.Equals(this.nome, value, System.StringComparison.Ordinal))
@@ -135,7 +129,7 @@ namespace DataTransfer.DTO
                         return;
                     }
                     this.nome = value;
-                    usuario.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Nome);
                 }
             }
         }

@@ -19,10 +19,9 @@ namespace DataTransfer.DTO
             get => tipoDeSincronizacao;
             set
             {
-                DataTransfer.DTO.PesoTransportadoDTO @this = this;
                 if (tipoDeSincronizacao == value) return;
                 tipoDeSincronizacao = value;
-                @this.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeSincronizacao);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeSincronizacao);
             }
         }
 
@@ -31,13 +30,12 @@ namespace DataTransfer.DTO
             get => pesoOrigem;
             set
             {
-                DataTransfer.DTO.PesoTransportadoDTO @this = this;
                 // Weights are compared by reference, since Peso does not override Equals.
                 // Assigning a new Peso with the same numbers still raises a change, while editing
                 // fields of the current Peso raises none.
                 if (object.Equals(pesoOrigem, value)) return;
                 pesoOrigem = value;
-                @this.OnPropertyChanged(PropertyChangedEventArgsCache.PesoOrigem);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.PesoOrigem);
             }
         }
 
@@ -46,10 +44,9 @@ namespace DataTransfer.DTO
             get => pesoDestino;
             set
             {
-                DataTransfer.DTO.PesoTransportadoDTO @this = this;
                 if (object.Equals(pesoDestino, value)) return;
                 pesoDestino = value;
-                @this.OnPropertyChanged(PropertyChangedEventArgsCache.PesoDestino);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.PesoDestino);
             }
         }
 

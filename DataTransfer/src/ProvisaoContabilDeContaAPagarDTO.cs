@@ -47,11 +47,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				if (idContaAPagar != value)
 				{
 					idContaAPagar = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
 				}
 			}
 		}
@@ -64,11 +63,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				if (idLancamento != value)
 				{
 					idLancamento = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdLancamento);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdLancamento);
 				}
 			}
 		}
@@ -81,11 +79,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				if (idPartida != value)
 				{
 					idPartida = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdPartida);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdPartida);
 				}
 			}
 		}
@@ -98,11 +95,10 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				if (idContaContabil != value)
 				{
 					idContaContabil = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
 				}
 			}
 		}
@@ -115,14 +111,13 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
-				int? num = idClienteFornecedor;
+				int? current = idClienteFornecedor;
 				// Nullable comparison: null and 0 count as different because HasValue is compared
 				// too. Going from null to 0 therefore calls OnPropertyChanged.
-				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+				if (!(current.GetValueOrDefault() == value.GetValueOrDefault() && current.HasValue == value.HasValue))
 				{
 					idClienteFornecedor = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdClienteFornecedor);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdClienteFornecedor);
 				}
 			}
 		}
@@ -135,12 +130,11 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
-				int? num = idUnidadeDeNegocio;
-				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+				int? current = idUnidadeDeNegocio;
+				if (!(current.GetValueOrDefault() == value.GetValueOrDefault() && current.HasValue == value.HasValue))
 				{
 					idUnidadeDeNegocio = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -153,12 +147,11 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
-				int? num = idCentroDeCusto;
-				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+				int? current = idCentroDeCusto;
+				if (!(current.GetValueOrDefault() == value.GetValueOrDefault() && current.HasValue == value.HasValue))
 				{
 					idCentroDeCusto = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdCentroDeCusto);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCentroDeCusto);
 				}
 			}
 		}
@@ -171,12 +164,11 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
-				int? num = idImovel;
-				if (!(num.GetValueOrDefault() == value.GetValueOrDefault() && num.HasValue == value.HasValue))
+				int? current = idImovel;
+				if (!(current.GetValueOrDefault() == value.GetValueOrDefault() && current.HasValue == value.HasValue))
 				{
 					idImovel = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdImovel);
 				}
 			}
 		}
@@ -189,13 +181,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				// Ordinal comparison, so a change in letter case alone counts as a change. Null
 				// and an empty string also count as different.
 				if (!string.Equals(historico, value, StringComparison.Ordinal))
 				{
 					historico = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Historico);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Historico);
 				}
 			}
 		}
@@ -208,13 +199,12 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				ProvisaoContabilDeContaAPagarDTO provisaoContabilDeContaAPagarDTO = this;
 				// decimal.Equals compares by value, so 1.0m and 1.00m count as equal and do not
 				// call OnPropertyChanged.
 				if (!decimal.Equals(valor, value))
 				{
 					valor = value;
-					provisaoContabilDeContaAPagarDTO.OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Valor);
 				}
 			}
 		}

@@ -33,15 +33,15 @@ namespace DataTransfer.DTO
 		{
 			get
 			{
-				List<Item> list = new List<Item>();
+				List<Item> itensGrau2 = new List<Item>();
 				foreach (Item grupo in Grupos)
 				{
 					foreach (Item item in grupo.Itens)
 					{
-						list.AddRange(item.Itens);
+						itensGrau2.AddRange(item.Itens);
 					}
 				}
-				return list;
+				return itensGrau2;
 			}
 		}
 

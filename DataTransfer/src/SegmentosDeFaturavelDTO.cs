@@ -17,13 +17,12 @@ namespace DataTransfer.DTO
 			get => this.idFaturavel;
 			set
 			{
-				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				if (this.idFaturavel == value)
 					return;
 				this.idFaturavel = value;
 				// OnPropertyChanged is called only after the field changes, so setting an equal value raises
 				// nothing.
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.IdFaturavel);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFaturavel);
 			}
 		}
 
@@ -34,13 +33,12 @@ namespace DataTransfer.DTO
 			get => this.timeStamp;
 			set
 			{
-				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				// object.Equals on arrays compares references, so a new array with the same bytes
 				// still counts as a change.
 				if (object.Equals(this.timeStamp, value))
 					return;
 				this.timeStamp = value;
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 			}
 		}
 
@@ -53,7 +51,6 @@ namespace DataTransfer.DTO
 			}
 			set
 			{
-				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				// The check compares against the raw incoming value, not the UTC-marked one, and
 				// DateTime.Equals ignores Kind, so the same ticks with another Kind are skipped.
 				if (DateTime.Equals(this.dataDeVencimento, value))
@@ -61,7 +58,7 @@ namespace DataTransfer.DTO
 				// SpecifyKind only relabels the value as UTC without shifting the clock, so a
 				// local 10:00 stays 10:00.
 				this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeVencimentoOriginal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeVencimentoOriginal);
 			}
 		}
 
@@ -72,11 +69,10 @@ namespace DataTransfer.DTO
 			get => this.situacaoOriginal;
 			set
 			{
-				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				if (string.Equals(this.situacaoOriginal, value, StringComparison.Ordinal))
 					return;
 				this.situacaoOriginal = value;
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.SituacaoOriginal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.SituacaoOriginal);
 			}
 		}
 
@@ -87,14 +83,13 @@ namespace DataTransfer.DTO
 			get => this.valorMateriaisOriginal;
 			set
 			{
-				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				if (Decimal.Equals(this.valorMateriaisOriginal, value))
 					return;
 				this.valorMateriaisOriginal = value;
 				// ValorTotalOriginal is derived from this field, so its change is announced as
 				// well.
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalOriginal);
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorMateriaisOriginal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalOriginal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorMateriaisOriginal);
 			}
 		}
 
@@ -105,12 +100,11 @@ namespace DataTransfer.DTO
 			get => this.valorServicosOriginal;
 			set
 			{
-				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				if (Decimal.Equals(this.valorServicosOriginal, value))
 					return;
 				this.valorServicosOriginal = value;
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalOriginal);
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicosOriginal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalOriginal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicosOriginal);
 			}
 		}
 
@@ -136,17 +130,16 @@ namespace DataTransfer.DTO
 			get => this.segmentos;
 			set
 			{
-				SegmentosDeFaturavelDTO segmentosDeFaturavel = this;
 				// This is a reference comparison; changing items inside the same list raises
 				// nothing here.
 				if (object.Equals(this.segmentos, value))
 					return;
 				this.segmentos = value;
 				// All three totals read from the list, so replacing it announces each of them.
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalMateriais);
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalServicos);
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
-				segmentosDeFaturavel.OnPropertyChanged(PropertyChangedEventArgsCache.Segmentos);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalMateriais);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotalServicos);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
+				this.OnPropertyChanged(PropertyChangedEventArgsCache.Segmentos);
 			}
 		}
 
@@ -164,11 +157,10 @@ namespace DataTransfer.DTO
 				}
 				set
 				{
-					SegmentosDeFaturavelDTO.Segmento segmento = this;
 					if (DateTime.Equals(this.dataDeVencimento, value))
 						return;
 					this.dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeVencimento);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeVencimento);
 				}
 			}
 
@@ -179,11 +171,10 @@ namespace DataTransfer.DTO
 				get => this.situacao;
 				set
 				{
-					SegmentosDeFaturavelDTO.Segmento segmento = this;
 					if (string.Equals(this.situacao, value, StringComparison.Ordinal))
 						return;
 					this.situacao = value;
-					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
 				}
 			}
 
@@ -194,13 +185,12 @@ namespace DataTransfer.DTO
 				get => this.valorMateriais;
 				set
 				{
-					SegmentosDeFaturavelDTO.Segmento segmento = this;
 					if (Decimal.Equals(this.valorMateriais, value))
 						return;
 					this.valorMateriais = value;
 					// The segment total depends on this amount, so it is announced first.
-					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
-					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorMateriais);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorMateriais);
 				}
 			}
 
@@ -211,12 +201,11 @@ namespace DataTransfer.DTO
 				get => this.valorServicos;
 				set
 				{
-					SegmentosDeFaturavelDTO.Segmento segmento = this;
 					if (Decimal.Equals(this.valorServicos, value))
 						return;
 					this.valorServicos = value;
-					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
-					segmento.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicos);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorServicos);
 				}
 			}
 

@@ -87,14 +87,13 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				// The notice only fires on a real change, so assigning the current value is
 				// silent. Every setter in this class follows the same
 				// guard-then-assign-then-notify order, so handlers always observe the new value.
 				if (this.id != value)
 				{
 					this.id = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -108,13 +107,12 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				// Nullable.Equals treats two nulls as equal and a null as different from any
 				// value. Changing from null to 0 raises a notice, while null to null does not.
 				if (!global::System.Nullable.Equals(this.idItemPrincipal, value))
 				{
 					this.idItemPrincipal = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemPrincipal);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdItemPrincipal);
 				}
 			}
 		}
@@ -128,11 +126,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (this.idCategoria != value)
 				{
 					this.idCategoria = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdCategoria);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCategoria);
 				}
 			}
 		}
@@ -146,11 +143,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.idFazenda, value))
 				{
 					this.idFazenda = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdFazenda);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdFazenda);
 				}
 			}
 		}
@@ -164,7 +160,6 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				// Comparison is ordinal, so a case-only edit such as "trator" to "Trator" counts
 				// as a change and raises both notices. Assigning null over null raises nothing.
 				if (!string.Equals(this.descricao, value, global::System.StringComparison.Ordinal))
@@ -172,8 +167,8 @@ namespace DataTransfer.Proxy
 					this.descricao = value;
 					// The combined label is notified before the field's own notice. When a
 					// Descricao handler runs, the label already reflects the new description.
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.Descricao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Descricao);
 				}
 			}
 		}
@@ -187,12 +182,11 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.marca, value, global::System.StringComparison.Ordinal))
 				{
 					this.marca = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.Marca);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Marca);
 				}
 			}
 		}
@@ -206,12 +200,11 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.modelo, value, global::System.StringComparison.Ordinal))
 				{
 					this.modelo = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.Modelo);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Modelo);
 				}
 			}
 		}
@@ -225,12 +218,11 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.codigoDeFrota, value, global::System.StringComparison.Ordinal))
 				{
 					this.codigoDeFrota = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDeFrota);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDescricaoMarcaModelo);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoDeFrota);
 				}
 			}
 		}
@@ -244,11 +236,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.placa, value, global::System.StringComparison.Ordinal))
 				{
 					this.placa = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.Placa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Placa);
 				}
 			}
 		}
@@ -262,11 +253,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.unidadeDeTrabalho, value, global::System.StringComparison.Ordinal))
 				{
 					this.unidadeDeTrabalho = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.UnidadeDeTrabalho);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.UnidadeDeTrabalho);
 				}
 			}
 		}
@@ -284,11 +274,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (this.consomeCombustivel != value)
 				{
 					this.consomeCombustivel = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.ConsomeCombustivel);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.ConsomeCombustivel);
 				}
 			}
 		}
@@ -302,11 +291,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.tipoDeUso, value, global::System.StringComparison.Ordinal))
 				{
 					this.tipoDeUso = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeUso);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeUso);
 				}
 			}
 		}
@@ -324,11 +312,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (this.ativo != value)
 				{
 					this.ativo = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.Ativo);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.Ativo);
 				}
 			}
 		}
@@ -342,11 +329,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.nomeDaCategoria, value, global::System.StringComparison.Ordinal))
 				{
 					this.nomeDaCategoria = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaCategoria);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaCategoria);
 				}
 			}
 		}
@@ -360,11 +346,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.idUnidadeDeNegocio, value))
 				{
 					this.idUnidadeDeNegocio = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
 				}
 			}
 		}
@@ -378,11 +363,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.nomeDaUnidadeDeNegocio, value, global::System.StringComparison.Ordinal))
 				{
 					this.nomeDaUnidadeDeNegocio = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaUnidadeDeNegocio);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaUnidadeDeNegocio);
 				}
 			}
 		}
@@ -396,13 +380,12 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				// Decimal equality ignores scale, so changing 10.0 to 10.00 is not treated as a
 				// change and raises no notice.
 				if (!global::System.Nullable.Equals(this.horimetroOdometroAtual, value))
 				{
 					this.horimetroOdometroAtual = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.HorimetroOdometroAtual);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.HorimetroOdometroAtual);
 				}
 			}
 		}
@@ -416,11 +399,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.codigoNuntec, value))
 				{
 					this.codigoNuntec = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoNuntec);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoNuntec);
 				}
 			}
 		}
@@ -434,11 +416,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.tipoDeContratacao, value, global::System.StringComparison.Ordinal))
 				{
 					this.tipoDeContratacao = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeContratacao);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeContratacao);
 				}
 			}
 		}
@@ -452,11 +433,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.idProprietario, value))
 				{
 					this.idProprietario = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdProprietario);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdProprietario);
 				}
 			}
 		}
@@ -470,11 +450,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.dataDeEntrada, value))
 				{
 					this.dataDeEntrada = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeEntrada);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeEntrada);
 				}
 			}
 		}
@@ -488,11 +467,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.numeroNotaFiscalDeEntrada, value))
 				{
 					this.numeroNotaFiscalDeEntrada = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalDeEntrada);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalDeEntrada);
 				}
 			}
 		}
@@ -506,11 +484,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.serieNotaFiscalDeEntrada, value, global::System.StringComparison.Ordinal))
 				{
 					this.serieNotaFiscalDeEntrada = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.SerieNotaFiscalDeEntrada);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.SerieNotaFiscalDeEntrada);
 				}
 			}
 		}
@@ -524,11 +501,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.dataDeSaida, value))
 				{
 					this.dataDeSaida = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeSaida);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeSaida);
 				}
 			}
 		}
@@ -542,11 +518,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!global::System.Nullable.Equals(this.numeroNotaFiscalDeSaida, value))
 				{
 					this.numeroNotaFiscalDeSaida = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalDeSaida);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.NumeroNotaFiscalDeSaida);
 				}
 			}
 		}
@@ -560,11 +535,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (!string.Equals(this.serieNotaFiscalDeSaida, value, global::System.StringComparison.Ordinal))
 				{
 					this.serieNotaFiscalDeSaida = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.SerieNotaFiscalDeSaida);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.SerieNotaFiscalDeSaida);
 				}
 			}
 		}
@@ -583,11 +557,10 @@ namespace DataTransfer.Proxy
 			}
 			set
 			{
-				var self = this;
 				if (this.idEmpresa != value)
 				{
 					this.idEmpresa = value;
-					self.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
+					this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
 				}
 			}
 		}
