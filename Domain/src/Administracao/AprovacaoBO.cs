@@ -28,11 +28,10 @@ namespace Domain.Administracao
             get => idEmpresa;
             set
             {
-                AprovacaoBO aBO = this;
                 // Equal values return early so no change notice is raised for a no-op assignment.
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                aBO.OnPropertyChanged(JsonLabels.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
         public int IdUsuarioSolicitante {
@@ -40,7 +39,6 @@ namespace Domain.Administracao
                 return this.idUsuarioSolicitante;
             }
             set {
-                AprovacaoBO aBO = this;
 
                 if (this.idUsuarioSolicitante == value)
                     return;
@@ -50,8 +48,8 @@ namespace Domain.Administracao
                 this.usuarioSoliciante = null;
                 // The cached user is cleared before both notices, and the derived
                 // UsuarioSolicitante is announced before the id itself.
-                aBO.OnPropertyChanged(JsonLabels.UsuarioSolicitante);
-                aBO.OnPropertyChanged(JsonLabels.IdUsuarioSolicitante);
+                this.OnPropertyChanged(JsonLabels.UsuarioSolicitante);
+                this.OnPropertyChanged(JsonLabels.IdUsuarioSolicitante);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -61,12 +59,11 @@ namespace Domain.Administracao
             get => dataDaSolicitacao;
             set
             {
-                AprovacaoBO aBO = this;
                 // DateTime.Equals compares ticks only, so two values that differ only in Kind
                 // count as equal and raise no notice.
                 if (DateTime.Equals(dataDaSolicitacao, value)) return;
                 dataDaSolicitacao = value;
-                aBO.OnPropertyChanged(JsonLabels.DataDaSolicitacao);
+                this.OnPropertyChanged(JsonLabels.DataDaSolicitacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -76,20 +73,19 @@ namespace Domain.Administracao
             get => codigoDaOperacao;
             set
             {
-                AprovacaoBO aBO = this;
                 if (codigoDaOperacao == value) return;
                 codigoDaOperacao = value;
                 // Every Is* flag of the operation depends on this code, so each one is announced
                 // as changed before the code itself.
-                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeVencimentoDeContaAPagar);
-                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeVencimentoDeContaAReceber);
-                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeDuplicatasDeFaturaDeVenda);
-                aBO.OnPropertyChanged(JsonLabels.IsAlteracaoDeDuplicatasDeNFDeVenda);
-                aBO.OnPropertyChanged(JsonLabels.IsAjusteDeEstoque);
-                aBO.OnPropertyChanged(JsonLabels.IsCompraSemOrdem);
-                aBO.OnPropertyChanged(JsonLabels.IsMedicaoAcimaDaContratada);
-                aBO.OnPropertyChanged(JsonLabels.IsPagamentoDeTituloComAcrescimo);
-                aBO.OnPropertyChanged(JsonLabels.CodigoDaOperacao);
+                this.OnPropertyChanged(JsonLabels.IsAlteracaoDeVencimentoDeContaAPagar);
+                this.OnPropertyChanged(JsonLabels.IsAlteracaoDeVencimentoDeContaAReceber);
+                this.OnPropertyChanged(JsonLabels.IsAlteracaoDeDuplicatasDeFaturaDeVenda);
+                this.OnPropertyChanged(JsonLabels.IsAlteracaoDeDuplicatasDeNFDeVenda);
+                this.OnPropertyChanged(JsonLabels.IsAjusteDeEstoque);
+                this.OnPropertyChanged(JsonLabels.IsCompraSemOrdem);
+                this.OnPropertyChanged(JsonLabels.IsMedicaoAcimaDaContratada);
+                this.OnPropertyChanged(JsonLabels.IsPagamentoDeTituloComAcrescimo);
+                this.OnPropertyChanged(JsonLabels.CodigoDaOperacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -99,12 +95,11 @@ namespace Domain.Administracao
             get => idOrigem;
             set
             {
-                AprovacaoBO aBO = this;
                 // Nullable.Equals treats two nulls as equal, so assigning null over null raises no
                 // notice.
                 if (Nullable.Equals<int>(idOrigem, value)) return;
                 idOrigem = value;
-                aBO.OnPropertyChanged(JsonLabels.IdOrigem);
+                this.OnPropertyChanged(JsonLabels.IdOrigem);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -114,12 +109,11 @@ namespace Domain.Administracao
             get => dados;
             set
             {
-                AprovacaoBO aBO = this;
                 // Ordinal comparison: a change in letter case alone counts as a change and is
                 // notified.
                 if (String.Equals(dados, value, StringComparison.Ordinal)) return;
                 dados = value;
-                aBO.OnPropertyChanged(JsonLabels.Dados);
+                this.OnPropertyChanged(JsonLabels.Dados);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -129,16 +123,15 @@ namespace Domain.Administracao
             get => codigoDaSituacao;
             set
             {
-                AprovacaoBO aBO = this;
                 if (codigoDaSituacao == value) return;
                 codigoDaSituacao = value;
                 // The four status flags are derived from this code and are announced before the
                 // code itself.
-                aBO.OnPropertyChanged(JsonLabels.IsPendente);
-                aBO.OnPropertyChanged(JsonLabels.IsAprovada);
-                aBO.OnPropertyChanged(JsonLabels.IsIndeferida);
-                aBO.OnPropertyChanged(JsonLabels.IsCancelada);
-                aBO.OnPropertyChanged(JsonLabels.CodigoDaSituacao);
+                this.OnPropertyChanged(JsonLabels.IsPendente);
+                this.OnPropertyChanged(JsonLabels.IsAprovada);
+                this.OnPropertyChanged(JsonLabels.IsIndeferida);
+                this.OnPropertyChanged(JsonLabels.IsCancelada);
+                this.OnPropertyChanged(JsonLabels.CodigoDaSituacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -148,10 +141,9 @@ namespace Domain.Administracao
             get => idUsuarioAvaliador;
             set
             {
-                AprovacaoBO aBO = this;
                 if (Nullable.Equals<int>(idUsuarioAvaliador, value)) return;
                 idUsuarioAvaliador = value;
-                aBO.OnPropertyChanged(JsonLabels.IdUsuarioAvaliador);
+                this.OnPropertyChanged(JsonLabels.IdUsuarioAvaliador);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -161,10 +153,9 @@ namespace Domain.Administracao
             get => dataDaAvaliacao;
             set
             {
-                AprovacaoBO aBO = this;
                 if (Nullable.Equals<DateTime>(dataDaAvaliacao, value)) return;
                 dataDaAvaliacao = value;
-                aBO.OnPropertyChanged(JsonLabels.DataDaAvaliacao);
+                this.OnPropertyChanged(JsonLabels.DataDaAvaliacao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -174,10 +165,9 @@ namespace Domain.Administracao
             get => justificativa;
             set
             {
-                AprovacaoBO aBO = this;
                 if (String.Equals(justificativa, value, StringComparison.Ordinal)) return;
                 justificativa = value;
-                aBO.OnPropertyChanged(JsonLabels.Justificativa);
+                this.OnPropertyChanged(JsonLabels.Justificativa);
             }
         }
         /// <summary>

@@ -19,11 +19,10 @@ namespace Domain.Administracao
             get => descricao;
             set
             {
-                ContaDeEmailBO cBO = this;
                 // Ordinal comparison, so a difference only in case still counts as a change.
                 if (String.Equals(descricao, value, StringComparison.Ordinal)) return;
                 descricao = value;
-                cBO.OnPropertyChanged(JsonLabels.Descricao);
+                this.OnPropertyChanged(JsonLabels.Descricao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -33,10 +32,9 @@ namespace Domain.Administracao
             get => servidorSMTP;
             set
             {
-                ContaDeEmailBO cBO = this;
                 if (String.Equals(servidorSMTP, value, StringComparison.Ordinal)) return;
                 servidorSMTP = value;
-                cBO.OnPropertyChanged(JsonLabels.ServidorSMTP);
+                this.OnPropertyChanged(JsonLabels.ServidorSMTP);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -46,11 +44,10 @@ namespace Domain.Administracao
             get => porta;
             set
             {
-                ContaDeEmailBO cBO = this;
                 // The port is stored as given; no range is enforced here.
                 if (porta == value) return;
                 porta = value;
-                cBO.OnPropertyChanged(JsonLabels.Porta);
+                this.OnPropertyChanged(JsonLabels.Porta);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -60,10 +57,9 @@ namespace Domain.Administracao
             get => dominio;
             set
             {
-                ContaDeEmailBO cBO = this;
                 if (String.Equals(dominio, value, StringComparison.Ordinal)) return;
                 dominio = value;
-                cBO.OnPropertyChanged(JsonLabels.Dominio);
+                this.OnPropertyChanged(JsonLabels.Dominio);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -73,10 +69,9 @@ namespace Domain.Administracao
             get => usuario;
             set
             {
-                ContaDeEmailBO cBO = this;
                 if (String.Equals(usuario, value, StringComparison.Ordinal)) return;
                 usuario = value;
-                cBO.OnPropertyChanged(JsonLabels.Usuario);
+                this.OnPropertyChanged(JsonLabels.Usuario);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -86,12 +81,11 @@ namespace Domain.Administracao
             get => senha;
             set
             {
-                ContaDeEmailBO cBO = this;
                 // The password is held and compared as plain text, like every other string
                 // property of this class.
                 if (String.Equals(senha, value, StringComparison.Ordinal)) return;
                 senha = value;
-                cBO.OnPropertyChanged(JsonLabels.Senha);
+                this.OnPropertyChanged(JsonLabels.Senha);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -101,10 +95,9 @@ namespace Domain.Administracao
             get => isSslHabilitado;
             set
             {
-                ContaDeEmailBO cBO = this;
                 if (isSslHabilitado == value) return;
                 isSslHabilitado = value;
-                cBO.OnPropertyChanged(JsonLabels.IsSslHabilitado);
+                this.OnPropertyChanged(JsonLabels.IsSslHabilitado);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -114,10 +107,9 @@ namespace Domain.Administracao
             get => token;
             set
             {
-                ContaDeEmailBO cBO = this;
                 if (String.Equals(token, value, StringComparison.Ordinal)) return;
                 token = value;
-                cBO.OnPropertyChanged(JsonLabels.Token);
+                this.OnPropertyChanged(JsonLabels.Token);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -127,10 +119,9 @@ namespace Domain.Administracao
             get => emailParaResposta;
             set
             {
-                ContaDeEmailBO cBO = this;
                 if (String.Equals(emailParaResposta, value, StringComparison.Ordinal)) return;
                 emailParaResposta = value;
-                cBO.OnPropertyChanged(JsonLabels.EmailParaResposta);
+                this.OnPropertyChanged(JsonLabels.EmailParaResposta);
             }
         }
         /// <summary>

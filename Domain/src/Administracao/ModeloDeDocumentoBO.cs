@@ -17,11 +17,10 @@ namespace Domain.Administracao
             get => tipoDeDocumento;
             set
             {
-                ModeloDeDocumentoBO mBO = this;
                 // An ordinal comparison treats "x" and "X" as different document types.
                 if (String.Equals(tipoDeDocumento, value, StringComparison.Ordinal)) return;
                 tipoDeDocumento = value;
-                mBO.OnPropertyChanged(JsonLabels.TipoDeDocumento);
+                this.OnPropertyChanged(JsonLabels.TipoDeDocumento);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -31,10 +30,9 @@ namespace Domain.Administracao
             get => nome;
             set
             {
-                ModeloDeDocumentoBO mBO = this;
                 if (String.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                mBO.OnPropertyChanged(JsonLabels.Nome);
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -44,10 +42,9 @@ namespace Domain.Administracao
             get => texto;
             set
             {
-                ModeloDeDocumentoBO mBO = this;
                 if (String.Equals(texto, value, StringComparison.Ordinal)) return;
                 texto = value;
-                mBO.OnPropertyChanged(JsonLabels.Texto);
+                this.OnPropertyChanged(JsonLabels.Texto);
             }
         }
     }

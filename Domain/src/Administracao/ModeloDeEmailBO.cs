@@ -25,10 +25,9 @@ namespace Domain.Administracao
             get => tipo;
             set
             {
-                ModeloDeEmailBO mBO = this;
                 if (String.Equals(tipo, value, StringComparison.Ordinal)) return;
                 tipo = value;
-                mBO.OnPropertyChanged(JsonLabels.Tipo);
+                this.OnPropertyChanged(JsonLabels.Tipo);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -37,10 +36,9 @@ namespace Domain.Administracao
             get => idEmpresa;
             set
             {
-                ModeloDeEmailBO mBO = this;
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                mBO.OnPropertyChanged(JsonLabels.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -49,15 +47,14 @@ namespace Domain.Administracao
                 return this.idConta;
             }
             set {
-                ModeloDeEmailBO mBO = this;
 
                 if (this.idConta == value)
                     return;
                 this.idConta = value;
                 // Conta derives from IdConta, so it is announced first, and the cache is cleared
                 // after both notices.
-                mBO.OnPropertyChanged(JsonLabels.Conta);
-                mBO.OnPropertyChanged(JsonLabels.IdConta);
+                this.OnPropertyChanged(JsonLabels.Conta);
+                this.OnPropertyChanged(JsonLabels.IdConta);
                 this.conta = null;
             }
         }
@@ -68,10 +65,9 @@ namespace Domain.Administracao
             get => assunto;
             set
             {
-                ModeloDeEmailBO mBO = this;
                 if (String.Equals(assunto, value, StringComparison.Ordinal)) return;
                 assunto = value;
-                mBO.OnPropertyChanged(JsonLabels.Assunto);
+                this.OnPropertyChanged(JsonLabels.Assunto);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -81,10 +77,9 @@ namespace Domain.Administracao
             get => texto;
             set
             {
-                ModeloDeEmailBO mBO = this;
                 if (String.Equals(texto, value, StringComparison.Ordinal)) return;
                 texto = value;
-                mBO.OnPropertyChanged(JsonLabels.Texto);
+                this.OnPropertyChanged(JsonLabels.Texto);
             }
         }
         /// <summary>

@@ -21,10 +21,9 @@ namespace Domain.Administracao
             get => nome;
             set
             {
-                ParametroDeSistemaBO pBO = this;
                 if (String.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                pBO.OnPropertyChanged(JsonLabels.Nome);
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -34,19 +33,18 @@ namespace Domain.Administracao
             get => valor;
             set
             {
-                ParametroDeSistemaBO pBO = this;
                 if (String.Equals(valor, value, StringComparison.Ordinal)) return;
                 valor = value;
                 // Every typed ValorAs* view derives from the text, so each is announced as changed
                 // before Valor itself.
-                pBO.OnPropertyChanged(JsonLabels.ValorAsInt);
-                pBO.OnPropertyChanged(JsonLabels.ValorAsNulableInt);
-                pBO.OnPropertyChanged(JsonLabels.ValorAsDecimal);
-                pBO.OnPropertyChanged(JsonLabels.ValorAsDateTime);
-                pBO.OnPropertyChanged(JsonLabels.ValorAsNullableDateTime);
-                pBO.OnPropertyChanged(JsonLabels.ValorAsBool);
-                pBO.OnPropertyChanged(JsonLabels.ValorAsIntList);
-                pBO.OnPropertyChanged(JsonLabels.Valor);
+                this.OnPropertyChanged(JsonLabels.ValorAsInt);
+                this.OnPropertyChanged(JsonLabels.ValorAsNulableInt);
+                this.OnPropertyChanged(JsonLabels.ValorAsDecimal);
+                this.OnPropertyChanged(JsonLabels.ValorAsDateTime);
+                this.OnPropertyChanged(JsonLabels.ValorAsNullableDateTime);
+                this.OnPropertyChanged(JsonLabels.ValorAsBool);
+                this.OnPropertyChanged(JsonLabels.ValorAsIntList);
+                this.OnPropertyChanged(JsonLabels.Valor);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -56,10 +54,9 @@ namespace Domain.Administracao
             get => descricao;
             set
             {
-                ParametroDeSistemaBO pBO = this;
                 if (String.Equals(descricao, value, StringComparison.Ordinal)) return;
                 descricao = value;
-                pBO.OnPropertyChanged(JsonLabels.Descricao);
+                this.OnPropertyChanged(JsonLabels.Descricao);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -69,10 +66,9 @@ namespace Domain.Administracao
             get => protegido;
             set
             {
-                ParametroDeSistemaBO pBO = this;
                 if (protegido == value) return;
                 protegido = value;
-                pBO.OnPropertyChanged(JsonLabels.Protegido);
+                this.OnPropertyChanged(JsonLabels.Protegido);
             }
         }
 

@@ -19,10 +19,9 @@ namespace Domain.Administracao
             get => idUsuario;
             set
             {
-                PreferenciaDeColunaBO pBO = this;
                 if (idUsuario == value) return;
                 idUsuario = value;
-                pBO.OnPropertyChanged(JsonLabels.IdUsuario);
+                this.OnPropertyChanged(JsonLabels.IdUsuario);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -32,12 +31,11 @@ namespace Domain.Administracao
             get => nomeDaTela;
             set
             {
-                PreferenciaDeColunaBO pBO = this;
                 // Ordinal comparison, so screen names that differ only in case count as different
                 // values.
                 if (String.Equals(nomeDaTela, value, StringComparison.Ordinal)) return;
                 nomeDaTela = value;
-                pBO.OnPropertyChanged(JsonLabels.NomeDaTela);
+                this.OnPropertyChanged(JsonLabels.NomeDaTela);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -47,12 +45,11 @@ namespace Domain.Administracao
             get => nomeDaColuna;
             set
             {
-                PreferenciaDeColunaBO pBO = this;
                 // Column names are also compared ordinally, so a difference only in case is a
                 // change.
                 if (String.Equals(nomeDaColuna, value, StringComparison.Ordinal)) return;
                 nomeDaColuna = value;
-                pBO.OnPropertyChanged(JsonLabels.NomeDaColuna);
+                this.OnPropertyChanged(JsonLabels.NomeDaColuna);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -62,10 +59,9 @@ namespace Domain.Administracao
             get => isVisivel;
             set
             {
-                PreferenciaDeColunaBO pBO = this;
                 if (isVisivel == value) return;
                 isVisivel = value;
-                pBO.OnPropertyChanged(JsonLabels.IsVisivel);
+                this.OnPropertyChanged(JsonLabels.IsVisivel);
             }
         }
     }

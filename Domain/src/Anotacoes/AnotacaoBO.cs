@@ -142,7 +142,7 @@ namespace Domain.Anotacoes
         Token = contaDeEmail.Token,
         IsSslHabilitado = contaDeEmail.IsSslHabilitado,
         Remetente = contaDeEmail.Usuario,
-        Destinatarios = destinatarios.Split(';').ToList<string>(),
+        Destinatarios = destinatarios.Split(';').ToList(),
         EmailsParaResposta = contaDeEmail.EmailParaResposta,
         Assunto = string.Format("{0} {1}", this.Vinculo.Nome, this.IdObjeto),
         Texto = this.Texto + "\r\n\r\n" + contaDeEmail.Descricao

@@ -16,8 +16,8 @@ namespace Domain.Compras
 		{
 			FaturaDeFornecedorBO faturaDeFornecedorBO = new FaturaDeFornecedorBO
 			{
-				DataDeEntrada = contasAPagar.First<ContaAPagarBO>().DataEmissao.Value,
-				IdFornecedor = contasAPagar.First<ContaAPagarBO>().IdFornecedor,
+				DataDeEntrada = contasAPagar.First().DataEmissao.Value,
+				IdFornecedor = contasAPagar.First().IdFornecedor,
 				Uid = Guid.NewGuid(),
 				Valor = contasAPagar.Sum((ContaAPagarBO c) => c.Valor)
 			};

@@ -58,131 +58,131 @@ namespace Domain.Compras {
 			// matching Id reuses the same domain object and keeps its persisted state. Items with
 			// a new Id get a fresh object. Duplicate Ids among the current items make ToDictionary
 			// throw.
-			var dictionary = this.Itens.ToDictionary((NotaFiscalDeCompraBO.Item i) => i.Id);
+			var itensPorId = this.Itens.ToDictionary((NotaFiscalDeCompraBO.Item i) => i.Id);
 			// Clearing first means any item missing from the DTO is dropped from the invoice. The
 			// DTO's order becomes the new item order.
 			this.RemoveItens();
 			foreach (NotaFiscalDeCompraDTO.Item item in notaDTO.Itens) {
-				NotaFiscalDeCompraBO.Item item2 = dictionary.ContainsKey(item.Id) ? dictionary[item.Id] : new NotaFiscalDeCompraBO.Item();
+				NotaFiscalDeCompraBO.Item itemDaNota = itensPorId.ContainsKey(item.Id) ? itensPorId[item.Id] : new NotaFiscalDeCompraBO.Item();
 				// The item is attached before its fields are set, so assignments that depend on
 				// the parent see this invoice.
-				this.AdicionaItem(item2);
-				item2.CfopEntrada = item.CfopEntrada;
-				item2.CfopSaida = item.CfopSaida;
-				item2.ClassificacaoContabil = item.ClassificacaoContabil?.Clona();
-				item2.CodigoDeFrota = item.ItemDeImobilizado?.CodigoDeFrota;
-				item2.CodigoDoProduto = item.CodigoDoProduto;
-				item2.DataDaNotaFiscal = item.DataDaNotaFiscal;
-				item2.DescricaoDeItemDeImobilizado = item.ItemDeImobilizado?.Descricao;
-				item2.Destino = item.Destino;
-				item2.Especialidade = item.ItemDeImobilizado?.Especialidade;
-				item2.Especificacoes = item.Especificacoes;
-				item2.GeraCreditoIcms = item.GeraCreditoIcms;
-				item2.GeraCreditoIcmsSt = item.GeraCreditoIcmsSt;
-				item2.GeraCreditoIpi = item.GeraCreditoIpi;
-				item2.Id = item.Id;
-				item2.IdClassificaoDeProduto = item.ClassificacaoDoProduto?.Id;
-				item2.IdCliente = item.IdCliente;
-				item2.IdItem = item.IdItem;
-				item2.IdItemDeImobilizado = item.ItemDeImobilizado?.Id;
-				item2.IdItemDeOrdemDeCompra = item.IdItemDeOrdemDeCompra;
-				item2.IdLocalDeArmazenagem = item.IdLocalDeArmazenagem;
-				item2.IdLocalDeArmazenagemDeOrigem = item.IdLocalDeArmazenagemDeOrigem;
-				item2.IdMoedaDaOrdemDeCompra = item.IdMoedaDaOrdemDeCompra;
-				item2.IdNota = item.IdNota;
-				item2.IdOrdemDeCompra = item.IdOrdemDeCompra;
-				item2.IdUnidade = item.IdUnidade;
-				item2.IdUnidadeDeMedidaDaOrdemDeCompra = item.IdUnidadeDeMedidaDaOrdemDeCompra;
+				this.AdicionaItem(itemDaNota);
+				itemDaNota.CfopEntrada = item.CfopEntrada;
+				itemDaNota.CfopSaida = item.CfopSaida;
+				itemDaNota.ClassificacaoContabil = item.ClassificacaoContabil?.Clona();
+				itemDaNota.CodigoDeFrota = item.ItemDeImobilizado?.CodigoDeFrota;
+				itemDaNota.CodigoDoProduto = item.CodigoDoProduto;
+				itemDaNota.DataDaNotaFiscal = item.DataDaNotaFiscal;
+				itemDaNota.DescricaoDeItemDeImobilizado = item.ItemDeImobilizado?.Descricao;
+				itemDaNota.Destino = item.Destino;
+				itemDaNota.Especialidade = item.ItemDeImobilizado?.Especialidade;
+				itemDaNota.Especificacoes = item.Especificacoes;
+				itemDaNota.GeraCreditoIcms = item.GeraCreditoIcms;
+				itemDaNota.GeraCreditoIcmsSt = item.GeraCreditoIcmsSt;
+				itemDaNota.GeraCreditoIpi = item.GeraCreditoIpi;
+				itemDaNota.Id = item.Id;
+				itemDaNota.IdClassificaoDeProduto = item.ClassificacaoDoProduto?.Id;
+				itemDaNota.IdCliente = item.IdCliente;
+				itemDaNota.IdItem = item.IdItem;
+				itemDaNota.IdItemDeImobilizado = item.ItemDeImobilizado?.Id;
+				itemDaNota.IdItemDeOrdemDeCompra = item.IdItemDeOrdemDeCompra;
+				itemDaNota.IdLocalDeArmazenagem = item.IdLocalDeArmazenagem;
+				itemDaNota.IdLocalDeArmazenagemDeOrigem = item.IdLocalDeArmazenagemDeOrigem;
+				itemDaNota.IdMoedaDaOrdemDeCompra = item.IdMoedaDaOrdemDeCompra;
+				itemDaNota.IdNota = item.IdNota;
+				itemDaNota.IdOrdemDeCompra = item.IdOrdemDeCompra;
+				itemDaNota.IdUnidade = item.IdUnidade;
+				itemDaNota.IdUnidadeDeMedidaDaOrdemDeCompra = item.IdUnidadeDeMedidaDaOrdemDeCompra;
 				// If there is no fixed-asset item, the meter reading is zero rather than null.
-				item2.LeituraHorimetro = item.ItemDeImobilizado?.LeituraHorimetro ?? decimal.Zero;
-				item2.MesDeReferencia = ((item.MesDeReferencia == null) ? null : new NotaFiscalDeCompraBO.MesDeReferenciaBO {
+				itemDaNota.LeituraHorimetro = item.ItemDeImobilizado?.LeituraHorimetro ?? decimal.Zero;
+				itemDaNota.MesDeReferencia = ((item.MesDeReferencia == null) ? null : new NotaFiscalDeCompraBO.MesDeReferenciaBO {
 					Mes = item.MesDeReferencia.Mes,
 					Ano = item.MesDeReferencia.Ano
 				});
-				item2.NomeDoLocalDeArmazenagem = item.NomeDoLocalDeArmazenagem;
-				item2.IdLote = item.Lote?.Id;
-				item2.NumeroDoPedido = item.NumeroDoPedido;
-				item2.NumeroESerieDaNotaFiscal = item.NumeroESerieDaNotaFiscal;
-				item2.Quantidade = item.Quantidade;
-				item2.QuantidadeDescontos = item.QuantidadeDescontos;
-				item2.QuantidadeLiquida = item.QuantidadeLiquida;
-				item2.TimeStamp = item.TimeStamp;
-				item2.Valor = item.Valor;
-				item2.ValorAcrescimosEDescontos = item.ValorAcrescimosEDescontos;
-				item2.ValorDesconto = item.ValorDesconto;
-				item2.ValorFinalLiquido = item.ValorFinalLiquido;
-				item2.ValorFrete = item.ValorFrete;
-				item2.ValorIcms = item.ValorIcms;
-				item2.ValorIcmsSt = item.ValorIcmsSt;
-				item2.ValorIpi = item.ValorIpi;
-				item2.ValorLiquido = item.ValorLiquido;
-				item2.ValorLiquidoEmMoedaEstrangeira = item.ValorLiquidoEmMoedaEstrangeira;
-				item2.ValorNaoReembolsavel = item.ValorNaoReembolsavel;
-				item2.ValorOutrasDespesas = item.ValorOutrasDespesas;
-				item2.ValorRateioFrete = item.ValorRateioFrete;
-				item2.ValorSeguro = item.ValorSeguro;
-				item2.ValorUnitario = item.ValorUnitario;
-				item2.ValorUnitarioMedioDaOrdemDeCompra = item.ValorUnitarioMedioDaOrdemDeCompra;
-				item2.ValorPis = item.ValorPis;
-				item2.ValorPisSt = item.ValorPisSt;
-				item2.ValorCofins = item.ValorCofins;
-				item2.ValorCofinsSt = item.ValorCofinsSt;
-				item2.CstIcmsOrigem = item.CstIcmsOrigem;
-				item2.CstIcmsDestino = item.CstIcmsDestino;
-				item2.CstPis = item.CstPis;
-				item2.CstCofins = item.CstCofins;
-				item2.ValorBcIcms = item.ValorBcIcms;
-				item2.ValorBcIcmsSt = item.ValorBcIcmsSt;
-				item2.ValorBcPis = item.ValorBcPis;
-				item2.ValorBcPisSt = item.ValorBcPisSt;
-				item2.ValorBcCofins = item.ValorBcCofins;
-				item2.ValorBcCofinsSt = item.ValorBcCofinsSt;
-				item2.AliquotaIcms = item.AliquotaIcms;
-				item2.AliquotaIcmsSt = item.AliquotaIcmsSt;
-				item2.AliquotaPis = item.AliquotaPis;
-				item2.AliquotaPisSt = item.AliquotaPisSt;
-				item2.AliquotaCofins = item.AliquotaCofins;
-				item2.AliquotaCofinsSt = item.AliquotaCofinsSt;
+				itemDaNota.NomeDoLocalDeArmazenagem = item.NomeDoLocalDeArmazenagem;
+				itemDaNota.IdLote = item.Lote?.Id;
+				itemDaNota.NumeroDoPedido = item.NumeroDoPedido;
+				itemDaNota.NumeroESerieDaNotaFiscal = item.NumeroESerieDaNotaFiscal;
+				itemDaNota.Quantidade = item.Quantidade;
+				itemDaNota.QuantidadeDescontos = item.QuantidadeDescontos;
+				itemDaNota.QuantidadeLiquida = item.QuantidadeLiquida;
+				itemDaNota.TimeStamp = item.TimeStamp;
+				itemDaNota.Valor = item.Valor;
+				itemDaNota.ValorAcrescimosEDescontos = item.ValorAcrescimosEDescontos;
+				itemDaNota.ValorDesconto = item.ValorDesconto;
+				itemDaNota.ValorFinalLiquido = item.ValorFinalLiquido;
+				itemDaNota.ValorFrete = item.ValorFrete;
+				itemDaNota.ValorIcms = item.ValorIcms;
+				itemDaNota.ValorIcmsSt = item.ValorIcmsSt;
+				itemDaNota.ValorIpi = item.ValorIpi;
+				itemDaNota.ValorLiquido = item.ValorLiquido;
+				itemDaNota.ValorLiquidoEmMoedaEstrangeira = item.ValorLiquidoEmMoedaEstrangeira;
+				itemDaNota.ValorNaoReembolsavel = item.ValorNaoReembolsavel;
+				itemDaNota.ValorOutrasDespesas = item.ValorOutrasDespesas;
+				itemDaNota.ValorRateioFrete = item.ValorRateioFrete;
+				itemDaNota.ValorSeguro = item.ValorSeguro;
+				itemDaNota.ValorUnitario = item.ValorUnitario;
+				itemDaNota.ValorUnitarioMedioDaOrdemDeCompra = item.ValorUnitarioMedioDaOrdemDeCompra;
+				itemDaNota.ValorPis = item.ValorPis;
+				itemDaNota.ValorPisSt = item.ValorPisSt;
+				itemDaNota.ValorCofins = item.ValorCofins;
+				itemDaNota.ValorCofinsSt = item.ValorCofinsSt;
+				itemDaNota.CstIcmsOrigem = item.CstIcmsOrigem;
+				itemDaNota.CstIcmsDestino = item.CstIcmsDestino;
+				itemDaNota.CstPis = item.CstPis;
+				itemDaNota.CstCofins = item.CstCofins;
+				itemDaNota.ValorBcIcms = item.ValorBcIcms;
+				itemDaNota.ValorBcIcmsSt = item.ValorBcIcmsSt;
+				itemDaNota.ValorBcPis = item.ValorBcPis;
+				itemDaNota.ValorBcPisSt = item.ValorBcPisSt;
+				itemDaNota.ValorBcCofins = item.ValorBcCofins;
+				itemDaNota.ValorBcCofinsSt = item.ValorBcCofinsSt;
+				itemDaNota.AliquotaIcms = item.AliquotaIcms;
+				itemDaNota.AliquotaIcmsSt = item.AliquotaIcmsSt;
+				itemDaNota.AliquotaPis = item.AliquotaPis;
+				itemDaNota.AliquotaPisSt = item.AliquotaPisSt;
+				itemDaNota.AliquotaCofins = item.AliquotaCofins;
+				itemDaNota.AliquotaCofinsSt = item.AliquotaCofinsSt;
 				// Product master data is only overwritten when the invoice brings a non-blank
 				// value, so an empty field on the invoice never erases stored NCM, CEST, origin or
 				// IPI exception codes.
-				if (item2.ItemDeEstoque != null) {
-					item2.ItemDeEstoque.CodigoExcecaoIpi = (string.IsNullOrWhiteSpace(item.CodigoExcecaoIpiDoProduto) ? item2.ItemDeEstoque.CodigoExcecaoIpi : item.CodigoExcecaoIpiDoProduto);
-					item2.ItemDeEstoque.CodigoNcm = (string.IsNullOrWhiteSpace(item.CodigoNcmDoProduto) ? item2.ItemDeEstoque.CodigoNcm : item.CodigoNcmDoProduto);
+				if (itemDaNota.ItemDeEstoque != null) {
+					itemDaNota.ItemDeEstoque.CodigoExcecaoIpi = (string.IsNullOrWhiteSpace(item.CodigoExcecaoIpiDoProduto) ? itemDaNota.ItemDeEstoque.CodigoExcecaoIpi : item.CodigoExcecaoIpiDoProduto);
+					itemDaNota.ItemDeEstoque.CodigoNcm = (string.IsNullOrWhiteSpace(item.CodigoNcmDoProduto) ? itemDaNota.ItemDeEstoque.CodigoNcm : item.CodigoNcmDoProduto);
 					// GTIN is handled differently: it is filled only when the stock item has none
 					// yet. A value of "SEM GTIN" (in any case) is never copied.
-					item2.ItemDeEstoque.GTIN = ((!string.IsNullOrWhiteSpace(item2.ItemDeEstoque.GTIN) || item.GTINDoProduto == null || !(item.GTINDoProduto.ToUpper() != "SEM GTIN")) ? item2.ItemDeEstoque.GTIN : item.GTINDoProduto);
-					item2.ItemDeEstoque.Cest = (string.IsNullOrWhiteSpace(item.Cest) ? item2.ItemDeEstoque.Cest : item.Cest);
-					item2.ItemDeEstoque.OrigemMercadoria = (string.IsNullOrWhiteSpace(item.OrigemMercadoria) ? item2.ItemDeEstoque.OrigemMercadoria : item.OrigemMercadoria);
+					itemDaNota.ItemDeEstoque.GTIN = ((!string.IsNullOrWhiteSpace(itemDaNota.ItemDeEstoque.GTIN) || item.GTINDoProduto == null || !(item.GTINDoProduto.ToUpper() != "SEM GTIN")) ? itemDaNota.ItemDeEstoque.GTIN : item.GTINDoProduto);
+					itemDaNota.ItemDeEstoque.Cest = (string.IsNullOrWhiteSpace(item.Cest) ? itemDaNota.ItemDeEstoque.Cest : item.Cest);
+					itemDaNota.ItemDeEstoque.OrigemMercadoria = (string.IsNullOrWhiteSpace(item.OrigemMercadoria) ? itemDaNota.ItemDeEstoque.OrigemMercadoria : item.OrigemMercadoria);
 				}
 			}
 			// Withholdings are matched by tax name, not Id, so each tax name may appear only once
 			// in the current list.
-			var dictionary2 = this.Retencoes.Itens.ToDictionary((NotaFiscalDeCompraBO.Retencao r) => r.NomeDoImposto);
+			var retencoesPorImposto = this.Retencoes.Itens.ToDictionary((NotaFiscalDeCompraBO.Retencao r) => r.NomeDoImposto);
 			this.RemoveRetencoes();
 			this.Retencoes.PercentagemTotal = notaDTO.Retencoes.PercentagemTotal;
 			this.Retencoes.ValorDaBaseDeCalculo = notaDTO.Retencoes.ValorDaBaseDeCalculo;
 			this.Retencoes.ValorTotal = notaDTO.Retencoes.ValorTotal;
 			foreach (NotaFiscalDeCompraDTO.Retencao retencao in notaDTO.Retencoes.Itens) {
-				NotaFiscalDeCompraBO.Retencao retencao2 = dictionary2.ContainsKey(retencao.NomeDoImposto) ? dictionary2[retencao.NomeDoImposto] : new NotaFiscalDeCompraBO.Retencao();
-				retencao2.Id = retencao.Id;
-				retencao2.IdNota = retencao.IdNota;
-				retencao2.NomeDoImposto = retencao.NomeDoImposto;
-				retencao2.Percentagem = retencao.Percentagem;
-				retencao2.TimeStamp = retencao.TimeStamp;
-				retencao2.Valor = retencao.Valor;
+				NotaFiscalDeCompraBO.Retencao retencaoDaNota = retencoesPorImposto.ContainsKey(retencao.NomeDoImposto) ? retencoesPorImposto[retencao.NomeDoImposto] : new NotaFiscalDeCompraBO.Retencao();
+				retencaoDaNota.Id = retencao.Id;
+				retencaoDaNota.IdNota = retencao.IdNota;
+				retencaoDaNota.NomeDoImposto = retencao.NomeDoImposto;
+				retencaoDaNota.Percentagem = retencao.Percentagem;
+				retencaoDaNota.TimeStamp = retencao.TimeStamp;
+				retencaoDaNota.Valor = retencao.Valor;
 				// Here the withholding is added after its fields are set, unlike items and
 				// referenced invoices.
-				this.AdicionaRetencao(retencao2);
+				this.AdicionaRetencao(retencaoDaNota);
 			}
 			// Referenced invoices are reused by Id the same way as items.
-			var dictionary3 = this.NotasReferenciadas.ToDictionary((NotaFiscalDeCompraBO.NotaReferenciada n) => n.Id);
+			var notasReferenciadasPorId = this.NotasReferenciadas.ToDictionary((NotaFiscalDeCompraBO.NotaReferenciada n) => n.Id);
 			this.RemoveNotasReferenciadas();
 			foreach (NotaFiscalDeCompraDTO.NotaReferenciada notaReferenciada in notaDTO.NotasReferenciadas) {
-				NotaFiscalDeCompraBO.NotaReferenciada notaReferenciada2 = dictionary3.ContainsKey(notaReferenciada.Id) ? dictionary3[notaReferenciada.Id] : new NotaFiscalDeCompraBO.NotaReferenciada();
-				this.AdicionaNotaReferenciada(notaReferenciada2);
-				notaReferenciada2.IdNotaDeFornecedorReferenciada = notaReferenciada.IdNotaDeFornecedorReferenciada;
-				notaReferenciada2.IdNotaDeSaidaReferenciada = notaReferenciada.IdNotaDeSaidaReferenciada;
+				NotaFiscalDeCompraBO.NotaReferenciada notaReferenciadaDaNota = notasReferenciadasPorId.ContainsKey(notaReferenciada.Id) ? notasReferenciadasPorId[notaReferenciada.Id] : new NotaFiscalDeCompraBO.NotaReferenciada();
+				this.AdicionaNotaReferenciada(notaReferenciadaDaNota);
+				notaReferenciadaDaNota.IdNotaDeFornecedorReferenciada = notaReferenciada.IdNotaDeFornecedorReferenciada;
+				notaReferenciadaDaNota.IdNotaDeSaidaReferenciada = notaReferenciada.IdNotaDeSaidaReferenciada;
 			}
 		}
 
@@ -211,10 +211,10 @@ namespace Domain.Compras {
 			}
 			// A due date of null or DateTime.MinValue means "not informed" and skips both due-date
 			// checks. Interval-based entry types may legitimately fall due before issue or entry.
-			bool flag = this.DataDeVencimento.HasValue && this.DataDeVencimento.GetValueOrDefault() > DateTime.MinValue;
-			if (flag && this.DataDeVencimento < this.DataDeEmissao && !this.TipoDeEntrada.IsIntervalaAVencer()) {
+			bool isVencimentoInformado = this.DataDeVencimento.HasValue && this.DataDeVencimento.GetValueOrDefault() > DateTime.MinValue;
+			if (isVencimentoInformado && this.DataDeVencimento < this.DataDeEmissao && !this.TipoDeEntrada.IsIntervalaAVencer()) {
 				stringBuilder.AppendLine("Vencimento inferior à data de emissão!");
-			} else if (flag && this.DataDeVencimento < this.DataDeEntrada && !this.TipoDeEntrada.IsIntervalaAVencer()) {
+			} else if (isVencimentoInformado && this.DataDeVencimento < this.DataDeEntrada && !this.TipoDeEntrada.IsIntervalaAVencer()) {
 				stringBuilder.AppendLine("Vencimento inferior à data de entrada!");
 			}
 			if (this.NumeroNotaFiscal == 0 || string.IsNullOrEmpty(this.SerieNotaFiscal) || this.SerieNotaFiscal.Trim().Length == 0) {
@@ -253,24 +253,24 @@ namespace Domain.Compras {
 				} catch (Exception ex) {
 					// An item's exception may list several errors separated by newlines. Each one
 					// is prefixed with the 1-based item position, e.g. "Item 3: ...".
-					string[] array = ex.Message.Split(new char[] {
+					string[] erros = ex.Message.Split(new char[] {
 						'\n'
 					}, StringSplitOptions.RemoveEmptyEntries);
-					for (int j = 0; j < array.Length; j++) {
-						string str = array[j];
+					for (int j = 0; j < erros.Length; j++) {
+						string erro = erros[j];
 						// Append rather than AppendLine works because each piece is split off the
 						// item's own newline-separated message.
-						stringBuilder.Append($"Item {i + 1}: {str}");
+						stringBuilder.Append($"Item {i + 1}: {erro}");
 					}
 				}
 			}
-			List<string> list = (from i in this.Itens
+			List<string> produtosComPesagemObrigatoria = (from i in this.Itens
 				where i.ItemDeEstoque != null && i.ItemDeEstoque.PesagemObrigatoria
 				select i.ItemDeEstoque.Nome).Distinct().ToList();
 			// Any item whose stock item requires weighing makes a weighing mandatory for the whole
 			// invoice. Product names are listed once each.
-			if (list.Any() && this.Pesagem == null) {
-				var text = MyString.FromList(list, ", ");
+			if (produtosComPesagemObrigatoria.Any() && this.Pesagem == null) {
+				var text = MyString.FromList(produtosComPesagemObrigatoria, ", ");
 				stringBuilder.AppendLine("A pesagem de " + text + " é obrigatória!");
 			}
 			if (this.Itens.Any((NotaFiscalDeCompraBO.Item i) => i.IdOrdemDeCompra.HasValue) && !this.TipoDeEntrada.IsCompativelComOrdemDeCompra) {
@@ -281,13 +281,13 @@ namespace Domain.Compras {
 			if (this.IsValidarNotaContraOrdemDeCompra && this.TipoDeEntrada.IsCompativelComOrdemDeCompra && this.Itens.Any((NotaFiscalDeCompraBO.Item i) => !i.IdItemDeOrdemDeCompra.HasValue) && !this.Itens.Any((NotaFiscalDeCompraBO.Item i) => i.IdItemDeOrdemDeCompra.HasValue && !i.ItemDeOrdemDeCompra.EhItemAvulso) && !this.SituacaoDeCompraSemOrdem.HasValue) {
 				stringBuilder.AppendLine("Ordem de compra não informada!");
 			}
-			List<int> list2 = (from i in this.Itens
+			List<int> idsOrdensDeCompra = (from i in this.Itens
 				where i.IdOrdemDeCompra.HasValue
 				select i.IdOrdemDeCompra.Value).Distinct().ToList();
-			if (list2.Any()) {
-				List<OrdemDeCompraBO> list3 = this.repositorio.OrdensDeCompras.ListaOrdens(list2);
-				this.repositorio.Associa(list3);
-				foreach (OrdemDeCompraBO ordemDeCompraBO in list3) {
+			if (idsOrdensDeCompra.Any()) {
+				List<OrdemDeCompraBO> ordensDeCompra = this.repositorio.OrdensDeCompras.ListaOrdens(idsOrdensDeCompra);
+				this.repositorio.Associa(ordensDeCompra);
+				foreach (OrdemDeCompraBO ordemDeCompraBO in ordensDeCompra) {
 					// In the agricultural vertical, an order from a different supplier is accepted
 					// when both are legal entities sharing the same CNPJ root, for example another
 					// branch of the same company.
@@ -326,32 +326,32 @@ namespace Domain.Compras {
 		/// location, or with location 0, produce no movement.
 		/// </summary>
 		public List<MovimentoDeEstoqueBO> GeraMovimentosDeEstoque(int idUsuario, bool isAdicionarFreteAoValorDoEstoque) {
-			ContaContabilBO contaContabilBO = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ICMS_A_RECUPERAR");
-			ContaContabilBO contaContabilBO2 = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_IPI_A_RECUPERAR");
-			List<MovimentoDeEstoqueBO> list = new List<MovimentoDeEstoqueBO>();
+			ContaContabilBO contaIcmsARecuperar = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_ICMS_A_RECUPERAR");
+			ContaContabilBO contaIpiARecuperar = this.repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_IPI_A_RECUPERAR");
+			List<MovimentoDeEstoqueBO> movimentos = new List<MovimentoDeEstoqueBO>();
 			foreach (NotaFiscalDeCompraBO.Item item in this.Itens) {
-				var flag = !item.IdLocalDeArmazenagem.HasValue || item.IdLocalDeArmazenagem == 0;
-				if (!flag) {
+				var isSemLocalDeArmazenagem = !item.IdLocalDeArmazenagem.HasValue || item.IdLocalDeArmazenagem == 0;
+				if (!isSemLocalDeArmazenagem) {
 					// Recoverable taxes are removed from stock cost only when the item generates
 					// the credit and the matching recoverable account is configured. ICMS-ST is
 					// gated on the ICMS account.
-					var d = (item.GeraCreditoIcms && contaContabilBO != null) ? item.ValorIcms : decimal.Zero;
-					var d2 = (item.GeraCreditoIcmsSt && contaContabilBO != null) ? item.ValorIcmsSt : decimal.Zero;
-					var d3 = (item.GeraCreditoIpi && contaContabilBO2 != null) ? item.ValorIpi : decimal.Zero;
+					var valorIcms = (item.GeraCreditoIcms && contaIcmsARecuperar != null) ? item.ValorIcms : decimal.Zero;
+					var valorIcmsSt = (item.GeraCreditoIcmsSt && contaIcmsARecuperar != null) ? item.ValorIcmsSt : decimal.Zero;
+					var valorIpi = (item.GeraCreditoIpi && contaIpiARecuperar != null) ? item.ValorIpi : decimal.Zero;
 					if (item.UnidadeDeMedida == null) {
 						throw new Exception("Unidade de medida não encontrada!");
 					}
 					// Net quantity is preferred. The gross quantity is used only when the net
 					// quantity is zero or negative.
-					var d4 = (item.QuantidadeLiquida > decimal.Zero) ? item.QuantidadeLiquida : item.Quantidade;
+					var volumes = (item.QuantidadeLiquida > decimal.Zero) ? item.QuantidadeLiquida : item.Quantidade;
 					// Converts the invoice unit to the stock unit. For example, 10 boxes with a
 					// multiple of 12 gives 120 stock units. When the units already match, the
 					// factor is 1.
-					var d5 = item.IdUnidade == item.ItemDeEstoque.IdUnidade ? decimal.One : item.UnidadeDeMedida.Multiplo;
-					var d6 = d4 * d5;
+					var multiplo = item.IdUnidade == item.ItemDeEstoque.IdUnidade ? decimal.One : item.UnidadeDeMedida.Multiplo;
+					var quantidade = volumes * multiplo;
 					// For example, a value of 1000, with additions of 50, freight of 30 (when
 					// enabled), ICMS of 120 and IPI of 0, gives a cost of 960.
-					var d7 = item.Valor + item.ValorAcrescimosEDescontos + (isAdicionarFreteAoValorDoEstoque ? item.ValorRateioFrete : decimal.Zero) - d - d2 - d3;
+					var valor = item.Valor + item.ValorAcrescimosEDescontos + (isAdicionarFreteAoValorDoEstoque ? item.ValorRateioFrete : decimal.Zero) - valorIcms - valorIcmsSt - valorIpi;
 					// Average cost is value per stock unit rounded to 4 places, and zero when the
 					// quantity is zero, to avoid dividing by zero. The document number is cut to
 					// 20 characters.
@@ -363,23 +363,23 @@ namespace Domain.Compras {
 						Natureza = "ENTRADA",
 						NumeroDocumento = string.Format("NF {0}/{1}", this.NumeroNotaFiscal, this.SerieNotaFiscal).Truncate(20),
 						DataReferencia = this.DataDeEntrada,
-						Quantidade = d6,
-						NumeroDeVolumes = d4,
+						Quantidade = quantidade,
+						NumeroDeVolumes = volumes,
 						IdLote = item.Lote?.Id,
-						Valor = d7,
-						CustoMedio = ((d6 == decimal.Zero) ? decimal.Zero : decimal.Round(d7 / d6, 4)),
+						Valor = valor,
+						CustoMedio = ((quantidade == decimal.Zero) ? decimal.Zero : decimal.Round(valor / quantidade, 4)),
 						Historico = ((this.TipoDeEntrada == TipoDeEntradaVO.RemessaOuTransferencia) ? ("RECEBIDO DE " + this.Fornecedor.Nome.ToUpper()) : ("ADQUIRIDO DE " + this.Fornecedor.Nome.ToUpper())),
 						Origem = "NotaFiscalDeFornecedor",
 						IdOrigem = this.Id,
 						IdUnidadeDeVolume = item.IdUnidade.Value,
 						IdUnidadeDeMedida = item.ItemDeEstoque.IdUnidade,
-						Multiplo = d5
+						Multiplo = multiplo
 					};
 
-					list.Add(movimentoDeEstoqueBO);
+					movimentos.Add(movimentoDeEstoqueBO);
 				}
 			}
-			return list;
+			return movimentos;
 		}
 	}
 }

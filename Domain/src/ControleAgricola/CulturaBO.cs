@@ -34,13 +34,12 @@ namespace Domain.ControleAgricola
             get { return nome; }
             set
             {
-                CulturaBO culturaBO = this;
                 // Ordinal comparison: a change in letter case alone counts as a change and is
                 // reported; null to null is not.
                 if (string.Equals(nome, value, StringComparison.Ordinal))
                     return;
                 nome = value;
-                culturaBO.OnPropertyChanged(JsonLabels.Nome);
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -49,11 +48,10 @@ namespace Domain.ControleAgricola
             get { return comercial; }
             set
             {
-                CulturaBO culturaBo = this;
                 if (comercial == value)
                     return;
                 comercial = value;
-                culturaBo.OnPropertyChanged(JsonLabels.Comercial);
+                this.OnPropertyChanged(JsonLabels.Comercial);
             }
         }
 
@@ -62,11 +60,10 @@ namespace Domain.ControleAgricola
             get { return cobertura; }
             set
             {
-                CulturaBO culturaBo = this;
                 if (cobertura == value)
                     return;
                 cobertura = value;
-                culturaBo.OnPropertyChanged(JsonLabels.Cobertura);
+                this.OnPropertyChanged(JsonLabels.Cobertura);
             }
         }
 
@@ -75,11 +72,10 @@ namespace Domain.ControleAgricola
             get { return ativo; }
             set
             {
-                CulturaBO culturaBo = this;
                 if (ativo == value)
                     return;
                 ativo = value;
-                culturaBo.OnPropertyChanged(JsonLabels.Ativo);
+                this.OnPropertyChanged(JsonLabels.Ativo);
             }
         }
 
@@ -88,11 +84,10 @@ namespace Domain.ControleAgricola
             get { return idUnidadeDeMedida; }
             set
             {
-                CulturaBO culturaBo = this;
                 if (idUnidadeDeMedida == value)
                     return;
                 idUnidadeDeMedida = value;
-                culturaBo.OnPropertyChanged(JsonLabels.IdUnidadeDeMedida);
+                this.OnPropertyChanged(JsonLabels.IdUnidadeDeMedida);
             }
         }
 
@@ -105,7 +100,6 @@ namespace Domain.ControleAgricola
             }
             set
             {
-                var culturaBo = this;
                 // Nullable.Equals treats null and null as equal, so clearing an already empty
                 // account id reports nothing.
                 if (Nullable.Equals(idContaCulturasEmFormacao, value))
@@ -113,8 +107,8 @@ namespace Domain.ControleAgricola
                 idContaCulturasEmFormacao = value;
                 // Both the navigation member and the id are reported, because
                 // ContaCulturasEmFormacao is derived from this id.
-                culturaBo.OnPropertyChanged(JsonLabels.ContaCulturasEmFormacao);
-                culturaBo.OnPropertyChanged(JsonLabels.IdContaCulturasEmFormacao);
+                this.OnPropertyChanged(JsonLabels.ContaCulturasEmFormacao);
+                this.OnPropertyChanged(JsonLabels.IdContaCulturasEmFormacao);
                 // Drop the cached account so the next read of ContaCulturasEmFormacao loads the
                 // one for the new id instead of returning the old one.
                 contaCulturasEmFormacao = null;
@@ -129,14 +123,13 @@ namespace Domain.ControleAgricola
             }
             set
             {
-                var culturaBo = this;
                 if (Nullable.Equals(idContaCmv, value))
                     return;
                 idContaCmv = value;
                 // Reported for the same reason as in IdContaCulturasEmFormacao: ContaCmv depends
                 // on this id.
-                culturaBo.OnPropertyChanged(JsonLabels.ContaCmv);
-                culturaBo.OnPropertyChanged(JsonLabels.IdContaCmv);
+                this.OnPropertyChanged(JsonLabels.ContaCmv);
+                this.OnPropertyChanged(JsonLabels.IdContaCmv);
                 // Clearing the cache forces ContaCmv to reload; without it the getter would keep
                 // returning the account of the previous id.
                 contaCmv = null;
@@ -148,13 +141,12 @@ namespace Domain.ControleAgricola
             get { return idContaDeReceita; }
             set
             {
-                CulturaBO culturaBo = this;
                 if (Nullable.Equals(idContaDeReceita, value))
                     return;
                 idContaDeReceita = value;
                 // Unlike the other account ids, this one has no cached account to clear and
                 // reports only itself.
-                culturaBo.OnPropertyChanged(JsonLabels.IdContaDeReceita);
+                this.OnPropertyChanged(JsonLabels.IdContaDeReceita);
             }
         }
 
@@ -163,13 +155,12 @@ namespace Domain.ControleAgricola
             get { return fatorDeConversaoBushelSaca; }
             set
             {
-                CulturaBO culturaBo = this;
                 // decimal.Equals compares by value, so 1.0 and 1.00 count as equal and no change
                 // is reported.
                 if (decimal.Equals(fatorDeConversaoBushelSaca, value))
                     return;
                 fatorDeConversaoBushelSaca = value;
-                culturaBo.OnPropertyChanged(JsonLabels.FatorDeConversaoBushelSaca);
+                this.OnPropertyChanged(JsonLabels.FatorDeConversaoBushelSaca);
             }
         }
 
@@ -178,11 +169,10 @@ namespace Domain.ControleAgricola
             get { return pesoEspecifico; }
             set
             {
-                CulturaBO culturaBo = this;
                 if (pesoEspecifico == value)
                     return;
                 pesoEspecifico = value;
-                culturaBo.OnPropertyChanged(JsonLabels.PesoEspecifico);
+                this.OnPropertyChanged(JsonLabels.PesoEspecifico);
             }
         }
         #endregion

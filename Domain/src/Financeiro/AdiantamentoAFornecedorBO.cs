@@ -518,7 +518,7 @@ namespace Domain.Financeiro
         /// </summary>
         public LancamentoContabilBO ContabilizaAdiantamento(ClassificacaoContabilDTO classificacao)
         {
-            LancamentoContabilBO lancamento1 = new LancamentoContabilBO()
+            LancamentoContabilBO lancamento = new LancamentoContabilBO()
             {
                 DataReferencia = new DateTime?(this.Data),
                 Historico = this.Historico,
@@ -540,16 +540,14 @@ namespace Domain.Financeiro
                     partida1.IdContaContabil = this.ContaDeAdiantamento.IdContaContabil;
                     partida1.IdImovelRural = this.IdImovelRural;
                     partida1.ValorDebito = new decimal?(this.Valor);
-                    LancamentoContabilBO.Partida partida2 = partida1;
-                    lancamento1.AdicionaPartida(partida2);
+                    lancamento.AdicionaPartida(partida1);
                     LancamentoContabilBO.Partida partida3 = new LancamentoContabilBO.Partida();
                     // Throws if the bank account has no accounting account. It also throws when
                     // IdContaCorrente is not set, because ContaCorrente is then null.
                     int? idContaContabil1 = this.ContaCorrente.IdContaContabil;
                     partida3.IdContaContabil = idContaContabil1.Value;
                     partida3.ValorCredito = new decimal?(this.Valor);
-                    LancamentoContabilBO.Partida partida4 = partida3;
-                    lancamento1.AdicionaPartida(partida4);
+                    lancamento.AdicionaPartida(partida3);
                     break;
                 // The stock group account is credited at stock cost, and any difference from Valor
                 // is credited to the parametrised revenue account. Example: 100 units at average
@@ -561,18 +559,17 @@ namespace Domain.Financeiro
                     partida5.IdUnidadeDeNegocios = this.IdUnidadeDeNegocio;
                     partida5.IdContaContabil = this.ContaDeAdiantamento.IdContaContabil;
                     partida5.ValorDebito = new decimal?(this.Valor);
-                    LancamentoContabilBO.Partida partida6 = partida5;
-                    lancamento1.AdicionaPartida(partida6);
+                    lancamento.AdicionaPartida(partida5);
                     LancamentoContabilBO.Partida partida7 = new LancamentoContabilBO.Partida();
                     partida7.IdContaContabil = this.ItemDeEstoque.GrupoDeEstoque.IdContaContabil;
                     // CustoMedio must already be filled by BaixaEstoqueDeCombustivel; at zero, the
                     // whole Valor goes to revenue.
                     partida7.ValorCredito = new decimal?(Math.Round(this.Quantidade * this.CustoMedio, 2));
-                    lancamento1.AdicionaPartida(partida7);
+                    lancamento.AdicionaPartida(partida7);
                     decimal? valorCredito = partida7.ValorCredito;
-                    decimal? nullable5 = valorCredito.HasValue ? new decimal?(this.Valor - valorCredito.GetValueOrDefault()) : new decimal?();
+                    decimal? diferenca = valorCredito.HasValue ? new decimal?(this.Valor - valorCredito.GetValueOrDefault()) : new decimal?();
                     // No difference line is added when the stock cost equals Valor exactly.
-                    if (nullable5 == 0.0M)
+                    if (diferenca == 0.0M)
                         break;
                     int idUnidadePadrao = this.repositorio.ParametrosDeSistema.ValorDeParametroAsInt("ID_UNIDADE_DE_NEGOCIO_DEFAULT");
                     if (idUnidadePadrao == 0)
@@ -586,9 +583,8 @@ namespace Domain.Financeiro
                     LancamentoContabilBO.Partida partida10 = new LancamentoContabilBO.Partida();
                     partida10.IdUnidadeDeNegocios = new int?(idUnidadePadrao);
                     partida10.IdContaContabil = contaContabilBo.Id;
-                    partida10.ValorCredito = nullable5;
-                    LancamentoContabilBO.Partida partida11 = partida10;
-                    lancamento1.AdicionaPartida(partida11);
+                    partida10.ValorCredito = diferenca;
+                    lancamento.AdicionaPartida(partida10);
                     break;
                 // The credit side comes from the caller's classification; at least one item is
                 // required. The item values are not checked here to add up to Valor, so balancing
@@ -599,9 +595,8 @@ namespace Domain.Financeiro
                     partida12.IdUnidadeDeNegocios = this.IdUnidadeDeNegocio;
                     partida12.IdContaContabil = this.ContaDeAdiantamento.IdContaContabil;
                     partida12.ValorDebito = new decimal?(this.Valor);
-                    LancamentoContabilBO.Partida partida13 = partida12;
-                    lancamento1.AdicionaPartida(partida13);
-                    if (classificacao == null || classificacao.Itens == null || !classificacao.Itens.Any<ClassificacaoContabilDTO.Item>())
+                    lancamento.AdicionaPartida(partida12);
+                    if (classificacao == null || classificacao.Itens == null || !classificacao.Itens.Any())
                         throw new Exception("Conta de crédito não informada!");
                     foreach (ClassificacaoContabilDTO.Item itenses in classificacao.Itens)
                     {
@@ -615,13 +610,12 @@ namespace Domain.Financeiro
                         partida14.IdUnidadeDeNegocios = itenses.IdUnidadeDeNegocio;
                         partida14.IdImovelRural = itenses.IdImovelRural;
                         partida14.ValorCredito = new decimal?(itenses.Valor);
-                        LancamentoContabilBO.Partida partida15 = partida14;
-                        lancamento1.AdicionaPartida(partida15);
+                        lancamento.AdicionaPartida(partida14);
                     }
                     break;
             }
-            lancamento1.Valida();
-            return lancamento1;
+            lancamento.Valida();
+            return lancamento;
         }
 
         /// <summary>
@@ -655,18 +649,15 @@ namespace Domain.Financeiro
                 partida1.IdUnidadeDeNegocios = itenses.IdUnidadeDeNegocio;
                 partida1.IdImovelRural = itenses.IdImovelRural;
                 partida1.ValorDebito = new decimal?(itenses.Valor);
-                LancamentoContabilBO.Partida partida2 = partida1;
-                lancamento.AdicionaPartida(partida2);
+                lancamento.AdicionaPartida(partida1);
             }
             LancamentoContabilBO.Partida partida3 = new LancamentoContabilBO.Partida();
-            int? nullable = this.ContaDeAdiantamento.IdTitular;
+            int? idTitular = this.ContaDeAdiantamento.IdTitular;
             // Here a missing titular throws, unlike the advance entry, which writes 0.
-            partida3.IdClienteFornecedor = new int?(nullable.Value);
-            nullable = this.ContaDeAdiantamento.IdContaContabil;
-            partida3.IdContaContabil = nullable.Value;
+            partida3.IdClienteFornecedor = new int?(idTitular.Value);
+            partida3.IdContaContabil = this.ContaDeAdiantamento.IdContaContabil;
             partida3.ValorCredito = new decimal?(this.Valor);
-            LancamentoContabilBO.Partida partida4 = partida3;
-            lancamento.AdicionaPartida(partida4);
+            lancamento.AdicionaPartida(partida3);
             return lancamento;
         }
 
@@ -782,7 +773,7 @@ namespace Domain.Financeiro
 
                 void ContabilizaPartidas()
                 {
-                    foreach (LancamentoContabilBO.Partida partida1 in lancamentoContabil.Partidas.ToList<LancamentoContabilBO.Partida>())
+                    foreach (LancamentoContabilBO.Partida partida1 in lancamentoContabil.Partidas.ToList())
                     {
                         ContaContabilBO contaContabilBo = this.repositorio.ContasContabeis.ConsultaConta(partida1.IdContaContabil);
                         if (contaContabilBo.Repositorio == null)
@@ -798,8 +789,7 @@ namespace Domain.Financeiro
                         partida2.IdPartidaProvisao = partida1.Id;
                         partida2.ValorDebito = partida1.ValorDebito;
                         partida2.ValorCredito = partida1.ValorCredito;
-                        LancamentoIRPFBO.Partida partida3 = partida2;
-                        lancamentoIrpfBo.AdicionaPartida(partida3);
+                        lancamentoIrpfBo.AdicionaPartida(partida2);
                     }
                 }
 
@@ -810,36 +800,36 @@ namespace Domain.Financeiro
                 // this divide by zero, and the whole method then returns null.
                 void ContabilizaCompensacoes()
                 {
-                    List<PagamentoDeTituloBO> list1 = this.repositorio.PagamentosDeTitulos.ListaCompensacoesDoAdiantamento(this.Id);
-                    List<int> list2 = list1.Select(p => p.IdContaAPagar).Distinct().ToList();
-                    List<DebitoDeContaAPagarDTO> list3 = this.repositorio.DebitosDeContasAPagar.ListaDebitosDeContasAPagar(list2).ToList<DebitoDeContaAPagarDTO>();
-                    ILookup<int, DebitoDeContaAPagarDTO> lookup = list3.ToLookup(p => p.IdContaAPagar);
+                    List<PagamentoDeTituloBO> compensacoes = this.repositorio.PagamentosDeTitulos.ListaCompensacoesDoAdiantamento(this.Id);
+                    List<int> idsContasAPagar = compensacoes.Select(p => p.IdContaAPagar).Distinct().ToList();
+                    List<DebitoDeContaAPagarDTO> debitos = this.repositorio.DebitosDeContasAPagar.ListaDebitosDeContasAPagar(idsContasAPagar).ToList();
+                    ILookup<int, DebitoDeContaAPagarDTO> lookup = debitos.ToLookup(p => p.IdContaAPagar);
                     // The property taken for the splits below is the one on the largest debit that
                     // has a property, or null if none has one.
-                    int? idImovelRural = list3.OrderByDescending(d => d.Valor).FirstOrDefault(d => d.IdImovelRural.HasValue)?.IdImovelRural;
-                    foreach (PagamentoDeTituloBO pagamentoDeTituloBo in list1)
+                    int? idImovelRural = debitos.OrderByDescending(d => d.Valor).FirstOrDefault(d => d.IdImovelRural.HasValue)?.IdImovelRural;
+                    foreach (PagamentoDeTituloBO compensacao in compensacoes)
                     {
-                        List<DebitoDeContaAPagarDTO> list4 = lookup[pagamentoDeTituloBo.IdContaAPagar].ToList<DebitoDeContaAPagarDTO>();
-                        Decimal totalPago = list4.Sum(p => p.Valor);
-                        foreach (DebitoDeContaAPagarDTO contaAPagarDto in list4)
+                        List<DebitoDeContaAPagarDTO> debitosDaConta = lookup[compensacao.IdContaAPagar].ToList();
+                        Decimal totalPago = debitosDaConta.Sum(p => p.Valor);
+                        foreach (DebitoDeContaAPagarDTO debito in debitosDaConta)
                         {
-                            ContaContabilBO contaContabilBo1 = this.repositorio.ContasContabeis.ConsultaConta(contaAPagarDto.IdContaContabil);
-                            contaContabilBo1.Repositorio = this.repositorio;
+                            ContaContabilBO contaContabil = this.repositorio.ContasContabeis.ConsultaConta(debito.IdContaContabil);
+                            contaContabil.Repositorio = this.repositorio;
                             LancamentoIRPFBO.Partida partida1 = new LancamentoIRPFBO.Partida();
-                            partida1.Historico = contaAPagarDto.Historico;
+                            partida1.Historico = debito.Historico;
                             partida1.IdClienteFornecedor = this.ContaDeAdiantamento.IdTitular;
-                            partida1.IdContaIRPF = contaContabilBo1.IdContaIRPF ?? 0;
-                            partida1.IdImovelRural = !contaContabilBo1.ContaIrpf.IsResultado ? new int?() : contaAPagarDto.IdImovelRural;
-                            partida1.IdLancamentoProvisao = contaAPagarDto.IdLancamento;
-                            partida1.IdPartidaProvisao = contaAPagarDto.IdPartida;
-                            partida1.ValorDebito = new decimal?(Math.Round(contaAPagarDto.Valor / totalPago * pagamentoDeTituloBo.ValorPrincipal, 2));
+                            partida1.IdContaIRPF = contaContabil.IdContaIRPF ?? 0;
+                            partida1.IdImovelRural = !contaContabil.ContaIrpf.IsResultado ? new int?() : debito.IdImovelRural;
+                            partida1.IdLancamentoProvisao = debito.IdLancamento;
+                            partida1.IdPartidaProvisao = debito.IdPartida;
+                            partida1.ValorDebito = new decimal?(Math.Round(debito.Valor / totalPago * compensacao.ValorPrincipal, 2));
                             lancamentoIrpfBo.AdicionaPartida(partida1);
                         }
                     }
                     // Copies only the splits with no supplier and not equal to the full Valor
                     // credit; those two are represented by the payable debits above and by the
                     // credit line below.
-                    foreach (LancamentoContabilBO.Partida partida1 in lancamentoContabil.Partidas.ToList<LancamentoContabilBO.Partida>())
+                    foreach (LancamentoContabilBO.Partida partida1 in lancamentoContabil.Partidas.ToList())
                     {
                         if (partida1.IdClienteFornecedor.HasValue && partida1.IdClienteFornecedor.Value != 0)
                             continue;
@@ -854,8 +844,7 @@ namespace Domain.Financeiro
                         partida2.IdPartidaProvisao = partida1.Id;
                         partida2.ValorDebito = partida1.ValorDebito;
                         partida2.ValorCredito = partida1.ValorCredito;
-                        LancamentoIRPFBO.Partida partida3 = partida2;
-                        lancamentoIrpfBo.AdicionaPartida(partida3);
+                        lancamentoIrpfBo.AdicionaPartida(partida2);
                     }
                     // Expects a credit exactly equal to Valor. If there is none, or its account
                     // has no income-tax account, this throws and the method returns null.

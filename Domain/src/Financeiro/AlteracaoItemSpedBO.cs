@@ -41,14 +41,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoItemSpedBO bo = this;
                 if ((this.idItemDeEstoque == value))
                 {
                     return;
                 }
 
                 this.idItemDeEstoque = value;
-                bo.OnPropertyChanged(JsonLabels.IdItemDeEstoque);
+                this.OnPropertyChanged(JsonLabels.IdItemDeEstoque);
             }
         }
 
@@ -62,7 +61,6 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoItemSpedBO bo = this;
                 // DateTime.Equals compares ticks only and ignores Kind, so the same instant stored
                 // as local or UTC raises no notification.
                 if (DateTime.Equals(this.dataAlteracao, value))
@@ -71,7 +69,7 @@ namespace Domain.Financeiro
                 }
 
                 this.dataAlteracao = value;
-                bo.OnPropertyChanged(JsonLabels.DataAlteracao);
+                this.OnPropertyChanged(JsonLabels.DataAlteracao);
             }
         }
 
@@ -85,14 +83,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoItemSpedBO bo = this;
                 if (string.Equals(this.descricaoAnterior, value, StringComparison.Ordinal))
                 {
                     return;
                 }
 
                 this.descricaoAnterior = value;
-                bo.OnPropertyChanged(JsonLabels.DescricaoAnterior);
+                this.OnPropertyChanged(JsonLabels.DescricaoAnterior);
             }
         }
 
@@ -106,14 +103,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoItemSpedBO bo = this;
                 if (DateTime.Equals(this.dataInicial, value))
                 {
                     return;
                 }
 
                 this.dataInicial = value;
-                bo.OnPropertyChanged(JsonLabels.DataInicial);
+                this.OnPropertyChanged(JsonLabels.DataInicial);
             }
         }
 
@@ -127,14 +123,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoItemSpedBO bo = this;
                 if (DateTime.Equals(this.dataFinal, value))
                 {
                     return;
                 }
 
                 this.dataFinal = value;
-                bo.OnPropertyChanged(JsonLabels.DataFinal);
+                this.OnPropertyChanged(JsonLabels.DataFinal);
             }
         }
 
@@ -148,14 +143,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoItemSpedBO bo = this;
                 if (Nullable.Equals(this.dataExportacao, value))
                 {
                     return;
                 }
 
                 this.dataExportacao = value;
-                bo.OnPropertyChanged(JsonLabels.DataExportacao);
+                this.OnPropertyChanged(JsonLabels.DataExportacao);
             }
         }
 

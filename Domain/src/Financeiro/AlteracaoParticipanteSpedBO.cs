@@ -35,14 +35,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoParticipanteSpedBO bo = this;
                 if ((this.idClienteFornecedor == value))
                 {
                     return;
                 }
 
                 this.idClienteFornecedor = value;
-                bo.OnPropertyChanged(JsonLabels.IdClienteFornecedor);
+                this.OnPropertyChanged(JsonLabels.IdClienteFornecedor);
             }
         }
 
@@ -56,14 +55,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoParticipanteSpedBO bo = this;
                 if (DateTime.Equals(this.dataAlteracao, value))
                 {
                     return;
                 }
 
                 this.dataAlteracao = value;
-                bo.OnPropertyChanged(JsonLabels.DataAlteracao);
+                this.OnPropertyChanged(JsonLabels.DataAlteracao);
             }
         }
 
@@ -77,14 +75,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoParticipanteSpedBO bo = this;
                 if (string.Equals(this.numeroDoCampo, value, StringComparison.Ordinal))
                 {
                     return;
                 }
 
                 this.numeroDoCampo = value;
-                bo.OnPropertyChanged(JsonLabels.NumeroDoCampo);
+                this.OnPropertyChanged(JsonLabels.NumeroDoCampo);
             }
         }
 
@@ -98,14 +95,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                AlteracaoParticipanteSpedBO bo = this;
                 if (string.Equals(this.conteudoAnterior, value, StringComparison.Ordinal))
                 {
                     return;
                 }
 
                 this.conteudoAnterior = value;
-                bo.OnPropertyChanged(JsonLabels.ConteudoAnterior);
+                this.OnPropertyChanged(JsonLabels.ConteudoAnterior);
             }
         }
 

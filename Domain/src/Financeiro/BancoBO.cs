@@ -20,15 +20,13 @@ namespace Domain.Financeiro
             get => this.codigo;
             set
             {
-                BancoBO bancoBo = this;
                 // Comparison is ordinal and case-sensitive, so a change in letter case counts as a
                 // change. Null equals null, so it raises none.
-                int num = string.Equals(this.codigo, value, StringComparison.Ordinal) ? 1 : 0;
-                string str = value;
-                if (num != 0)
+                int semAlteracao = string.Equals(this.codigo, value, StringComparison.Ordinal) ? 1 : 0;
+                if (semAlteracao != 0)
                     return;
-                this.codigo = str;
-                bancoBo.OnPropertyChanged(JsonLabels.Codigo);
+                this.codigo = value;
+                this.OnPropertyChanged(JsonLabels.Codigo);
             }
         }
 
@@ -40,14 +38,12 @@ namespace Domain.Financeiro
             get => this.nome;
             set
             {
-                BancoBO bancoBo = this;
                 // Same rule as Codigo: an exact ordinal match is treated as no change.
-                int num = string.Equals(this.nome, value, StringComparison.Ordinal) ? 1 : 0;
-                string str = value;
-                if (num != 0)
+                int semAlteracao = string.Equals(this.nome, value, StringComparison.Ordinal) ? 1 : 0;
+                if (semAlteracao != 0)
                     return;
-                this.nome = str;
-                bancoBo.OnPropertyChanged(JsonLabels.Nome);
+                this.nome = value;
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
     }

@@ -32,14 +32,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ConciliacaoDeSaldoBO bo = this;
                 if ((this.idContaCorrente == value))
                 {
                     return;
                 }
 
                 this.idContaCorrente = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCorrente);
+                this.OnPropertyChanged(JsonLabels.IdContaCorrente);
             }
         }
 
@@ -53,14 +52,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ConciliacaoDeSaldoBO bo = this;
                 if ((this.idUsuario == value))
                 {
                     return;
                 }
 
                 this.idUsuario = value;
-                bo.OnPropertyChanged(JsonLabels.IdUsuario);
+                this.OnPropertyChanged(JsonLabels.IdUsuario);
             }
         }
 
@@ -74,14 +72,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ConciliacaoDeSaldoBO bo = this;
                 if (Nullable.Equals(this.data, value))
                 {
                     return;
                 }
 
                 this.data = value;
-                bo.OnPropertyChanged(JsonLabels.Data);
+                this.OnPropertyChanged(JsonLabels.Data);
             }
         }
 
@@ -95,7 +92,6 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ConciliacaoDeSaldoBO bo = this;
                 // decimal.Equals compares numeric value, so 10.0 and 10.00 are equal and no
                 // notification is raised.
                 if (decimal.Equals(this.saldo, value))
@@ -104,7 +100,7 @@ namespace Domain.Financeiro
                 }
 
                 this.saldo = value;
-                bo.OnPropertyChanged(JsonLabels.Saldo);
+                this.OnPropertyChanged(JsonLabels.Saldo);
             }
         }
 

@@ -1012,8 +1012,7 @@ namespace Domain.Financeiro {
         /// must be set up.
         /// </summary>
         public LancamentoContabilBO ContabilizaBaixa(RecebimentoDeTituloBO recebimento) {
-            var pContaContabil = this;
-            if (pContaContabil.LancamentoContabil == null)
+            if (this.LancamentoContabil == null)
                 throw new Exception( $"Provisão contábil do título {Id} não encontrada!" );
 
             var contaDoProximoAnoDePadroes = repositorio.ContasContabeis.ConsultaContaParametrizada( "CONTA_CONTABIL_ADIANTAMENTOS_DE_CLIENTES" );
@@ -1036,12 +1035,12 @@ namespace Domain.Financeiro {
             // by the share of the provision that this receipt's principal represents. Example:
             // largest debit 600 in a provision of 1000, receipt principal 250, gives a credit of
             // round(600 / 1000 * 250, 2) = 150.00. Ties pick the first debit found.
-            var valorDoMaiorDebito = pContaContabil.LancamentoContabil.Debitos.Max( d => d.ValorDebito.Value );
-            var maiorDebito = pContaContabil.LancamentoContabil.Debitos.FirstOrDefault( p => p.ValorDebito.Value == valorDoMaiorDebito );
+            var valorDoMaiorDebito = this.LancamentoContabil.Debitos.Max( d => d.ValorDebito.Value );
+            var maiorDebito = this.LancamentoContabil.Debitos.FirstOrDefault( p => p.ValorDebito.Value == valorDoMaiorDebito );
             lct.AdicionaPartida( new LancamentoContabilBO.Partida {
                 IdClienteFornecedor = maiorDebito.IdClienteFornecedor ?? 0,
                 IdContaContabil = maiorDebito.IdContaContabil,
-                ValorCredito = decimal.Round( maiorDebito.ValorDebito.Value / pContaContabil.LancamentoContabil.Valor.Value * recebimento.ValorPrincipal, 2 )
+                ValorCredito = decimal.Round( maiorDebito.ValorDebito.Value / this.LancamentoContabil.Valor.Value * recebimento.ValorPrincipal, 2 )
             } );
 
             // The choice between the two advance accounts depends on whether the invoice has an
@@ -1069,7 +1068,7 @@ namespace Domain.Financeiro {
                     throw new Exception( $"Conta de descontos não encontrada!" );
                 lct.AdicionaPartida( new LancamentoContabilBO.Partida {
                     IdContaContabil = contaDeDescontos.Id,
-                    IdUnidadeDeNegocios = contaDeDescontos.ExigeUnidadeDeNegocios ? pContaContabil.LancamentoContabil.Creditos.First().IdUnidadeDeNegocios : null,
+                    IdUnidadeDeNegocios = contaDeDescontos.ExigeUnidadeDeNegocios ? this.LancamentoContabil.Creditos.First().IdUnidadeDeNegocios : null,
                     ValorDebito = recebimento.ValorDosDescontos,
                 } );
             }

@@ -22,7 +22,6 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ContaDeAdiantamentoBO bo = this;
                 if ((this.idTitular == value))
                 {
                     return;
@@ -31,8 +30,8 @@ namespace Domain.Financeiro
                 this.idTitular = value;
                 // Fornecedor depends on this id, so it is announced here and its cache is cleared
                 // below, making the next read load the new supplier.
-                bo.OnPropertyChanged(JsonLabels.Fornecedor);
-                bo.OnPropertyChanged(JsonLabels.IdTitular);
+                this.OnPropertyChanged(JsonLabels.Fornecedor);
+                this.OnPropertyChanged(JsonLabels.IdTitular);
                 this.fornecedor = null;
             }
         }
@@ -49,14 +48,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ContaDeAdiantamentoBO bo = this;
                 if (string.Equals(this.nome, value, StringComparison.Ordinal))
                 {
                     return;
                 }
 
                 this.nome = value;
-                bo.OnPropertyChanged(JsonLabels.Nome);
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -72,14 +70,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ContaDeAdiantamentoBO bo = this;
                 if ((this.idEmpresa == value))
                 {
                     return;
                 }
 
                 this.idEmpresa = value;
-                bo.OnPropertyChanged(JsonLabels.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -95,14 +92,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ContaDeAdiantamentoBO bo = this;
                 if ((this.idContaContabil == value))
                 {
                     return;
                 }
 
                 this.idContaContabil = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaContabil);
+                this.OnPropertyChanged(JsonLabels.IdContaContabil);
             }
         }
 
@@ -118,14 +114,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                ContaDeAdiantamentoBO bo = this;
                 if ((this.ativa == value))
                 {
                     return;
                 }
 
                 this.ativa = value;
-                bo.OnPropertyChanged(JsonLabels.Ativa);
+                this.OnPropertyChanged(JsonLabels.Ativa);
             }
         }
 

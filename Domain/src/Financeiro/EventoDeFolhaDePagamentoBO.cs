@@ -72,7 +72,6 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 // Ordinal comparison means a change of case alone counts as a change and raises a
                 // notification; null and an empty string are treated as different values.
                 if (string.Equals(this.codigo, value, StringComparison.Ordinal))
@@ -83,7 +82,7 @@ namespace Domain.Financeiro
                 this.codigo = value;
                 // The notification is raised only after the field holds the new value, so a
                 // listener reading Codigo already sees it.
-                bo.OnPropertyChanged(JsonLabels.Codigo);
+                this.OnPropertyChanged(JsonLabels.Codigo);
             }
         }
 
@@ -97,14 +96,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (string.Equals(this.nome, value, StringComparison.Ordinal))
                 {
                     return;
                 }
 
                 this.nome = value;
-                bo.OnPropertyChanged(JsonLabels.Nome);
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -118,14 +116,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (string.Equals(this.tipo, value, StringComparison.Ordinal))
                 {
                     return;
                 }
 
                 this.tipo = value;
-                bo.OnPropertyChanged(JsonLabels.Tipo);
+                this.OnPropertyChanged(JsonLabels.Tipo);
             }
         }
 
@@ -139,14 +136,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (string.Equals(this.categoria, value, StringComparison.Ordinal))
                 {
                     return;
                 }
 
                 this.categoria = value;
-                bo.OnPropertyChanged(JsonLabels.Categoria);
+                this.OnPropertyChanged(JsonLabels.Categoria);
             }
         }
 
@@ -160,7 +156,6 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 // Setting the same value is a no-op, so reloading an unchanged object raises no
                 // notifications.
                 if (this.isAtivo == value)
@@ -169,7 +164,7 @@ namespace Domain.Financeiro
                 }
 
                 this.isAtivo = value;
-                bo.OnPropertyChanged(JsonLabels.IsAtivo);
+                this.OnPropertyChanged(JsonLabels.IsAtivo);
             }
         }
 
@@ -183,7 +178,6 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 // Nullable.Equals treats two nulls as equal and null versus a value as different,
                 // so clearing a mapped account notifies once and clearing it again does not.
                 if (Nullable.Equals(this.idContaCreditoLiquidoAPagar, value))
@@ -192,7 +186,7 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoLiquidoAPagar = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoLiquidoAPagar);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoLiquidoAPagar);
             }
         }
 
@@ -206,14 +200,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoSalarioMensal, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoSalarioMensal = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoSalarioMensal);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoSalarioMensal);
             }
         }
 
@@ -227,14 +220,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoDecimoTerceiro, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoDecimoTerceiro = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoDecimoTerceiro);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoDecimoTerceiro);
             }
         }
 
@@ -248,14 +240,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoProLabore, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoProLabore = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoProLabore);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoProLabore);
             }
         }
 
@@ -269,14 +260,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoAdtoSalario, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoAdtoSalario = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoAdtoSalario);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoAdtoSalario);
             }
         }
 
@@ -290,14 +280,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoAdtoDecimoTerceiro, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoAdtoDecimoTerceiro = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoAdtoDecimoTerceiro);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoAdtoDecimoTerceiro);
             }
         }
 
@@ -311,14 +300,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoFerias, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoFerias = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoFerias);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoFerias);
             }
         }
 
@@ -332,14 +320,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoRescisao, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoRescisao = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoRescisao);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoRescisao);
             }
         }
 
@@ -353,14 +340,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoAutonomos, value))
                 {
                     return;
                 }
 
                 this.idContaDebitoAutonomos = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoAutonomos);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoAutonomos);
             }
         }
 
@@ -379,7 +365,6 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaDebitoTributo, value))
                 {
                     return;
@@ -389,8 +374,8 @@ namespace Domain.Financeiro
                 // Both the object property and the id property are announced, because
                 // ContaDebitoTributo is derived from this id and has no setter to raise its own
                 // notification.
-                bo.OnPropertyChanged(JsonLabels.ContaDebitoTributo);
-                bo.OnPropertyChanged(JsonLabels.IdContaDebitoTributo);
+                this.OnPropertyChanged(JsonLabels.ContaDebitoTributo);
+                this.OnPropertyChanged(JsonLabels.IdContaDebitoTributo);
                 // Clearing the cache forces the next read of ContaDebitoTributo to load the
                 // account for the new id; without this it would keep returning the account of the
                 // old id.
@@ -408,14 +393,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoSalarioMensal, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoSalarioMensal = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoSalarioMensal);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoSalarioMensal);
             }
         }
 
@@ -429,14 +413,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoDecimoTerceiro, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoDecimoTerceiro = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoDecimoTerceiro);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoDecimoTerceiro);
             }
         }
 
@@ -450,14 +433,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoProLabore, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoProLabore = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoProLabore);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoProLabore);
             }
         }
 
@@ -471,14 +453,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoAdtoSalario, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoAdtoSalario = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoAdtoSalario);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoAdtoSalario);
             }
         }
 
@@ -492,14 +473,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoAdtoDecimoTerceiro, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoAdtoDecimoTerceiro = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoAdtoDecimoTerceiro);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoAdtoDecimoTerceiro);
             }
         }
 
@@ -513,14 +493,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoFerias, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoFerias = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoFerias);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoFerias);
             }
         }
 
@@ -534,14 +513,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoRescisao, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoRescisao = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoRescisao);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoRescisao);
             }
         }
 
@@ -555,14 +533,13 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoAutonomos, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoAutonomos = value;
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoAutonomos);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoAutonomos);
             }
         }
 
@@ -577,15 +554,14 @@ namespace Domain.Financeiro
             [System.Diagnostics.DebuggerStepThrough()]
             set
             {
-                EventoDeFolhaDePagamentoBO bo = this;
                 if (Nullable.Equals(this.idContaCreditoTributo, value))
                 {
                     return;
                 }
 
                 this.idContaCreditoTributo = value;
-                bo.OnPropertyChanged(JsonLabels.ContaCreditoTributo);
-                bo.OnPropertyChanged(JsonLabels.IdContaCreditoTributo);
+                this.OnPropertyChanged(JsonLabels.ContaCreditoTributo);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoTributo);
                 // Same rule as the debit tax account: the cached account must be dropped whenever
                 // the id changes, or the getter returns a stale account.
                 this.contaCreditoTributo = null;

@@ -28,13 +28,11 @@ namespace Domain.Financeiro
             get => this.idMoeda;
             set
             {
-                ValorDeMoedaBO valorDeMoedaBo = this;
                 int nb = this.idMoeda;
-                int num = value;
-                if (nb == num)
+                if (nb == value)
                     return;
-                this.idMoeda = num;
-                valorDeMoedaBo.OnPropertyChanged(JsonLabels.IdMoeda);
+                this.idMoeda = value;
+                this.OnPropertyChanged(JsonLabels.IdMoeda);
             }
         }
 
@@ -46,15 +44,13 @@ namespace Domain.Financeiro
             get => this.valorCompra;
             set
             {
-                ValorDeMoedaBO valorDeMoedaBo = this;
                 // Decimal.Equals compares numeric value, so 1.0 and 1.00 count as equal and raise
                 // no change.
-                int num = (Decimal.Equals(this.valorCompra, value) ? 1 : 0);
-                decimal num1 = value;
-                if (num != 0)
+                int semAlteracao = (Decimal.Equals(this.valorCompra, value) ? 1 : 0);
+                if (semAlteracao != 0)
                     return;
-                this.valorCompra = num1;
-                valorDeMoedaBo.OnPropertyChanged(JsonLabels.ValorCompra);
+                this.valorCompra = value;
+                this.OnPropertyChanged(JsonLabels.ValorCompra);
             }
         }
 
@@ -67,13 +63,11 @@ namespace Domain.Financeiro
             get => this.valorVenda;
             set
             {
-                ValorDeMoedaBO valorDeMoedaBo = this;
-                int num = (Decimal.Equals(this.valorVenda, value) ? 1 : 0);
-                decimal num1 = value;
-                if (num != 0)
+                int semAlteracao = (Decimal.Equals(this.valorVenda, value) ? 1 : 0);
+                if (semAlteracao != 0)
                     return;
-                this.valorVenda = num1;
-                valorDeMoedaBo.OnPropertyChanged(JsonLabels.ValorVenda);
+                this.valorVenda = value;
+                this.OnPropertyChanged(JsonLabels.ValorVenda);
             }
         }
 
@@ -85,13 +79,11 @@ namespace Domain.Financeiro
             get => this.data;
             set
             {
-                ValorDeMoedaBO valorDeMoedaBo = this;
-                int num = (DateTime.Equals(this.data, value) ? 1 : 0);
-                DateTime dateTime = value;
-                if (num != 0)
+                int semAlteracao = (DateTime.Equals(this.data, value) ? 1 : 0);
+                if (semAlteracao != 0)
                     return;
-                this.data = dateTime;
-                valorDeMoedaBo.OnPropertyChanged(JsonLabels.Data);
+                this.data = value;
+                this.OnPropertyChanged(JsonLabels.Data);
             }
         }
 

@@ -172,11 +172,10 @@ namespace Domain.Graos
 			get { return this.id; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.id == value)
 					return;
 				this.id = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.Id);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.Id);
 			}
 		}
 
@@ -185,14 +184,13 @@ namespace Domain.Graos
 			get { return this.timeStamp; }
 			set
 			{
-				RomaneioBO entity = this;
 				// object.Equals on arrays compares references, so a new array holding the same
 				// bytes still counts as a change and raises a notification; only the same instance
 				// or null over null is skipped.
 				if (object.Equals(this.timeStamp, value))
 					return;
 				this.timeStamp = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.TimeStamp);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.TimeStamp);
 			}
 		}
 
@@ -204,7 +202,6 @@ namespace Domain.Graos
 			}
 			set
 			{
-				RomaneioBO entity = this;
 				if (idAnoAgricola == value)
 					return;
 				idAnoAgricola = value;
@@ -212,8 +209,8 @@ namespace Domain.Graos
 				// the id, so listeners bound to either name refresh. The cached year is cleared
 				// only after both fire; a listener that reads AnoAgricola while being notified can
 				// still get the old cached object.
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.AnoAgricola);
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdAnoAgricola);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.AnoAgricola);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdAnoAgricola);
 				anoAgricola = null;
 			}
 		}
@@ -223,14 +220,13 @@ namespace Domain.Graos
 			get { return this.safra; }
 			set
 			{
-				RomaneioBO entity = this;
 				// Strings are compared ordinally, so a change in letter case alone counts as a
 				// change. Null and the empty string differ, so switching between them also
 				// notifies.
 				if (string.Equals(this.safra, value, StringComparison.Ordinal))
 					return;
 				this.safra = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.Safra);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.Safra);
 			}
 		}
 
@@ -242,14 +238,13 @@ namespace Domain.Graos
 			}
 			set
 			{
-				RomaneioBO entity = this;
 				if (idItemDeEstoque == value)
 					return;
 				idItemDeEstoque = value;
 				// Same order as IdAnoAgricola: ItemDeEstoque and IdItemDeEstoque are notified
 				// before the cached item is dropped.
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.ItemDeEstoque);
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdItemDeEstoque);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.ItemDeEstoque);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdItemDeEstoque);
 				itemDeEstoque = null;
 			}
 		}
@@ -262,7 +257,6 @@ namespace Domain.Graos
 			}
 			set
 			{
-				RomaneioBO entity = this;
 				// Nullable<int>.Equals treats two nulls as equal, so setting null over null sends
 				// no notification and keeps the cached lot.
 				if (this.idLote.Equals(value))
@@ -270,8 +264,8 @@ namespace Domain.Graos
 				idLote = value;
 				// Lote is notified along with IdLote, and the cached lot is dropped after both
 				// notifications.
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.Lote);
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLote);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.Lote);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLote);
 				lote = null;
 			}
 		}
@@ -281,11 +275,10 @@ namespace Domain.Graos
 			get { return this.finalidade; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.finalidade, value, StringComparison.Ordinal))
 					return;
 				this.finalidade = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.Finalidade);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.Finalidade);
 			}
 		}
 
@@ -294,11 +287,10 @@ namespace Domain.Graos
 			get { return this.tipoDeOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.tipoDeOrigem, value, StringComparison.Ordinal))
 					return;
 				this.tipoDeOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.TipoDeOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.TipoDeOrigem);
 			}
 		}
 
@@ -307,11 +299,10 @@ namespace Domain.Graos
 			get { return this.numeroRomaneioOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.numeroRomaneioOrigem.Equals(value))
 					return;
 				this.numeroRomaneioOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioOrigem);
 			}
 		}
 
@@ -320,11 +311,10 @@ namespace Domain.Graos
 			get { return this.numeroRomaneioDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.numeroRomaneioDestino.Equals(value))
 					return;
 				this.numeroRomaneioDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioDestino);
 			}
 		}
 
@@ -333,11 +323,10 @@ namespace Domain.Graos
 			get { return this.numeroNotaFiscalOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.numeroNotaFiscalOrigem, value, StringComparison.Ordinal))
 					return;
 				this.numeroNotaFiscalOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalOrigem);
 			}
 		}
 
@@ -346,11 +335,10 @@ namespace Domain.Graos
 			get { return this.numeroNotaFiscalDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.numeroNotaFiscalDestino, value, StringComparison.Ordinal))
 					return;
 				this.numeroNotaFiscalDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalDestino);
 			}
 		}
 
@@ -359,13 +347,12 @@ namespace Domain.Graos
 			get { return this.dataDaSaida; }
 			set
 			{
-				RomaneioBO entity = this;
 				// DateTime.Equals compares ticks only and ignores Kind, so the same instant moved
 				// between Local and Utc with equal ticks is not reported.
 				if (this.dataDaSaida.Equals(value))
 					return;
 				this.dataDaSaida = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataDaSaida);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.DataDaSaida);
 			}
 		}
 
@@ -374,11 +361,10 @@ namespace Domain.Graos
 			get { return this.dataDaEntrada; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.dataDaEntrada.Equals(value))
 					return;
 				this.dataDaEntrada = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataDaEntrada);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.DataDaEntrada);
 			}
 		}
 
@@ -387,11 +373,10 @@ namespace Domain.Graos
 			get { return this.idLocalOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idLocalOrigem.Equals(value))
 					return;
 				this.idLocalOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalOrigem);
 			}
 		}
 
@@ -400,11 +385,10 @@ namespace Domain.Graos
 			get { return this.idLocalDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idLocalDestino.Equals(value))
 					return;
 				this.idLocalDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalDestino);
 			}
 		}
 
@@ -413,11 +397,10 @@ namespace Domain.Graos
 			get { return this.nomeDoLocalDeDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.nomeDoLocalDeDestino, value, StringComparison.Ordinal))
 					return;
 				this.nomeDoLocalDeDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoLocalDeDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoLocalDeDestino);
 			}
 		}
 
@@ -426,11 +409,10 @@ namespace Domain.Graos
 			get { return this.idFazenda; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idFazenda.Equals(value))
 					return;
 				this.idFazenda = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdFazenda);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdFazenda);
 			}
 		}
 
@@ -439,11 +421,10 @@ namespace Domain.Graos
 			get { return this.idLavoura; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idLavoura.Equals(value))
 					return;
 				this.idLavoura = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdLavoura);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLavoura);
 			}
 		}
 
@@ -452,13 +433,12 @@ namespace Domain.Graos
 			get { return this.precoDePauta; }
 			set
 			{
-				RomaneioBO entity = this;
 				// decimal.Equals compares numeric value, so 1.0m over 1.00m is not a change. The
 				// stored scale then stays as before.
 				if (this.precoDePauta.Equals(value))
 					return;
 				this.precoDePauta = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PrecoDePauta);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PrecoDePauta);
 			}
 		}
 
@@ -467,11 +447,10 @@ namespace Domain.Graos
 			get { return this.idCliente; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idCliente.Equals(value))
 					return;
 				this.idCliente = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdCliente);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdCliente);
 			}
 		}
 
@@ -480,11 +459,10 @@ namespace Domain.Graos
 			get { return this.placaDoVeiculo1; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.placaDoVeiculo1, value, StringComparison.Ordinal))
 					return;
 				this.placaDoVeiculo1 = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo1);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo1);
 			}
 		}
 
@@ -493,11 +471,10 @@ namespace Domain.Graos
 			get { return this.placaDoVeiculo2; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.placaDoVeiculo2, value, StringComparison.Ordinal))
 					return;
 				this.placaDoVeiculo2 = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo2);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo2);
 			}
 		}
 
@@ -506,11 +483,10 @@ namespace Domain.Graos
 			get { return this.nomeDoMotorista; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.nomeDoMotorista, value, StringComparison.Ordinal))
 					return;
 				this.nomeDoMotorista = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoMotorista);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoMotorista);
 			}
 		}
 
@@ -519,11 +495,10 @@ namespace Domain.Graos
 			get { return this.idTabelaDeClassificacao; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idTabelaDeClassificacao.Equals(value))
 					return;
 				this.idTabelaDeClassificacao = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdTabelaDeClassificacao);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdTabelaDeClassificacao);
 			}
 		}
 
@@ -536,11 +511,10 @@ namespace Domain.Graos
 			get { return this.pesoBrutoOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoBrutoOrigem == value)
 					return;
 				this.pesoBrutoOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoOrigem);
 			}
 		}
 
@@ -549,11 +523,10 @@ namespace Domain.Graos
 			get { return this.pesoBrutoDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoBrutoDestino == value)
 					return;
 				this.pesoBrutoDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoDestino);
 			}
 		}
 
@@ -562,11 +535,10 @@ namespace Domain.Graos
 			get { return this.taraOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.taraOrigem == value)
 					return;
 				this.taraOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.TaraOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.TaraOrigem);
 			}
 		}
 
@@ -575,11 +547,10 @@ namespace Domain.Graos
 			get { return this.taraDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.taraDestino == value)
 					return;
 				this.taraDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.TaraDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.TaraDestino);
 			}
 		}
 
@@ -588,11 +559,10 @@ namespace Domain.Graos
 			get { return this.pesoLiquidoOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoLiquidoOrigem == value)
 					return;
 				this.pesoLiquidoOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoOrigem);
 			}
 		}
 
@@ -601,11 +571,10 @@ namespace Domain.Graos
 			get { return this.pesoLiquidoDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoLiquidoDestino == value)
 					return;
 				this.pesoLiquidoDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoDestino);
 			}
 		}
 
@@ -614,11 +583,10 @@ namespace Domain.Graos
 			get { return this.pesoDescontadoNaOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoDescontadoNaOrigem == value)
 					return;
 				this.pesoDescontadoNaOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNaOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNaOrigem);
 			}
 		}
 
@@ -627,11 +595,10 @@ namespace Domain.Graos
 			get { return this.pesoDescontadoNoDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoDescontadoNoDestino == value)
 					return;
 				this.pesoDescontadoNoDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNoDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNoDestino);
 			}
 		}
 
@@ -640,11 +607,10 @@ namespace Domain.Graos
 			get { return this.pesoLiquidoFinalOrigem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoLiquidoFinalOrigem == value)
 					return;
 				this.pesoLiquidoFinalOrigem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalOrigem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalOrigem);
 			}
 		}
 
@@ -653,11 +619,10 @@ namespace Domain.Graos
 			get { return this.pesoLiquidoFinalDestino; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoLiquidoFinalDestino == value)
 					return;
 				this.pesoLiquidoFinalDestino = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalDestino);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalDestino);
 			}
 		}
 
@@ -666,11 +631,10 @@ namespace Domain.Graos
 			get { return this.idUsuario; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idUsuario == value)
 					return;
 				this.idUsuario = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdUsuario);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdUsuario);
 			}
 		}
 
@@ -679,11 +643,10 @@ namespace Domain.Graos
 			get { return this.dataEHora; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.dataEHora.Equals(value))
 					return;
 				this.dataEHora = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataEHora);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.DataEHora);
 			}
 		}
 
@@ -692,11 +655,10 @@ namespace Domain.Graos
 			get { return this.observacoes; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.observacoes, value, StringComparison.Ordinal))
 					return;
 				this.observacoes = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.Observacoes);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.Observacoes);
 			}
 		}
 
@@ -705,11 +667,10 @@ namespace Domain.Graos
 			get { return this.idContrato; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idContrato.Equals(value))
 					return;
 				this.idContrato = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdContrato);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdContrato);
 			}
 		}
 
@@ -718,11 +679,10 @@ namespace Domain.Graos
 			get { return this.idTransportadora; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idTransportadora.Equals(value))
 					return;
 				this.idTransportadora = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdTransportadora);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdTransportadora);
 			}
 		}
 
@@ -731,11 +691,10 @@ namespace Domain.Graos
 			get { return this.fretePorTonelada; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.fretePorTonelada.Equals(value))
 					return;
 				this.fretePorTonelada = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.FretePorTonelada);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.FretePorTonelada);
 			}
 		}
 
@@ -744,11 +703,10 @@ namespace Domain.Graos
 			get { return this.formaDeCalculoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.formaDeCalculoFrete, value, StringComparison.Ordinal))
 					return;
 				this.formaDeCalculoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.FormaDeCalculoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.FormaDeCalculoFrete);
 			}
 		}
 
@@ -757,11 +715,10 @@ namespace Domain.Graos
 			get { return this.pesoBaseFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoBaseFrete == value)
 					return;
 				this.pesoBaseFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseFrete);
 			}
 		}
 
@@ -770,11 +727,10 @@ namespace Domain.Graos
 			get { return this.pesoBaseDescontoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pesoBaseDescontoFrete == value)
 					return;
 				this.pesoBaseDescontoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseDescontoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseDescontoFrete);
 			}
 		}
 
@@ -783,11 +739,10 @@ namespace Domain.Graos
 			get { return this.valorBrutoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.valorBrutoFrete.Equals(value))
 					return;
 				this.valorBrutoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.ValorBrutoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.ValorBrutoFrete);
 			}
 		}
 
@@ -796,11 +751,10 @@ namespace Domain.Graos
 			get { return this.valorDescontoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.valorDescontoFrete.Equals(value))
 					return;
 				this.valorDescontoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.ValorDescontoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.ValorDescontoFrete);
 			}
 		}
 
@@ -809,11 +763,10 @@ namespace Domain.Graos
 			get { return this.valorLiquidoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.valorLiquidoFrete.Equals(value))
 					return;
 				this.valorLiquidoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.ValorLiquidoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.ValorLiquidoFrete);
 			}
 		}
 
@@ -822,13 +775,12 @@ namespace Domain.Graos
 			get { return this.dataFechamentoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				// Nullable<DateTime>.Equals is true for two nulls, so clearing an already cleared
 				// closing date sends no notification.
 				if (this.dataFechamentoFrete.Equals(value))
 					return;
 				this.dataFechamentoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.DataFechamentoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.DataFechamentoFrete);
 			}
 		}
 
@@ -837,11 +789,10 @@ namespace Domain.Graos
 			get { return this.idContaAPagarFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idContaAPagarFrete.Equals(value))
 					return;
 				this.idContaAPagarFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdContaAPagarFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdContaAPagarFrete);
 			}
 		}
 
@@ -850,11 +801,10 @@ namespace Domain.Graos
 			get { return this.precoReferenciaDescontoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.precoReferenciaDescontoFrete.Equals(value))
 					return;
 				this.precoReferenciaDescontoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PrecoReferenciaDescontoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PrecoReferenciaDescontoFrete);
 			}
 		}
 
@@ -863,11 +813,10 @@ namespace Domain.Graos
 			get { return this.numeroDoConhecimento; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.numeroDoConhecimento, value, StringComparison.Ordinal))
 					return;
 				this.numeroDoConhecimento = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroDoConhecimento);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroDoConhecimento);
 			}
 		}
 
@@ -876,11 +825,10 @@ namespace Domain.Graos
 			get { return this.serieDoConhecimento; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.serieDoConhecimento, value, StringComparison.Ordinal))
 					return;
 				this.serieDoConhecimento = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.SerieDoConhecimento);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.SerieDoConhecimento);
 			}
 		}
 
@@ -889,11 +837,10 @@ namespace Domain.Graos
 			get { return this.idProdutor; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idProdutor.Equals(value))
 					return;
 				this.idProdutor = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdProdutor);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdProdutor);
 			}
 		}
 
@@ -902,11 +849,10 @@ namespace Domain.Graos
 			get { return this.inscricaoEstadual; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.inscricaoEstadual, value, StringComparison.Ordinal))
 					return;
 				this.inscricaoEstadual = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.InscricaoEstadual);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.InscricaoEstadual);
 			}
 		}
 
@@ -915,11 +861,10 @@ namespace Domain.Graos
 			get { return this.dispensaFatura; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.dispensaFatura == value)
 					return;
 				this.dispensaFatura = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.DispensaFatura);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.DispensaFatura);
 			}
 		}
 
@@ -928,11 +873,10 @@ namespace Domain.Graos
 			get { return this.metodoDePesagem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.metodoDePesagem, value, StringComparison.Ordinal))
 					return;
 				this.metodoDePesagem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.MetodoDePesagem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.MetodoDePesagem);
 			}
 		}
 
@@ -941,11 +885,10 @@ namespace Domain.Graos
 			get { return this.alturaParaCubagem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.alturaParaCubagem.Equals(value))
 					return;
 				this.alturaParaCubagem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.AlturaParaCubagem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.AlturaParaCubagem);
 			}
 		}
 
@@ -954,11 +897,10 @@ namespace Domain.Graos
 			get { return this.larguraParaCubagem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.larguraParaCubagem.Equals(value))
 					return;
 				this.larguraParaCubagem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.LarguraParaCubagem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.LarguraParaCubagem);
 			}
 		}
 
@@ -967,11 +909,10 @@ namespace Domain.Graos
 			get { return this.comprimentoParaCubagem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.comprimentoParaCubagem.Equals(value))
 					return;
 				this.comprimentoParaCubagem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.ComprimentoParaCubagem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.ComprimentoParaCubagem);
 			}
 		}
 
@@ -980,11 +921,10 @@ namespace Domain.Graos
 			get { return this.contabilizarFreteSeHouver; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.contabilizarFreteSeHouver == value)
 					return;
 				this.contabilizarFreteSeHouver = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.ContabilizarFreteSeHouver);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.ContabilizarFreteSeHouver);
 			}
 		}
 
@@ -993,11 +933,10 @@ namespace Domain.Graos
 			get { return this.idAutorizacaoDePagamentoDoFrete; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idAutorizacaoDePagamentoDoFrete.Equals(value))
 					return;
 				this.idAutorizacaoDePagamentoDoFrete = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdAutorizacaoDePagamentoDoFrete);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdAutorizacaoDePagamentoDoFrete);
 			}
 		}
 
@@ -1006,11 +945,10 @@ namespace Domain.Graos
 			get { return this.idPesagem; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idPesagem.Equals(value))
 					return;
 				this.idPesagem = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdPesagem);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdPesagem);
 			}
 		}
 
@@ -1019,11 +957,10 @@ namespace Domain.Graos
 			get { return this.idDeterminacaoDeUmidade; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.idDeterminacaoDeUmidade.Equals(value))
 					return;
 				this.idDeterminacaoDeUmidade = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.IdDeterminacaoDeUmidade);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.IdDeterminacaoDeUmidade);
 			}
 		}
 
@@ -1032,11 +969,10 @@ namespace Domain.Graos
 			get { return this.pmsUmido; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pmsUmido.Equals(value))
 					return;
 				this.pmsUmido = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PMSUmido);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PMSUmido);
 			}
 		}
 
@@ -1045,11 +981,10 @@ namespace Domain.Graos
 			get { return this.pmsSeco; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.pmsSeco.Equals(value))
 					return;
 				this.pmsSeco = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.PMSSeco);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.PMSSeco);
 			}
 		}
 
@@ -1058,11 +993,10 @@ namespace Domain.Graos
 			get { return this.declarouSojaIntacta; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.declarouSojaIntacta == value)
 					return;
 				this.declarouSojaIntacta = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.DeclarouSojaIntacta);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.DeclarouSojaIntacta);
 			}
 		}
 
@@ -1071,11 +1005,10 @@ namespace Domain.Graos
 			get { return this.numeroTesteSojaIntacta; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (string.Equals(this.numeroTesteSojaIntacta, value, StringComparison.Ordinal))
 					return;
 				this.numeroTesteSojaIntacta = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.NumeroTesteSojaIntacta);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroTesteSojaIntacta);
 			}
 		}
 
@@ -1084,11 +1017,10 @@ namespace Domain.Graos
 			get { return this.testeSojaIntactaPositivo; }
 			set
 			{
-				RomaneioBO entity = this;
 				if (this.testeSojaIntactaPositivo == value)
 					return;
 				this.testeSojaIntactaPositivo = value;
-				entity.OnPropertyValueChanged(RomaneioBO.Cached.TesteSojaIntactaPositivo);
+				this.OnPropertyValueChanged(RomaneioBO.Cached.TesteSojaIntactaPositivo);
 			}
 		}
 

@@ -84,8 +84,8 @@ namespace Domain.Graos
         {
             // Iterates over a copy because RemoveFaixa changes Faixas, which would break
             // enumeration of the live list.
-            List<FaixaBO> list = this.Faixas.ToList<FaixaBO>();
-            foreach (FaixaBO faixaBo in list)
+            List<FaixaBO> faixas = this.Faixas.ToList();
+            foreach (FaixaBO faixaBo in faixas)
                 this.RemoveFaixa(faixaBo);
         }
 

@@ -204,7 +204,7 @@ namespace Domain.Obrigacoes
         {
             try
             {
-                List<DateTime> list = new List<DateTime>();
+                List<DateTime> vencimentos = new List<DateTime>();
                 // When PrazoPorCliente is set, the start date comes from the assignment and its
                 // nullable fields must all have values.
                 DateTime vencimento = obrigacao.PrazoPorCliente ? new DateTime(atribuicao.AnoInicial.Value, atribuicao.MesInicial.Value, atribuicao.Dia.Value) : new DateTime(obrigacao.AnoInicial, obrigacao.MesInicial, obrigacao.Dia);
@@ -213,10 +213,10 @@ namespace Domain.Obrigacoes
                 while (vencimento <= dataFinal)
                 {
                     if (MesmoDiaDaSemana(vencimento, obrigacao))
-                        list.Add(vencimento);
+                        vencimentos.Add(vencimento);
                     vencimento = vencimento.AddDays(obrigacao.IncrementoDiario);
                 }
-                List<DateTime> vencimentosOrganizados = (from v in list
+                List<DateTime> vencimentosOrganizados = (from v in vencimentos
                                                          where v >= dataInicial
                                                          orderby v
                                                          select v).ToList();
@@ -248,7 +248,7 @@ namespace Domain.Obrigacoes
         {
             try
             {
-                List<DateTime> list = new List<DateTime>();
+                List<DateTime> vencimentos = new List<DateTime>();
                 MyMonthAndYear periodo = obrigacao.PrazoPorCliente ? new MyMonthAndYear(atribuicao.MesInicial.Value, atribuicao.AnoInicial.Value) : new MyMonthAndYear(obrigacao.MesInicial, obrigacao.AnoInicial);
                 // Only read when DiaUtil is false; then it must have a value.
                 int? diaVencimento = obrigacao.PrazoPorCliente ? atribuicao.Dia : obrigacao.Dia;
@@ -259,7 +259,7 @@ namespace Domain.Obrigacoes
                 // business-day shift ends the loop.
                 while (vencimento <= dataFinal)
                 {
-                    list.Add(vencimento);
+                    vencimentos.Add(vencimento);
                     // periodo is changed in place; the next due date is computed from the advanced
                     // month and year.
                     periodo.AddMonths(obrigacao.IncrementoMensal);
@@ -267,7 +267,7 @@ namespace Domain.Obrigacoes
                         ? GetUltimoDiaUtilDoMes(periodo.Month, periodo.Year, obrigacao)
                         : GetVencimentoMensal(diaVencimento.Value, periodo.Month, periodo.Year, obrigacao);
                 }
-                List<DateTime> vencimentosOrganizados = (from v in list
+                List<DateTime> vencimentosOrganizados = (from v in vencimentos
                                                          where v >= dataInicial
                                                          orderby v
                                                          select v).ToList();

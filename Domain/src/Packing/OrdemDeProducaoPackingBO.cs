@@ -184,13 +184,12 @@ namespace Domain.Packing
         {
             // Only builds the movements; nothing is saved here, so the caller has to persist the
             // returned list.
-            var ordem = this;
             var listaDeMovimentosDeBaixa = new List<MovimentoDeEstoqueBO>();
             foreach (FichaTecnicaPackingDTO.ItemDTO item in ficha.Itens)
             {
                 // packing.IdLocalDeArmazenagem.Value throws when the packing house has no storage
                 // location.
-                var saldoDeEstoqueAtual = ordem.repositorio.SaldosDeEstoque.ConsultaSaldoAtual(packing.IdLocalDeArmazenagem.Value, item.ItemDeEstoque.Id, null);
+                var saldoDeEstoqueAtual = this.repositorio.SaldosDeEstoque.ConsultaSaldoAtual(packing.IdLocalDeArmazenagem.Value, item.ItemDeEstoque.Id, null);
                 // Example: 120 boxes times 0.35 per box gives 42.00, rounded to 2 decimals.
                 var quantidadeCalculada = decimal.Round(pallet.Caixas * item.Quantidade, 2);
                 var movimento = new Domain.Estoques.MovimentoDeEstoqueBO
@@ -200,16 +199,16 @@ namespace Domain.Packing
                     Historico = $"EMBALAMENTO DE {pallet.Caixas} CAIXAS DE {ficha.Descricao} EM {packing.Nome}",
                     IdItem = item.ItemDeEstoque.Id,
                     IdLocal = packing.IdLocalDeArmazenagem.Value,
-                    IdOrigem = ordem.Id,
+                    IdOrigem = this.Id,
                     IdUnidadeDeMedida = item.ItemDeEstoque.UnidadeDeMedida.Id,
-                    IdUsuario = ordem.repositorio.Usuarios.ConsultaUsuarioDaSessao().Id,
+                    IdUsuario = this.repositorio.Usuarios.ConsultaUsuarioDaSessao().Id,
                     Multiplo = 1M,
                     Natureza = "SAIDA",
                     NumeroDeVolumes = item.Quantidade,
-                    NumeroDocumento = $"Ordem de Produção {ordem.Id}",
+                    NumeroDocumento = $"Ordem de Produção {this.Id}",
                     Origem = "Embalamento de caixas packing",
                     Quantidade = quantidadeCalculada,
-                    Repositorio = ordem.repositorio
+                    Repositorio = this.repositorio
                 };
                 // With no balance on record, the stock-out has zero cost and zero value.
                 if (saldoDeEstoqueAtual == null)

@@ -142,7 +142,7 @@ namespace Domain.Servicos
                 {
                     // Any failure during the sum yields zero, including decimal overflow or a null
                     // item.
-                    return Enumerable.Sum<ReciboDeServicosBO.Item>(this.Itens, i => i.Valor);
+                    return Enumerable.Sum(this.Itens, i => i.Valor);
                 }
                 catch
                 {
@@ -249,20 +249,20 @@ namespace Domain.Servicos
             this.TimeStamp = reciboDTO.TimeStamp;
             this.ValorDoDesconto = reciboDTO.ValorDoDesconto;
             // Unsaved items with Id 0 are left out, so they are always rebuilt from the DTO.
-            Dictionary<int, ReciboDeServicosBO.Item> dictionary = Enumerable.ToDictionary<ReciboDeServicosBO.Item, int>(Enumerable.Where<ReciboDeServicosBO.Item>(this.Itens, i => i.Id != 0), i => i.Id);
+            Dictionary<int, ReciboDeServicosBO.Item> itensPorId = Enumerable.ToDictionary(Enumerable.Where(this.Itens, i => i.Id != 0), i => i.Id);
             // A snapshot copy is needed because RemoveItem changes Itens during the loop.
-            this.RemoveItens(Enumerable.ToList<ReciboDeServicosBO.Item>(this.Itens));
+            this.RemoveItens(Enumerable.ToList(this.Itens));
             foreach (ReciboDeServicosDTO.Item dto in reciboDTO.Itens)
             {
-                ReciboDeServicosBO.Item recibo = dictionary.ContainsKey(dto.Id) ? dictionary[dto.Id] : new ReciboDeServicosBO.Item();
-                recibo.Descricao = dto.Descricao;
-                recibo.IdContaCredito = dto.IdContaCredito;
-                recibo.IdContrato = dto.IdContrato;
-                recibo.IdRecibo = dto.IdRecibo;
-                recibo.IdUnidadeDeNegocio = dto.IdUnidadeDeNegocio;
-                recibo.TimeStamp = dto.TimeStamp;
-                recibo.Valor = dto.Valor;
-                this.AdicionaItem(recibo);
+                ReciboDeServicosBO.Item item = itensPorId.ContainsKey(dto.Id) ? itensPorId[dto.Id] : new ReciboDeServicosBO.Item();
+                item.Descricao = dto.Descricao;
+                item.IdContaCredito = dto.IdContaCredito;
+                item.IdContrato = dto.IdContrato;
+                item.IdRecibo = dto.IdRecibo;
+                item.IdUnidadeDeNegocio = dto.IdUnidadeDeNegocio;
+                item.TimeStamp = dto.TimeStamp;
+                item.Valor = dto.Valor;
+                this.AdicionaItem(item);
             }
         }
 
@@ -304,10 +304,10 @@ namespace Domain.Servicos
             };
             // Formats the id with at least three digits and group separators, for example 7 gives
             // "007" and 1234 gives "1,234" under an invariant-style culture.
-            string str = this.Id.ToString("#,000");
-            FaturaBO.Item recibo = new FaturaBO.Item()
+            string numeroDoRecibo = this.Id.ToString("#,000");
+            FaturaBO.Item itemDaFatura = new FaturaBO.Item()
             {
-                Especificacao = "RECIBO DE SERVIÇOS " + str + " - " + this.Cliente.Nome,
+                Especificacao = "RECIBO DE SERVIÇOS " + numeroDoRecibo + " - " + this.Cliente.Nome,
                 IdOrigem = this.Id,
                 PrecoUnitario = this.ValorTotalLiquido,
                 Quantidade = 1M,
@@ -316,7 +316,7 @@ namespace Domain.Servicos
                 ValorLiquido = this.ValorTotalLiquido,
                 ValorDaBaseDeCalculoDasRetencoes = this.ValorTotalLiquido
             };
-            faturaBo.AdicionaItem(recibo);
+            faturaBo.AdicionaItem(itemDaFatura);
             FaturaBO.Duplicata duplicata = new FaturaBO.Duplicata()
             {
                 DataVencimento = this.DataDeVencimento,
@@ -360,28 +360,26 @@ namespace Domain.Servicos
                 if (contaContabilBo == null)
                     throw new Exception("Conta contábil para débito do desconto não encontrada!");
                 
-                Decimal num = new Decimal();
+                Decimal totalDosDescontos = new Decimal();
                 LancamentoContabilBO.Partida ultimaPartida = null;
                 
                 foreach (ReciboDeServicosBO.Item item in this.Itens)
                 {
-                    LancamentoContabilBO contabilBo = lancamentoContabilBo;
-                    
                     LancamentoContabilBO.Partida p = new LancamentoContabilBO.Partida();
                     p.IdContaContabil = contaContabilBo.Id;
                     p.IdUnidadeDeNegocios = new int?(item.IdUnidadeDeNegocio);
                     // A gross total of zero with a non-zero discount throws DivideByZeroException.
                     p.ValorDebito = new decimal?(Math.Round(item.Valor / this.ValorTotalBruto * this.ValorDoDesconto, 2));
-                    contabilBo.AdicionaPartida(p);
-                    num += p.ValorDebito.Value;
+                    lancamentoContabilBo.AdicionaPartida(p);
+                    totalDosDescontos += p.ValorDebito.Value;
                     ultimaPartida = p;
                 }
                 
                 // A rounding remainder is added to the last discount debit.
-                if (num != this.ValorDoDesconto)
+                if (totalDosDescontos != this.ValorDoDesconto)
                 {
-                    Decimal num1 = this.ValorDoDesconto - num;
-                    ultimaPartida.ValorDebito += num1;
+                    Decimal diferenca = this.ValorDoDesconto - totalDosDescontos;
+                    ultimaPartida.ValorDebito += diferenca;
                 }
             }
             // Credits use the item values as they are.
@@ -498,11 +496,10 @@ namespace Domain.Servicos
                 }
                 set
                 {
-                    int? nullable1 = this.idContrato;
-                    int? nullable2 = value;
+                    int? current = this.idContrato;
                     // The value counts as unchanged only when both have the same HasValue and the
                     // same underlying value, so null and 0 are treated as different.
-                    if ((nullable1.GetValueOrDefault() != nullable2.GetValueOrDefault() ? 1 : (nullable1.HasValue != nullable2.HasValue ? 1 : 0)) == 0)
+                    if ((current.GetValueOrDefault() != value.GetValueOrDefault() ? 1 : (current.HasValue != value.HasValue ? 1 : 0)) == 0)
                         return;
                     this.idContrato = value;
                     this.OnPropertyChanged(JsonLabels.IdContrato);

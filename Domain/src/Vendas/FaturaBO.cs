@@ -99,9 +99,9 @@ namespace Domain.Vendas
     {
       if (Itens == null)
         return false;
-      foreach (FaturaBO.Item iten in Itens)
+      foreach (FaturaBO.Item item in Itens)
       {
-        if (iten.TipoDeOrigem == "NOTA DE DÉBITO")
+        if (item.TipoDeOrigem == "NOTA DE DÉBITO")
           return true;
       }
       return false;
@@ -111,22 +111,22 @@ namespace Domain.Vendas
     {
       if (Itens == null)
         return false;
-      foreach (FaturaBO.Item iten in Itens)
+      foreach (FaturaBO.Item item in Itens)
       {
-        if (iten.TipoDeOrigem == "RECIBO DE SERVIÇOS")
+        if (item.TipoDeOrigem == "RECIBO DE SERVIÇOS")
           return true;
       }
       return false;
     }
 
-    public bool IsContemNotasFiscais => IdsNotasFiscais.Any<int>();
+    public bool IsContemNotasFiscais => IdsNotasFiscais.Any();
 
-    public bool IsContemRomaneios => IdsRomaneios.Any<int>();
+    public bool IsContemRomaneios => IdsRomaneios.Any();
 
     public List<int> IdsNotasDeDebito()
     {
       // Unlike IdsNotasFiscais, this list is not made distinct.
-      return Itens != null ? Itens.Where<FaturaBO.Item>(i => i.TipoDeOrigem == "NOTA DE DÉBITO").Select<FaturaBO.Item, int>(i => i.IdOrigem).ToList<int>() : new List<int>();
+      return Itens != null ? Itens.Where(i => i.TipoDeOrigem == "NOTA DE DÉBITO").Select(i => i.IdOrigem).ToList() : new List<int>();
     }
 
         public string DescricaoDosProdutos {
@@ -147,7 +147,7 @@ namespace Domain.Vendas
         {
           // If an exception is thrown while summing, the total is reported as 0 instead of
           // failing.
-          return this.Duplicatas.Select<FaturaBO.Duplicata, decimal>(d => d.ValorPrincipal).Sum();
+          return this.Duplicatas.Select(d => d.ValorPrincipal).Sum();
         }
         catch
         {
@@ -161,7 +161,7 @@ namespace Domain.Vendas
       get
       {
         // Instalments that have no receivable yet (id 0 or less) are left out.
-        return this.Duplicatas.Where<FaturaBO.Duplicata>(d => d.IdContaAReceber > 0).Select<FaturaBO.Duplicata, int>(d => d.IdContaAReceber).ToList<int>();
+        return this.Duplicatas.Where(d => d.IdContaAReceber > 0).Select(d => d.IdContaAReceber).ToList();
       }
     }
 
@@ -175,8 +175,8 @@ namespace Domain.Vendas
           return notasDeDebito;
         if (!ContemNotasDeDebito())
           return new List<NotaDeDebitoBO>();
-        List<int> list = Itens.Where<FaturaBO.Item>(i => i.TipoDeOrigem == "NOTA DE DÉBITO").Select<FaturaBO.Item, int>(i => i.IdOrigem).ToList<int>();
-        this.notasDeDebito = this.repositorio.NotasDeDebito.ListaNotas(list);
+        List<int> idsNotasDeDebito = Itens.Where(i => i.TipoDeOrigem == "NOTA DE DÉBITO").Select(i => i.IdOrigem).ToList();
+        this.notasDeDebito = this.repositorio.NotasDeDebito.ListaNotas(idsNotasDeDebito);
         return notasDeDebito;
       }
     }
@@ -191,7 +191,7 @@ namespace Domain.Vendas
     {
       get
       {
-        if (NotasFiscaisDeSaida == null || !NotasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>())
+        if (NotasFiscaisDeSaida == null || !NotasFiscaisDeSaida.Any())
           return null;
         List<NotaFiscalDeSaidaBO.Item> itemList = new List<NotaFiscalDeSaidaBO.Item>();
         foreach (NotaFiscalDeSaidaBO notaFiscalDeSaida in NotasFiscaisDeSaida)
@@ -305,94 +305,93 @@ namespace Domain.Vendas
       this.ValorTotalLiquido = faturaDTO.ValorTotalLiquido;
       // ToDictionary throws if two existing items share an Id. New, unsaved items all have Id 0,
       // so two of them would collide.
-      Dictionary<int, FaturaBO.Item> dictionary1 = this.Itens.ToDictionary<FaturaBO.Item, int>(i => i.Id);
+      Dictionary<int, FaturaBO.Item> itensPorId = this.Itens.ToDictionary(i => i.Id);
       this.Itens.Clear();
-      foreach (FaturaDTO.Item iten in faturaDTO.Itens)
+      foreach (FaturaDTO.Item item in faturaDTO.Itens)
       {
         // Reusing the old object keeps its change tracking. DTO items with an unknown id become
         // new objects, and old items the DTO no longer lists are dropped.
-        FaturaBO.Item obj = dictionary1.ContainsKey(iten.Id) ? dictionary1[iten.Id] : new FaturaBO.Item();
-        obj.Especificacao = iten.Especificacao;
-        obj.Id = iten.Id;
-        obj.IdContrato = iten.IdContrato;
-        obj.IdFatura = iten.IdFatura;
-        obj.IdOrigem = iten.IdOrigem;
-        obj.PrecoUnitario = iten.PrecoUnitario;
-        obj.Quantidade = iten.Quantidade;
-        obj.TipoDeOrigem = iten.TipoDeOrigem;
-        obj.UnidadeDeMedida = iten.UnidadeDeMedida;
-        obj.ValorAcrescimosEDescontos = iten.ValorAcrescimosEDescontos;
-        obj.ValorDaBaseDeCalculoDasRetencoes = iten.ValorDaBaseDeCalculoDasRetencoes;
-        obj.ValorBruto = iten.ValorBruto;
-        obj.ValorLiquido = iten.ValorLiquido;
-        AdicionaItem(obj);
+        FaturaBO.Item itemDaFatura = itensPorId.ContainsKey(item.Id) ? itensPorId[item.Id] : new FaturaBO.Item();
+        itemDaFatura.Especificacao = item.Especificacao;
+        itemDaFatura.Id = item.Id;
+        itemDaFatura.IdContrato = item.IdContrato;
+        itemDaFatura.IdFatura = item.IdFatura;
+        itemDaFatura.IdOrigem = item.IdOrigem;
+        itemDaFatura.PrecoUnitario = item.PrecoUnitario;
+        itemDaFatura.Quantidade = item.Quantidade;
+        itemDaFatura.TipoDeOrigem = item.TipoDeOrigem;
+        itemDaFatura.UnidadeDeMedida = item.UnidadeDeMedida;
+        itemDaFatura.ValorAcrescimosEDescontos = item.ValorAcrescimosEDescontos;
+        itemDaFatura.ValorDaBaseDeCalculoDasRetencoes = item.ValorDaBaseDeCalculoDasRetencoes;
+        itemDaFatura.ValorBruto = item.ValorBruto;
+        itemDaFatura.ValorLiquido = item.ValorLiquido;
+        AdicionaItem(itemDaFatura);
       }
-      Dictionary<int, FaturaBO.Desconto> dictionary2 = this.Descontos.ToDictionary<FaturaBO.Desconto, int>(d => d.Id);
+      Dictionary<int, FaturaBO.Desconto> descontosPorId = this.Descontos.ToDictionary(d => d.Id);
       this.Descontos.Clear();
       foreach (FaturaDTO.Desconto desconto in faturaDTO.Descontos)
       {
-        FaturaBO.Desconto obj = dictionary2.ContainsKey(desconto.Id) ? dictionary2[desconto.Id] : new FaturaBO.Desconto();
-        obj.Id = desconto.Id;
-        obj.IdContaContabil = desconto.IdContaContabil;
-        obj.IdFatura = desconto.IdFatura;
-        obj.NomeDoDesconto = desconto.NomeDoDesconto;
-        obj.Percentagem = desconto.Percentagem;
-        obj.Valor = desconto.Valor;
-        AdicionaDesconto(obj);
+        FaturaBO.Desconto descontoDaFatura = descontosPorId.ContainsKey(desconto.Id) ? descontosPorId[desconto.Id] : new FaturaBO.Desconto();
+        descontoDaFatura.Id = desconto.Id;
+        descontoDaFatura.IdContaContabil = desconto.IdContaContabil;
+        descontoDaFatura.IdFatura = desconto.IdFatura;
+        descontoDaFatura.NomeDoDesconto = desconto.NomeDoDesconto;
+        descontoDaFatura.Percentagem = desconto.Percentagem;
+        descontoDaFatura.Valor = desconto.Valor;
+        AdicionaDesconto(descontoDaFatura);
       }
       if (faturaDTO.AlteracaoDeDuplicatas == null)
       {
         // Instalments are keyed by receivable id, not by their own Id. Two unsaved instalments
         // (receivable 0) would make ToDictionary throw.
-        Dictionary<int, FaturaBO.Duplicata> dictionary3 = this.Duplicatas.ToDictionary<FaturaBO.Duplicata, int>(d => d.IdContaAReceber);
+        Dictionary<int, FaturaBO.Duplicata> duplicatasPorIdContaAReceber = this.Duplicatas.ToDictionary(d => d.IdContaAReceber);
         this.Duplicatas.Clear();
         foreach (FaturaDTO.Duplicata duplicata in faturaDTO.Duplicatas)
         {
-          FaturaBO.Duplicata obj = dictionary3.ContainsKey(duplicata.IdContaAReceber) ? dictionary3[duplicata.IdContaAReceber] : new FaturaBO.Duplicata();
+          FaturaBO.Duplicata duplicataDaFatura = duplicatasPorIdContaAReceber.ContainsKey(duplicata.IdContaAReceber) ? duplicatasPorIdContaAReceber[duplicata.IdContaAReceber] : new FaturaBO.Duplicata();
           // Only the date part of the due date is kept.
-          obj.DataVencimento = duplicata.DataVencimento.Date;
-          obj.IdContaAReceber = duplicata.IdContaAReceber;
-          obj.IdFatura = duplicata.IdFatura;
-          obj.IdPrevisao = duplicata.IdPrevisao;
-          obj.IdUnidadeDeNegocio = duplicata.IdUnidadeDeNegocio;
-          obj.NFEntrada = duplicata.NFEntrada;
-          obj.NumeroDocumento = duplicata.NumeroDocumento;
-          obj.NumeroParcela = duplicata.NumeroParcela;
-          obj.ValorPrincipal = duplicata.Valor;
-          obj.ValorRecebido = duplicata.ValorRecebido;
-          obj.Observacoes = this.DescricaoDosProdutos;
+          duplicataDaFatura.DataVencimento = duplicata.DataVencimento.Date;
+          duplicataDaFatura.IdContaAReceber = duplicata.IdContaAReceber;
+          duplicataDaFatura.IdFatura = duplicata.IdFatura;
+          duplicataDaFatura.IdPrevisao = duplicata.IdPrevisao;
+          duplicataDaFatura.IdUnidadeDeNegocio = duplicata.IdUnidadeDeNegocio;
+          duplicataDaFatura.NFEntrada = duplicata.NFEntrada;
+          duplicataDaFatura.NumeroDocumento = duplicata.NumeroDocumento;
+          duplicataDaFatura.NumeroParcela = duplicata.NumeroParcela;
+          duplicataDaFatura.ValorPrincipal = duplicata.Valor;
+          duplicataDaFatura.ValorRecebido = duplicata.ValorRecebido;
+          duplicataDaFatura.Observacoes = this.DescricaoDosProdutos;
           // The handler is added without removing any earlier one. A reused instalment can end up
           // subscribed more than once.
-          this.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(obj.FaturaChanged);
-          this.Duplicatas.Add(obj);
+          this.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(duplicataDaFatura.FaturaChanged);
+          this.Duplicatas.Add(duplicataDaFatura);
         }
         if (this.IsContemNotasFiscais)
         {
-          List<NotaFiscalDeSaidaBO> list = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
-          List<NotaFiscalDeSaidaBO> notasFiscaisDeSaida = list;
+          List<NotaFiscalDeSaidaBO> notasFiscaisDeSaida = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
           // Inbound tax notes cannot be invoiced through this path.
-          if ((notasFiscaisDeSaida != null ? (notasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>(n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id) ? 1 : 0) : 0) != 0)
+          if ((notasFiscaisDeSaida != null ? (notasFiscaisDeSaida.Any(n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id) ? 1 : 0) : 0) != 0)
             throw new Exception("Operação não permitida para notas fiscais de entrada!");
-          int? nullable4 = this.IdUnidadeDeNegocio;
-          int? nullable5;
-          if (nullable4.HasValue)
-            nullable5 = nullable4;
-          else if (list != null && list.Any<NotaFiscalDeSaidaBO>())
+          int? idUnidade = this.IdUnidadeDeNegocio;
+          int? idUnidadeEncontrada;
+          if (idUnidade.HasValue)
+            idUnidadeEncontrada = idUnidade;
+          else if (notasFiscaisDeSaida != null && notasFiscaisDeSaida.Any())
           {
             // When the invoice has no business unit, it takes the one from the first item of the
             // first note's credit coding. That note must have at least one item, or First throws.
-            nullable4 = list.First<NotaFiscalDeSaidaBO>().Itens.First<NotaFiscalDeSaidaBO.Item>().CodificacaoDoCredito?.IdUnidadeDeNegocio;
-            nullable5 = nullable4;
+            idUnidade = notasFiscaisDeSaida.First().Itens.First().CodificacaoDoCredito?.IdUnidadeDeNegocio;
+            idUnidadeEncontrada = idUnidade;
           }
           else
-            nullable5 = new int?();
-          nullable4 = nullable5;
-          UnidadeDeNegocioBO unidadeDeNegocio = !nullable4.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(nullable4.Value);
+            idUnidadeEncontrada = new int?();
+          idUnidade = idUnidadeEncontrada;
+          UnidadeDeNegocioBO unidadeDeNegocio = !idUnidade.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(idUnidade.Value);
           // Instalments get the parent unit (IdUnidadeMae) of the resolved unit, not the unit
           // itself.
           this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio);
-          this.vinculaDuplicatasANFsDeSaida(list);
-          List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : null;
+          this.vinculaDuplicatasANFsDeSaida(notasFiscaisDeSaida);
+          List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : null;
           this.vinculaDuplicatasANFsDeEntrada(entregasConfirmacoes);
         }
         if (this.IsContemRomaneios)
@@ -407,40 +406,40 @@ namespace Domain.Vendas
       }
       // Runs even when instalments came from AlteracaoDeDuplicatas. It only applies when at least
       // one note comes from an order.
-      if (this.IsContemNotasFiscais && this.Duplicatas.Any<FaturaBO.Duplicata>() && this.NotasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>(n => n.IdPedido.HasValue))
+      if (this.IsContemNotasFiscais && this.Duplicatas.Any() && this.NotasFiscaisDeSaida.Any(n => n.IdPedido.HasValue))
       {
-        List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList1 = this.NotasFiscaisDeSaida.Where<NotaFiscalDeSaidaBO>(n => n.IdPedido.HasValue).ToList<NotaFiscalDeSaidaBO>();
-        decimal num1 = notaFiscalDeSaidaBoList1.Sum<NotaFiscalDeSaidaBO>(n => n.Pedido.ValorTotal);
-        decimal num2 = notaFiscalDeSaidaBoList1.Sum<NotaFiscalDeSaidaBO>(n => n.ValorLiquido);
+        List<NotaFiscalDeSaidaBO> notasDePedidos = this.NotasFiscaisDeSaida.Where(n => n.IdPedido.HasValue).ToList();
+        decimal valorDosPedidos = notasDePedidos.Sum(n => n.Pedido.ValorTotal);
+        decimal valorDasNotas = notasDePedidos.Sum(n => n.ValorLiquido);
         // A positive difference (order total greater than the notes' net value) is a surcharge
         // still to collect. A negative one is a discount. Example: order 10,000.00 and notes
         // 9,800.00 give a surcharge of 200.00.
-        decimal num3 = num1 - num2;
-        decimal val2_1 = num3 > 0M ? num3 : 0M;
-        decimal val2_2 = num3 < 0M ? -num3 : 0M;
-        List<RecebimentoDeTituloBO> list = this.IdsContasAReceber.Any<int>() ? this.repositorio.RecebimentosDeTitulos.ListaRecebimentosDosTitulos(this.IdsContasAReceber) : new List<RecebimentoDeTituloBO>();
-        decimal num4 = list.Any<RecebimentoDeTituloBO>() ? list.Sum<RecebimentoDeTituloBO>(r => r.ValorDeOutrosAcrescimos) : 0M;
-        decimal num5 = list.Any<RecebimentoDeTituloBO>() ? list.Sum<RecebimentoDeTituloBO>(r => r.ValorDosDescontos) : 0M;
+        decimal diferenca = valorDosPedidos - valorDasNotas;
+        decimal acrescimos = diferenca > 0M ? diferenca : 0M;
+        decimal descontos = diferenca < 0M ? -diferenca : 0M;
+        List<RecebimentoDeTituloBO> recebimentos = this.IdsContasAReceber.Any() ? this.repositorio.RecebimentosDeTitulos.ListaRecebimentosDosTitulos(this.IdsContasAReceber) : new List<RecebimentoDeTituloBO>();
+        decimal acrescimosRecebidos = recebimentos.Any() ? recebimentos.Sum(r => r.ValorDeOutrosAcrescimos) : 0M;
+        decimal descontosRecebidos = recebimentos.Any() ? recebimentos.Sum(r => r.ValorDosDescontos) : 0M;
         // Surcharges and discounts already taken on receipts are subtracted, so only the remainder
         // is spread. Example: 200.00 minus 50.00 received leaves 150.00.
-        decimal num6 = val2_1 - num4;
-        decimal num7 = val2_2 - num5;
-        if (val2_1 > 0M || val2_2 > 0M)
+        decimal acrescimosARatear = acrescimos - acrescimosRecebidos;
+        decimal descontosARatear = descontos - descontosRecebidos;
+        if (acrescimos > 0M || descontos > 0M)
         {
           foreach (FaturaBO.Duplicata duplicata in this.Duplicatas)
           {
             // Each instalment's share is its principal over the total principal. A total of zero
             // divides by zero and throws.
-            decimal num8 = duplicata.ValorPrincipal / this.ValorTotalDasDuplicatas;
-            duplicata.ValorDosAcrescimosAReceber = Math.Round(num6 * num8, 2);
-            duplicata.ValorDosDescontosAAplicar = Math.Round(num7 * num8, 2);
+            decimal proporcao = duplicata.ValorPrincipal / this.ValorTotalDasDuplicatas;
+            duplicata.ValorDosAcrescimosAReceber = Math.Round(acrescimosARatear * proporcao, 2);
+            duplicata.ValorDosDescontosAAplicar = Math.Round(descontosARatear * proporcao, 2);
           }
           // Rounding leftovers go to the last instalment. Example: 100.00 over three equal
           // instalments gives 33.33 each, and the last one gets 0.01 more.
-          decimal num9 = num6 - this.Duplicatas.Sum<FaturaBO.Duplicata>(d => d.ValorDosAcrescimosAReceber);
-          decimal num10 = num7 - this.Duplicatas.Sum<FaturaBO.Duplicata>(d => d.ValorDosDescontosAAplicar);
-          this.Duplicatas.Last<FaturaBO.Duplicata>().ValorDosAcrescimosAReceber += num9;
-          this.Duplicatas.Last<FaturaBO.Duplicata>().ValorDosDescontosAAplicar += num10;
+          decimal sobraDosAcrescimos = acrescimosARatear - this.Duplicatas.Sum(d => d.ValorDosAcrescimosAReceber);
+          decimal sobraDosDescontos = descontosARatear - this.Duplicatas.Sum(d => d.ValorDosDescontosAAplicar);
+          this.Duplicatas.Last().ValorDosAcrescimosAReceber += sobraDosAcrescimos;
+          this.Duplicatas.Last().ValorDosDescontosAAplicar += sobraDosDescontos;
         }
       }
       // Contract price checks apply only to invoices of type "Vendas".
@@ -449,12 +448,12 @@ namespace Domain.Vendas
       // When this permission exists for the user's profile, a price different from the contract
       // price is accepted.
       PermissaoPorFuncionalidadeBO permissao = this.repositorio.PermissoesPorFuncionalidade.ConsultaPermissao(usuario.IdPerfil, 879);
-      foreach (FaturaBO.Item iten in this.Itens.Where<FaturaBO.Item>(i => i.IdContrato.HasValue))
+      foreach (FaturaBO.Item item in this.Itens.Where(i => i.IdContrato.HasValue))
       {
-        if (iten.ContratoDeVenda.Tipo != Constants.Constants.TipoDeContratoDeVendaDeGraos.PrecoFixo)
+        if (item.ContratoDeVenda.Tipo != Constants.Constants.TipoDeContratoDeVendaDeGraos.PrecoFixo)
         {
         }
-        else if (Math.Round(iten.PrecoPorKg, 4) != Math.Round(iten.ContratoDeVenda.PrecoPorKg, 4) && permissao == null)
+        else if (Math.Round(item.PrecoPorKg, 4) != Math.Round(item.ContratoDeVenda.PrecoPorKg, 4) && permissao == null)
           throw new Exception("O preço unitário informado difere do preço que consta no contrato!");
       }
     }
@@ -465,50 +464,49 @@ namespace Domain.Vendas
     /// </summary>
     public void AtualizaDuplicatas(AlteracaoDeDuplicatasDTO alteracao)
     {
-      Dictionary<int, FaturaBO.Duplicata> dictionary = this.Duplicatas.ToDictionary<FaturaBO.Duplicata, int>(d => d.IdContaAReceber);
+      Dictionary<int, FaturaBO.Duplicata> duplicatasPorIdContaAReceber = this.Duplicatas.ToDictionary(d => d.IdContaAReceber);
       this.Duplicatas.Clear();
       foreach (AlteracaoDeDuplicatasDTO.DuplicataDTO duplicataDto in alteracao.DuplicatasPropostas)
       {
-        FaturaBO.Duplicata obj = dictionary.ContainsKey(duplicataDto.Id) ? dictionary[duplicataDto.Id] : new FaturaBO.Duplicata();
-        obj.DataVencimento = duplicataDto.DataVencimento.Date;
-        obj.IdContaAReceber = duplicataDto.Id;
-        obj.IdFatura = this.Id;
-        obj.NumeroParcela = duplicataDto.NumeroParcela;
-        obj.ValorPrincipal = duplicataDto.Valor;
-        obj.Observacoes = this.DescricaoDosProdutos;
-        this.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(obj.FaturaChanged);
-        this.Duplicatas.Add(obj);
+        FaturaBO.Duplicata duplicata = duplicatasPorIdContaAReceber.ContainsKey(duplicataDto.Id) ? duplicatasPorIdContaAReceber[duplicataDto.Id] : new FaturaBO.Duplicata();
+        duplicata.DataVencimento = duplicataDto.DataVencimento.Date;
+        duplicata.IdContaAReceber = duplicataDto.Id;
+        duplicata.IdFatura = this.Id;
+        duplicata.NumeroParcela = duplicataDto.NumeroParcela;
+        duplicata.ValorPrincipal = duplicataDto.Valor;
+        duplicata.Observacoes = this.DescricaoDosProdutos;
+        this.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(duplicata.FaturaChanged);
+        this.Duplicatas.Add(duplicata);
       }
       if (this.IsContemNotasFiscais)
       {
-        List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
-        List<NotaFiscalDeSaidaBO> notaFiscalDeSaidaBoList1 = notaFiscalDeSaidaBoList;
-        if ((notaFiscalDeSaidaBoList1 != null ? (notaFiscalDeSaidaBoList1.Any<NotaFiscalDeSaidaBO>(n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id) ? 1 : 0) : 0) != 0)
+        List<NotaFiscalDeSaidaBO> notasFiscaisDeSaida = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
+        if ((notasFiscaisDeSaida != null ? (notasFiscaisDeSaida.Any(n => n.TipoDeNotaFiscal == TipoDeNotaFiscalVO.Entrada.Id) ? 1 : 0) : 0) != 0)
           throw new Exception("Operação não permitida para notas fiscais de entrada!");
-        int? nullable1 = this.IdUnidadeDeNegocio;
-        int? nullable2;
-        if (nullable1.HasValue)
-          nullable2 = nullable1;
-        else if (notaFiscalDeSaidaBoList != null && notaFiscalDeSaidaBoList.Any<NotaFiscalDeSaidaBO>())
+        int? idUnidade = this.IdUnidadeDeNegocio;
+        int? idUnidadeEncontrada;
+        if (idUnidade.HasValue)
+          idUnidadeEncontrada = idUnidade;
+        else if (notasFiscaisDeSaida != null && notasFiscaisDeSaida.Any())
         {
-          nullable1 = notaFiscalDeSaidaBoList.First<NotaFiscalDeSaidaBO>().Itens.First<NotaFiscalDeSaidaBO.Item>().CodificacaoDoCredito?.IdUnidadeDeNegocio;
-          nullable2 = nullable1;
+          idUnidade = notasFiscaisDeSaida.First().Itens.First().CodificacaoDoCredito?.IdUnidadeDeNegocio;
+          idUnidadeEncontrada = idUnidade;
         }
         else
-          nullable2 = new int?();
-        nullable1 = nullable2;
-        UnidadeDeNegocioBO unidadeDeNegocio = !nullable1.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(nullable1.Value);
+          idUnidadeEncontrada = new int?();
+        idUnidade = idUnidadeEncontrada;
+        UnidadeDeNegocioBO unidadeDeNegocio = !idUnidade.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(idUnidade.Value);
         this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio);
-        this.vinculaDuplicatasANFsDeSaida(notaFiscalDeSaidaBoList);
-        List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any<int>() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : null;
+        this.vinculaDuplicatasANFsDeSaida(notasFiscaisDeSaida);
+        List<ConfirmacaoDeEntregaBO> entregasConfirmacoes = this.IdsNotasFiscais.Any() ? this.repositorio.ConfirmacoesDeEntrega.ListaConfirmacoesDasNotas(this.IdsNotasFiscais) : null;
         this.vinculaDuplicatasANFsDeEntrada(entregasConfirmacoes);
       }
       if (!this.IsContemRomaneios)
         return;
       List<RomaneioBO> romaneios = this.repositorio.Romaneios.Lista(this.IdsRomaneios);
-      int? idUnidadeDeNegocio1 = this.IdUnidadeDeNegocio;
-      UnidadeDeNegocioBO unidadeDeNegocio1 = !idUnidadeDeNegocio1.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(this.IdUnidadeDeNegocio.Value);
-      this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDeNegocio1);
+      int? idUnidadeDeNegocio = this.IdUnidadeDeNegocio;
+      UnidadeDeNegocioBO unidadeDosRomaneios = !idUnidadeDeNegocio.HasValue ? null : this.repositorio.UnidadesDeNegocio.ConsultaUnidade(this.IdUnidadeDeNegocio.Value);
+      this.vinculaDuplicatasAUnidadeDeNegocio(unidadeDosRomaneios);
       this.vinculaDuplicatasANFsDeSaida(romaneios);
       this.vinculaDuplicatasANFsDeEntrada(romaneios);
     }
@@ -520,54 +518,53 @@ namespace Domain.Vendas
     /// </summary>
     public LancamentoContabilBO ContabilizaFaturaDeNotasFiscaisDeSaida()
     {
-      if (this.NotasFiscaisDeSaida == null || !this.NotasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>())
+      if (this.NotasFiscaisDeSaida == null || !this.NotasFiscaisDeSaida.Any())
         throw new Exception("Notas fiscais de saída não encontradas!");
       // More notes than invoice items means some item is not a tax note. Every item is looked up
       // by IdOrigem below.
       if (this.NotasFiscaisDeSaida.Count > this.Itens.Count)
         throw new Exception("A fatura deve conter apenas notas fiscais de saída!");
-      Dictionary<int, NotaFiscalDeSaidaBO> dictionary = this.NotasFiscaisDeSaida.ToDictionary<NotaFiscalDeSaidaBO, int>(n => n.Id);
-      LancamentoContabilBO lancamentoContabilBo = new LancamentoContabilBO()
+      Dictionary<int, NotaFiscalDeSaidaBO> notasPorId = this.NotasFiscaisDeSaida.ToDictionary(n => n.Id);
+      LancamentoContabilBO lancamento = new LancamentoContabilBO()
       {
         DataReferencia = new DateTime?(this.DataDeEmissao),
         Historico = this.NomeHistoricoFatura()
       };
       int? idAnoAgricola = this.IdAnoAgricola;
       // Throws if the invoice has no crop year.
-      lancamentoContabilBo.IdAnoAgricola = idAnoAgricola.Value;
-      lancamentoContabilBo.IdEmpresa = this.IdEmpresa;
-      lancamentoContabilBo.IdOrigem = this.Id;
-      lancamentoContabilBo.NumeroDocumento = string.Format("Fatura {0}", this.Id);
-      lancamentoContabilBo.Origem = "Fatura";
-      lancamentoContabilBo.Repositorio = this.repositorio;
+      lancamento.IdAnoAgricola = idAnoAgricola.Value;
+      lancamento.IdEmpresa = this.IdEmpresa;
+      lancamento.IdOrigem = this.Id;
+      lancamento.NumeroDocumento = string.Format("Fatura {0}", this.Id);
+      lancamento.Origem = "Fatura";
+      lancamento.Repositorio = this.repositorio;
       // The entry total is gross plus freight. Each discount is spread in proportion to a credit's
       // share of this total.
-      lancamentoContabilBo.Valor = new decimal?(this.ValorTotalBruto + this.ValorDoFrete);
-      LancamentoContabilBO lancamento = lancamentoContabilBo;
-      foreach (FaturaBO.Item iten in (IEnumerable<FaturaBO.Item>) this.Itens)
+      lancamento.Valor = new decimal?(this.ValorTotalBruto + this.ValorDoFrete);
+      foreach (FaturaBO.Item item in (IEnumerable<FaturaBO.Item>) this.Itens)
       {
-        if (!dictionary.ContainsKey(iten.IdOrigem))
-          throw new Exception(iten.Especificacao + " não encontrada");
-        NotaFiscalDeSaidaBO notaFiscalDeSaidaBo = dictionary[iten.IdOrigem];
-        foreach (NotaFiscalDeSaidaBO.Item iten1 in (IEnumerable<NotaFiscalDeSaidaBO.Item>) notaFiscalDeSaidaBo.Itens)
+        if (!notasPorId.ContainsKey(item.IdOrigem))
+          throw new Exception(item.Especificacao + " não encontrada");
+        NotaFiscalDeSaidaBO notaFiscal = notasPorId[item.IdOrigem];
+        foreach (NotaFiscalDeSaidaBO.Item itemDaNota in (IEnumerable<NotaFiscalDeSaidaBO.Item>) notaFiscal.Itens)
         {
-          if ((iten1.CodificacaoDoCredito?.IdContaContabil ?? 0) == 0)
-            throw new Exception("Conta de receita não informada para a nota " + notaFiscalDeSaidaBo.NumeroNotaFiscal + ".\nVerifique o campo \"Conta de Crédito\" no(s) item(ns) da nota.\nCaso indisponível, acesse a \"Natureza de Operação\", edite-a e marque \"Deve ser Contabilizada");
-          idAnoAgricola = iten1.CodificacaoDoCredito?.IdUnidadeDeNegocio;
+          if ((itemDaNota.CodificacaoDoCredito?.IdContaContabil ?? 0) == 0)
+            throw new Exception("Conta de receita não informada para a nota " + notaFiscal.NumeroNotaFiscal + ".\nVerifique o campo \"Conta de Crédito\" no(s) item(ns) da nota.\nCaso indisponível, acesse a \"Natureza de Operação\", edite-a e marque \"Deve ser Contabilizada");
+          idAnoAgricola = itemDaNota.CodificacaoDoCredito?.IdUnidadeDeNegocio;
           if (!idAnoAgricola.HasValue)
-            throw new Exception("Unidade de negócio não informada para a nota " + notaFiscalDeSaidaBo.NumeroNotaFiscal + ". ");
+            throw new Exception("Unidade de negócio não informada para a nota " + notaFiscal.NumeroNotaFiscal + ". ");
           // Each note item gets the share of the invoice item's net value that its net value has
           // within the note. Example: an item worth 300 in a 1,000 note, with an invoice value of
           // 900, is credited 270.00.
-          decimal num1 = iten1.ValorLiquido / notaFiscalDeSaidaBo.ValorLiquido;
-          LancamentoContabilBO.Partida partida1 = new LancamentoContabilBO.Partida()
+          decimal proporcao = itemDaNota.ValorLiquido / notaFiscal.ValorLiquido;
+          LancamentoContabilBO.Partida partidaDaReceita = new LancamentoContabilBO.Partida()
           {
-            IdContaContabil = iten1.CodificacaoDoCredito.IdContaContabil,
-            IdImovelRural = iten1.IdImovelRural,
-            IdUnidadeDeNegocios = iten1.CodificacaoDoCredito.IdUnidadeDeNegocio,
-            ValorCredito = new decimal?(Math.Round(iten.ValorLiquido * num1, 2))
+            IdContaContabil = itemDaNota.CodificacaoDoCredito.IdContaContabil,
+            IdImovelRural = itemDaNota.IdImovelRural,
+            IdUnidadeDeNegocios = itemDaNota.CodificacaoDoCredito.IdUnidadeDeNegocio,
+            ValorCredito = new decimal?(Math.Round(item.ValorLiquido * proporcao, 2))
           };
-          lancamento.AdicionaPartida(partida1);
+          lancamento.AdicionaPartida(partidaDaReceita);
         }
       }
       if (this.ValorDoFrete != 0M)
@@ -575,59 +572,52 @@ namespace Domain.Vendas
         int? idContaReceitaFrete = this.FaturaPadrao.IdContaReceitaFrete;
         if (!idContaReceitaFrete.HasValue)
           throw new Exception("Conta para crédito da receita com frete não informada na fatura-padrão!");
-        LancamentoContabilBO.Partida partida2 = new LancamentoContabilBO.Partida();
+        LancamentoContabilBO.Partida partidaDoFrete = new LancamentoContabilBO.Partida();
         idContaReceitaFrete = this.FaturaPadrao.IdContaReceitaFrete;
-        partida2.IdContaContabil = idContaReceitaFrete.Value;
+        partidaDoFrete.IdContaContabil = idContaReceitaFrete.Value;
         // Freight has no property or unit of its own, so it takes them from the first credit,
         // unless the standard invoice sets a freight unit.
-        partida2.IdImovelRural = lancamento.Partidas.First<LancamentoContabilBO.Partida>().IdImovelRural;
+        partidaDoFrete.IdImovelRural = lancamento.Partidas.First().IdImovelRural;
         idContaReceitaFrete = this.FaturaPadrao.IdUnidadeDeNegocioFrete;
-        partida2.IdUnidadeDeNegocios = idContaReceitaFrete ?? lancamento.Partidas.First<LancamentoContabilBO.Partida>().IdUnidadeDeNegocios;
-        partida2.ValorCredito = new decimal?(this.ValorDoFrete);
-        LancamentoContabilBO.Partida partida3 = partida2;
-        lancamento.AdicionaPartida(partida3);
+        partidaDoFrete.IdUnidadeDeNegocios = idContaReceitaFrete ?? lancamento.Partidas.First().IdUnidadeDeNegocios;
+        partidaDoFrete.ValorCredito = new decimal?(this.ValorDoFrete);
+        lancamento.AdicionaPartida(partidaDoFrete);
       }
-      int? nullable1 = this.Cliente.IdContaCliente;
-      if (!nullable1.HasValue)
+      int? idContaCliente = this.Cliente.IdContaCliente;
+      if (!idContaCliente.HasValue)
         throw new Exception("Cliente sem vínculo com conta contábil!");
-      LancamentoContabilBO.Partida partida4 = new LancamentoContabilBO.Partida();
-      nullable1 = this.cliente.IdContaCliente;
-      partida4.IdContaContabil = nullable1.Value;
-      partida4.IdClienteFornecedor = new int?(this.IdCliente);
-      partida4.ValorDebito = new decimal?(this.ValorTotalLiquido);
-      LancamentoContabilBO.Partida partida5 = partida4;
-      lancamento.AdicionaPartida(partida5);
+      LancamentoContabilBO.Partida partidaDoCliente = new LancamentoContabilBO.Partida();
+      idContaCliente = this.cliente.IdContaCliente;
+      partidaDoCliente.IdContaContabil = idContaCliente.Value;
+      partidaDoCliente.IdClienteFornecedor = new int?(this.IdCliente);
+      partidaDoCliente.ValorDebito = new decimal?(this.ValorTotalLiquido);
+      lancamento.AdicionaPartida(partidaDoCliente);
       // Discounts are spread only over revenue credits. The freight credit is left out when there
       // is freight.
-      List<LancamentoContabilBO.Partida> list = lancamento.Creditos.Where<LancamentoContabilBO.Partida>(p => this.ValorDoFrete == 0M || p.IdContaContabil != this.FaturaPadrao.IdContaReceitaFrete).ToList<LancamentoContabilBO.Partida>();
-      decimal? nullable2;
+      List<LancamentoContabilBO.Partida> creditosDeReceita = lancamento.Creditos.Where(p => this.ValorDoFrete == 0M || p.IdContaContabil != this.FaturaPadrao.IdContaReceitaFrete).ToList();
       if (this.ValorDescontoComercial != 0M)
       {
-        List<LancamentoContabilBO.Partida> creditos = new List<LancamentoContabilBO.Partida>();
-        foreach (LancamentoContabilBO.Partida partida6 in list)
+        List<LancamentoContabilBO.Partida> debitos = new List<LancamentoContabilBO.Partida>();
+        foreach (LancamentoContabilBO.Partida credito in creditosDeReceita)
         {
-          LancamentoContabilBO.Partida partida7 = new LancamentoContabilBO.Partida()
+          LancamentoContabilBO.Partida debito = new LancamentoContabilBO.Partida()
           {
             IdContaContabil = this.FaturaPadrao.IdContaDescontoComercial,
-            IdImovelRural = partida6.IdImovelRural,
-            IdUnidadeDeNegocios = partida6.IdUnidadeDeNegocios
+            IdImovelRural = credito.IdImovelRural,
+            IdUnidadeDeNegocios = credito.IdUnidadeDeNegocios
           };
-          LancamentoContabilBO.Partida partida8 = partida7;
-          decimal num1 = this.ValorDescontoComercial;
-          nullable2 = partida6.ValorCredito;
-          decimal num2 = nullable2.Value;
-          nullable2 = lancamento.Valor;
-          decimal num3 = nullable2.Value;
+          decimal valorDoDesconto = this.ValorDescontoComercial;
+          decimal valorDoCredito = credito.ValorCredito.Value;
+          decimal valorDoLancamento = lancamento.Valor.Value;
           // Example: a discount of 50.00, a credit of 300.00 and a total of 1,000.00 give 15.00.
-          decimal num4 = Math.Round(num1 * (num2 / num3), 2);
-          partida8.ValorDebito = new decimal?(num4);
-          LancamentoContabilBO.Partida item = partida7;
-          lancamento.AdicionaPartida(item);
-          creditos.Add(item);
+          decimal valorDoDebito = Math.Round(valorDoDesconto * (valorDoCredito / valorDoLancamento), 2);
+          debito.ValorDebito = new decimal?(valorDoDebito);
+          lancamento.AdicionaPartida(debito);
+          debitos.Add(debito);
         }
         // Rounding differences are adjusted inside these debits so that they add up to the full
         // commercial discount.
-        lancamento.AjustaDebitos(creditos, this.ValorDescontoComercial);
+        lancamento.AjustaDebitos(debitos, this.ValorDescontoComercial);
       }
       if (this.ValorDevolucoes != 0M)
       {
@@ -645,30 +635,25 @@ namespace Domain.Vendas
       foreach (FaturaBO.Desconto desconto in this.Descontos)
       {
         List<LancamentoContabilBO.Partida> debitos = new List<LancamentoContabilBO.Partida>();
-        foreach (LancamentoContabilBO.Partida partida6 in list)
+        foreach (LancamentoContabilBO.Partida credito in creditosDeReceita)
         {
-          LancamentoContabilBO.Partida partida7 = new LancamentoContabilBO.Partida()
+          LancamentoContabilBO.Partida debito = new LancamentoContabilBO.Partida()
           {
             IdContaContabil = desconto.IdContaContabil,
-            IdImovelRural = partida6.IdImovelRural,
-            IdUnidadeDeNegocios = partida6.IdUnidadeDeNegocios
+            IdImovelRural = credito.IdImovelRural,
+            IdUnidadeDeNegocios = credito.IdUnidadeDeNegocios
           };
-          LancamentoContabilBO.Partida partida8 = partida7;
-          decimal num1 = desconto.Valor;
-          nullable2 = partida6.ValorCredito;
-          decimal num2 = nullable2.Value;
-          nullable2 = lancamento.Valor;
-          decimal num3 = nullable2.Value;
-          decimal num4 = Math.Round(num1 * (num2 / num3), 2);
-          partida8.ValorDebito = new decimal?(num4);
-          decimal? nullable3 = partida7.ValorDebito;
-          decimal num5 = 0M;
+          decimal valorDoDesconto = desconto.Valor;
+          decimal valorDoCredito = credito.ValorCredito.Value;
+          decimal valorDoLancamento = lancamento.Valor.Value;
+          decimal valorDoDebito = Math.Round(valorDoDesconto * (valorDoCredito / valorDoLancamento), 2);
+          debito.ValorDebito = new decimal?(valorDoDebito);
+          decimal? valorDebito = debito.ValorDebito;
           // Zero-value debits are not added.
-          if (!(nullable3.GetValueOrDefault() == num5 & nullable3.HasValue))
+          if (!(valorDebito.GetValueOrDefault() == 0M & valorDebito.HasValue))
           {
-            LancamentoContabilBO.Partida partida9 = partida7;
-            lancamento.AdicionaPartida(partida9);
-            debitos.Add(partida9);
+            lancamento.AdicionaPartida(debito);
+            debitos.Add(debito);
           }
         }
         lancamento.AjustaDebitos(debitos, desconto.Valor);
@@ -694,8 +679,8 @@ namespace Domain.Vendas
 
     public void AdicionaItens(IEnumerable<FaturaBO.Item> itens)
     {
-      foreach (FaturaBO.Item obj in itens)
-        this.AdicionaItem(obj);
+      foreach (FaturaBO.Item item in itens)
+        this.AdicionaItem(item);
     }
 
     public void AdicionaDesconto(FaturaBO.Desconto desconto)
@@ -736,55 +721,55 @@ namespace Domain.Vendas
     private void vinculaDuplicatasANFsDeSaida(
       IEnumerable<NotaFiscalDeSaidaBO> notasFiscaisDeSaida)
     {
-      if (notasFiscaisDeSaida == null || !notasFiscaisDeSaida.Any<NotaFiscalDeSaidaBO>())
+      if (notasFiscaisDeSaida == null || !notasFiscaisDeSaida.Any())
         return;
-      List<string> list = notasFiscaisDeSaida.Where<NotaFiscalDeSaidaBO>(n => !string.IsNullOrEmpty(n.NumeroNotaFiscal)).Select<NotaFiscalDeSaidaBO, string>(n => n.NumeroNotaFiscal).Distinct<string>().ToList<string>();
-      if (!list.Any<string>())
+      List<string> numerosDasNotas = notasFiscaisDeSaida.Where(n => !string.IsNullOrEmpty(n.NumeroNotaFiscal)).Select(n => n.NumeroNotaFiscal).Distinct().ToList();
+      if (!numerosDasNotas.Any())
         return;
-      string str = "NF " + list.FromList(",");
+      string numeroDocumento = "NF " + numerosDasNotas.FromList(",");
       // The document number is truncated to 50 characters.
-      str = str.Truncate(50);
+      numeroDocumento = numeroDocumento.Truncate(50);
       foreach (FaturaBO.Duplicata duplicata in this.Duplicatas)
-        duplicata.NumeroDocumento = str;
+        duplicata.NumeroDocumento = numeroDocumento;
     }
 
     private void vinculaDuplicatasANFsDeSaida(IEnumerable<RomaneioBO> romaneios)
     {
-      if (romaneios == null || !romaneios.Any<RomaneioBO>())
+      if (romaneios == null || !romaneios.Any())
         return;
-      List<string> list = romaneios.Where<RomaneioBO>(r => !string.IsNullOrEmpty(r.NumeroNotaFiscalOrigem)).Select<RomaneioBO, string>(r => r.NumeroNotaFiscalOrigem).Distinct<string>().ToList<string>();
-      if (!list.Any<string>())
+      List<string> numerosDasNotas = romaneios.Where(r => !string.IsNullOrEmpty(r.NumeroNotaFiscalOrigem)).Select(r => r.NumeroNotaFiscalOrigem).Distinct().ToList();
+      if (!numerosDasNotas.Any())
         return;
-      string str = "NF " + list.FromList(",");
-      str = str.Truncate(50);
+      string numeroDocumento = "NF " + numerosDasNotas.FromList(",");
+      numeroDocumento = numeroDocumento.Truncate(50);
       foreach (FaturaBO.Duplicata duplicata in this.Duplicatas)
-        duplicata.NumeroDocumento = str;
+        duplicata.NumeroDocumento = numeroDocumento;
     }
 
     private void vinculaDuplicatasANFsDeEntrada(
       IEnumerable<ConfirmacaoDeEntregaBO> confirmacoesDeEntrega)
     {
-      if (confirmacoesDeEntrega == null || !confirmacoesDeEntrega.Any<ConfirmacaoDeEntregaBO>())
+      if (confirmacoesDeEntrega == null || !confirmacoesDeEntrega.Any())
         return;
-      List<string> list = confirmacoesDeEntrega.Where<ConfirmacaoDeEntregaBO>(c => !string.IsNullOrEmpty(c.NumeroNFEntrada)).Select<ConfirmacaoDeEntregaBO, string>(c => c.NumeroNFEntrada).Distinct<string>().ToList<string>();
-      if (!list.Any<string>())
+      List<string> numerosDasNotas = confirmacoesDeEntrega.Where(c => !string.IsNullOrEmpty(c.NumeroNFEntrada)).Select(c => c.NumeroNFEntrada).Distinct().ToList();
+      if (!numerosDasNotas.Any())
         return;
       // Inbound note numbers are truncated to 20 characters.
-      string str = list.FromList(",").Truncate(20);
+      string nfEntrada = numerosDasNotas.FromList(",").Truncate(20);
       foreach (FaturaBO.Duplicata duplicata in this.Duplicatas)
-        duplicata.NFEntrada = str;
+        duplicata.NFEntrada = nfEntrada;
     }
 
     private void vinculaDuplicatasANFsDeEntrada(IEnumerable<RomaneioBO> romaneios)
     {
-      if (romaneios == null || !romaneios.Any<RomaneioBO>())
+      if (romaneios == null || !romaneios.Any())
         return;
-      List<string> list = romaneios.Where<RomaneioBO>(r => !string.IsNullOrEmpty(r.NumeroNotaFiscalDestino)).Select<RomaneioBO, string>(r => r.NumeroNotaFiscalDestino).Distinct<string>().ToList<string>();
-      if (!list.Any<string>())
+      List<string> numerosDasNotas = romaneios.Where(r => !string.IsNullOrEmpty(r.NumeroNotaFiscalDestino)).Select(r => r.NumeroNotaFiscalDestino).Distinct().ToList();
+      if (!numerosDasNotas.Any())
         return;
-      string str = list.FromList(",").Truncate(20);
+      string nfEntrada = numerosDasNotas.FromList(",").Truncate(20);
       foreach (FaturaBO.Duplicata duplicata in this.Duplicatas)
-        duplicata.NFEntrada = str;
+        duplicata.NFEntrada = nfEntrada;
     }
 
     /// <summary>
@@ -795,17 +780,17 @@ namespace Domain.Vendas
     public int GetHashCode(FaturaBO fatura) => fatura.Id;
 
         private string DescricaoDosProdutosItens() {
-            List<NotaFiscalDeSaidaBO.Item> nFSsaidaItems = this.ItensDasNotasFiscaisDeSaida;
-            if (nFSsaidaItems == null || !nFSsaidaItems.Any<NotaFiscalDeSaidaBO.Item>())
+            List<NotaFiscalDeSaidaBO.Item> itensDasNotas = this.ItensDasNotasFiscaisDeSaida;
+            if (itensDasNotas == null || !itensDasNotas.Any())
                 return null;
             // Items with no stock item id are left out.
-            ILookup<int?, NotaFiscalDeSaidaBO.Item> lookup = nFSsaidaItems.Where<NotaFiscalDeSaidaBO.Item>(i => i.IdItem.HasValue).ToLookup<NotaFiscalDeSaidaBO.Item, int?>(i => i.IdItem);
+            ILookup<int?, NotaFiscalDeSaidaBO.Item> lookup = itensDasNotas.Where(i => i.IdItem.HasValue).ToLookup(i => i.IdItem);
             List<string> items = new List<string>();
             foreach (IGrouping<int?, NotaFiscalDeSaidaBO.Item> grouping in (IEnumerable<IGrouping<int?, NotaFiscalDeSaidaBO.Item>>)lookup) {
-                decimal num = grouping.Sum<NotaFiscalDeSaidaBO.Item>(p => p.Quantidade);
-                string abreviatura = grouping.First<NotaFiscalDeSaidaBO.Item>().UnidadeDeMedida.Abreviatura;
-                string nome = grouping.First<NotaFiscalDeSaidaBO.Item>().ItemDeEstoque.Nome;
-                items.Add(string.Format("{0:#,###.####} {1} DE {2}", num, abreviatura, nome).ToUpper());
+                decimal quantidade = grouping.Sum(p => p.Quantidade);
+                string abreviatura = grouping.First().UnidadeDeMedida.Abreviatura;
+                string nome = grouping.First().ItemDeEstoque.Nome;
+                items.Add(string.Format("{0:#,###.####} {1} DE {2}", quantidade, abreviatura, nome).ToUpper());
             }
             // Truncated to 150 characters. DescricaoDosProdutosNotasFiscais gives up instead of
             // truncating.
@@ -813,47 +798,47 @@ namespace Domain.Vendas
         }
 
 		private string DescricaoDosProdutosNotasFiscais() {
-			List<NotaFiscalDeSaidaBO.Item> source = this.ItensDasNotasFiscaisDeSaida;
-			if (source == null || !source.Any<NotaFiscalDeSaidaBO.Item>())
+			List<NotaFiscalDeSaidaBO.Item> itensDasNotas = this.ItensDasNotasFiscaisDeSaida;
+			if (itensDasNotas == null || !itensDasNotas.Any())
 				return null;
-			Dictionary<string, FaturaBO.Produto> dictionary = new Dictionary<string, FaturaBO.Produto>();
-			foreach (NotaFiscalDeSaidaBO.Item obj in source)
+			Dictionary<string, FaturaBO.Produto> produtosPorDiscriminacao = new Dictionary<string, FaturaBO.Produto>();
+			foreach (NotaFiscalDeSaidaBO.Item itemDaNota in itensDasNotas)
 			{
 				FaturaBO.Produto produto;
 				// Items are grouped by trimmed, upper-cased specification, so differences in case
 				// or outer spaces merge into one line.
-				string key = obj.Especificacoes.Trim().ToUpper();
-				if (dictionary.ContainsKey(key))
-				  produto = dictionary[key];
+				string key = itemDaNota.Especificacoes.Trim().ToUpper();
+				if (produtosPorDiscriminacao.ContainsKey(key))
+				  produto = produtosPorDiscriminacao[key];
 				else
 				{
 				  produto = new FaturaBO.Produto()
 				  {
 				    Discriminacao = key,
-				    Unidade = obj.UnidadeDeMedida.Abreviatura.ToUpper()
+				    Unidade = itemDaNota.UnidadeDeMedida.Abreviatura.ToUpper()
 				  };
-				  dictionary.Add(key, produto);
+				  produtosPorDiscriminacao.Add(key, produto);
 				}
-				produto.Quantidade += obj.Quantidade;
+				produto.Quantidade += itemDaNota.Quantidade;
 			}
-			List<string> list = new List<string>();
-			foreach (FaturaBO.Produto valueProduto in dictionary.Values)
-				list.Add(string.Format("{0:#,###.####} {1} DE {2}", valueProduto.Quantidade, valueProduto.Unidade, valueProduto.Discriminacao));
-			string s = list.FromList(", ");
+			List<string> linhas = new List<string>();
+			foreach (FaturaBO.Produto produto in produtosPorDiscriminacao.Values)
+				linhas.Add(string.Format("{0:#,###.####} {1} DE {2}", produto.Quantidade, produto.Unidade, produto.Discriminacao));
+			string descricao = linhas.FromList(", ");
 			// Returns null when too long, so DescricaoDosProdutos falls back to the per-item form.
-			return s.Length <= 150 ? s : null;
+			return descricao.Length <= 150 ? descricao : null;
 		}
 
 		private string NomeHistoricoFatura() {
-			string str = this.repositorio.ParametrosDeSistema.ValorDeParametro("HISTORICO_FATURAS_DE_NOTAS_FISCAIS_DE_SAIDA") ?? "VENDAS A [NomeDoCliente] [Observacoes]";
+			string historico = this.repositorio.ParametrosDeSistema.ValorDeParametro("HISTORICO_FATURAS_DE_NOTAS_FISCAIS_DE_SAIDA") ?? "VENDAS A [NomeDoCliente] [Observacoes]";
 			// Placeholders in the system parameter are replaced. Reading the client name loads the
 			// client, which throws if it is missing.
-			string m = str.Replace("[NumeroDaFatura]", this.Id.ToString("#,##0")).Replace("[NomeDoCliente]", this.Cliente.Nome).Replace("[Observacoes]", this.Observacoes ?? string.Empty).Truncate(150);
-			return m;
+			string nomeDoHistorico = historico.Replace("[NumeroDaFatura]", this.Id.ToString("#,##0")).Replace("[NomeDoCliente]", this.Cliente.Nome).Replace("[Observacoes]", this.Observacoes ?? string.Empty).Truncate(150);
+			return nomeDoHistorico;
 		}
 
 		private List<NotaFiscalDeSaidaBO> SetNFSaida() {
-			if (!this.IdsNotasFiscais.Any<int>())
+			if (!this.IdsNotasFiscais.Any())
 				return null;
 			this.notasFiscaisDeSaida = this.repositorio.NotasFiscaisDeSaida.Lista(this.IdsNotasFiscais);
 			// Throws when any note id does not resolve to a note.

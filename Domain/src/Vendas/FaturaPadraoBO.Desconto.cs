@@ -27,11 +27,10 @@ namespace Domain.Vendas
                 }
                 set
                 {
-                    Desconto desconto = this;
                     if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
                     {
                         nome = value;
-                        desconto.OnPropertyChanged(JsonLabels.Nome);
+                        this.OnPropertyChanged(JsonLabels.Nome);
                     }
                 }
             }
@@ -44,11 +43,10 @@ namespace Domain.Vendas
                 }
                 set
                 {
-                    Desconto desconto = this;
                     if (idFaturaPadrao != value)
                     {
                         idFaturaPadrao = value;
-                        desconto.OnPropertyChanged(JsonLabels.IdFaturaPadrao);
+                        this.OnPropertyChanged(JsonLabels.IdFaturaPadrao);
                     }
                 }
             }
@@ -61,11 +59,10 @@ namespace Domain.Vendas
                 }
                 set
                 {
-                    Desconto desconto = this;
                     if (idContaContabil != value)
                     {
                         idContaContabil = value;
-                        desconto.OnPropertyChanged(JsonLabels.IdContaContabil);
+                        this.OnPropertyChanged(JsonLabels.IdContaContabil);
                     }
                 }
             }
@@ -78,11 +75,10 @@ namespace Domain.Vendas
                 }
                 set
                 {
-                    Desconto desconto = this;
                     if (!decimal.Equals(percentagem, value))
                     {
                         percentagem = value;
-                        desconto.OnPropertyChanged(JsonLabels.Percentagem);
+                        this.OnPropertyChanged(JsonLabels.Percentagem);
                     }
                 }
             }

@@ -31,13 +31,12 @@ namespace Domain.Vendas
             }
             set
             {
-                FaturaPadraoBO faturaPadraoBO = this;
                 // Ordinal comparison means a change in letter case alone counts as a new value and
                 // raises a notification.
                 if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
                 {
                     nome = value;
-                    faturaPadraoBO.OnPropertyChanged(JsonLabels.Nome);
+                    this.OnPropertyChanged(JsonLabels.Nome);
                 }
             }
         }
@@ -50,11 +49,10 @@ namespace Domain.Vendas
             }
             set
             {
-                FaturaPadraoBO faturaPadraoBO = this;
                 if (!string.Equals(situacao, value, global::System.StringComparison.Ordinal))
                 {
                     situacao = value;
-                    faturaPadraoBO.OnPropertyChanged(JsonLabels.Situacao);
+                    this.OnPropertyChanged(JsonLabels.Situacao);
                 }
             }
         }
@@ -67,11 +65,10 @@ namespace Domain.Vendas
             }
             set
             {
-                FaturaPadraoBO faturaPadraoBO = this;
                 if (idContaReceita != value)
                 {
                     idContaReceita = value;
-                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdContaReceita);
+                    this.OnPropertyChanged(JsonLabels.IdContaReceita);
                 }
             }
         }
@@ -84,11 +81,10 @@ namespace Domain.Vendas
             }
             set
             {
-                FaturaPadraoBO faturaPadraoBO = this;
                 if (idContaDescontoComercial != value)
                 {
                     idContaDescontoComercial = value;
-                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdContaDescontoComercial);
+                    this.OnPropertyChanged(JsonLabels.IdContaDescontoComercial);
                 }
             }
         }
@@ -101,13 +97,12 @@ namespace Domain.Vendas
             }
             set
             {
-                FaturaPadraoBO faturaPadraoBO = this;
                 // Nullable.Equals treats two nulls as equal, so clearing an already empty freight
                 // account raises nothing.
                 if (!global::System.Nullable.Equals(idContaReceitaFrete, value))
                 {
                     idContaReceitaFrete = value;
-                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdContaReceitaFrete);
+                    this.OnPropertyChanged(JsonLabels.IdContaReceitaFrete);
                 }
             }
         }
@@ -120,11 +115,10 @@ namespace Domain.Vendas
             }
             set
             {
-                FaturaPadraoBO faturaPadraoBO = this;
                 if (!global::System.Nullable.Equals(idUnidadeDeNegocioFrete, value))
                 {
                     idUnidadeDeNegocioFrete = value;
-                    faturaPadraoBO.OnPropertyChanged(JsonLabels.IdUnidadeDeNegocioFrete);
+                    this.OnPropertyChanged(JsonLabels.IdUnidadeDeNegocioFrete);
                 }
             }
         }

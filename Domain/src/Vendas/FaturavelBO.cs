@@ -10,7 +10,7 @@ namespace Domain.Vendas
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int idEmpresa;
 
-        public int IdEmpresa { get { return idEmpresa; } set { FaturavelBO thisObject = this; if (idEmpresa == value) return; idEmpresa = value; thisObject.NotificaPropriedadeAlterada("IdEmpresa"); } }
+        public int IdEmpresa { get { return idEmpresa; } set { if (idEmpresa == value) return; idEmpresa = value; this.NotificaPropriedadeAlterada("IdEmpresa"); } }
 
         private int idCliente;
 
@@ -19,7 +19,7 @@ namespace Domain.Vendas
         /// other setters, it returns early on an equal value, so neither notification nor cache
         /// reset happens then.
         /// </summary>
-        public int IdCliente { get { return idCliente; } set { FaturavelBO thisObject = this; if(idCliente == value) return; idCliente = value; cliente = null; thisObject.NotificaPropriedadeAlterada("Cliente"); thisObject.NotificaPropriedadeAlterada("IdCliente"); } }
+        public int IdCliente { get { return idCliente; } set { if(idCliente == value) return; idCliente = value; cliente = null; this.NotificaPropriedadeAlterada("Cliente"); this.NotificaPropriedadeAlterada("IdCliente"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string origem;
@@ -27,34 +27,34 @@ namespace Domain.Vendas
         /// <summary>
         /// OrdemDeServico depends on Origem, so bindings to it are told to refresh.
         /// </summary>
-        public string  Origem { get { return origem; } set { FaturavelBO thisObject = this; if (string.Equals(origem, value, StringComparison.Ordinal)) return; origem = value; thisObject.NotificaPropriedadeAlterada("OrdemDeServico"); thisObject.NotificaPropriedadeAlterada("Origem"); } }
+        public string  Origem { get { return origem; } set { if (string.Equals(origem, value, StringComparison.Ordinal)) return; origem = value; this.NotificaPropriedadeAlterada("OrdemDeServico"); this.NotificaPropriedadeAlterada("Origem"); } }
 
         private int idOrigem;
 
         /// <summary>
         /// Clears the cached service order so the next read loads the one for the new id.
         /// </summary>
-        public int IdOrigem { get { return idOrigem; } set { FaturavelBO thisObject = this; if(idOrigem == value) return; idOrigem = value; ordemDeServico = null; thisObject.NotificaPropriedadeAlterada("OrdemDeServico"); thisObject.NotificaPropriedadeAlterada("IdOrigem"); } }
+        public int IdOrigem { get { return idOrigem; } set { if(idOrigem == value) return; idOrigem = value; ordemDeServico = null; this.NotificaPropriedadeAlterada("OrdemDeServico"); this.NotificaPropriedadeAlterada("IdOrigem"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string descricao;
 
-        public string Descricao { get { return descricao; } set { FaturavelBO thisObject = this; if (string.Equals(descricao, value, StringComparison.Ordinal)) return; descricao = value; thisObject.NotificaPropriedadeAlterada("Descricao"); } }
+        public string Descricao { get { return descricao; } set { if (string.Equals(descricao, value, StringComparison.Ordinal)) return; descricao = value; this.NotificaPropriedadeAlterada("Descricao"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal quantidade;
 
-        public decimal Quantidade { get { return quantidade; } set { FaturavelBO thisObject = this; if (decimal.Equals(quantidade, value)) return; quantidade = value; thisObject.NotificaPropriedadeAlterada("Quantidade"); } }
+        public decimal Quantidade { get { return quantidade; } set { if (decimal.Equals(quantidade, value)) return; quantidade = value; this.NotificaPropriedadeAlterada("Quantidade"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string unidadeDeMedida;
 
-        public string UnidadeDeMedida { get { return unidadeDeMedida; } set { FaturavelBO thisObject = this; if (string.Equals(unidadeDeMedida, value, StringComparison.Ordinal)) return; unidadeDeMedida = value; thisObject.NotificaPropriedadeAlterada("UnidadeDeMedida"); } }
+        public string UnidadeDeMedida { get { return unidadeDeMedida; } set { if (string.Equals(unidadeDeMedida, value, StringComparison.Ordinal)) return; unidadeDeMedida = value; this.NotificaPropriedadeAlterada("UnidadeDeMedida"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal valorUnitario;
 
-        public decimal ValorUnitario { get { return valorUnitario; } set { FaturavelBO thisObject = this; if (decimal.Equals(valorUnitario, value)) return; valorUnitario = value; thisObject.NotificaPropriedadeAlterada("ValorUnitario"); } }
+        public decimal ValorUnitario { get { return valorUnitario; } set { if (decimal.Equals(valorUnitario, value)) return; valorUnitario = value; this.NotificaPropriedadeAlterada("ValorUnitario"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal valorTotal;
@@ -62,29 +62,29 @@ namespace Domain.Vendas
         /// <summary>
         /// Notifies ValorTotalAjustado as well, because that value is derived from this one.
         /// </summary>
-        public decimal ValorTotal { get { return valorTotal; } set { FaturavelBO thisObject = this; if (decimal.Equals(valorTotal, value)) return; valorTotal = value; thisObject.NotificaPropriedadeAlterada("ValorTotalAjustado"); thisObject.NotificaPropriedadeAlterada("ValorTotal"); } }
+        public decimal ValorTotal { get { return valorTotal; } set { if (decimal.Equals(valorTotal, value)) return; valorTotal = value; this.NotificaPropriedadeAlterada("ValorTotalAjustado"); this.NotificaPropriedadeAlterada("ValorTotal"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DateTime dataDeVencimento;
 
-        public DateTime DataDeVencimento { get { return dataDeVencimento; } set { FaturavelBO thisObject = this; if (DateTime.Equals(dataDeVencimento, value)) return; dataDeVencimento = value; thisObject.NotificaPropriedadeAlterada("DataDeVencimento"); } }
+        public DateTime DataDeVencimento { get { return dataDeVencimento; } set { if (DateTime.Equals(dataDeVencimento, value)) return; dataDeVencimento = value; this.NotificaPropriedadeAlterada("DataDeVencimento"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int? idItemDeNotaFiscal;
 
-        public int? IdItemDeNotaFiscal { get { return idItemDeNotaFiscal; } set { FaturavelBO thisObject = this; if (Nullable.Equals(idItemDeNotaFiscal, value)) return; idItemDeNotaFiscal = value; thisObject.NotificaPropriedadeAlterada("IdItemDeNotaFiscal"); } }
+        public int? IdItemDeNotaFiscal { get { return idItemDeNotaFiscal; } set { if (Nullable.Equals(idItemDeNotaFiscal, value)) return; idItemDeNotaFiscal = value; this.NotificaPropriedadeAlterada("IdItemDeNotaFiscal"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int? idItemDeRecibo;
 
-        public int? IdItemDeRecibo { get { return idItemDeRecibo; } set { FaturavelBO thisObject = this; if (Nullable.Equals(idItemDeRecibo, value)) return; idItemDeRecibo = value; thisObject.NotificaPropriedadeAlterada("IdItemDeRecibo"); } }
+        public int? IdItemDeRecibo { get { return idItemDeRecibo; } set { if (Nullable.Equals(idItemDeRecibo, value)) return; idItemDeRecibo = value; this.NotificaPropriedadeAlterada("IdItemDeRecibo"); } }
 
         private int idSacado;
 
         /// <summary>
         /// Clears the cached payer so the next read loads the record for the new id.
         /// </summary>
-        public int IdSacado { get { return idSacado; } set { FaturavelBO thisObject = this; if (idSacado == value) return; idSacado = value; sacado = null; thisObject.NotificaPropriedadeAlterada("Sacado"); thisObject.NotificaPropriedadeAlterada("IdSacado"); } }
+        public int IdSacado { get { return idSacado; } set { if (idSacado == value) return; idSacado = value; sacado = null; this.NotificaPropriedadeAlterada("Sacado"); this.NotificaPropriedadeAlterada("IdSacado"); } }
 
         private int? idContrato;
 
@@ -92,26 +92,26 @@ namespace Domain.Vendas
         /// Comparing through Nullable.Equals treats null-to-null as no change. Clearing the cache
         /// makes Contrato reload.
         /// </summary>
-        public int? IdContrato { get { return idContrato; } set { FaturavelBO thisObject = this; if (Nullable.Equals(idContrato, value)) return; idContrato = value; contrato = null; thisObject.NotificaPropriedadeAlterada("Contrato"); thisObject.NotificaPropriedadeAlterada("IdContrato"); } }
+        public int? IdContrato { get { return idContrato; } set { if (Nullable.Equals(idContrato, value)) return; idContrato = value; contrato = null; this.NotificaPropriedadeAlterada("Contrato"); this.NotificaPropriedadeAlterada("IdContrato"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int idServico;
 
-        public int IdServico { get { return idServico; } set { FaturavelBO thisObject = this; if (idServico == value) return; idServico = value; thisObject.NotificaPropriedadeAlterada("IdServico"); } }
+        public int IdServico { get { return idServico; } set { if (idServico == value) return; idServico = value; this.NotificaPropriedadeAlterada("IdServico"); } }
 
         private int idUnidadeDeNegocio;
 
         /// <summary>
         /// Clears the cached business unit so the next read loads the one for the new id.
         /// </summary>
-        public int IdUnidadeDeNegocio { get { return idUnidadeDeNegocio; } set { FaturavelBO thisObject = this; if(idUnidadeDeNegocio == value) return; idUnidadeDeNegocio = value; unidadeDeNegocio = null; thisObject.NotificaPropriedadeAlterada("UnidadeDeNegocio"); thisObject.NotificaPropriedadeAlterada("IdUnidadeDeNegocio"); } }
+        public int IdUnidadeDeNegocio { get { return idUnidadeDeNegocio; } set { if(idUnidadeDeNegocio == value) return; idUnidadeDeNegocio = value; unidadeDeNegocio = null; this.NotificaPropriedadeAlterada("UnidadeDeNegocio"); this.NotificaPropriedadeAlterada("IdUnidadeDeNegocio"); } }
 
         private int idContaDeReceita;
 
         /// <summary>
         /// Clears the cached revenue account so the next read loads the one for the new id.
         /// </summary>
-        public int IdContaDeReceita { get { return idContaDeReceita; } set { FaturavelBO thisObject = this; if(idContaDeReceita == value) return; idContaDeReceita = value; contaDeReceita = null; thisObject.NotificaPropriedadeAlterada("ContaDeReceita"); thisObject.NotificaPropriedadeAlterada("IdContaDeReceita"); } }
+        public int IdContaDeReceita { get { return idContaDeReceita; } set { if(idContaDeReceita == value) return; idContaDeReceita = value; contaDeReceita = null; this.NotificaPropriedadeAlterada("ContaDeReceita"); this.NotificaPropriedadeAlterada("IdContaDeReceita"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string situacao;
@@ -119,57 +119,57 @@ namespace Domain.Vendas
         /// <summary>
         /// IsFaturado is derived from this value, so its change is announced too.
         /// </summary>
-        public string Situacao { get { return situacao; } set { FaturavelBO thisObject = this; if (string.Equals(situacao, value, StringComparison.Ordinal)) return; situacao = value; thisObject.NotificaPropriedadeAlterada("IsFaturado"); thisObject.NotificaPropriedadeAlterada("Situacao"); } }
+        public string Situacao { get { return situacao; } set { if (string.Equals(situacao, value, StringComparison.Ordinal)) return; situacao = value; this.NotificaPropriedadeAlterada("IsFaturado"); this.NotificaPropriedadeAlterada("Situacao"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal saldoFaturamentoAntecipado;
 
-        public decimal SaldoFaturamentoAntecipado { get { return saldoFaturamentoAntecipado; } set { FaturavelBO thisObject = this; if (decimal.Equals(saldoFaturamentoAntecipado, value)) return; saldoFaturamentoAntecipado = value; thisObject.NotificaPropriedadeAlterada("SaldoFaturamentoAntecipado"); } }
+        public decimal SaldoFaturamentoAntecipado { get { return saldoFaturamentoAntecipado; } set { if (decimal.Equals(saldoFaturamentoAntecipado, value)) return; saldoFaturamentoAntecipado = value; this.NotificaPropriedadeAlterada("SaldoFaturamentoAntecipado"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal? valorMateriais;
 
-        public decimal? ValorMateriais { get { return valorMateriais; } set { FaturavelBO thisObject = this; if (Nullable.Equals(valorMateriais, value)) return; valorMateriais = value; thisObject.NotificaPropriedadeAlterada("ValorMateriais"); } }
+        public decimal? ValorMateriais { get { return valorMateriais; } set { if (Nullable.Equals(valorMateriais, value)) return; valorMateriais = value; this.NotificaPropriedadeAlterada("ValorMateriais"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal? valorServicos;
 
-        public decimal? ValorServicos { get { return valorServicos; } set { FaturavelBO thisObject = this; if (Nullable.Equals(valorServicos, value)) return; valorServicos = value; thisObject.NotificaPropriedadeAlterada("ValorServicos"); } }
+        public decimal? ValorServicos { get { return valorServicos; } set { if (Nullable.Equals(valorServicos, value)) return; valorServicos = value; this.NotificaPropriedadeAlterada("ValorServicos"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string numeroDaNotaDeEmpenho;
 
-        public string NumeroDaNotaDeEmpenho { get { return numeroDaNotaDeEmpenho; } set { FaturavelBO thisObject = this; if (string.Equals(numeroDaNotaDeEmpenho, value, StringComparison.Ordinal)) return; numeroDaNotaDeEmpenho = value; thisObject.NotificaPropriedadeAlterada("NumeroDaNotaDeEmpenho"); } }
+        public string NumeroDaNotaDeEmpenho { get { return numeroDaNotaDeEmpenho; } set { if (string.Equals(numeroDaNotaDeEmpenho, value, StringComparison.Ordinal)) return; numeroDaNotaDeEmpenho = value; this.NotificaPropriedadeAlterada("NumeroDaNotaDeEmpenho"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string numeroDaDotacao;
 
-        public string NumeroDaDotacao { get { return numeroDaDotacao; } set { FaturavelBO thisObject = this; if (string.Equals(numeroDaDotacao, value, StringComparison.Ordinal)) return; numeroDaDotacao = value; thisObject.NotificaPropriedadeAlterada("NumeroDaDotacao"); } }
+        public string NumeroDaDotacao { get { return numeroDaDotacao; } set { if (string.Equals(numeroDaDotacao, value, StringComparison.Ordinal)) return; numeroDaDotacao = value; this.NotificaPropriedadeAlterada("NumeroDaDotacao"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string nomeDoDepartamento;
 
-        public string NomeDoDepartamento { get { return nomeDoDepartamento; } set { FaturavelBO thisObject = this; if (string.Equals(nomeDoDepartamento, value, StringComparison.Ordinal)) return; nomeDoDepartamento = value; thisObject.NotificaPropriedadeAlterada("NomeDoDepartamento"); } }
+        public string NomeDoDepartamento { get { return nomeDoDepartamento; } set { if (string.Equals(nomeDoDepartamento, value, StringComparison.Ordinal)) return; nomeDoDepartamento = value; this.NotificaPropriedadeAlterada("NomeDoDepartamento"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string nomeDaUnidade;
 
-        public string NomeDaUnidade { get { return nomeDaUnidade; } set { FaturavelBO thisObject = this; if (string.Equals(nomeDaUnidade, value, StringComparison.Ordinal)) return; nomeDaUnidade = value; thisObject.NotificaPropriedadeAlterada("NomeDaUnidade"); } }
+        public string NomeDaUnidade { get { return nomeDaUnidade; } set { if (string.Equals(nomeDaUnidade, value, StringComparison.Ordinal)) return; nomeDaUnidade = value; this.NotificaPropriedadeAlterada("NomeDaUnidade"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string nomeDoCentroDeCustos;
 
-        public string NomeDoCentroDeCustos { get { return nomeDoCentroDeCustos; } set { FaturavelBO thisObject = this; if (string.Equals(nomeDoCentroDeCustos, value, StringComparison.Ordinal)) return; nomeDoCentroDeCustos = value; thisObject.NotificaPropriedadeAlterada("NomeDoCentroDeCustos"); } }
+        public string NomeDoCentroDeCustos { get { return nomeDoCentroDeCustos; } set { if (string.Equals(nomeDoCentroDeCustos, value, StringComparison.Ordinal)) return; nomeDoCentroDeCustos = value; this.NotificaPropriedadeAlterada("NomeDoCentroDeCustos"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string placaOuIdentificacao;
 
-        public string PlacaOuIdentificacao { get { return placaOuIdentificacao; } set { FaturavelBO thisObject = this; if (string.Equals(placaOuIdentificacao, value, StringComparison.Ordinal)) return; placaOuIdentificacao = value; thisObject.NotificaPropriedadeAlterada("PlacaOuIdentificacao"); } }
+        public string PlacaOuIdentificacao { get { return placaOuIdentificacao; } set { if (string.Equals(placaOuIdentificacao, value, StringComparison.Ordinal)) return; placaOuIdentificacao = value; this.NotificaPropriedadeAlterada("PlacaOuIdentificacao"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DateTime? dataDeCriacao;
 
-        public DateTime? DataDeCriacao { get { return dataDeCriacao; } set { FaturavelBO thisObject = this; if (Nullable.Equals(dataDeCriacao, value)) return; dataDeCriacao = value; thisObject.NotificaPropriedadeAlterada("DataDeCriacao"); } }
+        public DateTime? DataDeCriacao { get { return dataDeCriacao; } set { if (Nullable.Equals(dataDeCriacao, value)) return; dataDeCriacao = value; this.NotificaPropriedadeAlterada("DataDeCriacao"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal valorAjuste;
@@ -177,12 +177,12 @@ namespace Domain.Vendas
         /// <summary>
         /// Notifies ValorTotalAjustado as well, because that value is derived from this one.
         /// </summary>
-        public decimal ValorAjuste { get { return valorAjuste; } set { FaturavelBO thisObject = this; if (decimal.Equals(valorAjuste, value)) return; valorAjuste = value; thisObject.NotificaPropriedadeAlterada("ValorTotalAjustado"); thisObject.NotificaPropriedadeAlterada("ValorAjuste"); } }
+        public decimal ValorAjuste { get { return valorAjuste; } set { if (decimal.Equals(valorAjuste, value)) return; valorAjuste = value; this.NotificaPropriedadeAlterada("ValorTotalAjustado"); this.NotificaPropriedadeAlterada("ValorAjuste"); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string observacoes;
 
-        public string Observacoes { get { return observacoes; } set { FaturavelBO thisObject = this; if (string.Equals(observacoes, value, StringComparison.Ordinal)) return; observacoes = value; thisObject.NotificaPropriedadeAlterada("Observacoes"); } }
+        public string Observacoes { get { return observacoes; } set { if (string.Equals(observacoes, value, StringComparison.Ordinal)) return; observacoes = value; this.NotificaPropriedadeAlterada("Observacoes"); } }
 
         /// <summary>
         /// Loaded on first read and cached until IdContaDeReceita changes. A missing account throws

@@ -53,12 +53,11 @@ namespace Domain.Vendas
             get => numero;
             set
             {
-                var instancia = this;
                 // Ordinal comparison: a change of letter case counts as a change, and null versus
                 // empty string counts as different.
                 if (string.Equals(numero, value, System.StringComparison.Ordinal)) return;
                 numero = value;
-                instancia.OnPropertyChanged(JsonLabels.Numero);
+                this.OnPropertyChanged(JsonLabels.Numero);
             }
         }
 
@@ -67,10 +66,9 @@ namespace Domain.Vendas
             get => idEmpresa;
             set
             {
-                var instancia = this;
                 if (idEmpresa == value) return;
                 idEmpresa = value;
-                instancia.OnPropertyChanged(JsonLabels.IdEmpresa);
+                this.OnPropertyChanged(JsonLabels.IdEmpresa);
             }
         }
 
@@ -79,10 +77,9 @@ namespace Domain.Vendas
             get => nome;
             set
             {
-                var instancia = this;
                 if (string.Equals(nome, value, System.StringComparison.Ordinal)) return;
                 nome = value;
-                instancia.OnPropertyChanged(JsonLabels.Nome);
+                this.OnPropertyChanged(JsonLabels.Nome);
             }
         }
 
@@ -91,10 +88,9 @@ namespace Domain.Vendas
             get => ativa;
             set
             {
-                var instancia = this;
                 if (ativa == value) return;
                 ativa = value;
-                instancia.OnPropertyChanged(JsonLabels.Ativa);
+                this.OnPropertyChanged(JsonLabels.Ativa);
             }
         }
 
@@ -103,12 +99,11 @@ namespace Domain.Vendas
             get { return idEndereco; }
             set
             {
-                var instancia = this;
                 // Nullable.Equals treats two nulls as equal, so assigning null again is a no-op.
                 if (System.Nullable.Equals(idEndereco, value)) return;
                 idEndereco = value;
-                instancia.OnPropertyChanged(JsonLabels.Endereco);
-                instancia.OnPropertyChanged(JsonLabels.IdEndereco);
+                this.OnPropertyChanged(JsonLabels.Endereco);
+                this.OnPropertyChanged(JsonLabels.IdEndereco);
                 // Clears the cached address so the next read of Endereco loads the new id. Both
                 // the Endereco and IdEndereco members are passed to OnPropertyChanged, since the derived object
                 // changes with the id.
@@ -121,10 +116,9 @@ namespace Domain.Vendas
             get => serieNF;
             set
             {
-                var instancia = this;
                 if (string.Equals(serieNF, value, System.StringComparison.Ordinal)) return;
                 serieNF = value;
-                instancia.OnPropertyChanged(JsonLabels.SerieNF);
+                this.OnPropertyChanged(JsonLabels.SerieNF);
             }
         }
 
@@ -133,10 +127,9 @@ namespace Domain.Vendas
             get => isNumeracaoAutomatica;
             set
             {
-                var instancia = this;
                 if (isNumeracaoAutomatica == value) return;
                 isNumeracaoAutomatica = value;
-                instancia.OnPropertyChanged(JsonLabels.IsNumeracaoAutomatica);
+                this.OnPropertyChanged(JsonLabels.IsNumeracaoAutomatica);
             }
         }
 
@@ -145,10 +138,9 @@ namespace Domain.Vendas
             get => isEmissaoDeNFeHabilitada;
             set
             {
-                var instancia = this;
                 if (isEmissaoDeNFeHabilitada == value) return;
                 isEmissaoDeNFeHabilitada = value;
-                instancia.OnPropertyChanged(JsonLabels.IsEmissaoDeNFeHabilitada);
+                this.OnPropertyChanged(JsonLabels.IsEmissaoDeNFeHabilitada);
             }
         }
 
@@ -157,10 +149,9 @@ namespace Domain.Vendas
             get => ambienteNFe;
             set
             {
-                var instancia = this;
                 if (string.Equals(ambienteNFe, value, System.StringComparison.Ordinal)) return;
                 ambienteNFe = value;
-                instancia.OnPropertyChanged(JsonLabels.AmbienteNFe);
+                this.OnPropertyChanged(JsonLabels.AmbienteNFe);
             }
         }
 
@@ -169,10 +160,9 @@ namespace Domain.Vendas
             get => modoNFe;
             set
             {
-                var instancia = this;
                 if (string.Equals(modoNFe, value, System.StringComparison.Ordinal)) return;
                 modoNFe = value;
-                instancia.OnPropertyChanged(JsonLabels.ModoNFe);
+                this.OnPropertyChanged(JsonLabels.ModoNFe);
             }
         }
 
@@ -181,10 +171,9 @@ namespace Domain.Vendas
             get => modoDeProcessamentoNFe;
             set
             {
-                var instancia = this;
                 if (string.Equals(modoDeProcessamentoNFe, value, System.StringComparison.Ordinal)) return;
                 modoDeProcessamentoNFe = value;
-                instancia.OnPropertyChanged(JsonLabels.ModoDeProcessamentoNFe);
+                this.OnPropertyChanged(JsonLabels.ModoDeProcessamentoNFe);
             }
         }
 
@@ -193,10 +182,9 @@ namespace Domain.Vendas
             get => dataEHoraContingencia;
             set
             {
-                var instancia = this;
                 if (System.Nullable.Equals(dataEHoraContingencia, value)) return;
                 dataEHoraContingencia = value;
-                instancia.OnPropertyChanged(JsonLabels.DataEHoraContingencia);
+                this.OnPropertyChanged(JsonLabels.DataEHoraContingencia);
             }
         }
 
@@ -205,10 +193,9 @@ namespace Domain.Vendas
             get { return perfilEFD; }
             set
             {
-                var instancia = this;
                 if (string.Equals(perfilEFD, value, System.StringComparison.Ordinal)) return;
                 perfilEFD = value;
-                instancia.OnPropertyChanged(JsonLabels.PerfilEFD);
+                this.OnPropertyChanged(JsonLabels.PerfilEFD);
             }
         }
 
@@ -217,14 +204,13 @@ namespace Domain.Vendas
             get { return idContabista; }
             set
             {
-                var instancia = this;
                 // The getter returns the backing field, so this compares the current id with the
                 // new one. Two nulls count as equal and cause no change.
                 if (System.Nullable.Equals(IdContabilista, value)) return;
                 idContabista = value;
                 // Clears the cached accountant so the next read of Contabilista loads the new id.
                 contabilista = null;
-                instancia.OnPropertyChanged(JsonLabels.IdContabilista);
+                this.OnPropertyChanged(JsonLabels.IdContabilista);
             }
         }
 
@@ -233,10 +219,9 @@ namespace Domain.Vendas
             get => possuiDireitoCreditoIcms;
             set
             {
-                var instancia = this;
                 if (possuiDireitoCreditoIcms == value) return;
                 possuiDireitoCreditoIcms = value;
-                instancia.OnPropertyChanged(JsonLabels.PossuiDireitoCreditoIcms);
+                this.OnPropertyChanged(JsonLabels.PossuiDireitoCreditoIcms);
             }
         }
 
@@ -245,10 +230,9 @@ namespace Domain.Vendas
             get => indicadorAtividadeSped;
             set
             {
-                var instancia = this;
                 if (System.Nullable.Equals(indicadorAtividadeSped, value)) return;
                 indicadorAtividadeSped = value;
-                instancia.OnPropertyChanged(JsonLabels.IndicadorAtividadeSped);
+                this.OnPropertyChanged(JsonLabels.IndicadorAtividadeSped);
             }
         }
 
@@ -257,10 +241,9 @@ namespace Domain.Vendas
             get => serieMDFe;
             set
             {
-                var instancia = this;
                 if (string.Equals(serieMDFe, value, System.StringComparison.Ordinal)) return;
                 serieMDFe = value;
-                instancia.OnPropertyChanged(JsonLabels.SerieMDFe);
+                this.OnPropertyChanged(JsonLabels.SerieMDFe);
             }
         }
 
@@ -269,10 +252,9 @@ namespace Domain.Vendas
             get => isNumeracaoAutomaticaMDFe;
             set
             {
-                var instancia = this;
                 if (isNumeracaoAutomaticaMDFe == value) return;
                 isNumeracaoAutomaticaMDFe = value;
-                instancia.OnPropertyChanged(JsonLabels.IsNumeracaoAutomaticaMDFe);
+                this.OnPropertyChanged(JsonLabels.IsNumeracaoAutomaticaMDFe);
             }
         }
 
@@ -281,10 +263,9 @@ namespace Domain.Vendas
             get => ambienteMDFe;
             set
             {
-                var instancia = this;
                 if (string.Equals(ambienteMDFe, value, System.StringComparison.Ordinal)) return;
                 ambienteMDFe = value;
-                instancia.OnPropertyChanged(JsonLabels.AmbienteMDFe);
+                this.OnPropertyChanged(JsonLabels.AmbienteMDFe);
             }
         }
 
@@ -293,10 +274,9 @@ namespace Domain.Vendas
             get => serieCTe;
             set
             {
-                var instancia = this;
                 if (string.Equals(serieCTe, value, System.StringComparison.Ordinal)) return;
                 serieCTe = value;
-                instancia.OnPropertyChanged(JsonLabels.SerieCTe);
+                this.OnPropertyChanged(JsonLabels.SerieCTe);
             }
         }
 
@@ -305,10 +285,9 @@ namespace Domain.Vendas
             get => isNumeracaoAutomaticaCTe;
             set
             {
-                var instancia = this;
                 if (isNumeracaoAutomaticaCTe == value) return;
                 isNumeracaoAutomaticaCTe = value;
-                instancia.OnPropertyChanged(JsonLabels.IsNumeracaoAutomaticaCTe);
+                this.OnPropertyChanged(JsonLabels.IsNumeracaoAutomaticaCTe);
             }
         }
 
@@ -317,10 +296,9 @@ namespace Domain.Vendas
             get => ambienteCTe;
             set
             {
-                var instancia = this;
                 if (string.Equals(ambienteCTe, value, System.StringComparison.Ordinal)) return;
                 ambienteCTe = value;
-                instancia.OnPropertyChanged(JsonLabels.AmbienteCTe);
+                this.OnPropertyChanged(JsonLabels.AmbienteCTe);
             }
         }
 
@@ -329,10 +307,9 @@ namespace Domain.Vendas
             get => modoCTe;
             set
             {
-                var instancia = this;
                 if (string.Equals(modoCTe, value, System.StringComparison.Ordinal)) return;
                 modoCTe = value;
-                instancia.OnPropertyChanged(JsonLabels.ModoCTe);
+                this.OnPropertyChanged(JsonLabels.ModoCTe);
             }
         }
 

@@ -77,11 +77,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.id != value))
         {
           this.id = value;
-          instance.RaisePropertyChanged(PropertyNames.Id);
+          this.RaisePropertyChanged(PropertyNames.Id);
         }
       }
     }
@@ -95,11 +94,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((object.Equals(this.timeStamp, value) == false))
         {
           this.timeStamp = value;
-          instance.RaisePropertyChanged(PropertyNames.TimeStamp);
+          this.RaisePropertyChanged(PropertyNames.TimeStamp);
         }
       }
     }
@@ -113,11 +111,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((string.Equals(this.nome, value, System.StringComparison.Ordinal) == false))
         {
           this.nome = value;
-          instance.RaisePropertyChanged(PropertyNames.Nome);
+          this.RaisePropertyChanged(PropertyNames.Nome);
         }
       }
     }
@@ -134,12 +131,11 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.ativo != value))
         {
           this.ativo = value;
-          instance.RaisePropertyChanged(PropertyNames.CaptionAtivo);
-          instance.RaisePropertyChanged(PropertyNames.Ativo);
+          this.RaisePropertyChanged(PropertyNames.CaptionAtivo);
+          this.RaisePropertyChanged(PropertyNames.Ativo);
         }
       }
     }
@@ -153,11 +149,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.aliquota != value))
         {
           this.aliquota = value;
-          instance.RaisePropertyChanged(PropertyNames.Aliquota);
+          this.RaisePropertyChanged(PropertyNames.Aliquota);
         }
       }
     }
@@ -171,11 +166,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.retencao != value))
         {
           this.retencao = value;
-          instance.RaisePropertyChanged(PropertyNames.Retencao);
+          this.RaisePropertyChanged(PropertyNames.Retencao);
         }
       }
     }
@@ -189,11 +183,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.valorMinimoRetencao != value))
         {
           this.valorMinimoRetencao = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorMinimoRetencao);
+          this.RaisePropertyChanged(PropertyNames.ValorMinimoRetencao);
         }
       }
     }
@@ -210,11 +203,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.idContaContabilRetencao != value))
         {
           this.idContaContabilRetencao = value;
-          instance.RaisePropertyChanged(PropertyNames.IdContaContabilRetencao);
+          this.RaisePropertyChanged(PropertyNames.IdContaContabilRetencao);
         }
       }
     }
@@ -228,11 +220,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.idContaContabilDebito != value))
         {
           this.idContaContabilDebito = value;
-          instance.RaisePropertyChanged(PropertyNames.IdContaContabilDebito);
+          this.RaisePropertyChanged(PropertyNames.IdContaContabilDebito);
         }
       }
     }
@@ -246,11 +237,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.idContaContabilCredito != value))
         {
           this.idContaContabilCredito = value;
-          instance.RaisePropertyChanged(PropertyNames.IdContaContabilCredito);
+          this.RaisePropertyChanged(PropertyNames.IdContaContabilCredito);
         }
       }
     }
@@ -267,11 +257,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.protegido != value))
         {
           this.protegido = value;
-          instance.RaisePropertyChanged(PropertyNames.Protegido);
+          this.RaisePropertyChanged(PropertyNames.Protegido);
         }
       }
     }
@@ -285,11 +274,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.idEmpresa != value))
         {
           this.idEmpresa = value;
-          instance.RaisePropertyChanged(PropertyNames.IdEmpresa);
+          this.RaisePropertyChanged(PropertyNames.IdEmpresa);
         }
       }
     }
@@ -303,11 +291,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((this.aliquotaFormacaoDePreco != value))
         {
           this.aliquotaFormacaoDePreco = value;
-          instance.RaisePropertyChanged(PropertyNames.AliquotaFormacaoDePreco);
+          this.RaisePropertyChanged(PropertyNames.AliquotaFormacaoDePreco);
         }
       }
     }
@@ -324,11 +311,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((string.Equals(this.captionContaContabilRetencao, value, System.StringComparison.Ordinal) == false))
         {
           this.captionContaContabilRetencao = value;
-          instance.RaisePropertyChanged(PropertyNames.CaptionContaContabilRetencao);
+          this.RaisePropertyChanged(PropertyNames.CaptionContaContabilRetencao);
         }
       }
     }
@@ -341,11 +327,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((string.Equals(this.captionContaContabilDebito, value, System.StringComparison.Ordinal) == false))
         {
           this.captionContaContabilDebito = value;
-          instance.RaisePropertyChanged(PropertyNames.CaptionContaContabilDebito);
+          this.RaisePropertyChanged(PropertyNames.CaptionContaContabilDebito);
         }
       }
     }
@@ -358,11 +343,10 @@ namespace Domain.entity
       }
       set
       {
-        Imposto instance = this;
         if ((string.Equals(this.captionContaContabilCredito, value, System.StringComparison.Ordinal) == false))
         {
           this.captionContaContabilCredito = value;
-          instance.RaisePropertyChanged(PropertyNames.CaptionContaContabilCredito);
+          this.RaisePropertyChanged(PropertyNames.CaptionContaContabilCredito);
         }
       }
     }
@@ -386,11 +370,10 @@ namespace Domain.entity
         }
         set
         {
-            Imposto instance = this;
             if ((this.codigoReduzidoContaContabilDebito != value))
             {
                 this.codigoReduzidoContaContabilDebito = value;
-                instance.RaisePropertyChanged(PropertyNames.CodigoReduzidoContaContabilDebito);
+                this.RaisePropertyChanged(PropertyNames.CodigoReduzidoContaContabilDebito);
             }
         }
     }
@@ -403,11 +386,10 @@ namespace Domain.entity
         }
         set
         {
-            Imposto instance = this;
             if ((string.Equals(this.nomeContaContabilDebito, value, System.StringComparison.Ordinal) == false))
             {
                 this.nomeContaContabilDebito = value;
-                instance.RaisePropertyChanged(PropertyNames.NomeContaContabilDebito);
+                this.RaisePropertyChanged(PropertyNames.NomeContaContabilDebito);
             }
         }
     }

@@ -772,15 +772,15 @@ namespace Domain.entity
         {
             get
             {
-                var str = this.CodigoENomeDoTalhao;
+                var caption = this.CodigoENomeDoTalhao;
                 // The variety and its leading space are added only when a variety name exists. A
                 // null crop name still leaves the " - " separator in place.
-                str += " - " + this.NomeDaCultura + (string.IsNullOrEmpty(this.NomeDaVariedade) ? string.Empty : " " + this.NomeDaVariedade);
+                caption += " - " + this.NomeDaCultura + (string.IsNullOrEmpty(this.NomeDaVariedade) ? string.Empty : " " + this.NomeDaVariedade);
                 // The area is shown with thousands grouping and two decimals under the current
                 // culture. For example, 1234.5 gives "1,234.50" in en-US.
-                str += " - " + this.Area.ToString("#,##0.00");
-                str += " " + this.UnidadeDeArea;
-                return str;
+                caption += " - " + this.Area.ToString("#,##0.00");
+                caption += " " + this.UnidadeDeArea;
+                return caption;
             }
         }
 

@@ -49,13 +49,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (this.id == value)
 				{
 					return;
 				}
 				this.id = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.Id);
+				this.NotifyPropertyChanged(EntityProperty.Id);
 			}
 		}
 		/// <summary>
@@ -71,7 +70,6 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				// object.Equals compares byte[] by reference. A new array with the same bytes
 				// still counts as a change and notifies.
 				if (object.Equals(this.timeStamp, value))
@@ -79,7 +77,7 @@ namespace Domain.entity
 					return;
 				}
 				this.timeStamp = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.TimeStamp);
+				this.NotifyPropertyChanged(EntityProperty.TimeStamp);
 			}
 		}
 		[Column]
@@ -91,13 +89,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (this.idContaAPagar == value)
 				{
 					return;
 				}
 				this.idContaAPagar = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdContaAPagar);
+				this.NotifyPropertyChanged(EntityProperty.IdContaAPagar);
 			}
 		}
 		[Column]
@@ -109,7 +106,6 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				// The guard compares the incoming value with the value already stored, which went
 				// through ToUtc.
 				if (System.DateTime.Equals(this.dataPagamento, value))
@@ -118,7 +114,7 @@ namespace Domain.entity
 				}
 				// The value is stored as returned by ToUtc, not as passed in.
 				this.dataPagamento = value.ToUtc();
-				otherEntity.NotifyPropertyChanged(EntityProperty.DataPagamento);
+				this.NotifyPropertyChanged(EntityProperty.DataPagamento);
 			}
 		}
 		[Column]
@@ -130,7 +126,6 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				// Nullable.Equals treats null and null as equal, so clearing an already empty
 				// account raises nothing.
 				if (System.Nullable.Equals<int>(this.idContaCorrente, value))
@@ -138,7 +133,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idContaCorrente = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdContaCorrente);
+				this.NotifyPropertyChanged(EntityProperty.IdContaCorrente);
 			}
 		}
 		[Column]
@@ -150,7 +145,6 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				// The comparison is ordinal, so a change in letter case alone counts as a change
 				// and notifies.
 				if (string.Equals(this.formaPagamento, value, StringComparison.Ordinal))
@@ -158,7 +152,7 @@ namespace Domain.entity
 					return;
 				}
 				this.formaPagamento = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.FormaPagamento);
+				this.NotifyPropertyChanged(EntityProperty.FormaPagamento);
 			}
 		}
 		[Column]
@@ -170,13 +164,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (string.Equals(this.numeroCheque, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.numeroCheque = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.NumeroCheque);
+				this.NotifyPropertyChanged(EntityProperty.NumeroCheque);
 			}
 		}
 		[Column]
@@ -188,13 +181,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (string.Equals(this.numeroComprovante, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.numeroComprovante = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.NumeroComprovante);
+				this.NotifyPropertyChanged(EntityProperty.NumeroComprovante);
 			}
 		}
 		[Column]
@@ -206,13 +198,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (System.Nullable.Equals<int>(this.idMovimentacaoFinanceira, value))
 				{
 					return;
 				}
 				this.idMovimentacaoFinanceira = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdMovimentacaoFinanceira);
+				this.NotifyPropertyChanged(EntityProperty.IdMovimentacaoFinanceira);
 			}
 		}
 		[Column]
@@ -224,13 +215,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorPrincipal, value))
 				{
 					return;
 				}
 				this.valorPrincipal = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorPrincipal);
+				this.NotifyPropertyChanged(EntityProperty.ValorPrincipal);
 			}
 		}
 		[Column]
@@ -242,13 +232,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorDosJuros, value))
 				{
 					return;
 				}
 				this.valorDosJuros = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorDosJuros);
+				this.NotifyPropertyChanged(EntityProperty.ValorDosJuros);
 			}
 		}
 		[Column]
@@ -260,13 +249,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorDaMulta, value))
 				{
 					return;
 				}
 				this.valorDaMulta = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorDaMulta);
+				this.NotifyPropertyChanged(EntityProperty.ValorDaMulta);
 			}
 		}
 		[Column]
@@ -278,13 +266,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorDeOutrosAcrescimos, value))
 				{
 					return;
 				}
 				this.valorDeOutrosAcrescimos = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorDeOutrosAcrescimos);
+				this.NotifyPropertyChanged(EntityProperty.ValorDeOutrosAcrescimos);
 			}
 		}
 		[Column]
@@ -296,13 +283,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorDaVariacaoCambial, value))
 				{
 					return;
 				}
 				this.valorDaVariacaoCambial = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorDaVariacaoCambial);
+				this.NotifyPropertyChanged(EntityProperty.ValorDaVariacaoCambial);
 			}
 		}
 		[Column]
@@ -314,13 +300,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorDosDescontos, value))
 				{
 					return;
 				}
 				this.valorDosDescontos = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorDosDescontos);
+				this.NotifyPropertyChanged(EntityProperty.ValorDosDescontos);
 			}
 		}
 		[Column]
@@ -332,13 +317,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorPago, value))
 				{
 					return;
 				}
 				this.valorPago = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorPago);
+				this.NotifyPropertyChanged(EntityProperty.ValorPago);
 			}
 		}
 		[Column]
@@ -350,13 +334,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorBaixaProvisaoJuros, value))
 				{
 					return;
 				}
 				this.valorBaixaProvisaoJuros = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorBaixaProvisaoJuros);
+				this.NotifyPropertyChanged(EntityProperty.ValorBaixaProvisaoJuros);
 			}
 		}
 		[Column]
@@ -368,13 +351,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (System.Nullable.Equals<int>(this.idNotificacao, value))
 				{
 					return;
 				}
 				this.idNotificacao = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdNotificacao);
+				this.NotifyPropertyChanged(EntityProperty.IdNotificacao);
 			}
 		}
 		[Column]
@@ -386,13 +368,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorPrincipalEmMoedaEstrangeira, value))
 				{
 					return;
 				}
 				this.valorPrincipalEmMoedaEstrangeira = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorPrincipalEmMoedaEstrangeira);
+				this.NotifyPropertyChanged(EntityProperty.ValorPrincipalEmMoedaEstrangeira);
 			}
 		}
 		[Column]
@@ -404,13 +385,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.valorDosJurosEmMoedaEstrangeira, value))
 				{
 					return;
 				}
 				this.valorDosJurosEmMoedaEstrangeira = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorDosJurosEmMoedaEstrangeira);
+				this.NotifyPropertyChanged(EntityProperty.ValorDosJurosEmMoedaEstrangeira);
 			}
 		}
 		/// <summary>
@@ -426,13 +406,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (decimal.Equals(this.taxaDeCambio, value))
 				{
 					return;
 				}
 				this.taxaDeCambio = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.TaxaDeCambio);
+				this.NotifyPropertyChanged(EntityProperty.TaxaDeCambio);
 			}
 		}
 		/// <summary>
@@ -447,13 +426,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (string.Equals(this.descricaoDaContaCorrente, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.descricaoDaContaCorrente = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.DescricaoDaContaCorrente);
+				this.NotifyPropertyChanged(EntityProperty.DescricaoDaContaCorrente);
 			}
 		}
 		/// <summary>
@@ -467,13 +445,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				PagamentoDeTitulo otherEntity = this;
 				if (string.Equals(this.situacaoDaMovimentacaoFinanceira, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.situacaoDaMovimentacaoFinanceira = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.SituacaoDaMovimentacaoFinanceira);
+				this.NotifyPropertyChanged(EntityProperty.SituacaoDaMovimentacaoFinanceira);
 			}
 		}
 		#endregion

@@ -93,11 +93,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.id != value))
         {
           this.id = value;
-          instance.RaisePropertyChanged(PropertyNames.Id);
+          this.RaisePropertyChanged(PropertyNames.Id);
         }
       }
     }
@@ -115,13 +114,12 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         // object.Equals compares array references, so assigning a new array with the same bytes
         // still counts as a change and raises the notification.
         if ((object.Equals(this.timeStamp, value) == false))
         {
           this.timeStamp = value;
-          instance.RaisePropertyChanged(PropertyNames.TimeStamp);
+          this.RaisePropertyChanged(PropertyNames.TimeStamp);
         }
       }
     }
@@ -135,11 +133,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.idContaAReceber != value))
         {
           this.idContaAReceber = value;
-          instance.RaisePropertyChanged(PropertyNames.IdContaAReceber);
+          this.RaisePropertyChanged(PropertyNames.IdContaAReceber);
         }
       }
     }
@@ -153,7 +150,6 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         // The comparison uses the incoming value before its kind is changed; DateTime.Equals
         // ignores Kind, so a value differing only in Kind is not stored again.
         if ((global::System.DateTime.Equals(this.dataRecebimento, value) == false))
@@ -161,7 +157,7 @@ namespace Domain.entity
           // The kind is forced to Utc without converting the clock value, so a local time keeps
           // its digits and is only relabelled.
           this.dataRecebimento = global::System.DateTime.SpecifyKind(value, System.DateTimeKind.Utc);
-          instance.RaisePropertyChanged(PropertyNames.DataRecebimento);
+          this.RaisePropertyChanged(PropertyNames.DataRecebimento);
         }
       }
     }
@@ -175,11 +171,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.idContaCorrente != value))
         {
           this.idContaCorrente = value;
-          instance.RaisePropertyChanged(PropertyNames.IdContaCorrente);
+          this.RaisePropertyChanged(PropertyNames.IdContaCorrente);
         }
       }
     }
@@ -193,14 +188,13 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         // IsRecebidoPorAdiantamento is derived from this field, so bound views are told to refresh
         // it too.
         if ((this.idMovimentacaoFinanceira != value))
         {
           this.idMovimentacaoFinanceira = value;
-          instance.RaisePropertyChanged(PropertyNames.IsRecebidoPorAdiantamento);
-          instance.RaisePropertyChanged(PropertyNames.IdMovimentacaoFinanceira);
+          this.RaisePropertyChanged(PropertyNames.IsRecebidoPorAdiantamento);
+          this.RaisePropertyChanged(PropertyNames.IdMovimentacaoFinanceira);
         }
       }
     }
@@ -214,14 +208,13 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         // Every component of ValorParaRecebimento also raises a change for that computed total,
         // since it has no setter of its own to notify.
         if ((this.valorPrincipal != value))
         {
           this.valorPrincipal = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
-          instance.RaisePropertyChanged(PropertyNames.ValorPrincipal);
+          this.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
+          this.RaisePropertyChanged(PropertyNames.ValorPrincipal);
         }
       }
     }
@@ -235,12 +228,11 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.valorDosJuros != value))
         {
           this.valorDosJuros = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
-          instance.RaisePropertyChanged(PropertyNames.ValorDosJuros);
+          this.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
+          this.RaisePropertyChanged(PropertyNames.ValorDosJuros);
         }
       }
     }
@@ -254,12 +246,11 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.valorDaMulta != value))
         {
           this.valorDaMulta = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
-          instance.RaisePropertyChanged(PropertyNames.ValorDaMulta);
+          this.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
+          this.RaisePropertyChanged(PropertyNames.ValorDaMulta);
         }
       }
     }
@@ -273,12 +264,11 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.valorDeOutrosAcrescimos != value))
         {
           this.valorDeOutrosAcrescimos = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
-          instance.RaisePropertyChanged(PropertyNames.ValorDeOutrosAcrescimos);
+          this.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
+          this.RaisePropertyChanged(PropertyNames.ValorDeOutrosAcrescimos);
         }
       }
     }
@@ -292,12 +282,11 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.valorDaVariacaoCambial != value))
         {
           this.valorDaVariacaoCambial = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
-          instance.RaisePropertyChanged(PropertyNames.ValorDaVariacaoCambial);
+          this.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
+          this.RaisePropertyChanged(PropertyNames.ValorDaVariacaoCambial);
         }
       }
     }
@@ -311,12 +300,11 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.valorDosDescontos != value))
         {
           this.valorDosDescontos = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
-          instance.RaisePropertyChanged(PropertyNames.ValorDosDescontos);
+          this.RaisePropertyChanged(PropertyNames.ValorParaRecebimento);
+          this.RaisePropertyChanged(PropertyNames.ValorDosDescontos);
         }
       }
     }
@@ -330,13 +318,12 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         // ValorRecebido is independent of ValorParaRecebimento and raises no notification for it;
         // the two can differ.
         if ((this.valorRecebido != value))
         {
           this.valorRecebido = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorRecebido);
+          this.RaisePropertyChanged(PropertyNames.ValorRecebido);
         }
       }
     }
@@ -350,11 +337,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((string.Equals(this.numeroDoCheque, value, System.StringComparison.Ordinal) == false))
         {
           this.numeroDoCheque = value;
-          instance.RaisePropertyChanged(PropertyNames.NumeroDoCheque);
+          this.RaisePropertyChanged(PropertyNames.NumeroDoCheque);
         }
       }
     }
@@ -371,11 +357,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.idCliente != value))
         {
           this.idCliente = value;
-          instance.RaisePropertyChanged(PropertyNames.IdCliente);
+          this.RaisePropertyChanged(PropertyNames.IdCliente);
         }
       }
     }
@@ -388,11 +373,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((this.idAnoAgricola != value))
         {
           this.idAnoAgricola = value;
-          instance.RaisePropertyChanged(PropertyNames.IdAnoAgricola);
+          this.RaisePropertyChanged(PropertyNames.IdAnoAgricola);
         }
       }
     }
@@ -405,11 +389,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((string.Equals(this.nomeDoCliente, value, System.StringComparison.Ordinal) == false))
         {
           this.nomeDoCliente = value;
-          instance.RaisePropertyChanged(PropertyNames.NomeDoCliente);
+          this.RaisePropertyChanged(PropertyNames.NomeDoCliente);
         }
       }
     }
@@ -422,12 +405,11 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((global::System.DateTime.Equals(this.dataVencimento, value) == false))
         {
           // Unlike DataRecebimento, this date is stored with its kind unchanged.
           this.dataVencimento = value;
-          instance.RaisePropertyChanged(PropertyNames.DataVencimento);
+          this.RaisePropertyChanged(PropertyNames.DataVencimento);
         }
       }
     }
@@ -440,11 +422,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((string.Equals(this.numeroDocumento, value, System.StringComparison.Ordinal) == false))
         {
           this.numeroDocumento = value;
-          instance.RaisePropertyChanged(PropertyNames.NumeroDocumento);
+          this.RaisePropertyChanged(PropertyNames.NumeroDocumento);
         }
       }
     }
@@ -457,11 +438,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((string.Equals(this.numeroParcela, value, System.StringComparison.Ordinal) == false))
         {
           this.numeroParcela = value;
-          instance.RaisePropertyChanged(PropertyNames.NumeroParcela);
+          this.RaisePropertyChanged(PropertyNames.NumeroParcela);
         }
       }
     }
@@ -502,11 +482,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((string.Equals(this.descricaoDaContaCorrente, value, System.StringComparison.Ordinal) == false))
         {
           this.descricaoDaContaCorrente = value;
-          instance.RaisePropertyChanged(PropertyNames.DescricaoDaContaCorrente);
+          this.RaisePropertyChanged(PropertyNames.DescricaoDaContaCorrente);
         }
       }
     }
@@ -519,11 +498,10 @@ namespace Domain.entity
       }
       set
       {
-        RecebimentoDeTitulo instance = this;
         if ((string.Equals(this.situacaoDaMovimentacaoFinanceira, value, System.StringComparison.Ordinal) == false))
         {
           this.situacaoDaMovimentacaoFinanceira = value;
-          instance.RaisePropertyChanged(PropertyNames.SituacaoDaMovimentacaoFinanceira);
+          this.RaisePropertyChanged(PropertyNames.SituacaoDaMovimentacaoFinanceira);
         }
       }
     }

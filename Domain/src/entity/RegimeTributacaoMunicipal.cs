@@ -35,11 +35,10 @@ namespace Domain.entity
       }
       set
       {
-        RegimeTributacaoMunicipal instance = this;
         if ((this.id != value))
         {
           this.id = value;
-          instance.RaisePropertyChanged(PropertyNames.Id);
+          this.RaisePropertyChanged(PropertyNames.Id);
         }
       }
     }
@@ -57,11 +56,10 @@ namespace Domain.entity
       }
       set
       {
-        RegimeTributacaoMunicipal instance = this;
         if ((object.Equals(this.timeStamp, value) == false))
         {
           this.timeStamp = value;
-          instance.RaisePropertyChanged(PropertyNames.TimeStamp);
+          this.RaisePropertyChanged(PropertyNames.TimeStamp);
         }
       }
     }
@@ -75,12 +73,11 @@ namespace Domain.entity
       }
       set
       {
-        RegimeTributacaoMunicipal instance = this;
         // Ordinal comparison, so a change in letter case alone counts as a change.
         if ((string.Equals(this.descricao, value, System.StringComparison.Ordinal) == false))
         {
           this.descricao = value;
-          instance.RaisePropertyChanged(PropertyNames.Descricao);
+          this.RaisePropertyChanged(PropertyNames.Descricao);
         }
       }
     }

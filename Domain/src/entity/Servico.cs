@@ -42,11 +42,10 @@ namespace Domain.entity
       }
       set
       {
-        Servico instance = this;
         if ((this.id != value))
         {
           this.id = value;
-          instance.RaisePropertyChanged(PropertyNames.Id);
+          this.RaisePropertyChanged(PropertyNames.Id);
         }
       }
     }
@@ -60,11 +59,10 @@ namespace Domain.entity
       }
       set
       {
-        Servico instance = this;
         if ((object.Equals(this.timeStamp, value) == false))
         {
           this.timeStamp = value;
-          instance.RaisePropertyChanged(PropertyNames.TimeStamp);
+          this.RaisePropertyChanged(PropertyNames.TimeStamp);
         }
       }
     }
@@ -78,13 +76,12 @@ namespace Domain.entity
       }
       set
       {
-        Servico instance = this;
         if ((string.Equals(this.nome, value, System.StringComparison.Ordinal) == false))
         {
           this.nome = value;
           // NomeEUnidade is built from Nome, so its binding is refreshed here as well.
-          instance.RaisePropertyChanged(PropertyNames.NomeEUnidade);
-          instance.RaisePropertyChanged(PropertyNames.Nome);
+          this.RaisePropertyChanged(PropertyNames.NomeEUnidade);
+          this.RaisePropertyChanged(PropertyNames.Nome);
         }
       }
     }
@@ -98,12 +95,11 @@ namespace Domain.entity
       }
       set
       {
-        Servico instance = this;
         // Null means the service has no unit of measure.
         if ((this.idUnidadeDeMedida != value))
         {
           this.idUnidadeDeMedida = value;
-          instance.RaisePropertyChanged(PropertyNames.IdUnidadeDeMedida);
+          this.RaisePropertyChanged(PropertyNames.IdUnidadeDeMedida);
         }
       }
     }
@@ -120,13 +116,12 @@ namespace Domain.entity
       }
       set
       {
-        Servico instance = this;
         if ((this.ativo != value))
         {
           this.ativo = value;
           // CaptionAtivo is derived from Ativo and needs its own notification.
-          instance.RaisePropertyChanged(PropertyNames.CaptionAtivo);
-          instance.RaisePropertyChanged(PropertyNames.Ativo);
+          this.RaisePropertyChanged(PropertyNames.CaptionAtivo);
+          this.RaisePropertyChanged(PropertyNames.Ativo);
         }
       }
     }
@@ -140,11 +135,10 @@ namespace Domain.entity
       }
       set
       {
-        Servico instance = this;
         if ((this.valorUnitario != value))
         {
           this.valorUnitario = value;
-          instance.RaisePropertyChanged(PropertyNames.ValorUnitario);
+          this.RaisePropertyChanged(PropertyNames.ValorUnitario);
         }
       }
     }
@@ -160,12 +154,11 @@ namespace Domain.entity
       }
       set
       {
-        Servico instance = this;
         if ((string.Equals(this.abreviaturaDaUnidadeDeMedida, value, System.StringComparison.Ordinal) == false))
         {
           this.abreviaturaDaUnidadeDeMedida = value;
-          instance.RaisePropertyChanged(PropertyNames.NomeEUnidade);
-          instance.RaisePropertyChanged(PropertyNames.AbreviaturaDaUnidadeDeMedida);
+          this.RaisePropertyChanged(PropertyNames.NomeEUnidade);
+          this.RaisePropertyChanged(PropertyNames.AbreviaturaDaUnidadeDeMedida);
         }
       }
     }

@@ -26,13 +26,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				TipoDeDocumento otherEntity = this;
 				if (this.id == value)
 				{
 					return;
 				}
 				this.id = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.Id);
+				this.NotifyPropertyChanged(EntityProperty.Id);
 			}
 		}
 		[Column(IsVersion = true)]
@@ -44,14 +43,13 @@ namespace Domain.entity
 			}
 			set
 			{
-				TipoDeDocumento otherEntity = this;
 				// Reference comparison: a fresh array with equal contents still notifies.
 				if (object.Equals(this.timeStamp, value))
 				{
 					return;
 				}
 				this.timeStamp = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.TimeStamp);
+				this.NotifyPropertyChanged(EntityProperty.TimeStamp);
 			}
 		}
 		[Column]
@@ -63,14 +61,13 @@ namespace Domain.entity
 			}
 			set
 			{
-				TipoDeDocumento otherEntity = this;
 				// Ordinal comparison: a value differing only in case is a change.
 				if (string.Equals(this.tipo, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.tipo = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.Tipo);
+				this.NotifyPropertyChanged(EntityProperty.Tipo);
 			}
 		}
 		#endregion

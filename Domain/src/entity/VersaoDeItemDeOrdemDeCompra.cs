@@ -44,13 +44,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (this.id == value)
 				{
 					return;
 				}
 				this.id = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.Id);
+				this.NotifyPropertyChanged(EntityProperty.Id);
 			}
 		}
 		[Column(IsVersion = true)]
@@ -62,13 +61,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (object.Equals(this.timeStamp, value))
 				{
 					return;
 				}
 				this.timeStamp = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.TimeStamp);
+				this.NotifyPropertyChanged(EntityProperty.TimeStamp);
 			}
 		}
 		[Column]
@@ -80,13 +78,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (this.idOrdem == value)
 				{
 					return;
 				}
 				this.idOrdem = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdOrdem);
+				this.NotifyPropertyChanged(EntityProperty.IdOrdem);
 			}
 		}
 		[Column]
@@ -98,13 +95,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (this.idItemOrdem == value)
 				{
 					return;
 				}
 				this.idItemOrdem = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdItemOrdem);
+				this.NotifyPropertyChanged(EntityProperty.IdItemOrdem);
 			}
 		}
 		[Column]
@@ -116,13 +112,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (this.idUsuario == value)
 				{
 					return;
 				}
 				this.idUsuario = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdUsuario);
+				this.NotifyPropertyChanged(EntityProperty.IdUsuario);
 			}
 		}
 		[Column]
@@ -134,13 +129,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (this.idUnidadeDeMedida == value)
 				{
 					return;
 				}
 				this.idUnidadeDeMedida = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.IdUnidadeDeMedida);
+				this.NotifyPropertyChanged(EntityProperty.IdUnidadeDeMedida);
 			}
 		}
 		[Column]
@@ -152,7 +146,6 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (System.DateTime.Equals(this.dataEHora, value))
 				{
 					return;
@@ -160,7 +153,7 @@ namespace Domain.entity
 				// Unlike PagamentoDeTitulo.DataPagamento, this value is stored as given, with no
 				// ToUtc conversion.
 				this.dataEHora = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.DataEHora);
+				this.NotifyPropertyChanged(EntityProperty.DataEHora);
 			}
 		}
 		[Column]
@@ -172,13 +165,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (string.Equals(this.nomeDoItem, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.nomeDoItem = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.NomeDoItem);
+				this.NotifyPropertyChanged(EntityProperty.NomeDoItem);
 			}
 		}
 		[Column]
@@ -190,13 +182,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (decimal.Equals(this.quantidade, value))
 				{
 					return;
 				}
 				this.quantidade = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.Quantidade);
+				this.NotifyPropertyChanged(EntityProperty.Quantidade);
 			}
 		}
 		[Column]
@@ -208,13 +199,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (decimal.Equals(this.precoUnitario, value))
 				{
 					return;
 				}
 				this.precoUnitario = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.PrecoUnitario);
+				this.NotifyPropertyChanged(EntityProperty.PrecoUnitario);
 			}
 		}
 		[Column]
@@ -226,13 +216,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (decimal.Equals(this.valorDaCompra, value))
 				{
 					return;
 				}
 				this.valorDaCompra = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorDaCompra);
+				this.NotifyPropertyChanged(EntityProperty.ValorDaCompra);
 			}
 		}
 		/// <summary>
@@ -248,13 +237,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (string.Equals(this.situacao, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.situacao = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.situacaoDaOrdem);
+				this.NotifyPropertyChanged(EntityProperty.situacaoDaOrdem);
 			}
 		}
 		[Column]
@@ -266,13 +254,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (string.Equals(this.operacao, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.operacao = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.Operacao);
+				this.NotifyPropertyChanged(EntityProperty.Operacao);
 			}
 		}
 		[Column]
@@ -284,13 +271,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (decimal.Equals(this.desconto, value))
 				{
 					return;
 				}
 				this.desconto = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.Desconto);
+				this.NotifyPropertyChanged(EntityProperty.Desconto);
 			}
 		}
 		[Column]
@@ -302,13 +288,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (decimal.Equals(this.valorBruto, value))
 				{
 					return;
 				}
 				this.valorBruto = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.ValorBruto);
+				this.NotifyPropertyChanged(EntityProperty.ValorBruto);
 			}
 		}
 		/// <summary>
@@ -323,13 +308,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (string.Equals(this.nomeDoUsuario, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.nomeDoUsuario = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.NomeDoUsuario);
+				this.NotifyPropertyChanged(EntityProperty.NomeDoUsuario);
 			}
 		}
 		/// <summary>
@@ -343,13 +327,12 @@ namespace Domain.entity
 			}
 			set
 			{
-				VersaoDeItemDeOrdemDeCompra otherEntity = this;
 				if (string.Equals(this.nomeDaUnidadeDeMedida, value, StringComparison.Ordinal))
 				{
 					return;
 				}
 				this.nomeDaUnidadeDeMedida = value;
-				otherEntity.NotifyPropertyChanged(EntityProperty.NomeDaUnidadeDeMedida);
+				this.NotifyPropertyChanged(EntityProperty.NomeDaUnidadeDeMedida);
 			}
 		}
 		#endregion
