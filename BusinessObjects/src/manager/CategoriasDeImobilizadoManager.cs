@@ -51,7 +51,7 @@ namespace BusinessObjects.manager
                          select categoria);
 
             // Returns null when no category has this id, unlike the scenario lookup, which throws.
-            return query.FirstOrDefault<CategoriaDeImobilizado>();
+            return query.FirstOrDefault();
         }
 
         private CategoriaDeImobilizado postCategoria(CategoriaDeImobilizado categoria)

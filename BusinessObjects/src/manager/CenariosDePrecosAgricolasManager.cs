@@ -70,8 +70,8 @@ namespace BusinessObjects.manager
         {
             // Reloads the whole joined list and filters in memory, so the owning user name is
             // filled in as well.
-            var query = getCenarios().Where<CenarioDePrecosAgricolas>(c => c.Id == idCenario);
-            CenarioDePrecosAgricolas cenario = query.FirstOrDefault<CenarioDePrecosAgricolas>();
+            var query = getCenarios().Where(c => c.Id == idCenario);
+            CenarioDePrecosAgricolas cenario = query.FirstOrDefault();
 
             // Throws instead of returning null, including for a scenario with no matching user.
             if (cenario == null)

@@ -81,9 +81,9 @@ namespace BusinessObjects.manager
 
     public List<ContaAReceber> ListaContasEmAbertoDaMoeda(int idMoeda)
     {
-      List<ContaAReceber> list = new ContaAReceberDAO().ListaContasEmAbertoDaMoeda(idMoeda);
-      this.CarregaLancamentosContabeis(list, false);
-      return list;
+      List<ContaAReceber> contas = new ContaAReceberDAO().ListaContasEmAbertoDaMoeda(idMoeda);
+      this.CarregaLancamentosContabeis(contas, false);
+      return contas;
     }
 
     public void AlteraDataDeFluxoDeCaixa(int idContaAReceber, DateTime dataFluxoDeCaixa)
@@ -97,16 +97,16 @@ namespace BusinessObjects.manager
     {
       AppDataContext db = WorkingUnit.GetDb();
       List<RecebimentoDeTitulo> recebimentos = new RecebimentoDeTituloDAO().ListaRecebimentosDaMovimentacaoFinanceira((int) recebimento.IdMovimentacaoFinanceira);
-      List<ContaAReceber> list = new ContaAReceberDAO().ListaContasRecebidas((int) recebimento.IdMovimentacaoFinanceira).ToList<ContaAReceber>();
+      List<ContaAReceber> contasRecebidas = new ContaAReceberDAO().ListaContasRecebidas((int) recebimento.IdMovimentacaoFinanceira).ToList();
       // Every payment of the transaction must map to exactly one receivable. A count mismatch
       // aborts before anything is changed.
-      if (list.Count != recebimentos.Count)
+      if (contasRecebidas.Count != recebimentos.Count)
         throw new Exception("Falha ao recuperar os títulos baixados!");
       foreach (RecebimentoDeTitulo recebimentoDeTitulo in recebimentos)
       {
         RecebimentoDeTitulo recebimentoACancelar = recebimentoDeTitulo;
         // Single throws if the receivable is missing or repeated.
-        ContaAReceber contaAReceber = list.Where<ContaAReceber>(t => t.Id == recebimentoACancelar.IdContaAReceber).Single<ContaAReceber>();
+        ContaAReceber contaAReceber = contasRecebidas.Where(t => t.Id == recebimentoACancelar.IdContaAReceber).Single();
         // Reversing a payment moves its discount, fine, interest and other charges back to the
         // amounts still to apply or receive, then subtracts them and the principal from the
         // received totals.
@@ -142,9 +142,9 @@ namespace BusinessObjects.manager
         }
         this.repositorio.SubmitChanges();
       }
-      List<int> list2 = list.Select<ContaAReceber, int>(t => t.Id).ToList<int>();
+      List<int> idsContas = contasRecebidas.Select(t => t.Id).ToList();
       // Reloaded so the caller sees the balances as stored after the reversal.
-      return new ContaAReceberDAO().Lista(list2);
+      return new ContaAReceberDAO().Lista(idsContas);
     }
 
     public bool IsRecebimentoConsolidado(int idMovimentacaoFinanceira)
@@ -199,21 +199,21 @@ namespace BusinessObjects.manager
         if (!new ContaAReceberDAO().Unica(contaAReceber.Id, contaAReceber.IdCliente, contaAReceber.NumeroDocumento))
           throw new Exception("Documento já consta no sistema!");
       }
-      int num1 = new ParametroDeSistemaRepository().ValorDeParametroAsInt("NUMERO_MAXIMO_DE_PARCELAS");
-      if (parcelas.Count > num1)
-        throw new Exception(string.Format("O número máximo de parcelas é {0}!", num1));
-      int num2 = new ParametroDeSistemaRepository().ValorDeParametroAsInt("MAIOR_ANO");
-      int num3 = new ParametroDeSistemaRepository().ValorDeParametroAsInt("MENOR_ANO");
-      DateTime maxDate = new DateTime(num2, 12, 31);
-      DateTime minDate = new DateTime(num3, 1, 1);
+      int numeroMaximoDeParcelas = new ParametroDeSistemaRepository().ValorDeParametroAsInt("NUMERO_MAXIMO_DE_PARCELAS");
+      if (parcelas.Count > numeroMaximoDeParcelas)
+        throw new Exception(string.Format("O número máximo de parcelas é {0}!", numeroMaximoDeParcelas));
+      int maiorAno = new ParametroDeSistemaRepository().ValorDeParametroAsInt("MAIOR_ANO");
+      int menorAno = new ParametroDeSistemaRepository().ValorDeParametroAsInt("MENOR_ANO");
+      DateTime maxDate = new DateTime(maiorAno, 12, 31);
+      DateTime minDate = new DateTime(menorAno, 1, 1);
       // Due dates must fall between 1 January of MENOR_ANO and 31 December of MAIOR_ANO, both
       // inclusive.
-      IEnumerable<ParcelaDTO> source = parcelas.Where<ParcelaDTO>(p => p.DataVencimento < minDate || p.DataVencimento > maxDate);
-      if (source.Any<ParcelaDTO>())
+      IEnumerable<ParcelaDTO> source = parcelas.Where(p => p.DataVencimento < minDate || p.DataVencimento > maxDate);
+      if (source.Any())
         throw new Exception(string.Format("As datas de vencimento das parcelas devem estar entre {0:dd/MM/yyyy} e {1:dd/MM/yyyy}!", minDate, maxDate));
       // Total principal of all instalments, the denominator for prorating the template entry's
       // lines.
-      decimal originalValue = parcelas.Select<ParcelaDTO, Decimal>(p => p.ValorPrincipal).Sum();
+      decimal originalValue = parcelas.Select(p => p.ValorPrincipal).Sum();
       List<ContaAReceber> contasAReceber = new List<ContaAReceber>();
       foreach (ParcelaDTO parcela in parcelas)
       {
@@ -232,11 +232,10 @@ namespace BusinessObjects.manager
       // Entries are generated here only for receivables typed directly: no invoice, no origin and
       // at least one posting line on the template. Receivables from invoices or other documents
       // get their entries from those documents.
-      if (!contaAReceber.IdFatura.HasValue && string.IsNullOrEmpty(contaAReceber.Origem) && contaAReceber.LancamentoContabil.Partidas.Any<LancamentoContabilDTO.Partida>())
+      if (!contaAReceber.IdFatura.HasValue && string.IsNullOrEmpty(contaAReceber.Origem) && contaAReceber.LancamentoContabil.Partidas.Any())
       {
         HistoricoContabilParser historicoContabilParser = new HistoricoContabilParser();
         List<LancamentoContabilBO> lancamentos = new List<LancamentoContabilBO>();
-        decimal? nullable2;
         foreach (ContaAReceber contaAReceber2 in contasAReceber)
         {
           LancamentoContabilBO lancamentoContabilBo = new LancamentoContabilBO();
@@ -258,28 +257,24 @@ namespace BusinessObjects.manager
           foreach (LancamentoContabilBO.Partida partida in lancamentoContabilBo.Partidas)
           {
             partida.Id = 0;
-            LancamentoContabilBO.Partida partida1 = partida;
-            decimal? valorDebito = partida.ValorDebito;
-            decimal? nullable3;
-            if (!valorDebito.HasValue)
+            decimal? valorDaPartida = partida.ValorDebito;
+            decimal? valorDebitoRateado;
+            if (!valorDaPartida.HasValue)
             {
-              nullable2 = new Decimal?();
-              nullable3 = nullable2;
+              valorDebitoRateado = new Decimal?();
             }
             else
-              nullable3 = new Decimal?(Math.Round((partida.ValorDebito.Value / originalValue) * contaAReceber2.ValorPrincipal, 2));
-            partida1.ValorDebito = nullable3;
-            LancamentoContabilBO.Partida partida2 = partida;
-            valorDebito = partida.ValorCredito;
-            decimal? nullable4;
-            if (!valorDebito.HasValue)
+              valorDebitoRateado = new Decimal?(Math.Round((partida.ValorDebito.Value / originalValue) * contaAReceber2.ValorPrincipal, 2));
+            partida.ValorDebito = valorDebitoRateado;
+            valorDaPartida = partida.ValorCredito;
+            decimal? valorCreditoRateado;
+            if (!valorDaPartida.HasValue)
             {
-              nullable2 = new Decimal?();
-              nullable4 = nullable2;
+              valorCreditoRateado = new Decimal?();
             }
             else
-              nullable4 = new Decimal?(Math.Round((partida.ValorCredito.Value / originalValue) * contaAReceber2.ValorPrincipal, 2));
-            partida2.ValorCredito = nullable4;
+              valorCreditoRateado = new Decimal?(Math.Round((partida.ValorCredito.Value / originalValue) * contaAReceber2.ValorPrincipal, 2));
+            partida.ValorCredito = valorCreditoRateado;
           }
           // Rounding can leave the prorated lines off from the instalment value by a few cents.
           // These calls adjust debits and credits to match ValorPrincipal before Valida checks the
@@ -307,11 +302,11 @@ namespace BusinessObjects.manager
     public List<ContaAReceber> Salva(ContaAReceber contaAReceber, string frequencia, int recorrencia, int parcelaInicial)
     {
       AppDataContext db = WorkingUnit.GetDb();
-      int num = new ParametroDeSistemaRepository().ValorDeParametroAsInt("NUMERO_MAXIMO_DE_PARCELAS");
-      if (recorrencia > num)
-        throw new Exception(string.Format("A recorrência máxima é {0}!", num));
+      int recorrenciaMaxima = new ParametroDeSistemaRepository().ValorDeParametroAsInt("NUMERO_MAXIMO_DE_PARCELAS");
+      if (recorrencia > recorrenciaMaxima)
+        throw new Exception(string.Format("A recorrência máxima é {0}!", recorrenciaMaxima));
       List<ContaAReceber> contasAReceber = new List<ContaAReceber>();
-      int num2 = parcelaInicial;
+      int numeroDaParcela = parcelaInicial;
       DateTimeService dateTimeService = new DateTimeService();
       for (int index = 0; index < recorrencia; ++index)
       {
@@ -322,7 +317,7 @@ namespace BusinessObjects.manager
         t.DataFluxoDeCaixa = t.DataVencimento;
         // Numbering starts at parcelaInicial and uses recorrencia as the total. A parcelaInicial
         // of 0 leaves every occurrence unnumbered.
-        t.NumeroParcela = parcelaInicial == 0 ? string.Empty : string.Format("{0}/{1}", num2++, recorrencia);
+        t.NumeroParcela = parcelaInicial == 0 ? string.Empty : string.Format("{0}/{1}", numeroDaParcela++, recorrencia);
         contasAReceber.Add(t);
         db.GetTable<ContaAReceber>().InsertOnSubmit(t);
         // Advances the caller's own object by one period each pass, so its dates end one period
@@ -331,7 +326,7 @@ namespace BusinessObjects.manager
         contaAReceber.DataVencimento = dateTimeService.Incrementa(contaAReceber.DataVencimento, frequencia);
       }
       db.SubmitChanges();
-      List<int> idsContasAReceber = contasAReceber.Select<ContaAReceber, int>(c => c.Id).ToList<int>();
+      List<int> idsContasAReceber = contasAReceber.Select(c => c.Id).ToList();
       // Reloaded through the DAO so callers get the rows as stored.
       return this.Lista(idsContasAReceber);
     }
@@ -341,12 +336,12 @@ namespace BusinessObjects.manager
       // Same reversal as CancelaRecebimento, but it removes only the payment rows. The financial
       // transaction and its entries are left to the caller.
       List<RecebimentoDeTitulo> recebimentos = new RecebimentoDeTituloDAO().ListaRecebimentosDaMovimentacaoFinanceira(movimentacaoFinanceira.Id);
-      List<ContaAReceber> list = new ContaAReceberDAO().ListaContasRecebidas(movimentacaoFinanceira.Id).ToList<ContaAReceber>();
-      if (list.Count != recebimentos.Count)
+      List<ContaAReceber> contasRecebidas = new ContaAReceberDAO().ListaContasRecebidas(movimentacaoFinanceira.Id).ToList();
+      if (contasRecebidas.Count != recebimentos.Count)
         throw new Exception("Falha ao recuperar os títulos baixados!");
       foreach (RecebimentoDeTitulo recebimento in recebimentos)
       {
-        ContaAReceber contaAReceber = list.Where<ContaAReceber>(t => t.Id == recebimento.IdContaAReceber).Single<ContaAReceber>();
+        ContaAReceber contaAReceber = contasRecebidas.Where(t => t.Id == recebimento.IdContaAReceber).Single();
         contaAReceber.ValorDosDescontosAAplicar += recebimento.ValorDosDescontos;
         contaAReceber.ValorDaMultaAReceber += recebimento.ValorDaMulta;
         contaAReceber.ValorDosJurosAReceber += recebimento.ValorDosJuros;
@@ -365,57 +360,57 @@ namespace BusinessObjects.manager
       // Sources are tried in order. Each later loader receives only receivables still without an
       // entry, so the first match wins.
       this.carregaLancamentosContabeisDiretos(titulos);
-      this.carregaLancamentosContabeisDeFaturas(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeNotasFiscaisDeServicos(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeNotasDeDebito(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeNotasFiscaisDeSaida(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
-      this.carregaLancamentosContabeisDeRecibosDeServicos(titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null).ToList<ContaAReceber>());
+      this.carregaLancamentosContabeisDeFaturas(titulos.Where(titulo => titulo.LancamentoContabil == null).ToList());
+      this.carregaLancamentosContabeisDeNotasFiscaisDeServicos(titulos.Where(titulo => titulo.LancamentoContabil == null).ToList());
+      this.carregaLancamentosContabeisDeNotasDeDebito(titulos.Where(titulo => titulo.LancamentoContabil == null).ToList());
+      this.carregaLancamentosContabeisDeNotasFiscaisDeSaida(titulos.Where(titulo => titulo.LancamentoContabil == null).ToList());
+      this.carregaLancamentosContabeisDeRecibosDeServicos(titulos.Where(titulo => titulo.LancamentoContabil == null).ToList());
       // With validar, any receivable still without an entry raises an error naming its Id, or all
       // Ids when several are missing.
       if (!validar)
         return;
-      IEnumerable<ContaAReceber> source = titulos.Where<ContaAReceber>(titulo => titulo.LancamentoContabil == null);
-      if (!source.Any<ContaAReceber>())
+      IEnumerable<ContaAReceber> naoContabilizados = titulos.Where(titulo => titulo.LancamentoContabil == null);
+      if (!naoContabilizados.Any())
         return;
-      if (source.Count<ContaAReceber>() == 1)
-        throw new Exception(string.Format("O título {0} não foi contabilizado!", source.First<ContaAReceber>().Id));
-      string str = MyString.FromArray<ContaAReceber>(source.ToArray<ContaAReceber>(), ", ");
-      throw new Exception("Os títulos " + str + " não foram contabilizados!");
+      if (naoContabilizados.Count() == 1)
+        throw new Exception(string.Format("O título {0} não foi contabilizado!", naoContabilizados.First().Id));
+      string titulosNaoContabilizados = MyString.FromArray(naoContabilizados.ToArray(), ", ");
+      throw new Exception("Os títulos " + titulosNaoContabilizados + " não foram contabilizados!");
     }
 
     private void carregaLancamentosContabeisDiretos(List<ContaAReceber> contasAReceber)
     {
-      if (!contasAReceber.Any<ContaAReceber>())
+      if (!contasAReceber.Any())
         return;
-      List<int> ids = contasAReceber.Select<ContaAReceber, int>(conta => conta.Id).ToList<int>();
+      List<int> ids = contasAReceber.Select(conta => conta.Id).ToList();
       // ToDictionary throws if two entries share the same IdOrigem.
-      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("ContasAReceber", ids).ToDictionary<LancamentoContabilDTO, int>(lancamento => lancamento.IdOrigem);
+      Dictionary<int, LancamentoContabilDTO> lancamentosPorIdOrigem = new LancamentoContabilReader().Lista("ContasAReceber", ids).ToDictionary(lancamento => lancamento.IdOrigem);
       foreach (ContaAReceber contaAReceber in contasAReceber)
       {
-        if (dictionary.ContainsKey(contaAReceber.Id))
-          contaAReceber.LancamentoContabil = dictionary[contaAReceber.Id];
+        if (lancamentosPorIdOrigem.ContainsKey(contaAReceber.Id))
+          contaAReceber.LancamentoContabil = lancamentosPorIdOrigem[contaAReceber.Id];
       }
     }
 
     private void carregaLancamentosContabeisDeFaturas(
       List<ContaAReceber> contasAReceber)
     {
-      if (!contasAReceber.Any<ContaAReceber>())
+      if (!contasAReceber.Any())
         return;
       // Receivables without an invoice are left out of the query and the match.
-      List<int> ids = contasAReceber.Where<ContaAReceber>(conta => conta.IdFatura.HasValue).Select<ContaAReceber, int>(conta => conta.IdFatura.Value).ToList<int>();
-      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("Fatura", ids).ToDictionary<LancamentoContabilDTO, int>(lancamento => lancamento.IdOrigem);
+      List<int> ids = contasAReceber.Where(conta => conta.IdFatura.HasValue).Select(conta => conta.IdFatura.Value).ToList();
+      Dictionary<int, LancamentoContabilDTO> lancamentosPorIdOrigem = new LancamentoContabilReader().Lista("Fatura", ids).ToDictionary(lancamento => lancamento.IdOrigem);
       foreach (ContaAReceber contaAReceber in contasAReceber)
       {
-        if (contaAReceber.IdFatura.HasValue && dictionary.ContainsKey(contaAReceber.IdFatura.Value))
-          contaAReceber.LancamentoContabil = dictionary[contaAReceber.IdFatura.Value];
+        if (contaAReceber.IdFatura.HasValue && lancamentosPorIdOrigem.ContainsKey(contaAReceber.IdFatura.Value))
+          contaAReceber.LancamentoContabil = lancamentosPorIdOrigem[contaAReceber.IdFatura.Value];
       }
     }
 
     private void carregaLancamentosContabeisDeNotasFiscaisDeServicos(
       List<ContaAReceber> contasAReceber)
     {
-      if (!contasAReceber.Any<ContaAReceber>())
+      if (!contasAReceber.Any())
         return;
       foreach (ContaAReceber contaAReceber1 in contasAReceber)
       {
@@ -430,11 +425,11 @@ namespace BusinessObjects.manager
               Valor = new Decimal?(0M)
             };
           LancamentoContabilDTO lancamentoContabil = contaAReceber1.LancamentoContabil;
-          Decimal? nullable1 = lancamentoContabil.Valor;
-          Decimal? nullable2 = lancamentoContabilBo.Valor;
+          Decimal? valorAcumulado = lancamentoContabil.Valor;
+          Decimal? valorDoLancamento = lancamentoContabilBo.Valor;
           // Entries linked through the invoice are summed into one DTO. If any value is null, the
           // total becomes null and stays null.
-          lancamentoContabil.Valor = nullable1.HasValue & nullable2.HasValue ? new Decimal?(nullable1.GetValueOrDefault() + nullable2.GetValueOrDefault()) : new Decimal?();
+          lancamentoContabil.Valor = valorAcumulado.HasValue & valorDoLancamento.HasValue ? new Decimal?(valorAcumulado.GetValueOrDefault() + valorDoLancamento.GetValueOrDefault()) : new Decimal?();
           // Posting lines of every linked entry are merged into the receivable's DTO.
           new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
         }
@@ -444,7 +439,7 @@ namespace BusinessObjects.manager
     private void carregaLancamentosContabeisDeRecibosDeServicos(
       List<ContaAReceber> contasAReceber)
     {
-      if (!contasAReceber.Any<ContaAReceber>())
+      if (!contasAReceber.Any())
         return;
       foreach (ContaAReceber contaAReceber1 in contasAReceber)
       {
@@ -459,9 +454,9 @@ namespace BusinessObjects.manager
             contaAReceber1.LancamentoContabil.Valor = new Decimal?(0M);
           }
           LancamentoContabilDTO lancamentoContabil = contaAReceber1.LancamentoContabil;
-          Decimal? nullable1 = lancamentoContabil.Valor;
-          Decimal? nullable2 = lancamentoContabilBo.Valor;
-          lancamentoContabil.Valor = nullable1.HasValue & nullable2.HasValue ? new Decimal?(nullable1.GetValueOrDefault() + nullable2.GetValueOrDefault()) : new Decimal?();
+          Decimal? valorAcumulado = lancamentoContabil.Valor;
+          Decimal? valorDoLancamento = lancamentoContabilBo.Valor;
+          lancamentoContabil.Valor = valorAcumulado.HasValue & valorDoLancamento.HasValue ? new Decimal?(valorAcumulado.GetValueOrDefault() + valorDoLancamento.GetValueOrDefault()) : new Decimal?();
           new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
         }
       }
@@ -470,7 +465,7 @@ namespace BusinessObjects.manager
     private void carregaLancamentosContabeisDeNotasDeDebito(
       List<ContaAReceber> contasAReceber)
     {
-      if (!contasAReceber.Any<ContaAReceber>())
+      if (!contasAReceber.Any())
         return;
       foreach (ContaAReceber contaAReceber1 in contasAReceber)
       {
@@ -485,9 +480,9 @@ namespace BusinessObjects.manager
             contaAReceber1.LancamentoContabil.Valor = new Decimal?(0M);
           }
           LancamentoContabilDTO lancamentoContabil = contaAReceber1.LancamentoContabil;
-          Decimal? nullable1 = lancamentoContabil.Valor;
-          Decimal? nullable2 = lancamentoContabilBo.Valor;
-          lancamentoContabil.Valor = nullable1.HasValue & nullable2.HasValue ? new Decimal?(nullable1.GetValueOrDefault() + nullable2.GetValueOrDefault()) : new Decimal?();
+          Decimal? valorAcumulado = lancamentoContabil.Valor;
+          Decimal? valorDoLancamento = lancamentoContabilBo.Valor;
+          lancamentoContabil.Valor = valorAcumulado.HasValue & valorDoLancamento.HasValue ? new Decimal?(valorAcumulado.GetValueOrDefault() + valorDoLancamento.GetValueOrDefault()) : new Decimal?();
           new LancamentoContabilFacilities().ConsolidaPartidas(contaAReceber1.LancamentoContabil.Partidas, lancamentoContabilBo.AsLancamentoContabilDTO.Partidas);
         }
       }
@@ -496,16 +491,16 @@ namespace BusinessObjects.manager
     private void carregaLancamentosContabeisDeNotasFiscaisDeSaida(
       List<ContaAReceber> contasAReceber)
     {
-      if (!contasAReceber.Any<ContaAReceber>())
+      if (!contasAReceber.Any())
         return;
       // Only receivables whose origin is "NF Saída" with an IdOrigem are looked up, under the
       // origin name "Nota Fiscal de Saída".
-      List<int> ids = contasAReceber.Where<ContaAReceber>(conta => conta.Origem == "NF Saída" && conta.IdOrigem.HasValue).Select<ContaAReceber, int>(conta => conta.IdOrigem.Value).ToList<int>();
-      Dictionary<int, LancamentoContabilDTO> dictionary = new LancamentoContabilReader().Lista("Nota Fiscal de Saída", ids).ToDictionary<LancamentoContabilDTO, int>(lancamento => lancamento.IdOrigem);
+      List<int> ids = contasAReceber.Where(conta => conta.Origem == "NF Saída" && conta.IdOrigem.HasValue).Select(conta => conta.IdOrigem.Value).ToList();
+      Dictionary<int, LancamentoContabilDTO> lancamentosPorIdOrigem = new LancamentoContabilReader().Lista("Nota Fiscal de Saída", ids).ToDictionary(lancamento => lancamento.IdOrigem);
       foreach (ContaAReceber contaAReceber in contasAReceber)
       {
-        if (contaAReceber.Origem == "NF Saída" && contaAReceber.IdOrigem.HasValue && dictionary.ContainsKey(contaAReceber.IdOrigem.Value))
-          contaAReceber.LancamentoContabil = dictionary[contaAReceber.IdOrigem.Value];
+        if (contaAReceber.Origem == "NF Saída" && contaAReceber.IdOrigem.HasValue && lancamentosPorIdOrigem.ContainsKey(contaAReceber.IdOrigem.Value))
+          contaAReceber.LancamentoContabil = lancamentosPorIdOrigem[contaAReceber.IdOrigem.Value];
       }
     }
 
