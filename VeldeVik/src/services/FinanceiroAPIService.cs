@@ -30,8 +30,8 @@ namespace VeldeVik.services
                 WorkingUnit.StartTransaction();
                 Repositorio repositorio = new Repositorio();
                 StreamReader sr = new StreamReader(inputStream);
-                string str = sr.ReadToEnd();
-                int idMovimentacao = JsonConvert.DeserializeObject<int>(str);
+                string json = sr.ReadToEnd();
+                int idMovimentacao = JsonConvert.DeserializeObject<int>(json);
 
                 PagamentoDeTituloBO pagamentoPrincipal = repositorio.PagamentosDeTitulos.ConsultaPagamento(idMovimentacao);
                 if (pagamentoPrincipal == null)
@@ -206,8 +206,8 @@ namespace VeldeVik.services
                 UsuarioDTO usuarioDTO = SessionController.GetSession(sessionId).Usuario;
 
                 StreamReader sr = new StreamReader(inputStream);
-                string str = sr.ReadToEnd();
-                int idBaixa = JsonConvert.DeserializeObject<int>(str);
+                string json = sr.ReadToEnd();
+                int idBaixa = JsonConvert.DeserializeObject<int>(json);
 
                 // The advance lookup is by a write-off whose origin is a bill payment, and the id
                 // received in the request is that payment's id. The same id is used again below to
@@ -369,8 +369,8 @@ namespace VeldeVik.services
                 WorkingUnit.StartTransaction();
                 Repositorio repositorio = new Repositorio();
                 StreamReader sr = new StreamReader(inputStream);
-                string str = sr.ReadToEnd();
-                ConciliacaoDeSaldoDTO dto = JsonConvert.DeserializeObject<ConciliacaoDeSaldoDTO>(str);
+                string json = sr.ReadToEnd();
+                ConciliacaoDeSaldoDTO dto = JsonConvert.DeserializeObject<ConciliacaoDeSaldoDTO>(json);
 
                 ConciliacaoDeSaldoBO conciliacao = new ConciliacaoDeSaldoBO() { Repositorio = repositorio };
                 conciliacao.Atualiza(dto);
@@ -475,8 +475,8 @@ namespace VeldeVik.services
                 WorkingUnit.StartTransaction();
                 Repositorio repositorio = new Repositorio();
                 StreamReader sr = new StreamReader(inputStream);
-                string str = sr.ReadToEnd();
-                CategoriaDeFinanciamentoDTO dto = JsonConvert.DeserializeObject<CategoriaDeFinanciamentoDTO>(str);
+                string json = sr.ReadToEnd();
+                CategoriaDeFinanciamentoDTO dto = JsonConvert.DeserializeObject<CategoriaDeFinanciamentoDTO>(json);
 
                 // An id of zero creates a new category; any other id must already exist or the
                 // save is refused.
@@ -518,8 +518,8 @@ namespace VeldeVik.services
                 WorkingUnit.StartTransaction();
                 Repositorio repositorio = new Repositorio();
                 StreamReader sr = new StreamReader(inputStream);
-                string str = sr.ReadToEnd();
-                int idCategoria = JsonConvert.DeserializeObject<int>(str);
+                string json = sr.ReadToEnd();
+                int idCategoria = JsonConvert.DeserializeObject<int>(json);
 
                 // No existence check is made here before the category is deleted.
                 repositorio.CategoriasDeFinanciamento.ExcluiCategoria(idCategoria);
@@ -627,10 +627,10 @@ namespace VeldeVik.services
                 SessionController.ValidateSession(sessionId);
                 WorkingUnit.Init(sessionId);
                 StreamReader sr = new StreamReader(inputStream);
-                string str = sr.ReadToEnd();
+                string json = sr.ReadToEnd();
                 // The body must be a JSON string, quoted, for the instrument number to
                 // deserialize.
-                string numeroDoInstrumento = JsonConvert.DeserializeObject<string>(str);
+                string numeroDoInstrumento = JsonConvert.DeserializeObject<string>(json);
                 ContratoDeFinanciamentoDTO contrato = new ContratoDeFinanciamentoReader().Consulta(numeroDoInstrumento);
                 return new ApiResponseDTO()
                 {

@@ -374,8 +374,8 @@ namespace VeldeVik.services {
             var session = SessionController.ValidateSession(sessionId);
             try {
                 WorkingUnit.Init(sessionId);
-                List<NaturezaDeOperacaoDTO> list = new NaturezaDeOperacaoReader().Lista();
-                return new ApiResponseDTO() { Dados = JsonConvert.SerializeObject(list), IsSucesso = true };
+                List<NaturezaDeOperacaoDTO> naturezasDeOperacao = new NaturezaDeOperacaoReader().Lista();
+                return new ApiResponseDTO() { Dados = JsonConvert.SerializeObject(naturezasDeOperacao), IsSucesso = true };
             } catch (Exception e) {
                 return new ApiResponseDTO() { IsSucesso = false, Mensagem = e.Message };
             } finally {

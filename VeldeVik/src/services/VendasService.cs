@@ -698,16 +698,16 @@ namespace VeldeVik.services
 
                   // ToDictionary throws if two postings share the same origin note. There is at
                   // most one posting per debit note.
-                  Dictionary<int, LancamentoContabilBO> dictionary = repositorio.LancamentosContabeis.Lista("NotaDeDebito", idsNotas).ToDictionary(l => l.IdOrigem);
+                  Dictionary<int, LancamentoContabilBO> lancamentosPorNota = repositorio.LancamentosContabeis.Lista("NotaDeDebito", idsNotas).ToDictionary(l => l.IdOrigem);
 
                   foreach (NotaDeDebitoBO nota in fatura.NotasDeDebito)
                   {
                       nota.Repositorio = repositorio;
                       LancamentoContabilBO lancamento = nota.Contabiliza();
 
-                      if (dictionary.ContainsKey(nota.Id))
+                      if (lancamentosPorNota.ContainsKey(nota.Id))
                       {
-                          LancamentoContabilBO lancamentoOriginal = dictionary[nota.Id];
+                          LancamentoContabilBO lancamentoOriginal = lancamentosPorNota[nota.Id];
                           lancamento.Id = lancamentoOriginal.Id;
                       }
 
