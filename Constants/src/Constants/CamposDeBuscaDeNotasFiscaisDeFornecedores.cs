@@ -27,13 +27,13 @@ namespace Constants.Constants
         {
             get
             {
-                List<CampoDeBuscaVO> list = new List<CampoDeBuscaVO>();
-                list.Add(NumeroDaNotaFiscal);
-                list.Add(NumeroDaOS);
-                list.Add(NomeDoFornecedor);
-                list.Add(CNPJDoFornecedor);
-                list.Add(CPFDoFornecedor);
-                return list;
+                List<CampoDeBuscaVO> campos = new List<CampoDeBuscaVO>();
+                campos.Add(NumeroDaNotaFiscal);
+                campos.Add(NumeroDaOS);
+                campos.Add(NomeDoFornecedor);
+                campos.Add(CNPJDoFornecedor);
+                campos.Add(CPFDoFornecedor);
+                return campos;
             }
         }
 
@@ -44,12 +44,12 @@ namespace Constants.Constants
         {
             get
             {
-                List<CampoDeBuscaVO> list = new List<CampoDeBuscaVO>();
-                list.Add(NumeroDaNotaFiscal);
-                list.Add(NomeDoFornecedor);
-                list.Add(CNPJDoFornecedor);
-                list.Add(CPFDoFornecedor);
-                return list;
+                List<CampoDeBuscaVO> campos = new List<CampoDeBuscaVO>();
+                campos.Add(NumeroDaNotaFiscal);
+                campos.Add(NomeDoFornecedor);
+                campos.Add(CNPJDoFornecedor);
+                campos.Add(CPFDoFornecedor);
+                return campos;
             }
         }
 
@@ -60,12 +60,12 @@ namespace Constants.Constants
         {
             get
             {
-                List<CampoDeBuscaVO> list = new List<CampoDeBuscaVO>();
-                list.Add(NumeroDaNotaFiscal);
-                list.Add(NumeroDaOS);
-                list.Add(NomeDoFornecedor);
-                list.Add(CNPJDoFornecedor);
-                return list;
+                List<CampoDeBuscaVO> campos = new List<CampoDeBuscaVO>();
+                campos.Add(NumeroDaNotaFiscal);
+                campos.Add(NumeroDaOS);
+                campos.Add(NomeDoFornecedor);
+                campos.Add(CNPJDoFornecedor);
+                return campos;
             }
         }
 
