@@ -1,44 +1,44 @@
-/*! 1 !*/ using System.Collections.Generic;
-/*! 2 !*/ using System.Linq;
+using System.Collections.Generic;
+using System.Linq;
 
-/*! 5 !*/ namespace DataTransfer.DTO
-/*! 6 !*/ {
-/*! 7 !*/     public class FiltroDoLCDPRDTO
-/*! 8 !*/     {
-/*! 9 !*/         public List<int> IdsEmpresas { get; set; }
+namespace DataTransfer.DTO
+{
+    public class FiltroDoLCDPRDTO
+    {
+        public List<int> IdsEmpresas { get; set; }
 
-/*! 10 !*/         public BasicPeriodoDTO Periodo { get; set; }
+        public BasicPeriodoDTO Periodo { get; set; }
 
-/*! 11 !*/         public string Abrangencia { get; set; }
+        public string Abrangencia { get; set; }
 
-/*! 14 !*/         public bool IsIndividual
-/*! 15 !*/         {
-/*! 16 !*/             get
-/*! 17 !*/             {
-/*! 18 !*/                 return this.Abrangencia == "Individual";
-/*! 19 !*/             }
-/*! 20 !*/         }
+        public bool IsIndividual
+        {
+            get
+            {
+                return this.Abrangencia == "Individual";
+            }
+        }
 
-/*! 22 !*/         public bool IsGrupo
-/*! 23 !*/         {
-/*! 24 !*/             get
-/*! 25 !*/             {
-/*! 26 !*/                 return this.Abrangencia == "Grupo (condomínio ou parceria)";
-/*! 27 !*/             }
-/*! 28 !*/         }
+        public bool IsGrupo
+        {
+            get
+            {
+                return this.Abrangencia == "Grupo (condomínio ou parceria)";
+            }
+        }
 
-/*! 30 !*/         public static void Copia(FiltroDoLCDPRDTO origem, FiltroDoLCDPRDTO destino)
-/*! 31 !*/         {
-/*! 32 !*/             destino.IdsEmpresas = origem.IdsEmpresas == null ? null : Enumerable.ToList(origem.IdsEmpresas);
-/*! 33 !*/             destino.Periodo = origem.Periodo?.Clone();
-/*! 34 !*/             destino.Abrangencia = origem.Abrangencia;
-/*! 35 !*/         }
+        public static void Copia(FiltroDoLCDPRDTO origem, FiltroDoLCDPRDTO destino)
+        {
+            destino.IdsEmpresas = origem.IdsEmpresas == null ? null : Enumerable.ToList(origem.IdsEmpresas);
+            destino.Periodo = origem.Periodo?.Clone();
+            destino.Abrangencia = origem.Abrangencia;
+        }
 
-/*! 37 !*/         public FiltroDoLCDPRDTO Clona()
-/*! 38 !*/         {
-/*! 39 !*/             FiltroDoLCDPRDTO destino = new FiltroDoLCDPRDTO();
-/*! 40 !*/             FiltroDoLCDPRDTO.Copia(this, destino);
-/*! 41 !*/             return destino;
-/*! 42 !*/         }
-/*! 43 !*/     }
-/*! 44 !*/ }
+        public FiltroDoLCDPRDTO Clona()
+        {
+            FiltroDoLCDPRDTO destino = new FiltroDoLCDPRDTO();
+            FiltroDoLCDPRDTO.Copia(this, destino);
+            return destino;
+        }
+    }
+}
