@@ -24,7 +24,7 @@ namespace DataTransfer.DTO
                 // none.
                 if (object.Equals(_identificadores, value)) return;
                 _identificadores = value;
-                SendPropertyChanged(CamposDTO.Identificadores);
+                SendPropertyChanged(PropertyNames.Identificadores);
             }
         }
         
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO
                 // changes.
                 if (_idSacado == value) return;
                 _idSacado = value;
-                SendPropertyChanged(CamposDTO.IdSacado);
+                SendPropertyChanged(PropertyNames.IdSacado);
             }
         }
     }

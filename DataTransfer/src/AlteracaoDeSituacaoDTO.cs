@@ -19,7 +19,7 @@ namespace DataTransfer.DTO
                 if (Equals(_identificadores, value))
                     return;
                 _identificadores = value;
-                Alterar(Cnst.Identificadores);
+                Alterar(PropertyNames.Identificadores);
             }
         }
 
@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _situacao = value;
-                Alterar(Cnst.Situacao);
+                Alterar(PropertyNames.Situacao);
             }
         }
     }

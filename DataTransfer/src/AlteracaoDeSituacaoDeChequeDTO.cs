@@ -34,7 +34,7 @@ namespace DataTransfer.DTO
             {
                 if (_idCheque == value) return;
                 _idCheque = value;
-                SendPropertyChanged(CamposDTO.IdCheque);
+                SendPropertyChanged(PropertyNames.IdCheque);
             }
         }
 
@@ -47,7 +47,7 @@ namespace DataTransfer.DTO
                 // identical bytes still counts as a change and notifies listeners.
                 if (object.Equals(_timeStamp, value)) return;
                 _timeStamp = value;
-                SendPropertyChanged(CamposDTO.TimeStamp);
+                SendPropertyChanged(PropertyNames.TimeStamp);
             }
         }
 
@@ -58,7 +58,7 @@ namespace DataTransfer.DTO
             {
                 if (_numeroDoCheque == value) return;
                 _numeroDoCheque = value;
-                SendPropertyChanged(CamposDTO.NumeroDoCheque);
+                SendPropertyChanged(PropertyNames.NumeroDoCheque);
             }
         }
 
@@ -76,7 +76,7 @@ namespace DataTransfer.DTO
                 // The stored value is relabelled as UTC without converting the ticks; for example,
                 // 10:00 local is kept as 10:00 UTC, not shifted by the offset.
                 this._data = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                SendPropertyChanged(CamposDTO.Data);
+                SendPropertyChanged(PropertyNames.Data);
             }
         }
 
@@ -89,7 +89,7 @@ namespace DataTransfer.DTO
                 // different.
                 if (object.Equals(_situacao, value)) return;
                 _situacao = value;
-                SendPropertyChanged(CamposDTO.Situacao);
+                SendPropertyChanged(PropertyNames.Situacao);
             }
         }
 
@@ -100,7 +100,7 @@ namespace DataTransfer.DTO
             {
                 if (object.Equals(_observacoes, value)) return;
                 _observacoes = value;
-                SendPropertyChanged(CamposDTO.Observacoes);
+                SendPropertyChanged(PropertyNames.Observacoes);
             }
         }
 
@@ -112,7 +112,7 @@ namespace DataTransfer.DTO
                 if ((_dataDeRegistroDaSequencia.Equals(value))) return;
                 // Unlike Data, this date keeps whatever Kind the caller supplies.
                 _dataDeRegistroDaSequencia = value;
-                SendPropertyChanged(CamposDTO.DataDeRegistroDaSequencia);
+                SendPropertyChanged(PropertyNames.DataDeRegistroDaSequencia);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _id = value;
-                Alterar(Cnst.Id);
+                Alterar(PropertyNames.Id);
             }
         }
         private byte[] _timeStamp;
@@ -33,7 +33,7 @@ namespace DataTransfer.DTO
                 if (Equals(_timeStamp, value))
                     return;
                 _timeStamp = value;
-                Alterar(Cnst.TimeStamp);
+                Alterar(PropertyNames.TimeStamp);
             }
         }
         private int _idEmpresa;
@@ -46,7 +46,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idEmpresa = value;
-                Alterar(Cnst.IdEmpresa);
+                Alterar(PropertyNames.IdEmpresa);
             }
         }
         private string _numeroDaAmostra;
@@ -59,7 +59,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _numeroDaAmostra = value;
-                Alterar(Cnst.NumeroDaAmostra);
+                Alterar(PropertyNames.NumeroDaAmostra);
             }
         }
         private DateTime _dataEHora;
@@ -79,7 +79,7 @@ namespace DataTransfer.DTO
                 // Kind is relabelled as UTC without conversion, so a local 10:00 is stored as
                 // 10:00 UTC.
                 _dataEHora = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                Alterar(Cnst.DataEHora);
+                Alterar(PropertyNames.DataEHora);
             }
         }
         private int? _idFornecedor;
@@ -94,7 +94,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idFornecedor = value;
-                Alterar(Cnst.IdFornecedor);
+                Alterar(PropertyNames.IdFornecedor);
             }
         }
         private string _placaDoVeiculo;
@@ -107,7 +107,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _placaDoVeiculo = value;
-                Alterar(Cnst.PlacaDoVeiculo);
+                Alterar(PropertyNames.PlacaDoVeiculo);
             }
         }
         private int? _idPesagem;
@@ -120,7 +120,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _idPesagem = value;
-                Alterar(Cnst.IdPesagem);
+                Alterar(PropertyNames.IdPesagem);
             }
         }
         private decimal _pesoAmostraSuja;
@@ -136,7 +136,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoAmostraSuja = value;
-                Alterar(Cnst.PesoAmostraSuja);
+                Alterar(PropertyNames.PesoAmostraSuja);
             }
         }
         private decimal _pesoAmostraLimpa;
@@ -149,7 +149,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoAmostraLimpa = value;
-                Alterar(Cnst.PesoAmostraLimpa);
+                Alterar(PropertyNames.PesoAmostraLimpa);
             }
         }
         private decimal _pesoImpurezas;
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoImpurezas = value;
-                Alterar(Cnst.PesoImpurezas);
+                Alterar(PropertyNames.PesoImpurezas);
             }
         }
         private decimal _pesoQuebrados;
@@ -175,7 +175,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoQuebrados = value;
-                Alterar(Cnst.PesoQuebrados);
+                Alterar(PropertyNames.PesoQuebrados);
             }
         }
         private decimal _pesoCarunchados;
@@ -188,7 +188,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoCarunchados = value;
-                Alterar(Cnst.PesoCarunchados);
+                Alterar(PropertyNames.PesoCarunchados);
             }
         }
         private decimal _pesoArdidos;
@@ -201,7 +201,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoArdidos = value;
-                Alterar(Cnst.PesoArdidos);
+                Alterar(PropertyNames.PesoArdidos);
             }
         }
         private decimal _pesoAvariados;
@@ -214,7 +214,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoAvariados = value;
-                Alterar(Cnst.PesoAvariados);
+                Alterar(PropertyNames.PesoAvariados);
             }
         }
         /// <summary>
@@ -231,7 +231,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoArdidosEAvariados = value;
-                Alterar(Cnst.PesoArdidosEAvariados);
+                Alterar(PropertyNames.PesoArdidosEAvariados);
             }
         }
         private decimal _pesoSadiosQuebrados;
@@ -244,7 +244,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoSadiosQuebrados = value;
-                Alterar(Cnst.PesoSadiosQuebrados);
+                Alterar(PropertyNames.PesoSadiosQuebrados);
             }
         }
         private decimal _pesoGraosBons;
@@ -257,7 +257,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _pesoGraosBons = value;
-                Alterar(Cnst.PesoGraosBons);
+                Alterar(PropertyNames.PesoGraosBons);
             }
         }
         /// <summary>
@@ -274,7 +274,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualUmidade = value;
-                Alterar(Cnst.PercentualUmidade);
+                Alterar(PropertyNames.PercentualUmidade);
             }
         }
         private decimal _percentualAmostraSuja;
@@ -287,7 +287,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualAmostraSuja = value;
-                Alterar(Cnst.PercentualAmostraSuja);
+                Alterar(PropertyNames.PercentualAmostraSuja);
             }
         }
         private decimal _percentualAmostraLimpa;
@@ -300,7 +300,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualAmostraLimpa = value;
-                Alterar(Cnst.PercentualAmostraLimpa);
+                Alterar(PropertyNames.PercentualAmostraLimpa);
             }
         }
         private decimal _percentualImpurezas;
@@ -313,7 +313,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualImpurezas = value;
-                Alterar(Cnst.PercentualImpurezas);
+                Alterar(PropertyNames.PercentualImpurezas);
             }
         }
         private decimal _percentualQuebrados;
@@ -326,7 +326,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualQuebrados = value;
-                Alterar(Cnst.PercentualQuebrados);
+                Alterar(PropertyNames.PercentualQuebrados);
             }
         }
         private decimal _percentualCarunchados;
@@ -339,7 +339,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualCarunchados = value;
-                Alterar(Cnst.PercentualCarunchados);
+                Alterar(PropertyNames.PercentualCarunchados);
             }
         }
         private decimal _percentualArdidos;
@@ -352,7 +352,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualArdidos = value;
-                Alterar(Cnst.PercentualArdidos);
+                Alterar(PropertyNames.PercentualArdidos);
             }
         }
         private decimal _percentualAvariados;
@@ -365,7 +365,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualAvariados = value;
-                Alterar(Cnst.PercentualAvariados);
+                Alterar(PropertyNames.PercentualAvariados);
             }
         }
         /// <summary>
@@ -382,7 +382,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualArdidosEAvariados = value;
-                Alterar(Cnst.PercentualArdidosEAvariados);
+                Alterar(PropertyNames.PercentualArdidosEAvariados);
             }
         }
         private decimal _percentualSadiosQuebrados;
@@ -395,7 +395,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualSadiosQuebrados = value;
-                Alterar(Cnst.PercentualSadiosQuebrados);
+                Alterar(PropertyNames.PercentualSadiosQuebrados);
             }
         }
         private decimal _percentualGraosBons;
@@ -408,7 +408,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _percentualGraosBons = value;
-                Alterar(Cnst.PercentualGraosBons);
+                Alterar(PropertyNames.PercentualGraosBons);
             }
         }
         /// <summary>
@@ -425,7 +425,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _tipo = value;
-                Alterar(Cnst.Tipo);
+                Alterar(PropertyNames.Tipo);
             }
         }
         private string _numeroNotaFiscal;
@@ -440,7 +440,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _numeroNotaFiscal = value;
-                Alterar(Cnst.NumeroNotaFiscal);
+                Alterar(PropertyNames.NumeroNotaFiscal);
             }
         }
         private string _observacoes;
@@ -453,7 +453,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _observacoes = value;
-                Alterar(Cnst.Observacoes);
+                Alterar(PropertyNames.Observacoes);
             }
         }
         private string _prefixoDaBalanca;
@@ -466,7 +466,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _prefixoDaBalanca = value;
-                Alterar(Cnst.PrefixoDaBalanca);
+                Alterar(PropertyNames.PrefixoDaBalanca);
             }
         }
         /// <summary>
@@ -483,7 +483,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _numeroDoTicket = value;
-                Alterar(Cnst.NumeroDoTicket);
+                Alterar(PropertyNames.NumeroDoTicket);
             }
         }
         /// <summary>
@@ -500,7 +500,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _nomeDaEmpresa = value;
-                Alterar(Cnst.NomeDaEmpresa);
+                Alterar(PropertyNames.NomeDaEmpresa);
             }
         }
         /// <summary>
@@ -516,7 +516,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _nomeDoFornecedor = value;
-                Alterar(Cnst.NomeDoFornecedor);
+                Alterar(PropertyNames.NomeDoFornecedor);
             }
         }
     }

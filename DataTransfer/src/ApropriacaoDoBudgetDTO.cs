@@ -36,7 +36,7 @@ namespace DataTransfer.DTO
 
                 _origem = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Origem);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Origem);
             }
         }
 
@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
 
                 _idOrigem = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdOrigem);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdOrigem);
             }
         }
 
@@ -64,7 +64,7 @@ namespace DataTransfer.DTO
 
                 _descricao = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Descricao);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Descricao);
             }
         }
 
@@ -80,7 +80,7 @@ namespace DataTransfer.DTO
 
                 _valor = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Valor);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Valor);
             }
         }
 
@@ -97,7 +97,7 @@ namespace DataTransfer.DTO
 
                 _itens = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Itens);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Itens);
             }
         }
         #endregion
@@ -134,7 +134,7 @@ namespace DataTransfer.DTO
 
                     _idApropriacao = value;
 
-                    InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdApropriacao);
+                    InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdApropriacao);
                 }
             }
 
@@ -148,7 +148,7 @@ namespace DataTransfer.DTO
 
                     _idConta = value;
 
-                    InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdConta);
+                    InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdConta);
                 }
             }
 
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO
 
                     _nomeDaConta = value;
 
-                    InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.NomeDaConta);
+                    InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.NomeDaConta);
                 }
             }
 
@@ -178,7 +178,7 @@ namespace DataTransfer.DTO
 
                     _percentagem = value;
 
-                    InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Percentagem);
+                    InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Percentagem);
                 }
             }
 
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO
 
                     // This reuses the same event-args instance as the parent's Valor, so listeners
                     // see the property name "Valor" from both levels.
-                    InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Valor);
+                    InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Valor);
                 }
             }
             #endregion

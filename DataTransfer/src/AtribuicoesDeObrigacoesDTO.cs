@@ -22,7 +22,7 @@ namespace DataTransfer.DTO
                 // does.
                 if (Equals(this.itens, value)) return;
                 this.itens = value;
-                this.RaisePropertyChanged(__propName.Itens);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.Itens);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(this.obrigacoes, value)) return;
                 this.obrigacoes = value;
-                this.RaisePropertyChanged(__propName.Obrigacoes);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.Obrigacoes);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -48,7 +48,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(this.clientes, value)) return;
                 this.clientes = value;
-                this.RaisePropertyChanged(__propName.Clientes);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.Clientes);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -61,7 +61,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(this.usuarios, value)) return;
                 this.usuarios = value;
-                this.RaisePropertyChanged(__propName.Usuarios);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.Usuarios);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -45,7 +45,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
         {
             if (_id == value) return;
             _id = value;
-            RaisePropertyChanged(Prop.Id);
+            RaisePropertyChanged(PropertyNames.Id);
         }
     }
 
@@ -59,7 +59,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             // bytes still raises a notification.
             if (Equals(_timeStamp, value)) return;
             _timeStamp = value;
-            RaisePropertyChanged(Prop.TimeStamp);
+            RaisePropertyChanged(PropertyNames.TimeStamp);
         }
     }
 
@@ -75,7 +75,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             // SpecifyKind relabels the Kind without converting the time. A local value keeps its
             // clock reading and is simply marked as UTC.
             dataDeReferencia = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-            RaisePropertyChanged(Prop.DataDeReferencia);
+            RaisePropertyChanged(PropertyNames.DataDeReferencia);
         }
     }
 
@@ -87,7 +87,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
         {
             if (_idContaCorrente == value) return;
             _idContaCorrente = value;
-            RaisePropertyChanged(Prop.IdContaCorrente);
+            RaisePropertyChanged(PropertyNames.IdContaCorrente);
         }
     }
 
@@ -99,7 +99,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
         {
             if (_idEmpresa == value) return;
             _idEmpresa = value;
-            RaisePropertyChanged(Prop.IdEmpresa);
+            RaisePropertyChanged(PropertyNames.IdEmpresa);
         }
     }
 
@@ -111,7 +111,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
         {
             if (string.Equals(_descricaoDaContaCorrente, value, StringComparison.Ordinal)) return;
             _descricaoDaContaCorrente = value;
-            RaisePropertyChanged(Prop.DescricaoDaContaCorrente);
+            RaisePropertyChanged(PropertyNames.DescricaoDaContaCorrente);
         }
     }
 
@@ -123,7 +123,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
         {
             if (_pagamentoAutorizado == value) return;
             _pagamentoAutorizado = value;
-            RaisePropertyChanged(Prop.PagamentoAutorizado);
+            RaisePropertyChanged(PropertyNames.PagamentoAutorizado);
         }
     }
 
@@ -139,10 +139,10 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             _itens = value;
             // The three totals are derived from Itens, so they are announced together with the
             // list itself.
-            RaisePropertyChanged(Prop.ValorTotal);
-            RaisePropertyChanged(Prop.SaldoAPagar);
-            RaisePropertyChanged(Prop.ValorAutorizado);
-            RaisePropertyChanged(Prop.Itens);
+            RaisePropertyChanged(PropertyNames.ValorTotal);
+            RaisePropertyChanged(PropertyNames.SaldoAPagar);
+            RaisePropertyChanged(PropertyNames.ValorAutorizado);
+            RaisePropertyChanged(PropertyNames.Itens);
         }
     }
 
@@ -221,7 +221,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (_id == value) return;
                 _id = value;
-                RaisePropertyChanged(Prop.Id);
+                RaisePropertyChanged(PropertyNames.Id);
             }
         }
 
@@ -233,7 +233,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (_idAutorizacao == value) return;
                 _idAutorizacao = value;
-                RaisePropertyChanged(Prop.IdAutorizacao);
+                RaisePropertyChanged(PropertyNames.IdAutorizacao);
             }
         }
 
@@ -245,7 +245,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (_idContaAPagar == value) return;
                 _idContaAPagar = value;
-                RaisePropertyChanged(Prop.IdContaAPagar);
+                RaisePropertyChanged(PropertyNames.IdContaAPagar);
             }
         }
 
@@ -257,7 +257,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (_idFornecedor == value) return;
                 _idFornecedor = value;
-                RaisePropertyChanged(Prop.IdFornecedor);
+                RaisePropertyChanged(PropertyNames.IdFornecedor);
             }
         }
 
@@ -269,7 +269,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (DateTime.Equals(dataDeVencimento, value)) return;
                 dataDeVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                RaisePropertyChanged(Prop.DataDeVencimento);
+                RaisePropertyChanged(PropertyNames.DataDeVencimento);
             }
         }
 
@@ -282,8 +282,8 @@ public class AutorizacaoDePagamentoDTO : DTOBase
                 // SaldoAPagar depends on this value, so its notification is raised as well.
                 if (decimal.Equals(_valorTotal, value)) return;
                 _valorTotal = value;
-                RaisePropertyChanged(Prop.SaldoAPagar);
-                RaisePropertyChanged(Prop.ValorTotal);
+                RaisePropertyChanged(PropertyNames.SaldoAPagar);
+                RaisePropertyChanged(PropertyNames.ValorTotal);
             }
         }
 
@@ -296,8 +296,8 @@ public class AutorizacaoDePagamentoDTO : DTOBase
                 if (decimal.Equals(_valorPago, value)) return;
                 _valorPago = value;
                 // ValorPago also feeds SaldoAPagar.
-                RaisePropertyChanged(Prop.SaldoAPagar);
-                RaisePropertyChanged(Prop.ValorPago);
+                RaisePropertyChanged(PropertyNames.SaldoAPagar);
+                RaisePropertyChanged(PropertyNames.ValorPago);
             }
         }
 
@@ -311,7 +311,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
                 // ValorAutorizado does not take part in SaldoAPagar, so only its own notification
                 // is raised.
                 _valorAutorizado = value;
-                RaisePropertyChanged(Prop.ValorAutorizado);
+                RaisePropertyChanged(PropertyNames.ValorAutorizado);
             }
         }
 
@@ -323,7 +323,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_formaDeCobranca, value, StringComparison.Ordinal)) return;
                 _formaDeCobranca = value;
-                RaisePropertyChanged(Prop.FormaDeCobranca);
+                RaisePropertyChanged(PropertyNames.FormaDeCobranca);
             }
         }
 
@@ -335,7 +335,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_codigoDeBarras, value, StringComparison.Ordinal)) return;
                 _codigoDeBarras = value;
-                RaisePropertyChanged(Prop.CodigoDeBarras);
+                RaisePropertyChanged(PropertyNames.CodigoDeBarras);
             }
         }
 
@@ -347,7 +347,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_observacoes, value, StringComparison.Ordinal)) return;
                 _observacoes = value;
-                RaisePropertyChanged(Prop.Observacoes);
+                RaisePropertyChanged(PropertyNames.Observacoes);
             }
         }
 
@@ -359,7 +359,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_chavesPix, value, StringComparison.Ordinal)) return;
                 _chavesPix = value;
-                RaisePropertyChanged(Prop.ChavesPix);
+                RaisePropertyChanged(PropertyNames.ChavesPix);
             }
         }
 
@@ -371,7 +371,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_nomeDaUnidadeDeNegocio, value, StringComparison.Ordinal)) return;
                 _nomeDaUnidadeDeNegocio = value;
-                RaisePropertyChanged(Prop.NomeDaUnidadeDeNegocio);
+                RaisePropertyChanged(PropertyNames.NomeDaUnidadeDeNegocio);
             }
         }
 
@@ -385,7 +385,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
                 // code shown here.
                 if (Equals(_contaFavorecida, value)) return;
                 _contaFavorecida = value;
-                RaisePropertyChanged(Prop.ContaFavorecida);
+                RaisePropertyChanged(PropertyNames.ContaFavorecida);
             }
         }
 
@@ -397,7 +397,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_numeroDocumento, value, StringComparison.Ordinal)) return;
                 _numeroDocumento = value;
-                RaisePropertyChanged(Prop.NumeroDocumento);
+                RaisePropertyChanged(PropertyNames.NumeroDocumento);
             }
         }
 
@@ -413,7 +413,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_nomeDoFornecedor, value, StringComparison.Ordinal)) return;
                 _nomeDoFornecedor = value;
-                RaisePropertyChanged(Prop.NomeDoFornecedor);
+                RaisePropertyChanged(PropertyNames.NomeDoFornecedor);
             }
         }
 
@@ -468,7 +468,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (_idAutorizacao == value) return;
                 _idAutorizacao = value;
-                RaisePropertyChanged(Prop.IdAutorizacao);
+                RaisePropertyChanged(PropertyNames.IdAutorizacao);
             }
         }
 
@@ -480,7 +480,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (_idFornecedor == value) return;
                 _idFornecedor = value;
-                RaisePropertyChanged(Prop.IdFornecedor);
+                RaisePropertyChanged(PropertyNames.IdFornecedor);
             }
         }
 
@@ -492,7 +492,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (_idConta == value) return;
                 _idConta = value;
-                RaisePropertyChanged(Prop.IdConta);
+                RaisePropertyChanged(PropertyNames.IdConta);
             }
         }
 
@@ -504,7 +504,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_codigoDoBanco, value, StringComparison.Ordinal)) return;
                 _codigoDoBanco = value;
-                RaisePropertyChanged(Prop.CodigoDoBanco);
+                RaisePropertyChanged(PropertyNames.CodigoDoBanco);
             }
         }
 
@@ -516,7 +516,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_nomeDoBanco, value, StringComparison.Ordinal)) return;
                 _nomeDoBanco = value;
-                RaisePropertyChanged(Prop.NomeDoBanco);
+                RaisePropertyChanged(PropertyNames.NomeDoBanco);
             }
         }
 
@@ -528,7 +528,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_tipoDeConta, value, StringComparison.Ordinal)) return;
                 _tipoDeConta = value;
-                RaisePropertyChanged(Prop.TipoDeConta);
+                RaisePropertyChanged(PropertyNames.TipoDeConta);
             }
         }
 
@@ -540,7 +540,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_codigoAgencia, value, StringComparison.Ordinal)) return;
                 _codigoAgencia = value;
-                RaisePropertyChanged(Prop.CodigoAgencia);
+                RaisePropertyChanged(PropertyNames.CodigoAgencia);
             }
         }
 
@@ -552,7 +552,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_numero, value, StringComparison.Ordinal)) return;
                 _numero = value;
-                RaisePropertyChanged(Prop.Numero);
+                RaisePropertyChanged(PropertyNames.Numero);
             }
         }
 
@@ -564,7 +564,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_operacao, value, StringComparison.Ordinal)) return;
                 _operacao = value;
-                RaisePropertyChanged(Prop.Operacao);
+                RaisePropertyChanged(PropertyNames.Operacao);
             }
         }
 
@@ -576,7 +576,7 @@ public class AutorizacaoDePagamentoDTO : DTOBase
             {
                 if (string.Equals(_variacao, value, StringComparison.Ordinal)) return;
                 _variacao = value;
-                RaisePropertyChanged(Prop.Variacao);
+                RaisePropertyChanged(PropertyNames.Variacao);
             }
         }
     }

@@ -34,7 +34,7 @@ namespace DataTransfer.DTO
 
                 _id = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Id);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -60,7 +60,7 @@ namespace DataTransfer.DTO
 
                 _timeStamp = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.TimeStamp);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
 
@@ -83,7 +83,7 @@ namespace DataTransfer.DTO
 
                 _idEmpresa = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdEmpresa);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
 
@@ -98,7 +98,7 @@ namespace DataTransfer.DTO
 
                 _nomeDaEmpresa = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.NomeDaEmpresa);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.NomeDaEmpresa);
             }
         }
         #endregion
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO
 
                 _nome = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Nome);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Nome);
             }
         }
 
@@ -177,7 +177,7 @@ namespace DataTransfer.DTO
 
                 _prefixo = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Prefixo);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Prefixo);
             }
         }
 
@@ -196,7 +196,7 @@ namespace DataTransfer.DTO
 
                 _ativa = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Ativa);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Ativa);
             }
         }
 
@@ -211,7 +211,7 @@ namespace DataTransfer.DTO
 
                 _porta = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Porta);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Porta);
             }
         }
 
@@ -226,7 +226,7 @@ namespace DataTransfer.DTO
 
                 _taxaDeTransmissao = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.TaxaDeTransmissao);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.TaxaDeTransmissao);
             }
         }
 
@@ -241,7 +241,7 @@ namespace DataTransfer.DTO
 
                 _bitsDeDados = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.BitsDeDados);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.BitsDeDados);
             }
         }
 
@@ -256,7 +256,7 @@ namespace DataTransfer.DTO
 
                 _paridade = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Paridade);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Paridade);
             }
         }
 
@@ -271,7 +271,7 @@ namespace DataTransfer.DTO
 
                 _bitsDeParada = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.BitsDeParada);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.BitsDeParada);
             }
         }
 
@@ -286,7 +286,7 @@ namespace DataTransfer.DTO
 
                 _controleDeFluxo = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.ControleDeFluxo);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.ControleDeFluxo);
             }
         }
 
@@ -301,7 +301,7 @@ namespace DataTransfer.DTO
 
                 _comunicacao = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.Comunicacao);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.Comunicacao);
             }
         }
 
@@ -316,7 +316,7 @@ namespace DataTransfer.DTO
 
                 _enderecoIP = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.EnderecoIP);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.EnderecoIP);
             }
         }
 
@@ -333,7 +333,7 @@ namespace DataTransfer.DTO
 
                 _numeroDaPorta = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.NumeroDaPorta);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.NumeroDaPorta);
             }
         }
 
@@ -348,7 +348,7 @@ namespace DataTransfer.DTO
 
                 _padraoDeLeitura = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.PadraoDeLeitura);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.PadraoDeLeitura);
             }
         }
 
@@ -363,7 +363,7 @@ namespace DataTransfer.DTO
 
                 _numeroDoUltimoTicket = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.NumeroDoUltimoTicket);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.NumeroDoUltimoTicket);
             }
         }
 
@@ -385,7 +385,7 @@ namespace DataTransfer.DTO
 
                 _idUsuarioBloqueador = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdUsuarioBloqueador);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdUsuarioBloqueador);
             }
         }
 
@@ -400,7 +400,7 @@ namespace DataTransfer.DTO
 
                 _nomeDoUsuarioBloqueador = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.NomeDoUsuarioBloqueador);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.NomeDoUsuarioBloqueador);
             }
         }
 
@@ -417,7 +417,7 @@ namespace DataTransfer.DTO
 
                 _dataEHoraDoBloqueio = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.DataEHoraDoBloqueio);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.DataEHoraDoBloqueio);
             }
         }
 
@@ -432,7 +432,7 @@ namespace DataTransfer.DTO
 
                 _idBalancaAuxiliar = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdBalancaAuxiliar);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdBalancaAuxiliar);
             }
         }
 
@@ -449,7 +449,7 @@ namespace DataTransfer.DTO
 
                 _coeficienteDeCorrecao = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.CoeficienteDeCorrecao);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.CoeficienteDeCorrecao);
             }
         }
 
@@ -464,7 +464,7 @@ namespace DataTransfer.DTO
 
                 _layoutTicket = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.LayoutTicket);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.LayoutTicket);
             }
         }
 
@@ -483,7 +483,7 @@ namespace DataTransfer.DTO
 
                 _idsUsuariosAutorizados = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdsUsuariosAutorizados);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdsUsuariosAutorizados);
             }
         }
 
@@ -501,7 +501,7 @@ namespace DataTransfer.DTO
 
                 _idsFazendasAutorizadas = value;
 
-                InformaQueAlterouOConteudoDaPropriedade(ArgumentosDePropriedades.IdsFazendasAutorizadas);
+                InformaQueAlterouOConteudoDaPropriedade(PropertyChangedEventArgsCache.IdsFazendasAutorizadas);
             }
         }
 

@@ -16,7 +16,7 @@ namespace DataTransfer.DTO
 		            return;
 
                 _cheques = value;
-                NotificaChange(Field.Cheques);
+                NotificaChange(PropertyNames.Cheques);
             }
         }
 
@@ -40,7 +40,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     idCheque = value;
-                    NotificaChange(Field.IdCheque);
+                    NotificaChange(PropertyNames.IdCheque);
                 }
             }
 
@@ -59,7 +59,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     timeStamp = value;
-                    NotificaChange(Field.TimeStamp);
+                    NotificaChange(PropertyNames.TimeStamp);
                 }
             }
 
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     numero = value;
-                    NotificaChange(Field.Numero);
+                    NotificaChange(PropertyNames.Numero);
                 }
             }
 
@@ -94,7 +94,7 @@ namespace DataTransfer.DTO
                     // Relabels the value as UTC without shifting it; the stored value always has
                     // Kind Utc.
                     dataDeRegistro = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    NotificaChange(Field.DataDeRegistro);
+                    NotificaChange(PropertyNames.DataDeRegistro);
                 }
             }
 
@@ -109,7 +109,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     situacao = value;
-                    NotificaChange(Field.Situacao);
+                    NotificaChange(PropertyNames.Situacao);
                 }
             }
 
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     dataDeEmissao = value != null ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
-                    NotificaChange(Field.DataDeEmissao);
+                    NotificaChange(PropertyNames.DataDeEmissao);
                 }
             }
 
@@ -141,7 +141,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     nomeDoFavorecido = value;
-                    NotificaChange(Field.NomeDoFavorecido);
+                    NotificaChange(PropertyNames.NomeDoFavorecido);
                 }
             }
 
@@ -160,7 +160,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     valor = value;
-                    NotificaChange(Field.Valor);
+                    NotificaChange(PropertyNames.Valor);
                 }
             }
 
@@ -179,7 +179,7 @@ namespace DataTransfer.DTO
 		                return;
 
                     idContaCorrente = value;
-                    NotificaChange(Field.IdContaCorrente);
+                    NotificaChange(PropertyNames.IdContaCorrente);
                 }
             }
         }

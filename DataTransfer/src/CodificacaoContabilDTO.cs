@@ -16,26 +16,26 @@ namespace DataTransfer.DTO
         /// come back as defaults on reading.
         /// </summary>
         [DataMember(Name = "A", EmitDefaultValue = false)]
-        public int IdContaContabil { get { return idContaContabil; } set { if (idContaContabil == value) return; idContaContabil = value; NotificarModificacaoDaPropriedade(Propriedade.IdContaContabil); } }
+        public int IdContaContabil { get { return idContaContabil; } set { if (idContaContabil == value) return; idContaContabil = value; NotificarModificacaoDaPropriedade(PropertyNames.IdContaContabil); } }
         [DataMember(Name = "B", EmitDefaultValue = false)]
-        public string NomeDaContaContabil { get { return nomeDaContaContabil; } set { if (Equals(nomeDaContaContabil, value)) return; nomeDaContaContabil = value; NotificarModificacaoDaPropriedade(Propriedade.NomeDaContaContabil); } }
+        public string NomeDaContaContabil { get { return nomeDaContaContabil; } set { if (Equals(nomeDaContaContabil, value)) return; nomeDaContaContabil = value; NotificarModificacaoDaPropriedade(PropertyNames.NomeDaContaContabil); } }
         [DataMember(Name = "C", EmitDefaultValue = false)]
-        public int CodigoReduzido { get { return codigoReduzido; } set { if (codigoReduzido == value) return; codigoReduzido = value; NotificarModificacaoDaPropriedade(Propriedade.CodigoReduzido); } }
+        public int CodigoReduzido { get { return codigoReduzido; } set { if (codigoReduzido == value) return; codigoReduzido = value; NotificarModificacaoDaPropriedade(PropertyNames.CodigoReduzido); } }
         [DataMember(Name = "D", EmitDefaultValue = false)]
-        public string Classificacao { get { return classificacao; } set { if (Equals(classificacao, value)) return; classificacao = value; NotificarModificacaoDaPropriedade(Propriedade.Classificacao); } }
+        public string Classificacao { get { return classificacao; } set { if (Equals(classificacao, value)) return; classificacao = value; NotificarModificacaoDaPropriedade(PropertyNames.Classificacao); } }
         /// <summary>
         /// Nullable.Equals treats two nulls as equal, so setting null over null raises no notice.
         /// </summary>
         [DataMember(Name = "E", EmitDefaultValue = false)]
-        public int? IdCentroDeCusto { get { return idCentroDeCusto; } set { if (Nullable.Equals(idCentroDeCusto, value)) return; idCentroDeCusto = value; NotificarModificacaoDaPropriedade(Propriedade.IdCentroDeCusto); } }
+        public int? IdCentroDeCusto { get { return idCentroDeCusto; } set { if (Nullable.Equals(idCentroDeCusto, value)) return; idCentroDeCusto = value; NotificarModificacaoDaPropriedade(PropertyNames.IdCentroDeCusto); } }
         [DataMember(Name = "F", EmitDefaultValue = false)]
-        public string NomeDoCentroDeCusto { get { return nomeDoCentroDeCusto; } set { if (Equals(nomeDoCentroDeCusto, value)) return; nomeDoCentroDeCusto = value; NotificarModificacaoDaPropriedade(Propriedade.NomeDoCentroDeCusto); } }
+        public string NomeDoCentroDeCusto { get { return nomeDoCentroDeCusto; } set { if (Equals(nomeDoCentroDeCusto, value)) return; nomeDoCentroDeCusto = value; NotificarModificacaoDaPropriedade(PropertyNames.NomeDoCentroDeCusto); } }
         [DataMember(Name = "G", EmitDefaultValue = false)]
-        public int? IdUnidadeDeNegocio { get { return idUnidadeDeNegocio; } set { if (Nullable.Equals(idUnidadeDeNegocio, value)) return; idUnidadeDeNegocio = value; NotificarModificacaoDaPropriedade(Propriedade.IdUnidadeDeNegocio); } }
+        public int? IdUnidadeDeNegocio { get { return idUnidadeDeNegocio; } set { if (Nullable.Equals(idUnidadeDeNegocio, value)) return; idUnidadeDeNegocio = value; NotificarModificacaoDaPropriedade(PropertyNames.IdUnidadeDeNegocio); } }
         [DataMember(Name = "H", EmitDefaultValue = false)]
-        public string NomeDaUnidadeDeNegocio { get { return nomeDaUnidadeDeNegocio; } set { if (Equals(nomeDaUnidadeDeNegocio, value)) return; nomeDaUnidadeDeNegocio = value; NotificarModificacaoDaPropriedade(Propriedade.NomeDaUnidadeDeNegocio); } }
+        public string NomeDaUnidadeDeNegocio { get { return nomeDaUnidadeDeNegocio; } set { if (Equals(nomeDaUnidadeDeNegocio, value)) return; nomeDaUnidadeDeNegocio = value; NotificarModificacaoDaPropriedade(PropertyNames.NomeDaUnidadeDeNegocio); } }
         [DataMember(Name = "I", EmitDefaultValue = false)]
-        public int? IdImovelRural { get { return idImovelRural; } set { if (Nullable.Equals(idImovelRural, value)) return; idImovelRural = value; NotificarModificacaoDaPropriedade(Propriedade.IdImovelRural); } }
+        public int? IdImovelRural { get { return idImovelRural; } set { if (Nullable.Equals(idImovelRural, value)) return; idImovelRural = value; NotificarModificacaoDaPropriedade(PropertyNames.IdImovelRural); } }
         /// <summary>
         /// Copies ids first, then names; each setter still raises its own notice, so listeners on
         /// the destination may see the ids change before the matching names.

@@ -31,7 +31,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.lancamentos = value;
-                this.NotifyPropertyChanged(Dado.Lancamentos);
+                this.NotifyPropertyChanged(PropertyNames.Lancamentos);
             }
         }
 
@@ -90,7 +90,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.idMovimentacao = value;
-                    this.NotifyPropertyChanged(Dado.IdMovimentacao);
+                    this.NotifyPropertyChanged(PropertyNames.IdMovimentacao);
                 }
             }
 
@@ -113,7 +113,7 @@ namespace DataTransfer.DTO
                     this.dataDeReferencia = value.HasValue
                         ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc))
                         : null;
-                    this.NotifyPropertyChanged(Dado.Data);
+                    this.NotifyPropertyChanged(PropertyNames.Data);
                 }
             }
 
@@ -134,7 +134,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.historico = value;
-                    this.NotifyPropertyChanged(Dado.Historico);
+                    this.NotifyPropertyChanged(PropertyNames.Historico);
                 }
             }
 
@@ -154,7 +154,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorEntrada = value;
-                    this.NotifyPropertyChanged(Dado.ValorEntrada);
+                    this.NotifyPropertyChanged(PropertyNames.ValorEntrada);
                 }
             }
 
@@ -174,7 +174,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorSaida = value;
-                    this.NotifyPropertyChanged(Dado.ValorSaida);
+                    this.NotifyPropertyChanged(PropertyNames.ValorSaida);
                 }
             }
 
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorSaldoFinanceiro = value;
-                    this.NotifyPropertyChanged(Dado.ValorSaldoFinanceiro);
+                    this.NotifyPropertyChanged(PropertyNames.ValorSaldoFinanceiro);
                 }
             }
 
@@ -214,7 +214,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.idLancamento = value;
-                    this.NotifyPropertyChanged(Dado.IdLancamento);
+                    this.NotifyPropertyChanged(PropertyNames.IdLancamento);
                 }
             }
 
@@ -238,7 +238,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.origemDoLancamento = value;
-                    this.NotifyPropertyChanged(Dado.OrigemDoLancamento);
+                    this.NotifyPropertyChanged(PropertyNames.OrigemDoLancamento);
                 }
             }
 
@@ -258,7 +258,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorDebito = value;
-                    this.NotifyPropertyChanged(Dado.ValorDebito);
+                    this.NotifyPropertyChanged(PropertyNames.ValorDebito);
                 }
             }
 
@@ -278,7 +278,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorCredito = value;
-                    this.NotifyPropertyChanged(Dado.ValorCredito);
+                    this.NotifyPropertyChanged(PropertyNames.ValorCredito);
                 }
             }
 
@@ -301,7 +301,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorSaldoContabil = value;
-                    this.NotifyPropertyChanged(Dado.ValorSaldoContabil);
+                    this.NotifyPropertyChanged(PropertyNames.ValorSaldoContabil);
                 }
             }
 
@@ -327,7 +327,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.idAdiantamento = value;
-                    this.NotifyPropertyChanged(Dado.IdAdiantamento);
+                    this.NotifyPropertyChanged(PropertyNames.IdAdiantamento);
                 }
             }
         }

@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.lancamentos = value;
-                this.NotifyPropertyChanged(Dado.Lancamentos);
+                this.NotifyPropertyChanged(PropertyNames.Lancamentos);
             }
         }
 
@@ -100,7 +100,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.idMovimentacao = value;
-                    this.NotifyPropertyChanged(Dado.IdMovimentacao);
+                    this.NotifyPropertyChanged(PropertyNames.IdMovimentacao);
                 }
             }
 
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
                     this.dataDeReferencia = value.HasValue
                         ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc))
                         : null;
-                    this.NotifyPropertyChanged(Dado.Data);
+                    this.NotifyPropertyChanged(PropertyNames.Data);
                 }
             }
 
@@ -147,7 +147,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.historico = value;
-                    this.NotifyPropertyChanged(Dado.Historico);
+                    this.NotifyPropertyChanged(PropertyNames.Historico);
                 }
             }
 
@@ -167,7 +167,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorEntrada = value;
-                    this.NotifyPropertyChanged(Dado.ValorEntrada);
+                    this.NotifyPropertyChanged(PropertyNames.ValorEntrada);
                 }
             }
 
@@ -187,7 +187,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorSaida = value;
-                    this.NotifyPropertyChanged(Dado.ValorSaida);
+                    this.NotifyPropertyChanged(PropertyNames.ValorSaida);
                 }
             }
 
@@ -213,7 +213,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorSaldoFinanceiro = value;
-                    this.NotifyPropertyChanged(Dado.ValorSaldoFinanceiro);
+                    this.NotifyPropertyChanged(PropertyNames.ValorSaldoFinanceiro);
                 }
             }
 
@@ -233,7 +233,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.idLancamento = value;
-                    this.NotifyPropertyChanged(Dado.IdLancamento);
+                    this.NotifyPropertyChanged(PropertyNames.IdLancamento);
                 }
             }
 
@@ -257,7 +257,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.idOrigem = value;
-                    this.NotifyPropertyChanged(Dado.IdOrigem);
+                    this.NotifyPropertyChanged(PropertyNames.IdOrigem);
                 }
             }
 
@@ -277,7 +277,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorDebito = value;
-                    this.NotifyPropertyChanged(Dado.ValorDebito);
+                    this.NotifyPropertyChanged(PropertyNames.ValorDebito);
                 }
             }
 
@@ -297,7 +297,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorCredito = value;
-                    this.NotifyPropertyChanged(Dado.ValorCredito);
+                    this.NotifyPropertyChanged(PropertyNames.ValorCredito);
                 }
             }
 
@@ -317,7 +317,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.valorSaldoContabil = value;
-                    this.NotifyPropertyChanged(Dado.ValorSaldoContabil);
+                    this.NotifyPropertyChanged(PropertyNames.ValorSaldoContabil);
                 }
             }
 
@@ -340,7 +340,7 @@ namespace DataTransfer.DTO
                     this.dataEHoraAtualizacao = value.HasValue
                         ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc))
                         : null;
-                    this.NotifyPropertyChanged(Dado.DataEHoraAtualizacao);
+                    this.NotifyPropertyChanged(PropertyNames.DataEHoraAtualizacao);
                 }
             }
 
@@ -362,7 +362,7 @@ namespace DataTransfer.DTO
                     this.dataEHoraAtualizacaoOrigem = value.HasValue
                         ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc))
                         : null;
-                    this.NotifyPropertyChanged(Dado.DataEHoraAtualizacaoOrigem);
+                    this.NotifyPropertyChanged(PropertyNames.DataEHoraAtualizacaoOrigem);
                 }
             }
 
@@ -389,7 +389,7 @@ namespace DataTransfer.DTO
                     }
 
                     this.idAdiantamento = value;
-                    this.NotifyPropertyChanged(Dado.IdAdiantamento);
+                    this.NotifyPropertyChanged(PropertyNames.IdAdiantamento);
                 }
             }
         }

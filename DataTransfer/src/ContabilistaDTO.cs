@@ -128,14 +128,14 @@ namespace DataTransfer.DTO
         public int Id
         {
             // Setting the value it already holds raises no notification; any other value,
-            // including zero, raises ContabilistaPropriedades.Id.
+            // including zero, raises PropertyNames.Id.
             get { return this.id; }
             set
             {
                 if (this.id == value)
                     return;
                 this.id = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Id);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Id);
             }
         }
 
@@ -157,7 +157,7 @@ namespace DataTransfer.DTO
                 // The caller's array is kept, not copied, so later edits to it by the caller show
                 // up here unannounced.
                 this.timeStamp = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.TimeStamp);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.TimeStamp);
             }
         }
 
@@ -175,7 +175,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.nome, value, System.StringComparison.Ordinal))
                     return;
                 this.nome = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Nome);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Nome);
             }
         }
 
@@ -192,7 +192,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.cpf, value, System.StringComparison.Ordinal))
                     return;
                 this.cpf = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Cpf);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Cpf);
             }
         }
 
@@ -207,7 +207,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.crc, value, System.StringComparison.Ordinal))
                     return;
                 this.crc = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Crc);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Crc);
             }
         }
 
@@ -222,7 +222,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.cnpj, value, System.StringComparison.Ordinal))
                     return;
                 this.cnpj = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Cnpj);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Cnpj);
             }
         }
 
@@ -237,7 +237,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.cep, value, System.StringComparison.Ordinal))
                     return;
                 this.cep = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Cep);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Cep);
             }
         }
 
@@ -252,7 +252,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.logradouro, value, System.StringComparison.Ordinal))
                     return;
                 this.logradouro = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Logradouro);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Logradouro);
             }
         }
 
@@ -267,7 +267,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.numeroDoImovel, value, System.StringComparison.Ordinal))
                     return;
                 this.numeroDoImovel = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.NumeroDoImovel);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.NumeroDoImovel);
             }
         }
 
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.complementoDoEndereco, value, System.StringComparison.Ordinal))
                     return;
                 this.complementoDoEndereco = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.ComplementoDoEndereco);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.ComplementoDoEndereco);
             }
         }
 
@@ -297,7 +297,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.bairro, value, System.StringComparison.Ordinal))
                     return;
                 this.bairro = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Bairro);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Bairro);
             }
         }
 
@@ -312,7 +312,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.telefone, value, System.StringComparison.Ordinal))
                     return;
                 this.telefone = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Telefone);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Telefone);
             }
         }
 
@@ -327,7 +327,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.fax, value, System.StringComparison.Ordinal))
                     return;
                 this.fax = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Fax);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Fax);
             }
         }
 
@@ -342,7 +342,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.email, value, System.StringComparison.Ordinal))
                     return;
                 this.email = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Email);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Email);
             }
         }
 
@@ -355,11 +355,11 @@ namespace DataTransfer.DTO
             set
             {
                 // A repeated value is ignored; only a different id raises
-                // ContabilistaPropriedades.IdMunicipio.
+                // PropertyNames.IdMunicipio.
                 if (this.idMunicipio == value)
                     return;
                 this.idMunicipio = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.IdMunicipio);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.IdMunicipio);
             }
         }
 
@@ -376,7 +376,7 @@ namespace DataTransfer.DTO
                 if (this.ativo == value)
                     return;
                 this.ativo = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.Ativo);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.Ativo);
             }
         }
 
@@ -393,7 +393,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.nomeDoMunicipio, value, System.StringComparison.Ordinal))
                     return;
                 this.nomeDoMunicipio = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.NomeDoMunicipio);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.NomeDoMunicipio);
             }
         }
 
@@ -410,7 +410,7 @@ namespace DataTransfer.DTO
                 if (string.Equals(this.siglaDoEstado, value, System.StringComparison.Ordinal))
                     return;
                 this.siglaDoEstado = value;
-                this.NotificaAlteracaoDePropriedade(ContabilistaPropriedades.SiglaDoEstado);
+                this.NotificaAlteracaoDePropriedade(PropertyNames.SiglaDoEstado);
             }
         }
 

@@ -22,7 +22,7 @@ namespace DataTransfer.DTO
                     return;
 
                 _itens = value;
-                NotificaChange(Field.Itens);
+                NotificaChange(PropertyNames.Itens);
             }
         }
 

@@ -40,9 +40,9 @@ namespace DataTransfer.DTO
 				if (id != value)
 				{
 					this.id = value;
-					// The event args come from EventArgsCache, so each raise reuses one shared
+					// The event args come from PropertyChangedEventArgsCache, so each raise reuses one shared
 					// instance per property name instead of allocating a new one.
-					this.RaisePropertyChanged(EventArgsCache.Id);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(timeStamp, value))
 				{
 					this.timeStamp = value;
-					this.RaisePropertyChanged(EventArgsCache.TimeStamp);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -96,7 +96,7 @@ namespace DataTransfer.DTO
 					// DataDoPrimeiroVencimentoJuros are stored with whatever Kind they arrive
 					// with.
 					this.dataDaContratacao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					this.RaisePropertyChanged(EventArgsCache.DataDaContratacao);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataDaContratacao);
 				}
 			}
 		}
@@ -121,7 +121,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(numeroDoContrato, value, global::System.StringComparison.Ordinal))
 				{
 					this.numeroDoContrato = value;
-					this.RaisePropertyChanged(EventArgsCache.NumeroDoContrato);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDoContrato);
 				}
 			}
 		}
@@ -144,7 +144,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(objeto, value, global::System.StringComparison.Ordinal))
 				{
 					this.objeto = value;
-					this.RaisePropertyChanged(EventArgsCache.Objeto);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Objeto);
 				}
 			}
 		}
@@ -167,7 +167,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(valorTomado, value))
 				{
 					this.valorTomado = value;
-					this.RaisePropertyChanged(EventArgsCache.ValorTomado);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorTomado);
 				}
 			}
 		}
@@ -193,7 +193,7 @@ namespace DataTransfer.DTO
 				if (numeroDeParcelas != value)
 				{
 					this.numeroDeParcelas = value;
-					this.RaisePropertyChanged(EventArgsCache.NumeroDeParcelas);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDeParcelas);
 				}
 			}
 		}
@@ -219,7 +219,7 @@ namespace DataTransfer.DTO
 				if (carencia != value)
 				{
 					this.carencia = value;
-					this.RaisePropertyChanged(EventArgsCache.Carencia);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Carencia);
 				}
 			}
 		}
@@ -242,7 +242,7 @@ namespace DataTransfer.DTO
 				if (pagaJurosNaCarencia != value)
 				{
 					this.pagaJurosNaCarencia = value;
-					this.RaisePropertyChanged(EventArgsCache.PagaJurosNaCarencia);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.PagaJurosNaCarencia);
 				}
 			}
 		}
@@ -265,7 +265,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(taxaAnualDeJuros, value))
 				{
 					this.taxaAnualDeJuros = value;
-					this.RaisePropertyChanged(EventArgsCache.TaxaAnualDeJuros);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TaxaAnualDeJuros);
 				}
 			}
 		}
@@ -288,7 +288,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(taxaReferencialDeJuros, value))
 				{
 					this.taxaReferencialDeJuros = value;
-					this.RaisePropertyChanged(EventArgsCache.TaxaReferencialDeJuros);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TaxaReferencialDeJuros);
 				}
 			}
 		}
@@ -315,7 +315,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(taxaEfetivaDeJuros, value))
 				{
 					this.taxaEfetivaDeJuros = value;
-					this.RaisePropertyChanged(EventArgsCache.TaxaEfetivaDeJuros);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TaxaEfetivaDeJuros);
 				}
 			}
 		}
@@ -340,7 +340,7 @@ namespace DataTransfer.DTO
 				if (!Nullable.Equals(dataDoPrimeiroVencimento, value))
 				{
 					this.dataDoPrimeiroVencimento = value;
-					this.RaisePropertyChanged(EventArgsCache.DataDoPrimeiroVencimento);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataDoPrimeiroVencimento);
 				}
 			}
 		}
@@ -363,7 +363,7 @@ namespace DataTransfer.DTO
 				if (!Nullable.Equals(dataDoPrimeiroVencimentoJuros, value))
 				{
 					this.dataDoPrimeiroVencimentoJuros = value;
-					this.RaisePropertyChanged(EventArgsCache.DataDoPrimeiroVencimentoJuros);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataDoPrimeiroVencimentoJuros);
 				}
 			}
 		}
@@ -386,7 +386,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(frequenciaAmortizacoes, value, global::System.StringComparison.Ordinal))
 				{
 					this.frequenciaAmortizacoes = value;
-					this.RaisePropertyChanged(EventArgsCache.FrequenciaAmortizacoes);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.FrequenciaAmortizacoes);
 				}
 			}
 		}
@@ -409,7 +409,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(frequenciaPgtoJuros, value, global::System.StringComparison.Ordinal))
 				{
 					this.frequenciaPgtoJuros = value;
-					this.RaisePropertyChanged(EventArgsCache.FrequenciaPgtoJuros);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.FrequenciaPgtoJuros);
 				}
 			}
 		}
@@ -432,7 +432,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(sistemaDeAmortizacao, value, global::System.StringComparison.Ordinal))
 				{
 					this.sistemaDeAmortizacao = value;
-					this.RaisePropertyChanged(EventArgsCache.SistemaDeAmortizacao);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.SistemaDeAmortizacao);
 				}
 			}
 		}
@@ -457,7 +457,7 @@ namespace DataTransfer.DTO
 				if (!Nullable.Equals(taxaDeCambioInicial, value))
 				{
 					this.taxaDeCambioInicial = value;
-					this.RaisePropertyChanged(EventArgsCache.TaxaDeCambioInicial);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TaxaDeCambioInicial);
 				}
 			}
 		}
@@ -480,7 +480,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(valorTotalDoInvestimento, value))
 				{
 					this.valorTotalDoInvestimento = value;
-					this.RaisePropertyChanged(EventArgsCache.ValorTotalDoInvestimento);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorTotalDoInvestimento);
 				}
 			}
 		}
@@ -503,7 +503,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(tipoDeRecurso, value, global::System.StringComparison.Ordinal))
 				{
 					this.tipoDeRecurso = value;
-					this.RaisePropertyChanged(EventArgsCache.TipoDeRecurso);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TipoDeRecurso);
 				}
 			}
 		}
@@ -526,7 +526,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(garantia, value, global::System.StringComparison.Ordinal))
 				{
 					this.garantia = value;
-					this.RaisePropertyChanged(EventArgsCache.Garantia);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Garantia);
 				}
 			}
 		}
@@ -549,7 +549,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(formaDeCobranca, value, global::System.StringComparison.Ordinal))
 				{
 					this.formaDeCobranca = value;
-					this.RaisePropertyChanged(EventArgsCache.FormaDeCobranca);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.FormaDeCobranca);
 				}
 			}
 		}
@@ -575,7 +575,7 @@ namespace DataTransfer.DTO
 				if (!decimal.Equals(saldoAPagar, value))
 				{
 					this.saldoAPagar = value;
-					this.RaisePropertyChanged(EventArgsCache.SaldoAPagar);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.SaldoAPagar);
 				}
 			}
 		}
@@ -601,7 +601,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(empresa, value))
 				{
 					this.empresa = value;
-					this.RaisePropertyChanged(EventArgsCache.Empresa);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Empresa);
 				}
 			}
 		}
@@ -624,7 +624,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(fornecedor, value))
 				{
 					this.fornecedor = value;
-					this.RaisePropertyChanged(EventArgsCache.Fornecedor);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Fornecedor);
 				}
 			}
 		}
@@ -647,7 +647,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(unidadeDeNegocio, value))
 				{
 					this.unidadeDeNegocio = value;
-					this.RaisePropertyChanged(EventArgsCache.UnidadeDeNegocio);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.UnidadeDeNegocio);
 				}
 			}
 		}
@@ -670,7 +670,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(categoria, value))
 				{
 					this.categoria = value;
-					this.RaisePropertyChanged(EventArgsCache.Categoria);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Categoria);
 				}
 			}
 		}
@@ -693,7 +693,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(moeda, value))
 				{
 					this.moeda = value;
-					this.RaisePropertyChanged(EventArgsCache.Moeda);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Moeda);
 				}
 			}
 		}
@@ -720,7 +720,7 @@ namespace DataTransfer.DTO
 				if (!Nullable.Equals(idTaxaReferencial, value))
 				{
 					this.idTaxaReferencial = value;
-					this.RaisePropertyChanged(EventArgsCache.IdTaxaReferencial);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdTaxaReferencial);
 				}
 			}
 		}
@@ -745,7 +745,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(taxaReferencial, value))
 				{
 					this.taxaReferencial = value;
-					this.RaisePropertyChanged(EventArgsCache.TaxaReferencial);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TaxaReferencial);
 				}
 			}
 		}
@@ -768,7 +768,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(contaDebitoCapital, value))
 				{
 					this.contaDebitoCapital = value;
-					this.RaisePropertyChanged(EventArgsCache.ContaDebitoCapital);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.ContaDebitoCapital);
 				}
 			}
 		}
@@ -791,7 +791,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(contaDebitoProvisaoJuros, value))
 				{
 					this.contaDebitoProvisaoJuros = value;
-					this.RaisePropertyChanged(EventArgsCache.ContaDebitoProvisaoJuros);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.ContaDebitoProvisaoJuros);
 				}
 			}
 		}
@@ -814,7 +814,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(contaCredito, value))
 				{
 					this.contaCredito = value;
-					this.RaisePropertyChanged(EventArgsCache.ContaCredito);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.ContaCredito);
 				}
 			}
 		}
@@ -837,7 +837,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(imovel, value))
 				{
 					this.imovel = value;
-					this.RaisePropertyChanged(EventArgsCache.Imovel);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Imovel);
 				}
 			}
 		}
@@ -862,7 +862,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(parcelas, value))
 				{
 					this.parcelas = value;
-					this.RaisePropertyChanged(EventArgsCache.Parcelas);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Parcelas);
 				}
 			}
 		}
@@ -887,7 +887,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(liberacoes, value))
 				{
 					this.liberacoes = value;
-					this.RaisePropertyChanged(EventArgsCache.Liberacoes);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Liberacoes);
 				}
 			}
 		}
@@ -912,7 +912,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(contasAPagar, value))
 				{
 					this.contasAPagar = value;
-					this.RaisePropertyChanged(EventArgsCache.ContasAPagar);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.ContasAPagar);
 				}
 			}
 		}
@@ -936,7 +936,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(anexos, value))
 				{
 					this.anexos = value;
-					this.RaisePropertyChanged(EventArgsCache.Anexos);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Anexos);
 				}
 			}
 		}
@@ -959,7 +959,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(logUltimaAtualizacao, value))
 				{
 					this.logUltimaAtualizacao = value;
-					this.RaisePropertyChanged(EventArgsCache.LogUltimaAtualizacao);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.LogUltimaAtualizacao);
 				}
 			}
 		}
@@ -1131,9 +1131,9 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						this.id = value;
-						// Nested classes use the same EventArgsCache entries as the outer class,
+						// Nested classes use the same PropertyChangedEventArgsCache entries as the outer class,
 						// so a handler tells them apart by sender, not by property name.
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -1156,7 +1156,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}
@@ -1179,7 +1179,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(simbolo, value, global::System.StringComparison.Ordinal))
 					{
 						this.simbolo = value;
-						this.RaisePropertyChanged(EventArgsCache.Simbolo);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Simbolo);
 					}
 				}
 			}
@@ -1268,7 +1268,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -1291,7 +1291,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}
@@ -1352,7 +1352,7 @@ namespace DataTransfer.DTO
 					if (!Nullable.Equals(id, value))
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -1375,7 +1375,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}
@@ -1436,7 +1436,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -1459,7 +1459,7 @@ namespace DataTransfer.DTO
 					if (isJuridica != value)
 					{
 						this.isJuridica = value;
-						this.RaisePropertyChanged(EventArgsCache.IsJuridica);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IsJuridica);
 					}
 				}
 			}
@@ -1482,7 +1482,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(cnpj, value, global::System.StringComparison.Ordinal))
 					{
 						this.cnpj = value;
-						this.RaisePropertyChanged(EventArgsCache.Cnpj);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Cnpj);
 					}
 				}
 			}
@@ -1505,7 +1505,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(cpf, value, global::System.StringComparison.Ordinal))
 					{
 						this.cpf = value;
-						this.RaisePropertyChanged(EventArgsCache.Cpf);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Cpf);
 					}
 				}
 			}
@@ -1528,7 +1528,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}
@@ -1551,7 +1551,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nomeFantasia, value, global::System.StringComparison.Ordinal))
 					{
 						this.nomeFantasia = value;
-						this.RaisePropertyChanged(EventArgsCache.NomeFantasia);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeFantasia);
 					}
 				}
 			}
@@ -1612,7 +1612,7 @@ namespace DataTransfer.DTO
 					if (idContrato != value)
 					{
 						this.idContrato = value;
-						this.RaisePropertyChanged(EventArgsCache.IdContrato);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdContrato);
 					}
 				}
 			}
@@ -1635,7 +1635,7 @@ namespace DataTransfer.DTO
 					if (idMovimentacaoFinanceira != value)
 					{
 						this.idMovimentacaoFinanceira = value;
-						this.RaisePropertyChanged(EventArgsCache.IdMovimentacaoFinanceira);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdMovimentacaoFinanceira);
 					}
 				}
 			}
@@ -1660,7 +1660,7 @@ namespace DataTransfer.DTO
 						// This date is stored with whatever Kind it arrives with. It is not
 						// relabelled as UTC like the contract and payable dates are.
 						this.data = value;
-						this.RaisePropertyChanged(EventArgsCache.Data);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Data);
 					}
 				}
 			}
@@ -1683,7 +1683,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nomeDaContaCorrente, value, global::System.StringComparison.Ordinal))
 					{
 						this.nomeDaContaCorrente = value;
-						this.RaisePropertyChanged(EventArgsCache.NomeDaContaCorrente);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDaContaCorrente);
 					}
 				}
 			}
@@ -1710,7 +1710,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valor, value))
 					{
 						this.valor = value;
-						this.RaisePropertyChanged(EventArgsCache.Valor);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Valor);
 					}
 				}
 			}
@@ -1771,7 +1771,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -1794,7 +1794,7 @@ namespace DataTransfer.DTO
 					if (idContrato != value)
 					{
 						this.idContrato = value;
-						this.RaisePropertyChanged(EventArgsCache.IdContrato);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdContrato);
 					}
 				}
 			}
@@ -1821,7 +1821,7 @@ namespace DataTransfer.DTO
 					if (sequencia != value)
 					{
 						this.sequencia = value;
-						this.RaisePropertyChanged(EventArgsCache.Sequencia);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Sequencia);
 					}
 				}
 			}
@@ -1848,7 +1848,7 @@ namespace DataTransfer.DTO
 					if (isPagarAmortizacao != value)
 					{
 						this.isPagarAmortizacao = value;
-						this.RaisePropertyChanged(EventArgsCache.IsPagarAmortizacao);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IsPagarAmortizacao);
 					}
 				}
 			}
@@ -1871,7 +1871,7 @@ namespace DataTransfer.DTO
 					if (isPagarJuros != value)
 					{
 						this.isPagarJuros = value;
-						this.RaisePropertyChanged(EventArgsCache.IsPagarJuros);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IsPagarJuros);
 					}
 				}
 			}
@@ -1895,7 +1895,7 @@ namespace DataTransfer.DTO
 					{
 						// The due date is stored unchanged, including its Kind.
 						this.dataDeVencimento = value;
-						this.RaisePropertyChanged(EventArgsCache.DataDeVencimento);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataDeVencimento);
 					}
 				}
 			}
@@ -1921,7 +1921,7 @@ namespace DataTransfer.DTO
 					if (diasTranscorridos != value)
 					{
 						this.diasTranscorridos = value;
-						this.RaisePropertyChanged(EventArgsCache.DiasTranscorridos);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.DiasTranscorridos);
 					}
 				}
 			}
@@ -1944,7 +1944,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(percentagemDeJuros, value))
 					{
 						this.percentagemDeJuros = value;
-						this.RaisePropertyChanged(EventArgsCache.PercentagemDeJuros);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.PercentagemDeJuros);
 					}
 				}
 			}
@@ -1967,7 +1967,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorDosJuros, value))
 					{
 						this.valorDosJuros = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorDosJuros);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorDosJuros);
 					}
 				}
 			}
@@ -1990,7 +1990,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorDosJurosAPagar, value))
 					{
 						this.valorDosJurosAPagar = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorDosJurosAPagar);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorDosJurosAPagar);
 					}
 				}
 			}
@@ -2013,7 +2013,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorDaAmortizacao, value))
 					{
 						this.valorDaAmortizacao = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorDaAmortizacao);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorDaAmortizacao);
 					}
 				}
 			}
@@ -2040,7 +2040,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorDaPrestacao, value))
 					{
 						this.valorDaPrestacao = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorDaPrestacao);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorDaPrestacao);
 					}
 				}
 			}
@@ -2063,7 +2063,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorDoSaldoDevedor, value))
 					{
 						this.valorDoSaldoDevedor = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorDoSaldoDevedor);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorDoSaldoDevedor);
 					}
 				}
 			}
@@ -2156,7 +2156,7 @@ namespace DataTransfer.DTO
 					if (idContrato != value)
 					{
 						this.idContrato = value;
-						this.RaisePropertyChanged(EventArgsCache.IdContrato);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdContrato);
 					}
 				}
 			}
@@ -2183,7 +2183,7 @@ namespace DataTransfer.DTO
 					if (!Nullable.Equals(idContaAPagar, value))
 					{
 						this.idContaAPagar = value;
-						this.RaisePropertyChanged(EventArgsCache.IdContaAPagar);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdContaAPagar);
 					}
 				}
 			}
@@ -2209,7 +2209,7 @@ namespace DataTransfer.DTO
 						// value that differs only in Kind is ignored.
 						this.dataVencimento = 
 	value.HasValue ? DateTime.SpecifyKind(value.Value, DateTimeKind.Utc) : null;
-						this.RaisePropertyChanged(EventArgsCache.DataVencimento);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataVencimento);
 					}
 				}
 			}
@@ -2234,7 +2234,7 @@ namespace DataTransfer.DTO
 						// other value is relabelled as UTC with its ticks unchanged.
 						this.dataDoUltimoPagamento = 
 	value.HasValue ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : null;
-						this.RaisePropertyChanged(EventArgsCache.DataDoUltimoPagamento);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataDoUltimoPagamento);
 					}
 				}
 			}
@@ -2257,7 +2257,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorPrincipal, value))
 					{
 						this.valorPrincipal = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorPrincipal);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorPrincipal);
 					}
 				}
 			}
@@ -2280,7 +2280,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorAcrescimosEDescontos, value))
 					{
 						this.valorAcrescimosEDescontos = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorAcrescimosEDescontos);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorAcrescimosEDescontos);
 					}
 				}
 			}
@@ -2307,7 +2307,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorTotal, value))
 					{
 						this.valorTotal = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorTotal);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorTotal);
 					}
 				}
 			}
@@ -2330,7 +2330,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorPrincipalPago, value))
 					{
 						this.valorPrincipalPago = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorPrincipalPago);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorPrincipalPago);
 					}
 				}
 			}
@@ -2357,7 +2357,7 @@ namespace DataTransfer.DTO
 					if (!decimal.Equals(valorTotalPago, value))
 					{
 						this.valorTotalPago = value;
-						this.RaisePropertyChanged(EventArgsCache.ValorTotalPago);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ValorTotalPago);
 					}
 				}
 			}
@@ -2418,7 +2418,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -2445,7 +2445,7 @@ namespace DataTransfer.DTO
 					if (codigoReduzido != value)
 					{
 						this.codigoReduzido = value;
-						this.RaisePropertyChanged(EventArgsCache.CodigoReduzido);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoReduzido);
 					}
 				}
 			}
@@ -2468,7 +2468,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(classificacao, value, global::System.StringComparison.Ordinal))
 					{
 						this.classificacao = value;
-						this.RaisePropertyChanged(EventArgsCache.Classificacao);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Classificacao);
 					}
 				}
 			}
@@ -2491,7 +2491,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}
@@ -2580,7 +2580,7 @@ namespace DataTransfer.DTO
 					{
 						// This value is stored as given, with no UTC relabel.
 						this.dataEHora = value;
-						this.RaisePropertyChanged(EventArgsCache.DataEHora);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataEHora);
 					}
 				}
 			}
@@ -2603,7 +2603,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nomeDoUsuario, value, global::System.StringComparison.Ordinal))
 					{
 						this.nomeDoUsuario = value;
-						this.RaisePropertyChanged(EventArgsCache.NomeDoUsuario);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
 					}
 				}
 			}
@@ -2664,7 +2664,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -2687,7 +2687,7 @@ namespace DataTransfer.DTO
 					if (!Nullable.Equals(idOrigem, value))
 					{
 						this.idOrigem = value;
-						this.RaisePropertyChanged(EventArgsCache.IdOrigem);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdOrigem);
 					}
 				}
 			}
@@ -2710,7 +2710,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}
@@ -2733,7 +2733,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(extensao, value, global::System.StringComparison.Ordinal))
 					{
 						this.extensao = value;
-						this.RaisePropertyChanged(EventArgsCache.Extensao);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Extensao);
 					}
 				}
 			}
@@ -2760,7 +2760,7 @@ namespace DataTransfer.DTO
 					if (tamanho != value)
 					{
 						this.tamanho = value;
-						this.RaisePropertyChanged(EventArgsCache.Tamanho);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Tamanho);
 					}
 				}
 			}
@@ -2784,7 +2784,7 @@ namespace DataTransfer.DTO
 					{
 						// The archive time is stored with the Kind it arrives with.
 						this.arquivadoEm = value;
-						this.RaisePropertyChanged(EventArgsCache.ArquivadoEm);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.ArquivadoEm);
 					}
 				}
 			}
@@ -2807,7 +2807,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nomeDoUsuario, value, global::System.StringComparison.Ordinal))
 					{
 						this.nomeDoUsuario = value;
-						this.RaisePropertyChanged(EventArgsCache.NomeDoUsuario);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoUsuario);
 					}
 				}
 			}
@@ -2867,7 +2867,7 @@ namespace DataTransfer.DTO
 					if (!Nullable.Equals(id, value))
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -2890,7 +2890,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}
@@ -2951,7 +2951,7 @@ namespace DataTransfer.DTO
 					if (id != value)
 					{
 						this.id = value;
-						this.RaisePropertyChanged(EventArgsCache.Id);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 					}
 				}
 			}
@@ -2974,7 +2974,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(matricula, value, global::System.StringComparison.Ordinal))
 					{
 						this.matricula = value;
-						this.RaisePropertyChanged(EventArgsCache.Matricula);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Matricula);
 					}
 				}
 			}
@@ -2997,7 +2997,7 @@ namespace DataTransfer.DTO
 					if (!string.Equals(nome, value, global::System.StringComparison.Ordinal))
 					{
 						this.nome = value;
-						this.RaisePropertyChanged(EventArgsCache.Nome);
+						this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 					}
 				}
 			}

@@ -28,7 +28,7 @@ namespace DataTransfer.DTO
                 if (idBateladaOld == value)
                     return;
                 idBateladaOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdBatelada);
+                OnRaisePropertyChanged(PropertyNames.IdBatelada);
             }
         }
         public Int32 IdItemDePedido
@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
                 if (idItemDePedidoOld == value)
                     return;
                 idItemDePedidoOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdItemDePedido);
+                OnRaisePropertyChanged(PropertyNames.IdItemDePedido);
             }
         }
         public Int32 IdPedido
@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
                 if (idPedidoOld == value)
                     return;
                 idPedidoOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdPedido);
+                OnRaisePropertyChanged(PropertyNames.IdPedido);
             }
         }
         /// <summary>
@@ -65,7 +65,7 @@ namespace DataTransfer.DTO
                 if (Nullable.Equals(idItemOrdemDeCarregamentoOld, value))
                     return;
                 idItemOrdemDeCarregamentoOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdItemOrdemDeCarregamento);
+                OnRaisePropertyChanged(PropertyNames.IdItemOrdemDeCarregamento);
             }
         }
         /// <summary>
@@ -80,7 +80,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(quantidadeOld, value))
                     return;
                 quantidadeOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.Quantidade);
+                OnRaisePropertyChanged(PropertyNames.Quantidade);
             }
         }
     }

@@ -71,7 +71,7 @@ namespace DataTransfer.DTO
                 if (idOld == value)
                     return;
                 idOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.Id);
+                OnRaisePropertyChanged(PropertyNames.Id);
             }
         }
         /// <summary>
@@ -87,7 +87,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(timeStampOld, value))
                     return;
                 timeStampOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.TimeStamp);
+                OnRaisePropertyChanged(PropertyNames.TimeStamp);
             }
         }
         /// <summary>
@@ -102,7 +102,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(tipoDeDocumentoOld, value, StringComparison.Ordinal))
                     return;
                 tipoDeDocumentoOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.TipoDeDocumento);
+                OnRaisePropertyChanged(PropertyNames.TipoDeDocumento);
             }
         }
         [DataMember(Name = "D")]
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
                 if (idDocumentoOld == value)
                     return;
                 idDocumentoOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdDocumento);
+                OnRaisePropertyChanged(PropertyNames.IdDocumento);
             }
         }
         [DataMember(Name = "E")]
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
                 if (idMoedaOld == value)
                     return;
                 idMoedaOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdMoeda);
+                OnRaisePropertyChanged(PropertyNames.IdMoeda);
             }
         }
         [DataMember(Name = "F")]
@@ -138,7 +138,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorPrincipalOld, value))
                     return;
                 valorPrincipalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorPrincipal);
+                OnRaisePropertyChanged(PropertyNames.ValorPrincipal);
             }
         }
         [DataMember(Name = "G")]
@@ -150,7 +150,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDosJurosOld, value))
                     return;
                 valorDosJurosOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorDosJuros);
+                OnRaisePropertyChanged(PropertyNames.ValorDosJuros);
             }
         }
         [DataMember(Name = "H")]
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorTotalOld, value))
                     return;
                 valorTotalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorTotal);
+                OnRaisePropertyChanged(PropertyNames.ValorTotal);
             }
         }
         [DataMember(Name = "I")]
@@ -174,7 +174,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(dataDoCambioInicialOld, value))
                     return;
                 dataDoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.DataDoCambioInicial);
+                OnRaisePropertyChanged(PropertyNames.DataDoCambioInicial);
             }
         }
         [DataMember(Name = "J")]
@@ -186,7 +186,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(dataDoCambioFinalOld, value))
                     return;
                 dataDoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.DataDoCambioFinal);
+                OnRaisePropertyChanged(PropertyNames.DataDoCambioFinal);
             }
         }
         [DataMember(Name = "K")]
@@ -198,7 +198,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(taxaDeCambioInicialOld, value))
                     return;
                 taxaDeCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.TaxaDeCambioInicial);
+                OnRaisePropertyChanged(PropertyNames.TaxaDeCambioInicial);
             }
         }
         [DataMember(Name = "L")]
@@ -210,7 +210,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(taxaDeCambioFinalOld, value))
                     return;
                 taxaDeCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.TaxaDeCambioFinal);
+                OnRaisePropertyChanged(PropertyNames.TaxaDeCambioFinal);
             }
         }
         [DataMember(Name = "M")]
@@ -222,7 +222,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorPrincipalAoCambioInicialOld, value))
                     return;
                 valorPrincipalAoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorPrincipalAoCambioInicial);
+                OnRaisePropertyChanged(PropertyNames.ValorPrincipalAoCambioInicial);
             }
         }
         [DataMember(Name = "N")]
@@ -234,7 +234,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDosJurosAoCambioInicialOld, value))
                     return;
                 valorDosJurosAoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorDosJurosAoCambioInicial);
+                OnRaisePropertyChanged(PropertyNames.ValorDosJurosAoCambioInicial);
             }
         }
         [DataMember(Name = "O")]
@@ -246,7 +246,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorTotalAoCambioInicialOld, value))
                     return;
                 valorTotalAoCambioInicialOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorTotalAoCambioInicial);
+                OnRaisePropertyChanged(PropertyNames.ValorTotalAoCambioInicial);
             }
         }
         [DataMember(Name = "P")]
@@ -258,7 +258,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorPrincipalAoCambioFinalOld, value))
                     return;
                 valorPrincipalAoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorPrincipalAoCambioFinal);
+                OnRaisePropertyChanged(PropertyNames.ValorPrincipalAoCambioFinal);
             }
         }
         [DataMember(Name = "Q")]
@@ -270,7 +270,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDosJurosAoCambioFinalOld, value))
                     return;
                 valorDosJurosAoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorDosJurosAoCambioFinal);
+                OnRaisePropertyChanged(PropertyNames.ValorDosJurosAoCambioFinal);
             }
         }
         [DataMember(Name = "R")]
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorTotalAoCambioFinalOld, value))
                     return;
                 valorTotalAoCambioFinalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorTotalAoCambioFinal);
+                OnRaisePropertyChanged(PropertyNames.ValorTotalAoCambioFinal);
             }
         }
         /// <summary>
@@ -298,7 +298,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDaVariacaoCambialDoPrincipalOld, value))
                     return;
                 valorDaVariacaoCambialDoPrincipalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorDaVariacaoCambialDoPrincipal);
+                OnRaisePropertyChanged(PropertyNames.ValorDaVariacaoCambialDoPrincipal);
             }
         }
         [DataMember(Name = "T")]
@@ -310,7 +310,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDaVariacaoCambialDosJurosOld, value))
                     return;
                 valorDaVariacaoCambialDosJurosOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorDaVariacaoCambialDosJuros);
+                OnRaisePropertyChanged(PropertyNames.ValorDaVariacaoCambialDosJuros);
             }
         }
         [DataMember(Name = "U")]
@@ -322,7 +322,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorDaVariacaoCambialTotalOld, value))
                     return;
                 valorDaVariacaoCambialTotalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorDaVariacaoCambialTotal);
+                OnRaisePropertyChanged(PropertyNames.ValorDaVariacaoCambialTotal);
             }
         }
         [DataMember(Name = "V")]
@@ -334,7 +334,7 @@ namespace DataTransfer.DTO
                 if (situacaoDoCambioOld == value)
                     return;
                 situacaoDoCambioOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.SituacaoDoCambio);
+                OnRaisePropertyChanged(PropertyNames.SituacaoDoCambio);
             }
         }
         /// <summary>

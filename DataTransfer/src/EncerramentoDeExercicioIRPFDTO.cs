@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.idEmpresa = value;
-                this.OnPropertyChanged(Campos.IdEmpresa);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
 
@@ -52,7 +52,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.nomeDaEmpresa = value;
-                this.OnPropertyChanged(Campos.NomeDaEmpresa);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa);
             }
         }
 
@@ -72,7 +72,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.situacao = value;
-                this.OnPropertyChanged(Campos.Situacao);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Situacao);
             }
         }
 

@@ -5,7 +5,7 @@ namespace DataTransfer.DTO
     /// <summary>
     /// Address record for one company, linked through IdEmpresa. Each setter returns early when the
     /// value is unchanged, so PropertyChanged is raised only on a real change, through
-    /// OnPropertyChanged with the matching Campos entry.
+    /// OnPropertyChanged with the matching PropertyChangedEventArgsCache entry.
     /// </summary>
     public class EnderecoDeEmpresaDTO : DTOBase
     {
@@ -65,7 +65,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.id = value;
-                this.OnPropertyChanged(Campos.Id);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
 
@@ -91,7 +91,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.timeStamp = value;
-                this.OnPropertyChanged(Campos.TimeStamp);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
             }
         }
 
@@ -111,7 +111,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.idEmpresa = value;
-                this.OnPropertyChanged(Campos.IdEmpresa);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
 
@@ -134,7 +134,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.logradouro = value;
-                this.OnPropertyChanged(Campos.Logradouro);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Logradouro);
             }
         }
 
@@ -154,7 +154,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.numero = value;
-                this.OnPropertyChanged(Campos.Numero);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Numero);
             }
         }
 
@@ -174,7 +174,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.complemento = value;
-                this.OnPropertyChanged(Campos.Complemento);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Complemento);
             }
         }
 
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.bairro = value;
-                this.OnPropertyChanged(Campos.Bairro);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Bairro);
             }
         }
 
@@ -217,7 +217,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.cep = value;
-                this.OnPropertyChanged(Campos.Cep);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Cep);
             }
         }
 
@@ -241,7 +241,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.idMunicipio = value;
-                this.OnPropertyChanged(Campos.IdMunicipio);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdMunicipio);
             }
         }
 
@@ -261,7 +261,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.nomeDoMunicipio = value;
-                this.OnPropertyChanged(Campos.NomeDoMunicipio);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.NomeDoMunicipio);
             }
         }
 
@@ -285,7 +285,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.codigoIbgeDoMunicipio = value;
-                this.OnPropertyChanged(Campos.CodigoIbgeDoMunicipio);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoIbgeDoMunicipio);
             }
         }
 
@@ -308,7 +308,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.siglaDoEstado = value;
-                this.OnPropertyChanged(Campos.SiglaDoEstado);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.SiglaDoEstado);
             }
         }
 
@@ -328,7 +328,7 @@ namespace DataTransfer.DTO
                 }
 
                 this.codigoIbgeDoEstado = value;
-                this.OnPropertyChanged(Campos.CodigoIbgeDoEstado);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.CodigoIbgeDoEstado);
             }
         }
     }

@@ -52,7 +52,7 @@ namespace DataTransfer.DTO
                 if (idOld == value)
                     return;
                 idOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.Id);
+                OnRaisePropertyChanged(PropertyNames.Id);
             }
         }
         public Int32 IdEmpresa
@@ -63,7 +63,7 @@ namespace DataTransfer.DTO
                 if (idEmpresaOld == value)
                     return;
                 idEmpresaOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdEmpresa);
+                OnRaisePropertyChanged(PropertyNames.IdEmpresa);
             }
         }
         /// <summary>
@@ -83,7 +83,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(dataDeRealizacao, value))
                     return;
                 dataDeRealizacao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                OnRaisePropertyChanged(NomesDasPropriedades.DataDeRealizacao);
+                OnRaisePropertyChanged(PropertyNames.DataDeRealizacao);
             }
         }
         public DateTime DataInicial
@@ -97,7 +97,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(dataInicial, value))
                     return;
                 dataInicial = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                OnRaisePropertyChanged(NomesDasPropriedades.DataInicial);
+                OnRaisePropertyChanged(PropertyNames.DataInicial);
             }
         }
         public DateTime DataFinal
@@ -111,7 +111,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(dataFinal, value))
                     return;
                 dataFinal = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                OnRaisePropertyChanged(NomesDasPropriedades.DataFinal);
+                OnRaisePropertyChanged(PropertyNames.DataFinal);
             }
         }
         public String SistemaDeContabilidade
@@ -122,7 +122,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(sistemaDeContabilidadeOld, value, StringComparison.Ordinal))
                     return;
                 sistemaDeContabilidadeOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.SistemaDeContabilidade);
+                OnRaisePropertyChanged(PropertyNames.SistemaDeContabilidade);
             }
         }
         public Int32 NumeroDeLancamentos
@@ -133,7 +133,7 @@ namespace DataTransfer.DTO
                 if (numeroDeLancamentosOld == value)
                     return;
                 numeroDeLancamentosOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.NumeroDeLancamentos);
+                OnRaisePropertyChanged(PropertyNames.NumeroDeLancamentos);
             }
         }
         public Decimal ValorTotal
@@ -144,7 +144,7 @@ namespace DataTransfer.DTO
                 if (Decimal.Equals(valorTotalOld, value))
                     return;
                 valorTotalOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.ValorTotal);
+                OnRaisePropertyChanged(PropertyNames.ValorTotal);
             }
         }
         public String NomeDaEmpresa
@@ -155,7 +155,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(nomeDaEmpresaOld, value, StringComparison.Ordinal))
                     return;
                 nomeDaEmpresaOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.NomeDaEmpresa);
+                OnRaisePropertyChanged(PropertyNames.NomeDaEmpresa);
             }
         }
         /// <summary>
@@ -170,7 +170,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(lancamentosOld, value))
                     return;
                 lancamentosOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.Lancamentos);
+                OnRaisePropertyChanged(PropertyNames.Lancamentos);
             }
         }
         public String TipoDeLote
@@ -181,7 +181,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(tipoDeLoteOld, value, StringComparison.Ordinal))
                     return;
                 tipoDeLoteOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.TipoDeLote);
+                OnRaisePropertyChanged(PropertyNames.TipoDeLote);
             }
         }
         public List<Int32> IdsContasContabeis
@@ -192,7 +192,7 @@ namespace DataTransfer.DTO
                 if (Object.Equals(idsContasContabeisOld, value))
                     return;
                 idsContasContabeisOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.IdsContasContabeis);
+                OnRaisePropertyChanged(PropertyNames.IdsContasContabeis);
             }
         }
         public Int32 CodigoDaEmpresa
@@ -203,7 +203,7 @@ namespace DataTransfer.DTO
                 if (codigoDaEmpresaOld == value)
                     return;
                 codigoDaEmpresaOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.CodigoDaEmpresa);
+                OnRaisePropertyChanged(PropertyNames.CodigoDaEmpresa);
             }
         }
         public Int32 CodigoDaFilial
@@ -214,7 +214,7 @@ namespace DataTransfer.DTO
                 if (codigoDaFilialOld == value)
                     return;
                 codigoDaFilialOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.CodigoDaFilial);
+                OnRaisePropertyChanged(PropertyNames.CodigoDaFilial);
             }
         }
         public String NomeDoUsuario
@@ -225,7 +225,7 @@ namespace DataTransfer.DTO
                 if (String.Equals(nomeDoUsuarioOld, value, StringComparison.Ordinal))
                     return;
                 nomeDoUsuarioOld = value;
-                OnRaisePropertyChanged(NomesDasPropriedades.NomeDoUsuario);
+                OnRaisePropertyChanged(PropertyNames.NomeDoUsuario);
             }
         }
         /// <summary>

@@ -27,7 +27,7 @@ namespace DataTransfer.DTO
                 if (_IdOrdem != value)
                 {
                     _IdOrdem = value;
-                    this.NotifyOfPropertyChange(IDTOProperties.IdOrdem);
+                    this.NotifyOfPropertyChange(PropertyNames.IdOrdem);
                 }
             }
         }
@@ -39,7 +39,7 @@ namespace DataTransfer.DTO
                 if (_IdItemDeEstoque != value)
                 {
                     _IdItemDeEstoque = value;
-                    this.NotifyOfPropertyChange(IDTOProperties.IdItemDeEstoque);
+                    this.NotifyOfPropertyChange(PropertyNames.IdItemDeEstoque);
                 }
             }
         }
@@ -53,7 +53,7 @@ namespace DataTransfer.DTO
                 if (decimal.Equals(_ValorTotalBruto, value) == false)
                 {
                     _ValorTotalBruto = value;
-                    this.NotifyOfPropertyChange(IDTOProperties.ValorTotalBruto);
+                    this.NotifyOfPropertyChange(PropertyNames.ValorTotalBruto);
                 }
             }
         }
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
                 if (decimal.Equals(_ValorTotalDosDescontos, value) == false)
                 {
                     _ValorTotalDosDescontos = value;
-                    this.NotifyOfPropertyChange(IDTOProperties.ValorTotalDosDescontos);
+                    this.NotifyOfPropertyChange(PropertyNames.ValorTotalDosDescontos);
                 }
             }
         }
@@ -81,7 +81,7 @@ namespace DataTransfer.DTO
                 if (decimal.Equals(_ValorTotalLiquido, value) == false)
                 {
                     _ValorTotalLiquido = value;
-                    this.NotifyOfPropertyChange(IDTOProperties.ValorTotalLiquido);
+                    this.NotifyOfPropertyChange(PropertyNames.ValorTotalLiquido);
                 }
             }
         }

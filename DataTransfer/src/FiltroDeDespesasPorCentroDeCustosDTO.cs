@@ -21,7 +21,7 @@ namespace DataTransfer.DTO
                 // equality ignores Kind, so a value that differs only in Kind is dropped by the
                 // check above.
                 this.dataFinal = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                this.NotifyPropertyChanged(NomesDePropriedades.DataFinal);
+                this.NotifyPropertyChanged(PropertyNames.DataFinal);
             }
         }
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -36,7 +36,7 @@ namespace DataTransfer.DTO
                 if (this.idsEmpresas == value)
                     return;
                 this.idsEmpresas = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.IdsEmpresas);
+                this.NotifyPropertyChanged(PropertyNames.IdsEmpresas);
             }
         }
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
                 if (this.idsCentrosDeCustos == value)
                     return;
                 this.idsCentrosDeCustos = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.IdsCentrosDeCustos);
+                this.NotifyPropertyChanged(PropertyNames.IdsCentrosDeCustos);
             }
         }
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -62,7 +62,7 @@ namespace DataTransfer.DTO
                 if (this.incluirRateios == value)
                     return;
                 this.incluirRateios = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.IncluirRateios);
+                this.NotifyPropertyChanged(PropertyNames.IncluirRateios);
             }
         }
     }

@@ -10,10 +10,10 @@ namespace DataTransfer.DTO
     public class ImoveisRuraisDTO : DTOBase
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private List<ImoveisRuraisDTO.Item> itens;
-        public List<ImoveisRuraisDTO.Item> Itens { get => this.itens; set { if (Object.Equals( this.itens, value)) return; this.itens=value; this.NotifyChanged((PropertyKeys.Itens)); }}
+        public List<ImoveisRuraisDTO.Item> Itens { get => this.itens; set { if (Object.Equals( this.itens, value)) return; this.itens=value; this.NotifyChanged((PropertyNames.Itens)); }}
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Dictionary<int, ImoveisRuraisDTO.Municipio> municipios;
-        public Dictionary<int, ImoveisRuraisDTO.Municipio> Municipios { get => this.municipios; set { if (Object.Equals( this.municipios, value)) return; this.municipios=value; this.NotifyChanged((PropertyKeys.Municipios)); }}
+        public Dictionary<int, ImoveisRuraisDTO.Municipio> Municipios { get => this.municipios; set { if (Object.Equals( this.municipios, value)) return; this.municipios=value; this.NotifyChanged((PropertyNames.Municipios)); }}
 
         [DataContract(Name = "DC250a", Namespace = "")]
         public class Item

@@ -23,7 +23,7 @@ namespace DataTransfer.DTO
 				if (this._idLocalDeArmazenagem != value)
 				{
 					this._idLocalDeArmazenagem = value;
-					this.Changed(NomesDePropriedades.IdLocalDeArmazenagem);
+					this.Changed(PropertyNames.IdLocalDeArmazenagem);
 				}
 			}
 		}
@@ -44,7 +44,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(this._itens, value))
 				{
 					this._itens = value;
-					this.Changed(NomesDePropriedades.Itens);
+					this.Changed(PropertyNames.Itens);
 				}
 			}
 		}
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
 					if (this._idItemDeEstoque != value)
 					{
 						this._idItemDeEstoque = value;
-						this.Changed(NomesDePropriedades.IdItemDeEstoque);
+						this.Changed(PropertyNames.IdItemDeEstoque);
 					}
 				}
 			}
@@ -93,7 +93,7 @@ namespace DataTransfer.DTO
 					if (this._nomeDoItem != value)
 					{
 						this._nomeDoItem = value;
-						this.Changed(NomesDePropriedades.NomeDoItem);
+						this.Changed(PropertyNames.NomeDoItem);
 					}
 				}
 			}
@@ -112,7 +112,7 @@ namespace DataTransfer.DTO
 					if (this._abreviaturaDaUnidadeDeMedida != value)
 					{
 						this._abreviaturaDaUnidadeDeMedida = value;
-						this.Changed(NomesDePropriedades.AbreviaturaDaUnidadeDeMedida);
+						this.Changed(PropertyNames.AbreviaturaDaUnidadeDeMedida);
 					}
 				}
 			}
@@ -131,7 +131,7 @@ namespace DataTransfer.DTO
 					if (this._idContaDebito != value)
 					{
 						this._idContaDebito = value;
-						this.Changed(NomesDePropriedades.IdContaDebito);
+						this.Changed(PropertyNames.IdContaDebito);
 					}
 				}
 			}
@@ -152,7 +152,7 @@ namespace DataTransfer.DTO
 					if (this._quantidadeEmEstoque != value)
 					{
 						this._quantidadeEmEstoque = value;
-						this.Changed(NomesDePropriedades.QuantidadeEmEstoque);
+						this.Changed(PropertyNames.QuantidadeEmEstoque);
 					}
 				}
 			}
@@ -173,7 +173,7 @@ namespace DataTransfer.DTO
 					if (this._quantidadeAReceberOrdensDeCompra != value)
 					{
 						this._quantidadeAReceberOrdensDeCompra = value;
-						this.Changed(NomesDePropriedades.QuantidadeAReceberOrdensDeCompra);
+						this.Changed(PropertyNames.QuantidadeAReceberOrdensDeCompra);
 					}
 				}
 			}

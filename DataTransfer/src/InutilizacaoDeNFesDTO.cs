@@ -19,7 +19,7 @@ namespace DataTransfer.DTO
                 if (this.id == value)
                     return;
                 this.id = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.Id);
+                this.NotifyPropertyChanged(PropertyNames.Id);
             }
         }
 
@@ -37,7 +37,7 @@ namespace DataTransfer.DTO
                 if (this.timeStamp == value)
                     return;
                 this.timeStamp = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.TimeStamp);
+                this.NotifyPropertyChanged(PropertyNames.TimeStamp);
             }
         }
 
@@ -53,7 +53,7 @@ namespace DataTransfer.DTO
                 // ignores Kind, the check above treats local and UTC values with the same ticks as
                 // equal and keeps the old Kind.
                 this.data = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                this.NotifyPropertyChanged(NomesDePropriedades.Data);
+                this.NotifyPropertyChanged(PropertyNames.Data);
             }
         }
 
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
                 if (this.idInscricaoEstadual == value)
                     return;
                 this.idInscricaoEstadual = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.IdInscricaoEstadual);
+                this.NotifyPropertyChanged(PropertyNames.IdInscricaoEstadual);
             }
         }
 
@@ -81,7 +81,7 @@ namespace DataTransfer.DTO
                 if (this.idEmpresa == value)
                     return;
                 this.idEmpresa = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.IdEmpresa);
+                this.NotifyPropertyChanged(PropertyNames.IdEmpresa);
             }
         }
 
@@ -99,7 +99,7 @@ namespace DataTransfer.DTO
                 if (this.cnpjCpf == value)
                     return;
                 this.cnpjCpf = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.CnpjCpf);
+                this.NotifyPropertyChanged(PropertyNames.CnpjCpf);
             }
         }
 
@@ -113,7 +113,7 @@ namespace DataTransfer.DTO
                 if (this.modeloNFe == value)
                     return;
                 this.modeloNFe = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.ModeloNFe);
+                this.NotifyPropertyChanged(PropertyNames.ModeloNFe);
             }
         }
 
@@ -127,7 +127,7 @@ namespace DataTransfer.DTO
                 if (this.serieNFe == value)
                     return;
                 this.serieNFe = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.SerieNFe);
+                this.NotifyPropertyChanged(PropertyNames.SerieNFe);
             }
         }
 
@@ -145,7 +145,7 @@ namespace DataTransfer.DTO
                 if (this.numeroInicialNFe == value)
                     return;
                 this.numeroInicialNFe = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.NumeroInicialNFe);
+                this.NotifyPropertyChanged(PropertyNames.NumeroInicialNFe);
             }
         }
 
@@ -163,7 +163,7 @@ namespace DataTransfer.DTO
                 if (this.numeroFinalNFe == value)
                     return;
                 this.numeroFinalNFe = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.NumeroFinalNFe);
+                this.NotifyPropertyChanged(PropertyNames.NumeroFinalNFe);
             }
         }
 
@@ -177,7 +177,7 @@ namespace DataTransfer.DTO
                 if (this.justificativa == value)
                     return;
                 this.justificativa = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.Justificativa);
+                this.NotifyPropertyChanged(PropertyNames.Justificativa);
             }
         }
 
@@ -191,7 +191,7 @@ namespace DataTransfer.DTO
                 if (this.situacao == value)
                     return;
                 this.situacao = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.Situacao);
+                this.NotifyPropertyChanged(PropertyNames.Situacao);
             }
         }
 
@@ -205,7 +205,7 @@ namespace DataTransfer.DTO
                 if (this.nomeDaEmpresa == value)
                     return;
                 this.nomeDaEmpresa = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.NomeDaEmpresa);
+                this.NotifyPropertyChanged(PropertyNames.NomeDaEmpresa);
             }
         }
 
@@ -223,7 +223,7 @@ namespace DataTransfer.DTO
                 if (this.numeroDaInscricaoEstadual == value)
                     return;
                 this.numeroDaInscricaoEstadual = value;
-                this.NotifyPropertyChanged(NomesDePropriedades.NumeroDaInscricaoEstadual);
+                this.NotifyPropertyChanged(PropertyNames.NumeroDaInscricaoEstadual);
             }
         }
     }

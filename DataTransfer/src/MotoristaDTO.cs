@@ -20,9 +20,9 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.nome, value))
 					return;
 				this.nome = value;
-				// The name passed to OnPropertyChanged comes from DTClasse, not from nameof, so a
-				// renamed property needs its DTClasse entry changed to match.
-				this.OnPropertyChanged(DTClasse.Nome);
+				// The name passed to OnPropertyChanged comes from PropertyNames, not from nameof, so a
+				// renamed property needs its PropertyNames entry changed to match.
+				this.OnPropertyChanged(PropertyNames.Nome);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.placa1, value))
 					return;
 				this.placa1 = value;
-				this.OnPropertyChanged(DTClasse.Placa1);
+				this.OnPropertyChanged(PropertyNames.Placa1);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -54,7 +54,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.placa2, value))
 					return;
 				this.placa2 = value;
-				this.OnPropertyChanged(DTClasse.Placa2);
+				this.OnPropertyChanged(PropertyNames.Placa2);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -72,7 +72,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.dataDeReferencia, value))
 					return;
 				this.dataDeReferencia = value;
-				this.OnPropertyChanged(DTClasse.DataDeReferencia);
+				this.OnPropertyChanged(PropertyNames.DataDeReferencia);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

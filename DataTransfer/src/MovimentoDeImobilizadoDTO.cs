@@ -20,7 +20,7 @@ namespace DataTransfer.DTO
 				if (this.id == value)
 					return;
 				this.id = value;
-				this.OnPropertyChanged(DTClasse.Id);
+				this.OnPropertyChanged(PropertyNames.Id);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -37,7 +37,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.timeStamp, value))
 					return;
 				this.timeStamp = value;
-				this.OnPropertyChanged(DTClasse.TimeStamp);
+				this.OnPropertyChanged(PropertyNames.TimeStamp);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -52,7 +52,7 @@ namespace DataTransfer.DTO
 				if (this.idItem == value)
 					return;
 				this.idItem = value;
-				this.OnPropertyChanged(DTClasse.IdItem);
+				this.OnPropertyChanged(PropertyNames.IdItem);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
 				if (this.idTipo == value)
 					return;
 				this.idTipo = value;
-				this.OnPropertyChanged(DTClasse.IdTipo);
+				this.OnPropertyChanged(PropertyNames.IdTipo);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -82,7 +82,7 @@ namespace DataTransfer.DTO
 				if (this.idUsuario == value)
 					return;
 				this.idUsuario = value;
-				this.OnPropertyChanged(DTClasse.IdUsuario);
+				this.OnPropertyChanged(PropertyNames.IdUsuario);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -97,7 +97,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.idAnoAgricola, value))
 					return;
 				this.idAnoAgricola = value;
-				this.OnPropertyChanged(DTClasse.IdAnoAgricola);
+				this.OnPropertyChanged(PropertyNames.IdAnoAgricola);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -116,7 +116,7 @@ namespace DataTransfer.DTO
 				// Kind is relabelled as Utc without converting the clock time, so a local 10:00 is
 				// stored as 10:00 UTC. Null stays null.
 				this.dataDeReferencia = value != null ? new DateTime?(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : null;
-				this.OnPropertyChanged(DTClasse.DataDeReferencia);
+				this.OnPropertyChanged(PropertyNames.DataDeReferencia);
 			}
 		}
         private DateTime? dataDeReferencia;
@@ -131,7 +131,7 @@ namespace DataTransfer.DTO
 					return;
 				// As with DataDeReferencia, only the Kind changes; the ticks are kept as given.
 				this.dataDoMovimento = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-				this.OnPropertyChanged(DTClasse.DataDoMovimento);
+				this.OnPropertyChanged(PropertyNames.DataDoMovimento);
 			}
 		}
         private DateTime dataDoMovimento;
@@ -145,7 +145,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.valor, value))
 					return;
 				this.valor = value;
-				this.OnPropertyChanged(DTClasse.Valor);
+				this.OnPropertyChanged(PropertyNames.Valor);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -19,7 +19,7 @@ namespace DataTransfer.DTO
 				if (this.idAnimal == value)
 					return;
 				this.idAnimal = value;
-				this.OnPropertyChanged(DTClasse.IdAnimal);
+				this.OnPropertyChanged(PropertyNames.IdAnimal);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -34,7 +34,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.codigoDoAnimal, value))
 					return;
 				this.codigoDoAnimal = value;
-				this.OnPropertyChanged(DTClasse.CodigoDoAnimal);
+				this.OnPropertyChanged(PropertyNames.CodigoDoAnimal);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -49,7 +49,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.categoriaDoAnimal, value))
 					return;
 				this.categoriaDoAnimal = value;
-				this.OnPropertyChanged(DTClasse.CategoriaDoAnimal);
+				this.OnPropertyChanged(PropertyNames.CategoriaDoAnimal);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -64,7 +64,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.racaDoAnimal, value))
 					return;
 				this.racaDoAnimal = value;
-				this.OnPropertyChanged(DTClasse.RacaDoAnimal);
+				this.OnPropertyChanged(PropertyNames.RacaDoAnimal);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -79,7 +79,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.procedenciaDoAnimal, value))
 					return;
 				this.procedenciaDoAnimal = value;
-				this.OnPropertyChanged(DTClasse.ProcedenciaDoAnimal);
+				this.OnPropertyChanged(PropertyNames.ProcedenciaDoAnimal);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -94,7 +94,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.numeroDaGTA, value))
 					return;
 				this.numeroDaGTA = value;
-				this.OnPropertyChanged(DTClasse.NumeroDaGTA);
+				this.OnPropertyChanged(PropertyNames.NumeroDaGTA);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -109,7 +109,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.nomeDaEmpresaGTA, value))
 					return;
 				this.nomeDaEmpresaGTA = value;
-				this.OnPropertyChanged(DTClasse.NomeDaEmpresaGTA);
+				this.OnPropertyChanged(PropertyNames.NomeDaEmpresaGTA);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
 				if (object.Equals(this.itens, value))
 					return;
 				this.itens = value;
-				this.OnPropertyChanged(DTClasse.Itens);
+				this.OnPropertyChanged(PropertyNames.Itens);
 			}
 		}
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -154,7 +154,7 @@ namespace DataTransfer.DTO
 					if (this.idMovimento == value)
 						return;
 					this.idMovimento = value;
-					this.OnPropertyChanged(DTClasse.IdMovimento);
+					this.OnPropertyChanged(PropertyNames.IdMovimento);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -175,7 +175,7 @@ namespace DataTransfer.DTO
 					// Keeps the ticks as given and only marks them as Utc, with no time zone
 					// conversion.
 					this.data = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					this.OnPropertyChanged(DTClasse.Data);
+					this.OnPropertyChanged(PropertyNames.Data);
 				}
 			}
 			DateTime data;
@@ -193,14 +193,14 @@ namespace DataTransfer.DTO
 					// TipoDeMovimento, Natureza, IsEntrada, IsSaida and IsPesagem have no setters
 					// of their own and are all derived from this id, so they are notified here.
 					// Any new property derived from the id must be added to this list.
-					this.OnPropertyChanged(DTClasse.TipoDeMovimento);//Dependência 
-					this.OnPropertyChanged(DTClasse.Natureza);//Dependência
-					this.OnPropertyChanged(DTClasse.IsEntrada);//Dependência
-					this.OnPropertyChanged(DTClasse.IsSaida);//Dependência
-					this.OnPropertyChanged(DTClasse.IsPesagem);//Dependência
+					this.OnPropertyChanged(PropertyNames.TipoDeMovimento);//Dependência 
+					this.OnPropertyChanged(PropertyNames.Natureza);//Dependência
+					this.OnPropertyChanged(PropertyNames.IsEntrada);//Dependência
+					this.OnPropertyChanged(PropertyNames.IsSaida);//Dependência
+					this.OnPropertyChanged(PropertyNames.IsPesagem);//Dependência
 					// IdTipoDeMovimento itself is raised last, after all the properties that
 					// depend on it.
-					this.OnPropertyChanged(DTClasse.IdTipoDeMovimento);
+					this.OnPropertyChanged(PropertyNames.IdTipoDeMovimento);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -216,7 +216,7 @@ namespace DataTransfer.DTO
 					if (object.Equals(this.numeroDocumento, value))
 						return;
 					this.numeroDocumento = value;
-					this.OnPropertyChanged(DTClasse.NumeroDocumento);
+					this.OnPropertyChanged(PropertyNames.NumeroDocumento);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -232,7 +232,7 @@ namespace DataTransfer.DTO
 					if (object.Equals(this.nomeDoLocal, value))
 						return;
 					this.nomeDoLocal = value;
-					this.OnPropertyChanged(DTClasse.NomeDoLocal);
+					this.OnPropertyChanged(PropertyNames.NomeDoLocal);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -248,7 +248,7 @@ namespace DataTransfer.DTO
 					if (object.Equals(this.peso, value))
 						return;
 					this.peso = value;
-					this.OnPropertyChanged(DTClasse.Peso);
+					this.OnPropertyChanged(PropertyNames.Peso);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -264,7 +264,7 @@ namespace DataTransfer.DTO
 					if (object.Equals(this.valor, value))
 						return;
 					this.valor = value;
-					this.OnPropertyChanged(DTClasse.Valor);
+					this.OnPropertyChanged(PropertyNames.Valor);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -280,7 +280,7 @@ namespace DataTransfer.DTO
 					if (object.Equals(this.observacoes, value))
 						return;
 					this.observacoes = value;
-					this.OnPropertyChanged(DTClasse.Observacoes);
+					this.OnPropertyChanged(PropertyNames.Observacoes);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -296,7 +296,7 @@ namespace DataTransfer.DTO
 					if (this.idAnimal == value)
 						return;
 					this.idAnimal = value;
-					this.OnPropertyChanged(DTClasse.IdAnimal);
+					this.OnPropertyChanged(PropertyNames.IdAnimal);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -312,7 +312,7 @@ namespace DataTransfer.DTO
 					if (object.Equals(this.numeroDaGTA, value))
 						return;
 					this.numeroDaGTA = value;
-					this.OnPropertyChanged(DTClasse.NumeroDaGTA);
+					this.OnPropertyChanged(PropertyNames.NumeroDaGTA);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -328,7 +328,7 @@ namespace DataTransfer.DTO
 					if (object.Equals(this.nomeDaEmpresaGTA, value))
 						return;
 					this.nomeDaEmpresaGTA = value;
-					this.OnPropertyChanged(DTClasse.NomeDaEmpresaGTA);
+					this.OnPropertyChanged(PropertyNames.NomeDaEmpresaGTA);
 				}
 			}
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -20,7 +20,7 @@ namespace DataTransfer.DTO {
 				_destinatarios = value;
 				// Notification comes after the field is assigned, so listeners that read the
 				// property get the new value.
-				NotifyOfPropertyChange(PropriedadeDTO.Destinatarios);
+				NotifyOfPropertyChange(PropertyNames.Destinatarios);
 			}
 		}
 
@@ -29,7 +29,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (String.Equals(_assunto, value, StringComparison.Ordinal)) return;
 				_assunto = value;
-				NotifyOfPropertyChange(PropriedadeDTO.Assunto);
+				NotifyOfPropertyChange(PropertyNames.Assunto);
 			}
 		}
 
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (String.Equals(_texto, value, StringComparison.Ordinal)) return;
 				_texto = value;
-				NotifyOfPropertyChange(PropriedadeDTO.Texto);
+				NotifyOfPropertyChange(PropertyNames.Texto);
 			}
 		}
 	}

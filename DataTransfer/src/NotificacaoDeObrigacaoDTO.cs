@@ -17,7 +17,7 @@ namespace DataTransfer.DTO
 				if (idField != value)
 				{
 					idField = value;
-					OnPropertyChanged(CampoTabela.Id);
+					OnPropertyChanged(PropertyNames.Id);
 				}
 			}
 		}
@@ -34,7 +34,7 @@ namespace DataTransfer.DTO
 					// SpecifyKind relabels without converting: 10:00 local is stored as 10:00 UTC,
 					// with no offset applied.
 					dataEnvioField = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					OnPropertyChanged(CampoTabela.DataEnvio);
+					OnPropertyChanged(PropertyNames.DataEnvio);
 				}
 			}
 		}
@@ -47,7 +47,7 @@ namespace DataTransfer.DTO
 				if (!dataVencimentoField.Equals(value))
 				{
 					dataVencimentoField = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-					OnPropertyChanged(CampoTabela.DataVencimento);
+					OnPropertyChanged(PropertyNames.DataVencimento);
 				}
 			}
 		}
@@ -60,7 +60,7 @@ namespace DataTransfer.DTO
 				if (idObrigacaoField != value)
 				{
 					idObrigacaoField = value;
-					OnPropertyChanged(CampoTabela.IdObrigacao);
+					OnPropertyChanged(PropertyNames.IdObrigacao);
 				}
 			}
 		}
@@ -73,7 +73,7 @@ namespace DataTransfer.DTO
 				if (idClienteField != value)
 				{
 					idClienteField = value;
-					OnPropertyChanged(CampoTabela.IdCliente);
+					OnPropertyChanged(PropertyNames.IdCliente);
 				}
 			}
 		}
@@ -88,7 +88,7 @@ namespace DataTransfer.DTO
 				if (idUsuarioField != value)
 				{
 					idUsuarioField = value;
-					OnPropertyChanged(CampoTabela.IdUsuario);
+					OnPropertyChanged(PropertyNames.IdUsuario);
 				}
 			}
 		}
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
 				if (numeroDoAvisoField != value)
 				{
 					numeroDoAvisoField = value;
-					OnPropertyChanged(CampoTabela.NumeroDoAviso);
+					OnPropertyChanged(PropertyNames.NumeroDoAviso);
 				}
 			}
 		}
@@ -116,7 +116,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(nomeDaObrigacaoField, value, StringComparison.Ordinal))
 				{
 					nomeDaObrigacaoField = value;
-					OnPropertyChanged(CampoTabela.NomeDaObrigacao);
+					OnPropertyChanged(PropertyNames.NomeDaObrigacao);
 				}
 			}
 		}
@@ -129,7 +129,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(nomeDoClienteField, value, StringComparison.Ordinal))
 				{
 					nomeDoClienteField = value;
-					OnPropertyChanged(CampoTabela.NomeDoCliente);
+					OnPropertyChanged(PropertyNames.NomeDoCliente);
 				}
 			}
 		}
@@ -142,7 +142,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(nomeDoUsuarioField, value, StringComparison.Ordinal))
 				{
 					nomeDoUsuarioField = value;
-					OnPropertyChanged(CampoTabela.NomeDoUsuario);
+					OnPropertyChanged(PropertyNames.NomeDoUsuario);
 				}
 			}
 		}
@@ -155,7 +155,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(destinatariosField, value, StringComparison.Ordinal))
 				{
 					destinatariosField = value;
-					OnPropertyChanged(CampoTabela.Destinatarios);
+					OnPropertyChanged(PropertyNames.Destinatarios);
 				}
 			}
 		}
@@ -168,7 +168,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(observacaoField, value, StringComparison.Ordinal))
 				{
 					observacaoField = value;
-					OnPropertyChanged(CampoTabela.Observacao);
+					OnPropertyChanged(PropertyNames.Observacao);
 				}
 			}
 		}

@@ -17,7 +17,7 @@ namespace DataTransfer.DTO
 				if (idField != value)
 				{
 					idField = value;
-					OnPropertyChanged(CampoTabela.Id);
+					OnPropertyChanged(PropertyNames.Id);
 				}
 			}
 		}
@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
 				if (!Equals(timeStampField, value))
 				{
 					timeStampField = value;
-					OnPropertyChanged(CampoTabela.TimeStamp);
+					OnPropertyChanged(PropertyNames.TimeStamp);
 				}
 			}
 		}
@@ -45,7 +45,7 @@ namespace DataTransfer.DTO
 				if (idClienteField != value)
 				{
 					idClienteField = value;
-					OnPropertyChanged(CampoTabela.IdCliente);
+					OnPropertyChanged(PropertyNames.IdCliente);
 				}
 			}
 		}
@@ -58,7 +58,7 @@ namespace DataTransfer.DTO
 				if (idObrigacaoField != value)
 				{
 					idObrigacaoField = value;
-					OnPropertyChanged(CampoTabela.IdObrigacao);
+					OnPropertyChanged(PropertyNames.IdObrigacao);
 				}
 			}
 		}
@@ -71,7 +71,7 @@ namespace DataTransfer.DTO
 				if (idUsuarioField != value)
 				{
 					idUsuarioField = value;
-					OnPropertyChanged(CampoTabela.IdUsuario);
+					OnPropertyChanged(PropertyNames.IdUsuario);
 				}
 			}
 		}
@@ -89,8 +89,8 @@ namespace DataTransfer.DTO
 					// DiasFaltantes derives from this date, so it is announced as well. This
 					// setter is the only place in the class that raises it, so a day passing on
 					// its own raises nothing.
-					OnPropertyChanged(CampoTabela.DiasFaltantes);
-					OnPropertyChanged(CampoTabela.DataAgendada);
+					OnPropertyChanged(PropertyNames.DiasFaltantes);
+					OnPropertyChanged(PropertyNames.DataAgendada);
 				}
 			}
 		}
@@ -103,7 +103,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(nomeField, value, StringComparison.Ordinal))
 				{
 					nomeField = value;
-					OnPropertyChanged(CampoTabela.Nome);
+					OnPropertyChanged(PropertyNames.Nome);
 				}
 			}
 		}
@@ -116,7 +116,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(situacaoField, value, StringComparison.Ordinal))
 				{
 					situacaoField = value;
-					OnPropertyChanged(CampoTabela.Situacao);
+					OnPropertyChanged(PropertyNames.Situacao);
 				}
 			}
 		}
@@ -129,7 +129,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(numeroDocumentoField, value, StringComparison.Ordinal))
 				{
 					numeroDocumentoField = value;
-					OnPropertyChanged(CampoTabela.NumeroDocumento);
+					OnPropertyChanged(PropertyNames.NumeroDocumento);
 				}
 			}
 		}
@@ -142,7 +142,7 @@ namespace DataTransfer.DTO
 				if (dataDaUltimaAtualizacaoField != value)
 				{
 					dataDaUltimaAtualizacaoField = value;
-					OnPropertyChanged(CampoTabela.DataDaUltimaAtualizacao);
+					OnPropertyChanged(PropertyNames.DataDaUltimaAtualizacao);
 				}
 			}
 		}
@@ -155,7 +155,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(observacaoField, value, StringComparison.Ordinal))
 				{
 					observacaoField = value;
-					OnPropertyChanged(CampoTabela.Observacao);
+					OnPropertyChanged(PropertyNames.Observacao);
 				}
 			}
 		}
@@ -168,7 +168,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(tipoDeObrigacaoField, value, StringComparison.Ordinal))
 				{
 					tipoDeObrigacaoField = value;
-					OnPropertyChanged(CampoTabela.TipoDeObrigacao);
+					OnPropertyChanged(PropertyNames.TipoDeObrigacao);
 				}
 			}
 		}
@@ -181,7 +181,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(nomeDoClienteField, value, StringComparison.Ordinal))
 				{
 					nomeDoClienteField = value;
-					OnPropertyChanged(CampoTabela.NomeDoCliente);
+					OnPropertyChanged(PropertyNames.NomeDoCliente);
 				}
 			}
 		}
@@ -194,7 +194,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(cnpjCpfDoClienteField, value, StringComparison.Ordinal))
 				{
 					cnpjCpfDoClienteField = value;
-					OnPropertyChanged(CampoTabela.CnpjCpfDoCliente);
+					OnPropertyChanged(PropertyNames.CnpjCpfDoCliente);
 				}
 			}
 		}
@@ -207,7 +207,7 @@ namespace DataTransfer.DTO
 				if (!string.Equals(nomeDoUsuarioField, value, StringComparison.Ordinal))
 				{
 					nomeDoUsuarioField = value;
-					OnPropertyChanged(CampoTabela.NomeDoUsuario);
+					OnPropertyChanged(PropertyNames.NomeDoUsuario);
 				}
 			}
 		}
@@ -220,7 +220,7 @@ namespace DataTransfer.DTO
 				if (obrigacaoDocumentoObrigatorioField != value)
 				{
 					obrigacaoDocumentoObrigatorioField = value;
-					OnPropertyChanged(CampoTabela.DocumentoObrigatorio);
+					OnPropertyChanged(PropertyNames.DocumentoObrigatorio);
 				}
 			}
 		}
@@ -239,7 +239,7 @@ namespace DataTransfer.DTO
 				if (isTolerarDuplicidadeField != value)
 				{
 					isTolerarDuplicidadeField = value;
-					OnPropertyChanged(CampoTabela.IsTolerarDuplicidade);
+					OnPropertyChanged(PropertyNames.IsTolerarDuplicidade);
 				}
 			}
 		}

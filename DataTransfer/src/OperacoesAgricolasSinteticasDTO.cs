@@ -200,7 +200,7 @@ namespace DataTransfer.DTO
 				if (!object.Equals(this._itens, value))
 				{
 					this._itens = value;
-					this.Changed(NomesDePropriedades.Itens);
+					this.Changed(PropertyNames.Itens);
 				}
 
 			}

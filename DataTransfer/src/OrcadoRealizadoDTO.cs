@@ -20,7 +20,7 @@ namespace DataTransfer.DTO
 
 				numeroVersaoETitulo = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.NumeroVersaoETitulo);
+				this.NotifyPropertyChanged(PropertyNames.NumeroVersaoETitulo);
 			}
 		}
 		private string numeroVersaoETitulo;
@@ -35,7 +35,7 @@ namespace DataTransfer.DTO
 
 				dataInicial = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.DataInicial);
+				this.NotifyPropertyChanged(PropertyNames.DataInicial);
 			}
 		}
 		private DateTime dataInicial;
@@ -50,7 +50,7 @@ namespace DataTransfer.DTO
 
 				dataFinal = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.DataFinal);
+				this.NotifyPropertyChanged(PropertyNames.DataFinal);
 			}
 		}
 		private DateTime dataFinal;
@@ -65,7 +65,7 @@ namespace DataTransfer.DTO
 
 				abrangencia = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.Abrangencia);
+				this.NotifyPropertyChanged(PropertyNames.Abrangencia);
 			}
 		}
 		private string abrangencia;
@@ -80,7 +80,7 @@ namespace DataTransfer.DTO
 
 				nomesDasEmpresas = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.NomesDasEmpresas);
+				this.NotifyPropertyChanged(PropertyNames.NomesDasEmpresas);
 			}
 		}
 		private string nomesDasEmpresas;
@@ -95,7 +95,7 @@ namespace DataTransfer.DTO
 
 				nomesDasUnidadesDeNegocio = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.NomesDasUnidadesDeNegocio);
+				this.NotifyPropertyChanged(PropertyNames.NomesDasUnidadesDeNegocio);
 			}
 		}
 		private string nomesDasUnidadesDeNegocio;
@@ -110,7 +110,7 @@ namespace DataTransfer.DTO
 
 				nomesDosCentrosDeCustos = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.NomesDosCentrosDeCustos);
+				this.NotifyPropertyChanged(PropertyNames.NomesDosCentrosDeCustos);
 			}
 		}
 		private string nomesDosCentrosDeCustos;
@@ -125,7 +125,7 @@ namespace DataTransfer.DTO
 
 				colunas = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.Colunas);
+				this.NotifyPropertyChanged(PropertyNames.Colunas);
 			}
 		}
 		private List<Coluna> colunas;
@@ -140,7 +140,7 @@ namespace DataTransfer.DTO
 
 				verbas = value;
 
-				this.NotifyPropertyChanged(TitulosDasPropriedades.Verbas);
+				this.NotifyPropertyChanged(PropertyNames.Verbas);
 			}
 		}
 		private List<Verba> verbas;
@@ -183,7 +183,7 @@ namespace DataTransfer.DTO
 
 					grupo = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.Grupo);
+					this.NotifyPropertyChanged(PropertyNames.Grupo);
 				}
 			}
 			private string grupo;
@@ -198,7 +198,7 @@ namespace DataTransfer.DTO
 
 					idConta = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.IdConta);
+					this.NotifyPropertyChanged(PropertyNames.IdConta);
 				}
 			}
 			private int idConta;
@@ -213,7 +213,7 @@ namespace DataTransfer.DTO
 
 					isContaAtiva = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.IsContaAtiva);
+					this.NotifyPropertyChanged(PropertyNames.IsContaAtiva);
 				}
 			}
 			private bool isContaAtiva;
@@ -228,7 +228,7 @@ namespace DataTransfer.DTO
 
 					descricaoDaConta = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.DescricaoDaConta);
+					this.NotifyPropertyChanged(PropertyNames.DescricaoDaConta);
 				}
 			}
 			private string descricaoDaConta;
@@ -243,7 +243,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado01 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado01);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado01);
 				}
 			}
 			private decimal valorOrcado01;
@@ -258,7 +258,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado02 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado02);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado02);
 				}
 			}
 			private decimal valorOrcado02;
@@ -273,7 +273,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado03 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado03);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado03);
 				}
 			}
 			private decimal valorOrcado03;
@@ -288,7 +288,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado04 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado04);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado04);
 				}
 			}
 			private decimal valorOrcado04;
@@ -303,7 +303,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado05 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado05);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado05);
 				}
 			}
 			private decimal valorOrcado05;
@@ -318,7 +318,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado06 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado06);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado06);
 				}
 			}
 			private decimal valorOrcado06;
@@ -333,7 +333,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado07 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado07);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado07);
 				}
 			}
 			private decimal valorOrcado07;
@@ -348,7 +348,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado08 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado08);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado08);
 				}
 			}
 			private decimal valorOrcado08;
@@ -363,7 +363,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado09 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado09);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado09);
 				}
 			}
 			private decimal valorOrcado09;
@@ -378,7 +378,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado10 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado10);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado10);
 				}
 			}
 			private decimal valorOrcado10;
@@ -393,7 +393,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado11 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado11);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado11);
 				}
 			}
 			private decimal valorOrcado11;
@@ -408,7 +408,7 @@ namespace DataTransfer.DTO
 
 					valorOrcado12 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcado12);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcado12);
 				}
 			}
 			private decimal valorOrcado12;
@@ -423,7 +423,7 @@ namespace DataTransfer.DTO
 
 					valorOrcadoTotal = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorOrcadoTotal);
+					this.NotifyPropertyChanged(PropertyNames.ValorOrcadoTotal);
 				}
 			}
 			private decimal valorOrcadoTotal;
@@ -438,7 +438,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado01 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado01);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado01);
 				}
 			}
 			private decimal valorRealizado01;
@@ -453,7 +453,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado02 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado02);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado02);
 				}
 			}
 			private decimal valorRealizado02;
@@ -468,7 +468,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado03 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado03);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado03);
 				}
 			}
 			private decimal valorRealizado03;
@@ -483,7 +483,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado04 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado04);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado04);
 				}
 			}
 			private decimal valorRealizado04;
@@ -498,7 +498,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado05 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado05);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado05);
 				}
 			}
 			private decimal valorRealizado05;
@@ -513,7 +513,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado06 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado06);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado06);
 				}
 			}
 			private decimal valorRealizado06;
@@ -528,7 +528,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado07 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado07);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado07);
 				}
 			}
 			private decimal valorRealizado07;
@@ -543,7 +543,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado08 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado08);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado08);
 				}
 			}
 			private decimal valorRealizado08;
@@ -558,7 +558,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado09 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado09);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado09);
 				}
 			}
 			private decimal valorRealizado09;
@@ -573,7 +573,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado10 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado10);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado10);
 				}
 			}
 			private decimal valorRealizado10;
@@ -588,7 +588,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado11 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado11);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado11);
 				}
 			}
 			private decimal valorRealizado11;
@@ -603,7 +603,7 @@ namespace DataTransfer.DTO
 
 					valorRealizado12 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizado12);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizado12);
 				}
 			}
 			private decimal valorRealizado12;
@@ -618,7 +618,7 @@ namespace DataTransfer.DTO
 
 					valorRealizadoTotal = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorRealizadoTotal);
+					this.NotifyPropertyChanged(PropertyNames.ValorRealizadoTotal);
 				}
 			}
 			private decimal valorRealizadoTotal;
@@ -633,7 +633,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca01 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca01);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca01);
 				}
 			}
 			private decimal valorDiferenca01;
@@ -648,7 +648,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca02 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca02);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca02);
 				}
 			}
 			private decimal valorDiferenca02;
@@ -663,7 +663,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca03 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca03);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca03);
 				}
 			}
 			private decimal valorDiferenca03;
@@ -678,7 +678,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca04 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca04);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca04);
 				}
 			}
 			private decimal valorDiferenca04;
@@ -693,7 +693,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca05 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca05);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca05);
 				}
 			}
 			private decimal valorDiferenca05;
@@ -708,7 +708,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca06 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca06);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca06);
 				}
 			}
 			private decimal valorDiferenca06;
@@ -723,7 +723,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca07 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca07);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca07);
 				}
 			}
 			private decimal valorDiferenca07;
@@ -738,7 +738,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca08 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca08);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca08);
 				}
 			}
 			private decimal valorDiferenca08;
@@ -753,7 +753,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca09 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca09);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca09);
 				}
 			}
 			private decimal valorDiferenca09;
@@ -768,7 +768,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca10 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca10);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca10);
 				}
 			}
 			private decimal valorDiferenca10;
@@ -783,7 +783,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca11 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca11);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca11);
 				}
 			}
 			private decimal valorDiferenca11;
@@ -798,7 +798,7 @@ namespace DataTransfer.DTO
 
 					valorDiferenca12 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferenca12);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferenca12);
 				}
 			}
 			private decimal valorDiferenca12;
@@ -813,7 +813,7 @@ namespace DataTransfer.DTO
 
 					valorDiferencaTotal = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.ValorDiferencaTotal);
+					this.NotifyPropertyChanged(PropertyNames.ValorDiferencaTotal);
 				}
 			}
 			private decimal valorDiferencaTotal;
@@ -828,7 +828,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada01 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada01);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada01);
 				}
 			}
 			private decimal percentagemRealizada01;
@@ -843,7 +843,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada02 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada02);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada02);
 				}
 			}
 			private decimal percentagemRealizada02;
@@ -858,7 +858,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada03 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada03);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada03);
 				}
 			}
 			private decimal percentagemRealizada03;
@@ -873,7 +873,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada04 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada04);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada04);
 				}
 			}
 			private decimal percentagemRealizada04;
@@ -888,7 +888,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada05 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada05);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada05);
 				}
 			}
 			private decimal percentagemRealizada05;
@@ -903,7 +903,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada06 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada06);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada06);
 				}
 			}
 			private decimal percentagemRealizada06;
@@ -918,7 +918,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada07 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada07);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada07);
 				}
 			}
 			private decimal percentagemRealizada07;
@@ -933,7 +933,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada08 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada08);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada08);
 				}
 			}
 			private decimal percentagemRealizada08;
@@ -948,7 +948,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada09 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada09);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada09);
 				}
 			}
 			private decimal percentagemRealizada09;
@@ -963,7 +963,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada10 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada10);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada10);
 				}
 			}
 			private decimal percentagemRealizada10;
@@ -978,7 +978,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada11 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada11);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada11);
 				}
 			}
 			private decimal percentagemRealizada11;
@@ -993,7 +993,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizada12 = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizada12);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizada12);
 				}
 			}
 			private decimal percentagemRealizada12;
@@ -1008,7 +1008,7 @@ namespace DataTransfer.DTO
 
 					percentagemRealizadaTotal = value;
 
-					this.NotifyPropertyChanged(TitulosDasPropriedades.PercentagemRealizadaTotal);
+					this.NotifyPropertyChanged(PropertyNames.PercentagemRealizadaTotal);
 				}
 			}
 			private decimal percentagemRealizadaTotal;

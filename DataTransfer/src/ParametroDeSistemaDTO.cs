@@ -19,7 +19,7 @@ namespace DataTransfer.DTO
             {
                 if (id == value) return;
                 id = value;
-                NotificarModificacaoDaPropriedade(Propriedade.Id);
+                NotificarModificacaoDaPropriedade(PropertyNames.Id);
             }
         }
 
@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
                 // still counts as a change and raises the notice.
                 if (Equals(timeStamp, value)) return;
                 timeStamp = value;
-                NotificarModificacaoDaPropriedade(Propriedade.TimeStamp);
+                NotificarModificacaoDaPropriedade(PropertyNames.TimeStamp);
             }
         }
 
@@ -43,7 +43,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(nome, value)) return;
                 nome = value;
-                NotificarModificacaoDaPropriedade(Propriedade.Nome);
+                NotificarModificacaoDaPropriedade(PropertyNames.Nome);
             }
         }
 
@@ -56,14 +56,14 @@ namespace DataTransfer.DTO
                 // along with Valor itself; a new typed view needs its own notice added here.
                 if (Equals(valor, value)) return;
                 valor = value;
-                NotificarModificacaoDaPropriedade(Propriedade.ValorAsInt);
-                NotificarModificacaoDaPropriedade(Propriedade.ValorAsNulableInt);
-                NotificarModificacaoDaPropriedade(Propriedade.ValorAsDecimal);
-                NotificarModificacaoDaPropriedade(Propriedade.ValorAsDateTime);
-                NotificarModificacaoDaPropriedade(Propriedade.ValorAsNullableDateTime);
-                NotificarModificacaoDaPropriedade(Propriedade.ValorAsBool);
-                NotificarModificacaoDaPropriedade(Propriedade.ValorAsIntList);
-                NotificarModificacaoDaPropriedade(Propriedade.Valor);
+                NotificarModificacaoDaPropriedade(PropertyNames.ValorAsInt);
+                NotificarModificacaoDaPropriedade(PropertyNames.ValorAsNulableInt);
+                NotificarModificacaoDaPropriedade(PropertyNames.ValorAsDecimal);
+                NotificarModificacaoDaPropriedade(PropertyNames.ValorAsDateTime);
+                NotificarModificacaoDaPropriedade(PropertyNames.ValorAsNullableDateTime);
+                NotificarModificacaoDaPropriedade(PropertyNames.ValorAsBool);
+                NotificarModificacaoDaPropriedade(PropertyNames.ValorAsIntList);
+                NotificarModificacaoDaPropriedade(PropertyNames.Valor);
             }
         }
 
@@ -74,7 +74,7 @@ namespace DataTransfer.DTO
             {
                 if (Equals(descricao, value)) return;
                 descricao = value;
-                NotificarModificacaoDaPropriedade(Propriedade.Descricao);
+                NotificarModificacaoDaPropriedade(PropertyNames.Descricao);
             }
         }
 
@@ -85,7 +85,7 @@ namespace DataTransfer.DTO
             {
                 if (protegido == value) return;
                 protegido = value;
-                NotificarModificacaoDaPropriedade(Propriedade.Protegido);
+                NotificarModificacaoDaPropriedade(PropertyNames.Protegido);
             }
         }
 

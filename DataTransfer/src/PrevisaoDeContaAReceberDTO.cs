@@ -18,7 +18,7 @@ namespace DataTransfer.DTO
             {
                 if (this.id == value) return;
                 this.id = value;
-                this.RaisePropertyChanged(__propName.Id);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -31,7 +31,7 @@ namespace DataTransfer.DTO
             {
                 if (this.idEmpresa == value) return;
                 this.idEmpresa = value;
-                this.RaisePropertyChanged(__propName.IdEmpresa);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -48,7 +48,7 @@ namespace DataTransfer.DTO
                 if (DateTime.Equals(this.dataVencimento, value)) return;
                 // Stored in UTC through ToUtc, so reading back may differ from what was assigned.
                 this.dataVencimento = value.ToUtc();
-                this.RaisePropertyChanged(__propName.DataVencimento);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.DataVencimento);
             }
         }
         private DateTime dataVencimento;
@@ -62,7 +62,7 @@ namespace DataTransfer.DTO
                 // null.
                 if (String.Equals(this.observacoes, value, StringComparison.Ordinal)) return;
                 this.observacoes = value;
-                this.RaisePropertyChanged(__propName.Observacoes);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.Observacoes);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -75,7 +75,7 @@ namespace DataTransfer.DTO
             {
                 if (Decimal.Equals(this.valor, value)) return;
                 this.valor = value;
-                this.RaisePropertyChanged(__propName.Valor);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.Valor);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -88,7 +88,7 @@ namespace DataTransfer.DTO
             {
                 if (String.Equals(this.formaDeBaixa, value, StringComparison.Ordinal)) return;
                 this.formaDeBaixa = value;
-                this.RaisePropertyChanged(__propName.FormaDeBaixa);
+                this.RaisePropertyChanged(PropertyChangedEventArgsCache.FormaDeBaixa);
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
                 if (idEmpresa == value)
                     return;
                 idEmpresa = value;
-                this.OnPropertyChanged(PropertyChangedArgs.IdEmpresa);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa);
             }
         }
 
@@ -41,7 +41,7 @@ namespace DataTransfer.DTO
                 if (idAnoAgricola == value)
                     return;
                 idAnoAgricola = value;
-                this.OnPropertyChanged(PropertyChangedArgs.IdAnoAgricola);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdAnoAgricola);
             }
         }
 
@@ -57,7 +57,7 @@ namespace DataTransfer.DTO
                 if (idCentroDeCustos == value)
                     return;
                 idCentroDeCustos = value;
-                this.OnPropertyChanged(PropertyChangedArgs.IdCentroDeCustos);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdCentroDeCustos);
             }
         }
 
@@ -76,7 +76,7 @@ namespace DataTransfer.DTO
                 if (Nullable.Equals<int>(idUnidadeDeNegocio, value))
                     return;
                 idUnidadeDeNegocio = value;
-                this.OnPropertyChanged(PropertyChangedArgs.IdUnidadeDeNegocio);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
             }
         }
 
@@ -101,7 +101,7 @@ namespace DataTransfer.DTO
                 // local 14:00 is stored as 14:00 UTC. Callers must pass a value that is already
                 // UTC.
                 dataDeReferencia = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                this.OnPropertyChanged(PropertyChangedArgs.DataDeReferencia);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.DataDeReferencia);
             }
         }
 
@@ -119,7 +119,7 @@ namespace DataTransfer.DTO
                 if (object.Equals(origens, value))
                     return;
                 origens = value;
-                this.OnPropertyChanged(PropertyChangedArgs.Origens);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Origens);
             }
         }
 
@@ -137,7 +137,7 @@ namespace DataTransfer.DTO
                 if (object.Equals(destinos, value))
                     return;
                 destinos = value;
-                this.OnPropertyChanged(PropertyChangedArgs.Destinos);
+                this.OnPropertyChanged(PropertyChangedEventArgsCache.Destinos);
             }
         }
 
@@ -160,7 +160,7 @@ namespace DataTransfer.DTO
                     if (idContaContabil == value)
                         return;
                     idContaContabil = value;
-                    this.OnPropertyChanged(PropertyChangedArgs.IdContaContabil);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdContaContabil);
                 }
             }
 
@@ -178,7 +178,7 @@ namespace DataTransfer.DTO
                     if (decimal.Equals(valorARatear, value))
                         return;
                     valorARatear = value;
-                    this.OnPropertyChanged(PropertyChangedArgs.ValorARatear);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.ValorARatear);
                 }
             }
 
@@ -207,7 +207,7 @@ namespace DataTransfer.DTO
                     if (tipoDeDestino == value)
                         return;
                     tipoDeDestino = value;
-                    this.OnPropertyChanged(PropertyChangedArgs.TipoDeDestino);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.TipoDeDestino);
                 }
             }
 
@@ -223,7 +223,7 @@ namespace DataTransfer.DTO
                     if (idDestino == value)
                         return;
                     idDestino = value;
-                    this.OnPropertyChanged(PropertyChangedArgs.IdDestino);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdDestino);
                 }
             }
 
@@ -241,7 +241,7 @@ namespace DataTransfer.DTO
                     if (Nullable.Equals<int>(idUnidadeDeNegocio, value))
                         return;
                     idUnidadeDeNegocio = value;
-                    this.OnPropertyChanged(PropertyChangedArgs.IdUnidadeDeNegocio);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio);
                 }
             }
 
@@ -259,7 +259,7 @@ namespace DataTransfer.DTO
                     if (decimal.Equals(percentagem, value))
                         return;
                     percentagem = value;
-                    this.OnPropertyChanged(PropertyChangedArgs.Percentagem);
+                    this.OnPropertyChanged(PropertyChangedEventArgsCache.Percentagem);
                 }
             }
 

@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
                 if ((this.id != value))
                 {
                     this.id = value;
-                    this.SendPropertyChanging(NomesDePropriedades.Id);
+                    this.SendPropertyChanging(PropertyNames.Id);
                     if (Texto != null)
                     {
                         // This goes through the Texto setter, so it raises its own Texto
@@ -51,7 +51,7 @@ namespace DataTransfer.DTO
                 if ((Object.Equals(this.timeStamp, value) == false))
                 {
                     this.timeStamp = value;
-                    this.SendPropertyChanging(NomesDePropriedades.TimeStamp);
+                    this.SendPropertyChanging(PropertyNames.TimeStamp);
                 }
             }
         }
@@ -72,7 +72,7 @@ namespace DataTransfer.DTO
                     // This relabels the value as UTC without converting it; the ticks stay as
                     // given.
                     this.dataDeEmissao = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    this.SendPropertyChanging(NomesDePropriedades.DataDeEmissao);
+                    this.SendPropertyChanging(PropertyNames.DataDeEmissao);
                 }
             }
         }
@@ -90,7 +90,7 @@ namespace DataTransfer.DTO
                 if ((decimal.Equals(this.valor, value) == false))
                 {
                     this.valor = value;
-                    this.SendPropertyChanging(NomesDePropriedades.Valor);
+                    this.SendPropertyChanging(PropertyNames.Valor);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace DataTransfer.DTO
                 if ((String.Equals(this.origem, value, StringComparison.Ordinal) == false))
                 {
                     this.origem = value;
-                    this.SendPropertyChanging(NomesDePropriedades.Origem);
+                    this.SendPropertyChanging(PropertyNames.Origem);
                 }
             }
         }
@@ -126,7 +126,7 @@ namespace DataTransfer.DTO
                 if ((this.idOrigem != value))
                 {
                     this.idOrigem = value;
-                    this.SendPropertyChanging(NomesDePropriedades.IdOrigem);
+                    this.SendPropertyChanging(PropertyNames.IdOrigem);
                 }
             }
         }
@@ -144,7 +144,7 @@ namespace DataTransfer.DTO
                 if ((String.Equals(this.texto, value, StringComparison.Ordinal) == false))
                 {
                     this.texto = value;
-                    this.SendPropertyChanging(NomesDePropriedades.Texto);
+                    this.SendPropertyChanging(PropertyNames.Texto);
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace DataTransfer.DTO
                 if ((Nullable.Equals(this.idFornecedor, value) == false))
                 {
                     this.idFornecedor = value;
-                    this.SendPropertyChanging(NomesDePropriedades.IdFornecedor);
+                    this.SendPropertyChanging(PropertyNames.IdFornecedor);
                 }
             }
         }

@@ -247,7 +247,7 @@ namespace DataTransfer.DTO
             if (Equals(itens, value))
                return;
             itens = value;
-            NotificaAlteracao(Propriedades.Itens);
+            NotificaAlteracao(PropertyNames.Itens);
          }
       }
 

@@ -9,15 +9,15 @@ namespace DataTransfer.DTO
     /// </summary>
     public class SumarioDeComprasPorEmpenhoDTO : DTOBase
     {
-        public int IdEmpenho { get { return idEmpenho; } set { if (idEmpenho == value) return; idEmpenho = value; NotificarModificacaoDaPropriedade(Propriedade.IdEmpenho); } }
+        public int IdEmpenho { get { return idEmpenho; } set { if (idEmpenho == value) return; idEmpenho = value; NotificarModificacaoDaPropriedade(PropertyNames.IdEmpenho); } }
         /// <summary>
         /// Decimal equality ignores scale, so a value like 5.0 replacing 5.00 raises no notice and
         /// the stored scale stays as it was.
         /// </summary>
-        public decimal ValorOrdensPecas { get { return valorOrdensPecas; } set { if (decimal.Equals(valorOrdensPecas, value)) return; valorOrdensPecas = value; NotificarModificacaoDaPropriedade(Propriedade.ValorOrdensPecas); } }
-        public decimal ValorOrdensServicos { get { return valorOrdensServicos; } set { if (decimal.Equals(valorOrdensServicos, value)) return; valorOrdensServicos = value; NotificarModificacaoDaPropriedade(Propriedade.ValorOrdensServicos); } }
-        public decimal ValorNotasPecas { get { return valorNotasPecas; } set { if (decimal.Equals(valorNotasPecas, value)) return; valorNotasPecas = value; NotificarModificacaoDaPropriedade(Propriedade.ValorNotasPecas); } }
-        public decimal ValorNotasServicos { get { return valorNotasServicos; } set { if (decimal.Equals(valorNotasServicos, value)) return; valorNotasServicos = value; NotificarModificacaoDaPropriedade(Propriedade.ValorNotasServicos); } }
+        public decimal ValorOrdensPecas { get { return valorOrdensPecas; } set { if (decimal.Equals(valorOrdensPecas, value)) return; valorOrdensPecas = value; NotificarModificacaoDaPropriedade(PropertyNames.ValorOrdensPecas); } }
+        public decimal ValorOrdensServicos { get { return valorOrdensServicos; } set { if (decimal.Equals(valorOrdensServicos, value)) return; valorOrdensServicos = value; NotificarModificacaoDaPropriedade(PropertyNames.ValorOrdensServicos); } }
+        public decimal ValorNotasPecas { get { return valorNotasPecas; } set { if (decimal.Equals(valorNotasPecas, value)) return; valorNotasPecas = value; NotificarModificacaoDaPropriedade(PropertyNames.ValorNotasPecas); } }
+        public decimal ValorNotasServicos { get { return valorNotasServicos; } set { if (decimal.Equals(valorNotasServicos, value)) return; valorNotasServicos = value; NotificarModificacaoDaPropriedade(PropertyNames.ValorNotasServicos); } }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private int idEmpenho;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private decimal valorOrdensPecas;

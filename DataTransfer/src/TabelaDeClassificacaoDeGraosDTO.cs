@@ -22,7 +22,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (this.id != value) {
 					this.id = value;
-					this.NotifyPropertyChanged(NomesDePropriedades.Id);
+					this.NotifyPropertyChanged(PropertyNames.Id);
 				}
 			}
 		}
@@ -38,7 +38,7 @@ namespace DataTransfer.DTO {
 				// counts as a change.
 				if (!Equals(this.timeStamp, value)) {
 					this.timeStamp = value;
-					this.NotifyPropertyChanged(NomesDePropriedades.TimeStamp);
+					this.NotifyPropertyChanged(PropertyNames.TimeStamp);
 				}
 			}
 		}
@@ -52,7 +52,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (this.idCultura != value) {
 					this.idCultura = value;
-					this.NotifyPropertyChanged(NomesDePropriedades.IdCultura);
+					this.NotifyPropertyChanged(PropertyNames.IdCultura);
 				}
 			}
 		}
@@ -69,8 +69,8 @@ namespace DataTransfer.DTO {
                 if (!string.Equals(this.nome, value, System.StringComparison.Ordinal)) {
                     this.nome = value;
                     // Descricao is derived from Nome, so its change is reported too.
-                    this.NotifyPropertyChanged(NomesDePropriedades.Descricao);
-                    this.NotifyPropertyChanged(NomesDePropriedades.Nome);
+                    this.NotifyPropertyChanged(PropertyNames.Descricao);
+                    this.NotifyPropertyChanged(PropertyNames.Nome);
                 }
             }
         }
@@ -84,7 +84,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (this.ativa != value) {
 					this.ativa = value;
-					this.NotifyPropertyChanged(NomesDePropriedades.Ativa);
+					this.NotifyPropertyChanged(PropertyNames.Ativa);
 				}
 			}
 		}
@@ -98,7 +98,7 @@ namespace DataTransfer.DTO {
 			set {
 				if (!string.Equals(this.nomeDaCultura, value, System.StringComparison.Ordinal)) {
 					this.nomeDaCultura = value;
-					this.NotifyPropertyChanged(NomesDePropriedades.NomeDaCultura);
+					this.NotifyPropertyChanged(PropertyNames.NomeDaCultura);
 				}
 			}
 		}
@@ -115,8 +115,8 @@ namespace DataTransfer.DTO {
 					// The ordered list is derived from Variaveis and is reported as changed with
 					// it. Only replacing the list raises these notifications; adding or removing
 					// items in place does not.
-					this.NotifyPropertyChanged(NomesDePropriedades.VariaveisEmOrdemDePrecedencia);
-					this.NotifyPropertyChanged(NomesDePropriedades.Variaveis);
+					this.NotifyPropertyChanged(PropertyNames.VariaveisEmOrdemDePrecedencia);
+					this.NotifyPropertyChanged(PropertyNames.Variaveis);
 				}
 			}
 		}
@@ -144,7 +144,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.id != value) {
 						this.id = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Id);
+						this.NotifyPropertyChanged(PropertyNames.Id);
 					}
 				}
 			}
@@ -158,7 +158,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.idTabela != value) {
 						this.idTabela = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.IdTabela);
+						this.NotifyPropertyChanged(PropertyNames.IdTabela);
 					}
 				}
 			}
@@ -172,7 +172,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.sequencia != value) {
 						this.sequencia = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Sequencia);
+						this.NotifyPropertyChanged(PropertyNames.Sequencia);
 					}
 				}
 			}
@@ -186,7 +186,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!string.Equals(this.nome, value, System.StringComparison.Ordinal)) {
 						this.nome = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Nome);
+						this.NotifyPropertyChanged(PropertyNames.Nome);
 					}
 				}
 			}
@@ -202,7 +202,7 @@ namespace DataTransfer.DTO {
 					// change is reported.
 					if (!decimal.Equals(this.tolerancia, value)) {
 						this.tolerancia = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Tolerancia);
+						this.NotifyPropertyChanged(PropertyNames.Tolerancia);
 					}
 				}
 			}
@@ -216,7 +216,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!string.Equals(this.metodoDeArredondamento, value, System.StringComparison.Ordinal)) {
 						this.metodoDeArredondamento = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.MetodoDeArredondamento);
+						this.NotifyPropertyChanged(PropertyNames.MetodoDeArredondamento);
 					}
 				}
 			}
@@ -230,7 +230,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.deduzirTolerancia != value) {
 						this.deduzirTolerancia = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.DeduzirTolerancia);
+						this.NotifyPropertyChanged(PropertyNames.DeduzirTolerancia);
 					}
 				}
 			}
@@ -244,7 +244,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.toleranciaConjunta != value) {
 						this.toleranciaConjunta = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.ToleranciaConjunta);
+						this.NotifyPropertyChanged(PropertyNames.ToleranciaConjunta);
 					}
 				}
 			}
@@ -258,7 +258,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!Equals(this.parametros, value)) {
 						this.parametros = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Parametros);
+						this.NotifyPropertyChanged(PropertyNames.Parametros);
 					}
 				}
 			}
@@ -272,7 +272,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!Equals(this.deducoes, value)) {
 						this.deducoes = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Deducoes);
+						this.NotifyPropertyChanged(PropertyNames.Deducoes);
 					}
 				}
 			}
@@ -334,7 +334,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.id != value) {
 						this.id = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Id);
+						this.NotifyPropertyChanged(PropertyNames.Id);
 					}
 				}
 			}
@@ -348,7 +348,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.idVariavel != value) {
 						this.idVariavel = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.IdVariavel);
+						this.NotifyPropertyChanged(PropertyNames.IdVariavel);
 					}
 				}
 			}
@@ -362,7 +362,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!decimal.Equals(this.tolerancia, value)) {
 						this.tolerancia = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Tolerancia);
+						this.NotifyPropertyChanged(PropertyNames.Tolerancia);
 					}
 				}
 			}
@@ -376,7 +376,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!decimal.Equals(this.desconto, value)) {
 						this.desconto = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Desconto);
+						this.NotifyPropertyChanged(PropertyNames.Desconto);
 					}
 				}
 			}
@@ -395,7 +395,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.idTabela != value) {
 						this.idTabela = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.IdTabela);
+						this.NotifyPropertyChanged(PropertyNames.IdTabela);
 					}
 				}
 			}
@@ -437,7 +437,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.id != value) {
 						this.id = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.Id);
+						this.NotifyPropertyChanged(PropertyNames.Id);
 					}
 				}
 			}
@@ -451,7 +451,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.idVariavel != value) {
 						this.idVariavel = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.IdVariavel);
+						this.NotifyPropertyChanged(PropertyNames.IdVariavel);
 					}
 				}
 			}
@@ -469,7 +469,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.idVariavelDeducao != value) {
 						this.idVariavelDeducao = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.IdVariavelDeducao);
+						this.NotifyPropertyChanged(PropertyNames.IdVariavelDeducao);
 					}
 				}
 			}
@@ -483,7 +483,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!string.Equals(this.nomeVariavel, value, System.StringComparison.Ordinal)) {
 						this.nomeVariavel = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.NomeVariavel);
+						this.NotifyPropertyChanged(PropertyNames.NomeVariavel);
 					}
 				}
 			}
@@ -497,7 +497,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (!string.Equals(this.nomeVariavelDeducao, value, System.StringComparison.Ordinal)) {
 						this.nomeVariavelDeducao = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.NomeVariavelDeducao);
+						this.NotifyPropertyChanged(PropertyNames.NomeVariavelDeducao);
 					}
 				}
 			}
@@ -515,7 +515,7 @@ namespace DataTransfer.DTO {
 				set {
 					if (this.idTabela != value) {
 						this.idTabela = value;
-						this.NotifyPropertyChanged(NomesDePropriedades.IdTabela);
+						this.NotifyPropertyChanged(PropertyNames.IdTabela);
 					}
 				}
 			}

@@ -17,7 +17,7 @@ namespace DataTransfer.DTO
                 if (this._idFaturavel != value)
                 {
                     this._idFaturavel = value;
-                    this.Changed(NomesDePropriedades.IdFaturavel);
+                    this.Changed(PropertyNames.IdFaturavel);
                 }
             }
         }
@@ -32,7 +32,7 @@ namespace DataTransfer.DTO
                 if (!Object.Equals(this._timeStamp, value))
                 {
                     this._timeStamp = value;
-                    this.Changed(NomesDePropriedades.TimeStamp);
+                    this.Changed(PropertyNames.TimeStamp);
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace DataTransfer.DTO
                 if (this._valorMateriais != value)
                 {
                     this._valorMateriais = value;
-                    this.Changed(NomesDePropriedades.ValorMateriais);
+                    this.Changed(PropertyNames.ValorMateriais);
                 }
             }
         }
@@ -60,7 +60,7 @@ namespace DataTransfer.DTO
                 if (this._valorServicos != value)
                 {
                     this._valorServicos = value;
-                    this.Changed(NomesDePropriedades.ValorServicos);
+                    this.Changed(PropertyNames.ValorServicos);
                 }
             }
         }
@@ -77,7 +77,7 @@ namespace DataTransfer.DTO
                 if (this._valorTotal != value)
                 {
                     this._valorTotal = value;
-                    this.Changed(NomesDePropriedades.ValorTotal);
+                    this.Changed(PropertyNames.ValorTotal);
                 }
             }
         }

@@ -241,7 +241,7 @@ namespace DataTransfer.DTO
                 if (this._valorPecas != value)
                 {
                     this._valorPecas = value;
-                    this.Changed(NomesDePropriedades.ValorPecas);
+                    this.Changed(PropertyNames.ValorPecas);
                 }
 
             }
@@ -261,7 +261,7 @@ namespace DataTransfer.DTO
                 if (this._valorServicos != value)
                 {
                     this._valorServicos = value;
-                    this.Changed(NomesDePropriedades.ValorServicos);
+                    this.Changed(PropertyNames.ValorServicos);
                 }
 
             }
@@ -282,7 +282,7 @@ namespace DataTransfer.DTO
                 if (this._exigeNotaFiscalEmPdf != value)
                 {
                     this._exigeNotaFiscalEmPdf = value;
-                    this.Changed(NomesDePropriedades.ExigeNotaFiscalEmPdf);
+                    this.Changed(PropertyNames.ExigeNotaFiscalEmPdf);
                 }
 
             }
@@ -303,7 +303,7 @@ namespace DataTransfer.DTO
                 if (this._exigeNotaFiscalEmXml != value)
                 {
                     this._exigeNotaFiscalEmXml = value;
-                    this.Changed(NomesDePropriedades.ExigeNotaFiscalEmXml);
+                    this.Changed(PropertyNames.ExigeNotaFiscalEmXml);
                 }
 
             }
@@ -324,7 +324,7 @@ namespace DataTransfer.DTO
                 if (this._exigeRequisicaoDeServicoExterno != value)
                 {
                     this._exigeRequisicaoDeServicoExterno = value;
-                    this.Changed(NomesDePropriedades.ExigeRequisicaoDeServicoExterno);
+                    this.Changed(PropertyNames.ExigeRequisicaoDeServicoExterno);
                 }
 
             }
@@ -344,7 +344,7 @@ namespace DataTransfer.DTO
                 if (this._exigeAutorizacaoDeServico != value)
                 {
                     this._exigeAutorizacaoDeServico = value;
-                    this.Changed(NomesDePropriedades.ExigeAutorizacaoDeServico);
+                    this.Changed(PropertyNames.ExigeAutorizacaoDeServico);
                 }
 
             }
@@ -367,7 +367,7 @@ namespace DataTransfer.DTO
                 if (this._textoJustificativas != value)
                 {
                     this._textoJustificativas = value;
-                    this.Changed(NomesDePropriedades.TextoJustificativas);
+                    this.Changed(PropertyNames.TextoJustificativas);
                 }
 
             }
@@ -389,7 +389,7 @@ namespace DataTransfer.DTO
                 if (!object.Equals(this._notasFiscais, value))
                 {
                     this._notasFiscais = value;
-                    this.Changed(NomesDePropriedades.NotasFiscais);
+                    this.Changed(PropertyNames.NotasFiscais);
                 }
 
             }

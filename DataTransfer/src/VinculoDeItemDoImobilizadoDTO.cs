@@ -25,7 +25,7 @@ namespace DataTransfer.DTO
                 if (this._destino != value)
                 {
                     this._destino = value;
-                    this.Changed(NomesDePropriedades.Destino);
+                    this.Changed(PropertyNames.Destino);
                 }
 
             }
@@ -45,7 +45,7 @@ namespace DataTransfer.DTO
                 if (this._idItemDeImobilizado != value)
                 {
                     this._idItemDeImobilizado = value;
-                    this.Changed(NomesDePropriedades.IdItemDeImobilizado);
+                    this.Changed(PropertyNames.IdItemDeImobilizado);
                 }
 
             }
@@ -67,7 +67,7 @@ namespace DataTransfer.DTO
                 if (this._leituraHorimetro != value)
                 {
                     this._leituraHorimetro = value;
-                    this.Changed(NomesDePropriedades.LeituraHorimetro);
+                    this.Changed(PropertyNames.LeituraHorimetro);
                 }
 
             }
@@ -88,7 +88,7 @@ namespace DataTransfer.DTO
                 if (this._especialidade != value)
                 {
                     this._especialidade = value;
-                    this.Changed(NomesDePropriedades.Especialidade);
+                    this.Changed(PropertyNames.Especialidade);
                 }
 
             }
@@ -108,7 +108,7 @@ namespace DataTransfer.DTO
                 if (this._codigoDeFrota != value)
                 {
                     this._codigoDeFrota = value;
-                    this.Changed(NomesDePropriedades.CodigoDeFrota);
+                    this.Changed(PropertyNames.CodigoDeFrota);
                 }
 
             }
@@ -128,7 +128,7 @@ namespace DataTransfer.DTO
                 if (this._descricao != value)
                 {
                     this._descricao = value;
-                    this.Changed(NomesDePropriedades.Descricao);
+                    this.Changed(PropertyNames.Descricao);
                 }
 
             }
@@ -148,7 +148,7 @@ namespace DataTransfer.DTO
                 if (this._unidadeDeTrabalho != value)
                 {
                     this._unidadeDeTrabalho = value;
-                    this.Changed(NomesDePropriedades.UnidadeDeTrabalho);
+                    this.Changed(PropertyNames.UnidadeDeTrabalho);
                 }
 
             }

@@ -131,7 +131,7 @@ namespace DataTransfer.Proxy
 				if ((this._Id != value))
 				{
 					this._Id = value;
-					this.RaisePropertyChanged(__PropertyChanged.Id);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -150,7 +150,7 @@ namespace DataTransfer.Proxy
 				if ((object.Equals(this._TimeStamp, value) != true))
 				{
 					this._TimeStamp = value;
-					this.RaisePropertyChanged(__PropertyChanged.TimeStamp);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TimeStamp);
 				}
 			}
 		}
@@ -170,7 +170,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._Nome, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._Nome = value;
-					this.RaisePropertyChanged(__PropertyChanged.Nome);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Nome);
 				}
 			}
 		}
@@ -187,7 +187,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._NomeFantasia, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._NomeFantasia = value;
-					this.RaisePropertyChanged(__PropertyChanged.NomeFantasia);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeFantasia);
 				}
 			}
 		}
@@ -204,7 +204,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this.cpfCnpj, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this.cpfCnpj = value;
-					this.RaisePropertyChanged(__PropertyChanged.CpfCnpj);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.CpfCnpj);
 					// Runs only when the raw value actually changed; setting the same string again
 					// never calls the formatter.
 					this.CpfCnpjFormatado = new Infra.Service.FormatadorDeCnpjCpf().Formata(value);
@@ -230,7 +230,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._CpfCnpjFormatado, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._CpfCnpjFormatado = value;
-					this.RaisePropertyChanged(__PropertyChanged.CpfCnpjFormatado);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.CpfCnpjFormatado);
 				}
 			}
 		}
@@ -247,7 +247,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._SiglaDaUnidadeDaFederacao, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._SiglaDaUnidadeDaFederacao = value;
-					this.RaisePropertyChanged(__PropertyChanged.SiglaDaUnidadeDaFederacao);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.SiglaDaUnidadeDaFederacao);
 				}
 			}
 		}
@@ -269,7 +269,7 @@ namespace DataTransfer.Proxy
 				if ((this._IdContaContabilCliente != value))
 				{
 					this._IdContaContabilCliente = value;
-					this.RaisePropertyChanged(__PropertyChanged.IdContaContabilCliente);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdContaContabilCliente);
 				}
 			}
 		}
@@ -286,7 +286,7 @@ namespace DataTransfer.Proxy
 				if ((this._IdContaContabilFornecedor != value))
 				{
 					this._IdContaContabilFornecedor = value;
-					this.RaisePropertyChanged(__PropertyChanged.IdContaContabilFornecedor);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdContaContabilFornecedor);
 				}
 			}
 		}
@@ -303,7 +303,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._NomeDoMunicipio, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._NomeDoMunicipio = value;
-					this.RaisePropertyChanged(__PropertyChanged.NomeDoMunicipio);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoMunicipio);
 				}
 			}
 		}
@@ -320,7 +320,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._Telefone, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._Telefone = value;
-					this.RaisePropertyChanged(__PropertyChanged.Telefone);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Telefone);
 				}
 			}
 		}
@@ -337,7 +337,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._Email, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._Email = value;
-					this.RaisePropertyChanged(__PropertyChanged.Email);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Email);
 				}
 			}
 		}
@@ -354,7 +354,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._Situacao, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._Situacao = value;
-					this.RaisePropertyChanged(__PropertyChanged.Situacao);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Situacao);
 				}
 			}
 		}
@@ -371,7 +371,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._NomeContaContabilCliente, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._NomeContaContabilCliente = value;
-					this.RaisePropertyChanged(__PropertyChanged.NomeContaContabilCliente);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeContaContabilCliente);
 				}
 			}
 		}
@@ -388,7 +388,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._NomeContaContabilFornecedor, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._NomeContaContabilFornecedor = value;
-					this.RaisePropertyChanged(__PropertyChanged.NomeContaContabilFornecedor);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeContaContabilFornecedor);
 				}
 			}
 		}
@@ -405,7 +405,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._CodigoDoBanco, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._CodigoDoBanco = value;
-					this.RaisePropertyChanged(__PropertyChanged.CodigoDoBanco);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoDoBanco);
 				}
 			}
 		}
@@ -422,7 +422,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._NomeDoBanco, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._NomeDoBanco = value;
-					this.RaisePropertyChanged(__PropertyChanged.NomeDoBanco);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDoBanco);
 				}
 			}
 		}
@@ -439,7 +439,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._CodigoDaAgencia, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._CodigoDaAgencia = value;
-					this.RaisePropertyChanged(__PropertyChanged.CodigoDaAgencia);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.CodigoDaAgencia);
 				}
 			}
 		}
@@ -456,7 +456,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._NomeDaAgencia, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._NomeDaAgencia = value;
-					this.RaisePropertyChanged(__PropertyChanged.NomeDaAgencia);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NomeDaAgencia);
 				}
 			}
 		}
@@ -473,7 +473,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._NumeroDaConta, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._NumeroDaConta = value;
-					this.RaisePropertyChanged(__PropertyChanged.NumeroDaConta);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.NumeroDaConta);
 				}
 			}
 		}
@@ -490,7 +490,7 @@ namespace DataTransfer.Proxy
 				if ((global::System.String.Equals(this._TipoDeConta, value, global::System.StringComparison.Ordinal) != true))
 				{
 					this._TipoDeConta = value;
-					this.RaisePropertyChanged(__PropertyChanged.TipoDeConta);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.TipoDeConta);
 				}
 			}
 		}
@@ -511,7 +511,7 @@ namespace DataTransfer.Proxy
 				if ((this._IsCliente != value))
 				{
 					this._IsCliente = value;
-					this.RaisePropertyChanged(__PropertyChanged.IsCliente);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.IsCliente);
 				}
 			}
 		}
@@ -531,7 +531,7 @@ namespace DataTransfer.Proxy
 				if ((this._IsAtivo != value))
 				{
 					this._IsAtivo = value;
-					this.RaisePropertyChanged(__PropertyChanged.IsAtivo);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.IsAtivo);
 				}
 			}
 		}

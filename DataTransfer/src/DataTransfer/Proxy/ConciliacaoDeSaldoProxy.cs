@@ -59,7 +59,7 @@ namespace DataTransfer.Proxy
 				if ((this._Id != value))
 				{
 					this._Id = value;
-					this.RaisePropertyChanged(__PropertyChanged.Id);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Id);
 				}
 			}
 		}
@@ -75,7 +75,7 @@ namespace DataTransfer.Proxy
 				if ((this._IdContaCorrente != value))
 				{
 					this._IdContaCorrente = value;
-					this.RaisePropertyChanged(__PropertyChanged.IdContaCorrente);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.IdContaCorrente);
 				}
 			}
 		}
@@ -93,7 +93,7 @@ namespace DataTransfer.Proxy
 				if ((System.DateTime.Equals(this._Data, value) != true))
 				{
 					this._Data = value;
-					this.RaisePropertyChanged(__PropertyChanged.Data);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Data);
 				}
 			}
 		}
@@ -111,7 +111,7 @@ namespace DataTransfer.Proxy
 				if ((decimal.Equals(this._Saldo, value) != true))
 				{
 					this._Saldo = value;
-					this.RaisePropertyChanged(__PropertyChanged.Saldo);
+					this.RaisePropertyChanged(PropertyChangedEventArgsCache.Saldo);
 				}
 			}
 		}

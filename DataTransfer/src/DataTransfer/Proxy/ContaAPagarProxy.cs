@@ -61,27 +61,27 @@ namespace DataTransfer.Proxy
         public int Id { get => _id;
             // Each setter raises PropertyChanged only when the value actually changes, so
             // reassigning the same value stays silent.
-            set { if (_id != value) { _id = value; NotifyPropertyChanged(KeyHolder.Id); } } }
+            set { if (_id != value) { _id = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.Id); } } }
 
         [DataMember(Name = "B")]
         public int IdEmpresa { get => _idEmpresa;
-            set { if (_idEmpresa != value) { _idEmpresa = value; NotifyPropertyChanged(KeyHolder.IdEmpresa); } } }
+            set { if (_idEmpresa != value) { _idEmpresa = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.IdEmpresa); } } }
 
         [DataMember(Name = "C")]
         public int IdFornecedor { get => _idFornecedor;
-            set { if (_idFornecedor != value) { _idFornecedor = value; NotifyPropertyChanged(KeyHolder.IdFornecedor); } } }
+            set { if (_idFornecedor != value) { _idFornecedor = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.IdFornecedor); } } }
 
         [DataMember(Name = "D")]
         public int IdAnoAgricola { get => _idAnoAgricola;
-            set { if (_idAnoAgricola != value) { _idAnoAgricola = value; NotifyPropertyChanged(KeyHolder.IdAnoAgricola); } } }
+            set { if (_idAnoAgricola != value) { _idAnoAgricola = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.IdAnoAgricola); } } }
 
         [DataMember(Name = "E")]
         public int IdMoeda { get => _idMoeda;
-            set { if (_idMoeda != value) { _idMoeda = value; NotifyPropertyChanged(KeyHolder.IdMoeda); } } }
+            set { if (_idMoeda != value) { _idMoeda = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.IdMoeda); } } }
 
         [DataMember(Name = "F")]
         public int IdSituacaoDoCambio { get => _idSituacaoDoCambio;
-            set { if (_idSituacaoDoCambio != value) { _idSituacaoDoCambio = value; NotifyPropertyChanged(KeyHolder.IdSituacaoDoCambio); } } }
+            set { if (_idSituacaoDoCambio != value) { _idSituacaoDoCambio = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.IdSituacaoDoCambio); } } }
 
         [DataMember(Name = "G")]
         public DateTime DataVencimento
@@ -90,7 +90,7 @@ namespace DataTransfer.Proxy
             // The stored value is stamped as UTC without shifting its clock time, so a local 10:00
             // stays 10:00 but is marked UTC. The equality check compares the incoming value, not
             // the stamped one.
-            set { if (! Equals(dataVencimento, value)) { dataVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc); NotifyPropertyChanged(KeyHolder.DataVencimento); } }
+            set { if (! Equals(dataVencimento, value)) { dataVencimento = DateTime.SpecifyKind(value, DateTimeKind.Utc); NotifyPropertyChanged(PropertyChangedEventArgsCache.DataVencimento); } }
         }
 
         [DataMember(Name = "H")]
@@ -100,14 +100,14 @@ namespace DataTransfer.Proxy
             // A null value is stored as null; otherwise the date is marked UTC without converting
             // its time. Equals on two nullable dates treats null and null as unchanged, so no
             // event fires.
-            set { if (! Equals(dataEmissao, value)) { dataEmissao = (value == null ? new DateTime?() : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)); NotifyPropertyChanged(KeyHolder.DataEmissao); } }
+            set { if (! Equals(dataEmissao, value)) { dataEmissao = (value == null ? new DateTime?() : DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)); NotifyPropertyChanged(PropertyChangedEventArgsCache.DataEmissao); } }
         }
 
         [DataMember(Name = "I")]
         public string Tipo { get => _tipo;
             // Strings are compared ordinally, so a change in letter case alone counts as a change
             // and raises an event.
-            set { if (!string.Equals(_tipo, value, StringComparison.Ordinal)) { _tipo = value; NotifyPropertyChanged(KeyHolder.Tipo); } } }
+            set { if (!string.Equals(_tipo, value, StringComparison.Ordinal)) { _tipo = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.Tipo); } } }
 
         /// <summary>
         /// With EmitDefaultValue off, a null value is left out of the payload entirely and arrives
@@ -115,85 +115,85 @@ namespace DataTransfer.Proxy
         /// </summary>
         [DataMember(Name = "J", EmitDefaultValue = false)]
         public string NumeroDocumento { get => _numeroDocumento;
-            set { if (!string.Equals(_numeroDocumento, value, StringComparison.Ordinal)) { _numeroDocumento = value; NotifyPropertyChanged(KeyHolder.NumeroDocumento); } } }
+            set { if (!string.Equals(_numeroDocumento, value, StringComparison.Ordinal)) { _numeroDocumento = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NumeroDocumento); } } }
 
         [DataMember(Name = "K", EmitDefaultValue = false)]
         public string NumeroParcela { get => _numeroParcela;
-            set { if (!string.Equals(_numeroParcela, value, StringComparison.Ordinal)) { _numeroParcela = value; NotifyPropertyChanged(KeyHolder.NumeroParcela); } } }
+            set { if (!string.Equals(_numeroParcela, value, StringComparison.Ordinal)) { _numeroParcela = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NumeroParcela); } } }
 
         [DataMember(Name = "L", EmitDefaultValue = false)]
         public decimal? ValorTotalEmMoedaEstrangeira { get => _valorTotalEmMoedaEstrangeira;
-            set { if (! Equals(_valorTotalEmMoedaEstrangeira, value)) { _valorTotalEmMoedaEstrangeira = value; NotifyPropertyChanged(KeyHolder.ValorTotalEmMoedaEstrangeira); } } }
+            set { if (! Equals(_valorTotalEmMoedaEstrangeira, value)) { _valorTotalEmMoedaEstrangeira = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.ValorTotalEmMoedaEstrangeira); } } }
 
         [DataMember(Name = "M")]
         public decimal Valor { get => _valor;
             // Valor feeds the computed ValorAcrescimosEDescontos, so views bound to it are told
             // first. For example, with Valor 1,050 and ValorPrincipal 1,000 it reads 50.
-            set { if (_valor != value) { _valor = value; NotifyPropertyChanged(KeyHolder.ValorAcrescimosEDescontos); NotifyPropertyChanged(KeyHolder.Valor); } } }
+            set { if (_valor != value) { _valor = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.ValorAcrescimosEDescontos); NotifyPropertyChanged(PropertyChangedEventArgsCache.Valor); } } }
 
         [DataMember(Name = "N")]
         public decimal ValorPrincipal { get => _valorPrincipal;
             // ValorPrincipal feeds both computed values, so changing it raises events for
             // ValorAcrescimosEDescontos, SaldoPrincipalAPagar and itself.
-            set { if (_valorPrincipal != value) { _valorPrincipal = value; NotifyPropertyChanged(KeyHolder.ValorAcrescimosEDescontos); NotifyPropertyChanged(KeyHolder.SaldoPrincipalAPagar); NotifyPropertyChanged(KeyHolder.ValorPrincipal); } } }
+            set { if (_valorPrincipal != value) { _valorPrincipal = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.ValorAcrescimosEDescontos); NotifyPropertyChanged(PropertyChangedEventArgsCache.SaldoPrincipalAPagar); NotifyPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipal); } } }
 
         [DataMember(Name = "O")]
         public decimal ValorPago { get => _valorPago;
-            set { if (_valorPago != value) { _valorPago = value; NotifyPropertyChanged(KeyHolder.ValorPago); } } }
+            set { if (_valorPago != value) { _valorPago = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.ValorPago); } } }
 
         [DataMember(Name = "P", EmitDefaultValue = false)]
         public DateTime? DataDoUltimoPagamento { get => _dataDoUltimoPagamento;
-            set { if (! Equals(_dataDoUltimoPagamento, value)) { _dataDoUltimoPagamento = value; NotifyPropertyChanged(KeyHolder.DataDoUltimoPagamento); } } }
+            set { if (! Equals(_dataDoUltimoPagamento, value)) { _dataDoUltimoPagamento = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.DataDoUltimoPagamento); } } }
 
         [DataMember(Name = "Q")]
         public decimal SaldoAPagar { get => _saldoAPagar;
-            set { if (_saldoAPagar != value) { _saldoAPagar = value; NotifyPropertyChanged(KeyHolder.SaldoAPagar); } } }
+            set { if (_saldoAPagar != value) { _saldoAPagar = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.SaldoAPagar); } } }
 
         [DataMember(Name = "R")]
         public decimal SaldoDeAdiantamentos { get => _saldoDeAdiantamentos;
-            set { if (_saldoDeAdiantamentos != value) { _saldoDeAdiantamentos = value; NotifyPropertyChanged(KeyHolder.SaldoDeAdiantamentos); } } }
+            set { if (_saldoDeAdiantamentos != value) { _saldoDeAdiantamentos = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.SaldoDeAdiantamentos); } } }
 
         [DataMember(Name = "S")]
         public string Contabilizacao { get => _contabilizacao;
-            set { if (!string.Equals(_contabilizacao, value, StringComparison.Ordinal)) { _contabilizacao = value; NotifyPropertyChanged(KeyHolder.Contabilizacao); } } }
+            set { if (!string.Equals(_contabilizacao, value, StringComparison.Ordinal)) { _contabilizacao = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.Contabilizacao); } } }
 
         [DataMember(Name = "T")]
         public string FormaDeCobranca { get => _formaDeCobranca;
-            set { if (!string.Equals(_formaDeCobranca, value, StringComparison.Ordinal)) { _formaDeCobranca = value; NotifyPropertyChanged(KeyHolder.FormaDeCobranca); } } }
+            set { if (!string.Equals(_formaDeCobranca, value, StringComparison.Ordinal)) { _formaDeCobranca = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.FormaDeCobranca); } } }
 
         [DataMember(Name = "U")]
         public decimal ValorPrincipalPago { get => _valorPrincipalPago;
             // Raising SaldoPrincipalAPagar here keeps bound views current. For example, with
             // ValorPrincipal 1,000 and ValorPrincipalPago 400 it reads 600.
-            set { if (_valorPrincipalPago != value) { _valorPrincipalPago = value; NotifyPropertyChanged(KeyHolder.SaldoPrincipalAPagar); NotifyPropertyChanged(KeyHolder.ValorPrincipalPago); } } }
+            set { if (_valorPrincipalPago != value) { _valorPrincipalPago = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.SaldoPrincipalAPagar); NotifyPropertyChanged(PropertyChangedEventArgsCache.ValorPrincipalPago); } } }
 
         [DataMember(Name = "V", EmitDefaultValue = false)]
         public string Tag1 { get => _tag1;
-            set { if (!string.Equals(_tag1, value, StringComparison.Ordinal)) { _tag1 = value; NotifyPropertyChanged(KeyHolder.Tag1); } } }
+            set { if (!string.Equals(_tag1, value, StringComparison.Ordinal)) { _tag1 = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.Tag1); } } }
 
         [DataMember(Name = "W", EmitDefaultValue = false)]
         public string Tag2 { get => _tag2;
-            set { if (!string.Equals(_tag2, value, StringComparison.Ordinal)) { _tag2 = value; NotifyPropertyChanged(KeyHolder.Tag2); } } }
+            set { if (!string.Equals(_tag2, value, StringComparison.Ordinal)) { _tag2 = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.Tag2); } } }
 
         [DataMember(Name = "X")]
         public decimal ValorAutorizado { get => _valorAutorizado;
-            set { if (_valorAutorizado != value) { _valorAutorizado = value; NotifyPropertyChanged(KeyHolder.ValorAutorizado); } } }
+            set { if (_valorAutorizado != value) { _valorAutorizado = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.ValorAutorizado); } } }
 
         [DataMember(Name = "Y", EmitDefaultValue = false)]
         public int? IdUnidadeDeNegocio { get => _idUnidadeDeNegocio;
-            set { if (! Equals(_idUnidadeDeNegocio, value)) { _idUnidadeDeNegocio = value; NotifyPropertyChanged(KeyHolder.IdUnidadeDeNegocio); } } }
+            set { if (! Equals(_idUnidadeDeNegocio, value)) { _idUnidadeDeNegocio = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.IdUnidadeDeNegocio); } } }
 
         [DataMember(Name = "Z", EmitDefaultValue = false)]
         public string Observacoes { get => _observacoes;
-            set { if (!string.Equals(_observacoes, value, StringComparison.Ordinal)) { _observacoes = value; NotifyPropertyChanged(KeyHolder.Observacoes); } } }
+            set { if (!string.Equals(_observacoes, value, StringComparison.Ordinal)) { _observacoes = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.Observacoes); } } }
 
         [DataMember(Name = "a", EmitDefaultValue = false)]
         public string SituacaoDoCodigoDeBarras { get => _situacaoDoCodigoDeBarras;
-            set { if (!string.Equals(_situacaoDoCodigoDeBarras, value, StringComparison.Ordinal)) { _situacaoDoCodigoDeBarras = value; NotifyPropertyChanged(KeyHolder.SituacaoDoCodigoDeBarras); } } }
+            set { if (!string.Equals(_situacaoDoCodigoDeBarras, value, StringComparison.Ordinal)) { _situacaoDoCodigoDeBarras = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.SituacaoDoCodigoDeBarras); } } }
 
         [DataMember(Name = "b", EmitDefaultValue = false)]
         public string IdsCategorias { get => _idsCategorias;
-            set { if (!string.Equals(_idsCategorias, value, StringComparison.Ordinal)) { _idsCategorias = value; NotifyPropertyChanged(KeyHolder.IdsCategorias); } } }
+            set { if (!string.Equals(_idsCategorias, value, StringComparison.Ordinal)) { _idsCategorias = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.IdsCategorias); } } }
 
         /// <summary>
         /// Display names are filled locally and are not sent, so they arrive empty after
@@ -201,31 +201,31 @@ namespace DataTransfer.Proxy
         /// </summary>
         [IgnoreDataMember]
         public string NomeECodigoDoFornecedor { get => _nomeECodigoDoFornecedor;
-            set { if (!string.Equals(_nomeECodigoDoFornecedor, value, StringComparison.Ordinal)) { _nomeECodigoDoFornecedor = value; NotifyPropertyChanged(KeyHolder.NomeECodigoDoFornecedor); } } }
+            set { if (!string.Equals(_nomeECodigoDoFornecedor, value, StringComparison.Ordinal)) { _nomeECodigoDoFornecedor = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NomeECodigoDoFornecedor); } } }
 
         [IgnoreDataMember]
         public string NomeFantasiaDoFornecedor { get => _nomeFantasiaDoFornecedor;
-            set { if (!string.Equals(_nomeFantasiaDoFornecedor, value, StringComparison.Ordinal)) { _nomeFantasiaDoFornecedor = value; NotifyPropertyChanged(KeyHolder.NomeFantasiaDoFornecedor); } } }
+            set { if (!string.Equals(_nomeFantasiaDoFornecedor, value, StringComparison.Ordinal)) { _nomeFantasiaDoFornecedor = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NomeFantasiaDoFornecedor); } } }
 
         [IgnoreDataMember]
         public string NomeDaEmpresa { get => _nomeDaEmpresa;
-            set { if (!string.Equals(_nomeDaEmpresa, value, StringComparison.Ordinal)) { _nomeDaEmpresa = value; NotifyPropertyChanged(KeyHolder.NomeDaEmpresa); } } }
+            set { if (!string.Equals(_nomeDaEmpresa, value, StringComparison.Ordinal)) { _nomeDaEmpresa = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NomeDaEmpresa); } } }
 
         [IgnoreDataMember]
         public string NomeDaUnidadeDeNegocio { get => _nomeDaUnidadeDeNegocio;
-            set { if (!string.Equals(_nomeDaUnidadeDeNegocio, value, StringComparison.Ordinal)) { _nomeDaUnidadeDeNegocio = value; NotifyPropertyChanged(KeyHolder.NomeDaUnidadeDeNegocio); } } }
+            set { if (!string.Equals(_nomeDaUnidadeDeNegocio, value, StringComparison.Ordinal)) { _nomeDaUnidadeDeNegocio = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NomeDaUnidadeDeNegocio); } } }
 
         [IgnoreDataMember]
         public string NomeDaMoeda { get => _nomeDaMoeda;
-            set { if (!string.Equals(_nomeDaMoeda, value, StringComparison.Ordinal)) { _nomeDaMoeda = value; NotifyPropertyChanged(KeyHolder.NomeDaMoeda); } } }
+            set { if (!string.Equals(_nomeDaMoeda, value, StringComparison.Ordinal)) { _nomeDaMoeda = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NomeDaMoeda); } } }
 
         [IgnoreDataMember]
         public string NomeDaSituacaoDoCambio { get => _nomeDaSituacaoDoCambio;
-            set { if (!string.Equals(_nomeDaSituacaoDoCambio, value, StringComparison.Ordinal)) { _nomeDaSituacaoDoCambio = value; NotifyPropertyChanged(KeyHolder.NomeDaSituacaoDoCambio); } } }
+            set { if (!string.Equals(_nomeDaSituacaoDoCambio, value, StringComparison.Ordinal)) { _nomeDaSituacaoDoCambio = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NomeDaSituacaoDoCambio); } } }
 
         [IgnoreDataMember]
         public string NomesDasCategorias { get => _nomesDasCategorias;
-            set { if (!string.Equals(_nomesDasCategorias, value, StringComparison.Ordinal)) { _nomesDasCategorias = value; NotifyPropertyChanged(KeyHolder.NomesDasCategorias); } } }
+            set { if (!string.Equals(_nomesDasCategorias, value, StringComparison.Ordinal)) { _nomesDasCategorias = value; NotifyPropertyChanged(PropertyChangedEventArgsCache.NomesDasCategorias); } } }
 
         /// <summary>
         /// This is computed on each read and never serialized. It is negative when Valor is below
