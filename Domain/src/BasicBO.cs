@@ -121,8 +121,5 @@ namespace Domain
             public override bool TryGetMember(GetMemberBinder binder, out object result) { nome = binder.Name; result = null; return true; }
             public static string De(Func<dynamic, object> property) { var n = new NomeDoMembro(); property(n); return n.nome; }
         }
-
-        // Property-name constants that callers reach through a BO type (RomaneioBO.Cached.Id).
-        public class Cached : global::Constants.PropsName { }
     }
 }

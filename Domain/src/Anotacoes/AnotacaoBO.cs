@@ -29,7 +29,7 @@ namespace Domain.Anotacoes
       {
         if (int.Equals(this.idMotivo, value)) return;
         this.idMotivo = value;
-        Changed(Prop.IdMotivo);
+        Changed(PropertyNames.IdMotivo);
       }
     }
 
@@ -41,8 +41,8 @@ namespace Domain.Anotacoes
         if (this.idVinculo == value) return;
         this.idVinculo = value;
         // Vinculo is derived from IdVinculo, so its change is raised too.
-        Changed(Prop.Vinculo);
-        Changed(Prop.IdVinculo);
+        Changed(PropertyNames.Vinculo);
+        Changed(PropertyNames.IdVinculo);
       }
     }
 
@@ -53,7 +53,7 @@ namespace Domain.Anotacoes
       {
         if (this.idObjeto == value) return;
         this.idObjeto = value;
-        Changed(Prop.IdObjeto);
+        Changed(PropertyNames.IdObjeto);
       }
     }
 
@@ -64,7 +64,7 @@ namespace Domain.Anotacoes
       {
         if (DateTime.Equals(this.dataDeCriacao, value)) return;
         this.dataDeCriacao = value;
-        Changed(Prop.DataDeCriacao);
+        Changed(PropertyNames.DataDeCriacao);
       }
     }
 
@@ -75,7 +75,7 @@ namespace Domain.Anotacoes
       {
         if (this.idUsuario == value) return;
         this.idUsuario = value;
-        Changed(Prop.IdUsuario);
+        Changed(PropertyNames.IdUsuario);
       }
     }
 
@@ -86,7 +86,7 @@ namespace Domain.Anotacoes
       {
         if (string.Equals(this.texto, value, System.StringComparison.Ordinal)) return;
         this.texto = value;
-        Changed(Prop.Texto);
+        Changed(PropertyNames.Texto);
       }
     }
 
@@ -97,7 +97,7 @@ namespace Domain.Anotacoes
       {
         if (DateTime.Equals(this.dataDeAlteracao, value)) return;
         this.dataDeAlteracao = value;
-        Changed(Prop.DataDeAlteracao);
+        Changed(PropertyNames.DataDeAlteracao);
       }
     }
 

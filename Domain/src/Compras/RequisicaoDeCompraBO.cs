@@ -41,7 +41,7 @@ namespace Domain.Compras
                 }
 
                 data = value;
-                Change(Propriedade.Data);
+                Change(PropertyNames.Data);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Domain.Compras
                 }
 
                 titulo = value;
-                Change(Propriedade.Titulo);
+                Change(PropertyNames.Titulo);
             }
         }
 
@@ -73,8 +73,8 @@ namespace Domain.Compras
                 }
 
                 idUsuario = value;
-                Change(Propriedade.Usuario);
-                Change(Propriedade.IdUsuario);
+                Change(PropertyNames.Usuario);
+                Change(PropertyNames.IdUsuario);
                 usuario = null;
             }
         }
@@ -91,8 +91,8 @@ namespace Domain.Compras
                 }
 
                 idEmpresa = value;
-                Change(Propriedade.Empresa);
-                Change(Propriedade.IdEmpresa);
+                Change(PropertyNames.Empresa);
+                Change(PropertyNames.IdEmpresa);
                 empresa = null;
             }
         }
@@ -109,8 +109,8 @@ namespace Domain.Compras
                 }
 
                 idCentroDeCusto = value;
-                Change(Propriedade.CentroDeCusto);
-                Change(Propriedade.IdCentroDeCusto);
+                Change(PropertyNames.CentroDeCusto);
+                Change(PropertyNames.IdCentroDeCusto);
                 centroDeCusto = null;
             }
         }
@@ -127,12 +127,12 @@ namespace Domain.Compras
                 }
 
                 situacaoDaRequisicao = value;
-                Change(Propriedade.IsAguardandoAprovacao);
-                Change(Propriedade.IsAguardandoProvidencias);
-                Change(Propriedade.IsAprovada);
-                Change(Propriedade.IsReprovada);
-                Change(Propriedade.IsCancelada);
-                Change(Propriedade.SituacaoDaRequisicao);
+                Change(PropertyNames.IsAguardandoAprovacao);
+                Change(PropertyNames.IsAguardandoProvidencias);
+                Change(PropertyNames.IsAprovada);
+                Change(PropertyNames.IsReprovada);
+                Change(PropertyNames.IsCancelada);
+                Change(PropertyNames.SituacaoDaRequisicao);
             }
         }
 
@@ -149,7 +149,7 @@ namespace Domain.Compras
                 }
 
                 nomeDoSolicitante = value;
-                Change(Propriedade.NomeDoSolicitante);
+                Change(PropertyNames.NomeDoSolicitante);
             }
         }
 
@@ -166,7 +166,7 @@ namespace Domain.Compras
                 }
 
                 isCompraEncerradaManualmente = value;
-                Change(Propriedade.IsCompraEncerradaManualmente);
+                Change(PropertyNames.IsCompraEncerradaManualmente);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Domain.Compras
                 }
 
                 isAlteracaoPermitidaAposAprovacao = value;
-                Change(Propriedade.IsAlteracaoPermitidaAposAprovacao);
+                Change(PropertyNames.IsAlteracaoPermitidaAposAprovacao);
             }
         }
 
@@ -200,7 +200,7 @@ namespace Domain.Compras
                 }
 
                 comentariosDoAvaliador = value;
-                Change(Propriedade.ComentariosDoAvaliador);
+                Change(PropertyNames.ComentariosDoAvaliador);
             }
         }
 
@@ -723,8 +723,8 @@ namespace Domain.Compras
                     }
 
                     idItemDeEstoque = value;
-                    Change(Propriedade.ItemDeEstoque);
-                    Change(Propriedade.IdItemDeEstoque);
+                    Change(PropertyNames.ItemDeEstoque);
+                    Change(PropertyNames.IdItemDeEstoque);
                     itemDeEstoque = null;
                 }
             }
@@ -741,7 +741,7 @@ namespace Domain.Compras
                     }
 
                     idRequisicaoDeCompra = value;
-                    Change(Propriedade.IdRequisicaoDeCompra);
+                    Change(PropertyNames.IdRequisicaoDeCompra);
                 }
             }
 
@@ -757,7 +757,7 @@ namespace Domain.Compras
                     }
 
                     prioridade = value;
-                    Change(Propriedade.Prioridade);
+                    Change(PropertyNames.Prioridade);
                 }
             }
 
@@ -773,7 +773,7 @@ namespace Domain.Compras
                     }
 
                     quantidade = value;
-                    Change(Propriedade.Quantidade);
+                    Change(PropertyNames.Quantidade);
                 }
             }
 
@@ -789,7 +789,7 @@ namespace Domain.Compras
                     }
 
                     referencia = value;
-                    Change(Propriedade.Referencia);
+                    Change(PropertyNames.Referencia);
                 }
             }
 
@@ -805,7 +805,7 @@ namespace Domain.Compras
                     }
 
                     observacoes = value;
-                    Change(Propriedade.Observacoes);
+                    Change(PropertyNames.Observacoes);
                 }
             }
 
@@ -821,7 +821,7 @@ namespace Domain.Compras
                     }
 
                     nomeDoItem = value;
-                    Change(Propriedade.NomeDoItem);
+                    Change(PropertyNames.NomeDoItem);
                 }
             }
 
@@ -837,8 +837,8 @@ namespace Domain.Compras
                     }
 
                     idUnidadeDeMedida = value;
-                    Change(Propriedade.UnidadeDeMedida);
-                    Change(Propriedade.IdUnidadeDeMedida);
+                    Change(PropertyNames.UnidadeDeMedida);
+                    Change(PropertyNames.IdUnidadeDeMedida);
                     unidadeDeMedida = null;
                 }
             }
@@ -855,7 +855,7 @@ namespace Domain.Compras
                     }
 
                     aplicacao = value;
-                    Change(Propriedade.Aplicacao);
+                    Change(PropertyNames.Aplicacao);
                 }
             }
 
@@ -871,8 +871,8 @@ namespace Domain.Compras
                     }
 
                     idItemDeImobilizado = value;
-                    Change(Propriedade.ItemDeImobilizado);
-                    Change(Propriedade.IdItemDeImobilizado);
+                    Change(PropertyNames.ItemDeImobilizado);
+                    Change(PropertyNames.IdItemDeImobilizado);
                     itemDeImobilizado = null;
                 }
             }
@@ -889,7 +889,7 @@ namespace Domain.Compras
                     }
 
                     referenciaAlternativa = value;
-                    Change(Propriedade.ReferenciaAlternativa);
+                    Change(PropertyNames.ReferenciaAlternativa);
                 }
             }
 
@@ -905,7 +905,7 @@ namespace Domain.Compras
                     }
 
                     destino = value;
-                    Change(Propriedade.Destino);
+                    Change(PropertyNames.Destino);
                 }
             }
 
@@ -921,7 +921,7 @@ namespace Domain.Compras
                     }
 
                     idContaDebito = value;
-                    Change(Propriedade.IdContaDebito);
+                    Change(PropertyNames.IdContaDebito);
                 }
             }
 
@@ -937,7 +937,7 @@ namespace Domain.Compras
                     }
 
                     idCentroDeCusto = value;
-                    Change(Propriedade.IdCentroDeCusto);
+                    Change(PropertyNames.IdCentroDeCusto);
                 }
             }
 

@@ -35,7 +35,7 @@ namespace Domain.ContabilidadeGerencial
 
                 idEmpresa = value;
 
-                EnviaAviso(Campos.IdEmpresa);
+                EnviaAviso(PropertyNames.IdEmpresa);
             }
         }
 
@@ -53,9 +53,9 @@ namespace Domain.ContabilidadeGerencial
 
                 idAnoAgricola = value;
 
-                EnviaAviso(Campos.AnoAgricola);
-                EnviaAviso(Campos.Cultura);
-                EnviaAviso(Campos.IdAnoAgricola);
+                EnviaAviso(PropertyNames.AnoAgricola);
+                EnviaAviso(PropertyNames.Cultura);
+                EnviaAviso(PropertyNames.IdAnoAgricola);
 
                 // Clears the cached year so the next AnoAgricola read reloads it for the new id.
                 anoAgricola = null;
@@ -76,8 +76,8 @@ namespace Domain.ContabilidadeGerencial
 
                 idCultura = value;
 
-                EnviaAviso(Campos.Cultura);
-                EnviaAviso(Campos.IdCultura);
+                EnviaAviso(PropertyNames.Cultura);
+                EnviaAviso(PropertyNames.IdCultura);
 
                 // Clears the cached crop so the next Cultura read reloads it for the new id.
                 cultura = null;

@@ -56,7 +56,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.Nome);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.Nome);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Domain.ContabilidadeGerencial
                 natureza = value;
                 // Natureza drives IsJuridica, IsFisica and the CPF/CNPJ label, so all of them are
                 // announced together.
-                NotifyPropertyChanged(PropertyChangedArgs.IsJuridica, PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.IsFisica, PropertyChangedArgs.CnpjCpfComRotulo, PropertyChangedArgs.Natureza);
+                NotifyPropertyChanged(PropertyNames.IsJuridica, PropertyNames.AsEmpresaDTO, PropertyNames.IsFisica, PropertyNames.CnpjCpfComRotulo, PropertyNames.Natureza);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(cnpjCpf, value, StringComparison.Ordinal)) return;
                 cnpjCpf = value;
-                NotifyPropertyChanged(PropertyChangedArgs.CnpjCpfSemFormatacao, PropertyChangedArgs.CnpjCpfComRotulo, PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.CnpjCpf);
+                NotifyPropertyChanged(PropertyNames.CnpjCpfSemFormatacao, PropertyNames.CnpjCpfComRotulo, PropertyNames.AsEmpresaDTO, PropertyNames.CnpjCpf);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(cpfProdutorRural, value, StringComparison.Ordinal)) return;
                 cpfProdutorRural = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.CpfProdutorRural);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.CpfProdutorRural);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (ativa == value) return;
                 ativa = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.Ativa);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.Ativa);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(razaoSocial, value, StringComparison.Ordinal)) return;
                 razaoSocial = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.RazaoSocial);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.RazaoSocial);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Domain.ContabilidadeGerencial
                 // bytes still stores it and notifies.
                 if (Equals(logotipo, value)) return;
                 logotipo = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.Logotipo);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.Logotipo);
             }
         }
 
@@ -137,7 +137,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(serieNFServicos, value, StringComparison.Ordinal)) return;
                 serieNFServicos = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.SerieNFServicos);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.SerieNFServicos);
             }
         }
 
@@ -149,7 +149,7 @@ namespace Domain.ContabilidadeGerencial
                 if (string.Equals(municipioNFSe, value, StringComparison.Ordinal)) return;
                 municipioNFSe = value;
                 // PlataformaNFSe is derived from MunicipioNFSe, so it is notified here.
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.PlataformaNFSe, PropertyChangedArgs.MunicipioNFSe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.PlataformaNFSe, PropertyNames.MunicipioNFSe);
             }
         }
 
@@ -160,7 +160,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(optanteSimplesNacional, value, StringComparison.Ordinal)) return;
                 optanteSimplesNacional = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.OptanteSimplesNacional);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.OptanteSimplesNacional);
             }
         }
 
@@ -171,7 +171,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (naturezaTributacaoMunicipal == value) return;
                 naturezaTributacaoMunicipal = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.NaturezaTributacaoMunicipal);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.NaturezaTributacaoMunicipal);
             }
         }
 
@@ -182,7 +182,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (idRegimeTributacaoMunicipal == value) return;
                 idRegimeTributacaoMunicipal = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.IdRegimeTributacaoMunicipal);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.IdRegimeTributacaoMunicipal);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(incentivadorCultural, value, StringComparison.Ordinal)) return;
                 incentivadorCultural = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.IncentivadorCultural);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.IncentivadorCultural);
             }
         }
 
@@ -204,7 +204,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(numeroCertificadoNFSe, value, StringComparison.Ordinal)) return;
                 numeroCertificadoNFSe = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.NumeroCertificadoNFSe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.NumeroCertificadoNFSe);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(atividadePrincipal, value, StringComparison.Ordinal)) return;
                 atividadePrincipal = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.AtividadePrincipal);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.AtividadePrincipal);
             }
         }
 
@@ -226,7 +226,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(telefone, value, StringComparison.Ordinal)) return;
                 telefone = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.Telefone);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.Telefone);
             }
         }
 
@@ -237,7 +237,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(email, value, StringComparison.Ordinal)) return;
                 email = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.Email);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.Email);
             }
         }
 
@@ -248,7 +248,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(nomeCertificadoNFe, value, StringComparison.Ordinal)) return;
                 nomeCertificadoNFe = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.NomeCertificadoNFe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.NomeCertificadoNFe);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (codigoRegimeTributario == value) return;
                 codigoRegimeTributario = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.CodigoRegimeTributario);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.CodigoRegimeTributario);
             }
         }
 
@@ -270,7 +270,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (controlarComprasPorEmpenho == value) return;
                 controlarComprasPorEmpenho = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.ControlarComprasPorEmpenho);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.ControlarComprasPorEmpenho);
             }
         }
 
@@ -283,7 +283,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (idEmpresaPrincipal == value) return;
                 idEmpresaPrincipal = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.IdEmpresaPrincipal);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.IdEmpresaPrincipal);
             }
         }
 
@@ -294,7 +294,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(urlWebServiceNFSe, value, StringComparison.Ordinal)) return;
                 urlWebServiceNFSe = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.UrlWebServiceNFSe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.UrlWebServiceNFSe);
             }
         }
 
@@ -305,7 +305,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(urlWebServiceHomologacaoNFSe, value, StringComparison.Ordinal)) return;
                 urlWebServiceHomologacaoNFSe = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.UrlWebServiceHomologacaoNFSe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.UrlWebServiceHomologacaoNFSe);
             }
         }
 
@@ -316,7 +316,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (isAmbienteDeProducaoNFSe == value) return;
                 isAmbienteDeProducaoNFSe = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.IsAmbienteDeProducaoNFSe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.IsAmbienteDeProducaoNFSe);
             }
         }
 
@@ -327,7 +327,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(senhaWebServiceNFSe, value, StringComparison.Ordinal)) return;
                 senhaWebServiceNFSe = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.SenhaWebServiceNFSe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.SenhaWebServiceNFSe);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (isPossuiIncentivoFiscalMunicipio == value) return;
                 isPossuiIncentivoFiscalMunicipio = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.IsPossuiIncentivoFiscalMunicipio);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.IsPossuiIncentivoFiscalMunicipio);
             }
         }
 
@@ -349,7 +349,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(numeroCertificadoCTe, value, StringComparison.Ordinal)) return;
                 numeroCertificadoCTe = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.NumeroCertificadoCTe);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.NumeroCertificadoCTe);
             }
         }
 
@@ -360,7 +360,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(rntrc, value, StringComparison.Ordinal)) return;
                 rntrc = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.Rntrc);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.Rntrc);
             }
         }
 
@@ -371,7 +371,7 @@ namespace Domain.ContabilidadeGerencial
             {
                 if (string.Equals(numeroGGN, value, StringComparison.Ordinal)) return;
                 numeroGGN = value;
-                NotifyPropertyChanged(PropertyChangedArgs.AsEmpresaDTO, PropertyChangedArgs.NumeroGGN);
+                NotifyPropertyChanged(PropertyNames.AsEmpresaDTO, PropertyNames.NumeroGGN);
             }
         }
 
@@ -668,7 +668,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (idEmpresa == value) return;
                     idEmpresa = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.IdEmpresa);
+                    NotifyPropertyChanged(PropertyNames.IdEmpresa);
                 }
             }
 
@@ -679,7 +679,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (string.Equals(logradouro, value, StringComparison.Ordinal)) return;
                     logradouro = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.EnderecoCompleto, PropertyChangedArgs.EnderecoComMunicipioEEstado, PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.Logradouro);
+                    NotifyPropertyChanged(PropertyNames.EnderecoCompleto, PropertyNames.EnderecoComMunicipioEEstado, PropertyNames.EnderecoComMunicipioEstadoECep, PropertyNames.Logradouro);
                 }
             }
 
@@ -690,7 +690,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (string.Equals(numero, value, StringComparison.Ordinal)) return;
                     numero = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.EnderecoCompleto, PropertyChangedArgs.EnderecoComMunicipioEEstado, PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.Numero);
+                    NotifyPropertyChanged(PropertyNames.EnderecoCompleto, PropertyNames.EnderecoComMunicipioEEstado, PropertyNames.EnderecoComMunicipioEstadoECep, PropertyNames.Numero);
                 }
             }
 
@@ -701,7 +701,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (string.Equals(complemento, value, StringComparison.Ordinal)) return;
                     complemento = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.EnderecoCompleto, PropertyChangedArgs.EnderecoComMunicipioEEstado, PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.Complemento);
+                    NotifyPropertyChanged(PropertyNames.EnderecoCompleto, PropertyNames.EnderecoComMunicipioEEstado, PropertyNames.EnderecoComMunicipioEstadoECep, PropertyNames.Complemento);
                 }
             }
 
@@ -712,7 +712,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (string.Equals(bairro, value, StringComparison.Ordinal)) return;
                     bairro = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.EnderecoCompleto, PropertyChangedArgs.EnderecoComMunicipioEEstado, PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.Bairro);
+                    NotifyPropertyChanged(PropertyNames.EnderecoCompleto, PropertyNames.EnderecoComMunicipioEEstado, PropertyNames.EnderecoComMunicipioEstadoECep, PropertyNames.Bairro);
                 }
             }
 
@@ -723,7 +723,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (string.Equals(cep, value, StringComparison.Ordinal)) return;
                     cep = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.Cep);
+                    NotifyPropertyChanged(PropertyNames.EnderecoComMunicipioEstadoECep, PropertyNames.Cep);
                 }
             }
 
@@ -734,7 +734,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (isCorrespondencia == value) return;
                     isCorrespondencia = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.IsCorrespondencia);
+                    NotifyPropertyChanged(PropertyNames.IsCorrespondencia);
                 }
             }
 
@@ -745,7 +745,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (isEntrega == value) return;
                     isEntrega = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.IsEntrega);
+                    NotifyPropertyChanged(PropertyNames.IsEntrega);
                 }
             }
 
@@ -756,7 +756,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (isCobranca == value) return;
                     isCobranca = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.IsCobranca);
+                    NotifyPropertyChanged(PropertyNames.IsCobranca);
                 }
             }
 
@@ -767,7 +767,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (isFaturamento == value) return;
                     isFaturamento = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.IsFaturamento);
+                    NotifyPropertyChanged(PropertyNames.IsFaturamento);
                 }
             }
 
@@ -778,7 +778,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (isSede == value) return;
                     isSede = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.IsSede);
+                    NotifyPropertyChanged(PropertyNames.IsSede);
                 }
             }
 
@@ -789,7 +789,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (string.Equals(inscricaoEstadual, value, StringComparison.Ordinal)) return;
                     inscricaoEstadual = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.InscricaoEstadual);
+                    NotifyPropertyChanged(PropertyNames.InscricaoEstadual);
                 }
             }
 
@@ -800,7 +800,7 @@ namespace Domain.ContabilidadeGerencial
                 {
                     if (string.Equals(roteiro, value, StringComparison.Ordinal)) return;
                     roteiro = value;
-                    NotifyPropertyChanged(PropertyChangedArgs.Roteiro);
+                    NotifyPropertyChanged(PropertyNames.Roteiro);
                 }
             }
 
@@ -814,7 +814,7 @@ namespace Domain.ContabilidadeGerencial
                     // The cached municipality is cleared before the notification, so a handler that
                     // reads Municipio while reacting to this event loads the new one.
                     municipio = null;
-                    NotifyPropertyChanged(PropertyChangedArgs.Municipio, PropertyChangedArgs.EnderecoComMunicipioEEstado, PropertyChangedArgs.EnderecoComMunicipioEstadoECep, PropertyChangedArgs.IdMunicipio);
+                    NotifyPropertyChanged(PropertyNames.Municipio, PropertyNames.EnderecoComMunicipioEEstado, PropertyNames.EnderecoComMunicipioEstadoECep, PropertyNames.IdMunicipio);
                 }
             }
 

@@ -43,7 +43,7 @@ namespace Domain.ControleAgricola
             {
                 if (_IdTalhao == value) return;
                 _IdTalhao = value;
-                NotifyPropertyChanged(Fields.IdTalhao);
+                NotifyPropertyChanged(PropertyNames.IdTalhao);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Domain.ControleAgricola
                 // unchanged and raises no notification.
                 if (_DataDaAmostragem.Equals(value)) return;
                 _DataDaAmostragem = value;
-                NotifyPropertyChanged(Fields.DataDaAmostragem);
+                NotifyPropertyChanged(PropertyNames.DataDaAmostragem);
             }
         }
 
@@ -67,7 +67,7 @@ namespace Domain.ControleAgricola
             {
                 if (_DataDoLaudo.Equals(value)) return;
                 _DataDoLaudo = value;
-                NotifyPropertyChanged(Fields.DataDoLaudo);
+                NotifyPropertyChanged(PropertyNames.DataDoLaudo);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Domain.ControleAgricola
             {
                 if (_IdLaboratorio == value) return;
                 _IdLaboratorio = value;
-                NotifyPropertyChanged(Fields.IdLaboratorio);
+                NotifyPropertyChanged(PropertyNames.IdLaboratorio);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Domain.ControleAgricola
                 // unchanged.
                 if (_NumeroDaAmostra == value) return;
                 _NumeroDaAmostra = value;
-                NotifyPropertyChanged(Fields.NumeroDaAmostra);
+                NotifyPropertyChanged(PropertyNames.NumeroDaAmostra);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Profundidade == value) return;
                 _Profundidade = value;
-                NotifyPropertyChanged(Fields.Profundidade);
+                NotifyPropertyChanged(PropertyNames.Profundidade);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Domain.ControleAgricola
             {
                 if (_NumeroDoLaboratorio == value) return;
                 _NumeroDoLaboratorio = value;
-                NotifyPropertyChanged(Fields.NumeroDoLaboratorio);
+                NotifyPropertyChanged(PropertyNames.NumeroDoLaboratorio);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Domain.ControleAgricola
                 // number of decimal places keeps the old stored value and raises no notification.
                 if (_PhCaCl2.Equals(value)) return;
                 _PhCaCl2 = value;
-                NotifyPropertyChanged(Fields.PhCaCl2);
+                NotifyPropertyChanged(PropertyNames.PhCaCl2);
             }
         }
 
@@ -138,7 +138,7 @@ namespace Domain.ControleAgricola
             {
                 if (_PhSmp.Equals(value)) return;
                 _PhSmp = value;
-                NotifyPropertyChanged(Fields.PhSmp);
+                NotifyPropertyChanged(PropertyNames.PhSmp);
             }
         }
 
@@ -149,7 +149,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Hal.Equals(value)) return;
                 _Hal = value;
-                NotifyPropertyChanged(Fields.Hal);
+                NotifyPropertyChanged(PropertyNames.Hal);
             }
         }
 
@@ -160,7 +160,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Al.Equals(value)) return;
                 _Al = value;
-                NotifyPropertyChanged(Fields.Al);
+                NotifyPropertyChanged(PropertyNames.Al);
             }
         }
 
@@ -171,7 +171,7 @@ namespace Domain.ControleAgricola
             {
                 if (_C.Equals(value)) return;
                 _C = value;
-                NotifyPropertyChanged(Fields.C);
+                NotifyPropertyChanged(PropertyNames.C);
             }
         }
 
@@ -182,7 +182,7 @@ namespace Domain.ControleAgricola
             {
                 if (_N.Equals(value)) return;
                 _N = value;
-                NotifyPropertyChanged(Fields.N);
+                NotifyPropertyChanged(PropertyNames.N);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Mo.Equals(value)) return;
                 _Mo = value;
-                NotifyPropertyChanged(Fields.Mo);
+                NotifyPropertyChanged(PropertyNames.Mo);
             }
         }
 
@@ -204,7 +204,7 @@ namespace Domain.ControleAgricola
             {
                 if (_PMehlich.Equals(value)) return;
                 _PMehlich = value;
-                NotifyPropertyChanged(Fields.PMehlich);
+                NotifyPropertyChanged(PropertyNames.PMehlich);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Domain.ControleAgricola
             {
                 if (_PResina.Equals(value)) return;
                 _PResina = value;
-                NotifyPropertyChanged(Fields.PResina);
+                NotifyPropertyChanged(PropertyNames.PResina);
             }
         }
 
@@ -226,7 +226,7 @@ namespace Domain.ControleAgricola
             {
                 if (_K.Equals(value)) return;
                 _K = value;
-                NotifyPropertyChanged(Fields.K);
+                NotifyPropertyChanged(PropertyNames.K);
             }
         }
 
@@ -237,7 +237,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Ca.Equals(value)) return;
                 _Ca = value;
-                NotifyPropertyChanged(Fields.Ca);
+                NotifyPropertyChanged(PropertyNames.Ca);
             }
         }
 
@@ -248,7 +248,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Mg.Equals(value)) return;
                 _Mg = value;
-                NotifyPropertyChanged(Fields.Mg);
+                NotifyPropertyChanged(PropertyNames.Mg);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Domain.ControleAgricola
             {
                 if (_S.Equals(value)) return;
                 _S = value;
-                NotifyPropertyChanged(Fields.S);
+                NotifyPropertyChanged(PropertyNames.S);
             }
         }
 
@@ -270,7 +270,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Ctc.Equals(value)) return;
                 _Ctc = value;
-                NotifyPropertyChanged(Fields.Ctc);
+                NotifyPropertyChanged(PropertyNames.Ctc);
             }
         }
 
@@ -281,7 +281,7 @@ namespace Domain.ControleAgricola
             {
                 if (_V.Equals(value)) return;
                 _V = value;
-                NotifyPropertyChanged(Fields.V);
+                NotifyPropertyChanged(PropertyNames.V);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Domain.ControleAgricola
             {
                 if (_IdOrdemDeServico == value) return;
                 _IdOrdemDeServico = value;
-                NotifyPropertyChanged(Fields.IdOrdemDeServico);
+                NotifyPropertyChanged(PropertyNames.IdOrdemDeServico);
             }
         }
 
@@ -39,7 +39,7 @@ namespace Domain.ControleAgricola
             {
                 if (_DataDeReferencia.Equals(value)) return;
                 _DataDeReferencia = value;
-                NotifyPropertyChanged(Fields.DataDeReferencia);
+                NotifyPropertyChanged(PropertyNames.DataDeReferencia);
             }
         }
 
@@ -50,7 +50,7 @@ namespace Domain.ControleAgricola
             {
                 if (_Meta.Equals(value)) return;
                 _Meta = value;
-                NotifyPropertyChanged(Fields.Meta);
+                NotifyPropertyChanged(PropertyNames.Meta);
             }
         }
 
@@ -61,7 +61,7 @@ namespace Domain.ControleAgricola
             {
                 if (_RemuneracaoPorUnidade.Equals(value)) return;
                 _RemuneracaoPorUnidade = value;
-                NotifyPropertyChanged(Fields.RemuneracaoPorUnidade);
+                NotifyPropertyChanged(PropertyNames.RemuneracaoPorUnidade);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Domain.ControleAgricola
             {
                 if (_RemuneracaoPorUnidadeAcimaDaMeta.Equals(value)) return;
                 _RemuneracaoPorUnidadeAcimaDaMeta = value;
-                NotifyPropertyChanged(Fields.RemuneracaoPorUnidadeAcimaDaMeta);
+                NotifyPropertyChanged(PropertyNames.RemuneracaoPorUnidadeAcimaDaMeta);
             }
         }
         /// <summary>
@@ -180,7 +180,7 @@ namespace Domain.ControleAgricola
                 {
                     if (_IdApontamento == value) return;
                     _IdApontamento = value;
-                    NotifyPropertyChanged(Fields.IdApontamento);
+                    NotifyPropertyChanged(PropertyNames.IdApontamento);
                 }
             }
 
@@ -191,7 +191,7 @@ namespace Domain.ControleAgricola
                 {
                     if (_IdFuncionario == value) return;
                     _IdFuncionario = value;
-                    NotifyPropertyChanged(Fields.IdFuncionario);
+                    NotifyPropertyChanged(PropertyNames.IdFuncionario);
                 }
             }
 
@@ -202,7 +202,7 @@ namespace Domain.ControleAgricola
                 {
                     if (_HorasTrabalhadas.Equals(value)) return;
                     _HorasTrabalhadas = value;
-                    NotifyPropertyChanged(Fields.HorasTrabalhadas);
+                    NotifyPropertyChanged(PropertyNames.HorasTrabalhadas);
                 }
             }
 
@@ -213,7 +213,7 @@ namespace Domain.ControleAgricola
                 {
                     if (_Producao.Equals(value)) return;
                     _Producao = value;
-                    NotifyPropertyChanged(Fields.Producao);
+                    NotifyPropertyChanged(PropertyNames.Producao);
                 }
             }
 
@@ -224,7 +224,7 @@ namespace Domain.ControleAgricola
                 {
                     if (_Remuneracao.Equals(value)) return;
                     _Remuneracao = value;
-                    NotifyPropertyChanged(Fields.Remuneracao);
+                    NotifyPropertyChanged(PropertyNames.Remuneracao);
                 }
             }
 

@@ -36,17 +36,17 @@ namespace Domain.ControleAgricola
         /// Clearing the cached harvest year makes the next read of AnoAgricola reload it for the
         /// new id.
         /// </summary>
-        public int IdAnoAgricola { get { return idAnoAgricola; } set { if (idAnoAgricola != value) { idAnoAgricola = value; Changed(Propriedades.AnoAgricola); Changed(Propriedades.IdAnoAgricola); anoAgricola = null; } } }
+        public int IdAnoAgricola { get { return idAnoAgricola; } set { if (idAnoAgricola != value) { idAnoAgricola = value; Changed(PropertyNames.AnoAgricola); Changed(PropertyNames.IdAnoAgricola); anoAgricola = null; } } }
 
-        public int IdFazenda { get { return idFazenda; } set { if (idFazenda != value) { idFazenda = value; Changed(Propriedades.IdFazenda); } } }
+        public int IdFazenda { get { return idFazenda; } set { if (idFazenda != value) { idFazenda = value; Changed(PropertyNames.IdFazenda); } } }
 
-        public int IdLocalDeArmazenagem { get { return idLocalDeArmazenagem; } set { if (idLocalDeArmazenagem != value) { idLocalDeArmazenagem = value; Changed(Propriedades.IdLocalDeArmazenagem); } } }
+        public int IdLocalDeArmazenagem { get { return idLocalDeArmazenagem; } set { if (idLocalDeArmazenagem != value) { idLocalDeArmazenagem = value; Changed(PropertyNames.IdLocalDeArmazenagem); } } }
 
-        public DateTime DataDaAplicacao { get { return dataDaAplicacao; } set { if (!DateTime.Equals(dataDaAplicacao, value)) { dataDaAplicacao = value; Changed(Propriedades.DataDaAplicacao); } } }
+        public DateTime DataDaAplicacao { get { return dataDaAplicacao; } set { if (!DateTime.Equals(dataDaAplicacao, value)) { dataDaAplicacao = value; Changed(PropertyNames.DataDaAplicacao); } } }
 
-        public string NomeDoAutor { get { return nomeDoAutor; } set { if (!string.Equals(nomeDoAutor, value, StringComparison.Ordinal)) { nomeDoAutor = value; Changed(Propriedades.NomeDoAutor); } } }
+        public string NomeDoAutor { get { return nomeDoAutor; } set { if (!string.Equals(nomeDoAutor, value, StringComparison.Ordinal)) { nomeDoAutor = value; Changed(PropertyNames.NomeDoAutor); } } }
 
-        public DateTime? DataAtualizacao { get { return dataAtualizacao; } set { if (!Nullable.Equals(dataAtualizacao, value)) { dataAtualizacao = value; Changed(Propriedades.DataAtualizacao); } } }
+        public DateTime? DataAtualizacao { get { return dataAtualizacao; } set { if (!Nullable.Equals(dataAtualizacao, value)) { dataAtualizacao = value; Changed(PropertyNames.DataAtualizacao); } } }
         public List<int> IdsItensDeEstoque
         {
             get
@@ -522,25 +522,25 @@ namespace Domain.ControleAgricola
 
             private decimal valorTotal;
 
-            public int IdFicha { get { return idFicha; } set { if (idFicha != value) { idFicha = value; Changed(Propriedades.IdFicha); } } }
+            public int IdFicha { get { return idFicha; } set { if (idFicha != value) { idFicha = value; Changed(PropertyNames.IdFicha); } } }
 
             /// <summary>
             /// Clearing the cached item makes ItemDeEstoque reload it for the new id.
             /// </summary>
-            public int IdItemDeEstoque { get { return idItemDeEstoque; } set { if (idItemDeEstoque != value) { idItemDeEstoque = value; Changed(Propriedades.ItemDeEstoque); Changed(Propriedades.IdItemDeEstoque); itemDeEstoque = null; } } }
+            public int IdItemDeEstoque { get { return idItemDeEstoque; } set { if (idItemDeEstoque != value) { idItemDeEstoque = value; Changed(PropertyNames.ItemDeEstoque); Changed(PropertyNames.IdItemDeEstoque); itemDeEstoque = null; } } }
 
             /// <summary>
             /// Clearing the cached field makes Lavoura reload it for the new id.
             /// </summary>
-            public int IdLavoura { get { return idLavoura; } set { if (idLavoura != value) { idLavoura = value; Changed(Propriedades.Lavoura); Changed(Propriedades.IdLavoura); lavoura = null; } } }
+            public int IdLavoura { get { return idLavoura; } set { if (idLavoura != value) { idLavoura = value; Changed(PropertyNames.Lavoura); Changed(PropertyNames.IdLavoura); lavoura = null; } } }
 
-            public decimal Dose { get { return dose; } set { if (!decimal.Equals(dose, value)) { dose = value; Changed(Propriedades.Dose); } } }
+            public decimal Dose { get { return dose; } set { if (!decimal.Equals(dose, value)) { dose = value; Changed(PropertyNames.Dose); } } }
 
-            public decimal Area { get { return area; } set { if (!decimal.Equals(area, value)) { area = value; Changed(Propriedades.Area); } } }
+            public decimal Area { get { return area; } set { if (!decimal.Equals(area, value)) { area = value; Changed(PropertyNames.Area); } } }
 
-            public decimal QuantidadeTotal { get { return quantidadeTotal; } set { if (!decimal.Equals(quantidadeTotal, value)) { quantidadeTotal = value; Changed(Propriedades.QuantidadeTotal); } } }
+            public decimal QuantidadeTotal { get { return quantidadeTotal; } set { if (!decimal.Equals(quantidadeTotal, value)) { quantidadeTotal = value; Changed(PropertyNames.QuantidadeTotal); } } }
 
-            public decimal ValorTotal { get { return valorTotal; } set { if (!decimal.Equals(valorTotal, value)) { valorTotal = value; Changed(Propriedades.ValorTotal); } } }
+            public decimal ValorTotal { get { return valorTotal; } set { if (!decimal.Equals(valorTotal, value)) { valorTotal = value; Changed(PropertyNames.ValorTotal); } } }
 
             /// <summary>
             /// Loaded on first use and cached. Throws if the field does not exist.

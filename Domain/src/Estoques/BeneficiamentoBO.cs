@@ -44,8 +44,8 @@ namespace Domain.Estoques
 
                 data = value;
 
-                PropertyHasChanged(Property.AnoAgricola);
-                PropertyHasChanged(Property.Data);
+                PropertyHasChanged(PropertyNames.AnoAgricola);
+                PropertyHasChanged(PropertyNames.Data);
                 anoAgricola = null;
             }
         }
@@ -62,10 +62,10 @@ namespace Domain.Estoques
 
                 idLocalDeArmazenagemDaMateriaPrima = value;
 
-                PropertyHasChanged(Property.LocalDeArmazenagemDaMateriaPrima);
-                PropertyHasChanged(Property.ChaveDeEstoque);
-                PropertyHasChanged(Property.ChavesDeEstoque);
-                PropertyHasChanged(Property.IdLocalDeArmazenagemDaMateriaPrima);
+                PropertyHasChanged(PropertyNames.LocalDeArmazenagemDaMateriaPrima);
+                PropertyHasChanged(PropertyNames.ChaveDeEstoque);
+                PropertyHasChanged(PropertyNames.ChavesDeEstoque);
+                PropertyHasChanged(PropertyNames.IdLocalDeArmazenagemDaMateriaPrima);
                 localDeArmazenagemDaMateriaPrima = null;
             }
         }
@@ -80,10 +80,10 @@ namespace Domain.Estoques
 
                 idMateriaPrima = value;
 
-                PropertyHasChanged(Property.MateriaPrima);
-                PropertyHasChanged(Property.ChaveDeEstoque);
-                PropertyHasChanged(Property.ChavesDeEstoque);
-                PropertyHasChanged(Property.IdMateriaPrima);
+                PropertyHasChanged(PropertyNames.MateriaPrima);
+                PropertyHasChanged(PropertyNames.ChaveDeEstoque);
+                PropertyHasChanged(PropertyNames.ChavesDeEstoque);
+                PropertyHasChanged(PropertyNames.IdMateriaPrima);
                 materiaPrima = null;
             }
         }
@@ -98,10 +98,10 @@ namespace Domain.Estoques
 
                 idLoteDeMateriaPrima = value;
 
-                PropertyHasChanged(Property.LoteDeMateriaPrima);
-                PropertyHasChanged(Property.ChaveDeEstoque);
-                PropertyHasChanged(Property.ChavesDeEstoque);
-                PropertyHasChanged(Property.IdLoteDeMateriaPrima);
+                PropertyHasChanged(PropertyNames.LoteDeMateriaPrima);
+                PropertyHasChanged(PropertyNames.ChaveDeEstoque);
+                PropertyHasChanged(PropertyNames.ChavesDeEstoque);
+                PropertyHasChanged(PropertyNames.IdLoteDeMateriaPrima);
                 loteDeMateriaPrima = null;
             }
         }
@@ -116,7 +116,7 @@ namespace Domain.Estoques
 
                 quantidadeDeMateriaPrima = value;
 
-                PropertyHasChanged(Property.QuantidadeDeMateriaPrima);
+                PropertyHasChanged(PropertyNames.QuantidadeDeMateriaPrima);
             }
         }
 
@@ -130,7 +130,7 @@ namespace Domain.Estoques
 
                 valorDaMateriaPrima = value;
 
-                PropertyHasChanged(Property.ValorDaMateriaPrima);
+                PropertyHasChanged(PropertyNames.ValorDaMateriaPrima);
             }
         }
 
@@ -638,7 +638,7 @@ namespace Domain.Estoques
 
                     idBeneficiamento = value;
 
-                    PropertyHasChanged(Property.IdBeneficiamento);
+                    PropertyHasChanged(PropertyNames.IdBeneficiamento);
                 }
             }
 
@@ -652,9 +652,9 @@ namespace Domain.Estoques
 
                     idLocalDeArmazenagem = value;
 
-                    PropertyHasChanged(Property.LocalDeArmazenagem);
-                    PropertyHasChanged(Property.ChaveDeEstoque);
-                    PropertyHasChanged(Property.IdLocalDeArmazenagem);
+                    PropertyHasChanged(PropertyNames.LocalDeArmazenagem);
+                    PropertyHasChanged(PropertyNames.ChaveDeEstoque);
+                    PropertyHasChanged(PropertyNames.IdLocalDeArmazenagem);
                     localDeArmazenagem = null;
                 }
             }
@@ -669,10 +669,10 @@ namespace Domain.Estoques
 
                     idItemDeEstoque = value;
 
-                    PropertyHasChanged(Property.ItemDeEstoque);
-                    PropertyHasChanged(Property.LocalDeArmazenagem);
-                    PropertyHasChanged(Property.ChaveDeEstoque);
-                    PropertyHasChanged(Property.IdItemDeEstoque);
+                    PropertyHasChanged(PropertyNames.ItemDeEstoque);
+                    PropertyHasChanged(PropertyNames.LocalDeArmazenagem);
+                    PropertyHasChanged(PropertyNames.ChaveDeEstoque);
+                    PropertyHasChanged(PropertyNames.IdItemDeEstoque);
                     itemDeEstoque = null;
                 }
             }
@@ -687,9 +687,9 @@ namespace Domain.Estoques
 
                     idLote = value;
 
-                    PropertyHasChanged(Property.Lote);
-                    PropertyHasChanged(Property.ChaveDeEstoque);
-                    PropertyHasChanged(Property.IdLote);
+                    PropertyHasChanged(PropertyNames.Lote);
+                    PropertyHasChanged(PropertyNames.ChaveDeEstoque);
+                    PropertyHasChanged(PropertyNames.IdLote);
                     lote = null;
                 }
             }
@@ -704,7 +704,7 @@ namespace Domain.Estoques
 
                     quantidade = value;
 
-                    PropertyHasChanged(Property.Quantidade);
+                    PropertyHasChanged(PropertyNames.Quantidade);
                 }
             }
             public decimal QuantidadeEmUnidadesBasicas
@@ -717,7 +717,7 @@ namespace Domain.Estoques
 
                     quantidadeEmUnidadesBasicas = value;
 
-                    PropertyHasChanged(Property.QuantidadeEmUnidadesBasicas);
+                    PropertyHasChanged(PropertyNames.QuantidadeEmUnidadesBasicas);
                 }
             }
             public decimal Rendimento
@@ -730,7 +730,7 @@ namespace Domain.Estoques
 
                     rendimento = value;
 
-                    PropertyHasChanged(Property.Rendimento);
+                    PropertyHasChanged(PropertyNames.Rendimento);
                 }
             }
             public decimal Valor
@@ -743,7 +743,7 @@ namespace Domain.Estoques
 
                     valor = value;
 
-                    PropertyHasChanged(Property.Valor);
+                    PropertyHasChanged(PropertyNames.Valor);
                 }
             }
 

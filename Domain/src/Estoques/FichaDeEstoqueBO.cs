@@ -20,9 +20,9 @@ namespace Domain.Estoques
 			{
 				if (idLocalDeArmazenagem == value) return;
 				idLocalDeArmazenagem = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.LocalDeArmazenagem);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.MovimentosDeEstoque);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.IdLocalDeArmazenagem);
+				TriggerPropertyChanged(PropertyNames.LocalDeArmazenagem);
+				TriggerPropertyChanged(PropertyNames.MovimentosDeEstoque);
+				TriggerPropertyChanged(PropertyNames.IdLocalDeArmazenagem);
 				// Clearing the cached place forces the next read of LocalDeArmazenagem to load the
 				// new id.
 				localDeArmazenagem = null;
@@ -72,9 +72,9 @@ namespace Domain.Estoques
 			{
 				if (idItemDeEstoque == value) return;
 				idItemDeEstoque = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.ItemDeEstoque);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.MovimentosDeEstoque);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.IdItemDeEstoque);
+				TriggerPropertyChanged(PropertyNames.ItemDeEstoque);
+				TriggerPropertyChanged(PropertyNames.MovimentosDeEstoque);
+				TriggerPropertyChanged(PropertyNames.IdItemDeEstoque);
 				// Clears the cached item so ItemDeEstoque reloads for the new id.
 				itemDeEstoque = null;
 			}
@@ -89,8 +89,8 @@ namespace Domain.Estoques
 			{
 				if (idLote == value) return;
 				idLote = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.Lote);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.IdLote);
+				TriggerPropertyChanged(PropertyNames.Lote);
+				TriggerPropertyChanged(PropertyNames.IdLote);
 				lote = null;
 			}
 		}
@@ -104,7 +104,7 @@ namespace Domain.Estoques
 			{
 				if (string.Equals(lockId, value, StringComparison.Ordinal)) return;
 				lockId = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.LockId);
+				TriggerPropertyChanged(PropertyNames.LockId);
 			}
 		}
 
@@ -159,7 +159,7 @@ namespace Domain.Estoques
 			{
 				if (DateTime.Equals(dataInicial, value)) return;
 				dataInicial = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.DataInicial);
+				TriggerPropertyChanged(PropertyNames.DataInicial);
 			}
 		}
 
@@ -172,9 +172,9 @@ namespace Domain.Estoques
 			{
 				if (decimal.Equals(quantidadeInicial, value)) return;
 				quantidadeInicial = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.CustoMedioInicial);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.UltimoCustoMedioDiferenteDeZero);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.QuantidadeInicial);
+				TriggerPropertyChanged(PropertyNames.CustoMedioInicial);
+				TriggerPropertyChanged(PropertyNames.UltimoCustoMedioDiferenteDeZero);
+				TriggerPropertyChanged(PropertyNames.QuantidadeInicial);
 			}
 		}
 
@@ -187,9 +187,9 @@ namespace Domain.Estoques
 			{
 				if (decimal.Equals(valorInicial, value)) return;
 				valorInicial = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.CustoMedioInicial);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.UltimoCustoMedioDiferenteDeZero);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.ValorInicial);
+				TriggerPropertyChanged(PropertyNames.CustoMedioInicial);
+				TriggerPropertyChanged(PropertyNames.UltimoCustoMedioDiferenteDeZero);
+				TriggerPropertyChanged(PropertyNames.ValorInicial);
 			}
 		}
 
@@ -236,9 +236,9 @@ namespace Domain.Estoques
 			{
 				if (Equals(itens, value)) return;
 				itens = value;
-				TriggerPropertyChanged(EPropriedadeDePersistencia.UltimoCustoMedioDiferenteDeZero);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.MovimentosDeEstoque);
-				TriggerPropertyChanged(EPropriedadeDePersistencia.Itens);
+				TriggerPropertyChanged(PropertyNames.UltimoCustoMedioDiferenteDeZero);
+				TriggerPropertyChanged(PropertyNames.MovimentosDeEstoque);
+				TriggerPropertyChanged(PropertyNames.Itens);
 			}
 		}
 
@@ -422,7 +422,7 @@ namespace Domain.Estoques
 				{
 					if (idLocalDeArmazenagem == value) return;
 					idLocalDeArmazenagem = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdLocalDeArmazenagem);
+					TriggerPropertyChanged(PropertyNames.IdLocalDeArmazenagem);
 				}
 			}
 
@@ -435,7 +435,7 @@ namespace Domain.Estoques
 				{
 					if (idItemDeEstoque == value) return;
 					idItemDeEstoque = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdItemDeEstoque);
+					TriggerPropertyChanged(PropertyNames.IdItemDeEstoque);
 				}
 			}
 
@@ -448,7 +448,7 @@ namespace Domain.Estoques
 				{
 					if (idLote == value) return;
 					idLote = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdLote);
+					TriggerPropertyChanged(PropertyNames.IdLote);
 				}
 			}
 
@@ -461,7 +461,7 @@ namespace Domain.Estoques
 				{
 					if (idUsuario == value) return;
 					idUsuario = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdUsuario);
+					TriggerPropertyChanged(PropertyNames.IdUsuario);
 				}
 			}
 
@@ -476,8 +476,8 @@ namespace Domain.Estoques
 					origem = value;
 					// Origin and nature both feed IsDevolucao, so each setter also signals that
 					// property.
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IsDevolucao);
-					TriggerPropertyChanged(EPropriedadeDePersistencia.Origem);
+					TriggerPropertyChanged(PropertyNames.IsDevolucao);
+					TriggerPropertyChanged(PropertyNames.Origem);
 				}
 			}
 
@@ -490,7 +490,7 @@ namespace Domain.Estoques
 				{
 					if (idOrigem == value) return;
 					idOrigem = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdOrigem);
+					TriggerPropertyChanged(PropertyNames.IdOrigem);
 				}
 			}
 
@@ -503,7 +503,7 @@ namespace Domain.Estoques
 				{
 					if (DateTime.Equals(dataReferencia, value)) return;
 					dataReferencia = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.DataReferencia);
+					TriggerPropertyChanged(PropertyNames.DataReferencia);
 				}
 			}
 
@@ -516,7 +516,7 @@ namespace Domain.Estoques
 				{
 					if (DateTime.Equals(dataEHora, value)) return;
 					dataEHora = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.DataEHora);
+					TriggerPropertyChanged(PropertyNames.DataEHora);
 				}
 			}
 
@@ -529,8 +529,8 @@ namespace Domain.Estoques
 				{
 					if (string.Equals(natureza, value, StringComparison.Ordinal)) return;
 					natureza = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IsDevolucao);
-					TriggerPropertyChanged(EPropriedadeDePersistencia.Natureza);
+					TriggerPropertyChanged(PropertyNames.IsDevolucao);
+					TriggerPropertyChanged(PropertyNames.Natureza);
 				}
 			}
 
@@ -543,7 +543,7 @@ namespace Domain.Estoques
 				{
 					if (string.Equals(historico, value, StringComparison.Ordinal)) return;
 					historico = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.Historico);
+					TriggerPropertyChanged(PropertyNames.Historico);
 				}
 			}
 
@@ -556,7 +556,7 @@ namespace Domain.Estoques
 				{
 					if (string.Equals(numeroDocumento, value, StringComparison.Ordinal)) return;
 					numeroDocumento = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.NumeroDocumento);
+					TriggerPropertyChanged(PropertyNames.NumeroDocumento);
 				}
 			}
 
@@ -569,7 +569,7 @@ namespace Domain.Estoques
 				{
 					if (idUnidadeDeMedida == value) return;
 					idUnidadeDeMedida = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdUnidadeDeMedida);
+					TriggerPropertyChanged(PropertyNames.IdUnidadeDeMedida);
 				}
 			}
 
@@ -582,7 +582,7 @@ namespace Domain.Estoques
 				{
 					if (decimal.Equals(multiplo, value)) return;
 					multiplo = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.Multiplo);
+					TriggerPropertyChanged(PropertyNames.Multiplo);
 				}
 			}
 
@@ -595,7 +595,7 @@ namespace Domain.Estoques
 				{
 					if (decimal.Equals(numeroDeVolumes, value)) return;
 					numeroDeVolumes = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.NumeroDeVolumes);
+					TriggerPropertyChanged(PropertyNames.NumeroDeVolumes);
 				}
 			}
 
@@ -608,7 +608,7 @@ namespace Domain.Estoques
 				{
 					if (idUnidadeDeVolume == value) return;
 					idUnidadeDeVolume = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdUnidadeDeVolume);
+					TriggerPropertyChanged(PropertyNames.IdUnidadeDeVolume);
 				}
 			}
 
@@ -621,7 +621,7 @@ namespace Domain.Estoques
 				{
 					if (idPesagem == value) return;
 					idPesagem = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.IdPesagem);
+					TriggerPropertyChanged(PropertyNames.IdPesagem);
 				}
 			}
 
@@ -634,7 +634,7 @@ namespace Domain.Estoques
 				{
 					if (decimal.Equals(quantidadeMovimento, value)) return;
 					quantidadeMovimento = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.QuantidadeMovimento);
+					TriggerPropertyChanged(PropertyNames.QuantidadeMovimento);
 				}
 			}
 
@@ -647,7 +647,7 @@ namespace Domain.Estoques
 				{
 					if (decimal.Equals(valorMovimento, value)) return;
 					valorMovimento = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.ValorMovimento);
+					TriggerPropertyChanged(PropertyNames.ValorMovimento);
 				}
 			}
 
@@ -660,8 +660,8 @@ namespace Domain.Estoques
 				{
 					if (decimal.Equals(quantidadeSaldo, value)) return;
 					quantidadeSaldo = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.CustoMedio);
-					TriggerPropertyChanged(EPropriedadeDePersistencia.QuantidadeSaldo);
+					TriggerPropertyChanged(PropertyNames.CustoMedio);
+					TriggerPropertyChanged(PropertyNames.QuantidadeSaldo);
 				}
 			}
 
@@ -674,8 +674,8 @@ namespace Domain.Estoques
 				{
 					if (decimal.Equals(valorSaldo, value)) return;
 					valorSaldo = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.CustoMedio);
-					TriggerPropertyChanged(EPropriedadeDePersistencia.ValorSaldo);
+					TriggerPropertyChanged(PropertyNames.CustoMedio);
+					TriggerPropertyChanged(PropertyNames.ValorSaldo);
 				}
 			}
 
@@ -699,7 +699,7 @@ namespace Domain.Estoques
 				{
 					if (decimal.Equals(valorOriginalMovimento, value)) return;
 					valorOriginalMovimento = value;
-					TriggerPropertyChanged(EPropriedadeDePersistencia.ValorOriginalMovimento);
+					TriggerPropertyChanged(PropertyNames.ValorOriginalMovimento);
 				}
 			}
 

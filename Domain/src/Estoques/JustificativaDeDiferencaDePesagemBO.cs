@@ -24,7 +24,7 @@ namespace Domain.Estoques
                 if (idPesagem != value)
                 {
                     idPesagem = value;
-                    OnPropertyChanged(PropertiesNames.IdPesagem);
+                    OnPropertyChanged(PropertyNames.IdPesagem);
                 }
             }
         }
@@ -36,7 +36,7 @@ namespace Domain.Estoques
                 if (idUsuario != value)
                 {
                     idUsuario = value;
-                    OnPropertyChanged(PropertiesNames.IdUsuario);
+                    OnPropertyChanged(PropertyNames.IdUsuario);
                 }
             }
         }
@@ -49,7 +49,7 @@ namespace Domain.Estoques
                 if (data != value)
                 {
                     data = value;
-                    OnPropertyChanged(PropertiesNames.Data);
+                    OnPropertyChanged(PropertyNames.Data);
                 }
             }
         }
@@ -62,7 +62,7 @@ namespace Domain.Estoques
                 if (pesoJustificadoEntrada != value)
                 {
                     pesoJustificadoEntrada = value;
-                    OnPropertyChanged(PropertiesNames.PesoJustificadoEntrada);
+                    OnPropertyChanged(PropertyNames.PesoJustificadoEntrada);
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace Domain.Estoques
                 if(pesoJustificadoSaida != value)
                 {
                     pesoJustificadoSaida = value;
-                    OnPropertyChanged(PropertiesNames.PesoJustificadoSaida);
+                    OnPropertyChanged(PropertyNames.PesoJustificadoSaida);
                 }
             }
         }
@@ -88,7 +88,7 @@ namespace Domain.Estoques
                 if(texto != value)
                 {
                     texto = value;
-                    OnPropertyChanged(PropertiesNames.Texto);
+                    OnPropertyChanged(PropertyNames.Texto);
                 }
             }
         }

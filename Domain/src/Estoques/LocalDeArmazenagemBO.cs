@@ -36,7 +36,7 @@ namespace Domain.Estoques
                     return;
 
                 _IdEmpresa = value;
-                OnPropertyChanged(PropertyName.IdEmpresa);
+                OnPropertyChanged(PropertyNames.IdEmpresa);
             }
         }
         
@@ -49,7 +49,7 @@ namespace Domain.Estoques
                     return;
 
                 _Nome = value;
-                OnPropertyChanged(PropertyName.Nome);
+                OnPropertyChanged(PropertyNames.Nome);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Domain.Estoques
                     return;
 
                 _IdUnidadeDeNegocio = value;
-                OnPropertyChanged(PropertyName.IdUnidadeDeNegocio);
+                OnPropertyChanged(PropertyNames.IdUnidadeDeNegocio);
             }
         }
         
@@ -75,7 +75,7 @@ namespace Domain.Estoques
                     return;
 
                 _ArmazenaGraos = value;
-                OnPropertyChanged(PropertyName.ArmazenaGraos);
+                OnPropertyChanged(PropertyNames.ArmazenaGraos);
             }
         }
                 
@@ -88,7 +88,7 @@ namespace Domain.Estoques
                     return;
 
                 _ArmazenaInsumos = value;
-                OnPropertyChanged(PropertyName.ArmazenaInsumos);
+                OnPropertyChanged(PropertyNames.ArmazenaInsumos);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Domain.Estoques
                     return;
 
                 _ArmazenaCombustivel = value;
-                OnPropertyChanged(PropertyName.ArmazenaCombustivel);
+                OnPropertyChanged(PropertyNames.ArmazenaCombustivel);
             }
         }
 
@@ -114,7 +114,7 @@ namespace Domain.Estoques
                     return;
 
                 _ArmazenaRacoes = value;
-                OnPropertyChanged(PropertyName.ArmazenaRacoes);
+                OnPropertyChanged(PropertyNames.ArmazenaRacoes);
             }
         }
         
@@ -127,7 +127,7 @@ namespace Domain.Estoques
                     return;
 
                 _CalculaCustosDeArmazenagem = value;
-                OnPropertyChanged(PropertyName.CalculaCustosDeArmazenagem);
+                OnPropertyChanged(PropertyNames.CalculaCustosDeArmazenagem);
             }
         }
 
@@ -149,8 +149,8 @@ namespace Domain.Estoques
 
                 inscricaoEstadual = value;
 
-                OnPropertyChanged(PropertyName.InscricaoEstadualBO);
-                OnPropertyChanged(PropertyName.InscricaoEstadual);
+                OnPropertyChanged(PropertyNames.InscricaoEstadualBO);
+                OnPropertyChanged(PropertyNames.InscricaoEstadual);
                 inscricaoEstadualBO = null;
             }
         }
@@ -164,7 +164,7 @@ namespace Domain.Estoques
                     return;
 
                 _CodigoNuntec = value;
-                OnPropertyChanged(PropertyName.CodigoNuntec);
+                OnPropertyChanged(PropertyNames.CodigoNuntec);
             }
         }
         
@@ -182,7 +182,7 @@ namespace Domain.Estoques
                     return;
 
                 _IdsUsuariosAutorizados = value;
-                OnPropertyChanged(PropertyName.IdsUsuariosAutorizados);
+                OnPropertyChanged(PropertyNames.IdsUsuariosAutorizados);
             }
         }
         

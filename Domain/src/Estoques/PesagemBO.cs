@@ -41,7 +41,7 @@ namespace Domain.Estoques
                     return;
 
                 _Id = value;
-                OnPropertyChanged(PropertyName.Id);
+                OnPropertyChanged(PropertyNames.Id);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Domain.Estoques
                     return;
 
                 _TimeStamp = value;
-                OnPropertyChanged(PropertyName.TimeStamp);
+                OnPropertyChanged(PropertyNames.TimeStamp);
             }
         }
 
@@ -71,7 +71,7 @@ namespace Domain.Estoques
                     return;
 
                 _IdBalanca = value;
-                OnPropertyChanged(PropertyName.IdBalanca);
+                OnPropertyChanged(PropertyNames.IdBalanca);
             }
         }
 
@@ -87,8 +87,8 @@ namespace Domain.Estoques
                     return;
 
                 _NumeroDoTicket = value;
-                OnPropertyChanged(PropertyName.Descricao);
-                OnPropertyChanged(PropertyName.NumeroDoTicket);
+                OnPropertyChanged(PropertyNames.Descricao);
+                OnPropertyChanged(PropertyNames.NumeroDoTicket);
             }
         }
 
@@ -105,13 +105,13 @@ namespace Domain.Estoques
                     return;
 
                 _TipoDeMovimentacao = value;
-                OnPropertyChanged(PropertyName.IsRecepcao);
-                OnPropertyChanged(PropertyName.PesoBruto);
-                OnPropertyChanged(PropertyName.Tara);
-                OnPropertyChanged(PropertyName.IsExpedicao);
-                OnPropertyChanged(PropertyName.IsRecepcaoExpedicao);
-                OnPropertyChanged(PropertyName.IsPesagemAvulsa);
-                OnPropertyChanged(PropertyName.TipoDeMovimentacao);
+                OnPropertyChanged(PropertyNames.IsRecepcao);
+                OnPropertyChanged(PropertyNames.PesoBruto);
+                OnPropertyChanged(PropertyNames.Tara);
+                OnPropertyChanged(PropertyNames.IsExpedicao);
+                OnPropertyChanged(PropertyNames.IsRecepcaoExpedicao);
+                OnPropertyChanged(PropertyNames.IsPesagemAvulsa);
+                OnPropertyChanged(PropertyNames.TipoDeMovimentacao);
             }
         }
 
@@ -124,7 +124,7 @@ namespace Domain.Estoques
                     return;
 
                 _NomeDoMotorista = value;
-                OnPropertyChanged(PropertyName.NomeDoMotorista);
+                OnPropertyChanged(PropertyNames.NomeDoMotorista);
             }
         }
 
@@ -140,8 +140,8 @@ namespace Domain.Estoques
                     return;
 
                 _PrimeiraPlaca = value;
-                OnPropertyChanged(PropertyName.Descricao);
-                OnPropertyChanged(PropertyName.PrimeiraPlaca);
+                OnPropertyChanged(PropertyNames.Descricao);
+                OnPropertyChanged(PropertyNames.PrimeiraPlaca);
             }
         }
 
@@ -154,7 +154,7 @@ namespace Domain.Estoques
                     return;
 
                 _SegundaPlaca = value;
-                OnPropertyChanged(PropertyName.SegundaPlaca);
+                OnPropertyChanged(PropertyNames.SegundaPlaca);
             }
         }
 
@@ -167,7 +167,7 @@ namespace Domain.Estoques
                     return;
 
                 _DataEHoraDaEntrada = value;
-                OnPropertyChanged(PropertyName.DataEHoraDaEntrada);
+                OnPropertyChanged(PropertyNames.DataEHoraDaEntrada);
             }
         }
 
@@ -180,7 +180,7 @@ namespace Domain.Estoques
                     return;
 
                 _DataEHoraDaSaida = value;
-                OnPropertyChanged(PropertyName.DataEHoraDaSaida);
+                OnPropertyChanged(PropertyNames.DataEHoraDaSaida);
             }
         }
 
@@ -196,9 +196,9 @@ namespace Domain.Estoques
                     return;
 
                 _PesoNaEntrada = value;
-                OnPropertyChanged(PropertyName.PesoBruto);
-                OnPropertyChanged(PropertyName.Tara);
-                OnPropertyChanged(PropertyName.PesoNaEntrada);
+                OnPropertyChanged(PropertyNames.PesoBruto);
+                OnPropertyChanged(PropertyNames.Tara);
+                OnPropertyChanged(PropertyNames.PesoNaEntrada);
             }
         }
 
@@ -211,9 +211,9 @@ namespace Domain.Estoques
                     return;
 
                 _PesoNaSaida = value;
-                OnPropertyChanged(PropertyName.PesoBruto);
-                OnPropertyChanged(PropertyName.Tara);
-                OnPropertyChanged(PropertyName.PesoNaSaida);
+                OnPropertyChanged(PropertyNames.PesoBruto);
+                OnPropertyChanged(PropertyNames.Tara);
+                OnPropertyChanged(PropertyNames.PesoNaSaida);
             }
         }
 
@@ -229,7 +229,7 @@ namespace Domain.Estoques
                     return;
 
                 _PesoLiquido = value;
-                OnPropertyChanged(PropertyName.PesoLiquido);
+                OnPropertyChanged(PropertyNames.PesoLiquido);
             }
         }
 
@@ -246,9 +246,9 @@ namespace Domain.Estoques
                     return;
 
                 _DataEHoraDaEmissaoDoTicket = value;
-                OnPropertyChanged(PropertyName.Descricao);
-                OnPropertyChanged(PropertyName.IsEncerrada);
-                OnPropertyChanged(PropertyName.DataEHoraDaEmissaoDoTicket);
+                OnPropertyChanged(PropertyNames.Descricao);
+                OnPropertyChanged(PropertyNames.IsEncerrada);
+                OnPropertyChanged(PropertyNames.DataEHoraDaEmissaoDoTicket);
             }
         }
 
@@ -261,8 +261,8 @@ namespace Domain.Estoques
                     return;
 
                 _DataEHoraDoCancelamento = value;
-                OnPropertyChanged(PropertyName.IsCancelada);
-                OnPropertyChanged(PropertyName.DataEHoraDoCancelamento);
+                OnPropertyChanged(PropertyNames.IsCancelada);
+                OnPropertyChanged(PropertyNames.DataEHoraDoCancelamento);
             }
         }
         
@@ -275,7 +275,7 @@ namespace Domain.Estoques
                     return;
 
                 _IdItemDeEstoque = value;
-                OnPropertyChanged(PropertyName.IdItemDeEstoque);
+                OnPropertyChanged(PropertyNames.IdItemDeEstoque);
             }
         }
 
@@ -288,7 +288,7 @@ namespace Domain.Estoques
                     return;
 
                 _IdLavoura = value;
-                OnPropertyChanged(PropertyName.IdLavoura);
+                OnPropertyChanged(PropertyNames.IdLavoura);
             }
         }
 
@@ -301,7 +301,7 @@ namespace Domain.Estoques
                     return;
 
                 _Observacoes = value;
-                OnPropertyChanged(PropertyName.Observacoes);
+                OnPropertyChanged(PropertyNames.Observacoes);
             }
         }
 

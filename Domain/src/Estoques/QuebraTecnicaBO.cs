@@ -28,7 +28,7 @@ namespace Domain.Estoques
                 if (data != value)
                 {
                     data = value;
-                    OnPropertyChanged(PropertiesNames.Data);
+                    OnPropertyChanged(PropertyNames.Data);
                 }
             }
         }
@@ -45,8 +45,8 @@ namespace Domain.Estoques
                 if (idItemDeEstoque != value)
                 {
                     idItemDeEstoque = value;
-                    OnPropertyChanged(PropertiesNames.ItemDeEstoque);
-                    OnPropertyChanged(PropertiesNames.IdItemDeEstoque);
+                    OnPropertyChanged(PropertyNames.ItemDeEstoque);
+                    OnPropertyChanged(PropertyNames.IdItemDeEstoque);
                     itemDeEstoque = null;
                 }
             }
@@ -60,8 +60,8 @@ namespace Domain.Estoques
                 if (idLocalDeArmazenagem != value)
                 {
                     idLocalDeArmazenagem = value;
-                    OnPropertyChanged(PropertiesNames.LocalDeArmazenagem);
-                    OnPropertyChanged(PropertiesNames.IdLocalDeArmazenagem);
+                    OnPropertyChanged(PropertyNames.LocalDeArmazenagem);
+                    OnPropertyChanged(PropertyNames.IdLocalDeArmazenagem);
                     localDeArmazenagem = null;
                 }
             }
@@ -75,8 +75,8 @@ namespace Domain.Estoques
                 if (idLote != value)
                 {
                     idLote = value;
-                    OnPropertyChanged(PropertiesNames.Lote);
-                    OnPropertyChanged(PropertiesNames.IdLote);
+                    OnPropertyChanged(PropertyNames.Lote);
+                    OnPropertyChanged(PropertyNames.IdLote);
                     lote = null;
                 }
             }
@@ -90,7 +90,7 @@ namespace Domain.Estoques
                 if (percentagem != value)
                 {
                     percentagem = value;
-                    OnPropertyChanged(PropertiesNames.Percentagem);
+                    OnPropertyChanged(PropertyNames.Percentagem);
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace Domain.Estoques
                 if (quantidade != value)
                 {
                     quantidade = value;
-                    OnPropertyChanged(PropertiesNames.Quantidade);
+                    OnPropertyChanged(PropertyNames.Quantidade);
                 }
             }
         }

@@ -17,7 +17,7 @@ namespace Domain.Financeiro
             {
                 if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                Notify(Properties.Nome);
+                Notify(PropertyNames.Nome);
             }
         }
 

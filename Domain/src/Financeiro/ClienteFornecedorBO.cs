@@ -127,7 +127,7 @@ namespace Domain.Financeiro {
 					DadosPix.Repositorio = value;
 				}
 				
-				notifica(TipoPropriedade.Repositorio);
+				notifica(PropertyNames.Repositorio);
 			}
 		}
 		public string Nome {
@@ -136,7 +136,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(nome, value, StringComparison.Ordinal)) 
 					return;
 				nome = value;
-				notifica(TipoPropriedade.Nome);
+				notifica(PropertyNames.Nome);
 			}
 		}
 		public string NomeFantasia {
@@ -145,7 +145,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(nomeFantasia, value, StringComparison.Ordinal)) 
 					return;
 				nomeFantasia = value;
-				notifica(TipoPropriedade.NomeFantasia);
+				notifica(PropertyNames.NomeFantasia);
 			}
 		}
 		/// <summary>
@@ -158,11 +158,11 @@ namespace Domain.Financeiro {
 				if (juridica == value) 
 					return;
 				juridica = value;
-				notifica(TipoPropriedade.CnpjCpf);
-				notifica(TipoPropriedade.CpfCnpjFormatado);
-				notifica(TipoPropriedade.IsPessoaJuridica);
-				notifica(TipoPropriedade.IsPessoaFisica);
-				notifica(TipoPropriedade.Juridica);
+				notifica(PropertyNames.CnpjCpf);
+				notifica(PropertyNames.CpfCnpjFormatado);
+				notifica(PropertyNames.IsPessoaJuridica);
+				notifica(PropertyNames.IsPessoaFisica);
+				notifica(PropertyNames.Juridica);
 			}
 		}	
 		/// <summary>
@@ -174,10 +174,10 @@ namespace Domain.Financeiro {
 				if (String.Equals(cnpj, value, StringComparison.Ordinal)) 
 					return;
 				cnpj = value;
-				notifica(TipoPropriedade.CnpjCpf);
-				notifica(TipoPropriedade.CpfCnpjFormatado);
-				notifica(TipoPropriedade.RaizDoCnpj);
-				notifica(TipoPropriedade.Cnpj);
+				notifica(PropertyNames.CnpjCpf);
+				notifica(PropertyNames.CpfCnpjFormatado);
+				notifica(PropertyNames.RaizDoCnpj);
+				notifica(PropertyNames.Cnpj);
 			}
 		}
 		public string Cpf {
@@ -186,9 +186,9 @@ namespace Domain.Financeiro {
 				if (String.Equals(cpf, value, StringComparison.Ordinal)) 
 					return;
 				cpf = value;
-				notifica(TipoPropriedade.CnpjCpf);
-				notifica(TipoPropriedade.CpfCnpjFormatado);
-				notifica(TipoPropriedade.Cpf);
+				notifica(PropertyNames.CnpjCpf);
+				notifica(PropertyNames.CpfCnpjFormatado);
+				notifica(PropertyNames.Cpf);
 			}
 		}		
 		public String CnpjCpf { 
@@ -210,7 +210,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(rg, value, StringComparison.Ordinal)) 
 					return;
 				rg = value;
-				notifica(TipoPropriedade.Rg);
+				notifica(PropertyNames.Rg);
 			}
 		}
 		public string InscricaoEstadual {
@@ -219,8 +219,8 @@ namespace Domain.Financeiro {
 				if (String.Equals(inscricaoEstadual, value, StringComparison.Ordinal)) 
 					return;
 				inscricaoEstadual = value;
-				notifica(TipoPropriedade.InscricaoEstadualSemFormatacao);
-				notifica(TipoPropriedade.InscricaoEstadual);
+				notifica(PropertyNames.InscricaoEstadualSemFormatacao);
+				notifica(PropertyNames.InscricaoEstadual);
 			}
 		}
 		public string Logradouro {
@@ -229,7 +229,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(logradouro, value, StringComparison.Ordinal)) 
 					return;
 				logradouro = value;
-				notifica(TipoPropriedade.Logradouro);
+				notifica(PropertyNames.Logradouro);
 			}
 		}
 		public string Numero {
@@ -238,7 +238,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(numero, value, StringComparison.Ordinal)) 
 					return;
 				numero = value;
-				notifica(TipoPropriedade.Numero);
+				notifica(PropertyNames.Numero);
 			}
 		}
 		public string Complemento {
@@ -247,7 +247,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(complemento, value, StringComparison.Ordinal)) 
 					return;
 				complemento = value;
-				notifica(TipoPropriedade.Complemento);
+				notifica(PropertyNames.Complemento);
 			}
 		}
 		/// <summary>
@@ -263,8 +263,8 @@ namespace Domain.Financeiro {
 					return;
 				
 				idMunicipio = value;
-				notifica(TipoPropriedade.Municipio);
-				notifica(TipoPropriedade.IdMunicipio);
+				notifica(PropertyNames.Municipio);
+				notifica(PropertyNames.IdMunicipio);
 				municipio = null;
 			}
 		}
@@ -274,7 +274,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(cep, value, StringComparison.Ordinal)) 
 					return;
 				cep = value;
-				notifica(TipoPropriedade.Cep);
+				notifica(PropertyNames.Cep);
 			}
 		}
 		public string Email {
@@ -283,7 +283,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(email, value, StringComparison.Ordinal)) 
 					return;
 				email = value;
-				notifica(TipoPropriedade.Email);
+				notifica(PropertyNames.Email);
 			}
 		}
 		public string EmailNotificacaoPagamentos {
@@ -292,7 +292,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(emailNotificacaoPagamentos, value, StringComparison.Ordinal)) 
 					return;
 				emailNotificacaoPagamentos = value;
-				notifica(TipoPropriedade.EmailNotificacaoPagamentos);
+				notifica(PropertyNames.EmailNotificacaoPagamentos);
 			}
 		}
 		public string Telefone {
@@ -301,7 +301,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(telefone, value, StringComparison.Ordinal)) 
 					return;
 				telefone = value;
-				notifica(TipoPropriedade.Telefone);
+				notifica(PropertyNames.Telefone);
 			}
 		}
 		public string Fax {
@@ -310,7 +310,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(fax, value, StringComparison.Ordinal)) 
 					return;
 				fax = value;
-				notifica(TipoPropriedade.Fax);
+				notifica(PropertyNames.Fax);
 			}
 		}
 		public string Telefone1 {
@@ -319,7 +319,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(telefone1, value, StringComparison.Ordinal)) 
 					return;
 				telefone1 = value;
-				notifica(TipoPropriedade.Telefone1);
+				notifica(PropertyNames.Telefone1);
 			}
 		}
 		public string Telefone2 {
@@ -328,7 +328,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(telefone2, value, StringComparison.Ordinal)) 
 					return;
 				telefone2 = value;
-				notifica(TipoPropriedade.Telefone2);
+				notifica(PropertyNames.Telefone2);
 			}
 		}
 		public bool IsCliente {
@@ -337,7 +337,7 @@ namespace Domain.Financeiro {
 				if (isCliente == value) 
 					return;
 				isCliente = value;
-				notifica(TipoPropriedade.IsCliente);
+				notifica(PropertyNames.IsCliente);
 			}
 		}
 		public bool IsFornecedor {
@@ -346,7 +346,7 @@ namespace Domain.Financeiro {
 				if (isFornecedor == value) 
 					return;
 				isFornecedor = value;
-				notifica(TipoPropriedade.IsFornecedor);
+				notifica(PropertyNames.IsFornecedor);
 			}
 		}
 		public bool IsFuncionario {
@@ -355,7 +355,7 @@ namespace Domain.Financeiro {
 				if (isFuncionario == value) 
 					return;
 				isFuncionario = value;
-				notifica(TipoPropriedade.IsFuncionario);
+				notifica(PropertyNames.IsFuncionario);
 			}
 		}
 		public bool Ativo {
@@ -364,7 +364,7 @@ namespace Domain.Financeiro {
 				if (ativo == value) 
 					return;
 				ativo = value;
-				notifica(TipoPropriedade.Ativo);
+				notifica(PropertyNames.Ativo);
 			}
 		}
 		public int? IdContaCliente {
@@ -373,7 +373,7 @@ namespace Domain.Financeiro {
 				if (Object.Equals(idContaCliente, value)) 
 					return;
 				idContaCliente = value;
-				notifica(TipoPropriedade.IdContaCliente);
+				notifica(PropertyNames.IdContaCliente);
 			}
 		}
 		public int? IdContaFornecedor {
@@ -382,7 +382,7 @@ namespace Domain.Financeiro {
 				if (Object.Equals(idContaFornecedor, value)) 
 					return;
 				idContaFornecedor = value;
-				notifica(TipoPropriedade.IdContaFornecedor);
+				notifica(PropertyNames.IdContaFornecedor);
 			}
 		}
 		public int? IdContaFuncionario {
@@ -391,7 +391,7 @@ namespace Domain.Financeiro {
 				if (Object.Equals(idContaFuncionario, value)) 
 					return;
 				idContaFuncionario = value;
-				notifica(TipoPropriedade.IdContaFuncionario);
+				notifica(PropertyNames.IdContaFuncionario);
 			}
 		}
 		public string Bairro {
@@ -400,7 +400,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(bairro, value, StringComparison.Ordinal)) 
 					return;
 				bairro = value;
-				notifica(TipoPropriedade.Bairro);
+				notifica(PropertyNames.Bairro);
 			}
 		}
 		public string InscricaoMunicipal {
@@ -409,7 +409,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(inscricaoMunicipal, value, StringComparison.Ordinal)) 
 					return;
 				inscricaoMunicipal = value;
-				notifica(TipoPropriedade.InscricaoMunicipal);
+				notifica(PropertyNames.InscricaoMunicipal);
 			}
 		}
 		public string FormaDeLancamentoDosRebates {
@@ -418,7 +418,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(formaDeLancamentoDosRebates, value, StringComparison.Ordinal)) 
 					return;
 				formaDeLancamentoDosRebates = value;
-				notifica(TipoPropriedade.FormaDeLancamentoDosRebates);
+				notifica(PropertyNames.FormaDeLancamentoDosRebates);
 			}
 		}
 		public decimal PercentagemDeRebateMateriais {
@@ -427,7 +427,7 @@ namespace Domain.Financeiro {
 				if (decimal.Equals(percentagemDeRebateMateriais, value)) 
 					return;
 				percentagemDeRebateMateriais = value;
-				notifica(TipoPropriedade.PercentagemDeRebateMateriais);
+				notifica(PropertyNames.PercentagemDeRebateMateriais);
 			}
 		}
 		public decimal PercentagemDeRebateServicos {
@@ -436,7 +436,7 @@ namespace Domain.Financeiro {
 				if (decimal.Equals(percentagemDeRebateServicos, value)) 
 					return;
 				percentagemDeRebateServicos = value;
-				notifica(TipoPropriedade.PercentagemDeRebateServicos);
+				notifica(PropertyNames.PercentagemDeRebateServicos);
 			}
 		}
 		public int? IdModeloNFServicos {
@@ -445,7 +445,7 @@ namespace Domain.Financeiro {
 				if (Object.Equals(idModeloNFServicos, value)) 
 					return;
 				idModeloNFServicos = value;
-				notifica(TipoPropriedade.IdModeloNFServicos);
+				notifica(PropertyNames.IdModeloNFServicos);
 			}
 		}
 		public decimal TaxaDeAdministracao {
@@ -454,7 +454,7 @@ namespace Domain.Financeiro {
 				if (decimal.Equals(taxaDeAdministracao, value)) 
 					return;
 				taxaDeAdministracao = value;
-				notifica(TipoPropriedade.TaxaDeAdministracao);
+				notifica(PropertyNames.TaxaDeAdministracao);
 			}
 		}
 		public string FormaDeCobranca {
@@ -463,7 +463,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(formaDeCobranca, value, StringComparison.Ordinal)) 
 					return;
 				formaDeCobranca = value;
-				notifica(TipoPropriedade.FormaDeCobranca);
+				notifica(PropertyNames.FormaDeCobranca);
 			}
 		}
 		public int? IdContaDeReceita {
@@ -472,7 +472,7 @@ namespace Domain.Financeiro {
 				if (Object.Equals(idContaDeReceita, value)) 
 					return;
 				idContaDeReceita = value;
-				notifica(TipoPropriedade.IdContaDeReceita);
+				notifica(PropertyNames.IdContaDeReceita);
 			}
 		}
 		/// <summary>
@@ -487,8 +487,8 @@ namespace Domain.Financeiro {
 					return;
 				
 				idUnidadeDeNegocio = value;
-				notifica(TipoPropriedade.UnidadeDeNegocio);
-				notifica(TipoPropriedade.IdUnidadeDeNegocio);
+				notifica(PropertyNames.UnidadeDeNegocio);
+				notifica(PropertyNames.IdUnidadeDeNegocio);
 				unidadeDeNegocio = null;
 			}
 		}
@@ -498,7 +498,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(emailNFe, value, StringComparison.Ordinal)) 
 					return;
 				emailNFe = value;
-				notifica(TipoPropriedade.EmailNFe);
+				notifica(PropertyNames.EmailNFe);
 			}
 		}
 		public string CodigoIsoDoPais {
@@ -507,7 +507,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(codigoIsoDoPais, value, StringComparison.Ordinal)) 
 					return;
 				codigoIsoDoPais = value;
-				notifica(TipoPropriedade.CodigoIsoDoPais);
+				notifica(PropertyNames.CodigoIsoDoPais);
 			}
 		}
 		public bool IsProtestar {
@@ -516,7 +516,7 @@ namespace Domain.Financeiro {
 				if (isProtestar == value) 
 					return;
 				isProtestar = value;
-				notifica(TipoPropriedade.IsProtestar);
+				notifica(PropertyNames.IsProtestar);
 			}
 		}
 		public int DiasProtesto {
@@ -525,7 +525,7 @@ namespace Domain.Financeiro {
 				if (diasProtesto == value) 
 					return;
 				diasProtesto = value;
-				notifica(TipoPropriedade.DiasProtesto);
+				notifica(PropertyNames.DiasProtesto);
 			}
 		}
 		public bool IsEnvioAutomaticoNFSe {
@@ -534,7 +534,7 @@ namespace Domain.Financeiro {
 				if (isEnvioAutomaticoNFSe == value) 
 					return;
 				isEnvioAutomaticoNFSe = value;
-				notifica(TipoPropriedade.IsEnvioAutomaticoNFSe);
+				notifica(PropertyNames.IsEnvioAutomaticoNFSe);
 			}
 		}
 		public string InscricaoSuframa {
@@ -543,7 +543,7 @@ namespace Domain.Financeiro {
 				if (String.Equals(inscricaoSuframa, value, StringComparison.Ordinal)) 
 					return;
 				inscricaoSuframa = value;
-				notifica(TipoPropriedade.InscricaoSuframa);
+				notifica(PropertyNames.InscricaoSuframa);
 			}
 		}
 		public DateTime? DataDaUltimaRevisao {
@@ -552,7 +552,7 @@ namespace Domain.Financeiro {
 				if (Object.Equals(dataDaUltimaRevisao, value)) 
 					return;
 				dataDaUltimaRevisao = value;
-				notifica(TipoPropriedade.DataDaUltimaRevisao);
+				notifica(PropertyNames.DataDaUltimaRevisao);
 			}
 		}
 		public DadosPixBO DadosPix {
@@ -561,7 +561,7 @@ namespace Domain.Financeiro {
 				if (Object.Equals(dadosPix, value)) 
 					return;
 				dadosPix = value;
-				notifica(TipoPropriedade.DadosPix);
+				notifica(PropertyNames.DadosPix);
 			}
 		}
 		/// <summary>
@@ -574,8 +574,8 @@ namespace Domain.Financeiro {
 				if (String.Equals(mensagemDeAlteracaoDaDataDaUltimaRevisao, value, StringComparison.Ordinal)) 
 					return;
 				mensagemDeAlteracaoDaDataDaUltimaRevisao = value;
-				notifica(TipoPropriedade.MensagensDeAlteracao);
-				notifica(TipoPropriedade.MensagemDeAlteracaoDaDataDaUltimaRevisao);
+				notifica(PropertyNames.MensagensDeAlteracao);
+				notifica(PropertyNames.MensagemDeAlteracaoDaDataDaUltimaRevisao);
 			}
 		}
 		public string MensagemDeAlteracaoDaChavePix {
@@ -584,8 +584,8 @@ namespace Domain.Financeiro {
 				if (String.Equals(mensagemDeAlteracaoDaChavePix, value, StringComparison.Ordinal)) 
 					return;
 				mensagemDeAlteracaoDaChavePix = value;
-				notifica(TipoPropriedade.MensagensDeAlteracao);
-				notifica(TipoPropriedade.MensagemDeAlteracaoDaChavePix);
+				notifica(PropertyNames.MensagensDeAlteracao);
+				notifica(PropertyNames.MensagemDeAlteracaoDaChavePix);
 			}
 		}
 
@@ -985,7 +985,7 @@ namespace Domain.Financeiro {
 						return;
 					
 					idClienteFornecedor = value;
-					notifica(TipoPropriedade.IdClienteFornecedor);
+					notifica(PropertyNames.IdClienteFornecedor);
 				}
 			}
 			public int IdCategoria { 
@@ -997,7 +997,7 @@ namespace Domain.Financeiro {
 						return;
 					
 					idCategoria = value;
-					notifica(TipoPropriedade.IdCategoria);
+					notifica(PropertyNames.IdCategoria);
 				}
 			}
 			#endregion Propriedades
@@ -1049,7 +1049,7 @@ namespace Domain.Financeiro {
 						return;
 					
 					idClienteFornecedor = value;
-					notifica(TipoPropriedade.IdClienteFornecedor);
+					notifica(PropertyNames.IdClienteFornecedor);
 				}
 			}
 			public int IdBanco { 
@@ -1061,8 +1061,8 @@ namespace Domain.Financeiro {
 						return;
 					
 					idBanco = value;
-					notifica(TipoPropriedade.Banco);
-					notifica(TipoPropriedade.IdBanco);
+					notifica(PropertyNames.Banco);
+					notifica(PropertyNames.IdBanco);
 					banco = null;
 				}
 			}
@@ -1074,9 +1074,9 @@ namespace Domain.Financeiro {
 					codigoAgencia = value;
 					// The agency-number and check-digit properties are derived from this text, so
 					// they are announced with it.
-					notifica(TipoPropriedade.CodigoAgenciaSemDigitoVerificador);
-					notifica(TipoPropriedade.DigitoVerificadorDaAgencia);
-					notifica(TipoPropriedade.CodigoAgencia);
+					notifica(PropertyNames.CodigoAgenciaSemDigitoVerificador);
+					notifica(PropertyNames.DigitoVerificadorDaAgencia);
+					notifica(PropertyNames.CodigoAgencia);
 				}
 			}
 			public string NomeDoFavorecido {
@@ -1085,7 +1085,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(nomeDoFavorecido, value, StringComparison.Ordinal)) 
 						return;
 					nomeDoFavorecido = value;
-					notifica(TipoPropriedade.NomeDoFavorecido);
+					notifica(PropertyNames.NomeDoFavorecido);
 				}
 			}
 			public string Numero {
@@ -1094,10 +1094,10 @@ namespace Domain.Financeiro {
 					if (String.Equals(numero, value, StringComparison.Ordinal)) 
 						return;
 					numero = value;
-					notifica(TipoPropriedade.NumeroContaSemDigitoVerificador);
-					notifica(TipoPropriedade.DigitoVerificadorDaConta);
-					notifica(TipoPropriedade.DigitoVerificadorDaAgenciaConta);
-					notifica(TipoPropriedade.Numero);
+					notifica(PropertyNames.NumeroContaSemDigitoVerificador);
+					notifica(PropertyNames.DigitoVerificadorDaConta);
+					notifica(PropertyNames.DigitoVerificadorDaAgenciaConta);
+					notifica(PropertyNames.Numero);
 				}
 			}
 			public string TipoDeConta {
@@ -1106,7 +1106,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(tipoDeConta, value, StringComparison.Ordinal)) 
 						return;
 					tipoDeConta = value;
-					notifica(TipoPropriedade.TipoDeConta);
+					notifica(PropertyNames.TipoDeConta);
 				}
 			}
 			public string Operacao {
@@ -1115,7 +1115,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(operacao, value, StringComparison.Ordinal)) 
 						return;
 					operacao = value;
-					notifica(TipoPropriedade.Operacao);
+					notifica(PropertyNames.Operacao);
 				}
 			}
 			public string Variacao {
@@ -1124,7 +1124,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(variacao, value, StringComparison.Ordinal)) 
 						return;
 					variacao = value;
-					notifica(TipoPropriedade.Variacao);
+					notifica(PropertyNames.Variacao);
 				}
 			}
 			/// <summary>
@@ -1249,7 +1249,7 @@ namespace Domain.Financeiro {
 					if (Object.Equals(idBanco, value)) 
 						return;
 					idBanco = value;
-					notifica(TipoPropriedade.IdBanco);
+					notifica(PropertyNames.IdBanco);
 					banco = null;
 				}
 			}
@@ -1259,7 +1259,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(tipoDeChave, value, StringComparison.Ordinal)) 
 						return;
 					tipoDeChave = value;
-					notifica(TipoPropriedade.TipoDeChave);
+					notifica(PropertyNames.TipoDeChave);
 				}
 			}
 			public string Chave {
@@ -1268,7 +1268,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(chave, value, StringComparison.Ordinal)) 
 						return;
 					chave = value;
-					notifica(TipoPropriedade.Chave);
+					notifica(PropertyNames.Chave);
 				}
 			}
 			public DadosPixBancoBO Banco {
@@ -1277,7 +1277,7 @@ namespace Domain.Financeiro {
 					if (Object.Equals(dadosPixBanco, value)) 
 						return;
 					dadosPixBanco = value;
-					notifica(TipoPropriedade.Banco);
+					notifica(PropertyNames.Banco);
 				}
 			}			
 			#endregion
@@ -1295,7 +1295,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(codigo, value, StringComparison.Ordinal)) 
 						return;
 					codigo = value;
-					notifica(TipoPropriedade.Codigo);
+					notifica(PropertyNames.Codigo);
 				}
 			}
 			public string Nome {
@@ -1304,7 +1304,7 @@ namespace Domain.Financeiro {
 					if (String.Equals(nome, value, StringComparison.Ordinal)) 
 						return;
 					nome = value;
-					notifica(TipoPropriedade.Nome);
+					notifica(PropertyNames.Nome);
 				}
 			}
 			#endregion

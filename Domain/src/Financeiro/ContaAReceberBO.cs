@@ -148,7 +148,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( tipo, value, StringComparison.Ordinal ))
                     return;
                 tipo = value;
-                OnPropertyUpdate( ENTITY.Tipo );
+                OnPropertyUpdate( PropertyNames.Tipo );
             }
         }
 
@@ -158,7 +158,7 @@ namespace Domain.Financeiro {
                 if (dataVencimento == value)
                     return;
                 dataVencimento = value;
-                OnPropertyUpdate( ENTITY.DataVencimento );
+                OnPropertyUpdate( PropertyNames.DataVencimento );
             }
         }
 
@@ -168,7 +168,7 @@ namespace Domain.Financeiro {
                 if (dataFluxoDeCaixa == value)
                     return;
                 dataFluxoDeCaixa = value;
-                OnPropertyUpdate( ENTITY.DataFluxoDeCaixa );
+                OnPropertyUpdate( PropertyNames.DataFluxoDeCaixa );
             }
         }
 
@@ -182,8 +182,8 @@ namespace Domain.Financeiro {
                 if (valorPrincipal == value)
                     return;
                 valorPrincipal = value;
-                OnPropertyUpdate( ENTITY.ValorParaRecebimento );
-                OnPropertyUpdate( ENTITY.ValorPrincipal );
+                OnPropertyUpdate( PropertyNames.ValorParaRecebimento );
+                OnPropertyUpdate( PropertyNames.ValorPrincipal );
                 CalculaValores();
             }
         }
@@ -194,7 +194,7 @@ namespace Domain.Financeiro {
                 if (valorDosJurosAReceber == value)
                     return;
                 valorDosJurosAReceber = value;
-                OnPropertyUpdate( ENTITY.ValorDosJurosAReceber );
+                OnPropertyUpdate( PropertyNames.ValorDosJurosAReceber );
                 CalculaValores();
             }
         }
@@ -205,7 +205,7 @@ namespace Domain.Financeiro {
                 if (valorDaMultaAReceber == value)
                     return;
                 valorDaMultaAReceber = value;
-                OnPropertyUpdate( ENTITY.ValorDaMultaAReceber );
+                OnPropertyUpdate( PropertyNames.ValorDaMultaAReceber );
                 CalculaValores();
             }
         }
@@ -216,7 +216,7 @@ namespace Domain.Financeiro {
                 if (valorDeOutrosAcrescimosAReceber == value)
                     return;
                 valorDeOutrosAcrescimosAReceber = value;
-                OnPropertyUpdate( ENTITY.ValorDeOutrosAcrescimosAReceber );
+                OnPropertyUpdate( PropertyNames.ValorDeOutrosAcrescimosAReceber );
                 CalculaValores();
             }
         }
@@ -227,7 +227,7 @@ namespace Domain.Financeiro {
                 if (valorDosDescontosAAplicar == value)
                     return;
                 valorDosDescontosAAplicar = value;
-                OnPropertyUpdate( ENTITY.ValorDosDescontosAAplicar );
+                OnPropertyUpdate( PropertyNames.ValorDosDescontosAAplicar );
                 CalculaValores();
             }
         }
@@ -238,7 +238,7 @@ namespace Domain.Financeiro {
                 if (valorDaVariacaoCambial == value)
                     return;
                 valorDaVariacaoCambial = value;
-                OnPropertyUpdate( ENTITY.ValorDaVariacaoCambial );
+                OnPropertyUpdate( PropertyNames.ValorDaVariacaoCambial );
                 CalculaValores();
             }
         }
@@ -249,8 +249,8 @@ namespace Domain.Financeiro {
                 if (idEmpresa == value)
                     return;
                 idEmpresa = value;
-                OnPropertyUpdate( ENTITY.Empresa );
-                OnPropertyUpdate( ENTITY.IdEmpresa );
+                OnPropertyUpdate( PropertyNames.Empresa );
+                OnPropertyUpdate( PropertyNames.IdEmpresa );
                 empresa = null;
             }
         }
@@ -261,8 +261,8 @@ namespace Domain.Financeiro {
                 if (idCliente == value)
                     return;
                 idCliente = value;
-                OnPropertyUpdate( ENTITY.Cliente );
-                OnPropertyUpdate( ENTITY.IdCliente );
+                OnPropertyUpdate( PropertyNames.Cliente );
+                OnPropertyUpdate( PropertyNames.IdCliente );
                 cliente = null;
             }
         }
@@ -273,7 +273,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( numeroDocumento, value, StringComparison.Ordinal ))
                     return;
                 numeroDocumento = value;
-                OnPropertyUpdate( ENTITY.NumeroDocumento );
+                OnPropertyUpdate( PropertyNames.NumeroDocumento );
             }
         }
 
@@ -283,7 +283,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( numeroParcela, value, StringComparison.Ordinal ))
                     return;
                 numeroParcela = value;
-                OnPropertyUpdate( ENTITY.NumeroParcela );
+                OnPropertyUpdate( PropertyNames.NumeroParcela );
             }
         }
 
@@ -293,7 +293,7 @@ namespace Domain.Financeiro {
                 if (dataLiquidacao == value)
                     return;
                 dataLiquidacao = value;
-                OnPropertyUpdate( ENTITY.DataLiquidacao );
+                OnPropertyUpdate( PropertyNames.DataLiquidacao );
             }
         }
 
@@ -303,7 +303,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( observacoes, value, StringComparison.Ordinal ))
                     return;
                 observacoes = value;
-                OnPropertyUpdate( ENTITY.Observacoes );
+                OnPropertyUpdate( PropertyNames.Observacoes );
             }
         }
 
@@ -313,7 +313,7 @@ namespace Domain.Financeiro {
                 if (dataRecebimento == value)
                     return;
                 dataRecebimento = value;
-                OnPropertyUpdate( ENTITY.DataRecebimento );
+                OnPropertyUpdate( PropertyNames.DataRecebimento );
             }
         }
 
@@ -323,7 +323,7 @@ namespace Domain.Financeiro {
                 if (idContaCorrente == value)
                     return;
                 idContaCorrente = value;
-                OnPropertyUpdate( ENTITY.IdContaCorrente );
+                OnPropertyUpdate( PropertyNames.IdContaCorrente );
             }
         }
 
@@ -333,7 +333,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( nfEntrada, value, StringComparison.Ordinal ))
                     return;
                 nfEntrada = value;
-                OnPropertyUpdate( ENTITY.NfEntrada );
+                OnPropertyUpdate( PropertyNames.NfEntrada );
             }
         }
 
@@ -343,7 +343,7 @@ namespace Domain.Financeiro {
                 if (dataEmissao == value)
                     return;
                 dataEmissao = value;
-                OnPropertyUpdate( ENTITY.DataEmissao );
+                OnPropertyUpdate( PropertyNames.DataEmissao );
             }
         }
 
@@ -353,7 +353,7 @@ namespace Domain.Financeiro {
                 if (idMovimentacaoFinanceira == value)
                     return;
                 idMovimentacaoFinanceira = value;
-                OnPropertyUpdate( ENTITY.IdMovimentacaoFinanceira );
+                OnPropertyUpdate( PropertyNames.IdMovimentacaoFinanceira );
             }
         }
 
@@ -363,7 +363,7 @@ namespace Domain.Financeiro {
                 if (idAnoAgricola == value)
                     return;
                 idAnoAgricola = value;
-                OnPropertyUpdate( ENTITY.IdAnoAgricola );
+                OnPropertyUpdate( PropertyNames.IdAnoAgricola );
             }
         }
 
@@ -377,8 +377,8 @@ namespace Domain.Financeiro {
                     return;
                 unidadeDeNegocio = null;
                 idUnidadeDeNegocio = value;
-                OnPropertyUpdate( ENTITY.UnidadeDeNegocio );
-                OnPropertyUpdate( ENTITY.IdUnidadeDeNegocio );
+                OnPropertyUpdate( PropertyNames.UnidadeDeNegocio );
+                OnPropertyUpdate( PropertyNames.IdUnidadeDeNegocio );
             }
         }
 
@@ -392,9 +392,9 @@ namespace Domain.Financeiro {
                 if (idFatura == value)
                     return;
                 idFatura = value;
-                OnPropertyUpdate( ENTITY.LancamentoContabil );
-                OnPropertyUpdate( ENTITY.Fatura );
-                OnPropertyUpdate( ENTITY.IdFatura );
+                OnPropertyUpdate( PropertyNames.LancamentoContabil );
+                OnPropertyUpdate( PropertyNames.Fatura );
+                OnPropertyUpdate( PropertyNames.IdFatura );
                 fatura = null;
             }
         }
@@ -409,8 +409,8 @@ namespace Domain.Financeiro {
                 if (string.Equals( origem, value, StringComparison.Ordinal ))
                     return;
                 origem = value;
-                OnPropertyUpdate( ENTITY.LancamentoContabil );
-                OnPropertyUpdate( ENTITY.Origem );
+                OnPropertyUpdate( PropertyNames.LancamentoContabil );
+                OnPropertyUpdate( PropertyNames.Origem );
             }
         }
 
@@ -420,8 +420,8 @@ namespace Domain.Financeiro {
                 if (idOrigem == value)
                     return;
                 idOrigem = value;
-                OnPropertyUpdate( ENTITY.LancamentoContabil );
-                OnPropertyUpdate( ENTITY.IdOrigem );
+                OnPropertyUpdate( PropertyNames.LancamentoContabil );
+                OnPropertyUpdate( PropertyNames.IdOrigem );
             }
         }
 
@@ -431,7 +431,7 @@ namespace Domain.Financeiro {
                 if (idMoeda == value)
                     return;
                 idMoeda = value;
-                OnPropertyUpdate( ENTITY.IdMoeda );
+                OnPropertyUpdate( PropertyNames.IdMoeda );
             }
         }
 
@@ -441,7 +441,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( numeroDaLiquidacao, value, StringComparison.Ordinal ))
                     return;
                 numeroDaLiquidacao = value;
-                OnPropertyUpdate( ENTITY.NumeroDaLiquidacao );
+                OnPropertyUpdate( PropertyNames.NumeroDaLiquidacao );
             }
         }
 
@@ -451,7 +451,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( numeroDaDotacao, value, StringComparison.Ordinal ))
                     return;
                 numeroDaDotacao = value;
-                OnPropertyUpdate( ENTITY.NumeroDaDotacao );
+                OnPropertyUpdate( PropertyNames.NumeroDaDotacao );
             }
         }
 
@@ -461,7 +461,7 @@ namespace Domain.Financeiro {
                 if (dataDoUltimoRecebimento == value)
                     return;
                 dataDoUltimoRecebimento = value;
-                OnPropertyUpdate( ENTITY.DataDoUltimoRecebimento );
+                OnPropertyUpdate( PropertyNames.DataDoUltimoRecebimento );
             }
         }
 
@@ -471,7 +471,7 @@ namespace Domain.Financeiro {
                 if (valorPrincipalRecebido == value)
                     return;
                 valorPrincipalRecebido = value;
-                OnPropertyUpdate( ENTITY.ValorPrincipalRecebido );
+                OnPropertyUpdate( PropertyNames.ValorPrincipalRecebido );
                 CalculaValores();
             }
         }
@@ -482,7 +482,7 @@ namespace Domain.Financeiro {
                 if (valorDosDescontosAplicados == value)
                     return;
                 valorDosDescontosAplicados = value;
-                OnPropertyUpdate( ENTITY.ValorDosDescontosAplicados );
+                OnPropertyUpdate( PropertyNames.ValorDosDescontosAplicados );
                 CalculaValores();
             }
         }
@@ -493,7 +493,7 @@ namespace Domain.Financeiro {
                 if (valorDaMultaRecebida == value)
                     return;
                 valorDaMultaRecebida = value;
-                OnPropertyUpdate( ENTITY.ValorDaMultaRecebida );
+                OnPropertyUpdate( PropertyNames.ValorDaMultaRecebida );
                 CalculaValores();
             }
         }
@@ -504,7 +504,7 @@ namespace Domain.Financeiro {
                 if (valorDosJurosRecebidos == value)
                     return;
                 valorDosJurosRecebidos = value;
-                OnPropertyUpdate( ENTITY.ValorDosJurosRecebidos );
+                OnPropertyUpdate( PropertyNames.ValorDosJurosRecebidos );
                 CalculaValores();
             }
         }
@@ -515,7 +515,7 @@ namespace Domain.Financeiro {
                 if (valorDeOutrosAcrescimosRecebidos == value)
                     return;
                 valorDeOutrosAcrescimosRecebidos = value;
-                OnPropertyUpdate( ENTITY.ValorDeOutrosAcrescimosRecebidos );
+                OnPropertyUpdate( PropertyNames.ValorDeOutrosAcrescimosRecebidos );
                 CalculaValores();
             }
         }
@@ -526,7 +526,7 @@ namespace Domain.Financeiro {
                 if (valorDaVariacaoCambialRecebida == value)
                     return;
                 valorDaVariacaoCambialRecebida = value;
-                OnPropertyUpdate( ENTITY.ValorDaVariacaoCambialRecebida );
+                OnPropertyUpdate( PropertyNames.ValorDaVariacaoCambialRecebida );
                 CalculaValores();
             }
         }
@@ -541,7 +541,7 @@ namespace Domain.Financeiro {
                 if (valorRecebido == value)
                     return;
                 valorRecebido = value;
-                OnPropertyUpdate( ENTITY.ValorRecebido );
+                OnPropertyUpdate( PropertyNames.ValorRecebido );
             }
         }
 
@@ -551,7 +551,7 @@ namespace Domain.Financeiro {
                 if (valorPrincipalAReceber == value)
                     return;
                 valorPrincipalAReceber = value;
-                OnPropertyUpdate( ENTITY.ValorPrincipalAReceber );
+                OnPropertyUpdate( PropertyNames.ValorPrincipalAReceber );
             }
         }
 
@@ -561,7 +561,7 @@ namespace Domain.Financeiro {
                 if (valorDaVariacaoCambialAReceber == value)
                     return;
                 valorDaVariacaoCambialAReceber = value;
-                OnPropertyUpdate( ENTITY.ValorDaVariacaoCambialAReceber );
+                OnPropertyUpdate( PropertyNames.ValorDaVariacaoCambialAReceber );
             }
         }
 
@@ -571,7 +571,7 @@ namespace Domain.Financeiro {
                 if (valor == value)
                     return;
                 valor = value;
-                OnPropertyUpdate( ENTITY.Valor );
+                OnPropertyUpdate( PropertyNames.Valor );
             }
         }
 
@@ -581,8 +581,8 @@ namespace Domain.Financeiro {
                 if (valorDosDescontos == value)
                     return;
                 valorDosDescontos = value;
-                OnPropertyUpdate( ENTITY.ValorParaRecebimento );
-                OnPropertyUpdate( ENTITY.ValorDosDescontos );
+                OnPropertyUpdate( PropertyNames.ValorParaRecebimento );
+                OnPropertyUpdate( PropertyNames.ValorDosDescontos );
             }
         }
 
@@ -592,8 +592,8 @@ namespace Domain.Financeiro {
                 if (valorDaMulta == value)
                     return;
                 valorDaMulta = value;
-                OnPropertyUpdate( ENTITY.ValorParaRecebimento );
-                OnPropertyUpdate( ENTITY.ValorDaMulta );
+                OnPropertyUpdate( PropertyNames.ValorParaRecebimento );
+                OnPropertyUpdate( PropertyNames.ValorDaMulta );
             }
         }
 
@@ -603,8 +603,8 @@ namespace Domain.Financeiro {
                 if (valorDosJuros == value)
                     return;
                 valorDosJuros = value;
-                OnPropertyUpdate( ENTITY.ValorParaRecebimento );
-                OnPropertyUpdate( ENTITY.ValorDosJuros );
+                OnPropertyUpdate( PropertyNames.ValorParaRecebimento );
+                OnPropertyUpdate( PropertyNames.ValorDosJuros );
             }
         }
 
@@ -614,8 +614,8 @@ namespace Domain.Financeiro {
                 if (valorDeOutrosAcrescimos == value)
                     return;
                 valorDeOutrosAcrescimos = value;
-                OnPropertyUpdate( ENTITY.ValorParaRecebimento );
-                OnPropertyUpdate( ENTITY.ValorDeOutrosAcrescimos );
+                OnPropertyUpdate( PropertyNames.ValorParaRecebimento );
+                OnPropertyUpdate( PropertyNames.ValorDeOutrosAcrescimos );
             }
         }
 
@@ -625,7 +625,7 @@ namespace Domain.Financeiro {
                 if (saldoAReceber == value)
                     return;
                 saldoAReceber = value;
-                OnPropertyUpdate( ENTITY.SaldoAReceber );
+                OnPropertyUpdate( PropertyNames.SaldoAReceber );
             }
         }
 
@@ -635,7 +635,7 @@ namespace Domain.Financeiro {
                 if (codigoDoTipoDeDocumento == value)
                     return;
                 codigoDoTipoDeDocumento = value;
-                OnPropertyUpdate( ENTITY.CodigoDoTipoDeDocumento );
+                OnPropertyUpdate( PropertyNames.CodigoDoTipoDeDocumento );
             }
         }
 
@@ -645,7 +645,7 @@ namespace Domain.Financeiro {
                 if (isProtestar == value)
                     return;
                 isProtestar = value;
-                OnPropertyUpdate( ENTITY.IsProtestar );
+                OnPropertyUpdate( PropertyNames.IsProtestar );
             }
         }
 
@@ -655,7 +655,7 @@ namespace Domain.Financeiro {
                 if (diasProtesto == value)
                     return;
                 diasProtesto = value;
-                OnPropertyUpdate( ENTITY.DiasProtesto );
+                OnPropertyUpdate( PropertyNames.DiasProtesto );
             }
         }
 
@@ -665,7 +665,7 @@ namespace Domain.Financeiro {
                 if (idPrevisao == value)
                     return;
                 idPrevisao = value;
-                OnPropertyUpdate( ENTITY.IdPrevisao );
+                OnPropertyUpdate( PropertyNames.IdPrevisao );
             }
         }
 
@@ -675,7 +675,7 @@ namespace Domain.Financeiro {
                 if (idNotaFiscalDeServicos == value)
                     return;
                 idNotaFiscalDeServicos = value;
-                OnPropertyUpdate( ENTITY.IdNotaFiscalDeServicos );
+                OnPropertyUpdate( PropertyNames.IdNotaFiscalDeServicos );
             }
         }
 
@@ -702,7 +702,7 @@ namespace Domain.Financeiro {
                 if (string.Equals( nossoNumero, value, StringComparison.Ordinal ))
                     return;
                 nossoNumero = value;
-                OnPropertyUpdate( ENTITY.NossoNumero );
+                OnPropertyUpdate( PropertyNames.NossoNumero );
             }
         }
 

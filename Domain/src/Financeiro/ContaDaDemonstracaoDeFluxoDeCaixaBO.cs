@@ -27,7 +27,7 @@ namespace Domain.Financeiro
       {
         if(this.id == value) return;
         this.id = value;
-        Changed(Prop.Id);
+        Changed(PropertyNames.Id);
       }
     }
 
@@ -43,7 +43,7 @@ namespace Domain.Financeiro
         // as a change.
         if(object.Equals(this.timeStamp, value)) return;
         this.timeStamp = value;
-        Changed(Prop.TimeStamp);
+        Changed(PropertyNames.TimeStamp);
       }
     }
 
@@ -57,8 +57,8 @@ namespace Domain.Financeiro
       {
         if (this.idGrupo == value) return;
         this.idGrupo = value;
-        Changed((Prop.Grupo));
-        Changed(Prop.IdGrupo);
+        Changed((PropertyNames.Grupo));
+        Changed(PropertyNames.IdGrupo);
         // Drops the cached group so the next read of Grupo loads the new one.
         this.grupo = null;
       }
@@ -74,9 +74,9 @@ namespace Domain.Financeiro
           return;
         this.nome = value;
         // IsIngresso and IsDesembolso are derived from Nome, so their changes are raised with it.
-        Changed(Prop.IsIngresso);
-        Changed(Prop.IsDesembolso);
-        Changed(Prop.Nome);
+        Changed(PropertyNames.IsIngresso);
+        Changed(PropertyNames.IsDesembolso);
+        Changed(PropertyNames.Nome);
       }
     }
 

@@ -61,7 +61,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idEmpresa = value;
-                this.OnPropertyChanged(Change.IdEmpresa);
+                this.OnPropertyChanged(PropertyNames.IdEmpresa);
             }
         }
 
@@ -78,8 +78,8 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idFornecedor = value;
-                this.OnPropertyChanged(Change.Fornecedor);
-                this.OnPropertyChanged(Change.IdFornecedor);
+                this.OnPropertyChanged(PropertyNames.Fornecedor);
+                this.OnPropertyChanged(PropertyNames.IdFornecedor);
                 // Clearing the cache makes the next read of Fornecedor load the new supplier.
                 this.fornecedor = null;
             }
@@ -100,10 +100,10 @@ namespace Domain.Financeiro
                 this.idMoeda = value;
                 // The currency drives both converted totals, so their change notifications are
                 // raised too.
-                this.OnPropertyChanged(Change.ValorTomadoEmMoedaCorrente);
-                this.OnPropertyChanged(Change.ValorDosJurosAPagarEmMoedaCorrente);
-                this.OnPropertyChanged(Change.Moeda);
-                this.OnPropertyChanged(Change.IdMoeda);
+                this.OnPropertyChanged(PropertyNames.ValorTomadoEmMoedaCorrente);
+                this.OnPropertyChanged(PropertyNames.ValorDosJurosAPagarEmMoedaCorrente);
+                this.OnPropertyChanged(PropertyNames.Moeda);
+                this.OnPropertyChanged(PropertyNames.IdMoeda);
                 // The cached currency is dropped so Moeda reloads for the new Id.
                 this.moeda = null;
             }
@@ -122,7 +122,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idTaxaReferencial = value;
-                this.OnPropertyChanged(Change.IdTaxaReferencial);
+                this.OnPropertyChanged(PropertyNames.IdTaxaReferencial);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                this.OnPropertyChanged(Change.IdUnidadeDeNegocio);
+                this.OnPropertyChanged(PropertyNames.IdUnidadeDeNegocio);
             }
         }
 
@@ -156,7 +156,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idCategoria = value;
-                this.OnPropertyChanged(Change.IdCategoria);
+                this.OnPropertyChanged(PropertyNames.IdCategoria);
             }
         }
         
@@ -174,8 +174,8 @@ namespace Domain.Financeiro
                 }
                 this.valorTomado = value;
                 // The converted principal depends on this amount, so it is notified as well.
-                this.OnPropertyChanged(Change.ValorTomadoEmMoedaCorrente);
-                this.OnPropertyChanged(Change.ValorTomado);
+                this.OnPropertyChanged(PropertyNames.ValorTomadoEmMoedaCorrente);
+                this.OnPropertyChanged(PropertyNames.ValorTomado);
             }
         }
 
@@ -193,8 +193,8 @@ namespace Domain.Financeiro
                 }
                 this.dataDaContratacao = value;
                 // The agricultural year is derived from this date, so its cache is reset.
-                this.OnPropertyChanged(Change.AnoAgricola);
-                this.OnPropertyChanged(Change.DataDaContratacao);
+                this.OnPropertyChanged(PropertyNames.AnoAgricola);
+                this.OnPropertyChanged(PropertyNames.DataDaContratacao);
                 this.anoAgricola = null;
             }
         }
@@ -213,7 +213,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.numeroDoContrato = value;
-                this.OnPropertyChanged(Change.NumeroDoContrato);
+                this.OnPropertyChanged(PropertyNames.NumeroDoContrato);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.objeto = value;
-                this.OnPropertyChanged(Change.Objeto);
+                this.OnPropertyChanged(PropertyNames.Objeto);
             }
         }
 
@@ -247,7 +247,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.numeroDeParcelas = value;
-                this.OnPropertyChanged(Change.NumeroDeParcelas);
+                this.OnPropertyChanged(PropertyNames.NumeroDeParcelas);
             }
         }
 
@@ -264,7 +264,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.carencia = value;
-                this.OnPropertyChanged(Change.Carencia);
+                this.OnPropertyChanged(PropertyNames.Carencia);
             }
         }
 
@@ -281,7 +281,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.pagaJurosNaCarencia = value;
-                this.OnPropertyChanged(Change.PagaJurosNaCarencia);
+                this.OnPropertyChanged(PropertyNames.PagaJurosNaCarencia);
             }
         }
 
@@ -298,7 +298,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.taxaAnualDeJuros = value;
-                this.OnPropertyChanged(Change.TaxaAnualDeJuros);
+                this.OnPropertyChanged(PropertyNames.TaxaAnualDeJuros);
             }
         }
 
@@ -315,7 +315,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.taxaReferencialDeJuros = value;
-                this.OnPropertyChanged(Change.TaxaReferencialDeJuros);
+                this.OnPropertyChanged(PropertyNames.TaxaReferencialDeJuros);
             }
         }
 
@@ -332,7 +332,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.taxaEfetivaDeJuros = value;
-                this.OnPropertyChanged(Change.TaxaEfetivaDeJuros);
+                this.OnPropertyChanged(PropertyNames.TaxaEfetivaDeJuros);
             }
         }
 
@@ -349,7 +349,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.dataDoPrimeiroVencimento = value;
-                this.OnPropertyChanged(Change.DataDoPrimeiroVencimento);
+                this.OnPropertyChanged(PropertyNames.DataDoPrimeiroVencimento);
             }
         }
 
@@ -366,7 +366,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.dataDoPrimeiroVencimentoJuros = value;
-                this.OnPropertyChanged(Change.DataDoPrimeiroVencimentoJuros);
+                this.OnPropertyChanged(PropertyNames.DataDoPrimeiroVencimentoJuros);
             }
         }
 
@@ -383,7 +383,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.frequenciaAmortizacoes = value;
-                this.OnPropertyChanged(Change.FrequenciaAmortizacoes);
+                this.OnPropertyChanged(PropertyNames.FrequenciaAmortizacoes);
             }
         }
 
@@ -400,7 +400,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.frequenciaPgtoJuros = value;
-                this.OnPropertyChanged(Change.FrequenciaPgtoJuros);
+                this.OnPropertyChanged(PropertyNames.FrequenciaPgtoJuros);
             }
         }
 
@@ -417,7 +417,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.sistemaDeAmortizacao = value;
-                this.OnPropertyChanged(Change.SistemaDeAmortizacao);
+                this.OnPropertyChanged(PropertyNames.SistemaDeAmortizacao);
             }
         }
 
@@ -434,7 +434,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idContaDebitoCapital = value;
-                this.OnPropertyChanged(Change.IdContaDebitoCapital);
+                this.OnPropertyChanged(PropertyNames.IdContaDebitoCapital);
             }
         }
 
@@ -451,7 +451,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idContaDebitoProvisaoJuros = value;
-                this.OnPropertyChanged(Change.IdContaDebitoProvisaoJuros);
+                this.OnPropertyChanged(PropertyNames.IdContaDebitoProvisaoJuros);
             }
         }
 
@@ -468,7 +468,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idContaCredito = value;
-                this.OnPropertyChanged(Change.IdContaCredito);
+                this.OnPropertyChanged(PropertyNames.IdContaCredito);
             }
         }
 
@@ -486,9 +486,9 @@ namespace Domain.Financeiro
                 }
                 this.taxaDeCambioInicial = value;
                 // The exchange rate feeds both converted values.
-                this.OnPropertyChanged(Change.ValorTomadoEmMoedaCorrente);
-                this.OnPropertyChanged(Change.ValorDosJurosAPagarEmMoedaCorrente);
-                this.OnPropertyChanged(Change.TaxaDeCambioInicial);
+                this.OnPropertyChanged(PropertyNames.ValorTomadoEmMoedaCorrente);
+                this.OnPropertyChanged(PropertyNames.ValorDosJurosAPagarEmMoedaCorrente);
+                this.OnPropertyChanged(PropertyNames.TaxaDeCambioInicial);
             }
         }
 
@@ -505,7 +505,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.idImovelRural = value;
-                this.OnPropertyChanged(Change.IdImovelRural);
+                this.OnPropertyChanged(PropertyNames.IdImovelRural);
             }
         }
 
@@ -522,7 +522,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.valorTotalDoInvestimento = value;
-                this.OnPropertyChanged(Change.ValorTotalDoInvestimento);
+                this.OnPropertyChanged(PropertyNames.ValorTotalDoInvestimento);
             }
         }
 
@@ -539,7 +539,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.tipoDeRecurso = value;
-                this.OnPropertyChanged(Change.TipoDeRecurso);
+                this.OnPropertyChanged(PropertyNames.TipoDeRecurso);
             }
         }
 
@@ -556,7 +556,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.garantia = value;
-                this.OnPropertyChanged(Change.Garantia);
+                this.OnPropertyChanged(PropertyNames.Garantia);
             }
         }
 
@@ -573,7 +573,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 this.formaDeCobranca = value;
-                this.OnPropertyChanged(Change.FormaDeCobranca);
+                this.OnPropertyChanged(PropertyNames.FormaDeCobranca);
             }
         }
 
@@ -1277,7 +1277,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.idContrato = value;
-                    this.OnPropertyChanged(Change.IdContrato);
+                    this.OnPropertyChanged(PropertyNames.IdContrato);
                 }
             }
 
@@ -1294,7 +1294,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.sequencia = value;
-                    this.OnPropertyChanged(Change.Sequencia);
+                    this.OnPropertyChanged(PropertyNames.Sequencia);
                 }
             }
 
@@ -1311,7 +1311,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.dataDeVencimento = value;
-                    this.OnPropertyChanged(Change.DataDeVencimento);
+                    this.OnPropertyChanged(PropertyNames.DataDeVencimento);
                 }
             }
 
@@ -1328,7 +1328,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.diasTranscorridos = value;
-                    this.OnPropertyChanged(Change.DiasTranscorridos);
+                    this.OnPropertyChanged(PropertyNames.DiasTranscorridos);
                 }
             }
 
@@ -1345,7 +1345,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.percentagemDeJuros = value;
-                    this.OnPropertyChanged(Change.PercentagemDeJuros);
+                    this.OnPropertyChanged(PropertyNames.PercentagemDeJuros);
                 }
             }
 
@@ -1362,7 +1362,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.valorDosJuros = value;
-                    this.OnPropertyChanged(Change.ValorDosJuros);
+                    this.OnPropertyChanged(PropertyNames.ValorDosJuros);
                 }
             }
 
@@ -1379,7 +1379,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.valorDosJurosAPagar = value;
-                    this.OnPropertyChanged(Change.ValorDosJurosAPagar);
+                    this.OnPropertyChanged(PropertyNames.ValorDosJurosAPagar);
                 }
             }
 
@@ -1396,7 +1396,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.valorDaAmortizacao = value;
-                    this.OnPropertyChanged(Change.ValorDaAmortizacao);
+                    this.OnPropertyChanged(PropertyNames.ValorDaAmortizacao);
                 }
             }
 
@@ -1413,7 +1413,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.valorDaPrestacao = value;
-                    this.OnPropertyChanged(Change.ValorDaPrestacao);
+                    this.OnPropertyChanged(PropertyNames.ValorDaPrestacao);
                 }
             }
 
@@ -1430,7 +1430,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.valorDoSaldoDevedor = value;
-                    this.OnPropertyChanged(Change.ValorDoSaldoDevedor);
+                    this.OnPropertyChanged(PropertyNames.ValorDoSaldoDevedor);
                 }
             }
 
@@ -1447,7 +1447,7 @@ namespace Domain.Financeiro
                         return;
                     }
                     this.valorPago = value;
-                    this.OnPropertyChanged(Change.ValorPago);
+                    this.OnPropertyChanged(PropertyNames.ValorPago);
                 }
             }
 

@@ -23,7 +23,7 @@ namespace Domain.Financeiro
 				if (codigo == value)
 					return;
 				codigo = value;
-				AoAlterarValor(ArgumentosDePropriedade.Codigo);
+				AoAlterarValor(PropertyNames.Codigo);
 			}
 		}
 
@@ -38,7 +38,7 @@ namespace Domain.Financeiro
 				if (descricao == value)
 					return;
 				descricao = value;
-				AoAlterarValor(ArgumentosDePropriedade.Descricao);
+				AoAlterarValor(PropertyNames.Descricao);
 			}
 		}
 
@@ -55,8 +55,8 @@ namespace Domain.Financeiro
 				idContaDebito = value;
 				// Notifies both the navigation and the id, then drops the cached account so
 				// ContaDebito reloads it for the new id.
-				AoAlterarValor(ArgumentosDePropriedade.ContaDebito);
-				AoAlterarValor(ArgumentosDePropriedade.IdContaDebito);
+				AoAlterarValor(PropertyNames.ContaDebito);
+				AoAlterarValor(PropertyNames.IdContaDebito);
 				contaDebito = null;
 			}
 		}

@@ -22,7 +22,7 @@ namespace Domain.Financeiro
         public int IdEmpresa
         {
             get => idEmpresa;
-            set { if (idEmpresa == value) return; idEmpresa = value; OnPropertyChanged(Properties.IdEmpresa); }
+            set { if (idEmpresa == value) return; idEmpresa = value; OnPropertyChanged(PropertyNames.IdEmpresa); }
         }
         private int idCentroDeCusto;
         private CentroDeCustoBO centroDeCusto;
@@ -31,84 +31,84 @@ namespace Domain.Financeiro
         {
             get { return idCentroDeCusto; }
             // Clears the cached cost centre so the next read of CentroDeCusto queries the new Id.
-            set { if (idCentroDeCusto == value) return; idCentroDeCusto = value; OnPropertyChanged(Properties.CentroDeCusto); OnPropertyChanged(Properties.IdCentroDeCusto); centroDeCusto = null; }
+            set { if (idCentroDeCusto == value) return; idCentroDeCusto = value; OnPropertyChanged(PropertyNames.CentroDeCusto); OnPropertyChanged(PropertyNames.IdCentroDeCusto); centroDeCusto = null; }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int idAnoAgricola;
         public int IdAnoAgricola
         {
             get => idAnoAgricola;
-            set { if (idAnoAgricola == value) return; idAnoAgricola = value; OnPropertyChanged(Properties.IdAnoAgricola); }
+            set { if (idAnoAgricola == value) return; idAnoAgricola = value; OnPropertyChanged(PropertyNames.IdAnoAgricola); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string categoria;
         public string Categoria
         {
             get => categoria;
-            set { if (string.Equals(categoria, value, StringComparison.Ordinal)) return; categoria = value; OnPropertyChanged(Properties.Categoria); }
+            set { if (string.Equals(categoria, value, StringComparison.Ordinal)) return; categoria = value; OnPropertyChanged(PropertyNames.Categoria); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DateTime dataDeReferencia;
         public DateTime DataDeReferencia
         {
             get => dataDeReferencia;
-            set { if (DateTime.Equals(dataDeReferencia, value)) return; dataDeReferencia = value; OnPropertyChanged(Properties.DataDeReferencia); }
+            set { if (DateTime.Equals(dataDeReferencia, value)) return; dataDeReferencia = value; OnPropertyChanged(PropertyNames.DataDeReferencia); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DateTime dataDeLancamento;
         public DateTime DataDeLancamento
         {
             get => dataDeLancamento;
-            set { if (DateTime.Equals(dataDeLancamento, value)) return; dataDeLancamento = value; OnPropertyChanged(Properties.DataDeLancamento); }
+            set { if (DateTime.Equals(dataDeLancamento, value)) return; dataDeLancamento = value; OnPropertyChanged(PropertyNames.DataDeLancamento); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string historico;
         public string Historico
         {
             get => historico;
-            set { if (string.Equals(historico, value, StringComparison.Ordinal)) return; historico = value; OnPropertyChanged(Properties.Historico); }
+            set { if (string.Equals(historico, value, StringComparison.Ordinal)) return; historico = value; OnPropertyChanged(PropertyNames.Historico); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool contemProventos;
         public bool ContemProventos
         {
             get => contemProventos;
-            set { if (contemProventos == value) return; contemProventos = value; OnPropertyChanged(Properties.ContemProventos); }
+            set { if (contemProventos == value) return; contemProventos = value; OnPropertyChanged(PropertyNames.ContemProventos); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal valorTotalLiquido;
         public decimal ValorTotalLiquido
         {
             get => valorTotalLiquido;
-            set { if (decimal.Equals(valorTotalLiquido, value)) return; valorTotalLiquido = value; OnPropertyChanged(Properties.ValorTotalLiquido); }
+            set { if (decimal.Equals(valorTotalLiquido, value)) return; valorTotalLiquido = value; OnPropertyChanged(PropertyNames.ValorTotalLiquido); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string matriculaCEI;
         public string MatriculaCEI
         {
             get => matriculaCEI;
-            set { if (string.Equals(matriculaCEI, value, StringComparison.Ordinal)) return; matriculaCEI = value; OnPropertyChanged(Properties.MatriculaCEI); }
+            set { if (string.Equals(matriculaCEI, value, StringComparison.Ordinal)) return; matriculaCEI = value; OnPropertyChanged(PropertyNames.MatriculaCEI); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int? idFuncionario;
         public int? IdFuncionario
         {
             get => idFuncionario;
-            set { if (Nullable.Equals(idFuncionario, value)) return; idFuncionario = value; OnPropertyChanged(Properties.IdFuncionario); }
+            set { if (Nullable.Equals(idFuncionario, value)) return; idFuncionario = value; OnPropertyChanged(PropertyNames.IdFuncionario); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int? idImovel;
         public int? IdImovel
         {
             get => idImovel;
-            set { if (Nullable.Equals(idImovel, value)) return; idImovel = value; OnPropertyChanged(Properties.IdImovel); }
+            set { if (Nullable.Equals(idImovel, value)) return; idImovel = value; OnPropertyChanged(PropertyNames.IdImovel); }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool isConferida;
         public bool IsConferida
         {
             get => isConferida;
-            set { if (isConferida == value) return; isConferida = value; OnPropertyChanged(Properties.IsConferida); }
+            set { if (isConferida == value) return; isConferida = value; OnPropertyChanged(PropertyNames.IsConferida); }
         }
 
         /// <summary>
@@ -177,21 +177,21 @@ namespace Domain.Financeiro
             public int IdFolha
             {
                 get => idFolha;
-                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(Properties.IdFolha); }
+                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(PropertyNames.IdFolha); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private int idEvento;
             public int IdEvento
             {
                 get => idEvento;
-                set { if (idEvento == value) return; idEvento = value; OnPropertyChanged(Properties.IdEvento); }
+                set { if (idEvento == value) return; idEvento = value; OnPropertyChanged(PropertyNames.IdEvento); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private decimal valor;
             public decimal Valor
             {
                 get => valor;
-                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(Properties.Valor); }
+                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(PropertyNames.Valor); }
             }
             #endregion
 
@@ -222,21 +222,21 @@ namespace Domain.Financeiro
             public int IdFolha
             {
                 get => idFolha;
-                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(Properties.IdFolha); }
+                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(PropertyNames.IdFolha); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private int idEvento;
             public int IdEvento
             {
                 get => idEvento;
-                set { if (idEvento == value) return; idEvento = value; OnPropertyChanged(Properties.IdEvento); }
+                set { if (idEvento == value) return; idEvento = value; OnPropertyChanged(PropertyNames.IdEvento); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private decimal valor;
             public decimal Valor
             {
                 get => valor;
-                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(Properties.Valor); }
+                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(PropertyNames.Valor); }
             }
             #endregion
 
@@ -263,21 +263,21 @@ namespace Domain.Financeiro
             public int IdFolha
             {
                 get => idFolha;
-                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(Properties.IdFolha); }
+                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(PropertyNames.IdFolha); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private int idEvento;
             public int IdEvento
             {
                 get => idEvento;
-                set { if (idEvento == value) return; idEvento = value; OnPropertyChanged(Properties.IdEvento); }
+                set { if (idEvento == value) return; idEvento = value; OnPropertyChanged(PropertyNames.IdEvento); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private decimal valor;
             public decimal Valor
             {
                 get => valor;
-                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(Properties.Valor); }
+                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(PropertyNames.Valor); }
             }
             #endregion
 
@@ -304,7 +304,7 @@ namespace Domain.Financeiro
             public int IdFolha
             {
                 get => idFolha;
-                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(Properties.IdFolha); }
+                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(PropertyNames.IdFolha); }
             }
             private int idContaContabil;
             private ContaContabilBO contaContabil;
@@ -312,7 +312,7 @@ namespace Domain.Financeiro
             public int IdContaContabil
             {
                 get { return idContaContabil; }
-                set { if (idContaContabil == value) return; idContaContabil = value; OnPropertyChanged(Properties.ContaContabil); OnPropertyChanged(Properties.IdContaContabil); contaContabil = null; }
+                set { if (idContaContabil == value) return; idContaContabil = value; OnPropertyChanged(PropertyNames.ContaContabil); OnPropertyChanged(PropertyNames.IdContaContabil); contaContabil = null; }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private string natureza;
@@ -321,14 +321,14 @@ namespace Domain.Financeiro
                 get => natureza;
                 // Also raises change notifications for IsDebito and IsCredito, because both are
                 // derived from Natureza.
-                set { if (string.Equals(natureza, value, StringComparison.Ordinal)) return; natureza = value; OnPropertyChanged(Properties.IsDebito); OnPropertyChanged(Properties.IsCredito); OnPropertyChanged(Properties.Natureza); }
+                set { if (string.Equals(natureza, value, StringComparison.Ordinal)) return; natureza = value; OnPropertyChanged(PropertyNames.IsDebito); OnPropertyChanged(PropertyNames.IsCredito); OnPropertyChanged(PropertyNames.Natureza); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private decimal valor;
             public decimal Valor
             {
                 get => valor;
-                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(Properties.Valor); }
+                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(PropertyNames.Valor); }
             }
             #endregion
 
@@ -383,40 +383,40 @@ namespace Domain.Financeiro
             public int IdFolha
             {
                 get => idFolha;
-                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(Properties.IdFolha); }
+                set { if (idFolha == value) return; idFolha = value; OnPropertyChanged(PropertyNames.IdFolha); }
             }
 
             public int IdContaContabil
             {
                 get { return idContaContabil; }
-                set { if (idContaContabil == value) return; parametro = null; idContaContabil = value; OnPropertyChanged(Properties.Parametro); OnPropertyChanged(Properties.IdContaContabil); }
+                set { if (idContaContabil == value) return; parametro = null; idContaContabil = value; OnPropertyChanged(PropertyNames.Parametro); OnPropertyChanged(PropertyNames.IdContaContabil); }
             }
 
             public int IdFornecedor
             {
                 get { return idFornecedor; }
-                set { if (idFornecedor == value) return; fornecedor = null; parametro = null; idFornecedor = value; OnPropertyChanged(Properties.Fornecedor); OnPropertyChanged(Properties.IdFornecedor); }
+                set { if (idFornecedor == value) return; fornecedor = null; parametro = null; idFornecedor = value; OnPropertyChanged(PropertyNames.Fornecedor); OnPropertyChanged(PropertyNames.IdFornecedor); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private int? idContaAPagar;
             public int? IdContaAPagar
             {
                 get => idContaAPagar;
-                set { if (Nullable.Equals(idContaAPagar, value)) return; idContaAPagar = value; OnPropertyChanged(Properties.IdContaAPagar); }
+                set { if (Nullable.Equals(idContaAPagar, value)) return; idContaAPagar = value; OnPropertyChanged(PropertyNames.IdContaAPagar); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private DateTime? vencimento;
             public DateTime? Vencimento
             {
                 get => vencimento;
-                set { if (Nullable.Equals(vencimento, value)) return; vencimento = value; OnPropertyChanged(Properties.Vencimento); }
+                set { if (Nullable.Equals(vencimento, value)) return; vencimento = value; OnPropertyChanged(PropertyNames.Vencimento); }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private decimal valor;
             public decimal Valor
             {
                 get => valor;
-                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(Properties.Valor); }
+                set { if (decimal.Equals(valor, value)) return; valor = value; OnPropertyChanged(PropertyNames.Valor); }
             }
             #endregion
 

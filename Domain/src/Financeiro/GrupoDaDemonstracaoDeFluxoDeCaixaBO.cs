@@ -23,7 +23,7 @@ namespace Domain.Financeiro
       {
         if(this.id == value) return;
         this.id = value;
-        Changed(Prop.Id);
+        Changed(PropertyNames.Id);
       }
     }
 
@@ -38,7 +38,7 @@ namespace Domain.Financeiro
         // Reference comparison: an equal-content new array still raises Changed.
         if(object.Equals(this.timeStamp, value)) return;
         this.timeStamp = value;
-        Changed(Prop.TimeStamp);
+        Changed(PropertyNames.TimeStamp);
       }
     }
 
@@ -52,7 +52,7 @@ namespace Domain.Financeiro
       {
         if(string.Equals(this.nome, value, StringComparison.Ordinal)) return;
         this.nome = value;
-        Changed(Prop.Nome);
+        Changed(PropertyNames.Nome);
       }
     }
 

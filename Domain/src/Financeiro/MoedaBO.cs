@@ -19,7 +19,7 @@ namespace Domain.Financeiro
             {
                 if (nome == value) return;
                 nome = value;
-                NotifyPropertyChanged(NomesDePropriedades.Nome);
+                NotifyPropertyChanged(PropertyNames.Nome);
             }
         }
 
@@ -30,7 +30,7 @@ namespace Domain.Financeiro
             {
                 if (simbolo == value) return;
                 simbolo = value;
-                NotifyPropertyChanged(NomesDePropriedades.Simbolo);
+                NotifyPropertyChanged(PropertyNames.Simbolo);
             }
         }
 

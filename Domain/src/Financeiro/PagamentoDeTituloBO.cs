@@ -114,7 +114,7 @@ namespace Domain.Financeiro
                 if (_IdContaAPagar != value)
                 {
                     _IdContaAPagar = value;
-                    OnPropertyChanged(JogoDeCampos.IdContaAPagar);
+                    OnPropertyChanged(PropertyNames.IdContaAPagar);
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace Domain.Financeiro
                 if (_DataPagamento != value)
                 {
                     _DataPagamento = value;
-                    OnPropertyChanged(JogoDeCampos.DataPagamento);
+                    OnPropertyChanged(PropertyNames.DataPagamento);
                 }
             }
         }
@@ -146,7 +146,7 @@ namespace Domain.Financeiro
                 if (_DataVencimento != value)
                 {
                     _DataVencimento = value;
-                    OnPropertyChanged(JogoDeCampos.DataVencimento);
+                    OnPropertyChanged(PropertyNames.DataVencimento);
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace Domain.Financeiro
                 if (_IdContaCorrente != value)
                 {
                     _IdContaCorrente = value;
-                    OnPropertyChanged(JogoDeCampos.IdContaCorrente);
+                    OnPropertyChanged(PropertyNames.IdContaCorrente);
                 }
             }
         }
@@ -178,7 +178,7 @@ namespace Domain.Financeiro
                 if (_FormaPagamento != value)
                 {
                     _FormaPagamento = value;
-                    OnPropertyChanged(JogoDeCampos.FormaPagamento);
+                    OnPropertyChanged(PropertyNames.FormaPagamento);
                 }
             }
         }
@@ -194,7 +194,7 @@ namespace Domain.Financeiro
                 if (_NumeroDocumento != value)
                 {
                     _NumeroDocumento = value;
-                    OnPropertyChanged(JogoDeCampos.NumeroDocumento);
+                    OnPropertyChanged(PropertyNames.NumeroDocumento);
                 }
             }
         }
@@ -210,7 +210,7 @@ namespace Domain.Financeiro
                 if (_NumeroCheque != value)
                 {
                     _NumeroCheque = value;
-                    OnPropertyChanged(JogoDeCampos.NumeroCheque);
+                    OnPropertyChanged(PropertyNames.NumeroCheque);
                 }
             }
         }
@@ -226,7 +226,7 @@ namespace Domain.Financeiro
                 if (_NumeroComprovante != value)
                 {
                     _NumeroComprovante = value;
-                    OnPropertyChanged(JogoDeCampos.NumeroComprovante);
+                    OnPropertyChanged(PropertyNames.NumeroComprovante);
                 }
             }
         }
@@ -242,7 +242,7 @@ namespace Domain.Financeiro
                 if (_NumeroParcela != value)
                 {
                     _NumeroParcela = value;
-                    OnPropertyChanged(JogoDeCampos.NumeroParcela);
+                    OnPropertyChanged(PropertyNames.NumeroParcela);
                 }
             }
         }
@@ -258,7 +258,7 @@ namespace Domain.Financeiro
                 if (_IdMovimentacaoFinanceira != value)
                 {
                     _IdMovimentacaoFinanceira = value;
-                    OnPropertyChanged(JogoDeCampos.IdMovimentacaoFinanceira);
+                    OnPropertyChanged(PropertyNames.IdMovimentacaoFinanceira);
                 }
             }
         }
@@ -274,7 +274,7 @@ namespace Domain.Financeiro
                 if (_IdAdiantamento != value)
                 {
                     _IdAdiantamento = value;
-                    OnPropertyChanged(JogoDeCampos.IdAdiantamento);
+                    OnPropertyChanged(PropertyNames.IdAdiantamento);
                 }
             }
         }
@@ -293,8 +293,8 @@ namespace Domain.Financeiro
                 {
                     _IdFornecedor = value;
                     fornecedor = null;
-                    OnPropertyChanged(JogoDeCampos.Fornecedor);
-                    OnPropertyChanged(JogoDeCampos.IdFornecedor);
+                    OnPropertyChanged(PropertyNames.Fornecedor);
+                    OnPropertyChanged(PropertyNames.IdFornecedor);
                 }
             }
         }
@@ -311,7 +311,7 @@ namespace Domain.Financeiro
                 if (_ValorPrincipalEmMoedaEstrangeira != value)
                 {
                     _ValorPrincipalEmMoedaEstrangeira = value;
-                    OnPropertyChanged(JogoDeCampos.ValorPrincipalEmMoedaEstrangeira);
+                    OnPropertyChanged(PropertyNames.ValorPrincipalEmMoedaEstrangeira);
                 }
             }
         }
@@ -327,7 +327,7 @@ namespace Domain.Financeiro
                 if (_ValorDosJurosEmMoedaEstrangeira != value)
                 {
                     _ValorDosJurosEmMoedaEstrangeira = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDosJurosEmMoedaEstrangeira);
+                    OnPropertyChanged(PropertyNames.ValorDosJurosEmMoedaEstrangeira);
                 }
             }
         }
@@ -345,7 +345,7 @@ namespace Domain.Financeiro
                 if (_TaxaDeCambio != value)
                 {
                     _TaxaDeCambio = value;
-                    OnPropertyChanged(JogoDeCampos.TaxaDeCambio);
+                    OnPropertyChanged(PropertyNames.TaxaDeCambio);
                 }
             }
         }
@@ -361,7 +361,7 @@ namespace Domain.Financeiro
                 if (_ValorPrincipal != value)
                 {
                     _ValorPrincipal = value;
-                    OnPropertyChanged(JogoDeCampos.ValorPrincipal);
+                    OnPropertyChanged(PropertyNames.ValorPrincipal);
                 }
             }
         }
@@ -377,7 +377,7 @@ namespace Domain.Financeiro
                 if (_ValorDosJuros != value)
                 {
                     _ValorDosJuros = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDosJuros);
+                    OnPropertyChanged(PropertyNames.ValorDosJuros);
                 }
             }
         }
@@ -393,7 +393,7 @@ namespace Domain.Financeiro
                 if (_ValorDaMulta != value)
                 {
                     _ValorDaMulta = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDaMulta);
+                    OnPropertyChanged(PropertyNames.ValorDaMulta);
                 }
             }
         }
@@ -409,7 +409,7 @@ namespace Domain.Financeiro
                 if (_ValorDeOutrosAcrescimos != value)
                 {
                     _ValorDeOutrosAcrescimos = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDeOutrosAcrescimos);
+                    OnPropertyChanged(PropertyNames.ValorDeOutrosAcrescimos);
                 }
             }
         }
@@ -425,7 +425,7 @@ namespace Domain.Financeiro
                 if (_ValorDaVariacaoCambial != value)
                 {
                     _ValorDaVariacaoCambial = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDaVariacaoCambial);
+                    OnPropertyChanged(PropertyNames.ValorDaVariacaoCambial);
                 }
             }
         }
@@ -441,7 +441,7 @@ namespace Domain.Financeiro
                 if (_ValorDosDescontos != value)
                 {
                     _ValorDosDescontos = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDosDescontos);
+                    OnPropertyChanged(PropertyNames.ValorDosDescontos);
                 }
             }
         }
@@ -457,7 +457,7 @@ namespace Domain.Financeiro
                 if (_ValorPago != value)
                 {
                     _ValorPago = value;
-                    OnPropertyChanged(JogoDeCampos.ValorPago);
+                    OnPropertyChanged(PropertyNames.ValorPago);
                 }
             }
         }
@@ -473,7 +473,7 @@ namespace Domain.Financeiro
                 if (_ValorBaixaProvisaoJuros != value)
                 {
                     _ValorBaixaProvisaoJuros = value;
-                    OnPropertyChanged(JogoDeCampos.ValorBaixaProvisaoJuros);
+                    OnPropertyChanged(PropertyNames.ValorBaixaProvisaoJuros);
                 }
             }
         }
@@ -489,7 +489,7 @@ namespace Domain.Financeiro
                 if (_IdNotificacao != value)
                 {
                     _IdNotificacao = value;
-                    OnPropertyChanged(JogoDeCampos.IdNotificacao);
+                    OnPropertyChanged(PropertyNames.IdNotificacao);
                 }
             }
         }
@@ -505,7 +505,7 @@ namespace Domain.Financeiro
                 if (_IdContratoDeFinanciamento != value)
                 {
                     _IdContratoDeFinanciamento = value;
-                    OnPropertyChanged(JogoDeCampos.IdContratoDeFinanciamento);
+                    OnPropertyChanged(PropertyNames.IdContratoDeFinanciamento);
                 }
             }
         }

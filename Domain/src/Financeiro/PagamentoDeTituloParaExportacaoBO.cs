@@ -39,8 +39,8 @@ namespace Domain.Financeiro
                 this.contaAPagar = null;
                 // Raises ContaAPagar as well as IdContaAPagar, because the linked bill depends on
                 // this id.
-                NotifyPropertyChanged(NomesDePropriedades.ContaAPagar);
-                NotifyPropertyChanged(NomesDePropriedades.IdContaAPagar);
+                NotifyPropertyChanged(PropertyNames.ContaAPagar);
+                NotifyPropertyChanged(PropertyNames.IdContaAPagar);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Domain.Financeiro
             {
                 if (dataPagamento == value) return;
                 this.dataPagamento = value;
-                NotifyPropertyChanged(NomesDePropriedades.DataPagamento);
+                NotifyPropertyChanged(PropertyNames.DataPagamento);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Domain.Financeiro
             {
                 if (idContaCorrente == value) return;
                 this.idContaCorrente = value;
-                NotifyPropertyChanged(NomesDePropriedades.IdContaCorrente);
+                NotifyPropertyChanged(PropertyNames.IdContaCorrente);
             }
         }
 
@@ -73,7 +73,7 @@ namespace Domain.Financeiro
             {
                 if (formaPagamento == value) return;
                 this.formaPagamento = value;
-                NotifyPropertyChanged(NomesDePropriedades.FormaPagamento);
+                NotifyPropertyChanged(PropertyNames.FormaPagamento);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Domain.Financeiro
             {
                 if (numeroCheque == value) return;
                 this.numeroCheque = value;
-                NotifyPropertyChanged(NomesDePropriedades.NumeroCheque);
+                NotifyPropertyChanged(PropertyNames.NumeroCheque);
             }
         }
 
@@ -95,7 +95,7 @@ namespace Domain.Financeiro
             {
                 if (numeroComprovante == value) return;
                 this.numeroComprovante = value;
-                NotifyPropertyChanged(NomesDePropriedades.NumeroComprovante);
+                NotifyPropertyChanged(PropertyNames.NumeroComprovante);
             }
         }
 
@@ -106,7 +106,7 @@ namespace Domain.Financeiro
             {
                 if (idMovimentacaoFinanceira == value) return;
                 this.idMovimentacaoFinanceira = value;
-                NotifyPropertyChanged(NomesDePropriedades.IdMovimentacaoFinanceira);
+                NotifyPropertyChanged(PropertyNames.IdMovimentacaoFinanceira);
             }
         }
 
@@ -117,7 +117,7 @@ namespace Domain.Financeiro
             {
                 if (valorPrincipal == value) return;
                 this.valorPrincipal = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorPrincipal);
+                NotifyPropertyChanged(PropertyNames.ValorPrincipal);
             }
         }
 
@@ -128,7 +128,7 @@ namespace Domain.Financeiro
             {
                 if (valorDosJuros == value) return;
                 this.valorDosJuros = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorDosJuros);
+                NotifyPropertyChanged(PropertyNames.ValorDosJuros);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Domain.Financeiro
             {
                 if (valorDaMulta == value) return;
                 this.valorDaMulta = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorDaMulta);
+                NotifyPropertyChanged(PropertyNames.ValorDaMulta);
             }
         }
 
@@ -150,7 +150,7 @@ namespace Domain.Financeiro
             {
                 if (valorDeOutrosAcrescimos == value) return;
                 this.valorDeOutrosAcrescimos = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorDeOutrosAcrescimos);
+                NotifyPropertyChanged(PropertyNames.ValorDeOutrosAcrescimos);
             }
         }
 
@@ -161,7 +161,7 @@ namespace Domain.Financeiro
             {
                 if (valorDaVariacaoCambial == value) return;
                 this.valorDaVariacaoCambial = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorDaVariacaoCambial);
+                NotifyPropertyChanged(PropertyNames.ValorDaVariacaoCambial);
             }
         }
 
@@ -172,7 +172,7 @@ namespace Domain.Financeiro
             {
                 if (valorDosDescontos == value) return;
                 this.valorDosDescontos = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorDosDescontos);
+                NotifyPropertyChanged(PropertyNames.ValorDosDescontos);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Domain.Financeiro
             {
                 if (valorPago == value) return;
                 this.valorPago = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorPago);
+                NotifyPropertyChanged(PropertyNames.ValorPago);
             }
         }
 
@@ -200,7 +200,7 @@ namespace Domain.Financeiro
             {
                 if (valorBaixaProvisaoJuros == value) return;
                 this.valorBaixaProvisaoJuros = value;
-                NotifyPropertyChanged(NomesDePropriedades.ValorBaixaProvisaoJuros);
+                NotifyPropertyChanged(PropertyNames.ValorBaixaProvisaoJuros);
             }
         }
 
@@ -211,7 +211,7 @@ namespace Domain.Financeiro
             {
                 if (idNotificacao == value) return;
                 this.idNotificacao = value;
-                NotifyPropertyChanged(NomesDePropriedades.IdNotificacao);
+                NotifyPropertyChanged(PropertyNames.IdNotificacao);
             }
         }
         /// <summary>

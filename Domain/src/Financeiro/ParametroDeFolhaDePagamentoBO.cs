@@ -19,7 +19,7 @@ namespace Domain.Financeiro
             {
                 if (idContaContabil == value) return;
                 this.idContaContabil = value;
-                NotifyPropertyChanged(NomesDePropriedades.IdContaContabil);
+                NotifyPropertyChanged(PropertyNames.IdContaContabil);
             }
         }
 
@@ -30,7 +30,7 @@ namespace Domain.Financeiro
             {
                 if (idFornecedor == value) return;
                 this.idFornecedor = value;
-                NotifyPropertyChanged(NomesDePropriedades.IdFornecedor);
+                NotifyPropertyChanged(PropertyNames.IdFornecedor);
             }
         }
 
@@ -42,7 +42,7 @@ namespace Domain.Financeiro
                 // As with the other setters, an unchanged value raises no notification.
                 if (isAgruparPorCEI == value) return;
                 this.isAgruparPorCEI = value;
-                NotifyPropertyChanged(NomesDePropriedades.IsAgruparPorCEI);
+                NotifyPropertyChanged(PropertyNames.IsAgruparPorCEI);
             }
         }
 

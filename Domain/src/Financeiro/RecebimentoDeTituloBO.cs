@@ -67,8 +67,8 @@ namespace Domain.Financeiro
                 {
                     _IdContaAReceber = value;
                     contaAReceber = null;
-                    OnPropertyChanged(JogoDeCampos.ContaAReceber);
-                    OnPropertyChanged(JogoDeCampos.IdContaAReceber);
+                    OnPropertyChanged(PropertyNames.ContaAReceber);
+                    OnPropertyChanged(PropertyNames.IdContaAReceber);
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace Domain.Financeiro
                 if (_DataRecebimento != value)
                 {
                     _DataRecebimento = value;
-                    OnPropertyChanged(JogoDeCampos.DataRecebimento);
+                    OnPropertyChanged(PropertyNames.DataRecebimento);
                 }
             }
         }
@@ -102,7 +102,7 @@ namespace Domain.Financeiro
                 if (_IdContaCorrente != value)
                 {
                     _IdContaCorrente = value;
-                    OnPropertyChanged(JogoDeCampos.IdContaCorrente);
+                    OnPropertyChanged(PropertyNames.IdContaCorrente);
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace Domain.Financeiro
                 if (_NumeroDoCheque != value)
                 {
                     _NumeroDoCheque = value;
-                    OnPropertyChanged(JogoDeCampos.NumeroDoCheque);
+                    OnPropertyChanged(PropertyNames.NumeroDoCheque);
                 }
             }
         }
@@ -134,7 +134,7 @@ namespace Domain.Financeiro
                 if (_IdMovimentacaoFinanceira != value)
                 {
                     _IdMovimentacaoFinanceira = value;
-                    OnPropertyChanged(JogoDeCampos.IdMovimentacaoFinanceira);
+                    OnPropertyChanged(PropertyNames.IdMovimentacaoFinanceira);
                 }
             }
         }
@@ -150,7 +150,7 @@ namespace Domain.Financeiro
                 if (_ValorPrincipal != value)
                 {
                     _ValorPrincipal = value;
-                    OnPropertyChanged(JogoDeCampos.ValorPrincipal);
+                    OnPropertyChanged(PropertyNames.ValorPrincipal);
                 }
             }
         }
@@ -166,7 +166,7 @@ namespace Domain.Financeiro
                 if (_ValorDosJuros != value)
                 {
                     _ValorDosJuros = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDosJuros);
+                    OnPropertyChanged(PropertyNames.ValorDosJuros);
                 }
             }
         }
@@ -182,7 +182,7 @@ namespace Domain.Financeiro
                 if (_ValorDaMulta != value)
                 {
                     _ValorDaMulta = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDaMulta);
+                    OnPropertyChanged(PropertyNames.ValorDaMulta);
                 }
             }
         }
@@ -198,7 +198,7 @@ namespace Domain.Financeiro
                 if (_ValorDeOutrosAcrescimos != value)
                 {
                     _ValorDeOutrosAcrescimos = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDeOutrosAcrescimos);
+                    OnPropertyChanged(PropertyNames.ValorDeOutrosAcrescimos);
                 }
             }
         }
@@ -214,7 +214,7 @@ namespace Domain.Financeiro
                 if (_ValorDaVariacaoCambial != value)
                 {
                     _ValorDaVariacaoCambial = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDaVariacaoCambial);
+                    OnPropertyChanged(PropertyNames.ValorDaVariacaoCambial);
                 }
             }
         }
@@ -230,7 +230,7 @@ namespace Domain.Financeiro
                 if (_ValorDosDescontos != value)
                 {
                     _ValorDosDescontos = value;
-                    OnPropertyChanged(JogoDeCampos.ValorDosDescontos);
+                    OnPropertyChanged(PropertyNames.ValorDosDescontos);
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace Domain.Financeiro
                 if (_ValorRecebido != value)
                 {
                     _ValorRecebido = value;
-                    OnPropertyChanged(JogoDeCampos.ValorRecebido);
+                    OnPropertyChanged(PropertyNames.ValorRecebido);
                 }
             }
         }
@@ -262,7 +262,7 @@ namespace Domain.Financeiro
                 if (_CoeficienteDeRetencao != value)
                 {
                     _CoeficienteDeRetencao = value;
-                    OnPropertyChanged(JogoDeCampos.CoeficienteDeRetencao);
+                    OnPropertyChanged(PropertyNames.CoeficienteDeRetencao);
                 }
             }
         }

@@ -29,7 +29,7 @@ namespace Domain.Financeiro
             {
                 if (DateTime.Equals(dataDeEmissao, value)) return;
                 dataDeEmissao = value;
-                Notify(Properties.DataDeEmissao);
+                Notify(PropertyNames.DataDeEmissao);
             }
         }
         public decimal Valor
@@ -38,7 +38,7 @@ namespace Domain.Financeiro
             {
                 if (decimal.Equals(valor, value)) return;
                 valor = value;
-                Notify(Properties.Valor);
+                Notify(PropertyNames.Valor);
             }
         }
         public string Origem
@@ -49,7 +49,7 @@ namespace Domain.Financeiro
                 // change. Two nulls are equal and do not notify.
                 if (string.Equals(origem, value, StringComparison.Ordinal)) return;
                 origem = value;
-                Notify(Properties.Origem);
+                Notify(PropertyNames.Origem);
             }
         }
         public int IdOrigem
@@ -58,7 +58,7 @@ namespace Domain.Financeiro
             {
                 if (idOrigem == value) return;
                 idOrigem = value;
-                Notify(Properties.IdOrigem);
+                Notify(PropertyNames.IdOrigem);
             }
         }
         public string Texto
@@ -67,7 +67,7 @@ namespace Domain.Financeiro
             {
                 if (string.Equals(texto, value, StringComparison.Ordinal)) return;
                 texto = value;
-                Notify(Properties.Texto);
+                Notify(PropertyNames.Texto);
             }
         }
         public int? IdFornecedor
@@ -78,7 +78,7 @@ namespace Domain.Financeiro
                 // different.
                 if (Nullable.Equals(idFornecedor, value)) return;
                 idFornecedor = value;
-                Notify(Properties.IdFornecedor);
+                Notify(PropertyNames.IdFornecedor);
             }
         }
 

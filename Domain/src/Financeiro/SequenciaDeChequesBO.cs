@@ -23,7 +23,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 contaCorrente = value;
-                NotifyPropertyChanged(SequenciaDeChequesLocalizador.IdContaCorrente);
+                NotifyPropertyChanged(PropertyNames.IdContaCorrente);
             }
         }
 
@@ -37,7 +37,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 registro = value;
-                NotifyPropertyChanged(SequenciaDeChequesLocalizador.DataDeRegistro);
+                NotifyPropertyChanged(PropertyNames.DataDeRegistro);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 numeroInicial = value;
-                NotifyPropertyChanged(SequenciaDeChequesLocalizador.NumeroInicial);
+                NotifyPropertyChanged(PropertyNames.NumeroInicial);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 numeroFinal = value;
-                NotifyPropertyChanged(SequenciaDeChequesLocalizador.NumeroFinal);
+                NotifyPropertyChanged(PropertyNames.NumeroFinal);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Domain.Financeiro
                     return;
                 }
                 cheques = value;
-                NotifyPropertyChanged(SequenciaDeChequesLocalizador.Cheques);
+                NotifyPropertyChanged(PropertyNames.Cheques);
             }
         }
 

@@ -29,8 +29,8 @@ namespace Domain.Financeiro
             {
                 if (DateTime.Equals(dataReferencia, value)) return;
                 dataReferencia = value;
-                Notify(Properties.AnoAgricola);
-                Notify(Properties.DataReferencia);
+                Notify(PropertyNames.AnoAgricola);
+                Notify(PropertyNames.DataReferencia);
             }
         }
         /// <summary>
@@ -43,8 +43,8 @@ namespace Domain.Financeiro
             {
                 if (idEmpresaDeOrigem == value) return;
                 idEmpresaDeOrigem = value;
-                Notify(Properties.ContratoDeMutuo);
-                Notify(Properties.IdEmpresaDeOrigem);
+                Notify(PropertyNames.ContratoDeMutuo);
+                Notify(PropertyNames.IdEmpresaDeOrigem);
             }
         }
         public int IdEmpresaDeDestino
@@ -53,8 +53,8 @@ namespace Domain.Financeiro
             {
                 if (idEmpresaDeDestino == value) return;
                 idEmpresaDeDestino = value;
-                Notify(Properties.ContratoDeMutuo);
-                Notify(Properties.IdEmpresaDeDestino);
+                Notify(PropertyNames.ContratoDeMutuo);
+                Notify(PropertyNames.IdEmpresaDeDestino);
             }
         }
         public int IdClienteDeOrigem
@@ -63,7 +63,7 @@ namespace Domain.Financeiro
             {
                 if (idClienteDeOrigem == value) return;
                 idClienteDeOrigem = value;
-                Notify(Properties.IdClienteDeOrigem);
+                Notify(PropertyNames.IdClienteDeOrigem);
             }
         }
         public int IdClienteDeDestino
@@ -72,7 +72,7 @@ namespace Domain.Financeiro
             {
                 if (idClienteDeDestino == value) return;
                 idClienteDeDestino = value;
-                Notify(Properties.IdClienteDeDestino);
+                Notify(PropertyNames.IdClienteDeDestino);
             }
         }
         public decimal Valor
@@ -81,7 +81,7 @@ namespace Domain.Financeiro
             {
                 if (decimal.Equals(valor, value)) return;
                 valor = value;
-                Notify(Properties.Valor);
+                Notify(PropertyNames.Valor);
             }
         }
 

@@ -24,7 +24,7 @@ namespace Domain.Financeiro
       {
         if(this.idTaxa == value) return;
         this.idTaxa = value;
-        Changed(Prop.IdTaxa);
+        Changed(PropertyNames.IdTaxa);
       }
     }
 
@@ -38,7 +38,7 @@ namespace Domain.Financeiro
       {
         if(DateTime.Equals(this.dataDeReferencia, value)) return;
         this.dataDeReferencia = value;
-        Changed(Prop.DataDeReferencia);
+        Changed(PropertyNames.DataDeReferencia);
       }
     }
 
@@ -52,7 +52,7 @@ namespace Domain.Financeiro
       {
         if(Decimal.Equals(this.valor, value)) return;
         this.valor = value;
-        Changed(Prop.Valor);
+        Changed(PropertyNames.Valor);
       }
     }
 

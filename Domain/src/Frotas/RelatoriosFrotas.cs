@@ -30,7 +30,7 @@ namespace Domain.Frotas
         // for every property below.
         if (DateTime.Equals(dataEHora, value)) return;
         dataEHora = value;
-        Changed(Prop.DataEHora);
+        Changed(PropertyNames.DataEHora);
       }
     }
 
@@ -46,8 +46,8 @@ namespace Domain.Frotas
         this.idCliente = value;
         // Cliente is derived from IdCliente, so its change is raised too and the cached object is
         // dropped to force a new lookup.
-        Changed((Prop.Cliente));
-        Changed(Prop.IdCliente);
+        Changed((PropertyNames.Cliente));
+        Changed(PropertyNames.IdCliente);
         this.cliente = null;
       }
     }
@@ -59,7 +59,7 @@ namespace Domain.Frotas
       {
         if (numeroDeOrdensDeServico == value) return;
         numeroDeOrdensDeServico = value;
-        Changed(Prop.NumeroDeOrdensDeServico);
+        Changed(PropertyNames.NumeroDeOrdensDeServico);
       }
     }
 
@@ -70,7 +70,7 @@ namespace Domain.Frotas
       {
         if (numeroDeOrcamentos == value) return;
         numeroDeOrcamentos = value;
-        Changed(Prop.NumeroDeOrcamentos);
+        Changed(PropertyNames.NumeroDeOrcamentos);
       }
     }
 
@@ -81,7 +81,7 @@ namespace Domain.Frotas
       {
         if (numeroDeTaxasDeManutencao == value) return;
         numeroDeTaxasDeManutencao = value;
-        Changed(Prop.NumeroDeTaxasDeManutencao);
+        Changed(PropertyNames.NumeroDeTaxasDeManutencao);
       }
     }
 
@@ -169,7 +169,7 @@ namespace Domain.Frotas
         {
           if (idLeitura == value) return;
           idLeitura = value;
-          Changed(Prop.IdLeitura);
+          Changed(PropertyNames.IdLeitura);
         }
       }
 
@@ -180,7 +180,7 @@ namespace Domain.Frotas
         {
           if (string.Equals(objeto, value, StringComparison.Ordinal)) return;
           objeto = value;
-          Changed(Prop.Objeto);
+          Changed(PropertyNames.Objeto);
         }
       }
 
@@ -194,7 +194,7 @@ namespace Domain.Frotas
         {
           if (idObjeto == value) return;
           idObjeto = value;
-          Changed(Prop.IdObjeto);
+          Changed(PropertyNames.IdObjeto);
         }
       }
 
@@ -208,7 +208,7 @@ namespace Domain.Frotas
         {
           if (numero == value) return;
           numero = value;
-          Changed(Prop.Numero);
+          Changed(PropertyNames.Numero);
         }
       }
 
@@ -222,7 +222,7 @@ namespace Domain.Frotas
         {
           if (string.Equals(descricao, value, StringComparison.Ordinal)) return;
           descricao = value;
-          Changed(Prop.Descricao);
+          Changed(PropertyNames.Descricao);
         }
       }
 
@@ -234,8 +234,8 @@ namespace Domain.Frotas
           if (int.Equals(numeroDaOS, value)) return;
           numeroDaOS = value;
           // NumeroDoObjeto is built from this value, so its change is raised as well.
-          Changed(Prop.NumeroDoObjeto);
-          Changed(Prop.NumeroDaOS);
+          Changed(PropertyNames.NumeroDoObjeto);
+          Changed(PropertyNames.NumeroDaOS);
         }
       }
 
@@ -246,8 +246,8 @@ namespace Domain.Frotas
         {
           if (int.Equals(numeroDoOrcamento, value)) return;
           numeroDoOrcamento = value;
-          Changed(Prop.NumeroDoObjeto);
-          Changed(Prop.NumeroDoOrcamento);
+          Changed(PropertyNames.NumeroDoObjeto);
+          Changed(PropertyNames.NumeroDoOrcamento);
         }
       }
 

@@ -165,7 +165,7 @@ namespace Domain.Graos
 		/// <summary>
 		/// Every setter follows the same rule: a value equal to the current one returns early
 		/// without a notification, so only real changes are reported through OnPropertyValueChanged
-		/// with the matching Cached key.
+		/// with the matching PropertyNames key.
 		/// </summary>
 		public override int Id
 		{
@@ -175,7 +175,7 @@ namespace Domain.Graos
 				if (this.id == value)
 					return;
 				this.id = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.Id);
+				this.OnPropertyValueChanged(PropertyNames.Id);
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace Domain.Graos
 				if (object.Equals(this.timeStamp, value))
 					return;
 				this.timeStamp = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.TimeStamp);
+				this.OnPropertyValueChanged(PropertyNames.TimeStamp);
 			}
 		}
 
@@ -209,8 +209,8 @@ namespace Domain.Graos
 				// the id, so listeners bound to either name refresh. The cached year is cleared
 				// only after both fire; a listener that reads AnoAgricola while being notified can
 				// still get the old cached object.
-				this.OnPropertyValueChanged(RomaneioBO.Cached.AnoAgricola);
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdAnoAgricola);
+				this.OnPropertyValueChanged(PropertyNames.AnoAgricola);
+				this.OnPropertyValueChanged(PropertyNames.IdAnoAgricola);
 				anoAgricola = null;
 			}
 		}
@@ -226,7 +226,7 @@ namespace Domain.Graos
 				if (string.Equals(this.safra, value, StringComparison.Ordinal))
 					return;
 				this.safra = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.Safra);
+				this.OnPropertyValueChanged(PropertyNames.Safra);
 			}
 		}
 
@@ -243,8 +243,8 @@ namespace Domain.Graos
 				idItemDeEstoque = value;
 				// Same order as IdAnoAgricola: ItemDeEstoque and IdItemDeEstoque are notified
 				// before the cached item is dropped.
-				this.OnPropertyValueChanged(RomaneioBO.Cached.ItemDeEstoque);
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdItemDeEstoque);
+				this.OnPropertyValueChanged(PropertyNames.ItemDeEstoque);
+				this.OnPropertyValueChanged(PropertyNames.IdItemDeEstoque);
 				itemDeEstoque = null;
 			}
 		}
@@ -264,8 +264,8 @@ namespace Domain.Graos
 				idLote = value;
 				// Lote is notified along with IdLote, and the cached lot is dropped after both
 				// notifications.
-				this.OnPropertyValueChanged(RomaneioBO.Cached.Lote);
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLote);
+				this.OnPropertyValueChanged(PropertyNames.Lote);
+				this.OnPropertyValueChanged(PropertyNames.IdLote);
 				lote = null;
 			}
 		}
@@ -278,7 +278,7 @@ namespace Domain.Graos
 				if (string.Equals(this.finalidade, value, StringComparison.Ordinal))
 					return;
 				this.finalidade = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.Finalidade);
+				this.OnPropertyValueChanged(PropertyNames.Finalidade);
 			}
 		}
 
@@ -290,7 +290,7 @@ namespace Domain.Graos
 				if (string.Equals(this.tipoDeOrigem, value, StringComparison.Ordinal))
 					return;
 				this.tipoDeOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.TipoDeOrigem);
+				this.OnPropertyValueChanged(PropertyNames.TipoDeOrigem);
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace Domain.Graos
 				if (this.numeroRomaneioOrigem.Equals(value))
 					return;
 				this.numeroRomaneioOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioOrigem);
+				this.OnPropertyValueChanged(PropertyNames.NumeroRomaneioOrigem);
 			}
 		}
 
@@ -314,7 +314,7 @@ namespace Domain.Graos
 				if (this.numeroRomaneioDestino.Equals(value))
 					return;
 				this.numeroRomaneioDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroRomaneioDestino);
+				this.OnPropertyValueChanged(PropertyNames.NumeroRomaneioDestino);
 			}
 		}
 
@@ -326,7 +326,7 @@ namespace Domain.Graos
 				if (string.Equals(this.numeroNotaFiscalOrigem, value, StringComparison.Ordinal))
 					return;
 				this.numeroNotaFiscalOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalOrigem);
+				this.OnPropertyValueChanged(PropertyNames.NumeroNotaFiscalOrigem);
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace Domain.Graos
 				if (string.Equals(this.numeroNotaFiscalDestino, value, StringComparison.Ordinal))
 					return;
 				this.numeroNotaFiscalDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroNotaFiscalDestino);
+				this.OnPropertyValueChanged(PropertyNames.NumeroNotaFiscalDestino);
 			}
 		}
 
@@ -352,7 +352,7 @@ namespace Domain.Graos
 				if (this.dataDaSaida.Equals(value))
 					return;
 				this.dataDaSaida = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.DataDaSaida);
+				this.OnPropertyValueChanged(PropertyNames.DataDaSaida);
 			}
 		}
 
@@ -364,7 +364,7 @@ namespace Domain.Graos
 				if (this.dataDaEntrada.Equals(value))
 					return;
 				this.dataDaEntrada = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.DataDaEntrada);
+				this.OnPropertyValueChanged(PropertyNames.DataDaEntrada);
 			}
 		}
 
@@ -376,7 +376,7 @@ namespace Domain.Graos
 				if (this.idLocalOrigem.Equals(value))
 					return;
 				this.idLocalOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalOrigem);
+				this.OnPropertyValueChanged(PropertyNames.IdLocalOrigem);
 			}
 		}
 
@@ -388,7 +388,7 @@ namespace Domain.Graos
 				if (this.idLocalDestino.Equals(value))
 					return;
 				this.idLocalDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLocalDestino);
+				this.OnPropertyValueChanged(PropertyNames.IdLocalDestino);
 			}
 		}
 
@@ -400,7 +400,7 @@ namespace Domain.Graos
 				if (string.Equals(this.nomeDoLocalDeDestino, value, StringComparison.Ordinal))
 					return;
 				this.nomeDoLocalDeDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoLocalDeDestino);
+				this.OnPropertyValueChanged(PropertyNames.NomeDoLocalDeDestino);
 			}
 		}
 
@@ -412,7 +412,7 @@ namespace Domain.Graos
 				if (this.idFazenda.Equals(value))
 					return;
 				this.idFazenda = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdFazenda);
+				this.OnPropertyValueChanged(PropertyNames.IdFazenda);
 			}
 		}
 
@@ -424,7 +424,7 @@ namespace Domain.Graos
 				if (this.idLavoura.Equals(value))
 					return;
 				this.idLavoura = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdLavoura);
+				this.OnPropertyValueChanged(PropertyNames.IdLavoura);
 			}
 		}
 
@@ -438,7 +438,7 @@ namespace Domain.Graos
 				if (this.precoDePauta.Equals(value))
 					return;
 				this.precoDePauta = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PrecoDePauta);
+				this.OnPropertyValueChanged(PropertyNames.PrecoDePauta);
 			}
 		}
 
@@ -450,7 +450,7 @@ namespace Domain.Graos
 				if (this.idCliente.Equals(value))
 					return;
 				this.idCliente = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdCliente);
+				this.OnPropertyValueChanged(PropertyNames.IdCliente);
 			}
 		}
 
@@ -462,7 +462,7 @@ namespace Domain.Graos
 				if (string.Equals(this.placaDoVeiculo1, value, StringComparison.Ordinal))
 					return;
 				this.placaDoVeiculo1 = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo1);
+				this.OnPropertyValueChanged(PropertyNames.PlacaDoVeiculo1);
 			}
 		}
 
@@ -474,7 +474,7 @@ namespace Domain.Graos
 				if (string.Equals(this.placaDoVeiculo2, value, StringComparison.Ordinal))
 					return;
 				this.placaDoVeiculo2 = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PlacaDoVeiculo2);
+				this.OnPropertyValueChanged(PropertyNames.PlacaDoVeiculo2);
 			}
 		}
 
@@ -486,7 +486,7 @@ namespace Domain.Graos
 				if (string.Equals(this.nomeDoMotorista, value, StringComparison.Ordinal))
 					return;
 				this.nomeDoMotorista = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NomeDoMotorista);
+				this.OnPropertyValueChanged(PropertyNames.NomeDoMotorista);
 			}
 		}
 
@@ -498,7 +498,7 @@ namespace Domain.Graos
 				if (this.idTabelaDeClassificacao.Equals(value))
 					return;
 				this.idTabelaDeClassificacao = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdTabelaDeClassificacao);
+				this.OnPropertyValueChanged(PropertyNames.IdTabelaDeClassificacao);
 			}
 		}
 
@@ -514,7 +514,7 @@ namespace Domain.Graos
 				if (this.pesoBrutoOrigem == value)
 					return;
 				this.pesoBrutoOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoOrigem);
+				this.OnPropertyValueChanged(PropertyNames.PesoBrutoOrigem);
 			}
 		}
 
@@ -526,7 +526,7 @@ namespace Domain.Graos
 				if (this.pesoBrutoDestino == value)
 					return;
 				this.pesoBrutoDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBrutoDestino);
+				this.OnPropertyValueChanged(PropertyNames.PesoBrutoDestino);
 			}
 		}
 
@@ -538,7 +538,7 @@ namespace Domain.Graos
 				if (this.taraOrigem == value)
 					return;
 				this.taraOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.TaraOrigem);
+				this.OnPropertyValueChanged(PropertyNames.TaraOrigem);
 			}
 		}
 
@@ -550,7 +550,7 @@ namespace Domain.Graos
 				if (this.taraDestino == value)
 					return;
 				this.taraDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.TaraDestino);
+				this.OnPropertyValueChanged(PropertyNames.TaraDestino);
 			}
 		}
 
@@ -562,7 +562,7 @@ namespace Domain.Graos
 				if (this.pesoLiquidoOrigem == value)
 					return;
 				this.pesoLiquidoOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoOrigem);
+				this.OnPropertyValueChanged(PropertyNames.PesoLiquidoOrigem);
 			}
 		}
 
@@ -574,7 +574,7 @@ namespace Domain.Graos
 				if (this.pesoLiquidoDestino == value)
 					return;
 				this.pesoLiquidoDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoDestino);
+				this.OnPropertyValueChanged(PropertyNames.PesoLiquidoDestino);
 			}
 		}
 
@@ -586,7 +586,7 @@ namespace Domain.Graos
 				if (this.pesoDescontadoNaOrigem == value)
 					return;
 				this.pesoDescontadoNaOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNaOrigem);
+				this.OnPropertyValueChanged(PropertyNames.PesoDescontadoNaOrigem);
 			}
 		}
 
@@ -598,7 +598,7 @@ namespace Domain.Graos
 				if (this.pesoDescontadoNoDestino == value)
 					return;
 				this.pesoDescontadoNoDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoDescontadoNoDestino);
+				this.OnPropertyValueChanged(PropertyNames.PesoDescontadoNoDestino);
 			}
 		}
 
@@ -610,7 +610,7 @@ namespace Domain.Graos
 				if (this.pesoLiquidoFinalOrigem == value)
 					return;
 				this.pesoLiquidoFinalOrigem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalOrigem);
+				this.OnPropertyValueChanged(PropertyNames.PesoLiquidoFinalOrigem);
 			}
 		}
 
@@ -622,7 +622,7 @@ namespace Domain.Graos
 				if (this.pesoLiquidoFinalDestino == value)
 					return;
 				this.pesoLiquidoFinalDestino = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoLiquidoFinalDestino);
+				this.OnPropertyValueChanged(PropertyNames.PesoLiquidoFinalDestino);
 			}
 		}
 
@@ -634,7 +634,7 @@ namespace Domain.Graos
 				if (this.idUsuario == value)
 					return;
 				this.idUsuario = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdUsuario);
+				this.OnPropertyValueChanged(PropertyNames.IdUsuario);
 			}
 		}
 
@@ -646,7 +646,7 @@ namespace Domain.Graos
 				if (this.dataEHora.Equals(value))
 					return;
 				this.dataEHora = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.DataEHora);
+				this.OnPropertyValueChanged(PropertyNames.DataEHora);
 			}
 		}
 
@@ -658,7 +658,7 @@ namespace Domain.Graos
 				if (string.Equals(this.observacoes, value, StringComparison.Ordinal))
 					return;
 				this.observacoes = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.Observacoes);
+				this.OnPropertyValueChanged(PropertyNames.Observacoes);
 			}
 		}
 
@@ -670,7 +670,7 @@ namespace Domain.Graos
 				if (this.idContrato.Equals(value))
 					return;
 				this.idContrato = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdContrato);
+				this.OnPropertyValueChanged(PropertyNames.IdContrato);
 			}
 		}
 
@@ -682,7 +682,7 @@ namespace Domain.Graos
 				if (this.idTransportadora.Equals(value))
 					return;
 				this.idTransportadora = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdTransportadora);
+				this.OnPropertyValueChanged(PropertyNames.IdTransportadora);
 			}
 		}
 
@@ -694,7 +694,7 @@ namespace Domain.Graos
 				if (this.fretePorTonelada.Equals(value))
 					return;
 				this.fretePorTonelada = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.FretePorTonelada);
+				this.OnPropertyValueChanged(PropertyNames.FretePorTonelada);
 			}
 		}
 
@@ -706,7 +706,7 @@ namespace Domain.Graos
 				if (string.Equals(this.formaDeCalculoFrete, value, StringComparison.Ordinal))
 					return;
 				this.formaDeCalculoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.FormaDeCalculoFrete);
+				this.OnPropertyValueChanged(PropertyNames.FormaDeCalculoFrete);
 			}
 		}
 
@@ -718,7 +718,7 @@ namespace Domain.Graos
 				if (this.pesoBaseFrete == value)
 					return;
 				this.pesoBaseFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseFrete);
+				this.OnPropertyValueChanged(PropertyNames.PesoBaseFrete);
 			}
 		}
 
@@ -730,7 +730,7 @@ namespace Domain.Graos
 				if (this.pesoBaseDescontoFrete == value)
 					return;
 				this.pesoBaseDescontoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PesoBaseDescontoFrete);
+				this.OnPropertyValueChanged(PropertyNames.PesoBaseDescontoFrete);
 			}
 		}
 
@@ -742,7 +742,7 @@ namespace Domain.Graos
 				if (this.valorBrutoFrete.Equals(value))
 					return;
 				this.valorBrutoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.ValorBrutoFrete);
+				this.OnPropertyValueChanged(PropertyNames.ValorBrutoFrete);
 			}
 		}
 
@@ -754,7 +754,7 @@ namespace Domain.Graos
 				if (this.valorDescontoFrete.Equals(value))
 					return;
 				this.valorDescontoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.ValorDescontoFrete);
+				this.OnPropertyValueChanged(PropertyNames.ValorDescontoFrete);
 			}
 		}
 
@@ -766,7 +766,7 @@ namespace Domain.Graos
 				if (this.valorLiquidoFrete.Equals(value))
 					return;
 				this.valorLiquidoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.ValorLiquidoFrete);
+				this.OnPropertyValueChanged(PropertyNames.ValorLiquidoFrete);
 			}
 		}
 
@@ -780,7 +780,7 @@ namespace Domain.Graos
 				if (this.dataFechamentoFrete.Equals(value))
 					return;
 				this.dataFechamentoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.DataFechamentoFrete);
+				this.OnPropertyValueChanged(PropertyNames.DataFechamentoFrete);
 			}
 		}
 
@@ -792,7 +792,7 @@ namespace Domain.Graos
 				if (this.idContaAPagarFrete.Equals(value))
 					return;
 				this.idContaAPagarFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdContaAPagarFrete);
+				this.OnPropertyValueChanged(PropertyNames.IdContaAPagarFrete);
 			}
 		}
 
@@ -804,7 +804,7 @@ namespace Domain.Graos
 				if (this.precoReferenciaDescontoFrete.Equals(value))
 					return;
 				this.precoReferenciaDescontoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PrecoReferenciaDescontoFrete);
+				this.OnPropertyValueChanged(PropertyNames.PrecoReferenciaDescontoFrete);
 			}
 		}
 
@@ -816,7 +816,7 @@ namespace Domain.Graos
 				if (string.Equals(this.numeroDoConhecimento, value, StringComparison.Ordinal))
 					return;
 				this.numeroDoConhecimento = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroDoConhecimento);
+				this.OnPropertyValueChanged(PropertyNames.NumeroDoConhecimento);
 			}
 		}
 
@@ -828,7 +828,7 @@ namespace Domain.Graos
 				if (string.Equals(this.serieDoConhecimento, value, StringComparison.Ordinal))
 					return;
 				this.serieDoConhecimento = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.SerieDoConhecimento);
+				this.OnPropertyValueChanged(PropertyNames.SerieDoConhecimento);
 			}
 		}
 
@@ -840,7 +840,7 @@ namespace Domain.Graos
 				if (this.idProdutor.Equals(value))
 					return;
 				this.idProdutor = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdProdutor);
+				this.OnPropertyValueChanged(PropertyNames.IdProdutor);
 			}
 		}
 
@@ -852,7 +852,7 @@ namespace Domain.Graos
 				if (string.Equals(this.inscricaoEstadual, value, StringComparison.Ordinal))
 					return;
 				this.inscricaoEstadual = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.InscricaoEstadual);
+				this.OnPropertyValueChanged(PropertyNames.InscricaoEstadual);
 			}
 		}
 
@@ -864,7 +864,7 @@ namespace Domain.Graos
 				if (this.dispensaFatura == value)
 					return;
 				this.dispensaFatura = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.DispensaFatura);
+				this.OnPropertyValueChanged(PropertyNames.DispensaFatura);
 			}
 		}
 
@@ -876,7 +876,7 @@ namespace Domain.Graos
 				if (string.Equals(this.metodoDePesagem, value, StringComparison.Ordinal))
 					return;
 				this.metodoDePesagem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.MetodoDePesagem);
+				this.OnPropertyValueChanged(PropertyNames.MetodoDePesagem);
 			}
 		}
 
@@ -888,7 +888,7 @@ namespace Domain.Graos
 				if (this.alturaParaCubagem.Equals(value))
 					return;
 				this.alturaParaCubagem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.AlturaParaCubagem);
+				this.OnPropertyValueChanged(PropertyNames.AlturaParaCubagem);
 			}
 		}
 
@@ -900,7 +900,7 @@ namespace Domain.Graos
 				if (this.larguraParaCubagem.Equals(value))
 					return;
 				this.larguraParaCubagem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.LarguraParaCubagem);
+				this.OnPropertyValueChanged(PropertyNames.LarguraParaCubagem);
 			}
 		}
 
@@ -912,7 +912,7 @@ namespace Domain.Graos
 				if (this.comprimentoParaCubagem.Equals(value))
 					return;
 				this.comprimentoParaCubagem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.ComprimentoParaCubagem);
+				this.OnPropertyValueChanged(PropertyNames.ComprimentoParaCubagem);
 			}
 		}
 
@@ -924,7 +924,7 @@ namespace Domain.Graos
 				if (this.contabilizarFreteSeHouver == value)
 					return;
 				this.contabilizarFreteSeHouver = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.ContabilizarFreteSeHouver);
+				this.OnPropertyValueChanged(PropertyNames.ContabilizarFreteSeHouver);
 			}
 		}
 
@@ -936,7 +936,7 @@ namespace Domain.Graos
 				if (this.idAutorizacaoDePagamentoDoFrete.Equals(value))
 					return;
 				this.idAutorizacaoDePagamentoDoFrete = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdAutorizacaoDePagamentoDoFrete);
+				this.OnPropertyValueChanged(PropertyNames.IdAutorizacaoDePagamentoDoFrete);
 			}
 		}
 
@@ -948,7 +948,7 @@ namespace Domain.Graos
 				if (this.idPesagem.Equals(value))
 					return;
 				this.idPesagem = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdPesagem);
+				this.OnPropertyValueChanged(PropertyNames.IdPesagem);
 			}
 		}
 
@@ -960,7 +960,7 @@ namespace Domain.Graos
 				if (this.idDeterminacaoDeUmidade.Equals(value))
 					return;
 				this.idDeterminacaoDeUmidade = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.IdDeterminacaoDeUmidade);
+				this.OnPropertyValueChanged(PropertyNames.IdDeterminacaoDeUmidade);
 			}
 		}
 
@@ -972,7 +972,7 @@ namespace Domain.Graos
 				if (this.pmsUmido.Equals(value))
 					return;
 				this.pmsUmido = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PMSUmido);
+				this.OnPropertyValueChanged(PropertyNames.PMSUmido);
 			}
 		}
 
@@ -984,7 +984,7 @@ namespace Domain.Graos
 				if (this.pmsSeco.Equals(value))
 					return;
 				this.pmsSeco = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.PMSSeco);
+				this.OnPropertyValueChanged(PropertyNames.PMSSeco);
 			}
 		}
 
@@ -996,7 +996,7 @@ namespace Domain.Graos
 				if (this.declarouSojaIntacta == value)
 					return;
 				this.declarouSojaIntacta = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.DeclarouSojaIntacta);
+				this.OnPropertyValueChanged(PropertyNames.DeclarouSojaIntacta);
 			}
 		}
 
@@ -1008,7 +1008,7 @@ namespace Domain.Graos
 				if (string.Equals(this.numeroTesteSojaIntacta, value, StringComparison.Ordinal))
 					return;
 				this.numeroTesteSojaIntacta = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.NumeroTesteSojaIntacta);
+				this.OnPropertyValueChanged(PropertyNames.NumeroTesteSojaIntacta);
 			}
 		}
 
@@ -1020,7 +1020,7 @@ namespace Domain.Graos
 				if (this.testeSojaIntactaPositivo == value)
 					return;
 				this.testeSojaIntactaPositivo = value;
-				this.OnPropertyValueChanged(RomaneioBO.Cached.TesteSojaIntactaPositivo);
+				this.OnPropertyValueChanged(PropertyNames.TesteSojaIntactaPositivo);
 			}
 		}
 

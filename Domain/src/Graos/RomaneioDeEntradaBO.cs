@@ -17,17 +17,17 @@ namespace Domain.Graos
     {
         public override int Id => base.Id;
 
-        public DateTime DataDaEntrada { get => _DataDaEntrada; set { if (DateTime.Equals(_DataDaEntrada, value)) return; _DataDaEntrada = value; OnPropertyChanged(NomesDePropriedades.DataDaEntrada); } }
-        public DateTime HoraDaEntrada { get => _HoraDaEntrada; set { if (DateTime.Equals(_HoraDaEntrada, value)) return; _HoraDaEntrada = value; OnPropertyChanged(NomesDePropriedades.HoraDaEntrada); } }
+        public DateTime DataDaEntrada { get => _DataDaEntrada; set { if (DateTime.Equals(_DataDaEntrada, value)) return; _DataDaEntrada = value; OnPropertyChanged(PropertyNames.DataDaEntrada); } }
+        public DateTime HoraDaEntrada { get => _HoraDaEntrada; set { if (DateTime.Equals(_HoraDaEntrada, value)) return; _HoraDaEntrada = value; OnPropertyChanged(PropertyNames.HoraDaEntrada); } }
         /// <summary>
         /// Both the Id name and the navigation name are raised, so bindings on either refresh.
         /// </summary>
-        public int IdLocalDeArmazenagem { get => _IdLocalDeArmazenagem; set { if (_IdLocalDeArmazenagem == value) return; _IdLocalDeArmazenagem = value; localDeArmazenagem = null; OnPropertyChanged(NomesDePropriedades.LocalDeArmazenagem); OnPropertyChanged(NomesDePropriedades.IdLocalDeArmazenagem); } }
-        public int? IdPesagem { get => _IdPesagem; set { if (Nullable.Equals(_IdPesagem, value)) return; _IdPesagem = value; OnPropertyChanged(NomesDePropriedades.IdPesagem); } }
-        public string PlacaDoVeiculo1 { get => _PlacaDoVeiculo1; set { if (string.Equals(_PlacaDoVeiculo1, value)) return; _PlacaDoVeiculo1 = value; OnPropertyChanged(NomesDePropriedades.PlacaDoVeiculo1); } }
-        public string PlacaDoVeiculo2 { get => _PlacaDoVeiculo2; set { if (string.Equals(_PlacaDoVeiculo2, value)) return; _PlacaDoVeiculo2 = value; OnPropertyChanged(NomesDePropriedades.PlacaDoVeiculo2); } }
-        public string NomeDoMotorista { get => _NomeDoMotorista; set { if (string.Equals(_NomeDoMotorista, value)) return; _NomeDoMotorista = value; OnPropertyChanged(NomesDePropriedades.NomeDoMotorista); } }
-        public int IdItemDeEstoque { get => _IdItemDeEstoque; set { if (_IdItemDeEstoque == value) return; _IdItemDeEstoque = value; itemDeEstoque = null; OnPropertyChanged(NomesDePropriedades.ItemDeEstoque); OnPropertyChanged(NomesDePropriedades.IdItemDeEstoque); } }
+        public int IdLocalDeArmazenagem { get => _IdLocalDeArmazenagem; set { if (_IdLocalDeArmazenagem == value) return; _IdLocalDeArmazenagem = value; localDeArmazenagem = null; OnPropertyChanged(PropertyNames.LocalDeArmazenagem); OnPropertyChanged(PropertyNames.IdLocalDeArmazenagem); } }
+        public int? IdPesagem { get => _IdPesagem; set { if (Nullable.Equals(_IdPesagem, value)) return; _IdPesagem = value; OnPropertyChanged(PropertyNames.IdPesagem); } }
+        public string PlacaDoVeiculo1 { get => _PlacaDoVeiculo1; set { if (string.Equals(_PlacaDoVeiculo1, value)) return; _PlacaDoVeiculo1 = value; OnPropertyChanged(PropertyNames.PlacaDoVeiculo1); } }
+        public string PlacaDoVeiculo2 { get => _PlacaDoVeiculo2; set { if (string.Equals(_PlacaDoVeiculo2, value)) return; _PlacaDoVeiculo2 = value; OnPropertyChanged(PropertyNames.PlacaDoVeiculo2); } }
+        public string NomeDoMotorista { get => _NomeDoMotorista; set { if (string.Equals(_NomeDoMotorista, value)) return; _NomeDoMotorista = value; OnPropertyChanged(PropertyNames.NomeDoMotorista); } }
+        public int IdItemDeEstoque { get => _IdItemDeEstoque; set { if (_IdItemDeEstoque == value) return; _IdItemDeEstoque = value; itemDeEstoque = null; OnPropertyChanged(PropertyNames.ItemDeEstoque); OnPropertyChanged(PropertyNames.IdItemDeEstoque); } }
 
         public int? IdLote
         {
@@ -41,31 +41,31 @@ namespace Domain.Graos
             {
                 if (Nullable.Equals(idLote, value)) return;
                 idLote = value;
-                OnPropertyChanged(NomesDePropriedades.Lote);
-                OnPropertyChanged(NomesDePropriedades.IdLote);
+                OnPropertyChanged(PropertyNames.Lote);
+                OnPropertyChanged(PropertyNames.IdLote);
                 lote = null;
             }
         }
 
-        public int IdAnoAgricola { get => _IdAnoAgricola; set { if (_IdAnoAgricola == value) return; _IdAnoAgricola = value; OnPropertyChanged(NomesDePropriedades.IdAnoAgricola); } }
-        public string Safra { get => _Safra; set { if (string.Equals(_Safra, value)) return; _Safra = value; OnPropertyChanged(NomesDePropriedades.Safra); } }
-        public string TipoDeOrigem { get => _TipoDeOrigem; set { if (string.Equals(_TipoDeOrigem, value)) return; _TipoDeOrigem = value; OnPropertyChanged(NomesDePropriedades.TipoDeOrigem); } }
-        public int? IdLavoura { get => _IdLavoura; set { if (Nullable.Equals(_IdLavoura, value)) return; _IdLavoura = value; lavoura = null; OnPropertyChanged(NomesDePropriedades.Lavoura); OnPropertyChanged(NomesDePropriedades.IdLavoura); } }
-        public int? IdFazenda { get => _IdFazenda; set { if (Nullable.Equals(_IdFazenda, value)) return; _IdFazenda = value; OnPropertyChanged(NomesDePropriedades.IdFazenda); } }
-        public int? IdProdutor { get => _IdProdutor; set { if (Nullable.Equals(_IdProdutor, value)) return; _IdProdutor = value; OnPropertyChanged(NomesDePropriedades.IdProdutor); } }
-        public int? NumeroRomaneioOrigem { get => _NumeroRomaneioOrigem; set { if (Nullable.Equals(_NumeroRomaneioOrigem, value)) return; _NumeroRomaneioOrigem = value; OnPropertyChanged(NomesDePropriedades.NumeroRomaneioOrigem); } }
-        public string NumeroNotaFiscalOrigem { get => _NumeroNotaFiscalOrigem; set { if (string.Equals(_NumeroNotaFiscalOrigem, value)) return; _NumeroNotaFiscalOrigem = value; OnPropertyChanged(NomesDePropriedades.NumeroNotaFiscalOrigem); } }
-        public int? IdTabelaDeClassificacao { get => _IdTabelaDeClassificacao; set { if (Nullable.Equals(_IdTabelaDeClassificacao, value)) return; _IdTabelaDeClassificacao = value; OnPropertyChanged(NomesDePropriedades.IdTabelaDeClassificacao); } }
-        public int IdUsuario { get => _IdUsuario; set { if (_IdUsuario == value) return; _IdUsuario = value; OnPropertyChanged(NomesDePropriedades.IdUsuario); } }
-        public int? NumeroDeContentores { get => _NumeroDeContentores; set { if (Nullable.Equals(_NumeroDeContentores, value)) return; _NumeroDeContentores = value; OnPropertyChanged(NomesDePropriedades.NumeroDeContentores); } }
-        public decimal? PesoPorContentor { get => _PesoPorContentor; set { if (Nullable.Equals(_PesoPorContentor, value)) return; _PesoPorContentor = value; OnPropertyChanged(NomesDePropriedades.PesoPorContentor); } }
-        public int PesoBruto { get => _PesoBruto; set { if (_PesoBruto == value) return; _PesoBruto = value; OnPropertyChanged(NomesDePropriedades.PesoBruto); } }
-        public int Tara { get => _Tara; set { if (_Tara == value) return; _Tara = value; OnPropertyChanged(NomesDePropriedades.Tara); } }
-        public int PesoLiquido { get => _PesoLiquido; set { if (_PesoLiquido == value) return; _PesoLiquido = value; OnPropertyChanged(NomesDePropriedades.PesoLiquido); } }
-        public int PesoDesconto { get => _PesoDesconto; set { if (_PesoDesconto == value) return; _PesoDesconto = value; OnPropertyChanged(NomesDePropriedades.PesoDesconto); } }
-        public int PesoLimpoESeco { get => _PesoLimpoESeco; set { if (_PesoLimpoESeco == value) return; _PesoLimpoESeco = value; OnPropertyChanged(NomesDePropriedades.PesoLimpoESeco); } }
-        public string Observacoes { get => _Observacoes; set { if (string.Equals(_Observacoes, value)) return; _Observacoes = value; OnPropertyChanged(NomesDePropriedades.Observacoes); } }
-        public decimal ValorUnitario { get => _ValorUnitario; set { if (decimal.Equals(_ValorUnitario, value)) return; _ValorUnitario = value; OnPropertyChanged(NomesDePropriedades.ValorUnitario); } }
+        public int IdAnoAgricola { get => _IdAnoAgricola; set { if (_IdAnoAgricola == value) return; _IdAnoAgricola = value; OnPropertyChanged(PropertyNames.IdAnoAgricola); } }
+        public string Safra { get => _Safra; set { if (string.Equals(_Safra, value)) return; _Safra = value; OnPropertyChanged(PropertyNames.Safra); } }
+        public string TipoDeOrigem { get => _TipoDeOrigem; set { if (string.Equals(_TipoDeOrigem, value)) return; _TipoDeOrigem = value; OnPropertyChanged(PropertyNames.TipoDeOrigem); } }
+        public int? IdLavoura { get => _IdLavoura; set { if (Nullable.Equals(_IdLavoura, value)) return; _IdLavoura = value; lavoura = null; OnPropertyChanged(PropertyNames.Lavoura); OnPropertyChanged(PropertyNames.IdLavoura); } }
+        public int? IdFazenda { get => _IdFazenda; set { if (Nullable.Equals(_IdFazenda, value)) return; _IdFazenda = value; OnPropertyChanged(PropertyNames.IdFazenda); } }
+        public int? IdProdutor { get => _IdProdutor; set { if (Nullable.Equals(_IdProdutor, value)) return; _IdProdutor = value; OnPropertyChanged(PropertyNames.IdProdutor); } }
+        public int? NumeroRomaneioOrigem { get => _NumeroRomaneioOrigem; set { if (Nullable.Equals(_NumeroRomaneioOrigem, value)) return; _NumeroRomaneioOrigem = value; OnPropertyChanged(PropertyNames.NumeroRomaneioOrigem); } }
+        public string NumeroNotaFiscalOrigem { get => _NumeroNotaFiscalOrigem; set { if (string.Equals(_NumeroNotaFiscalOrigem, value)) return; _NumeroNotaFiscalOrigem = value; OnPropertyChanged(PropertyNames.NumeroNotaFiscalOrigem); } }
+        public int? IdTabelaDeClassificacao { get => _IdTabelaDeClassificacao; set { if (Nullable.Equals(_IdTabelaDeClassificacao, value)) return; _IdTabelaDeClassificacao = value; OnPropertyChanged(PropertyNames.IdTabelaDeClassificacao); } }
+        public int IdUsuario { get => _IdUsuario; set { if (_IdUsuario == value) return; _IdUsuario = value; OnPropertyChanged(PropertyNames.IdUsuario); } }
+        public int? NumeroDeContentores { get => _NumeroDeContentores; set { if (Nullable.Equals(_NumeroDeContentores, value)) return; _NumeroDeContentores = value; OnPropertyChanged(PropertyNames.NumeroDeContentores); } }
+        public decimal? PesoPorContentor { get => _PesoPorContentor; set { if (Nullable.Equals(_PesoPorContentor, value)) return; _PesoPorContentor = value; OnPropertyChanged(PropertyNames.PesoPorContentor); } }
+        public int PesoBruto { get => _PesoBruto; set { if (_PesoBruto == value) return; _PesoBruto = value; OnPropertyChanged(PropertyNames.PesoBruto); } }
+        public int Tara { get => _Tara; set { if (_Tara == value) return; _Tara = value; OnPropertyChanged(PropertyNames.Tara); } }
+        public int PesoLiquido { get => _PesoLiquido; set { if (_PesoLiquido == value) return; _PesoLiquido = value; OnPropertyChanged(PropertyNames.PesoLiquido); } }
+        public int PesoDesconto { get => _PesoDesconto; set { if (_PesoDesconto == value) return; _PesoDesconto = value; OnPropertyChanged(PropertyNames.PesoDesconto); } }
+        public int PesoLimpoESeco { get => _PesoLimpoESeco; set { if (_PesoLimpoESeco == value) return; _PesoLimpoESeco = value; OnPropertyChanged(PropertyNames.PesoLimpoESeco); } }
+        public string Observacoes { get => _Observacoes; set { if (string.Equals(_Observacoes, value)) return; _Observacoes = value; OnPropertyChanged(PropertyNames.Observacoes); } }
+        public decimal ValorUnitario { get => _ValorUnitario; set { if (decimal.Equals(_ValorUnitario, value)) return; _ValorUnitario = value; OnPropertyChanged(PropertyNames.ValorUnitario); } }
 
         public int? IdTransportadora
         {
@@ -79,21 +79,21 @@ namespace Domain.Graos
                 if (Nullable.Equals(_IdTransportadora, value)) return;
                 _IdTransportadora = value;
                 transportadora = null;
-                OnPropertyChanged(NomesDePropriedades.Transportadora);
-                OnPropertyChanged(NomesDePropriedades.IdTransportadora);
+                OnPropertyChanged(PropertyNames.Transportadora);
+                OnPropertyChanged(PropertyNames.IdTransportadora);
             }
         }
 
-        public string NumeroDoConhecimento { get => _NumeroDoConhecimento; set { if (string.Equals(_NumeroDoConhecimento, value)) return; _NumeroDoConhecimento = value; OnPropertyChanged(NomesDePropriedades.NumeroDoConhecimento); } }
-        public int PesoBaseFrete { get => _PesoBaseFrete; set { if (_PesoBaseFrete == value) return; _PesoBaseFrete = value; OnPropertyChanged(NomesDePropriedades.PesoBaseFrete); } }
-        public decimal FretePorTonelada { get => _FretePorTonelada; set { if (decimal.Equals(_FretePorTonelada, value)) return; _FretePorTonelada = value; OnPropertyChanged(NomesDePropriedades.FretePorTonelada); } }
-        public decimal ValorBrutoFrete { get => _ValorBrutoFrete; set { if (decimal.Equals(_ValorBrutoFrete, value)) return; _ValorBrutoFrete = value; OnPropertyChanged(NomesDePropriedades.ValorBrutoFrete); } }
-        public int PesoBaseDescontoFrete { get => _PesoBaseDescontoFrete; set { if (_PesoBaseDescontoFrete == value) return; _PesoBaseDescontoFrete = value; OnPropertyChanged(NomesDePropriedades.PesoBaseDescontoFrete); } }
-        public decimal PrecoReferenciaDescontoFrete { get => _PrecoReferenciaDescontoFrete; set { if (decimal.Equals(_PrecoReferenciaDescontoFrete, value)) return; _PrecoReferenciaDescontoFrete = value; OnPropertyChanged(NomesDePropriedades.PrecoReferenciaDescontoFrete); } }
-        public decimal ValorDescontoFrete { get => _ValorDescontoFrete; set { if (decimal.Equals(_ValorDescontoFrete, value)) return; _ValorDescontoFrete = value; OnPropertyChanged(NomesDePropriedades.ValorDescontoFrete); } }
-        public decimal ValorLiquidoFrete { get => _ValorLiquidoFrete; set { if (decimal.Equals(_ValorLiquidoFrete, value)) return; _ValorLiquidoFrete = value; OnPropertyChanged(NomesDePropriedades.ValorLiquidoFrete); } }
-        public DateTime? DataFechamentoFrete { get => _DataFechamentoFrete; set { if (Nullable.Equals(_DataFechamentoFrete, value)) return; _DataFechamentoFrete = value; OnPropertyChanged(NomesDePropriedades.DataFechamentoFrete); } }
-        public int? IdContaDebitoFrete { get => _IdContaDebitoFrete; set { if (Nullable.Equals(_IdContaDebitoFrete, value)) return; _IdContaDebitoFrete = value; OnPropertyChanged(NomesDePropriedades.IdContaDebitoFrete); } }
+        public string NumeroDoConhecimento { get => _NumeroDoConhecimento; set { if (string.Equals(_NumeroDoConhecimento, value)) return; _NumeroDoConhecimento = value; OnPropertyChanged(PropertyNames.NumeroDoConhecimento); } }
+        public int PesoBaseFrete { get => _PesoBaseFrete; set { if (_PesoBaseFrete == value) return; _PesoBaseFrete = value; OnPropertyChanged(PropertyNames.PesoBaseFrete); } }
+        public decimal FretePorTonelada { get => _FretePorTonelada; set { if (decimal.Equals(_FretePorTonelada, value)) return; _FretePorTonelada = value; OnPropertyChanged(PropertyNames.FretePorTonelada); } }
+        public decimal ValorBrutoFrete { get => _ValorBrutoFrete; set { if (decimal.Equals(_ValorBrutoFrete, value)) return; _ValorBrutoFrete = value; OnPropertyChanged(PropertyNames.ValorBrutoFrete); } }
+        public int PesoBaseDescontoFrete { get => _PesoBaseDescontoFrete; set { if (_PesoBaseDescontoFrete == value) return; _PesoBaseDescontoFrete = value; OnPropertyChanged(PropertyNames.PesoBaseDescontoFrete); } }
+        public decimal PrecoReferenciaDescontoFrete { get => _PrecoReferenciaDescontoFrete; set { if (decimal.Equals(_PrecoReferenciaDescontoFrete, value)) return; _PrecoReferenciaDescontoFrete = value; OnPropertyChanged(PropertyNames.PrecoReferenciaDescontoFrete); } }
+        public decimal ValorDescontoFrete { get => _ValorDescontoFrete; set { if (decimal.Equals(_ValorDescontoFrete, value)) return; _ValorDescontoFrete = value; OnPropertyChanged(PropertyNames.ValorDescontoFrete); } }
+        public decimal ValorLiquidoFrete { get => _ValorLiquidoFrete; set { if (decimal.Equals(_ValorLiquidoFrete, value)) return; _ValorLiquidoFrete = value; OnPropertyChanged(PropertyNames.ValorLiquidoFrete); } }
+        public DateTime? DataFechamentoFrete { get => _DataFechamentoFrete; set { if (Nullable.Equals(_DataFechamentoFrete, value)) return; _DataFechamentoFrete = value; OnPropertyChanged(PropertyNames.DataFechamentoFrete); } }
+        public int? IdContaDebitoFrete { get => _IdContaDebitoFrete; set { if (Nullable.Equals(_IdContaDebitoFrete, value)) return; _IdContaDebitoFrete = value; OnPropertyChanged(PropertyNames.IdContaDebitoFrete); } }
         public int? IdCentroDeCustoFrete
         {
             get
@@ -107,19 +107,19 @@ namespace Domain.Graos
 
                 _IdCentroDeCustoFrete = value;
 
-                OnPropertyChanged(NomesDePropriedades.CentroDeCustoDoFrete);
-                OnPropertyChanged(NomesDePropriedades.IdCentroDeCustoFrete);
+                OnPropertyChanged(PropertyNames.CentroDeCustoDoFrete);
+                OnPropertyChanged(PropertyNames.IdCentroDeCustoFrete);
             }
         }
-        public int? IdDeterminacaoDeUmidade { get => _IdDeterminacaoDeUmidade; set { if (Nullable.Equals(_IdDeterminacaoDeUmidade, value)) return; _IdDeterminacaoDeUmidade = value; OnPropertyChanged(NomesDePropriedades.IdDeterminacaoDeUmidade); } }
-        public int? PMSUmido { get => _PMSUmido; set { if (Nullable.Equals(_PMSUmido, value)) return; _PMSUmido = value; OnPropertyChanged(NomesDePropriedades.PMSUmido); } }
-        public int? PMSSeco { get => _PMSSeco; set { if (Nullable.Equals(_PMSSeco, value)) return; _PMSSeco = value; OnPropertyChanged(NomesDePropriedades.PMSSeco); } }
-        public bool DeclarouSojaIntacta { get => _DeclarouSojaIntacta; set { if (_DeclarouSojaIntacta == value) return; _DeclarouSojaIntacta = value; OnPropertyChanged(NomesDePropriedades.DeclarouSojaIntacta); } }
-        public decimal QuantidadeDescartePreLimpeza { get => _QuantidadeDescartePreLimpeza; set { if (decimal.Equals(_QuantidadeDescartePreLimpeza, value)) return; _QuantidadeDescartePreLimpeza = value; OnPropertyChanged(NomesDePropriedades.QuantidadeDescartePreLimpeza); } }
-        public decimal QuantidadeDescarteDeColheita { get => _QuantidadeDescarteDeColheita; set { if (decimal.Equals(_QuantidadeDescarteDeColheita, value)) return; _QuantidadeDescarteDeColheita = value; OnPropertyChanged(NomesDePropriedades.QuantidadeDescarteDeColheita); } }
-        public decimal QuantidadeDescarteDeEmbalamento { get => _QuantidadeDescarteDeEmbalamento; set { if (decimal.Equals(_QuantidadeDescarteDeEmbalamento, value)) return; _QuantidadeDescarteDeEmbalamento = value; OnPropertyChanged(NomesDePropriedades.QuantidadeDescarteDeEmbalamento); } }
-        public string NumeroTesteSojaIntacta { get => _NumeroTesteSojaIntacta; set { if (string.Equals(_NumeroTesteSojaIntacta, value)) return; _NumeroTesteSojaIntacta = value; OnPropertyChanged(NomesDePropriedades.NumeroTesteSojaIntacta); } }
-        public bool TesteSojaIntactaPositivo { get => _TesteSojaIntactaPositivo; set { if (_TesteSojaIntactaPositivo == value) return; _TesteSojaIntactaPositivo = value; OnPropertyChanged(NomesDePropriedades.TesteSojaIntactaPositivo); } }
+        public int? IdDeterminacaoDeUmidade { get => _IdDeterminacaoDeUmidade; set { if (Nullable.Equals(_IdDeterminacaoDeUmidade, value)) return; _IdDeterminacaoDeUmidade = value; OnPropertyChanged(PropertyNames.IdDeterminacaoDeUmidade); } }
+        public int? PMSUmido { get => _PMSUmido; set { if (Nullable.Equals(_PMSUmido, value)) return; _PMSUmido = value; OnPropertyChanged(PropertyNames.PMSUmido); } }
+        public int? PMSSeco { get => _PMSSeco; set { if (Nullable.Equals(_PMSSeco, value)) return; _PMSSeco = value; OnPropertyChanged(PropertyNames.PMSSeco); } }
+        public bool DeclarouSojaIntacta { get => _DeclarouSojaIntacta; set { if (_DeclarouSojaIntacta == value) return; _DeclarouSojaIntacta = value; OnPropertyChanged(PropertyNames.DeclarouSojaIntacta); } }
+        public decimal QuantidadeDescartePreLimpeza { get => _QuantidadeDescartePreLimpeza; set { if (decimal.Equals(_QuantidadeDescartePreLimpeza, value)) return; _QuantidadeDescartePreLimpeza = value; OnPropertyChanged(PropertyNames.QuantidadeDescartePreLimpeza); } }
+        public decimal QuantidadeDescarteDeColheita { get => _QuantidadeDescarteDeColheita; set { if (decimal.Equals(_QuantidadeDescarteDeColheita, value)) return; _QuantidadeDescarteDeColheita = value; OnPropertyChanged(PropertyNames.QuantidadeDescarteDeColheita); } }
+        public decimal QuantidadeDescarteDeEmbalamento { get => _QuantidadeDescarteDeEmbalamento; set { if (decimal.Equals(_QuantidadeDescarteDeEmbalamento, value)) return; _QuantidadeDescarteDeEmbalamento = value; OnPropertyChanged(PropertyNames.QuantidadeDescarteDeEmbalamento); } }
+        public string NumeroTesteSojaIntacta { get => _NumeroTesteSojaIntacta; set { if (string.Equals(_NumeroTesteSojaIntacta, value)) return; _NumeroTesteSojaIntacta = value; OnPropertyChanged(PropertyNames.NumeroTesteSojaIntacta); } }
+        public bool TesteSojaIntactaPositivo { get => _TesteSojaIntactaPositivo; set { if (_TesteSojaIntactaPositivo == value) return; _TesteSojaIntactaPositivo = value; OnPropertyChanged(PropertyNames.TesteSojaIntactaPositivo); } }
 
         public int? IdAutorizacaoDePagamentoDoFrete
         {
@@ -133,7 +133,7 @@ namespace Domain.Graos
                 if (Nullable.Equals(_IdAutorizacaoDePagamentoDoFrete, value)) return;
                 _IdAutorizacaoDePagamentoDoFrete = value;
 
-                OnPropertyChanged(NomesDePropriedades.IdAutorizacaoDePagamentoDoFrete);
+                OnPropertyChanged(PropertyNames.IdAutorizacaoDePagamentoDoFrete);
             }
         }
 
@@ -240,7 +240,7 @@ namespace Domain.Graos
         public MovimentoDeEstoqueDTO MovimentoDeEstoque
         {
             get { return _MovimentoDeEstoque; }
-            private set { if (Equals(_MovimentoDeEstoque, value)) return; _MovimentoDeEstoque = value; OnPropertyChanged(NomesDePropriedades.MovimentoDeEstoque); }
+            private set { if (Equals(_MovimentoDeEstoque, value)) return; _MovimentoDeEstoque = value; OnPropertyChanged(PropertyNames.MovimentoDeEstoque); }
         }
 
         /// <summary>
@@ -568,14 +568,14 @@ namespace Domain.Graos
 
         public class Desconto : BasicBO
         {
-            public int IdRomaneio { get => _IdRomaneio; set { if (_IdRomaneio == value) return; _IdRomaneio = value; OnPropertyChanged(NomesDePropriedades.IdRomaneio); } }
-            public int IdVariavel { get => _IdVariavel; set { if (_IdVariavel == value) return; _IdVariavel = value; OnPropertyChanged(NomesDePropriedades.IdVariavel); } }
-            public int PesoBase { get => _PesoBase; set { if (_PesoBase == value) return; _PesoBase = value; OnPropertyChanged(NomesDePropriedades.PesoBase); } }
-            public decimal PercentagemObservada { get => _PercentagemObservada; set { if (decimal.Equals(_PercentagemObservada, value)) return; _PercentagemObservada = value; OnPropertyChanged(NomesDePropriedades.PercentagemObservada); } }
-            public decimal PercentagemDesconto { get => _PercentagemDesconto; set { if (decimal.Equals(_PercentagemDesconto, value)) return; _PercentagemDesconto = value; OnPropertyChanged(NomesDePropriedades.PercentagemDesconto); } }
-            public int PesoDesconto { get => _PesoDesconto; set { if (_PesoDesconto == value) return; _PesoDesconto = value; OnPropertyChanged(NomesDePropriedades.PesoDesconto); } }
-            public string Tipo { get => _Tipo; set { if (string.Equals(_Tipo, value)) return; _Tipo = value; OnPropertyChanged(NomesDePropriedades.Tipo); } }
-            public bool IsDescontoFixado { get => _IsDescontoFixado; set { if (_IsDescontoFixado == value) return; _IsDescontoFixado = value; OnPropertyChanged(NomesDePropriedades.IsDescontoFixado); } }
+            public int IdRomaneio { get => _IdRomaneio; set { if (_IdRomaneio == value) return; _IdRomaneio = value; OnPropertyChanged(PropertyNames.IdRomaneio); } }
+            public int IdVariavel { get => _IdVariavel; set { if (_IdVariavel == value) return; _IdVariavel = value; OnPropertyChanged(PropertyNames.IdVariavel); } }
+            public int PesoBase { get => _PesoBase; set { if (_PesoBase == value) return; _PesoBase = value; OnPropertyChanged(PropertyNames.PesoBase); } }
+            public decimal PercentagemObservada { get => _PercentagemObservada; set { if (decimal.Equals(_PercentagemObservada, value)) return; _PercentagemObservada = value; OnPropertyChanged(PropertyNames.PercentagemObservada); } }
+            public decimal PercentagemDesconto { get => _PercentagemDesconto; set { if (decimal.Equals(_PercentagemDesconto, value)) return; _PercentagemDesconto = value; OnPropertyChanged(PropertyNames.PercentagemDesconto); } }
+            public int PesoDesconto { get => _PesoDesconto; set { if (_PesoDesconto == value) return; _PesoDesconto = value; OnPropertyChanged(PropertyNames.PesoDesconto); } }
+            public string Tipo { get => _Tipo; set { if (string.Equals(_Tipo, value)) return; _Tipo = value; OnPropertyChanged(PropertyNames.Tipo); } }
+            public bool IsDescontoFixado { get => _IsDescontoFixado; set { if (_IsDescontoFixado == value) return; _IsDescontoFixado = value; OnPropertyChanged(PropertyNames.IsDescontoFixado); } }
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private int _IdRomaneio, _IdVariavel, _PesoBase, _PesoDesconto;

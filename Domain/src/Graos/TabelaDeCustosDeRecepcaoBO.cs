@@ -25,7 +25,7 @@ namespace Domain.Graos
                 // listen to these events.
                 if (this.idItemDeEstoque == value) return;
                 this.idItemDeEstoque = value;
-                this.OnPropertyChanged(Fields.IdItemDeEstoque);
+                this.OnPropertyChanged(PropertyNames.IdItemDeEstoque);
             }
         }
 
@@ -36,7 +36,7 @@ namespace Domain.Graos
             {
                 if (string.Equals(this.nome, value, StringComparison.Ordinal)) return;
                 this.nome = value;
-                this.OnPropertyChanged(Fields.Nome);
+                this.OnPropertyChanged(PropertyNames.Nome);
             }
         }
 
@@ -47,7 +47,7 @@ namespace Domain.Graos
             {
                 if (this.ativa == value) return;
                 this.ativa = value;
-                this.OnPropertyChanged(Fields.Ativa);
+                this.OnPropertyChanged(PropertyNames.Ativa);
             }
         }
 
@@ -129,7 +129,7 @@ namespace Domain.Graos
                 {
                     if (this.idTabela == value) return;
                     this.idTabela = value;
-                    this.OnPropertyChanged(Fields.IdTabela);
+                    this.OnPropertyChanged(PropertyNames.IdTabela);
                 }
             }
 
@@ -140,7 +140,7 @@ namespace Domain.Graos
                 {
                     if (decimal.Equals(this.umidade, value)) return;
                     this.umidade = value;
-                    this.OnPropertyChanged(Fields.Umidade);
+                    this.OnPropertyChanged(PropertyNames.Umidade);
                 }
             }
 
@@ -151,7 +151,7 @@ namespace Domain.Graos
                 {
                     if (decimal.Equals(this.custoPorTonelada, value)) return;
                     this.custoPorTonelada = value;
-                    this.OnPropertyChanged(Fields.CustoPorTonelada);
+                    this.OnPropertyChanged(PropertyNames.CustoPorTonelada);
                 }
             }
 
@@ -162,7 +162,7 @@ namespace Domain.Graos
                 {
                     if (decimal.Equals(this.percDeRetencao, value)) return;
                     this.percDeRetencao = value;
-                    this.OnPropertyChanged(Fields.PercDeRetencao);
+                    this.OnPropertyChanged(PropertyNames.PercDeRetencao);
                 }
             }
 

@@ -18,7 +18,7 @@ namespace Domain.Imobilizado
             {
                 if (Object.Equals(this.item, value)) return;
                 this.item = value;
-                this.OnPropertyChanged(Campo.Item);
+                this.OnPropertyChanged(PropertyNames.Item);
             }
         }
 
@@ -30,7 +30,7 @@ namespace Domain.Imobilizado
             {
                 if (Object.Equals(this.leituras, value)) return;
                 this.leituras = value;
-                this.OnPropertyChanged(Campo.Leituras);
+                this.OnPropertyChanged(PropertyNames.Leituras);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Domain.Imobilizado
                 {
                     if (this.idItemDeImobilizado == value) return;
                     this.idItemDeImobilizado = value;
-                    this.OnPropertyChanged(Campo.IdItemDeImobilizado);
+                    this.OnPropertyChanged(PropertyNames.IdItemDeImobilizado);
                 }
             }
 
@@ -94,7 +94,7 @@ namespace Domain.Imobilizado
                     // The value is marked as UTC without any conversion. The equality check above
                     // ignores Kind, so a value that differs only in Kind is not stored.
                     this.dataDeReferencia = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                    this.OnPropertyChanged(Campo.DataDeReferencia);
+                    this.OnPropertyChanged(PropertyNames.DataDeReferencia);
                 }
             }
 
@@ -106,7 +106,7 @@ namespace Domain.Imobilizado
                 {
                     if (String.Equals(this.origem, value, StringComparison.Ordinal)) return;
                     this.origem = value;
-                    this.OnPropertyChanged(Campo.Origem);
+                    this.OnPropertyChanged(PropertyNames.Origem);
                 }
             }
 
@@ -118,7 +118,7 @@ namespace Domain.Imobilizado
                 {
                     if (this.idOrigem == value) return;
                     this.idOrigem = value;
-                    this.OnPropertyChanged(Campo.IdOrigem);
+                    this.OnPropertyChanged(PropertyNames.IdOrigem);
                 }
             }
 
@@ -130,7 +130,7 @@ namespace Domain.Imobilizado
                 {
                     if (String.Equals(this.detalhes, value, StringComparison.Ordinal)) return;
                     this.detalhes = value;
-                    this.OnPropertyChanged(Campo.Detalhes);
+                    this.OnPropertyChanged(PropertyNames.Detalhes);
                 }
             }
 
@@ -142,7 +142,7 @@ namespace Domain.Imobilizado
                 {
                     if (Decimal.Equals(this.valor, value)) return;
                     this.valor = value;
-                    this.OnPropertyChanged(Campo.Valor);
+                    this.OnPropertyChanged(PropertyNames.Valor);
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace Domain.Imobilizado
                 // setters below follow the same pattern.
                 if (string.Equals(matricula, value, StringComparison.Ordinal)) return;
                 matricula = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Matricula);
+                RegistraMudancaDePropriedade(PropertyNames.Matricula);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(nirf, value, StringComparison.Ordinal)) return;
                 nirf = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Nirf);
+                RegistraMudancaDePropriedade(PropertyNames.Nirf);
             }
         }
 
@@ -71,7 +71,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(caepf, value, StringComparison.Ordinal)) return;
                 caepf = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Caepf);
+                RegistraMudancaDePropriedade(PropertyNames.Caepf);
             }
         }
 
@@ -89,8 +89,8 @@ namespace Domain.Imobilizado
                 idInscricaoEstadual = value;
                 // Both the navigation property and its Id are marked as changed. The cached
                 // InscricaoEstadualBO is then cleared so that it is reloaded for the new Id.
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.InscricaoEstadual);
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.IdInscricaoEstadual);
+                RegistraMudancaDePropriedade(PropertyNames.InscricaoEstadual);
+                RegistraMudancaDePropriedade(PropertyNames.IdInscricaoEstadual);
                 inscricaoEstadual = null;
             }
         }
@@ -105,7 +105,7 @@ namespace Domain.Imobilizado
             {
                 if (isImovelPrincipalDaInscricao == value) return;
                 isImovelPrincipalDaInscricao = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.IsImovelPrincipalDaInscricao);
+                RegistraMudancaDePropriedade(PropertyNames.IsImovelPrincipalDaInscricao);
             }
         }
 
@@ -119,7 +119,7 @@ namespace Domain.Imobilizado
             {
                 if (isHabilitadoParaLancamentos == value) return;
                 isHabilitadoParaLancamentos = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.IsHabilitadoParaLancamentos);
+                RegistraMudancaDePropriedade(PropertyNames.IsHabilitadoParaLancamentos);
             }
         }
 
@@ -133,7 +133,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                 nome = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Nome);
+                RegistraMudancaDePropriedade(PropertyNames.Nome);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(endereco, value, StringComparison.Ordinal)) return;
                 endereco = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Endereco);
+                RegistraMudancaDePropriedade(PropertyNames.Endereco);
             }
         }
 
@@ -161,7 +161,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(numero, value, StringComparison.Ordinal)) return;
                 numero = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Numero);
+                RegistraMudancaDePropriedade(PropertyNames.Numero);
             }
         }
 
@@ -175,7 +175,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(complemento, value, StringComparison.Ordinal)) return;
                 complemento = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Complemento);
+                RegistraMudancaDePropriedade(PropertyNames.Complemento);
             }
         }
 
@@ -189,7 +189,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(bairro, value, StringComparison.Ordinal)) return;
                 bairro = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Bairro);
+                RegistraMudancaDePropriedade(PropertyNames.Bairro);
             }
         }
 
@@ -204,8 +204,8 @@ namespace Domain.Imobilizado
                 if (idMunicipio == value) return;
                 idMunicipio = value;
                 // Both Municipio and IdMunicipio are marked as changed whenever the Id changes.
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Municipio);
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.IdMunicipio);
+                RegistraMudancaDePropriedade(PropertyNames.Municipio);
+                RegistraMudancaDePropriedade(PropertyNames.IdMunicipio);
                 municipio = null;
             }
         }
@@ -220,7 +220,7 @@ namespace Domain.Imobilizado
             {
                 if (string.Equals(cep, value, StringComparison.Ordinal)) return;
                 cep = value;
-                RegistraMudancaDePropriedade(PropriedadeMonitorada.Cep);
+                RegistraMudancaDePropriedade(PropertyNames.Cep);
             }
         }
 
@@ -488,7 +488,7 @@ namespace Domain.Imobilizado
                 {
                     if (idImovel == value) return;
                     idImovel = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.IdImovel);
+                    RegistraMudancaDePropriedade(PropertyNames.IdImovel);
                 }
             }
 
@@ -502,7 +502,7 @@ namespace Domain.Imobilizado
                 {
                     if (codigoDoTipo == value) return;
                     codigoDoTipo = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.CodigoDoTipo);
+                    RegistraMudancaDePropriedade(PropertyNames.CodigoDoTipo);
                 }
             }
 
@@ -516,8 +516,8 @@ namespace Domain.Imobilizado
                 {
                     if (Equals(idEmpresa, value)) return;
                     idEmpresa = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.Empresa);
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.IdEmpresa);
+                    RegistraMudancaDePropriedade(PropertyNames.Empresa);
+                    RegistraMudancaDePropriedade(PropertyNames.IdEmpresa);
                     empresa = null;
                 }
             }
@@ -532,7 +532,7 @@ namespace Domain.Imobilizado
                 {
                     if (string.Equals(nome, value, StringComparison.Ordinal)) return;
                     nome = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.Nome);
+                    RegistraMudancaDePropriedade(PropertyNames.Nome);
                 }
             }
 
@@ -546,7 +546,7 @@ namespace Domain.Imobilizado
                 {
                     if (string.Equals(natureza, value, StringComparison.Ordinal)) return;
                     natureza = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.Natureza);
+                    RegistraMudancaDePropriedade(PropertyNames.Natureza);
                 }
             }
 
@@ -560,7 +560,7 @@ namespace Domain.Imobilizado
                 {
                     if (string.Equals(cnpj, value, StringComparison.Ordinal)) return;
                     cnpj = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.Cnpj);
+                    RegistraMudancaDePropriedade(PropertyNames.Cnpj);
                 }
             }
 
@@ -574,7 +574,7 @@ namespace Domain.Imobilizado
                 {
                     if (string.Equals(cpf, value, StringComparison.Ordinal)) return;
                     cpf = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.Cpf);
+                    RegistraMudancaDePropriedade(PropertyNames.Cpf);
                 }
             }
 
@@ -588,7 +588,7 @@ namespace Domain.Imobilizado
                 {
                     if (decimal.Equals(percentagemDeParticipacao, value)) return;
                     percentagemDeParticipacao = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.PercentagemDeParticipacao);
+                    RegistraMudancaDePropriedade(PropertyNames.PercentagemDeParticipacao);
                 }
             }
 
@@ -651,7 +651,7 @@ namespace Domain.Imobilizado
                 {
                     if (idImovel == value) return;
                     idImovel = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.IdImovel);
+                    RegistraMudancaDePropriedade(PropertyNames.IdImovel);
                 }
             }
 
@@ -665,8 +665,8 @@ namespace Domain.Imobilizado
                 {
                     if (idEmpresa == value) return;
                     idEmpresa = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.Empresa);
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.IdEmpresa);
+                    RegistraMudancaDePropriedade(PropertyNames.Empresa);
+                    RegistraMudancaDePropriedade(PropertyNames.IdEmpresa);
                     empresa = null;
                 }
             }
@@ -681,7 +681,7 @@ namespace Domain.Imobilizado
                 {
                     if (DateTime.Equals(dataInicial, value)) return;
                     dataInicial = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.DataInicial);
+                    RegistraMudancaDePropriedade(PropertyNames.DataInicial);
                 }
             }
 
@@ -695,7 +695,7 @@ namespace Domain.Imobilizado
                 {
                     if (Equals(dataFinal, value)) return;
                     dataFinal = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.DataFinal);
+                    RegistraMudancaDePropriedade(PropertyNames.DataFinal);
                 }
             }
 
@@ -711,9 +711,9 @@ namespace Domain.Imobilizado
                     codigoDoTipoDeExploracao = value;
                     // IsCondominio and IsParceria are derived from this code, so they are marked
                     // as changed together with it.
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.IsCondominio);
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.IsParceria);
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.CodigoDoTipoDeExploracao);
+                    RegistraMudancaDePropriedade(PropertyNames.IsCondominio);
+                    RegistraMudancaDePropriedade(PropertyNames.IsParceria);
+                    RegistraMudancaDePropriedade(PropertyNames.CodigoDoTipoDeExploracao);
                 }
             }
 
@@ -727,7 +727,7 @@ namespace Domain.Imobilizado
                 {
                     if (decimal.Equals(percentagemDeParticipacao, value)) return;
                     percentagemDeParticipacao = value;
-                    RegistraMudancaDePropriedade(PropriedadeMonitorada.PercentagemDeParticipacao);
+                    RegistraMudancaDePropriedade(PropertyNames.PercentagemDeParticipacao);
                 }
             }
 

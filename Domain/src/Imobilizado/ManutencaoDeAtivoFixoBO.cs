@@ -22,7 +22,7 @@ namespace Domain.Imobilizado
             {
                 if (String.Equals(this.tipo, value, StringComparison.Ordinal)) return;
                 this.tipo = value;
-                this.OnPropertyChanged(Campo.Tipo);
+                this.OnPropertyChanged(PropertyNames.Tipo);
             }
         }
 
@@ -34,7 +34,7 @@ namespace Domain.Imobilizado
             {
                 if (this.idItemDeImobilizado == value) return;
                 this.idItemDeImobilizado = value;
-                this.OnPropertyChanged(Campo.IdItemDeImobilizado);
+                this.OnPropertyChanged(PropertyNames.IdItemDeImobilizado);
             }
         }
 
@@ -46,7 +46,7 @@ namespace Domain.Imobilizado
             {
                 if (DateTime.Equals(this.dataDeReferencia, value)) return;
                 this.dataDeReferencia = value;
-                this.OnPropertyChanged(Campo.DataReferencia);
+                this.OnPropertyChanged(PropertyNames.DataReferencia);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Domain.Imobilizado
             {
                 if (String.Equals(this.notas, value, StringComparison.Ordinal)) return;
                 this.notas = value;
-                this.OnPropertyChanged(Campo.Notas);
+                this.OnPropertyChanged(PropertyNames.Notas);
             }
         }
 
@@ -71,7 +71,7 @@ namespace Domain.Imobilizado
                 // Nullable.Equals treats two nulls as equal and null versus a value as different.
                 if (Nullable.Equals(this.horimetroOdometro, value)) return;
                 this.horimetroOdometro = value;
-                this.OnPropertyChanged(Campo.HorimetroOdometro);
+                this.OnPropertyChanged(PropertyNames.HorimetroOdometro);
             }
         }
 
@@ -83,7 +83,7 @@ namespace Domain.Imobilizado
             {
                 if (this.idAnoAgricola == value) return;
                 this.idAnoAgricola = value;
-                this.OnPropertyChanged(Campo.IdAnoAgricola);
+                this.OnPropertyChanged(PropertyNames.IdAnoAgricola);
             }
         }
 
@@ -95,7 +95,7 @@ namespace Domain.Imobilizado
             {
                 if (Nullable.Equals(this.idFornecedor, value)) return;
                 this.idFornecedor = value;
-                this.OnPropertyChanged(Campo.IdFornecedor);
+                this.OnPropertyChanged(PropertyNames.IdFornecedor);
             }
         }
 
@@ -189,7 +189,7 @@ namespace Domain.Imobilizado
                 {
                     if (this.idManutencao == value) return;
                     this.idManutencao = value;
-                    this.OnPropertyChanged(Campo.IdManutencao);
+                    this.OnPropertyChanged(PropertyNames.IdManutencao);
                 }
             }
 
@@ -201,7 +201,7 @@ namespace Domain.Imobilizado
                 {
                     if (String.Equals(this.descricao, value, StringComparison.Ordinal)) return;
                     this.descricao = value;
-                    this.OnPropertyChanged(Campo.Descricao);
+                    this.OnPropertyChanged(PropertyNames.Descricao);
                 }
             }
 
@@ -213,7 +213,7 @@ namespace Domain.Imobilizado
                 {
                     if (Decimal.Equals(this.quantidade, value)) return;
                     this.quantidade = value;
-                    this.OnPropertyChanged(Campo.Quantidade);
+                    this.OnPropertyChanged(PropertyNames.Quantidade);
                 }
             }
 
@@ -225,7 +225,7 @@ namespace Domain.Imobilizado
                 {
                     if (String.Equals(this.unidade, value, StringComparison.Ordinal)) return;
                     this.unidade = value;
-                    this.OnPropertyChanged(Campo.Unidade);
+                    this.OnPropertyChanged(PropertyNames.Unidade);
                 }
             }
 
@@ -237,7 +237,7 @@ namespace Domain.Imobilizado
                 {
                     if (Decimal.Equals(this.valor, value)) return;
                     this.valor = value;
-                    this.OnPropertyChanged(Campo.Valor);
+                    this.OnPropertyChanged(PropertyNames.Valor);
                 }
             }
 

@@ -48,7 +48,7 @@ namespace Domain.Imobilizado
                 idItem = value;
                 // Raising ItemDeImobilizado and Referencia lets bound views re-read the item; the
                 // cached item is cleared so the next read loads the new id.
-                RaisePropertiesChanged(Property.ItemDeImobilizado, Property.Referencia, Property.IdItem);
+                RaisePropertiesChanged(PropertyNames.ItemDeImobilizado, PropertyNames.Referencia, PropertyNames.IdItem);
                 itemDeImobilizado = null;
             }
         }
@@ -63,7 +63,7 @@ namespace Domain.Imobilizado
             {
                 if (idTipo == value) return;
                 idTipo = value;
-                RaisePropertiesChanged(Property.IdTipo);
+                RaisePropertiesChanged(PropertyNames.IdTipo);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Domain.Imobilizado
             {
                 if (idUsuario == value) return;
                 idUsuario = value;
-                RaisePropertiesChanged(Property.IdUsuario);
+                RaisePropertiesChanged(PropertyNames.IdUsuario);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Domain.Imobilizado
                 idAnoAgricola = value;
                 // Referencia changes too, because in annual mode it is built from the agricultural
                 // year; the cached year is dropped so the next read reloads it.
-                RaisePropertiesChanged(Property.AnoAgricola, Property.Referencia, Property.IdAnoAgricola);
+                RaisePropertiesChanged(PropertyNames.AnoAgricola, PropertyNames.Referencia, PropertyNames.IdAnoAgricola);
                 anoAgricola = null;
             }
         }
@@ -109,7 +109,7 @@ namespace Domain.Imobilizado
                 if (dataDeReferencia == value) return;
                 dataDeReferencia = value;
                 // Referencia depends on this date when the item's depreciation is monthly.
-                RaisePropertiesChanged(Property.Referencia, Property.DataDeReferencia);
+                RaisePropertiesChanged(PropertyNames.Referencia, PropertyNames.DataDeReferencia);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Domain.Imobilizado
             {
                 if (dataDoMovimento == value) return;
                 dataDoMovimento = value;
-                RaisePropertiesChanged(Property.DataDoMovimento);
+                RaisePropertiesChanged(PropertyNames.DataDoMovimento);
             }
         }
 
@@ -137,7 +137,7 @@ namespace Domain.Imobilizado
             {
                 if (valor == value) return;
                 valor = value;
-                RaisePropertiesChanged(Property.Valor);
+                RaisePropertiesChanged(PropertyNames.Valor);
             }
         }
 

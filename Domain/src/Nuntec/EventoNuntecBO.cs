@@ -29,7 +29,7 @@ namespace Domain.Nuntec
             {
                 if (dataEHora == value) return;
                 dataEHora = value;
-                RaisePropertiesChanged(Property.DataEHora);
+                RaisePropertiesChanged(PropertyNames.DataEHora);
             }
         }
 
@@ -42,7 +42,7 @@ namespace Domain.Nuntec
                 // as a change and raises the event.
                 if (string.Equals(origem, value, StringComparison.Ordinal)) return;
                 origem = value;
-                RaisePropertiesChanged(Property.Origem);
+                RaisePropertiesChanged(PropertyNames.Origem);
             }
         }
 
@@ -53,7 +53,7 @@ namespace Domain.Nuntec
             {
                 if (string.Equals(dados, value, StringComparison.Ordinal)) return;
                 dados = value;
-                RaisePropertiesChanged(Property.Dados);
+                RaisePropertiesChanged(PropertyNames.Dados);
             }
         }
 
@@ -64,7 +64,7 @@ namespace Domain.Nuntec
             {
                 if (string.Equals(excecoes, value, StringComparison.Ordinal)) return;
                 excecoes = value;
-                RaisePropertiesChanged(Property.Excecoes);
+                RaisePropertiesChanged(PropertyNames.Excecoes);
             }
         }
 

@@ -31,7 +31,7 @@ namespace Domain.Obrigacoes
                 // Equal values return early, so no change notification is raised.
                 if (idObrigacao == value) return;
                 idObrigacao = value;
-                NotifyPropertyChanged(NomesDasPropriedades.IdObrigacao);
+                NotifyPropertyChanged(PropertyNames.IdObrigacao);
             }
         }
 
@@ -42,7 +42,7 @@ namespace Domain.Obrigacoes
             {
                 if (idCliente == value) return;
                 idCliente = value;
-                NotifyPropertyChanged(NomesDasPropriedades.IdCliente);
+                NotifyPropertyChanged(PropertyNames.IdCliente);
             }
         }
 
@@ -54,7 +54,7 @@ namespace Domain.Obrigacoes
                 // A null user makes the scheduler skip this assignment entirely.
                 if (idUsuario == value) return;
                 idUsuario = value;
-                NotifyPropertyChanged(NomesDasPropriedades.IdUsuario);
+                NotifyPropertyChanged(PropertyNames.IdUsuario);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Domain.Obrigacoes
             {
                 if (dia == value) return;
                 dia = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Dia);
+                NotifyPropertyChanged(PropertyNames.Dia);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Domain.Obrigacoes
             {
                 if (mesInicial == value) return;
                 mesInicial = value;
-                NotifyPropertyChanged(NomesDasPropriedades.MesInicial);
+                NotifyPropertyChanged(PropertyNames.MesInicial);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.Obrigacoes
             {
                 if (anoInicial == value) return;
                 anoInicial = value;
-                NotifyPropertyChanged(NomesDasPropriedades.AnoInicial);
+                NotifyPropertyChanged(PropertyNames.AnoInicial);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Domain.Obrigacoes
             {
                 if (email == value) return;
                 email = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Email);
+                NotifyPropertyChanged(PropertyNames.Email);
             }
         }
     }

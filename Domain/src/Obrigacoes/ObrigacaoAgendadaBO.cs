@@ -41,7 +41,7 @@ namespace Domain.Obrigacoes
             {
                 if (id == value) return;
                 id = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Id);
+                NotifyPropertyChanged(PropertyNames.Id);
             }
         }
 
@@ -52,7 +52,7 @@ namespace Domain.Obrigacoes
             {
                 if (timeStamp == value) return;
                 timeStamp = value;
-                NotifyPropertyChanged(NomesDasPropriedades.TimeStamp);
+                NotifyPropertyChanged(PropertyNames.TimeStamp);
             }
         }
 
@@ -65,8 +65,8 @@ namespace Domain.Obrigacoes
                 // a Chave notification.
                 if (idCliente == value) return;
                 idCliente = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Chave);
-                NotifyPropertyChanged(NomesDasPropriedades.IdCliente);
+                NotifyPropertyChanged(PropertyNames.Chave);
+                NotifyPropertyChanged(PropertyNames.IdCliente);
             }
         }
 
@@ -77,8 +77,8 @@ namespace Domain.Obrigacoes
             {
                 if (idObrigacao == value) return;
                 idObrigacao = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Chave);
-                NotifyPropertyChanged(NomesDasPropriedades.IdObrigacao);
+                NotifyPropertyChanged(PropertyNames.Chave);
+                NotifyPropertyChanged(PropertyNames.IdObrigacao);
             }
         }
 
@@ -89,8 +89,8 @@ namespace Domain.Obrigacoes
             {
                 if (idUsuario == value) return;
                 idUsuario = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Usuario);
-                NotifyPropertyChanged(NomesDasPropriedades.IdUsuario);
+                NotifyPropertyChanged(PropertyNames.Usuario);
+                NotifyPropertyChanged(PropertyNames.IdUsuario);
                 // Clears the cached user so the next read of Usuario reloads it for the new id.
                 usuario = null;
             }
@@ -103,8 +103,8 @@ namespace Domain.Obrigacoes
             {
                 if (dataAgendada == value) return;
                 dataAgendada = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Chave);
-                NotifyPropertyChanged(NomesDasPropriedades.DataAgendada);
+                NotifyPropertyChanged(PropertyNames.Chave);
+                NotifyPropertyChanged(PropertyNames.DataAgendada);
             }
         }
 
@@ -115,7 +115,7 @@ namespace Domain.Obrigacoes
             {
                 if (nome == value) return;
                 nome = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Nome);
+                NotifyPropertyChanged(PropertyNames.Nome);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Domain.Obrigacoes
             {
                 if (situacao == value) return;
                 situacao = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Situacao);
+                NotifyPropertyChanged(PropertyNames.Situacao);
             }
         }
 
@@ -137,7 +137,7 @@ namespace Domain.Obrigacoes
             {
                 if (numeroDocumento == value) return;
                 numeroDocumento = value;
-                NotifyPropertyChanged(NomesDasPropriedades.NumeroDocumento);
+                NotifyPropertyChanged(PropertyNames.NumeroDocumento);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Domain.Obrigacoes
             {
                 if (dataDaUltimaAtualizacao == value) return;
                 dataDaUltimaAtualizacao = value;
-                NotifyPropertyChanged(NomesDasPropriedades.DataDaUltimaAtualizacao);
+                NotifyPropertyChanged(PropertyNames.DataDaUltimaAtualizacao);
             }
         }
 
@@ -159,7 +159,7 @@ namespace Domain.Obrigacoes
             {
                 if (observacao == value) return;
                 observacao = value;
-                NotifyPropertyChanged(NomesDasPropriedades.Observacao);
+                NotifyPropertyChanged(PropertyNames.Observacao);
             }
         }
 

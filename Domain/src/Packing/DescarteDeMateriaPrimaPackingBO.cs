@@ -17,7 +17,7 @@ namespace Domain.Packing
                 if (idOrdemDeProducao == value)
                     return;
                 idOrdemDeProducao = value;
-                this.AdicionaPropriedadeModificada(Propriedades.IdOrdemDeProducao);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdOrdemDeProducao);
             }
         }
 
@@ -34,7 +34,7 @@ namespace Domain.Packing
                 if (descartePreLimpeza == value)
                     return;
                 descartePreLimpeza = value;
-                this.AdicionaPropriedadeModificada(Propriedades.DescartePreLimpeza);
+                this.AdicionaPropriedadeModificada(PropertyNames.DescartePreLimpeza);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Domain.Packing
                 if (descarteDeColheita == value)
                     return;
                 descarteDeColheita = value;
-                this.AdicionaPropriedadeModificada(Propriedades.DescarteDeColheita);
+                this.AdicionaPropriedadeModificada(PropertyNames.DescarteDeColheita);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Domain.Packing
                 if (descarteDeEmbalamento == value)
                     return;
                 descarteDeEmbalamento = value;
-                this.AdicionaPropriedadeModificada(Propriedades.DescarteDeEmbalamento);
+                this.AdicionaPropriedadeModificada(PropertyNames.DescarteDeEmbalamento);
             }
         }
 

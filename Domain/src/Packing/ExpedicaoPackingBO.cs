@@ -24,7 +24,7 @@ namespace Domain.Packing
             {
                 if (this.idOrdemDeProducao == value) return;
                 this.idOrdemDeProducao = value;
-                this.OnPropertyChanged(Campo.IdOrdemDeProducao);
+                this.OnPropertyChanged(PropertyNames.IdOrdemDeProducao);
             }
         }
 
@@ -41,7 +41,7 @@ namespace Domain.Packing
                 // count as equal and raise no change.
                 if (DateTime.Equals(this.dataDeEmissao, value)) return;
                 this.dataDeEmissao = value;
-                this.OnPropertyChanged(Campo.DataDeEmissao);
+                this.OnPropertyChanged(PropertyNames.DataDeEmissao);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Domain.Packing
             {
                 if (this.idPackingHouseDeOrigem == value) return;
                 this.idPackingHouseDeOrigem = value;
-                this.OnPropertyChanged(Campo.IdPackingHouseDeOrigem);
+                this.OnPropertyChanged(PropertyNames.IdPackingHouseDeOrigem);
             }
         }
 
@@ -71,7 +71,7 @@ namespace Domain.Packing
             {
                 if (this.idArmazemDeDestino == value) return;
                 this.idArmazemDeDestino = value;
-                this.OnPropertyChanged(Campo.IdArmazemDeDestino);
+                this.OnPropertyChanged(PropertyNames.IdArmazemDeDestino);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Domain.Packing
             {
                 if (this.idMotorista == value) return;
                 this.idMotorista = value;
-                this.OnPropertyChanged(Campo.IdMotorista);
+                this.OnPropertyChanged(PropertyNames.IdMotorista);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Domain.Packing
                 // change.
                 if (String.Equals(this.placaDoVeiculo, value, StringComparison.Ordinal)) return;
                 this.placaDoVeiculo = value;
-                this.OnPropertyChanged(Campo.PlacaDoVeiculo);
+                this.OnPropertyChanged(PropertyNames.PlacaDoVeiculo);
             }
         }
 

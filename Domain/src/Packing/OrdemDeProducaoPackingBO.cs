@@ -26,7 +26,7 @@ namespace Domain.Packing
                 // null to null raises no event.
                 if (this.idPackingHouse == value) return;
                 this.idPackingHouse = value;
-                this.OnPropertyChanged(Campo.IdPackingHouse);
+                this.OnPropertyChanged(PropertyNames.IdPackingHouse);
             }
         }
 
@@ -41,7 +41,7 @@ namespace Domain.Packing
             {
                 if (this.idLavouraDeOrigem == value) return;
                 this.idLavouraDeOrigem = value;
-                this.OnPropertyChanged(Campo.IdLavouraDeOrigem);
+                this.OnPropertyChanged(PropertyNames.IdLavouraDeOrigem);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Domain.Packing
             {
                 if (this.idCliente == value) return;
                 this.idCliente = value;
-                this.OnPropertyChanged(Campo.IdCliente);
+                this.OnPropertyChanged(PropertyNames.IdCliente);
             }
         }
 
@@ -71,7 +71,7 @@ namespace Domain.Packing
             {
                 if (this.idProduto == value) return;
                 this.idProduto = value;
-                this.OnPropertyChanged(Campo.IdProduto);
+                this.OnPropertyChanged(PropertyNames.IdProduto);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Domain.Packing
             {
                 if (this.idFichaTecnica1 == value) return;
                 this.idFichaTecnica1 = value;
-                this.OnPropertyChanged(Campo.IdFichaTecnica1);
+                this.OnPropertyChanged(PropertyNames.IdFichaTecnica1);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Domain.Packing
             {
                 if (this.idFichaTecnica2 == value) return;
                 this.idFichaTecnica2 = value;
-                this.OnPropertyChanged(Campo.IdFichaTecnica2);
+                this.OnPropertyChanged(PropertyNames.IdFichaTecnica2);
             }
         }
 
@@ -116,7 +116,7 @@ namespace Domain.Packing
             {
                 if (this.idFichaTecnica3 == value) return;
                 this.idFichaTecnica3 = value;
-                this.OnPropertyChanged(Campo.IdFichaTecnica3);
+                this.OnPropertyChanged(PropertyNames.IdFichaTecnica3);
             }
         }
         private DateTime dataDeLancamento;
@@ -130,7 +130,7 @@ namespace Domain.Packing
             {
                 if (DateTime.Equals(this.dataDeLancamento, value)) return;
                 this.dataDeLancamento = value;
-                this.OnPropertyChanged(Campo.DataDeLancamento);
+                this.OnPropertyChanged(PropertyNames.DataDeLancamento);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Domain.Packing
                 // raises none.
                 if (object.Equals(this.idsNotasFiscaisDeSaida, value)) return;
                 this.idsNotasFiscaisDeSaida = value;
-                this.OnPropertyChanged(Campo.IdsNotasFiscaisDeSaida);
+                this.OnPropertyChanged(PropertyNames.IdsNotasFiscaisDeSaida);
             }
         }
         /// <summary>

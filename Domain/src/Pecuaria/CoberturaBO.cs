@@ -28,7 +28,7 @@ namespace Domain.Pecuaria
                     return;
 
                 _IdAnimal = value;
-                Atualizou(Propriedade.IdAnimal);
+                Atualizou(PropertyNames.IdAnimal);
             }
         }
 
@@ -43,7 +43,7 @@ namespace Domain.Pecuaria
                     return;
 
                 _DataDaCobertura = value;
-                Atualizou(Propriedade.DataDaCobertura);
+                Atualizou(PropertyNames.DataDaCobertura);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Domain.Pecuaria
                     return;
 
                 _NomeDoTouro = value;
-                Atualizou(Propriedade.NomeDoTouro);
+                Atualizou(PropertyNames.NomeDoTouro);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Domain.Pecuaria
                     return;
 
                 _IdPesagemVacinacao = value;
-                Atualizou(Propriedade.IdPesagemVacinacao);
+                Atualizou(PropertyNames.IdPesagemVacinacao);
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Domain.Pecuaria
                 {
                     item.Repositorio = repositorio;
                 }
-                NotificaAlteracao(Propriedade.Repositorio);
+                NotificaAlteracao(PropertyNames.Repositorio);
 
             }
         }
@@ -75,7 +75,7 @@ namespace Domain.Pecuaria
                 // 10:00 local is stored as 10:00 UTC. The equality check above compares ticks
                 // only, so a value that differs just in Kind is not re-stamped.
                 data = DateTime.SpecifyKind(value, DateTimeKind.Utc);
-                NotificaAlteracao(Propriedade.Data);
+                NotificaAlteracao(PropertyNames.Data);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Domain.Pecuaria
             {
                 if (idLocal == value) return;
                 idLocal = value;
-                NotificaAlteracao(Propriedade.IdLocal);
+                NotificaAlteracao(PropertyNames.IdLocal);
             }
         }
 
@@ -99,9 +99,9 @@ namespace Domain.Pecuaria
                 idTipoDeMovimento = value;
                 // The movement type drives TipoDeMovimento and IsEntrada, so listeners are told
                 // that those derived properties changed too.
-                NotificaAlteracao(Propriedade.TipoDeMovimento);
-                NotificaAlteracao(Propriedade.IsEntrada);
-                NotificaAlteracao(Propriedade.IdTipoDeMovimento);
+                NotificaAlteracao(PropertyNames.TipoDeMovimento);
+                NotificaAlteracao(PropertyNames.IsEntrada);
+                NotificaAlteracao(PropertyNames.IdTipoDeMovimento);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Domain.Pecuaria
             {
                 if (String.Equals(numeroDocumento, value, StringComparison.Ordinal)) return;
                 numeroDocumento = value;
-                NotificaAlteracao(Propriedade.NumeroDocumento);
+                NotificaAlteracao(PropertyNames.NumeroDocumento);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Domain.Pecuaria
             {
                 if (Decimal.Equals(precoUnitario, value)) return;
                 precoUnitario = value;
-                NotificaAlteracao(Propriedade.PrecoUnitario);
+                NotificaAlteracao(PropertyNames.PrecoUnitario);
             }
         }
 
@@ -134,7 +134,7 @@ namespace Domain.Pecuaria
             {
                 if (String.Equals(unidadeDoPreco, value, StringComparison.Ordinal)) return;
                 unidadeDoPreco = value;
-                NotificaAlteracao(Propriedade.UnidadeDoPreco);
+                NotificaAlteracao(PropertyNames.UnidadeDoPreco);
             }
         }
 
@@ -145,7 +145,7 @@ namespace Domain.Pecuaria
             {
                 if (String.Equals(numeroDaGTA, value, StringComparison.Ordinal)) return;
                 numeroDaGTA = value;
-                NotificaAlteracao(Propriedade.NumeroDaGTA);
+                NotificaAlteracao(PropertyNames.NumeroDaGTA);
             }
         }
 
@@ -156,7 +156,7 @@ namespace Domain.Pecuaria
             {
                 if (Nullable.Equals(idEmpresaGTA, value)) return;
                 idEmpresaGTA = value;
-                NotificaAlteracao(Propriedade.IdEmpresaGTA);
+                NotificaAlteracao(PropertyNames.IdEmpresaGTA);
             }
         }
 
@@ -167,7 +167,7 @@ namespace Domain.Pecuaria
             {
                 if (Nullable.Equals(idNotaDeFornecedor, value)) return;
                 idNotaDeFornecedor = value;
-                NotificaAlteracao(Propriedade.IdNotaDeFornecedor);
+                NotificaAlteracao(PropertyNames.IdNotaDeFornecedor);
             }
         }
 
@@ -178,7 +178,7 @@ namespace Domain.Pecuaria
             {
                 if (Nullable.Equals(idNotaDeSaida, value)) return;
                 idNotaDeSaida = value;
-                NotificaAlteracao(Propriedade.IdNotaDeSaida);
+                NotificaAlteracao(PropertyNames.IdNotaDeSaida);
             }
         }
 
@@ -189,7 +189,7 @@ namespace Domain.Pecuaria
             {
                 if (Nullable.Equals(idPesagemVacinacao, value)) return;
                 idPesagemVacinacao = value;
-                NotificaAlteracao(Propriedade.IdPesagemVacinacao);
+                NotificaAlteracao(PropertyNames.IdPesagemVacinacao);
             }
         }
 
@@ -407,7 +407,7 @@ namespace Domain.Pecuaria
                 {
                     if (idMovimento == value) return;
                     idMovimento = value;
-                    NotificaAlteracao(Propriedade.IdMovimento);
+                    NotificaAlteracao(PropertyNames.IdMovimento);
                 }
             }
 
@@ -418,7 +418,7 @@ namespace Domain.Pecuaria
                 {
                     if (idAnimal == value) return;
                     idAnimal = value;
-                    NotificaAlteracao(Propriedade.IdAnimal);
+                    NotificaAlteracao(PropertyNames.IdAnimal);
                 }
             }
 
@@ -429,7 +429,7 @@ namespace Domain.Pecuaria
                 {
                     if (idade == value) return;
                     idade = value;
-                    NotificaAlteracao(Propriedade.Idade);
+                    NotificaAlteracao(PropertyNames.Idade);
                 }
             }
 
@@ -440,7 +440,7 @@ namespace Domain.Pecuaria
                 {
                     if (String.Equals(faixaEtaria, value, StringComparison.Ordinal)) return;
                     faixaEtaria = value;
-                    NotificaAlteracao(Propriedade.FaixaEtaria);
+                    NotificaAlteracao(PropertyNames.FaixaEtaria);
                 }
             }
 
@@ -451,7 +451,7 @@ namespace Domain.Pecuaria
                 {
                     if (Decimal.Equals(peso, value)) return;
                     peso = value;
-                    NotificaAlteracao(Propriedade.Peso);
+                    NotificaAlteracao(PropertyNames.Peso);
                 }
             }
 
@@ -462,7 +462,7 @@ namespace Domain.Pecuaria
                 {
                     if (Nullable.Equals(pesoCarcaca, value)) return;
                     pesoCarcaca = value;
-                    NotificaAlteracao(Propriedade.PesoCarcaca);
+                    NotificaAlteracao(PropertyNames.PesoCarcaca);
                 }
             }
 
@@ -473,7 +473,7 @@ namespace Domain.Pecuaria
                 {
                     if (Nullable.Equals(rendimentoCarcaca, value)) return;
                     rendimentoCarcaca = value;
-                    NotificaAlteracao(Propriedade.RendimentoCarcaca);
+                    NotificaAlteracao(PropertyNames.RendimentoCarcaca);
                 }
             }
 
@@ -484,7 +484,7 @@ namespace Domain.Pecuaria
                 {
                     if (Decimal.Equals(valor, value)) return;
                     valor = value;
-                    NotificaAlteracao(Propriedade.Valor);
+                    NotificaAlteracao(PropertyNames.Valor);
                 }
             }
 
@@ -495,7 +495,7 @@ namespace Domain.Pecuaria
                 {
                     if (Nullable.Equals(valorFrete, value)) return;
                     valorFrete = value;
-                    NotificaAlteracao(Propriedade.ValorFrete);
+                    NotificaAlteracao(PropertyNames.ValorFrete);
                 }
             }
 
@@ -506,7 +506,7 @@ namespace Domain.Pecuaria
                 {
                     if (Nullable.Equals(valorComissao, value)) return;
                     valorComissao = value;
-                    NotificaAlteracao(Propriedade.ValorComissao);
+                    NotificaAlteracao(PropertyNames.ValorComissao);
                 }
             }
 
@@ -517,7 +517,7 @@ namespace Domain.Pecuaria
                 {
                     if (String.Equals(observacoes, value, StringComparison.Ordinal)) return;
                     observacoes = value;
-                    NotificaAlteracao(Propriedade.Observacoes);
+                    NotificaAlteracao(PropertyNames.Observacoes);
                 }
             }
 
@@ -528,7 +528,7 @@ namespace Domain.Pecuaria
                 {
                     if (Object.Equals(animal, value)) return;
                     animal = value;
-                    NotificaAlteracao(Propriedade.Animal);
+                    NotificaAlteracao(PropertyNames.Animal);
                 }
             }
 

@@ -44,7 +44,7 @@ namespace Domain.Pecuaria
                 repositorio = value;
                 foreach (Item i in this.Itens)
                     i.Repositorio = value;
-                this.OnPropertyChanged(Propriedade.Repositorio);
+                this.OnPropertyChanged(PropertyNames.Repositorio);
             }
         }
 
@@ -59,7 +59,7 @@ namespace Domain.Pecuaria
                 if (DateTime.Equals(this.dataRealizacao, value))
                     return;
                 this.dataRealizacao = value;
-                this.OnPropertyChanged(Propriedade.DataRealizacao);
+                this.OnPropertyChanged(PropertyNames.DataRealizacao);
             }
         }
 
@@ -74,8 +74,8 @@ namespace Domain.Pecuaria
                 if (this.idLocalDePecuaria == value)
                     return;
                 this.idLocalDePecuaria = value;
-                this.OnPropertyChanged(Propriedade.LocalDePecuaria);
-                this.OnPropertyChanged(Propriedade.IdLocalDePecuaria);
+                this.OnPropertyChanged(PropertyNames.LocalDePecuaria);
+                this.OnPropertyChanged(PropertyNames.IdLocalDePecuaria);
                 // Clearing the cache makes the next read of LocalDePecuaria load the new location
                 // instead of returning the old one.
                 this.localDePecuaria = null;
@@ -93,8 +93,8 @@ namespace Domain.Pecuaria
                 if (Nullable.Equals(this.idLocalDeArmazenagem, value))
                     return;
                 this.idLocalDeArmazenagem = value;
-                this.OnPropertyChanged(Propriedade.LocalDeArmazenagem);
-                this.OnPropertyChanged(Propriedade.IdLocalDeArmazenagem);
+                this.OnPropertyChanged(PropertyNames.LocalDeArmazenagem);
+                this.OnPropertyChanged(PropertyNames.IdLocalDeArmazenagem);
                 // Clearing the cache makes the next read of LocalDeArmazenagem load the new
                 // location instead of returning the old one.
                 this.localDeArmazenagem = null;
@@ -528,8 +528,8 @@ namespace Domain.Pecuaria
                     this.idItemDeEstoque = value;
                     // Both the navigation name and the id name are notified, so bindings to either
                     // one refresh.
-                    this.OnPropertyChanged(Propriedade.ItemDeEstoque);
-                    this.OnPropertyChanged(Propriedade.IdItemDeEstoque);
+                    this.OnPropertyChanged(PropertyNames.ItemDeEstoque);
+                    this.OnPropertyChanged(PropertyNames.IdItemDeEstoque);
                 }
             }
 
@@ -546,8 +546,8 @@ namespace Domain.Pecuaria
                     this.idLocalDeDestino = value;
                     // Both the navigation name and the id name are notified, so bindings to either
                     // one refresh.
-                    this.OnPropertyChanged(Propriedade.LocalDeDestino);
-                    this.OnPropertyChanged(Propriedade.IdLocalDeDestino);
+                    this.OnPropertyChanged(PropertyNames.LocalDeDestino);
+                    this.OnPropertyChanged(PropertyNames.IdLocalDeDestino);
                 }
             }
 
@@ -562,7 +562,7 @@ namespace Domain.Pecuaria
                     if (decimal.Equals(this.quantidade, value))
                         return;
                     this.quantidade = value;
-                    this.OnPropertyChanged(Propriedade.Quantidade);
+                    this.OnPropertyChanged(PropertyNames.Quantidade);
                 }
             }
 
@@ -614,7 +614,7 @@ namespace Domain.Pecuaria
                     if (this.idPesagemVacinacao == value)
                         return;
                     this.idPesagemVacinacao = value;
-                    this.OnPropertyChanged(Propriedade.IdPesagemVacinacao);
+                    this.OnPropertyChanged(PropertyNames.IdPesagemVacinacao);
                 }
             }
 
@@ -629,7 +629,7 @@ namespace Domain.Pecuaria
                     if (this.idItemDeEstoque == value)
                         return;
                     this.idItemDeEstoque = value;
-                    this.OnPropertyChanged(Propriedade.IdItemDeEstoque);
+                    this.OnPropertyChanged(PropertyNames.IdItemDeEstoque);
                 }
             }
         }
@@ -675,7 +675,7 @@ namespace Domain.Pecuaria
                     // Subitems get the same repository, so the whole tree shares one repository.
                     foreach (SubItem subitem in this.SubItens)
                         subitem.Repositorio = value;
-                    this.OnPropertyChanged(Propriedade.Repositorio);
+                    this.OnPropertyChanged(PropertyNames.Repositorio);
                 }
             }
 
@@ -690,7 +690,7 @@ namespace Domain.Pecuaria
                     if (this.idPesagemVacinacao == value)
                         return;
                     this.idPesagemVacinacao = value;
-                    this.OnPropertyChanged(Propriedade.IdPesagemVacinacao);
+                    this.OnPropertyChanged(PropertyNames.IdPesagemVacinacao);
                 }
             }
 
@@ -705,7 +705,7 @@ namespace Domain.Pecuaria
                     if (this.idAnimal == value)
                         return;
                     this.idAnimal = value;
-                    this.OnPropertyChanged(Propriedade.IdAnimal);
+                    this.OnPropertyChanged(PropertyNames.IdAnimal);
                 }
             }
 
@@ -720,7 +720,7 @@ namespace Domain.Pecuaria
                     if (Nullable.Equals(this.idLocalDeDestino, value))
                         return;
                     this.idLocalDeDestino = value;
-                    this.OnPropertyChanged(Propriedade.IdLocalDeDestino);
+                    this.OnPropertyChanged(PropertyNames.IdLocalDeDestino);
                 }
             }
 
@@ -735,7 +735,7 @@ namespace Domain.Pecuaria
                     if (decimal.Equals(this.peso, value))
                         return;
                     this.peso = value;
-                    this.OnPropertyChanged(Propriedade.Peso);
+                    this.OnPropertyChanged(PropertyNames.Peso);
                 }
             }
 
@@ -750,7 +750,7 @@ namespace Domain.Pecuaria
                     if (string.Equals(this.codigoAnimal, value, StringComparison.Ordinal))
                         return;
                     this.codigoAnimal = value;
-                    this.OnPropertyChanged(Propriedade.CodigoAnimal);
+                    this.OnPropertyChanged(PropertyNames.CodigoAnimal);
                 }
             }
 
@@ -765,7 +765,7 @@ namespace Domain.Pecuaria
                     if (string.Equals(this.codigoAntigo, value, StringComparison.Ordinal))
                         return;
                     this.codigoAntigo = value;
-                    this.OnPropertyChanged(Propriedade.CodigoAntigo);
+                    this.OnPropertyChanged(PropertyNames.CodigoAntigo);
                 }
             }
 
@@ -780,7 +780,7 @@ namespace Domain.Pecuaria
                     if (string.Equals(this.nomeDoTouro, value, StringComparison.Ordinal))
                         return;
                     this.nomeDoTouro = value;
-                    this.OnPropertyChanged(Propriedade.NomeDoTouro);
+                    this.OnPropertyChanged(PropertyNames.NomeDoTouro);
                 }
             }
 
@@ -840,7 +840,7 @@ namespace Domain.Pecuaria
                     if (this.idPesagemVacinacao == value)
                         return;
                     this.idPesagemVacinacao = value;
-                    this.OnPropertyChanged(Propriedade.IdPesagemVacinacao);
+                    this.OnPropertyChanged(PropertyNames.IdPesagemVacinacao);
                 }
             }
 
@@ -855,7 +855,7 @@ namespace Domain.Pecuaria
                     if (this.idItemDePesagemVacinacao == value)
                         return;
                     this.idItemDePesagemVacinacao = value;
-                    this.OnPropertyChanged(Propriedade.IdItemDePesagemVacinacao);
+                    this.OnPropertyChanged(PropertyNames.IdItemDePesagemVacinacao);
                 }
             }
 
@@ -870,7 +870,7 @@ namespace Domain.Pecuaria
                     if (this.idInsumoDePesagemVacinacao == value)
                         return;
                     this.idInsumoDePesagemVacinacao = value;
-                    this.OnPropertyChanged(Propriedade.IdInsumoDePesagemVacinacao);
+                    this.OnPropertyChanged(PropertyNames.IdInsumoDePesagemVacinacao);
                 }
             }
 
@@ -885,7 +885,7 @@ namespace Domain.Pecuaria
                     if (decimal.Equals(this.quantidade, value))
                         return;
                     this.quantidade = value;
-                    this.OnPropertyChanged(Propriedade.Quantidade);
+                    this.OnPropertyChanged(PropertyNames.Quantidade);
                 }
             }
 

@@ -34,7 +34,7 @@ namespace Domain.Pecuaria
                 repositorio = value;
                 if (MovimentoDeOrigem != null) MovimentoDeOrigem.Repositorio = repositorio;
                 if (MovimentoDeDestino != null) MovimentoDeDestino.Repositorio = repositorio;
-                NotificaAlteracao(Propriedade.Repositorio);
+                NotificaAlteracao(PropertyNames.Repositorio);
 
             }
         }
@@ -45,7 +45,7 @@ namespace Domain.Pecuaria
             {
                 if (idMovimentoDeOrigem == value) return;
                 idMovimentoDeOrigem = value;
-                NotificaAlteracao(Propriedade.IdMovimentoDeOrigem);
+                NotificaAlteracao(PropertyNames.IdMovimentoDeOrigem);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Domain.Pecuaria
             {
                 if (idMovimentoDeDestino == value) return;
                 idMovimentoDeDestino = value;
-                NotificaAlteracao(Propriedade.IdMovimentoDeDestino);
+                NotificaAlteracao(PropertyNames.IdMovimentoDeDestino);
             }
         }
 
@@ -67,7 +67,7 @@ namespace Domain.Pecuaria
             {
                 if (Nullable.Equals(idPesagemVacinacao, value)) return;
                 idPesagemVacinacao = value;
-                NotificaAlteracao(Propriedade.IdPesagemVacinacao);
+                NotificaAlteracao(PropertyNames.IdPesagemVacinacao);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Domain.Pecuaria
                 // nothing here keeps them in step.
                 if (Object.Equals(movimentoDeOrigem, value)) return;
                 movimentoDeOrigem = value;
-                NotificaAlteracao(Propriedade.MovimentoDeOrigem);
+                NotificaAlteracao(PropertyNames.MovimentoDeOrigem);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.Pecuaria
             {
                 if (Object.Equals(movimentoDeDestino, value)) return;
                 movimentoDeDestino = value;
-                NotificaAlteracao(Propriedade.MovimentoDeDestino);
+                NotificaAlteracao(PropertyNames.MovimentoDeDestino);
             }
         }
     }

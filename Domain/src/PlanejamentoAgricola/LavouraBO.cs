@@ -32,8 +32,8 @@ namespace Domain.PlanejamentoAgricola
                 if (idAnoAgricola == value)
                     return;
                 idAnoAgricola = value;
-                this.AdicionaPropriedadeModificada(Propriedades.AnoAgricola);
-                this.AdicionaPropriedadeModificada(Propriedades.IdAnoAgricola);
+                this.AdicionaPropriedadeModificada(PropertyNames.AnoAgricola);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdAnoAgricola);
                 // Clearing the cache makes the next read of AnoAgricola load the record for the
                 // new id instead of returning the old one.
                 anoAgricola = null;
@@ -52,7 +52,7 @@ namespace Domain.PlanejamentoAgricola
                 if (String.Equals(safra, value, StringComparison.Ordinal))
                     return;
                 safra = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Safra);
+                this.AdicionaPropriedadeModificada(PropertyNames.Safra);
             }
         }
 
@@ -64,8 +64,8 @@ namespace Domain.PlanejamentoAgricola
                 if (idFazenda == value)
                     return;
                 idFazenda = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Fazenda);
-                this.AdicionaPropriedadeModificada(Propriedades.IdFazenda);
+                this.AdicionaPropriedadeModificada(PropertyNames.Fazenda);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdFazenda);
                 fazenda = null;
             }
         }
@@ -78,11 +78,11 @@ namespace Domain.PlanejamentoAgricola
                 if (idTalhao == value)
                     return;
                 idTalhao = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Talhao);
+                this.AdicionaPropriedadeModificada(PropertyNames.Talhao);
                 // Descricao is built from the field's codes and names, so it is marked as changed
                 // together with the field id.
-                this.AdicionaPropriedadeModificada(Propriedades.Descricao);
-                this.AdicionaPropriedadeModificada(Propriedades.IdTalhao);
+                this.AdicionaPropriedadeModificada(PropertyNames.Descricao);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdTalhao);
                 // Dropping the cached field forces Talhao, and the Fazenda it leads to, to be
                 // loaded again for the new id.
                 talhao = null;
@@ -97,8 +97,8 @@ namespace Domain.PlanejamentoAgricola
                 if (idCentroDeCusto == value)
                     return;
                 idCentroDeCusto = value;
-                this.AdicionaPropriedadeModificada(Propriedades.CentroDeCusto);
-                this.AdicionaPropriedadeModificada(Propriedades.IdCentroDeCusto);
+                this.AdicionaPropriedadeModificada(PropertyNames.CentroDeCusto);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdCentroDeCusto);
                 centroDeCusto = null;
             }
         }
@@ -115,10 +115,10 @@ namespace Domain.PlanejamentoAgricola
                 area = value;
                 // ProducaoEstimada is derived from Area, so callers tracking changes see it move
                 // with the area.
-                this.AdicionaPropriedadeModificada(Propriedades.ProducaoEstimada);
+                this.AdicionaPropriedadeModificada(PropertyNames.ProducaoEstimada);
                 // Descricao ends with the area in hectares and is empty for a zero area.
-                this.AdicionaPropriedadeModificada(Propriedades.Descricao);
-                this.AdicionaPropriedadeModificada(Propriedades.Area);
+                this.AdicionaPropriedadeModificada(PropertyNames.Descricao);
+                this.AdicionaPropriedadeModificada(PropertyNames.Area);
             }
         }
 
@@ -132,7 +132,7 @@ namespace Domain.PlanejamentoAgricola
                 if (ordemDePlantio == value)
                     return;
                 ordemDePlantio = value;
-                this.AdicionaPropriedadeModificada(Propriedades.OrdemDePlantio);
+                this.AdicionaPropriedadeModificada(PropertyNames.OrdemDePlantio);
             }
         }
 
@@ -146,7 +146,7 @@ namespace Domain.PlanejamentoAgricola
                 if (String.Equals(tipoDeCultura, value, StringComparison.Ordinal))
                     return;
                 tipoDeCultura = value;
-                this.AdicionaPropriedadeModificada(Propriedades.TipoDeCultura);
+                this.AdicionaPropriedadeModificada(PropertyNames.TipoDeCultura);
             }
         }
 
@@ -158,12 +158,12 @@ namespace Domain.PlanejamentoAgricola
                 if (idCultura == value)
                     return;
                 idCultura = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Cultura);
+                this.AdicionaPropriedadeModificada(PropertyNames.Cultura);
                 // Descricao and NomeDaCulturaEVariedade both print the crop name, so they are
                 // flagged together with the crop id.
-                this.AdicionaPropriedadeModificada(Propriedades.Descricao);
-                this.AdicionaPropriedadeModificada(Propriedades.NomeDaCulturaEVariedade);
-                this.AdicionaPropriedadeModificada(Propriedades.IdCultura);
+                this.AdicionaPropriedadeModificada(PropertyNames.Descricao);
+                this.AdicionaPropriedadeModificada(PropertyNames.NomeDaCulturaEVariedade);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdCultura);
                 cultura = null;
             }
         }
@@ -178,10 +178,10 @@ namespace Domain.PlanejamentoAgricola
                 if (idVariedade == value)
                     return; 
                 idVariedade = value;
-                this.AdicionaPropriedadeModificada(Propriedades.NomeDaCulturaEVariedade);
-                this.AdicionaPropriedadeModificada(Propriedades.Variedade);
-                this.AdicionaPropriedadeModificada(Propriedades.Descricao);
-                this.AdicionaPropriedadeModificada(Propriedades.IdVariedade);
+                this.AdicionaPropriedadeModificada(PropertyNames.NomeDaCulturaEVariedade);
+                this.AdicionaPropriedadeModificada(PropertyNames.Variedade);
+                this.AdicionaPropriedadeModificada(PropertyNames.Descricao);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdVariedade);
                 variedade = null;
             }
         }
@@ -196,7 +196,7 @@ namespace Domain.PlanejamentoAgricola
                 if (populacao == value)
                     return;
                 populacao = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Populacao);
+                this.AdicionaPropriedadeModificada(PropertyNames.Populacao);
             }
         }
 
@@ -210,7 +210,7 @@ namespace Domain.PlanejamentoAgricola
                 if (pms == value)
                     return;
                 pms = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Pms);
+                this.AdicionaPropriedadeModificada(PropertyNames.Pms);
             }
         }
 
@@ -224,7 +224,7 @@ namespace Domain.PlanejamentoAgricola
                 if (germinacao == value)
                     return;
                 germinacao = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Germinacao);
+                this.AdicionaPropriedadeModificada(PropertyNames.Germinacao);
             }
         }
 
@@ -238,7 +238,7 @@ namespace Domain.PlanejamentoAgricola
                 if (coeficienteDeAjuste == value)
                     return;
                 coeficienteDeAjuste = value;
-                this.AdicionaPropriedadeModificada(Propriedades.CoeficienteDeAjuste);
+                this.AdicionaPropriedadeModificada(PropertyNames.CoeficienteDeAjuste);
             }
         }
 
@@ -252,7 +252,7 @@ namespace Domain.PlanejamentoAgricola
                 if (quantidadeUnitariaDeSementes == value)
                     return;
                 quantidadeUnitariaDeSementes = value;
-                this.AdicionaPropriedadeModificada(Propriedades.QuantidadeUnitariaDeSementes);
+                this.AdicionaPropriedadeModificada(PropertyNames.QuantidadeUnitariaDeSementes);
             }
         }
 
@@ -266,7 +266,7 @@ namespace Domain.PlanejamentoAgricola
                 if (quantidadeTotalDeSementes == value)
                     return;
                 quantidadeTotalDeSementes = value;
-                this.AdicionaPropriedadeModificada(Propriedades.QuantidadeTotalDeSementes);
+                this.AdicionaPropriedadeModificada(PropertyNames.QuantidadeTotalDeSementes);
             }
         }
 
@@ -281,8 +281,8 @@ namespace Domain.PlanejamentoAgricola
                     return;
                 produtividade = value;
                 // Produtividade also feeds ProducaoEstimada.
-                this.AdicionaPropriedadeModificada(Propriedades.ProducaoEstimada);
-                this.AdicionaPropriedadeModificada(Propriedades.Produtividade);
+                this.AdicionaPropriedadeModificada(PropertyNames.ProducaoEstimada);
+                this.AdicionaPropriedadeModificada(PropertyNames.Produtividade);
             }
         }
 
@@ -294,8 +294,8 @@ namespace Domain.PlanejamentoAgricola
                 if (idEmpresa == value)
                     return;
                 idEmpresa = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Empresa);
-                this.AdicionaPropriedadeModificada(Propriedades.IdEmpresa);
+                this.AdicionaPropriedadeModificada(PropertyNames.Empresa);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdEmpresa);
                 empresa = null;
             }
         }
@@ -310,7 +310,7 @@ namespace Domain.PlanejamentoAgricola
                 if (situacao == value)
                     return;
                 situacao = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Situacao);
+                this.AdicionaPropriedadeModificada(PropertyNames.Situacao);
             }
         }
 
@@ -324,7 +324,7 @@ namespace Domain.PlanejamentoAgricola
                 if (percentagemColhida == value)
                     return;
                 percentagemColhida = value;
-                this.AdicionaPropriedadeModificada(Propriedades.PercentagemColhida);
+                this.AdicionaPropriedadeModificada(PropertyNames.PercentagemColhida);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Domain.PlanejamentoAgricola
                 if (dataDePlantioInicial == value)
                     return;
                 dataDePlantioInicial = value;
-                this.AdicionaPropriedadeModificada(Propriedades.DataDePlantioInicial);
+                this.AdicionaPropriedadeModificada(PropertyNames.DataDePlantioInicial);
             }
         }
 
@@ -352,7 +352,7 @@ namespace Domain.PlanejamentoAgricola
                 if (dataDePlantioFinal == value)
                     return;
                 dataDePlantioFinal = value;
-                this.AdicionaPropriedadeModificada(Propriedades.DataDePlantioFinal);
+                this.AdicionaPropriedadeModificada(PropertyNames.DataDePlantioFinal);
             }
         }
 
@@ -366,7 +366,7 @@ namespace Domain.PlanejamentoAgricola
                 if (dataMedia == value)
                     return;
                 dataMedia = value;
-                this.AdicionaPropriedadeModificada(Propriedades.DataMedia);
+                this.AdicionaPropriedadeModificada(PropertyNames.DataMedia);
             }
         }
 

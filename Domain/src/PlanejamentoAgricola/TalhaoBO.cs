@@ -21,7 +21,7 @@ namespace Domain.PlanejamentoAgricola
                 if (id == value)
                     return;
                 id = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Id);
+                this.AdicionaPropriedadeModificada(PropertyNames.Id);
             }
         }
 
@@ -37,7 +37,7 @@ namespace Domain.PlanejamentoAgricola
                 if (Object.Equals(timeStamp, value))
                     return;
                 timeStamp = value;
-                this.AdicionaPropriedadeModificada(Propriedades.TimeStamp);
+                this.AdicionaPropriedadeModificada(PropertyNames.TimeStamp);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Domain.PlanejamentoAgricola
                 if (idAnoAgricola == value)
                     return;
                 idAnoAgricola = value;
-                this.AdicionaPropriedadeModificada(Propriedades.IdAnoAgricola);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdAnoAgricola);
             }
         }
 
@@ -66,8 +66,8 @@ namespace Domain.PlanejamentoAgricola
                     return;
                 idFazenda = value;
                 fazenda = null;
-                this.AdicionaPropriedadeModificada(Propriedades.Fazenda);
-                this.AdicionaPropriedadeModificada(Propriedades.IdFazenda);
+                this.AdicionaPropriedadeModificada(PropertyNames.Fazenda);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdFazenda);
             }
         }
 
@@ -82,8 +82,8 @@ namespace Domain.PlanejamentoAgricola
                     return;
                 codigo = value;
                 // CodigoENome is built from code and name, so it is flagged with either one.
-                this.AdicionaPropriedadeModificada(Propriedades.CodigoENome);
-                this.AdicionaPropriedadeModificada(Propriedades.Codigo);
+                this.AdicionaPropriedadeModificada(PropertyNames.CodigoENome);
+                this.AdicionaPropriedadeModificada(PropertyNames.Codigo);
             }
         }
 
@@ -97,8 +97,8 @@ namespace Domain.PlanejamentoAgricola
                 if (String.Equals(nome, value, StringComparison.Ordinal))
                     return;
                 nome = value;
-                this.AdicionaPropriedadeModificada(Propriedades.CodigoENome);
-                this.AdicionaPropriedadeModificada(Propriedades.Nome);
+                this.AdicionaPropriedadeModificada(PropertyNames.CodigoENome);
+                this.AdicionaPropriedadeModificada(PropertyNames.Nome);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Domain.PlanejamentoAgricola
                 if (areaUtil == value)
                     return;
                 areaUtil = value;
-                this.AdicionaPropriedadeModificada(Propriedades.AreaUtil);
+                this.AdicionaPropriedadeModificada(PropertyNames.AreaUtil);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Domain.PlanejamentoAgricola
                 if (teorDeArgila == value)
                     return;
                 teorDeArgila = value;
-                this.AdicionaPropriedadeModificada(Propriedades.TeorDeArgila);
+                this.AdicionaPropriedadeModificada(PropertyNames.TeorDeArgila);
             }
         }
 

@@ -20,7 +20,7 @@ namespace Domain.PlanejamentoAgricola
                 if (string.Equals(nome, value))
                     return;
                 nome = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Nome);
+                this.AdicionaPropriedadeModificada(PropertyNames.Nome);
             }
         }
 
@@ -34,7 +34,7 @@ namespace Domain.PlanejamentoAgricola
                 if (idCultura == value)
                     return;
                 idCultura = value;
-                this.AdicionaPropriedadeModificada(Propriedades.IdCultura);
+                this.AdicionaPropriedadeModificada(PropertyNames.IdCultura);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Domain.PlanejamentoAgricola
                 if (ativo == value)
                     return;
                 ativo = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Ativo);
+                this.AdicionaPropriedadeModificada(PropertyNames.Ativo);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Domain.PlanejamentoAgricola
                 if (ciclo == value)
                     return;
                 ciclo = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Ciclo);
+                this.AdicionaPropriedadeModificada(PropertyNames.Ciclo);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Domain.PlanejamentoAgricola
                 if (String.Equals(cor, value, StringComparison.Ordinal))
                     return;
                 cor = value;
-                this.AdicionaPropriedadeModificada(Propriedades.Cor);
+                this.AdicionaPropriedadeModificada(PropertyNames.Cor);
             }
         }
 

@@ -32,7 +32,7 @@ namespace Domain.Racoes
                 {
                     if (idPlano == value) return;
                     idPlano = value;
-                    NotifyChanged(Prop.IdPlano);
+                    NotifyChanged(PropertyNames.IdPlano);
                 }
             }
 
@@ -43,7 +43,7 @@ namespace Domain.Racoes
                 {
                     if (sequencia == value) return;
                     sequencia = value;
-                    NotifyChanged(Prop.Sequencia);
+                    NotifyChanged(PropertyNames.Sequencia);
                 }
             }
 
@@ -55,8 +55,8 @@ namespace Domain.Racoes
                     if (int.Equals(idItemDePedido, value)) return;
 
                     idItemDePedido = value;
-                    NotifyChanged(Prop.Pedido);
-                    NotifyChanged(Prop.IdItemDePedido);
+                    NotifyChanged(PropertyNames.Pedido);
+                    NotifyChanged(PropertyNames.IdItemDePedido);
 
                     // The cached order is dropped so that the next read of Pedido loads it with
                     // the new id.
@@ -71,8 +71,8 @@ namespace Domain.Racoes
                 {
                     if (idItemDeEstoque == value) return;
                     idItemDeEstoque = value;
-                    NotifyChanged(Prop.ItemDeEstoque);
-                    NotifyChanged(Prop.IdItemDeEstoque);
+                    NotifyChanged(PropertyNames.ItemDeEstoque);
+                    NotifyChanged(PropertyNames.IdItemDeEstoque);
 
                     // The cached stock item is dropped so that the next read of ItemDeEstoque
                     // loads it with the new id.
@@ -89,7 +89,7 @@ namespace Domain.Racoes
                         return;
 
                     quantidadeAProduzir = value;
-                    NotifyChanged(Prop.QuantidadeAProduzir);
+                    NotifyChanged(PropertyNames.QuantidadeAProduzir);
                 }
             }
 
@@ -102,7 +102,7 @@ namespace Domain.Racoes
                         return;
 
                     quantidadeProduzida = value;
-                    NotifyChanged(Prop.QuantidadeProduzida);
+                    NotifyChanged(PropertyNames.QuantidadeProduzida);
                 }
             }
 

@@ -24,7 +24,7 @@ namespace Domain.Racoes
             {
                 if (idWorkflow == value) return;
                 idWorkflow = value;
-                NotifyChanged(Prop.IdWorkflow);
+                NotifyChanged(PropertyNames.IdWorkflow);
             }
         }
 
@@ -37,7 +37,7 @@ namespace Domain.Racoes
                     return;
 
                 dataDeProducao = value;
-                NotifyChanged(Prop.DataDeProducao);
+                NotifyChanged(PropertyNames.DataDeProducao);
             }
         }
 

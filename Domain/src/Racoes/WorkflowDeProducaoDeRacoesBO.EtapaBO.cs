@@ -27,7 +27,7 @@ namespace Domain.Racoes
                 {
                     if (idWorkflow == value) return;
                     idWorkflow = value;
-                    NotifyChanged(Prop.IdWorkflow);
+                    NotifyChanged(PropertyNames.IdWorkflow);
                 }
             }
 
@@ -38,7 +38,7 @@ namespace Domain.Racoes
                 {
                     if (numeroDaEtapa == value) return;
                     numeroDaEtapa = value;
-                    NotifyChanged(Prop.NumeroDaEtapa);
+                    NotifyChanged(PropertyNames.NumeroDaEtapa);
                 }
             }
 
@@ -53,7 +53,7 @@ namespace Domain.Racoes
                         return;
 
                     dataEHoraRealizacao = value;
-                    NotifyChanged(Prop.DataEHoraRealizacao);
+                    NotifyChanged(PropertyNames.DataEHoraRealizacao);
                 }
             }
 
@@ -66,7 +66,7 @@ namespace Domain.Racoes
                         return;
 
                     idUsuario = value;
-                    NotifyChanged(Prop.IdUsuario);
+                    NotifyChanged(PropertyNames.IdUsuario);
                 }
             }
 

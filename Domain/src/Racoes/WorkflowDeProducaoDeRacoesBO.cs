@@ -27,9 +27,9 @@ namespace Domain.Racoes
                     return;
 
                 dataDeProducao = value;
-                NotifyChanged(Prop.Bateladas);
-                NotifyChanged(Prop.IsContemRacoesMedicadas);
-                NotifyChanged(Prop.DataDeProducao);
+                NotifyChanged(PropertyNames.Bateladas);
+                NotifyChanged(PropertyNames.IsContemRacoesMedicadas);
+                NotifyChanged(PropertyNames.DataDeProducao);
             }
         }
 

@@ -31,7 +31,7 @@ namespace Domain.Vendas
                 if (_IdNota != value)
                 {
                     _IdNota = value;
-                    onPropertyChanged(Properties.IdNota);
+                    onPropertyChanged(PropertyNames.IdNota);
                 }
             }
         }
@@ -46,7 +46,7 @@ namespace Domain.Vendas
                 if (DateTime.Equals(_DataDaEntrega, value) == false)
                 {
                     _DataDaEntrega = value;
-                    onPropertyChanged(Properties.DataDaEntrega);
+                    onPropertyChanged(PropertyNames.DataDaEntrega);
                 }
             }
         }
@@ -61,7 +61,7 @@ namespace Domain.Vendas
                 if (String.Equals(_NumeroNFEntrada, value, StringComparison.Ordinal) == false)
                 {
                     _NumeroNFEntrada = value;
-                    onPropertyChanged(Properties.NumeroNFEntrada);
+                    onPropertyChanged(PropertyNames.NumeroNFEntrada);
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace Domain.Vendas
                 if (String.Equals(_NumeroRomaneioEntrada, value, StringComparison.Ordinal) == false)
                 {
                     _NumeroRomaneioEntrada = value;
-                    onPropertyChanged(Properties.NumeroRomaneioEntrada);
+                    onPropertyChanged(PropertyNames.NumeroRomaneioEntrada);
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace Domain.Vendas
                 if (String.Equals(_NumeroTicketEntrada, value, StringComparison.Ordinal) == false)
                 {
                     _NumeroTicketEntrada = value;
-                    onPropertyChanged(Properties.NumeroTicketEntrada);
+                    onPropertyChanged(PropertyNames.NumeroTicketEntrada);
                 }
             }
         }
@@ -355,7 +355,7 @@ namespace Domain.Vendas
                     if (_IdConfirmacao != value)
                     {
                         _IdConfirmacao = value;
-                        onPropertyChanged(Properties.IdConfirmacao);
+                        onPropertyChanged(PropertyNames.IdConfirmacao);
                     }
                 }
             }
@@ -370,7 +370,7 @@ namespace Domain.Vendas
                     if (_IdNota != value)
                     {
                         _IdNota = value;
-                        onPropertyChanged(Properties.IdNota);
+                        onPropertyChanged(PropertyNames.IdNota);
                     }
                 }
             }
@@ -385,7 +385,7 @@ namespace Domain.Vendas
                     if (_IdItemDeNota != value)
                     {
                         _IdItemDeNota = value;
-                        onPropertyChanged(Properties.IdItemDeNota);
+                        onPropertyChanged(PropertyNames.IdItemDeNota);
                     }
                 }
             }
@@ -400,7 +400,7 @@ namespace Domain.Vendas
                     if (Decimal.Equals(_PesoBruto, value) == false)
                     {
                         _PesoBruto = value;
-                        onPropertyChanged(Properties.PesoBruto);
+                        onPropertyChanged(PropertyNames.PesoBruto);
                     }
                 }
             }
@@ -415,7 +415,7 @@ namespace Domain.Vendas
                     if (Decimal.Equals(_Tara, value) == false)
                     {
                         _Tara = value;
-                        onPropertyChanged(Properties.Tara);
+                        onPropertyChanged(PropertyNames.Tara);
                     }
                 }
             }
@@ -430,7 +430,7 @@ namespace Domain.Vendas
                     if (Decimal.Equals(_PesoLiquido, value) == false)
                     {
                         _PesoLiquido = value;
-                        onPropertyChanged(Properties.PesoLiquido);
+                        onPropertyChanged(PropertyNames.PesoLiquido);
                     }
                 }
             }
@@ -445,7 +445,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_Quantidade, value) == false)
                     {
                         _Quantidade = value;
-                        onPropertyChanged(Properties.Quantidade);
+                        onPropertyChanged(PropertyNames.Quantidade);
                     }
                 }
             }
@@ -460,7 +460,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_ValorUnitario, value) == false)
                     {
                         _ValorUnitario = value;
-                        onPropertyChanged(Properties.ValorUnitario);
+                        onPropertyChanged(PropertyNames.ValorUnitario);
                     }
                 }
             }
@@ -475,7 +475,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_ValorTotal, value) == false)
                     {
                         _ValorTotal = value;
-                        onPropertyChanged(Properties.ValorTotal);
+                        onPropertyChanged(PropertyNames.ValorTotal);
                     }
                 }
             }
@@ -490,7 +490,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_IdTabelaDeClassificacao, value) == false)
                     {
                         _IdTabelaDeClassificacao = value;
-                        onPropertyChanged(Properties.IdTabelaDeClassificacao);
+                        onPropertyChanged(PropertyNames.IdTabelaDeClassificacao);
                     }
                 }
             }
@@ -505,7 +505,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_QuantidadeBaseClassificacao, value) == false)
                     {
                         _QuantidadeBaseClassificacao = value;
-                        onPropertyChanged(Properties.QuantidadeBaseClassificacao);
+                        onPropertyChanged(PropertyNames.QuantidadeBaseClassificacao);
                     }
                 }
             }
@@ -630,7 +630,7 @@ namespace Domain.Vendas
                     if (_IdConfirmacao != value)
                     {
                         _IdConfirmacao = value;
-                        onPropertyChanged(Properties.IdConfirmacao);
+                        onPropertyChanged(PropertyNames.IdConfirmacao);
                     }
                 }
             }
@@ -645,7 +645,7 @@ namespace Domain.Vendas
                     if (_IdNota != value)
                     {
                         _IdNota = value;
-                        onPropertyChanged(Properties.IdNota);
+                        onPropertyChanged(PropertyNames.IdNota);
                     }
                 }
             }
@@ -660,7 +660,7 @@ namespace Domain.Vendas
                     if (_IdVolumeDeNota != value)
                     {
                         _IdVolumeDeNota = value;
-                        onPropertyChanged(Properties.IdVolumeDeNota);
+                        onPropertyChanged(PropertyNames.IdVolumeDeNota);
                     }
                 }
             }
@@ -675,7 +675,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_Quantidade, value) == false)
                     {
                         _Quantidade = value;
-                        onPropertyChanged(Properties.Quantidade);
+                        onPropertyChanged(PropertyNames.Quantidade);
                     }
                 }
             }
@@ -690,7 +690,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_PesoBruto, value) == false)
                     {
                         _PesoBruto = value;
-                        onPropertyChanged(Properties.PesoBruto);
+                        onPropertyChanged(PropertyNames.PesoBruto);
                     }
                 }
             }
@@ -705,7 +705,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_PesoLiquido, value) == false)
                     {
                         _PesoLiquido = value;
-                        onPropertyChanged(Properties.PesoLiquido);
+                        onPropertyChanged(PropertyNames.PesoLiquido);
                     }
                 }
             }
@@ -759,7 +759,7 @@ namespace Domain.Vendas
                     if (_IdItemDeConfirmacaoDeEntrega != value)
                     {
                         _IdItemDeConfirmacaoDeEntrega = value;
-                        onPropertyChanged(Properties.IdItemDeConfirmacaoDeEntrega);
+                        onPropertyChanged(PropertyNames.IdItemDeConfirmacaoDeEntrega);
                     }
                 }
             }
@@ -774,7 +774,7 @@ namespace Domain.Vendas
                     if (_IdVariavel != value)
                     {
                         _IdVariavel = value;
-                        onPropertyChanged(Properties.IdVariavel);
+                        onPropertyChanged(PropertyNames.IdVariavel);
                     }
                 }
             }
@@ -789,7 +789,7 @@ namespace Domain.Vendas
                     if (_QuantidadeBase != value)
                     {
                         _QuantidadeBase = value;
-                        onPropertyChanged(Properties.QuantidadeBase);
+                        onPropertyChanged(PropertyNames.QuantidadeBase);
                     }
                 }
             }
@@ -804,7 +804,7 @@ namespace Domain.Vendas
                     if (Decimal.Equals(_Leitura, value) == false)
                     {
                         _Leitura = value;
-                        onPropertyChanged(Properties.Leitura);
+                        onPropertyChanged(PropertyNames.Leitura);
                     }
                 }
             }
@@ -819,7 +819,7 @@ namespace Domain.Vendas
                     if (Decimal.Equals(_PercentagemDesconto, value) == false)
                     {
                         _PercentagemDesconto = value;
-                        onPropertyChanged(Properties.PercentagemDesconto);
+                        onPropertyChanged(PropertyNames.PercentagemDesconto);
                     }
                 }
             }
@@ -834,7 +834,7 @@ namespace Domain.Vendas
                     if (_QuantidadeDesconto != value)
                     {
                         _QuantidadeDesconto = value;
-                        onPropertyChanged(Properties.QuantidadeDesconto);
+                        onPropertyChanged(PropertyNames.QuantidadeDesconto);
                     }
                 }
             }
@@ -849,7 +849,7 @@ namespace Domain.Vendas
                     if (_IsDescontoFixado != value)
                     {
                         _IsDescontoFixado = value;
-                        onPropertyChanged(Properties.IsDescontoFixado);
+                        onPropertyChanged(PropertyNames.IsDescontoFixado);
                     }
                 }
             }
@@ -897,7 +897,7 @@ namespace Domain.Vendas
                     if (_IdItemDeConfirmacaoDeEntrega != value)
                     {
                         _IdItemDeConfirmacaoDeEntrega = value;
-                        onPropertyChanged(Properties.IdItemDeConfirmacaoDeEntrega);
+                        onPropertyChanged(PropertyNames.IdItemDeConfirmacaoDeEntrega);
                     }
                 }
             }
@@ -912,7 +912,7 @@ namespace Domain.Vendas
                     if (_IdContrato != value)
                     {
                         _IdContrato = value;
-                        onPropertyChanged(Properties.IdContrato);
+                        onPropertyChanged(PropertyNames.IdContrato);
                     }
                 }
             }
@@ -927,7 +927,7 @@ namespace Domain.Vendas
                     if (Decimal.Equals(_Quantidade, value) == false)
                     {
                         _Quantidade = value;
-                        onPropertyChanged(Properties.Quantidade);
+                        onPropertyChanged(PropertyNames.Quantidade);
                     }
                 }
             }
@@ -942,7 +942,7 @@ namespace Domain.Vendas
                     if (Decimal.Equals(_Percentagem, value) == false)
                     {
                         _Percentagem = value;
-                        onPropertyChanged(Properties.Percentagem);
+                        onPropertyChanged(PropertyNames.Percentagem);
                     }
                 }
             }

@@ -12,7 +12,7 @@ namespace Domain.Vendas
             /// <summary>
             /// One line of an outgoing invoice. Every setter returns early when the new value
             /// equals the stored one. Otherwise it stores the value and raises a notification named
-            /// from NomesDePropriedades. The id setters of linked records also drop the record
+            /// from PropertyNames. The id setters of linked records also drop the record
             /// cached for the old id.
             /// </summary>
             int _idNota;
@@ -26,7 +26,7 @@ namespace Domain.Vendas
                     if (_idNota == value)
                         return;
                     _idNota = value;
-                    NotifyPropertyChanged(NomesDePropriedades.IdNota);
+                    NotifyPropertyChanged(PropertyNames.IdNota);
                 }
             }
 
@@ -45,8 +45,8 @@ namespace Domain.Vendas
                     // A change notifies both the linked record and the id. It then clears the
                     // ItemDeEstoqueBO cached for the old id. An equal value returns early and
                     // keeps the cache.
-                    NotifyPropertyChanged(NomesDePropriedades.ItemDeEstoque);
-					NotifyPropertyChanged(NomesDePropriedades.IdItem);
+                    NotifyPropertyChanged(PropertyNames.ItemDeEstoque);
+					NotifyPropertyChanged(PropertyNames.IdItem);
                     _itemDeEstoque = null;
                 }
             }
@@ -62,8 +62,8 @@ namespace Domain.Vendas
                     _idLote = value;
                     // The Lote notification is raised along with IdLote, and the LoteDeEstoqueBO
                     // cached for the old id is cleared.
-                    NotifyPropertyChanged(NomesDePropriedades.Lote);
-					NotifyPropertyChanged(NomesDePropriedades.IdLote);
+                    NotifyPropertyChanged(PropertyNames.Lote);
+					NotifyPropertyChanged(PropertyNames.IdLote);
                     _lote = null;
                 }
             }
@@ -79,9 +79,9 @@ namespace Domain.Vendas
                     _idUnidadeDeMedida = value;
                     // PesoEmKg is notified along with the unit because it depends on the unit.
                     // Quantidade raises it for the same reason.
-                    NotifyPropertyChanged(NomesDePropriedades.UnidadeDeMedida);
-                    NotifyPropertyChanged(NomesDePropriedades.PesoEmKg);
-					NotifyPropertyChanged(NomesDePropriedades.IdUnidadeDeMedida);
+                    NotifyPropertyChanged(PropertyNames.UnidadeDeMedida);
+                    NotifyPropertyChanged(PropertyNames.PesoEmKg);
+					NotifyPropertyChanged(PropertyNames.IdUnidadeDeMedida);
                     _unidadeDeMedida = null;
                 }
             }
@@ -95,8 +95,8 @@ namespace Domain.Vendas
                     if (Nullable.Equals(_idLocalDeArmazenagem, value))
                         return;
                     _idLocalDeArmazenagem = value;
-                    NotifyPropertyChanged(NomesDePropriedades.LocalDeArmazenagem);
-					NotifyPropertyChanged(NomesDePropriedades.IdLocalDeArmazenagem);
+                    NotifyPropertyChanged(PropertyNames.LocalDeArmazenagem);
+					NotifyPropertyChanged(PropertyNames.IdLocalDeArmazenagem);
                     _localDeArmazenagem = null;
                 }
             }
@@ -112,8 +112,8 @@ namespace Domain.Vendas
                     _idContratoDeVendaDeGraos = value;
                     // The cached ContratoDeVendaDeGraosBO is cleared after both notifications, so
                     // it is never kept for an id other than the current one.
-                    NotifyPropertyChanged(NomesDePropriedades.ContratoDeVendaDeGraos);
-					NotifyPropertyChanged(NomesDePropriedades.IdContratoDeVendaDeGraos);
+                    NotifyPropertyChanged(PropertyNames.ContratoDeVendaDeGraos);
+					NotifyPropertyChanged(PropertyNames.IdContratoDeVendaDeGraos);
                     _contratoDeVendaDeGraos = null;
                 }
             }
@@ -132,8 +132,8 @@ namespace Domain.Vendas
                     _quantidade = value;
                     // A new quantity changes PesoEmKg as well, so both notifications are raised.
                     // Neither ValorTotal nor ValorLiquido is notified.
-                    NotifyPropertyChanged(NomesDePropriedades.PesoEmKg);
-                    NotifyPropertyChanged(NomesDePropriedades.Quantidade);
+                    NotifyPropertyChanged(PropertyNames.PesoEmKg);
+                    NotifyPropertyChanged(PropertyNames.Quantidade);
                 }
             }
 
@@ -146,7 +146,7 @@ namespace Domain.Vendas
                     if (_valorUnitario == value)
                         return;
                     _valorUnitario = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorUnitario);
+                    NotifyPropertyChanged(PropertyNames.ValorUnitario);
                 }
             }
 
@@ -162,7 +162,7 @@ namespace Domain.Vendas
                     if (_valorTotal == value)
                         return;
                     _valorTotal = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorTotal);
+                    NotifyPropertyChanged(PropertyNames.ValorTotal);
                 }
             }
 
@@ -175,7 +175,7 @@ namespace Domain.Vendas
                     if (_valorDesconto == value)
                         return;
                     _valorDesconto = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorDesconto);
+                    NotifyPropertyChanged(PropertyNames.ValorDesconto);
                 }
             }
 
@@ -188,7 +188,7 @@ namespace Domain.Vendas
                     if (_valorIcms == value)
                         return;
                     _valorIcms = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorIcms);
+                    NotifyPropertyChanged(PropertyNames.ValorIcms);
                 }
             }
 
@@ -201,7 +201,7 @@ namespace Domain.Vendas
                     if (_valorIcmsSt == value)
                         return;
                     _valorIcmsSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorIcmsSt);
+                    NotifyPropertyChanged(PropertyNames.ValorIcmsSt);
                 }
             }
 
@@ -214,7 +214,7 @@ namespace Domain.Vendas
                     if (_valorIcmsDesonerado == value)
                         return;
                     _valorIcmsDesonerado = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorIcmsDesonerado);
+                    NotifyPropertyChanged(PropertyNames.ValorIcmsDesonerado);
                 }
             }
 
@@ -227,7 +227,7 @@ namespace Domain.Vendas
                     if (_valorIpi == value)
                         return;
                     _valorIpi = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorIpi);
+                    NotifyPropertyChanged(PropertyNames.ValorIpi);
                 }
             }
 
@@ -240,7 +240,7 @@ namespace Domain.Vendas
                     if (_valorPis == value)
                         return;
                     _valorPis = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorPis);
+                    NotifyPropertyChanged(PropertyNames.ValorPis);
                 }
             }
 
@@ -253,7 +253,7 @@ namespace Domain.Vendas
                     if (_valorPisSt == value)
                         return;
                     _valorPisSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorPisSt);
+                    NotifyPropertyChanged(PropertyNames.ValorPisSt);
                 }
             }
 
@@ -266,7 +266,7 @@ namespace Domain.Vendas
                     if (_valorCofins == value)
                         return;
                     _valorCofins = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorCofins);
+                    NotifyPropertyChanged(PropertyNames.ValorCofins);
                 }
             }
 
@@ -279,7 +279,7 @@ namespace Domain.Vendas
                     if (_valorCofinsSt == value)
                         return;
                     _valorCofinsSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorCofinsSt);
+                    NotifyPropertyChanged(PropertyNames.ValorCofinsSt);
                 }
             }
 
@@ -292,7 +292,7 @@ namespace Domain.Vendas
                     if (_valorFrete == value)
                         return;
                     _valorFrete = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorFrete);
+                    NotifyPropertyChanged(PropertyNames.ValorFrete);
                 }
             }
 
@@ -305,7 +305,7 @@ namespace Domain.Vendas
                     if (_valorSeguro == value)
                         return;
                     _valorSeguro = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorSeguro);
+                    NotifyPropertyChanged(PropertyNames.ValorSeguro);
                 }
             }
 
@@ -318,7 +318,7 @@ namespace Domain.Vendas
                     if (_valorOutrasDespesas == value)
                         return;
                     _valorOutrasDespesas = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorOutrasDespesas);
+                    NotifyPropertyChanged(PropertyNames.ValorOutrasDespesas);
                 }
             }
 
@@ -331,7 +331,7 @@ namespace Domain.Vendas
                     if (_valorAcrescimosEDescontos == value)
                         return;
                     _valorAcrescimosEDescontos = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorAcrescimosEDescontos);
+                    NotifyPropertyChanged(PropertyNames.ValorAcrescimosEDescontos);
                 }
             }
 
@@ -346,7 +346,7 @@ namespace Domain.Vendas
                     if (_valorLiquido == value)
                         return;
                     _valorLiquido = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorLiquido);
+                    NotifyPropertyChanged(PropertyNames.ValorLiquido);
                 }
             }
 
@@ -362,7 +362,7 @@ namespace Domain.Vendas
                     if (_idContratoDeServicos == value)
                         return;
                     _idContratoDeServicos = value;
-                    NotifyPropertyChanged(NomesDePropriedades.IdContratoDeServicos);
+                    NotifyPropertyChanged(PropertyNames.IdContratoDeServicos);
                 }
             }
 
@@ -376,7 +376,7 @@ namespace Domain.Vendas
                     if (_idRomaneio == value)
                         return;
                     _idRomaneio = value;
-                    NotifyPropertyChanged(NomesDePropriedades.IdRomaneio);
+                    NotifyPropertyChanged(PropertyNames.IdRomaneio);
                 }
             }
 
@@ -389,7 +389,7 @@ namespace Domain.Vendas
                     if (_cfopSaida == value)
                         return;
                     _cfopSaida = value;
-                    NotifyPropertyChanged(NomesDePropriedades.CfopSaida);
+                    NotifyPropertyChanged(PropertyNames.CfopSaida);
                 }
             }
 
@@ -404,7 +404,7 @@ namespace Domain.Vendas
                     if (string.Equals(_especificacoes, value, StringComparison.Ordinal))
                         return;
                     _especificacoes = value;
-                    NotifyPropertyChanged(NomesDePropriedades.Especificacoes);
+                    NotifyPropertyChanged(PropertyNames.Especificacoes);
                 }
             }
 
@@ -417,7 +417,7 @@ namespace Domain.Vendas
                     if (string.Equals(_informacoesAdicionais, value, StringComparison.Ordinal))
                         return;
                     _informacoesAdicionais = value;
-                    NotifyPropertyChanged(NomesDePropriedades.InformacoesAdicionais);
+                    NotifyPropertyChanged(PropertyNames.InformacoesAdicionais);
                 }
             }
 
@@ -432,7 +432,7 @@ namespace Domain.Vendas
                     if (string.Equals(_cstIcms, value, StringComparison.Ordinal))
                         return;
                     _cstIcms = value;
-                    NotifyPropertyChanged(NomesDePropriedades.CstIcms);
+                    NotifyPropertyChanged(PropertyNames.CstIcms);
                 }
             }
 
@@ -445,7 +445,7 @@ namespace Domain.Vendas
                     if (string.Equals(_cstPis, value, StringComparison.Ordinal))
                         return;
                     _cstPis = value;
-                    NotifyPropertyChanged(NomesDePropriedades.CstPis);
+                    NotifyPropertyChanged(PropertyNames.CstPis);
                 }
             }
 
@@ -458,7 +458,7 @@ namespace Domain.Vendas
                     if (string.Equals(_cstCofins, value, StringComparison.Ordinal))
                         return;
                     _cstCofins = value;
-                    NotifyPropertyChanged(NomesDePropriedades.CstCofins);
+                    NotifyPropertyChanged(PropertyNames.CstCofins);
                 }
             }
 
@@ -471,7 +471,7 @@ namespace Domain.Vendas
                     if (string.Equals(_csosn, value, StringComparison.Ordinal))
                         return;
                     _csosn = value;
-                    NotifyPropertyChanged(NomesDePropriedades.Csosn);
+                    NotifyPropertyChanged(PropertyNames.Csosn);
                 }
             }
 
@@ -484,7 +484,7 @@ namespace Domain.Vendas
                     if (string.Equals(_modalidadeBcIcms, value, StringComparison.Ordinal))
                         return;
                     _modalidadeBcIcms = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ModalidadeBcIcms);
+                    NotifyPropertyChanged(PropertyNames.ModalidadeBcIcms);
                 }
             }
 
@@ -497,7 +497,7 @@ namespace Domain.Vendas
                     if (string.Equals(_modalidadeBcIcmsSt, value, StringComparison.Ordinal))
                         return;
                     _modalidadeBcIcmsSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ModalidadeBcIcmsSt);
+                    NotifyPropertyChanged(PropertyNames.ModalidadeBcIcmsSt);
                 }
             }
 
@@ -514,7 +514,7 @@ namespace Domain.Vendas
                     if (_valorBcIcms == value)
                         return;
                     _valorBcIcms = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorBcIcms);
+                    NotifyPropertyChanged(PropertyNames.ValorBcIcms);
                 }
             }
 
@@ -527,7 +527,7 @@ namespace Domain.Vendas
                     if (_valorBcIcmsSt == value)
                         return;
                     _valorBcIcmsSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorBcIcmsSt);
+                    NotifyPropertyChanged(PropertyNames.ValorBcIcmsSt);
                 }
             }
 
@@ -540,7 +540,7 @@ namespace Domain.Vendas
                     if (_valorBcIcmsDesonerado == value)
                         return;
                     _valorBcIcmsDesonerado = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorBcIcmsDesonerado);
+                    NotifyPropertyChanged(PropertyNames.ValorBcIcmsDesonerado);
                 }
             }
 
@@ -553,7 +553,7 @@ namespace Domain.Vendas
                     if (_valorBcPis == value)
                         return;
                     _valorBcPis = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorBcPis);
+                    NotifyPropertyChanged(PropertyNames.ValorBcPis);
                 }
             }
 
@@ -566,7 +566,7 @@ namespace Domain.Vendas
                     if (_valorBcPisSt == value)
                         return;
                     _valorBcPisSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorBcPisSt);
+                    NotifyPropertyChanged(PropertyNames.ValorBcPisSt);
                 }
             }
 
@@ -579,7 +579,7 @@ namespace Domain.Vendas
                     if (_valorBcCofins == value)
                         return;
                     _valorBcCofins = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorBcCofins);
+                    NotifyPropertyChanged(PropertyNames.ValorBcCofins);
                 }
             }
 
@@ -592,7 +592,7 @@ namespace Domain.Vendas
                     if (_valorBcCofinsSt == value)
                         return;
                     _valorBcCofinsSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.ValorBcCofinsSt);
+                    NotifyPropertyChanged(PropertyNames.ValorBcCofinsSt);
                 }
             }
 
@@ -609,7 +609,7 @@ namespace Domain.Vendas
                     if (_aliquotaIcms == value)
                         return;
                     _aliquotaIcms = value;
-                    NotifyPropertyChanged(NomesDePropriedades.AliquotaIcms);
+                    NotifyPropertyChanged(PropertyNames.AliquotaIcms);
                 }
             }
 
@@ -622,7 +622,7 @@ namespace Domain.Vendas
                     if (_aliquotaIcmsSt == value)
                         return;
                     _aliquotaIcmsSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.AliquotaIcmsSt);
+                    NotifyPropertyChanged(PropertyNames.AliquotaIcmsSt);
                 }
             }
 
@@ -635,7 +635,7 @@ namespace Domain.Vendas
                     if (_aliquotaIcmsDesonerado == value)
                         return;
                     _aliquotaIcmsDesonerado = value;
-                    NotifyPropertyChanged(NomesDePropriedades.AliquotaIcmsDesonerado);
+                    NotifyPropertyChanged(PropertyNames.AliquotaIcmsDesonerado);
                 }
             }
 
@@ -648,7 +648,7 @@ namespace Domain.Vendas
                     if (_aliquotaPis == value)
                         return;
                     _aliquotaPis = value;
-                    NotifyPropertyChanged(NomesDePropriedades.AliquotaPis);
+                    NotifyPropertyChanged(PropertyNames.AliquotaPis);
                 }
             }
 
@@ -661,7 +661,7 @@ namespace Domain.Vendas
                     if (_aliquotaPisSt == value)
                         return;
                     _aliquotaPisSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.AliquotaPisSt);
+                    NotifyPropertyChanged(PropertyNames.AliquotaPisSt);
                 }
             }
 
@@ -674,7 +674,7 @@ namespace Domain.Vendas
                     if (_aliquotaCofins == value)
                         return;
                     _aliquotaCofins = value;
-                    NotifyPropertyChanged(NomesDePropriedades.AliquotaCofins);
+                    NotifyPropertyChanged(PropertyNames.AliquotaCofins);
                 }
             }
 
@@ -687,7 +687,7 @@ namespace Domain.Vendas
                     if (_aliquotaCofinsSt == value)
                         return;
                     _aliquotaCofinsSt = value;
-                    NotifyPropertyChanged(NomesDePropriedades.AliquotaCofinsSt);
+                    NotifyPropertyChanged(PropertyNames.AliquotaCofinsSt);
                 }
             }
 

@@ -29,7 +29,7 @@ namespace Domain.Vendas
                     if (string.Equals(especie, value))
                         return;
                     especie = value;
-                    NotifyPropertyChanged(Campo.Especie);
+                    NotifyPropertyChanged(PropertyNames.Especie);
                 }
             }
             /// <summary>
@@ -47,7 +47,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(pesoBruto, value))
                         return;
                     pesoBruto = value;
-                    NotifyPropertyChanged(Campo.PesoBruto);
+                    NotifyPropertyChanged(PropertyNames.PesoBruto);
                 }
             }
             public decimal? PesoLiquido
@@ -61,7 +61,7 @@ namespace Domain.Vendas
                     if (Nullable.Equals(pesoLiquido, value))
                         return;
                     pesoLiquido = value;
-                    NotifyPropertyChanged(Campo.PesoLiquido);
+                    NotifyPropertyChanged(PropertyNames.PesoLiquido);
                 }
             }
             /// <summary>
@@ -101,7 +101,7 @@ namespace Domain.Vendas
                     if (this.idNota == value)
                         return;
                     this.idNota = value;
-                    this.NotifyPropertyChanged(Campo.IdNota);
+                    this.NotifyPropertyChanged(PropertyNames.IdNota);
                 }
             }
 
@@ -119,7 +119,7 @@ namespace Domain.Vendas
                     if (String.Equals(this.codigoSituacao, value))
                         return;
                     this.codigoSituacao = value;
-                    this.NotifyPropertyChanged(Campo.CodigoSituacao);
+                    this.NotifyPropertyChanged(PropertyNames.CodigoSituacao);
                 }
             }
 
@@ -137,7 +137,7 @@ namespace Domain.Vendas
                     if (String.Equals(this.tipoDeEvento, value))
                         return;
                     this.tipoDeEvento = value;
-                    this.NotifyPropertyChanged(Campo.TipoDeEvento);
+                    this.NotifyPropertyChanged(PropertyNames.TipoDeEvento);
                 }
             }
 
@@ -155,7 +155,7 @@ namespace Domain.Vendas
                     if (String.Equals(this.nomeEvento, value))
                         return;
                     this.nomeEvento = value;
-                    this.NotifyPropertyChanged(Campo.NomeEvento);
+                    this.NotifyPropertyChanged(PropertyNames.NomeEvento);
                 }
             }
 
@@ -173,7 +173,7 @@ namespace Domain.Vendas
                     if (String.Equals(this.numeroProtocolo, value))
                         return;
                     this.numeroProtocolo = value;
-                    this.NotifyPropertyChanged(Campo.NumeroProtocolo);
+                    this.NotifyPropertyChanged(PropertyNames.NumeroProtocolo);
                 }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -194,7 +194,7 @@ namespace Domain.Vendas
                     if (DateTime.Equals(this.dataEHora, value))
                         return;
                     this.dataEHora = value;
-                    this.NotifyPropertyChanged(Campo.DataEHora);
+                    this.NotifyPropertyChanged(PropertyNames.DataEHora);
                 }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -211,7 +211,7 @@ namespace Domain.Vendas
                     if (String.Equals(this.arquivoXml, value))
                         return;
                     this.arquivoXml = value;
-                    this.NotifyPropertyChanged(Campo.ArquivoXml);
+                    this.NotifyPropertyChanged(PropertyNames.ArquivoXml);
                 }
             }
 
@@ -247,7 +247,7 @@ namespace Domain.Vendas
                     if (this.idNota == value)
                         return;
                     this.idNota = value;
-                    this.NotifyPropertyChanged(Campo.IdNota);
+                    this.NotifyPropertyChanged(PropertyNames.IdNota);
                 }
             }
 
@@ -265,7 +265,7 @@ namespace Domain.Vendas
                     if (String.Equals(this.chaveDeAcesso, value))
                         return;
                     this.chaveDeAcesso = value;
-                    this.NotifyPropertyChanged(Campo.ChaveDeAcesso);
+                    this.NotifyPropertyChanged(PropertyNames.ChaveDeAcesso);
                 }
             }
             /// <summary>
@@ -302,7 +302,7 @@ namespace Domain.Vendas
                     if (this.idNota == value)
                         return;
                     this.idNota = value;
-                    this.NotifyPropertyChanged(Campo.IdNota);
+                    this.NotifyPropertyChanged(PropertyNames.IdNota);
                 }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -318,7 +318,7 @@ namespace Domain.Vendas
                     if (this.idItemDeNota == value)
                         return;
                     this.idItemDeNota = value;
-                    this.NotifyPropertyChanged(Campo.IdItemDeNota);
+                    this.NotifyPropertyChanged(PropertyNames.IdItemDeNota);
                 }
             }
             /// <summary>
@@ -338,8 +338,8 @@ namespace Domain.Vendas
                     if (this.idLavoura == value)
                         return;
                     this.idLavoura = value;
-                    this.NotifyPropertyChanged(Campo.Lavoura);
-                    this.NotifyPropertyChanged(Campo.IdLavoura);
+                    this.NotifyPropertyChanged(PropertyNames.Lavoura);
+                    this.NotifyPropertyChanged(PropertyNames.IdLavoura);
                     lavoura = null;
                 }
             }
@@ -356,7 +356,7 @@ namespace Domain.Vendas
                     if (decimal.Equals(this.quantidade, value))
                         return;
                     this.quantidade = value;
-                    this.NotifyPropertyChanged(Campo.Quantidade);
+                    this.NotifyPropertyChanged(PropertyNames.Quantidade);
                 }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -372,7 +372,7 @@ namespace Domain.Vendas
                     if (decimal.Equals(this.percentagem, value))
                         return;
                     this.percentagem = value;
-                    this.NotifyPropertyChanged(Campo.Percentagem);
+                    this.NotifyPropertyChanged(PropertyNames.Percentagem);
                 }
             }
 

@@ -1,6 +1,5 @@
 namespace Domain.entity
 {
-    using Domain.enums;
     using System;
     using System.Linq;
     using System.Data.Linq;
@@ -116,7 +115,7 @@ namespace Domain.entity
                     if (_Id != value)
                     {
                         this._Id = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Id);
+                        this.PropertyChanged(PropertyNames.Id);
                     }
                 }
                 catch
@@ -147,7 +146,7 @@ namespace Domain.entity
                     if ((object.Equals(this._TimeStamp, value) == false))
                     {
                         this._TimeStamp = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.TimeStamp);
+                        this.PropertyChanged(PropertyNames.TimeStamp);
                     }
                 }
                 catch
@@ -172,7 +171,7 @@ namespace Domain.entity
                     if (_IdAnoAgricola != value)
                     {
                         this._IdAnoAgricola = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.IdAnoAgricola);
+                        this.PropertyChanged(PropertyNames.IdAnoAgricola);
                     }
                 }
                 catch
@@ -199,7 +198,7 @@ namespace Domain.entity
                     if ((string.Equals(_Safra, value, StringComparison.Ordinal) == false))
                     {
                         this._Safra = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Safra);
+                        this.PropertyChanged(PropertyNames.Safra);
                     }
                 }
                 catch
@@ -224,7 +223,7 @@ namespace Domain.entity
                     if (_IdFazenda != value)
                     {
                         this._IdFazenda = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.IdFazenda);
+                        this.PropertyChanged(PropertyNames.IdFazenda);
                     }
                 }
                 catch
@@ -249,7 +248,7 @@ namespace Domain.entity
                     if (_IdTalhao != value)
                     {
                         this._IdTalhao = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.IdTalhao);
+                        this.PropertyChanged(PropertyNames.IdTalhao);
                     }
                 }
                 catch
@@ -274,7 +273,7 @@ namespace Domain.entity
                     if (_IdCentroDeCusto != value)
                     {
                         this._IdCentroDeCusto = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.IdCentroDeCusto);
+                        this.PropertyChanged(PropertyNames.IdCentroDeCusto);
                     }
                 }
                 catch
@@ -303,10 +302,10 @@ namespace Domain.entity
                         this._Area = value;
                         // Area feeds Caption, ProdutividadeEfetiva and Descricao, so their
                         // notifications are raised along with Area's own.
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Caption);
-                        this.PropertyChanged(global::Domain.enums.Lavoura.ProdutividadeEfetiva);
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Descricao);
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Area);
+                        this.PropertyChanged(PropertyNames.Caption);
+                        this.PropertyChanged(PropertyNames.ProdutividadeEfetiva);
+                        this.PropertyChanged(PropertyNames.Descricao);
+                        this.PropertyChanged(PropertyNames.Area);
                     }
                 }
                 catch
@@ -331,7 +330,7 @@ namespace Domain.entity
                     if (_OrdemDePlantio != value)
                     {
                         this._OrdemDePlantio = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.OrdemDePlantio);
+                        this.PropertyChanged(PropertyNames.OrdemDePlantio);
                     }
                 }
                 catch
@@ -356,7 +355,7 @@ namespace Domain.entity
                     if ((string.Equals(_TipoDeCultura, value, StringComparison.Ordinal) == false))
                     {
                         this._TipoDeCultura = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.TipoDeCultura);
+                        this.PropertyChanged(PropertyNames.TipoDeCultura);
                     }
                 }
                 catch
@@ -381,7 +380,7 @@ namespace Domain.entity
                     if (_IdCultura != value)
                     {
                         this._IdCultura = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.IdCultura);
+                        this.PropertyChanged(PropertyNames.IdCultura);
                     }
                 }
                 catch
@@ -409,7 +408,7 @@ namespace Domain.entity
                     if ((System.Nullable.Equals(_IdVariedade, value) == false))
                     {
                         this._IdVariedade = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.IdVariedade);
+                        this.PropertyChanged(PropertyNames.IdVariedade);
                     }
                 }
                 catch
@@ -434,7 +433,7 @@ namespace Domain.entity
                     if (_Populacao != value)
                     {
                         this._Populacao = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Populacao);
+                        this.PropertyChanged(PropertyNames.Populacao);
                     }
                 }
                 catch
@@ -459,7 +458,7 @@ namespace Domain.entity
                     if (_Pms != value)
                     {
                         this._Pms = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Pms);
+                        this.PropertyChanged(PropertyNames.Pms);
                     }
                 }
                 catch
@@ -484,7 +483,7 @@ namespace Domain.entity
                     if ((System.Nullable.Equals(_Germinacao, value) == false))
                     {
                         this._Germinacao = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Germinacao);
+                        this.PropertyChanged(PropertyNames.Germinacao);
                     }
                 }
                 catch
@@ -509,7 +508,7 @@ namespace Domain.entity
                     if ((decimal.Equals(_CoeficienteDeAjuste, value) == false))
                     {
                         this._CoeficienteDeAjuste = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.CoeficienteDeAjuste);
+                        this.PropertyChanged(PropertyNames.CoeficienteDeAjuste);
                     }
                 }
                 catch
@@ -534,7 +533,7 @@ namespace Domain.entity
                     if ((decimal.Equals(_QuantidadeUnitariaDeSementes, value) == false))
                     {
                         this._QuantidadeUnitariaDeSementes = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.QuantidadeUnitariaDeSementes);
+                        this.PropertyChanged(PropertyNames.QuantidadeUnitariaDeSementes);
                     }
                 }
                 catch
@@ -559,7 +558,7 @@ namespace Domain.entity
                     if ((decimal.Equals(_QuantidadeTotalDeSementes, value) == false))
                     {
                         this._QuantidadeTotalDeSementes = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.QuantidadeTotalDeSementes);
+                        this.PropertyChanged(PropertyNames.QuantidadeTotalDeSementes);
                     }
                 }
                 catch
@@ -584,7 +583,7 @@ namespace Domain.entity
                     if ((decimal.Equals(_Produtividade, value) == false))
                     {
                         this._Produtividade = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Produtividade);
+                        this.PropertyChanged(PropertyNames.Produtividade);
                     }
                 }
                 catch
@@ -609,7 +608,7 @@ namespace Domain.entity
                     if (_IdEmpresa != value)
                     {
                         this._IdEmpresa = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.IdEmpresa);
+                        this.PropertyChanged(PropertyNames.IdEmpresa);
                     }
                 }
                 catch
@@ -638,8 +637,8 @@ namespace Domain.entity
                     if (_Situacao != value)
                     {
                         this._Situacao = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.SituacaoAsString);
-                        this.PropertyChanged(global::Domain.enums.Lavoura.Situacao);
+                        this.PropertyChanged(PropertyNames.SituacaoAsString);
+                        this.PropertyChanged(PropertyNames.Situacao);
                     }
                 }
                 catch
@@ -664,7 +663,7 @@ namespace Domain.entity
                     if ((decimal.Equals(_PercentagemColhida, value) == false))
                     {
                         this._PercentagemColhida = value;
-                        this.PropertyChanged(global::Domain.enums.Lavoura.PercentagemColhida);
+                        this.PropertyChanged(PropertyNames.PercentagemColhida);
                     }
                 }
                 catch
@@ -695,7 +694,7 @@ namespace Domain.entity
                         // labelled UTC. The != check above compares ticks only, so a value that
                         // differs only in Kind is not stored again.
                         this.dataDePlantioInicial = (value.HasValue ? new System.Nullable<DateTime>(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : null);
-                        this.PropertyChanged(global::Domain.enums.Lavoura.DataDePlantioInicial);
+                        this.PropertyChanged(PropertyNames.DataDePlantioInicial);
                     }
                 }
                 catch
@@ -724,7 +723,7 @@ namespace Domain.entity
                         // The same rule as DataDePlantioInicial applies here: the Kind is forced
                         // to UTC with no conversion of the value.
                         this.dataDePlantioFinal = (value.HasValue ? new System.Nullable<DateTime>(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : null);
-                        this.PropertyChanged(global::Domain.enums.Lavoura.DataDePlantioFinal);
+                        this.PropertyChanged(PropertyNames.DataDePlantioFinal);
                     }
                 }
                 catch
@@ -753,7 +752,7 @@ namespace Domain.entity
                         // The same rule as the other dates applies here: the Kind is forced to UTC
                         // with no conversion of the value.
                         this.dataMedia = (value.HasValue ? new System.Nullable<DateTime>(DateTime.SpecifyKind(value.Value, DateTimeKind.Utc)) : null);
-                        this.PropertyChanged(global::Domain.enums.Lavoura.DataMedia);
+                        this.PropertyChanged(PropertyNames.DataMedia);
                     }
                 }
                 catch
@@ -818,11 +817,11 @@ namespace Domain.entity
                     this.codigoDoTalhao = value;
                     // The code appears in CodigoENomeDoTalhao, Caption, DescricaoDoTalhao and
                     // Descricao, so each of them is notified before the property itself.
-                    this.PropertyChanged(enums.Lavoura.CodigoENomeDoTalhao);
-                    this.PropertyChanged(enums.Lavoura.Caption);
-                    this.PropertyChanged(enums.Lavoura.DescricaoDoTalhao);
-                    this.PropertyChanged(enums.Lavoura.Descricao);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.CodigoDoTalhao);
+                    this.PropertyChanged(PropertyNames.CodigoENomeDoTalhao);
+                    this.PropertyChanged(PropertyNames.Caption);
+                    this.PropertyChanged(PropertyNames.DescricaoDoTalhao);
+                    this.PropertyChanged(PropertyNames.Descricao);
+                    this.PropertyChanged(PropertyNames.CodigoDoTalhao);
                 }
             }
         }
@@ -839,11 +838,11 @@ namespace Domain.entity
                 if ((string.Equals(this.nomeDoTalhao, value, StringComparison.Ordinal) == false))
                 {
                     this.nomeDoTalhao = value;
-                    this.PropertyChanged(enums.Lavoura.CodigoENomeDoTalhao);
-                    this.PropertyChanged(enums.Lavoura.Caption);
-                    this.PropertyChanged(enums.Lavoura.DescricaoDoTalhao);
-                    this.PropertyChanged(enums.Lavoura.Descricao);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.NomeDoTalhao);
+                    this.PropertyChanged(PropertyNames.CodigoENomeDoTalhao);
+                    this.PropertyChanged(PropertyNames.Caption);
+                    this.PropertyChanged(PropertyNames.DescricaoDoTalhao);
+                    this.PropertyChanged(PropertyNames.Descricao);
+                    this.PropertyChanged(PropertyNames.NomeDoTalhao);
                 }
             }
         }
@@ -862,9 +861,9 @@ namespace Domain.entity
                     this.nomeDaFazenda = value;
                     // The farm name is used only by DescricaoDoTalhao and Descricao, not by
                     // Caption.
-                    this.PropertyChanged(enums.Lavoura.DescricaoDoTalhao);
-                    this.PropertyChanged(enums.Lavoura.Descricao);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.NomeDaFazenda);
+                    this.PropertyChanged(PropertyNames.DescricaoDoTalhao);
+                    this.PropertyChanged(PropertyNames.Descricao);
+                    this.PropertyChanged(PropertyNames.NomeDaFazenda);
                 }
             }
         }
@@ -881,9 +880,9 @@ namespace Domain.entity
                 if ((string.Equals(this.nomeDaCultura, value, StringComparison.Ordinal) == false))
                 {
                     this.nomeDaCultura = value;
-                    this.PropertyChanged(enums.Lavoura.Caption);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.Descricao);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.NomeDaCultura);
+                    this.PropertyChanged(PropertyNames.Caption);
+                    this.PropertyChanged(PropertyNames.Descricao);
+                    this.PropertyChanged(PropertyNames.NomeDaCultura);
                 }
             }
         }
@@ -900,9 +899,9 @@ namespace Domain.entity
                 if ((string.Equals(this.nomeDaVariedade, value, StringComparison.Ordinal) == false))
                 {
                     this.nomeDaVariedade = value;
-                    this.PropertyChanged(enums.Lavoura.Caption);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.Descricao);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.NomeDaVariedade);
+                    this.PropertyChanged(PropertyNames.Caption);
+                    this.PropertyChanged(PropertyNames.Descricao);
+                    this.PropertyChanged(PropertyNames.NomeDaVariedade);
                 }
             }
         }
@@ -920,8 +919,8 @@ namespace Domain.entity
                     this.unidadeDeArea = value;
                     // The unit appears only in Caption. Descricao always prints " ha" instead, so
                     // it is not notified here.
-                    this.PropertyChanged(enums.Lavoura.Caption);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.UnidadeDeArea);
+                    this.PropertyChanged(PropertyNames.Caption);
+                    this.PropertyChanged(PropertyNames.UnidadeDeArea);
                 }
             }
         }
@@ -938,7 +937,7 @@ namespace Domain.entity
                 if ((string.Equals(this.nomeDaEmpresa, value, StringComparison.Ordinal) == false))
                 {
                     this.nomeDaEmpresa = value;
-                    this.PropertyChanged(global::Domain.enums.Lavoura.NomeDaEmpresa);
+                    this.PropertyChanged(PropertyNames.NomeDaEmpresa);
                 }
             }
         }
@@ -955,7 +954,7 @@ namespace Domain.entity
                 if (this.idUnidadeDeNegocio != value)
                 {
                     this.idUnidadeDeNegocio = value;
-                    this.PropertyChanged(global::Domain.enums.Lavoura.IdUnidadeDeNegocio);
+                    this.PropertyChanged(PropertyNames.IdUnidadeDeNegocio);
                 }
             }
         }
@@ -972,7 +971,7 @@ namespace Domain.entity
                 if ((string.Equals(this.nomeDaUnidadeDeNegocio, value, StringComparison.Ordinal) == false))
                 {
                     this.nomeDaUnidadeDeNegocio = value;
-                    this.PropertyChanged(global::Domain.enums.Lavoura.NomeDaUnidadeDeNegocio);
+                    this.PropertyChanged(PropertyNames.NomeDaUnidadeDeNegocio);
                 }
             }
         }
@@ -992,8 +991,8 @@ namespace Domain.entity
                     this.producao = value;
                     // Producao is not a mapped column, yet ProdutividadeEfetiva depends on it, so
                     // that value is notified as well.
-                    this.PropertyChanged(enums.Lavoura.ProdutividadeEfetiva);
-                    this.PropertyChanged(global::Domain.enums.Lavoura.Producao);
+                    this.PropertyChanged(PropertyNames.ProdutividadeEfetiva);
+                    this.PropertyChanged(PropertyNames.Producao);
                 }
             }
         }

@@ -54,7 +54,7 @@ namespace Domain.entity
 					return;
 				}
 				this.id = value;
-				this.NotifyPropertyChanged(EntityProperty.Id);
+				this.NotifyPropertyChanged(PropertyNames.Id);
 			}
 		}
 		/// <summary>
@@ -77,7 +77,7 @@ namespace Domain.entity
 					return;
 				}
 				this.timeStamp = value;
-				this.NotifyPropertyChanged(EntityProperty.TimeStamp);
+				this.NotifyPropertyChanged(PropertyNames.TimeStamp);
 			}
 		}
 		[Column]
@@ -94,7 +94,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idContaAPagar = value;
-				this.NotifyPropertyChanged(EntityProperty.IdContaAPagar);
+				this.NotifyPropertyChanged(PropertyNames.IdContaAPagar);
 			}
 		}
 		[Column]
@@ -114,7 +114,7 @@ namespace Domain.entity
 				}
 				// The value is stored as returned by ToUtc, not as passed in.
 				this.dataPagamento = value.ToUtc();
-				this.NotifyPropertyChanged(EntityProperty.DataPagamento);
+				this.NotifyPropertyChanged(PropertyNames.DataPagamento);
 			}
 		}
 		[Column]
@@ -133,7 +133,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idContaCorrente = value;
-				this.NotifyPropertyChanged(EntityProperty.IdContaCorrente);
+				this.NotifyPropertyChanged(PropertyNames.IdContaCorrente);
 			}
 		}
 		[Column]
@@ -152,7 +152,7 @@ namespace Domain.entity
 					return;
 				}
 				this.formaPagamento = value;
-				this.NotifyPropertyChanged(EntityProperty.FormaPagamento);
+				this.NotifyPropertyChanged(PropertyNames.FormaPagamento);
 			}
 		}
 		[Column]
@@ -169,7 +169,7 @@ namespace Domain.entity
 					return;
 				}
 				this.numeroCheque = value;
-				this.NotifyPropertyChanged(EntityProperty.NumeroCheque);
+				this.NotifyPropertyChanged(PropertyNames.NumeroCheque);
 			}
 		}
 		[Column]
@@ -186,7 +186,7 @@ namespace Domain.entity
 					return;
 				}
 				this.numeroComprovante = value;
-				this.NotifyPropertyChanged(EntityProperty.NumeroComprovante);
+				this.NotifyPropertyChanged(PropertyNames.NumeroComprovante);
 			}
 		}
 		[Column]
@@ -203,7 +203,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idMovimentacaoFinanceira = value;
-				this.NotifyPropertyChanged(EntityProperty.IdMovimentacaoFinanceira);
+				this.NotifyPropertyChanged(PropertyNames.IdMovimentacaoFinanceira);
 			}
 		}
 		[Column]
@@ -220,7 +220,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorPrincipal = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorPrincipal);
+				this.NotifyPropertyChanged(PropertyNames.ValorPrincipal);
 			}
 		}
 		[Column]
@@ -237,7 +237,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorDosJuros = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorDosJuros);
+				this.NotifyPropertyChanged(PropertyNames.ValorDosJuros);
 			}
 		}
 		[Column]
@@ -254,7 +254,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorDaMulta = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorDaMulta);
+				this.NotifyPropertyChanged(PropertyNames.ValorDaMulta);
 			}
 		}
 		[Column]
@@ -271,7 +271,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorDeOutrosAcrescimos = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorDeOutrosAcrescimos);
+				this.NotifyPropertyChanged(PropertyNames.ValorDeOutrosAcrescimos);
 			}
 		}
 		[Column]
@@ -288,7 +288,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorDaVariacaoCambial = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorDaVariacaoCambial);
+				this.NotifyPropertyChanged(PropertyNames.ValorDaVariacaoCambial);
 			}
 		}
 		[Column]
@@ -305,7 +305,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorDosDescontos = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorDosDescontos);
+				this.NotifyPropertyChanged(PropertyNames.ValorDosDescontos);
 			}
 		}
 		[Column]
@@ -322,7 +322,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorPago = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorPago);
+				this.NotifyPropertyChanged(PropertyNames.ValorPago);
 			}
 		}
 		[Column]
@@ -339,7 +339,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorBaixaProvisaoJuros = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorBaixaProvisaoJuros);
+				this.NotifyPropertyChanged(PropertyNames.ValorBaixaProvisaoJuros);
 			}
 		}
 		[Column]
@@ -356,7 +356,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idNotificacao = value;
-				this.NotifyPropertyChanged(EntityProperty.IdNotificacao);
+				this.NotifyPropertyChanged(PropertyNames.IdNotificacao);
 			}
 		}
 		[Column]
@@ -373,7 +373,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorPrincipalEmMoedaEstrangeira = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorPrincipalEmMoedaEstrangeira);
+				this.NotifyPropertyChanged(PropertyNames.ValorPrincipalEmMoedaEstrangeira);
 			}
 		}
 		[Column]
@@ -390,7 +390,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorDosJurosEmMoedaEstrangeira = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorDosJurosEmMoedaEstrangeira);
+				this.NotifyPropertyChanged(PropertyNames.ValorDosJurosEmMoedaEstrangeira);
 			}
 		}
 		/// <summary>
@@ -411,7 +411,7 @@ namespace Domain.entity
 					return;
 				}
 				this.taxaDeCambio = value;
-				this.NotifyPropertyChanged(EntityProperty.TaxaDeCambio);
+				this.NotifyPropertyChanged(PropertyNames.TaxaDeCambio);
 			}
 		}
 		/// <summary>
@@ -431,7 +431,7 @@ namespace Domain.entity
 					return;
 				}
 				this.descricaoDaContaCorrente = value;
-				this.NotifyPropertyChanged(EntityProperty.DescricaoDaContaCorrente);
+				this.NotifyPropertyChanged(PropertyNames.DescricaoDaContaCorrente);
 			}
 		}
 		/// <summary>
@@ -450,7 +450,7 @@ namespace Domain.entity
 					return;
 				}
 				this.situacaoDaMovimentacaoFinanceira = value;
-				this.NotifyPropertyChanged(EntityProperty.SituacaoDaMovimentacaoFinanceira);
+				this.NotifyPropertyChanged(PropertyNames.SituacaoDaMovimentacaoFinanceira);
 			}
 		}
 		#endregion

@@ -31,7 +31,7 @@ namespace Domain.entity
 					return;
 				}
 				this.id = value;
-				this.NotifyPropertyChanged(EntityProperty.Id);
+				this.NotifyPropertyChanged(PropertyNames.Id);
 			}
 		}
 		[Column(IsVersion = true)]
@@ -49,7 +49,7 @@ namespace Domain.entity
 					return;
 				}
 				this.timeStamp = value;
-				this.NotifyPropertyChanged(EntityProperty.TimeStamp);
+				this.NotifyPropertyChanged(PropertyNames.TimeStamp);
 			}
 		}
 		[Column]
@@ -67,7 +67,7 @@ namespace Domain.entity
 					return;
 				}
 				this.tipo = value;
-				this.NotifyPropertyChanged(EntityProperty.Tipo);
+				this.NotifyPropertyChanged(PropertyNames.Tipo);
 			}
 		}
 		#endregion

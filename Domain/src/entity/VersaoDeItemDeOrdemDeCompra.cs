@@ -49,7 +49,7 @@ namespace Domain.entity
 					return;
 				}
 				this.id = value;
-				this.NotifyPropertyChanged(EntityProperty.Id);
+				this.NotifyPropertyChanged(PropertyNames.Id);
 			}
 		}
 		[Column(IsVersion = true)]
@@ -66,7 +66,7 @@ namespace Domain.entity
 					return;
 				}
 				this.timeStamp = value;
-				this.NotifyPropertyChanged(EntityProperty.TimeStamp);
+				this.NotifyPropertyChanged(PropertyNames.TimeStamp);
 			}
 		}
 		[Column]
@@ -83,7 +83,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idOrdem = value;
-				this.NotifyPropertyChanged(EntityProperty.IdOrdem);
+				this.NotifyPropertyChanged(PropertyNames.IdOrdem);
 			}
 		}
 		[Column]
@@ -100,7 +100,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idItemOrdem = value;
-				this.NotifyPropertyChanged(EntityProperty.IdItemOrdem);
+				this.NotifyPropertyChanged(PropertyNames.IdItemOrdem);
 			}
 		}
 		[Column]
@@ -117,7 +117,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idUsuario = value;
-				this.NotifyPropertyChanged(EntityProperty.IdUsuario);
+				this.NotifyPropertyChanged(PropertyNames.IdUsuario);
 			}
 		}
 		[Column]
@@ -134,7 +134,7 @@ namespace Domain.entity
 					return;
 				}
 				this.idUnidadeDeMedida = value;
-				this.NotifyPropertyChanged(EntityProperty.IdUnidadeDeMedida);
+				this.NotifyPropertyChanged(PropertyNames.IdUnidadeDeMedida);
 			}
 		}
 		[Column]
@@ -153,7 +153,7 @@ namespace Domain.entity
 				// Unlike PagamentoDeTitulo.DataPagamento, this value is stored as given, with no
 				// ToUtc conversion.
 				this.dataEHora = value;
-				this.NotifyPropertyChanged(EntityProperty.DataEHora);
+				this.NotifyPropertyChanged(PropertyNames.DataEHora);
 			}
 		}
 		[Column]
@@ -170,7 +170,7 @@ namespace Domain.entity
 					return;
 				}
 				this.nomeDoItem = value;
-				this.NotifyPropertyChanged(EntityProperty.NomeDoItem);
+				this.NotifyPropertyChanged(PropertyNames.NomeDoItem);
 			}
 		}
 		[Column]
@@ -187,7 +187,7 @@ namespace Domain.entity
 					return;
 				}
 				this.quantidade = value;
-				this.NotifyPropertyChanged(EntityProperty.Quantidade);
+				this.NotifyPropertyChanged(PropertyNames.Quantidade);
 			}
 		}
 		[Column]
@@ -204,7 +204,7 @@ namespace Domain.entity
 					return;
 				}
 				this.precoUnitario = value;
-				this.NotifyPropertyChanged(EntityProperty.PrecoUnitario);
+				this.NotifyPropertyChanged(PropertyNames.PrecoUnitario);
 			}
 		}
 		[Column]
@@ -221,7 +221,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorDaCompra = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorDaCompra);
+				this.NotifyPropertyChanged(PropertyNames.ValorDaCompra);
 			}
 		}
 		/// <summary>
@@ -242,7 +242,7 @@ namespace Domain.entity
 					return;
 				}
 				this.situacao = value;
-				this.NotifyPropertyChanged(EntityProperty.situacaoDaOrdem);
+				this.NotifyPropertyChanged(PropertyNames.situacaoDaOrdem);
 			}
 		}
 		[Column]
@@ -259,7 +259,7 @@ namespace Domain.entity
 					return;
 				}
 				this.operacao = value;
-				this.NotifyPropertyChanged(EntityProperty.Operacao);
+				this.NotifyPropertyChanged(PropertyNames.Operacao);
 			}
 		}
 		[Column]
@@ -276,7 +276,7 @@ namespace Domain.entity
 					return;
 				}
 				this.desconto = value;
-				this.NotifyPropertyChanged(EntityProperty.Desconto);
+				this.NotifyPropertyChanged(PropertyNames.Desconto);
 			}
 		}
 		[Column]
@@ -293,7 +293,7 @@ namespace Domain.entity
 					return;
 				}
 				this.valorBruto = value;
-				this.NotifyPropertyChanged(EntityProperty.ValorBruto);
+				this.NotifyPropertyChanged(PropertyNames.ValorBruto);
 			}
 		}
 		/// <summary>
@@ -313,7 +313,7 @@ namespace Domain.entity
 					return;
 				}
 				this.nomeDoUsuario = value;
-				this.NotifyPropertyChanged(EntityProperty.NomeDoUsuario);
+				this.NotifyPropertyChanged(PropertyNames.NomeDoUsuario);
 			}
 		}
 		/// <summary>
@@ -332,7 +332,7 @@ namespace Domain.entity
 					return;
 				}
 				this.nomeDaUnidadeDeMedida = value;
-				this.NotifyPropertyChanged(EntityProperty.NomeDaUnidadeDeMedida);
+				this.NotifyPropertyChanged(PropertyNames.NomeDaUnidadeDeMedida);
 			}
 		}
 		#endregion

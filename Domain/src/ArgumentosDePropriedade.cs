@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class ArgumentosDePropriedade : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Campo : global::Constants.PropsName { }
-}

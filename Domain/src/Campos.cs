@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Campos : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Change : global::Constants.PropsName { }
-}

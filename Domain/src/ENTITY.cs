@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class ENTITY : global::Constants.PropsName { }
-}

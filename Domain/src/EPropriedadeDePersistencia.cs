@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class EPropriedadeDePersistencia : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class EntityProperty : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Fields : global::Constants.PropsName { }
-}

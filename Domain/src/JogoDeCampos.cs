@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class JogoDeCampos : global::Constants.PropsName { }
-}

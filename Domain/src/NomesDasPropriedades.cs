@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class NomesDasPropriedades : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class NomesDePropriedades : global::Constants.PropsName { }
-}

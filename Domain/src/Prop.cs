@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Prop : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Properties : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class PropertiesNames : global::Constants.PropsName { }
-}

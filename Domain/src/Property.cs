@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Property : global::Constants.PropsName { }
-}

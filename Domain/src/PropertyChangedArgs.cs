@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class PropertyChangedArgs : global::Constants.PropsName { }
-}

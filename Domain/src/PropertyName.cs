@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class PropertyName : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Propriedade : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class PropriedadeMonitorada : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class Propriedades : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class SequenciaDeChequesLocalizador : global::Constants.PropsName { }
-}

@@ -1,4 +1,0 @@
-namespace Domain
-{
-    public class TipoPropriedade : global::Constants.PropsName { }
-}

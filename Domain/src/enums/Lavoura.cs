@@ -1,4 +1,0 @@
-namespace Domain.enums
-{
-    public class Lavoura : global::Constants.PropsName { }
-}
