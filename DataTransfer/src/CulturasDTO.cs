@@ -149,7 +149,7 @@ namespace DataTransfer.DTO
         set
         {
           int? current = this.idContaCulturasEmFormacao;
-          // Two value ids are equal when both are null, or when both have a value and the
+          // Two nullable ids are equal when both are null, or when both have a value and the
           // values match. So null to 0 notifies, and null to null does not.
           if ((current.HasValue == value.HasValue ? (current.HasValue ? (current.GetValueOrDefault() == value.GetValueOrDefault() ? 1 : 0) : 1) : 0) != 0)
             return;

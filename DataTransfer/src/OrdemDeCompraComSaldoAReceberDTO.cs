@@ -80,9 +80,9 @@ namespace DataTransfer.DTO
             {
                 // DateTime.Equals ignores Kind, so this check decides by ticks alone.
                 if (global::System.DateTime.Equals(dataDeElaboracao, value)) return;
-                // The value is stamped as UTC without conversion, so this Local or Unspecified time
+                // The value is stamped as UTC without conversion, so a Local or Unspecified time
                 // keeps its clock digits and only changes its Kind. The equality check above
-                // compares ticks only, so assigning the same ticks with this different Kind returns
+                // compares ticks only, so assigning the same ticks with a different Kind returns
                 // early and leaves the stored Kind as it was.
                 dataDeElaboracao = global::System.DateTime.SpecifyKind(value, global::System.DateTimeKind.Utc);
                 this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(DataDeElaboracao)));
@@ -114,7 +114,7 @@ namespace DataTransfer.DTO
             set
             {
                 // Ordinal comparison means strings that differ only in case or culture still count
-                // as this change and raise. Setting null over null does not raise.
+                // as a change and raise. Setting null over null does not raise.
                 if (global::System.StringComparer.Ordinal.Equals(nomeDaEmpresa, value)) return;
                 nomeDaEmpresa = value;
                 this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(NomeDaEmpresa)));
@@ -209,7 +209,7 @@ namespace DataTransfer.DTO
             }
             set
             {
-                // This compares references only, so assigning this different list with the same
+                // This compares references only, so assigning a different list with the same
                 // contents still raises. Adding to or removing from the current list raises
                 // nothing, because List<T> does not notify.
                 if (object.Equals(itens, value)) return;
@@ -413,7 +413,7 @@ namespace DataTransfer.DTO
                 }
                 set
                 {
-                    // Comparing boxed nullables means null to null returns early, and null to this
+                    // Comparing boxed nullables means null to null returns early, and null to a
                     // value raises.
                     if (object.Equals(idItemDeEstoque, value)) return;
                     idItemDeEstoque = value;
@@ -525,7 +525,7 @@ namespace DataTransfer.DTO
                     if (decimal.Equals(quantidadeRecebida, value)) return;
                     quantidadeRecebida = value;
                     // Same rule as in Quantidade: the received quantity feeds SaldoAReceber, so
-                    // both names are raised. If either raise is dropped, this bound balance shows this
+                    // both names are raised. If either raise is dropped, a bound balance shows a
                     // stale value.
                     this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(SaldoAReceber)));
                     this.OnPropertyChanged(new global::System.ComponentModel.PropertyChangedEventArgs(nameof(QuantidadeRecebida)));
