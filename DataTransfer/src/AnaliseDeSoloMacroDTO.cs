@@ -305,7 +305,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.c, value)) return;
 				this.c = value;
-				this.OnPropertyChanged(NomesSerializados.C);
+				this.OnPropertyChanged(PropertyNames.C);
 			}
 		}
 
@@ -316,7 +316,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.n, value)) return;
 				this.n = value;
-				this.OnPropertyChanged(NomesSerializados.N);
+				this.OnPropertyChanged(PropertyNames.N);
 			}
 		}
 
@@ -360,7 +360,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.k, value)) return;
 				this.k = value;
-				this.OnPropertyChanged(NomesSerializados.K);
+				this.OnPropertyChanged(PropertyNames.K);
 			}
 		}
 
@@ -393,7 +393,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.s, value)) return;
 				this.s = value;
-				this.OnPropertyChanged(NomesSerializados.S);
+				this.OnPropertyChanged(PropertyNames.S);
 			}
 		}
 
@@ -415,7 +415,7 @@ namespace DataTransfer.DTO
 			{
 				if (decimal.Equals(this.v, value)) return;
 				this.v = value;
-				this.OnPropertyChanged(NomesSerializados.V);
+				this.OnPropertyChanged(PropertyNames.V);
 			}
 		}
 
