@@ -11,8 +11,8 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// The Dalnovio exports of an entry saved without a document number, and the service
-    /// invoice of a company whose NFS-e municipality has no platform.
+    /// The Dalnovio exports of an entry saved without a document number (the accounting one with a
+    /// history longer than its 150-character field), and the service invoice of a company whose NFS-e municipality has no platform.
     /// </summary>
     [Collection("MariaDB")]
     public class ExportacoesENFSeTests
@@ -52,7 +52,7 @@ namespace Tests.VeldeVik
             {
                 var contas = new[] { "1.9.1", "3.9.1" }.Select((c, i) => new ContaContabilEntity { CodigoReduzido = 19100 + i, Classificacao = c, Nome = "CONTA " + c, Natureza = "DEBITO", Grau = 3, Ativa = true }).ToList();
                 db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(contas);
-                var lancamento = new LancamentoContabilEntity { IdEmpresa = 191, IdAnoAgricola = 1, DataReferencia = new DateTime(2054, 2, 3), Historico = "PAGAMENTO", Origem = "MovimentacaoFinanceira", Valor = 50m };
+                var lancamento = new LancamentoContabilEntity { IdEmpresa = 191, IdAnoAgricola = 1, DataReferencia = new DateTime(2054, 2, 3), Historico = "PAGAMENTO " + new string('X', 160), Origem = "MovimentacaoFinanceira", Valor = 50m };
                 db.GetTable<LancamentoContabilEntity>().InsertOnSubmit(lancamento);
                 db.SubmitChanges();
                 db.GetTable<PartidaContabil>().InsertAllOnSubmit(new[]
@@ -68,7 +68,7 @@ namespace Tests.VeldeVik
 
             Assert.True(resposta.IsSucesso, resposta.Mensagem);
             Assert.Contains("0302" + "191".PadLeft(16) + "391".PadLeft(16), resposta.Dados);
-            Assert.Contains("50.00".PadLeft(14) + "0" + new string(' ', 20) + "1".PadLeft(30, '0'), resposta.Dados);
+            Assert.Contains(("PAGAMENTO " + new string('X', 140)) + "50.00".PadLeft(14) + "0" + new string(' ', 20) + "1".PadLeft(30, '0'), resposta.Dados);
         }
 
         [Fact]

@@ -121,9 +121,7 @@ namespace BusinessObjects.exportador
             var contaDebito = utilizarMapeamentoDeContas ? debito.ClassificacaoDaContaContabilDeDestino.Replace(".", "").PadLeft(16) : debito.ClassificacaoDaContaContabil.Replace(".", "").PadLeft(16);
             var contaCredito = utilizarMapeamentoDeContas ? credito.ClassificacaoDaContaContabilDeDestino.Replace(".", "").PadLeft(16) : credito.ClassificacaoDaContaContabil.Replace(".", "").PadLeft(16);
             var consts = new string(' ', 20);
-            // Unlike the date and value fields, the history is not truncated here, so a history
-            // longer than 150 characters makes the line longer.
-            var historicos = lancamento.Historico.PadRight(150);
+            var historicos = lancamento.Historico.Truncate(150).PadRight(150);
             var valor = lancamento.Valor.ToString("0.00").PadLeft(14);
             var documento = (lancamento.NumeroDocumento ?? "").Truncate(20).PadRight(20);
             var indicie = exportacao.NumeroDeLancamentos.ToString("000000000000000000000000000000");
@@ -150,7 +148,7 @@ namespace BusinessObjects.exportador
             var conaDebito = partida.Natureza == "DEBITO" ? conta : new string(' ', 16);
             var contaCredito = partida.Natureza == "CREDITO" ? conta : new string(' ', 16);
             var consts = new string(' ', 20);
-            var historicos = lancamento.Historico.PadRight(150);
+            var historicos = lancamento.Historico.Truncate(150).PadRight(150);
             var valor = partida.Valor.ToString("0.00").PadLeft(14);
             var documento = (lancamento.NumeroDocumento ?? "").Truncate(20).PadRight(20);
             var indicie = exportacao.NumeroDeLancamentos.ToString("000000000000000000000000000000");
