@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Constants.Constants;
 using Constants.Enumeration;
+using Constants.VO;
 using DataTransfer.DTO;
 using DataTransfer.Factory;
 using Xunit;
@@ -69,6 +70,16 @@ namespace Tests.DataTransfer
             Assert.False(regra.IsManterDiasNaoUteis);
             Assert.Equal(restoNaPrimeira, regra.IsAjustarRestoNaPrimeiraParcela);
             Assert.Equal(!restoNaPrimeira, regra.IsAjustarRestoNaUltimaParcela);
+        }
+
+        [Fact]
+        public void AManifestOfAGlobalizedCTeIssuerHasTheStandardCodeThreeAndCarriesThirdPartyCargo()
+        {
+            var mdfe = new MDFeDTO { TipoDoEmitente = 3 };
+
+            Assert.Same(TipoDeEmitenteDeMDFeVO.PrestadorDeServicoCTeGlobalizado, TipoDeEmitenteDeMDFeVO.Indicador(3));
+            Assert.True(mdfe.IsCargaDeTerceiros);
+            Assert.False(mdfe.IsCargaPropria);
         }
     }
 }

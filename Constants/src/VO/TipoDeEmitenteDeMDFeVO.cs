@@ -4,14 +4,14 @@ using System.Linq;
 namespace Constants.VO
 {
     /// <summary>
-    /// Codes are ints 1, 2 and 9, so they are not contiguous. Nome is display text only and plays
-    /// no part in lookup or equality.
+    /// Codes are ints 1, 2 and 3. Nome is display text only and plays no part in lookup or
+    /// equality.
     /// </summary>
     public class TipoDeEmitenteDeMDFeVO
     {
         public static TipoDeEmitenteDeMDFeVO PrestadorDeServico = new TipoDeEmitenteDeMDFeVO(1, "1 - Prestador de serviço de transporte");
         public static TipoDeEmitenteDeMDFeVO CargaPropria = new TipoDeEmitenteDeMDFeVO(2, "2 - Transportador de carga própria");
-        public static TipoDeEmitenteDeMDFeVO PrestadorDeServicoCTeGlobalizado = new TipoDeEmitenteDeMDFeVO(9, "3 - Prestador de serviço - CTe globalizado");
+        public static TipoDeEmitenteDeMDFeVO PrestadorDeServicoCTeGlobalizado = new TipoDeEmitenteDeMDFeVO(3, "3 - Prestador de serviço - CTe globalizado");
         /// <summary>
         /// Must follow the fields it lists, since static initializers run in text order.
         /// </summary>
