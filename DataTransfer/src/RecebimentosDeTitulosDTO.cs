@@ -154,7 +154,7 @@ namespace DataTransfer.DTO {
             public event PropertyChangedEventHandler PropertyChanged;
         }
 
-        [DataContract(Name = "DC27b", Namespace = "")]
+        [DataContract(Name = "DC274b", Namespace = "")]
         public class Cliente : INotifyPropertyChanged {
             [DataMember(Name = "A", EmitDefaultValue = false)]
             public int Id { get; set; }
