@@ -287,10 +287,6 @@ namespace BusinessObjects.service
                         continue;
 
                     var contaAReceber = contasPorNossoNumero[detalhe.NossoNumero];
-                    // The receivable is added before the principal checks, so TitulosRecebidos can
-                    // list receivables whose detail was skipped below; they still get the exchange
-                    // variation handling and the transaction log in baixaContasAReceber.
-                    recebimento.TitulosRecebidos.Add(converteParaEntity(contaAReceber));
                     var titulo = new Domain.entity.RecebimentoDeTitulo
                     {
                         DataVencimento = contaAReceber.DataVencimento,
@@ -329,6 +325,7 @@ namespace BusinessObjects.service
                     // Example: principal 100, fine 2, interest 1, other additions 0, discount 3,
                     // rebate 1 gives 100 + 2 + 1 + 0 - 3 - 1 = 99.
                     titulo.ValorRecebido = detalhe.ValorPrincipal + detalhe.ValorMulta + detalhe.ValorJuros + detalhe.ValorOutrosAcrescimos - detalhe.ValorDesconto - detalhe.ValorAbatimento;
+                    recebimento.TitulosRecebidos.Add(converteParaEntity(contaAReceber));
                     recebimento.Recebimentos.Add(titulo);
                 }
 
