@@ -115,18 +115,20 @@ namespace DataAccess.Repository
         }
 
         /// <summary>
-        /// The receivables of the bank account named by the "nosso número" of the return file's
-        /// details, which is the id of the receivable.
+        /// The receivables of the slips of the return file's checking account whose "nosso
+        /// número" its details report, one for each slip, each carrying its slip's nosso número.
         /// </summary>
         public List<ContaAReceberBO> ListaContasAReceber(ArquivoDeRetornoDeCobrancaDTO arquivo)
         {
-            var ids = new List<int>();
-            foreach (var detalhe in arquivo.Detalhes ?? new List<ArquivoDeRetornoDeCobrancaDTO.Detalhe>())
-            {
-                int id;
-                if (int.TryParse((detalhe.NossoNumero ?? "").Trim(), out id)) ids.Add(id);
-            }
-            return Query.Where(c => ids.Contains(c.Id)).ToList();
+            var nossosNumeros = (arquivo.Detalhes ?? new List<ArquivoDeRetornoDeCobrancaDTO.Detalhe>()).Select(d => d.NossoNumero).Where(n => n != null).Distinct().ToList();
+            var idContaCorrente = arquivo.IdContaCorrente;
+            var contas = (from b in Db.GetTable<BoletoBancarioEntity>()
+                          where b.IdContaCorrente == idContaCorrente && nossosNumeros.Contains(b.NossoNumero)
+                          join c in Query on b.IdContaAReceber equals c.Id
+                          select new { Conta = c, b.NossoNumero }).ToList();
+            foreach (var c in contas)
+                c.Conta.NossoNumero = c.NossoNumero;
+            return contas.Select(c => c.Conta).ToList();
         }
 
         public List<ContaAReceberBO> ListaContasAReceber(int idCliente, string numeroDocumento, string numeroParcela)
