@@ -51,11 +51,11 @@ namespace Domain.Administracao
                 if (this.idConta == value)
                     return;
                 this.idConta = value;
-                // Conta derives from IdConta, so it is announced first, and the cache is cleared
-                // after both notices.
+                // The cache is cleared before both notices, so a listener that reads Conta gets the
+                // new account. Conta derives from IdConta, so it is announced first.
+                this.conta = null;
                 this.OnPropertyChanged(JsonLabels.Conta);
                 this.OnPropertyChanged(JsonLabels.IdConta);
-                this.conta = null;
             }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

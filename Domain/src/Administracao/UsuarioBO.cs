@@ -65,13 +65,14 @@ namespace Domain.Administracao
             set
             {
                 if (idPerfil == value) return;
+                // The cache is cleared before the notifications, so a handler that reads Perfil
+                // during them gets the new profile. PropertyChanged.Fody also raises them right
+                // after idPerfil is stored, so the clear comes before the store.
+                perfil = null;
                 idPerfil = value;
                 // Perfil is notified too, because its value depends on this id.
                 Notifique("Perfil");
                 Notifique("IdPerfil");
-                // The cache is cleared after the notifications. A handler that reads Perfil during
-                // the notification may get the old cached profile.
-                perfil = null;
             }
 
             get { return idPerfil; }

@@ -22,12 +22,12 @@ namespace Domain.Compras
 					return;
 				}
 				this.idItemDeOrdemDeCompra = value;
-				// Changing the id clears the cached item so the next read reloads it; the
-				// notification is raised before the clear, so a handler reading
-				// ItemDeOrdemDeCompra synchronously may still see the old item.
+				// Changing the id clears the cached item so the next read reloads it; the clear
+				// comes before the notification, so a handler reading ItemDeOrdemDeCompra
+				// synchronously sees the new item.
+				this.itemDeOrdemDeCompra = null;
 				this.OnPropertyChanged("ItemDeOrdemDeCompra");
 				this.OnPropertyChanged("IdItemDeOrdemDeCompra");
-				this.itemDeOrdemDeCompra = null;
 			}
 		}
 

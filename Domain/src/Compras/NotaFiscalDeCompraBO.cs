@@ -120,9 +120,9 @@ namespace Domain.Compras
                 // the same. It also stops the cached company from being thrown away for no reason.
                 if (idEmpresa == value) return;
                 idEmpresa = value;
+                empresa = null;
                 OnPropertyChanged(nameof(Empresa));
                 OnPropertyChanged(nameof(IdEmpresa));
-                empresa = null;
             }
         }
 
@@ -136,9 +136,9 @@ namespace Domain.Compras
             {
                 if (idFornecedor == value) return;
                 idFornecedor = value;
+                fornecedor = null;
                 OnPropertyChanged(nameof(Fornecedor));
                 OnPropertyChanged(nameof(IdFornecedor));
-                fornecedor = null;
             }
         }
 
@@ -149,8 +149,8 @@ namespace Domain.Compras
             {
                 if (idNotaDeDebito == value) return;
                 idNotaDeDebito = value;
-                OnPropertyChanged(nameof(IdNotaDeDebito));
                 notaDeDebito = null;
+                OnPropertyChanged(nameof(IdNotaDeDebito));
             }
         }
 
@@ -161,8 +161,8 @@ namespace Domain.Compras
             {
                 if (idUnidadeDeNegocio == value) return;
                 idUnidadeDeNegocio = value;
-                OnPropertyChanged(nameof(IdUnidadeDeNegocio));
                 unidadeDeNegocio = null;
+                OnPropertyChanged(nameof(IdUnidadeDeNegocio));
             }
         }
 
@@ -176,9 +176,9 @@ namespace Domain.Compras
             {
                 if (idPesagem == value) return;
                 idPesagem = value;
+                pesagem = null;
                 OnPropertyChanged(nameof(Pesagem));
                 OnPropertyChanged(nameof(IdPesagem));
-                pesagem = null;
             }
         }
 
@@ -192,9 +192,9 @@ namespace Domain.Compras
             {
                 if (idAnoAgricola == value) return;
                 idAnoAgricola = value;
+                anoAgricola = null;
                 OnPropertyChanged(nameof(AnoAgricola));
                 OnPropertyChanged(nameof(IdAnoAgricola));
-                anoAgricola = null;
             }
         }
 
@@ -236,9 +236,9 @@ namespace Domain.Compras
             {
                 if (idInscricaoEstadual == value) return;
                 idInscricaoEstadual = value;
+                inscricaoEstadual = null;
                 OnPropertyChanged(nameof(InscricaoEstadual));
                 OnPropertyChanged(nameof(IdInscricaoEstadual));
-                inscricaoEstadual = null;
             }
         }
 
@@ -524,9 +524,9 @@ namespace Domain.Compras
             {
                 if (idRemetente == value) return;
                 idRemetente = value;
+                remetente = null;
                 OnPropertyChanged(nameof(Remetente));
                 OnPropertyChanged(nameof(IdRemetente));
-                remetente = null;
             }
         }
 

@@ -25,13 +25,15 @@ namespace Domain.Compras
                 // value returns early, so AoModificar reports only real changes. Re-assigning a
                 // loaded value does not mark the object as modified.
                 if (this.idCliente == value) return;
+                // The cached client belongs to the previous id. Clearing it before the notices
+                // makes the next read of Cliente load the client for the new id instead of
+                // returning the old one. PropertyChanged.Fody raises them right after idCliente is
+                // stored, so the clear comes before the store.
+                this.cliente = null;
                 this.idCliente = value;
                 // Cliente depends on this id, so its change is reported before the id itself.
                 this.AoModificar(JsonLabels.Cliente);
                 this.AoModificar(JsonLabels.IdCliente);
-                // The cached client belongs to the previous id. Clearing it makes the next read of
-                // Cliente load the client for the new id instead of returning the old one.
-                this.cliente = null;
             }
         }
 
