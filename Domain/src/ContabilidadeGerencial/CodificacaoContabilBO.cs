@@ -37,10 +37,10 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabil = value;
-                this.OnPropertyChanged(JsonLabels.ContaContabil);
-                this.OnPropertyChanged(JsonLabels.IdContaContabil);
                 // Clears the cached account so that ContaContabil reloads it for the new id.
                 this.contaContabil = null;
+                this.OnPropertyChanged(JsonLabels.ContaContabil);
+                this.OnPropertyChanged(JsonLabels.IdContaContabil);
             }
         }
 
@@ -71,10 +71,10 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idUnidadeDeNegocio = value;
-                this.OnPropertyChanged(JsonLabels.UnidadeDeNegocio);
-                this.OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
                 // Clears the cached unit so that UnidadeDeNegocio reloads it for the new id.
                 this.unidadeDeNegocio = null;
+                this.OnPropertyChanged(JsonLabels.UnidadeDeNegocio);
+                this.OnPropertyChanged(JsonLabels.IdUnidadeDeNegocio);
             }
         }
 

@@ -57,11 +57,12 @@ namespace Domain.ContabilidadeGerencial
 			{
 				if ((this.idContaIrpf == value))
 					return;
+				// Clears the cached IRPF account so that ContaIrpf loads it again for the new id;
+				// before the store, as PropertyChanged.Fody raises the notices right after it.
+				this.contaIRPF = null;
 				idContaIrpf = value;
 				atualizaPropriedade(nameof(ContaIrpf));
 				atualizaPropriedade(nameof(IdContaIRPF));
-				// Clears the cached IRPF account so that ContaIrpf loads it again for the new id.
-				this.contaIRPF = null;
 			}
 		}
 		public int? IdContaDaDfc { get { return idContaDaDfc; } set { if ((this.idContaDaDfc == value)) return; idContaDaDfc = value; atualizaPropriedade(nameof(IdContaDaDfc)); } }

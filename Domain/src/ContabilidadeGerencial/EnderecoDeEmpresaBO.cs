@@ -235,11 +235,11 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idMunicipio = value;
-                this.OnPropertyChanged(JsonLabels.Municipio);
-                this.OnPropertyChanged(JsonLabels.IdMunicipio);
                 // Without this reset, Municipio would keep returning the entity loaded for the
                 // previous id.
                 this.municipio = null;
+                this.OnPropertyChanged(JsonLabels.Municipio);
+                this.OnPropertyChanged(JsonLabels.IdMunicipio);
             }
         }
 
