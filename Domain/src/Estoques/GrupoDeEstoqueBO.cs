@@ -116,12 +116,14 @@ namespace Domain.Estoques
 			{
                 if (this.idContaMercadoriasAReceber != value)
 				{
-                    this.idContaMercadoriasAReceber = value;
                     // The id change also notifies the dependent entity property and clears its
-                    // cache, so the next read loads the new account.
+                    // cache, so the next read loads the new account. The cache is cleared before
+                    // the store, as PropertyChanged.Fody raises IdContaMercadoriasAReceber right
+                    // after it.
+                    this.contaDeMercadoriasAReceber = null;
+                    this.idContaMercadoriasAReceber = value;
                     this.SendPropertyChanged("ContaDeMercadoriasAReceber");
 					this.SendPropertyChanged("IdContaMercadoriasAReceber");
-                    this.contaDeMercadoriasAReceber = null;
                 }
 			}
 		}

@@ -148,10 +148,10 @@ namespace Domain.Estoques
                     return;
 
                 inscricaoEstadual = value;
+                inscricaoEstadualBO = null;
 
                 OnPropertyChanged(PropertyNames.InscricaoEstadualBO);
                 OnPropertyChanged(PropertyNames.InscricaoEstadual);
-                inscricaoEstadualBO = null;
             }
         }
 
