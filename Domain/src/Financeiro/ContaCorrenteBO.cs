@@ -26,10 +26,11 @@ namespace Domain.Financeiro
 			{
 				if (idEmpresa != value)
 				{
+					// Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+					empresa = null;
 					idEmpresa = value;
 					emitePropertyChanged(nameof(Empresa));
 					emitePropertyChanged(nameof(IdEmpresa));
-					empresa = null;
 				}
 			}
 		}
@@ -76,10 +77,11 @@ namespace Domain.Financeiro
 			{
 				if (idBanco != value)
 				{
+					// Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+					banco = null;
 					idBanco = value;
 					emitePropertyChanged(nameof(Banco));
 					emitePropertyChanged(nameof(IdBanco));
-					banco = null;
 				}
 			}
 		}
@@ -139,10 +141,11 @@ namespace Domain.Financeiro
 			{
 				if (!Nullable.Equals(idContaContabil, value))
 				{
+					// Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+					contaContabil = null;
 					idContaContabil = value;
 					emitePropertyChanged(nameof(ContaContabil));
 					emitePropertyChanged(nameof(IdContaContabil));
-					contaContabil = null;
 				}
 			}
 		}

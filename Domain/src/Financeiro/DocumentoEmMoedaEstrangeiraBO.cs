@@ -72,14 +72,13 @@ namespace Domain.Financeiro {
             set
             {
                 // Clearing the cached moeda makes the next read of Moeda query the repository
-                // again for the new id. Listeners to Moeda are told before the cache is cleared.
+                // again for the new id. The cache is cleared before listeners to Moeda are told.
                 if (idMoeda == value) return;
                 idMoeda = value;
+                moeda = null;
 
                 OnPropertyChanged(PropertyNames.Moeda);
                 OnPropertyChanged(PropertyNames.IdMoeda);
-
-                moeda = null;
             }
         }
         /// <summary>

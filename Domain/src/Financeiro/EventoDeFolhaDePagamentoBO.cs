@@ -371,15 +371,15 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaDebitoTributo = value;
+                // Clearing the cache forces the next read of ContaDebitoTributo to load the
+                // account for the new id; without this it would keep returning the account of the
+                // old id.
+                this.contaDebitoTributo = null;
                 // Both the object property and the id property are announced, because
                 // ContaDebitoTributo is derived from this id and has no setter to raise its own
                 // notification.
                 this.OnPropertyChanged(JsonLabels.ContaDebitoTributo);
                 this.OnPropertyChanged(JsonLabels.IdContaDebitoTributo);
-                // Clearing the cache forces the next read of ContaDebitoTributo to load the
-                // account for the new id; without this it would keep returning the account of the
-                // old id.
-                this.contaDebitoTributo = null;
             }
         }
 
@@ -560,11 +560,11 @@ namespace Domain.Financeiro
                 }
 
                 this.idContaCreditoTributo = value;
-                this.OnPropertyChanged(JsonLabels.ContaCreditoTributo);
-                this.OnPropertyChanged(JsonLabels.IdContaCreditoTributo);
                 // Same rule as the debit tax account: the cached account must be dropped whenever
                 // the id changes, or the getter returns a stale account.
                 this.contaCreditoTributo = null;
+                this.OnPropertyChanged(JsonLabels.ContaCreditoTributo);
+                this.OnPropertyChanged(JsonLabels.IdContaCreditoTributo);
             }
         }
 

@@ -22,10 +22,11 @@ namespace Domain.Financeiro
             set
             {
                 if (idEstado == value) return;
+                // Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+                estado = null;
                 idEstado = value;
                 NotifyPropertyChanged(nameof(Estado));
                 NotifyPropertyChanged(nameof(IdEstado));
-                estado = null;
             }
         }
 

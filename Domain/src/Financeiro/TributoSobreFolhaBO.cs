@@ -56,9 +56,9 @@ namespace Domain.Financeiro
                 // The cached ano agrícola depends on the posting date. It is cleared so the next
                 // read of AnoAgricola looks it up again for the new date, and listeners are told
                 // that AnoAgricola may have changed.
+                anoAgricola = null;
                 NotifyChanged(nameof(AnoAgricola));
                 NotifyChanged(nameof(DataDeLancamento));
-                anoAgricola = null;
             }
         }
         public DateTime DataDeVencimento
@@ -309,9 +309,9 @@ namespace Domain.Financeiro
                     idReceitaESocial = value;
                     // The cached e-Social revenue belongs to the old code. It is dropped so
                     // ReceitaESocial loads the new one on its next read.
+                    receitaESocial = null;
                     NotifyChanged(nameof(ReceitaESocial));
                     NotifyChanged(nameof(IdReceitaESocial));
-                    receitaESocial = null;
                 }
             }
             public decimal Valor
@@ -443,9 +443,9 @@ namespace Domain.Financeiro
                     idCentroDeCustos = value;
                     // The cached cost center follows IdCentroDeCustos. It is cleared so the next
                     // read of CentroDeCustos queries the new id.
+                    centroDeCustos = null;
                     NotifyChanged(nameof(CentroDeCustos));
                     NotifyChanged(nameof(IdCentroDeCustos));
-                    centroDeCustos = null;
                 }
             }
             public decimal Valor
