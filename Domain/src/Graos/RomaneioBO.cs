@@ -204,14 +204,15 @@ namespace Domain.Graos
 			{
 				if (idAnoAgricola == value)
 					return;
-				idAnoAgricola = value;
 				// Two notifications go out for one change, the navigation property first and then
 				// the id, so listeners bound to either name refresh. The cached year is cleared
-				// only after both fire; a listener that reads AnoAgricola while being notified can
-				// still get the old cached object.
+				// before both fire, so a listener that reads AnoAgricola while being notified gets
+				// the new year; it is cleared before the store, as PropertyChanged.Fody raises the
+				// notices right after it.
+				anoAgricola = null;
+				idAnoAgricola = value;
 				this.OnPropertyValueChanged(PropertyNames.AnoAgricola);
 				this.OnPropertyValueChanged(PropertyNames.IdAnoAgricola);
-				anoAgricola = null;
 			}
 		}
 
@@ -240,12 +241,12 @@ namespace Domain.Graos
 			{
 				if (idItemDeEstoque == value)
 					return;
+				// Same order as IdAnoAgricola: the cached item is dropped before the store and so
+				// before ItemDeEstoque and IdItemDeEstoque are notified.
+				itemDeEstoque = null;
 				idItemDeEstoque = value;
-				// Same order as IdAnoAgricola: ItemDeEstoque and IdItemDeEstoque are notified
-				// before the cached item is dropped.
 				this.OnPropertyValueChanged(PropertyNames.ItemDeEstoque);
 				this.OnPropertyValueChanged(PropertyNames.IdItemDeEstoque);
-				itemDeEstoque = null;
 			}
 		}
 
@@ -261,12 +262,12 @@ namespace Domain.Graos
 				// no notification and keeps the cached lot.
 				if (this.idLote.Equals(value))
 					return;
+				// Lote is notified along with IdLote; as for IdAnoAgricola, the cached lot is dropped
+				// before the store and so before both notifications.
+				lote = null;
 				idLote = value;
-				// Lote is notified along with IdLote, and the cached lot is dropped after both
-				// notifications.
 				this.OnPropertyValueChanged(PropertyNames.Lote);
 				this.OnPropertyValueChanged(PropertyNames.IdLote);
-				lote = null;
 			}
 		}
 

@@ -45,11 +45,12 @@ namespace Domain.Imobilizado
             set
             {
                 if (idItem == value) return;
-                idItem = value;
                 // Raising ItemDeImobilizado and Referencia lets bound views re-read the item; the
-                // cached item is cleared so the next read loads the new id.
-                RaisePropertiesChanged(PropertyNames.ItemDeImobilizado, PropertyNames.Referencia, PropertyNames.IdItem);
+                // cached item is cleared so the next read loads the new id. It is cleared before
+                // the store, as PropertyChanged.Fody raises the notices right after it.
                 itemDeImobilizado = null;
+                idItem = value;
+                RaisePropertiesChanged(PropertyNames.ItemDeImobilizado, PropertyNames.Referencia, PropertyNames.IdItem);
             }
         }
 
@@ -90,11 +91,12 @@ namespace Domain.Imobilizado
             set
             {
                 if (idAnoAgricola == value) return;
-                idAnoAgricola = value;
                 // Referencia changes too, because in annual mode it is built from the agricultural
-                // year; the cached year is dropped so the next read reloads it.
-                RaisePropertiesChanged(PropertyNames.AnoAgricola, PropertyNames.Referencia, PropertyNames.IdAnoAgricola);
+                // year; the cached year is dropped so the next read reloads it, before the store,
+                // as for IdItem.
                 anoAgricola = null;
+                idAnoAgricola = value;
+                RaisePropertiesChanged(PropertyNames.AnoAgricola, PropertyNames.Referencia, PropertyNames.IdAnoAgricola);
             }
         }
 
