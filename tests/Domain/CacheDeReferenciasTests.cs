@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DataAccess.Context;
+using DataAccess.Entity;
+using Domain;
+using Domain.Financeiro;
+using Domain.Graos;
+using Domain.Imobilizado;
+using Tests.DataAccess;
+using Xunit;
+
+namespace Tests.Domain
+{
+    /// <summary>
+    /// A business object caches the object its id points to; when the id changes, a listener that
+    /// reads that object on the change notice gets the one of the new id, not the cached one.
+    /// </summary>
+    [Collection("MariaDB")]
+    public class CacheDeReferenciasTests
+    {
+        [Fact]
+        public void MunicipioEstadoIsTheNewStateOnTheNotice()
+        {
+            NoBanco(repositorio =>
+            {
+                int de = Insere(new UnidadeDaFederacaoEntity { Sigla = "MT", Nome = "MATO GROSSO" }).Id, para = Insere(new UnidadeDaFederacaoEntity { Sigla = "GO", Nome = "GOIAS" }).Id;
+                var municipio = new MunicipioBO { Repositorio = repositorio, IdEstado = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(municipio, nameof(MunicipioBO.Estado), () => municipio.Estado, () => municipio.IdEstado = para));
+            });
+        }
+
+        [Fact]
+        public void ContaCorrenteEmpresaIsTheNewCompanyOnTheNotice()
+        {
+            NoBanco(repositorio =>
+            {
+                int de = Insere(new EmpresaEntity { Nome = "EMPRESA CACHE A", Ativa = true }).Id, para = Insere(new EmpresaEntity { Nome = "EMPRESA CACHE B", Ativa = true }).Id;
+                var conta = new ContaCorrenteBO { Repositorio = repositorio, IdEmpresa = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(conta, nameof(ContaCorrenteBO.Empresa), () => conta.Empresa, () => conta.IdEmpresa = para));
+            });
+        }
+
+        [Fact]
+        public void RomaneioAndTributoSobreFolhaAnoAgricolaIsTheNewYearOnTheNotice()
+        {
+            NoBanco(repositorio =>
+            {
+                int de = Ano(2061).Id, para = Ano(2062).Id;
+                var romaneio = new RomaneioBO { Repositorio = repositorio, IdAnoAgricola = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(romaneio, nameof(RomaneioBO.AnoAgricola), () => romaneio.AnoAgricola, () => romaneio.IdAnoAgricola = para));
+                var tributo = new TributoSobreFolhaBO { Repositorio = repositorio, DataDeLancamento = new DateTime(2061, 5, 10) };
+                Assert.Equal(new[] { para }, LidosNoAviso(tributo, nameof(TributoSobreFolhaBO.AnoAgricola), () => tributo.AnoAgricola, () => tributo.DataDeLancamento = new DateTime(2062, 5, 10)));
+            });
+        }
+
+        [Fact]
+        public void MovimentoDeImobilizadoItemIsTheNewItemOnTheNotice()
+        {
+            NoBanco(repositorio =>
+            {
+                int de = Item("TRATOR").Id, para = Item("COLHEITADEIRA").Id;
+                var movimento = new MovimentoDeImobilizadoBO { Repositorio = repositorio, IdItem = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(movimento, nameof(MovimentoDeImobilizadoBO.ItemDeImobilizado), () => movimento.ItemDeImobilizado, () => movimento.IdItem = para));
+            });
+        }
+
+        /// <summary>Loads the cached object, makes the change and gives the ids read on each notice of the object.</summary>
+        private static IEnumerable<int> LidosNoAviso(BasicBO objeto, string aviso, Func<BasicBO> le, Action muda)
+        {
+            le();
+            var lidos = new List<int>();
+            objeto.PropertyChanged += (s, e) => { if (e.PropertyName == aviso) lidos.Add(le().Id); };
+            muda();
+            return lidos.Distinct();
+        }
+
+        private static AnoAgricolaEntity Ano(int ano) => Insere(new AnoAgricolaEntity { AnoInicial = ano, AnoFinal = ano, AnoFormatado = ano.ToString(), Ativo = true, DataInicial = new DateTime(ano, 1, 1), DataFinal = new DateTime(ano, 12, 31) });
+
+        private static ItemDeImobilizadoEntity Item(string descricao) => Insere(new ItemDeImobilizadoEntity { IdEmpresa = 1, Descricao = descricao, DataDeAquisicao = new DateTime(2024, 1, 2), Quantidade = 1m, Ativo = true });
+
+        private static T Insere<T>(T entidade) where T : class
+        {
+            WorkingUnit.GetDb().GetTable<T>().InsertOnSubmit(entidade);
+            WorkingUnit.GetDb().SubmitChanges();
+            return entidade;
+        }
+
+        private static void NoBanco(Action<Repositorio> caso)
+        {
+            WorkingUnit.InitWithoutSession(BancoDeTestes.Nome);
+            try
+            {
+                caso(new Repositorio());
+            }
+            finally
+            {
+                WorkingUnit.FinalizeWork();
+            }
+        }
+    }
+}
