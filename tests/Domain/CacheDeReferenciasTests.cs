@@ -7,7 +7,7 @@ using Domain;
 using Domain.Financeiro;
 using Domain.Graos;
 using Domain.Imobilizado;
-using Tests.DataAccess;
+using Tests.BusinessObjects;
 using Xunit;
 
 namespace Tests.Domain
@@ -86,17 +86,6 @@ namespace Tests.Domain
             return entidade;
         }
 
-        private static void NoBanco(Action<Repositorio> caso)
-        {
-            WorkingUnit.InitWithoutSession(BancoDeTestes.Nome);
-            try
-            {
-                caso(new Repositorio());
-            }
-            finally
-            {
-                WorkingUnit.FinalizeWork();
-            }
-        }
+        private static void NoBanco(Action<Repositorio> caso) => Ambiente.NoBanco(db => { caso(new Repositorio()); return 0; });
     }
 }
