@@ -65,6 +65,11 @@ namespace Domain.Obrigacoes
             List<ObrigacaoAgendadaBO> agendasPersistidas = repositorio.ObrigacoesAgendadas.Lista(dataFinal);
             foreach (ObrigacaoAgendadaBO obrigacaoAgendada in agendasPersistidas)
             {
+                // Each entry is also kept under its key with the day, which daily and weekly
+                // obligations match on.
+                string chaveDoDia = obrigacaoAgendada.Chave + obrigacaoAgendada.DataAgendada.ToString("dd");
+                if (!mapAgendas.ContainsKey(chaveDoDia))
+                    mapAgendas.Add(chaveDoDia, obrigacaoAgendada);
                 // Keys hold month precision, so two stored entries in the same month share a key;
                 // the first one kept wins and later ones are ignored.
                 if (mapAgendas.ContainsKey(obrigacaoAgendada.Chave))
@@ -99,7 +104,11 @@ namespace Domain.Obrigacoes
                         // The key is obligation, client, year and month, so a due date matches any
                         // stored entry of that month regardless of its day. For example,
                         // obligation 12, client 345, 15 March 2024 gives "000012000345202403".
+                        // Daily and weekly obligations fall due several times a month, so their
+                        // key also holds the day ("00001200034520240315").
                         string chave = new ObrigacaoAgendadaBO().MontaChave(atribuicao.IdObrigacao, atribuicao.IdCliente, vencimento);
+                        if (obrigacao.IsIncrementoDiario)
+                            chave += vencimento.ToString("dd");
                         if (mapAgendas.ContainsKey(chave))
                         {
                             ObrigacaoAgendadaBO agendaChaveada = mapAgendas[chave];
