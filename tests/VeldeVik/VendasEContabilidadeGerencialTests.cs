@@ -7,6 +7,8 @@ using DataAccess.Context;
 using DataAccess.Entity;
 using DataAccess.Repository;
 using Domain.ContabilidadeGerencial;
+using Domain.entity;
+using Domain.normalizer;
 using Domain.Vendas;
 using Tests.BusinessObjects;
 using Tests.DataAccess;
@@ -113,6 +115,29 @@ namespace Tests.VeldeVik
 
             Assert.False(resposta.IsSucesso);
             Assert.False(string.IsNullOrEmpty(resposta.Mensagem));
+        }
+
+        [Fact]
+        public void TheAccountingLogReadsBackEachPostingsAccountWithItsOwnClassification()
+        {
+            var contas = Ambiente.NoBanco(db =>
+            {
+                var novas = new[] { new ContaContabilEntity { CodigoReduzido = 6701, Classificacao = "1.1.67.001", Nome = "CAIXA LOG", Grau = 5, Ativa = true },
+                    new ContaContabilEntity { CodigoReduzido = 6702, Classificacao = "1.1.67.002", Nome = "BANCO LOG", Grau = 5, Ativa = true },
+                    new ContaContabilEntity { CodigoReduzido = 6703, Classificacao = "3.1.67.003", Nome = "CAIXA LOG", Grau = 5, Ativa = true } };
+                db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(novas);
+                var lancamento = new LancamentoContabilEntity { IdEmpresa = 1, IdAnoAgricola = 1, DataReferencia = new DateTime(2067, 3, 15), Historico = "LOG 30", Origem = "Manual", Valor = 100m };
+                db.GetTable<LancamentoContabilEntity>().InsertOnSubmit(lancamento);
+                db.SubmitChanges();
+                db.GetTable<PartidaContabilEntity>().InsertAllOnSubmit(novas.Select(c => new PartidaContabilEntity { IdLancamento = lancamento.Id, IdContaContabil = c.Id, Natureza = "DEBITO", Valor = 10m }));
+                db.GetTable<TransacaoRealizada>().InsertOnSubmit(new TransacaoRealizada { DataEHora = new DateTime(2067, 3, 15, 10, 0, 0), Tela = "LANÇAMENTOS CONTÁBEIS", Transacao = "INCLUSÃO", IdOrigem = lancamento.Id });
+                return novas.ToDictionary(c => c.Id, c => c.Classificacao);
+            });
+
+            var log = new global::VeldeVik.services.ContabilidadeGerencialService().ConsultaLogContabil(SessaoDeTestes.Id, new DateTime(2067, 3, 15), new DateTime(2067, 3, 15));
+            log.Denormalize();
+
+            Assert.Equal(contas.OrderBy(c => c.Key), log.Itens.Select(i => new System.Collections.Generic.KeyValuePair<int, string>(i.IdContaContabil, i.Classificacao)).OrderBy(c => c.Key));
         }
     }
 }

@@ -96,11 +96,11 @@ namespace Domain.normalizer {
         public static void Normalize(this DataTransfer.DTO.LogContabilDTO log) {
 
             var normalizer = new Normalizer<DataTransfer.DTO.LogContabilDTO.Item>(log.Itens);
-            // Classificacao and NomeDaConta both write IdContaContabil, so the second call
-            // overwrites the keys from the first. Denormalize reads them back in the same order,
-            // and Classificacao gets whatever the final keys point to in its own list.
-            log.Classificacoes = normalizer.Normalize("Classificacao", "IdContaContabil");
-            log.NomesDeContas = normalizer.Normalize("NomeDaConta", "IdContaContabil");
+            // Classificacao and NomeDaConta both belong to the account, so their lists are keyed
+            // by the account's own IdContaContabil, which stays on each item; Denormalize reads
+            // both back through it.
+            log.Classificacoes = log.Itens.GroupBy(i => i.IdContaContabil).Select(g => new GenericoVO(g.Key, g.First().Classificacao)).ToList();
+            log.NomesDeContas = log.Itens.GroupBy(i => i.IdContaContabil).Select(g => new GenericoVO(g.Key, g.First().NomeDaConta)).ToList();
             log.Empresas = normalizer.Normalize("NomeDaEmpresa", "IdEmpresa");
             log.CentrosDeCustos = normalizer.Normalize("NomeDoCentroDeCusto", "IdCentroDeCusto");
             log.UnidadesDeNegocios = normalizer.Normalize("NomeDaUnidadeDeNegocio", "IdUnidadeDeNegocio");
