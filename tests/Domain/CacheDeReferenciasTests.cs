@@ -4,9 +4,12 @@ using System.Linq;
 using DataAccess.Context;
 using DataAccess.Entity;
 using Domain;
+using Domain.Estoques;
 using Domain.Financeiro;
 using Domain.Graos;
 using Domain.Imobilizado;
+using Domain.Obrigacoes;
+using Domain.Vendas;
 using Tests.BusinessObjects;
 using Xunit;
 
@@ -65,6 +68,42 @@ namespace Tests.Domain
             });
         }
 
+        [Fact]
+        public void ObrigacaoAgendadaUsuarioAndVeiculoProprietarioAreTheNewOnesOnTheNotice()
+        {
+            NoBanco(repositorio =>
+            {
+                int de = Insere(new UsuarioEntity { Nome = "USUARIO CACHE A", IdPerfil = 1, Ativo = true }).Id, para = Insere(new UsuarioEntity { Nome = "USUARIO CACHE B", IdPerfil = 1, Ativo = true }).Id;
+                var agenda = new ObrigacaoAgendadaBO { Repositorio = repositorio, IdUsuario = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(agenda, nameof(ObrigacaoAgendadaBO.Usuario), () => agenda.Usuario, () => agenda.IdUsuario = para));
+                int uf = Insere(new UnidadeDaFederacaoEntity { Sigla = "MS", Nome = "MATO GROSSO DO SUL" }).Id;
+                de = Insere(new ProprietarioDeVeiculoEntity { Nome = "PROPRIETARIO CACHE A", IdUnidadeDaFederacao = uf, IsAtivo = true }).Id;
+                para = Insere(new ProprietarioDeVeiculoEntity { Nome = "PROPRIETARIO CACHE B", IdUnidadeDaFederacao = uf, IsAtivo = true }).Id;
+                var veiculo = new VeiculoBO { Repositorio = repositorio, IdProprietario = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(veiculo, nameof(VeiculoBO.Proprietario), () => veiculo.Proprietario, () => veiculo.IdProprietario = para));
+            });
+        }
+
+        [Fact]
+        public void TransferenciaLocalClienteMunicipioAndReceitaContaAreTheNewOnesOnTheNotice()
+        {
+            NoBanco(repositorio =>
+            {
+                int de = Insere(new LocalDeArmazenagemEntity { IdEmpresa = 1, Nome = "SILO CACHE A" }).Id, para = Insere(new LocalDeArmazenagemEntity { IdEmpresa = 1, Nome = "SILO CACHE B" }).Id;
+                var transferencia = new TransferenciaDeEstoqueBO { Repositorio = repositorio, IdLocalDeOrigem = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(transferencia, nameof(TransferenciaDeEstoqueBO.LocalDeOrigem), () => transferencia.LocalDeOrigem, () => transferencia.IdLocalDeOrigem = para));
+                int uf = Insere(new UnidadeDaFederacaoEntity { Sigla = "PR", Nome = "PARANA" }).Id;
+                de = Insere(new MunicipioEntity { Nome = "CASCAVEL", IdEstado = uf }).Id;
+                para = Insere(new MunicipioEntity { Nome = "TOLEDO", IdEstado = uf }).Id;
+                var cliente = new ClienteFornecedorBO { Repositorio = repositorio, IdMunicipio = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(cliente, nameof(ClienteFornecedorBO.Municipio), () => cliente.Municipio, () => cliente.IdMunicipio = para));
+                de = Conta(9101, "2.1.09.101").Id;
+                para = Conta(9102, "2.1.09.102").Id;
+                var receita = new ReceitaESocialBO { Repositorio = repositorio, IdContaDebito = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(receita, nameof(ReceitaESocialBO.ContaDebito), () => receita.ContaDebito, () => receita.IdContaDebito = para));
+            });
+        }
+
         /// <summary>Loads the cached object, makes the change and gives the ids read on each notice of the object.</summary>
         private static IEnumerable<int> LidosNoAviso(BasicBO objeto, string aviso, Func<BasicBO> le, Action muda)
         {
@@ -78,6 +117,8 @@ namespace Tests.Domain
         private static AnoAgricolaEntity Ano(int ano) => Insere(new AnoAgricolaEntity { AnoInicial = ano, AnoFinal = ano, AnoFormatado = ano.ToString(), Ativo = true, DataInicial = new DateTime(ano, 1, 1), DataFinal = new DateTime(ano, 12, 31) });
 
         private static ItemDeImobilizadoEntity Item(string descricao) => Insere(new ItemDeImobilizadoEntity { IdEmpresa = 1, Descricao = descricao, DataDeAquisicao = new DateTime(2024, 1, 2), Quantidade = 1m, Ativo = true });
+
+        private static ContaContabilEntity Conta(int codigo, string classificacao) => Insere(new ContaContabilEntity { CodigoReduzido = codigo, Classificacao = classificacao, Nome = "CONTA " + classificacao, Grau = 5, Ativa = true });
 
         private static T Insere<T>(T entidade) where T : class
         {

@@ -154,9 +154,9 @@ namespace Domain.ContabilidadeGerencial
                     return;
                 }
                 this.idContaContabilRetencao = value;
+                this.contaContabilRetencao = null;
                 this.OnPropertyChanged(JsonLabels.ContaContabilRetencao);
                 this.OnPropertyChanged(JsonLabels.IdContaContabilRetencao);
-                this.contaContabilRetencao = null;
             }
         }
 

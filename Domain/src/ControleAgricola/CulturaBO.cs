@@ -105,13 +105,13 @@ namespace Domain.ControleAgricola
                 if (Nullable.Equals(idContaCulturasEmFormacao, value))
                     return;
                 idContaCulturasEmFormacao = value;
+                // Drop the cached account so the next read of ContaCulturasEmFormacao loads the
+                // one for the new id instead of returning the old one.
+                contaCulturasEmFormacao = null;
                 // Both the navigation member and the id are reported, because
                 // ContaCulturasEmFormacao is derived from this id.
                 this.OnPropertyChanged(JsonLabels.ContaCulturasEmFormacao);
                 this.OnPropertyChanged(JsonLabels.IdContaCulturasEmFormacao);
-                // Drop the cached account so the next read of ContaCulturasEmFormacao loads the
-                // one for the new id instead of returning the old one.
-                contaCulturasEmFormacao = null;
             }
         }
         Nullable<int> idContaCmv = null;
@@ -126,13 +126,13 @@ namespace Domain.ControleAgricola
                 if (Nullable.Equals(idContaCmv, value))
                     return;
                 idContaCmv = value;
+                // Clearing the cache forces ContaCmv to reload; without it the getter would keep
+                // returning the account of the previous id.
+                contaCmv = null;
                 // Reported for the same reason as in IdContaCulturasEmFormacao: ContaCmv depends
                 // on this id.
                 this.OnPropertyChanged(JsonLabels.ContaCmv);
                 this.OnPropertyChanged(JsonLabels.IdContaCmv);
-                // Clearing the cache forces ContaCmv to reload; without it the getter would keep
-                // returning the account of the previous id.
-                contaCmv = null;
             }
         }
 

@@ -72,13 +72,14 @@ namespace Domain.Estoques
             {
                 if (this.idLocalDeOrigem != value)
                 {
-                    this.idLocalDeOrigem = value;
                     // Both the id and the entity name are raised, so bindings on either one
-                    // refresh. The cached entity is cleared after the notify and reloads lazily on
-                    // the next read.
+                    // refresh. The cached entity is cleared before the store, as
+                    // PropertyChanged.Fody raises the notices right after it, and reloads lazily
+                    // on the next read.
+                    this.localDeOrigem = null;
+                    this.idLocalDeOrigem = value;
                     SendPropertyChanged("LocalDeOrigem");
                     SendPropertyChanged("IdLocalDeOrigem");
-                    this.localDeOrigem = null;
                 }
             }
         }
@@ -96,10 +97,10 @@ namespace Domain.Estoques
             {
                 if (this.idLocalDeDestino != value)
                 {
+                    this.localDeDestino = null;
                     this.idLocalDeDestino = value;
                     SendPropertyChanged("LocalDeDestino");
                     SendPropertyChanged("IdLocalDeDestino");
-                    this.localDeDestino = null;
                 }
             }
         }
@@ -117,10 +118,10 @@ namespace Domain.Estoques
             {
                 if (this.idItemDeEstoque != value)
                 {
+                    this.itemDeEstoque = null;
                     this.idItemDeEstoque = value;
                     SendPropertyChanged("ItemDeEstoque");
                     SendPropertyChanged("IdItemDeEstoque");
-                    this.itemDeEstoque = null;
                 }
             }
         }
@@ -138,10 +139,10 @@ namespace Domain.Estoques
             {
                 if (this.idLote != value)
                 {
+                    this.lote = null;
                     this.idLote = value;
                     SendPropertyChanged("Lote");
                     SendPropertyChanged("IdLote");
-                    this.lote = null;
                 }
             }
         }

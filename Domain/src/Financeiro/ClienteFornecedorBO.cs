@@ -262,10 +262,11 @@ namespace Domain.Financeiro {
 				if (idMunicipio == value) 
 					return;
 				
+				// Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+				municipio = null;
 				idMunicipio = value;
 				notifica(PropertyNames.Municipio);
 				notifica(PropertyNames.IdMunicipio);
-				municipio = null;
 			}
 		}
 		public string Cep {
@@ -486,10 +487,10 @@ namespace Domain.Financeiro {
 				if (Object.Equals(idUnidadeDeNegocio, value)) 
 					return;
 				
+				unidadeDeNegocio = null;
 				idUnidadeDeNegocio = value;
 				notifica(PropertyNames.UnidadeDeNegocio);
 				notifica(PropertyNames.IdUnidadeDeNegocio);
-				unidadeDeNegocio = null;
 			}
 		}
 		public string EmailNFe {
@@ -1060,10 +1061,10 @@ namespace Domain.Financeiro {
 					if (idBanco == value) 
 						return;
 					
+					banco = null;
 					idBanco = value;
 					notifica(PropertyNames.Banco);
 					notifica(PropertyNames.IdBanco);
-					banco = null;
 				}
 			}
 			public string CodigoAgencia {
@@ -1248,9 +1249,9 @@ namespace Domain.Financeiro {
 				set {
 					if (Object.Equals(idBanco, value)) 
 						return;
+					banco = null;
 					idBanco = value;
 					notifica(PropertyNames.IdBanco);
-					banco = null;
 				}
 			}
 			public string TipoDeChave {

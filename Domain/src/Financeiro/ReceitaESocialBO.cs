@@ -52,12 +52,13 @@ namespace Domain.Financeiro
 			{
 				if (idContaDebito == value)
 					return;
+				// Drops the cached account so ContaDebito reloads it for the new id, then notifies
+				// both the navigation and the id; it is dropped before the store, as
+				// PropertyChanged.Fody raises the notices right after it.
+				contaDebito = null;
 				idContaDebito = value;
-				// Notifies both the navigation and the id, then drops the cached account so
-				// ContaDebito reloads it for the new id.
 				AoAlterarValor(PropertyNames.ContaDebito);
 				AoAlterarValor(PropertyNames.IdContaDebito);
-				contaDebito = null;
 			}
 		}
 

@@ -109,11 +109,12 @@ namespace Domain.Nuntec
             set
             {
                 if (idContaContabilConsumo == value) return;
+                // Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+                contaContabilConsumo = null;
                 idContaContabilConsumo = value;
                 // CentroDeCustosConsumo is raised as well, which keeps views consistent when the
                 // account changes.
                 RaisePropertiesChanged(Property.ContaContabilConsumo, Property.CentroDeCustosConsumo, Property.IdContaContabilConsumo);
-                contaContabilConsumo = null;
             }
         }
 
@@ -123,9 +124,9 @@ namespace Domain.Nuntec
             set
             {
                 if (idCentroDeCustosConsumo == value) return;
+                centroDeCustosConsumo = null;
                 idCentroDeCustosConsumo = value;
                 RaisePropertiesChanged(Property.CentroDeCustosConsumo, Property.IdCentroDeCustosConsumo);
-                centroDeCustosConsumo = null;
             }
         }
 

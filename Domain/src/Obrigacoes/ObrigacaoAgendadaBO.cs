@@ -88,11 +88,12 @@ namespace Domain.Obrigacoes
             set
             {
                 if (idUsuario == value) return;
+                // Clears the cached user so the next read of Usuario reloads it for the new id;
+                // before the store, as PropertyChanged.Fody raises the notices right after it.
+                usuario = null;
                 idUsuario = value;
                 NotifyPropertyChanged(PropertyNames.Usuario);
                 NotifyPropertyChanged(PropertyNames.IdUsuario);
-                // Clears the cached user so the next read of Usuario reloads it for the new id.
-                usuario = null;
             }
         }
 

@@ -74,11 +74,11 @@ namespace Domain.Pecuaria
                 if (this.idLocalDePecuaria == value)
                     return;
                 this.idLocalDePecuaria = value;
-                this.OnPropertyChanged(PropertyNames.LocalDePecuaria);
-                this.OnPropertyChanged(PropertyNames.IdLocalDePecuaria);
                 // Clearing the cache makes the next read of LocalDePecuaria load the new location
                 // instead of returning the old one.
                 this.localDePecuaria = null;
+                this.OnPropertyChanged(PropertyNames.LocalDePecuaria);
+                this.OnPropertyChanged(PropertyNames.IdLocalDePecuaria);
             }
         }
 
@@ -93,11 +93,11 @@ namespace Domain.Pecuaria
                 if (Nullable.Equals(this.idLocalDeArmazenagem, value))
                     return;
                 this.idLocalDeArmazenagem = value;
-                this.OnPropertyChanged(PropertyNames.LocalDeArmazenagem);
-                this.OnPropertyChanged(PropertyNames.IdLocalDeArmazenagem);
                 // Clearing the cache makes the next read of LocalDeArmazenagem load the new
                 // location instead of returning the old one.
                 this.localDeArmazenagem = null;
+                this.OnPropertyChanged(PropertyNames.LocalDeArmazenagem);
+                this.OnPropertyChanged(PropertyNames.IdLocalDeArmazenagem);
             }
         }
 

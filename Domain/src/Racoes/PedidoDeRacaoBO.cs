@@ -53,13 +53,11 @@ namespace Domain.Racoes
                 if (idGranja != value)
                 {
                     idGranja = value;
-                    // Granja is raised before the cached farm is cleared, so a listener that reads
-                    // Granja inside that handler still gets the previous farm.
+                    // Dropping the cache before Granja is raised makes a listener's read of Granja,
+                    // and any later one, load the farm for the new id.
+                    granja = null;
                     OnPropertyChanged(nameof(Granja));
                     OnPropertyChanged(nameof(IdGranja));
-                    // Dropping the cache makes the next read of Granja load the farm for the new
-                    // id.
-                    granja = null;
                 }
             }
         }

@@ -55,12 +55,12 @@ namespace Domain.Racoes
                     if (int.Equals(idItemDePedido, value)) return;
 
                     idItemDePedido = value;
-                    NotifyChanged(PropertyNames.Pedido);
-                    NotifyChanged(PropertyNames.IdItemDePedido);
-
                     // The cached order is dropped so that the next read of Pedido loads it with
                     // the new id.
                     pedido = null;
+
+                    NotifyChanged(PropertyNames.Pedido);
+                    NotifyChanged(PropertyNames.IdItemDePedido);
                 }
             }
 
@@ -71,12 +71,12 @@ namespace Domain.Racoes
                 {
                     if (idItemDeEstoque == value) return;
                     idItemDeEstoque = value;
-                    NotifyChanged(PropertyNames.ItemDeEstoque);
-                    NotifyChanged(PropertyNames.IdItemDeEstoque);
-
                     // The cached stock item is dropped so that the next read of ItemDeEstoque
                     // loads it with the new id.
                     itemDeEstoque = null;
+
+                    NotifyChanged(PropertyNames.ItemDeEstoque);
+                    NotifyChanged(PropertyNames.IdItemDeEstoque);
                 }
             }
 

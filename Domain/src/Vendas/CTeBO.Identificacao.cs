@@ -262,11 +262,11 @@ namespace Domain.Vendas
                     if (DateTime.Equals(this.dataDeEmissao, value))
                         return;
                     this.dataDeEmissao = value;
-                    // AnoAgricola depends on the issue date, so it is notified and its cached
-                    // value cleared.
+                    // AnoAgricola depends on the issue date, so its cached value is cleared and it
+                    // is notified.
+                    this.anoAgricola = null;
                     this.OnPropertyChanged("AnoAgricola");
                     this.OnPropertyChanged("DataDeEmissao");
-                    this.anoAgricola = null;
                 }
             }
 

@@ -337,10 +337,11 @@ namespace Domain.Vendas
                 {
                     if (this.idLavoura == value)
                         return;
+                    // Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+                    lavoura = null;
                     this.idLavoura = value;
                     this.NotifyPropertyChanged(PropertyNames.Lavoura);
                     this.NotifyPropertyChanged(PropertyNames.IdLavoura);
-                    lavoura = null;
                 }
             }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]

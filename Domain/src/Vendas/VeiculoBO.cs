@@ -26,14 +26,12 @@ namespace Domain.Vendas
                 // raises no change events.
                 if (idProprietario == value) return;
                 idProprietario = value;
-                // Proprietario is announced before the cache is cleared below; a view that reads
-                // Proprietario in its handler gets the cached owner of the old id, not the new
-                // one.
+                // Cleared after the id is stored and before Proprietario is announced, so a view
+                // that reads Proprietario in its handler looks up the new id; a null id makes that
+                // read return null.
+                proprietario = null;
                 OnPropertyChanged(nameof(Proprietario));
                 OnPropertyChanged(nameof(IdProprietario));
-                // Cleared after the id is stored, so the next read of Proprietario looks up the
-                // new id; a null id makes that read return null.
-                proprietario = null;
             }
         }
 
