@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.VeldeVik
 {
     /// <summary>
-    /// A save that fails after it locked a stock card releases the card, and a request
+    /// A save releases the stock cards it locked, also when it fails after locking them, and a request
     /// that could not lock a card leaves the holder's lock alone.
     /// </summary>
     [Collection("MariaDB")]
@@ -79,12 +79,12 @@ namespace Tests.VeldeVik
             return new global::VeldeVik.services.ControleAgricolaAPIService().SalvaFichaDeAplicacaoDeInsumos(SessaoDeTestes.Id, new MemoryStream(Encoding.UTF8.GetBytes(ficha)));
         }
 
-        /// <summary> Whether the card can be locked now; a lock taken here is released at once. </summary>
-        private static bool fichaLivre(int idLocal, int idItem)
+        /// <summary> Whether the card of the lot (none by default) can be locked now; a lock taken here is released at once. </summary>
+        private static bool fichaLivre(int idLocal, int idItem, int? idLote = null)
         {
             var bloqueio = new global::VeldeVik.services.FichaDeEstoqueLockControl();
-            if (!bloqueio.BloqueiaFicha(idLocal, idItem, null)) return false;
-            bloqueio.DesbloqueiaFicha(idLocal, idItem, null);
+            if (!bloqueio.BloqueiaFicha(idLocal, idItem, idLote)) return false;
+            bloqueio.DesbloqueiaFicha(idLocal, idItem, idLote);
             return true;
         }
 
@@ -141,6 +141,33 @@ namespace Tests.VeldeVik
             Assert.False(resposta.IsSucesso);
             Assert.Contains("insuficiente", resposta.Mensagem);
             Assert.True(fichaLivre(ids[1], ids[2]));
+        }
+
+        [Fact]
+        public void ATransferOfALotReleasesTheCardsOfBothLocations()
+        {
+            var ids = criaEstoque(24500, (db, ano) =>
+            {
+                var destino = new LocalDeArmazenagemEntity { IdEmpresa = 1, Nome = "DESTINO 24500", IdUnidadeDeNegocio = 1 };
+                db.GetTable<LocalDeArmazenagemEntity>().InsertOnSubmit(destino);
+                db.SubmitChanges();
+                var item = db.GetTable<ItemDeEstoqueEntity>().Single(i => i.Nome == "ITEM 24500");
+                var lote = new LoteDeEstoqueEntity { IdItemDeEstoque = item.Id, Numero = "L-24500" };
+                db.GetTable<LoteDeEstoqueEntity>().InsertOnSubmit(lote);
+                db.SubmitChanges();
+                var origem = db.GetTable<MovimentoDeEstoque>().Single(m => m.IdItem == item.Id);
+                db.GetTable<MovimentoDeEstoque>().InsertOnSubmit(new MovimentoDeEstoque { IdItem = item.Id, IdLocal = origem.IdLocal, IdLote = lote.Id, Natureza = "ENTRADA", Quantidade = 10m, Valor = 100m, Origem = "Compra", DataReferencia = new DateTime(2026, 3, 1), DataEHora = new DateTime(2026, 3, 1), Multiplo = 1 });
+                db.SubmitChanges();
+                return new[] { destino.Id, lote.Id };
+            });
+            var transferencia = $@"{{""Id"":0,""DataReferencia"":""2026-03-10T00:00:00"",""IdLocalDeOrigem"":{ids[1]},""IdLocalDeDestino"":{ids[3]},""IdItemDeEstoque"":{ids[2]},
+                ""Lote"":{{""Id"":{ids[4]},""Numero"":""L-24500""}},""NumeroDocumento"":""T-24500"",""Quantidade"":4}}";
+
+            var resposta = new global::VeldeVik.services.EstoquesAPIService().SalvaTransferenciaDeEstoque(SessaoDeTestes.Id, new MemoryStream(Encoding.UTF8.GetBytes(transferencia)));
+
+            Assert.True(resposta.IsSucesso, resposta.Mensagem);
+            Assert.True(fichaLivre(ids[1], ids[2], ids[4]));
+            Assert.True(fichaLivre(ids[3], ids[2], ids[4]));
         }
 
         [Fact]
