@@ -99,8 +99,9 @@ namespace Domain.normalizer {
             // Classificacao and NomeDaConta both belong to the account, so their lists are keyed
             // by the account's own IdContaContabil, which stays on each item; Denormalize reads
             // both back through it.
-            log.Classificacoes = log.Itens.GroupBy(i => i.IdContaContabil).Select(g => new GenericoVO(g.Key, g.First().Classificacao)).ToList();
-            log.NomesDeContas = log.Itens.GroupBy(i => i.IdContaContabil).Select(g => new GenericoVO(g.Key, g.First().NomeDaConta)).ToList();
+            var umPorConta = log.Itens.GroupBy(i => i.IdContaContabil).Select(g => g.First()).ToList();
+            log.Classificacoes = umPorConta.Select(i => new GenericoVO(i.IdContaContabil, i.Classificacao)).ToList();
+            log.NomesDeContas = umPorConta.Select(i => new GenericoVO(i.IdContaContabil, i.NomeDaConta)).ToList();
             log.Empresas = normalizer.Normalize("NomeDaEmpresa", "IdEmpresa");
             log.CentrosDeCustos = normalizer.Normalize("NomeDoCentroDeCusto", "IdCentroDeCusto");
             log.UnidadesDeNegocios = normalizer.Normalize("NomeDaUnidadeDeNegocio", "IdUnidadeDeNegocio");
