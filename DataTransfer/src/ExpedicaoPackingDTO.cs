@@ -24,6 +24,7 @@ namespace DataTransfer.DTO
 
 		// Classe Pallet
 		[AddINotifyPropertyChangedInterface]
+		[DataContract]
 		public class PalletDTO
 		{
 			/// <summary>

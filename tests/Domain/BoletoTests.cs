@@ -18,6 +18,7 @@ namespace Tests.Domain
 
             Assert.Equal("00193373700000001000500940144816060680935031", codigo.Codigo);
             Assert.Equal(1.00m, codigo.Valor);
+            Assert.Equal(codigo.CampoLivre, linha.CampoLivre);
             Assert.Equal(linha.Representacao, new RepresentacaoNumericaDeBoleto(codigo).Representacao);
         }
     }

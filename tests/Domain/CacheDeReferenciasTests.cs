@@ -4,10 +4,12 @@ using System.Linq;
 using DataAccess.Context;
 using DataAccess.Entity;
 using Domain;
+using Domain.Compras;
 using Domain.Estoques;
 using Domain.Financeiro;
 using Domain.Graos;
 using Domain.Imobilizado;
+using Domain.IRPF;
 using Domain.Obrigacoes;
 using Domain.Vendas;
 using Tests.BusinessObjects;
@@ -101,6 +103,22 @@ namespace Tests.Domain
                 para = Conta(9102, "2.1.09.102").Id;
                 var receita = new ReceitaESocialBO { Repositorio = repositorio, IdContaDebito = de };
                 Assert.Equal(new[] { para }, LidosNoAviso(receita, nameof(ReceitaESocialBO.ContaDebito), () => receita.ContaDebito, () => receita.IdContaDebito = para));
+            });
+        }
+
+        [Fact]
+        public void ContabilistaMunicipioAndCotacaoUnidadeAreTheNewOnesOnTheNotice()
+        {
+            NoBanco(repositorio =>
+            {
+                int uf = Insere(new UnidadeDaFederacaoEntity { Sigla = "SC", Nome = "SANTA CATARINA" }).Id;
+                int de = Insere(new MunicipioEntity { Nome = "CHAPECO", IdEstado = uf }).Id, para = Insere(new MunicipioEntity { Nome = "XANXERE", IdEstado = uf }).Id;
+                var contabilista = new ContabilistaBO { Repositorio = repositorio, IdMunicipio = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(contabilista, nameof(ContabilistaBO.Municipio), () => contabilista.Municipio, () => contabilista.IdMunicipio = para));
+                de = Insere(new UnidadeDeMedidaEntity { Abreviatura = "SC", IsAtiva = true, Multiplo = 1 }).Id;
+                para = Insere(new UnidadeDeMedidaEntity { Abreviatura = "TON", IsAtiva = true, Multiplo = 1 }).Id;
+                var cotacao = new MapaDeCotacoesBO.CotacaoBO { Repositorio = repositorio, IdUnidadeDeMedida = de };
+                Assert.Equal(new[] { para }, LidosNoAviso(cotacao, nameof(MapaDeCotacoesBO.CotacaoBO.UnidadeDeMedida), () => cotacao.UnidadeDeMedida, () => cotacao.IdUnidadeDeMedida = para));
             });
         }
 

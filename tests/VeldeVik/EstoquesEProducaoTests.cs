@@ -139,6 +139,25 @@ namespace Tests.VeldeVik
         }
 
         [Fact]
+        public void ADispatchIsReadBackWithItsPalletsUnderTheirShortNames()
+        {
+            var packing = new global::VeldeVik.services.PackingAPIService();
+            var id = Newtonsoft.Json.JsonConvert.DeserializeObject<IdentificadorDTO>(packing.SalvaExpedicao(SessaoDeTestes.Id,
+                new MemoryStream(Encoding.UTF8.GetBytes("{\"IdOrdemDeProducao\":1,\"DataDeEmissao\":\"2026-03-11T00:00:00\",\"PlacaDoVeiculo\":\"EXP2026\"}"))).Dados).Id;
+            Ambiente.NoBanco(db =>
+            {
+                db.GetTable<PalletDaExpedicaoPackingEntity>().InsertOnSubmit(new PalletDaExpedicaoPackingEntity { IdExpedicao = id, NumeroDoPallet = 7, DescricaoDoProduto = "MANGA E24", NumeroDeCaixas = 40 });
+                return 0;
+            });
+
+            var dados = packing.ConsultaExpedicao(SessaoDeTestes.Id, id.ToString()).Dados;
+
+            Assert.Contains("\"C\":7", dados);
+            Assert.DoesNotContain("\"E\"", dados);
+            Assert.Equal(40, Newtonsoft.Json.JsonConvert.DeserializeObject<ExpedicaoPackingDTO>(dados).Pallets.Single().Caixas);
+        }
+
+        [Fact]
         public void DeletingAWeighingDeletesItsMatings()
         {
             var idPesagem = Ambiente.NoBanco(db =>

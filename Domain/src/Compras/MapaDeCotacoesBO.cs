@@ -54,14 +54,13 @@ namespace Domain.Compras
 				if (idRequisicao == value)
 					return;
 
+				// The cached requisition is cleared before the store, as PropertyChanged.Fody raises
+				// the notices right after it; a listener reading Requisicao gets the new one.
+				requisicao = null;
 				idRequisicao = value;
 
-				// The Requisicao notification fires before the cached object is cleared; a
-				// listener reading Requisicao immediately still gets the old cached value.
 				NotifyPropertyChanged(nameof(Requisicao));
 				NotifyPropertyChanged(nameof(IdRequisicao));
-
-				requisicao = null;
 			}
 		}
 
@@ -395,12 +394,12 @@ namespace Domain.Compras
 					if (idItemDeEstoque == value)
 						return;
 
+					// Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+					itemDeEstoque = null;
 					idItemDeEstoque = value;
 
 					NotifyPropertyChanged(nameof(ItemDeEstoque));
 					NotifyPropertyChanged(nameof(IdItemDeEstoque));
-
-					itemDeEstoque = null;
 				}
 			}
 
@@ -426,12 +425,12 @@ namespace Domain.Compras
 					if (idUnidadeDeMedida == value)
 						return;
 
+					// Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+					unidadeDeMedida = null;
 					idUnidadeDeMedida = value;
 
 					NotifyPropertyChanged(nameof(UnidadeDeMedida));
 					NotifyPropertyChanged(nameof(IdUnidadeDeMedida));
-
-					unidadeDeMedida = null;
 				}
 			}
 

@@ -61,10 +61,11 @@ namespace Domain.IRPF
             {
                 if (this.idMunicipio != value)
                 {
+                    // Cleared before the store: PropertyChanged.Fody raises the notices right after it.
+                    this.municipio = null;
                     this.idMunicipio = value;
                     this.AtualizaPropriedade(PropertyNames.Municipio);
                     this.AtualizaPropriedade(PropertyNames.IdMunicipio);
-                    this.municipio = null;
                 }
             }
         }

@@ -8,8 +8,8 @@ namespace Domain.type
     {
         public string Representacao { get; set; }
         /// <summary>
-        /// Every getter returns zero when Representacao is null or empty, so a default-constructed
-        /// instance reads as all zeros instead of throwing.
+        /// Every getter returns zero (the free field null) when Representacao is null or empty, so a
+        /// default-constructed instance reads as all zeros instead of throwing.
         /// </summary>
         public int CodigoDoBancoFavorecido { get { return string.IsNullOrEmpty( Representacao) ? 0 : Representacao.Substring(0, 3).ToInt(); } }
         public int CodigoDaMoeda { get { return string.IsNullOrEmpty( Representacao) ? 0 : Representacao.Substring(3, 1).ToInt(); } }
@@ -26,7 +26,7 @@ namespace Domain.type
                 return decimal.Round(valorEmCentavos / new decimal(100), 2);
             } 
         }
-        public int CampoLivre { get { return string.IsNullOrEmpty(Representacao) ? 0 : Representacao.Substring(19, 25).ToInt(); } }
+        public string CampoLivre { get { return string.IsNullOrEmpty(Representacao) ? null : new CodigoDeBarrasDeBoleto(this).CampoLivre; } }
         public string CodigoDeBarras 
         {
             get
