@@ -2,14 +2,17 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Constants.VO;
 using DataAccess.Cache;
 using DataAccess.Context;
 using DataAccess.Entity;
 using DataAccess.Repository;
+using DataTransfer.DTO;
 using Domain.ContabilidadeGerencial;
 using Domain.entity;
 using Domain.normalizer;
 using Domain.Vendas;
+using Newtonsoft.Json;
 using Tests.BusinessObjects;
 using Tests.DataAccess;
 using Xunit;
@@ -68,6 +71,61 @@ namespace Tests.VeldeVik
 
                 Assert.Equal(18m, debitos[ids.DebitoIcms]);
                 Assert.Equal(5m, debitos.ContainsKey(ids.DebitoIcmsSt) ? debitos[ids.DebitoIcmsSt] : 0m);
+            }
+            finally
+            {
+                Ambiente.NoBanco(db => { new ParametroDeSistemaRepository().AtualizaParametro("CONTABILIZAR_IMPOSTOS_NF_SAIDA", anterior ?? "0"); return 0; });
+                CacheProvider.RemoveCache(BancoDeTestes.Nome);
+            }
+        }
+
+        [Fact]
+        public void AnIncomingNoteWithIcmsIsSavedWithABalancedEntry()
+        {
+            var ids = Ambiente.NoBanco(db =>
+            {
+                var empresa = new EmpresaEntity { Nome = "EMPRESA ENTRADA ICMS", Natureza = "JURIDICA", Ativa = true };
+                var contas = Enumerable.Range(0, 4).Select(i => new ContaContabilEntity { CodigoReduzido = 6711 + i, Classificacao = "9.67.1" + i, Nome = "CONTA ENTRADA ICMS " + i, Natureza = "D", Grau = 3, Ativa = true }).ToArray();
+                var unidade = new UnidadeDeNegocioEntity { Nome = "UNIDADE ENTRADA ICMS" };
+                var medida = new UnidadeDeMedidaEntity { Abreviatura = "UN", IsAtiva = true, Multiplo = 1 };
+                var natureza = new NaturezaDeOperacaoEntity { Descricao = "ENTRADA", IsContabilizavel = true };
+                var ano = new AnoAgricolaEntity { AnoInicial = 2026, AnoFinal = 2027, AnoFormatado = "2026/2027", Ativo = true, DataInicial = new DateTime(2026, 1, 1), DataFinal = new DateTime(2027, 12, 31) };
+                db.GetTable<EmpresaEntity>().InsertOnSubmit(empresa);
+                db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(contas);
+                db.GetTable<UnidadeDeNegocioEntity>().InsertOnSubmit(unidade);
+                db.GetTable<UnidadeDeMedidaEntity>().InsertOnSubmit(medida);
+                db.GetTable<NaturezaDeOperacaoEntity>().InsertOnSubmit(natureza);
+                db.GetTable<AnoAgricolaEntity>().InsertOnSubmit(ano);
+                if (!db.GetTable<ParametroDeSistemaEntity>().Any(p => p.Nome == "DATA_FECHAMENTO_CONTABIL"))
+                    db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "31/12/2025" });
+                db.SubmitChanges();
+                var cliente = new ClienteFornecedorEntity { Nome = "CLIENTE ENTRADA ICMS", Juridica = true, IsCliente = true, Ativo = true, IdContaCliente = contas[0].Id };
+                var inscricao = new InscricaoEstadualEntity { Numero = "670.670.670", IdEmpresa = empresa.Id, Nome = "SEDE", Ativa = true };
+                db.GetTable<ClienteFornecedorEntity>().InsertOnSubmit(cliente);
+                db.GetTable<InscricaoEstadualEntity>().InsertOnSubmit(inscricao);
+                db.GetTable<global::Domain.entity.Imposto>().InsertOnSubmit(new global::Domain.entity.Imposto { Nome = "ICMS", Ativo = true, IdEmpresa = empresa.Id, IdContaContabilDebito = contas[2].Id, IdContaContabilCredito = contas[3].Id });
+                db.SubmitChanges();
+                return new { Empresa = empresa.Id, Cliente = cliente.Id, Inscricao = inscricao.Id, Item = contas[1].Id, Unidade = unidade.Id, Medida = medida.Id, Natureza = natureza.Id, Ano = ano.Id };
+            });
+            var nota = new NotaFiscalDeSaidaDTO { IdEmpresa = ids.Empresa, IdCliente = ids.Cliente, IdInscricaoEstadual = ids.Inscricao, IdNaturezaDeOperacao = ids.Natureza, IdAnoAgricola = ids.Ano, NumeroNotaFiscal = "6701", SerieNotaFiscal = "1",
+                Tipo = new GenericoVO { Id = 1 }, TipoDeNotaFiscal = 0, DataDeEmissao = new DateTime(2026, 3, 10), DataDeSaida = new DateTime(2026, 3, 10), ValorLiquido = 100m };
+            nota.Itens.Add(new NotaFiscalDeSaidaDTO.Item { Especificacoes = "INSUMO", IdUnidadeDeMedida = ids.Medida, Quantidade = 1m, ValorTotal = 100m, ValorLiquido = 100m, ValorIcms = 18m,
+                CodificacaoDoDebito = new CodificacaoContabilDTO { IdContaContabil = ids.Item, IdUnidadeDeNegocio = ids.Unidade } });
+            var anterior = Ambiente.NoBanco(db => new ParametroDeSistemaRepository().ValorDeParametro("CONTABILIZAR_IMPOSTOS_NF_SAIDA"));
+            Ambiente.NoBanco(db => { new ParametroDeSistemaRepository().AtualizaParametro("CONTABILIZAR_IMPOSTOS_NF_SAIDA", "1"); return 0; });
+            CacheProvider.RemoveCache(BancoDeTestes.Nome);
+            try
+            {
+                var resposta = new global::VeldeVik.services.VendasAPIService().SalvaNotaFiscalDeSaida(SessaoDeTestes.Id, new MemoryStream(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(nota))));
+
+                Assert.True(resposta.IsSucesso, resposta.Mensagem);
+                var idNota = JsonConvert.DeserializeObject<NotaFiscalDeSaidaDTO>(resposta.Dados).Id;
+                var partidas = Ambiente.NoBanco(db => (from l in db.GetTable<LancamentoContabilEntity>()
+                                                       join p in db.GetTable<PartidaContabilEntity>() on l.Id equals p.IdLancamento
+                                                       where l.Origem == "Nota Fiscal de Saída" && l.IdOrigem == idNota
+                                                       select new { p.Natureza, p.Valor }).ToList());
+                Assert.Equal(118m, partidas.Where(p => p.Natureza == "DEBITO").Sum(p => p.Valor));
+                Assert.Equal(118m, partidas.Where(p => p.Natureza == "CREDITO").Sum(p => p.Valor));
             }
             finally
             {

@@ -328,9 +328,11 @@ namespace Domain.Vendas
                         // ICMS
                         if (item.ValorIcms != decimal.Zero)
                         {
-                            // Only a credit is posted for each tax, with no matching debit, so the
-                            // entry balances only if the items' debits cover these credits.
+                            // Each tax adds a credit on the tax's debit account and a matching
+                            // debit on its provision account, the mirror of a sale's pair, so every
+                            // pair leaves the entry balanced.
                             contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "ICMS",  item.ValorIcms, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraEstornoDeProvisaoDeImposto(impostos, "ICMS", item.ValorIcms));
                         }
                         // ICMS ST
                         if (item.ValorIcmsSt != decimal.Zero)
@@ -338,36 +340,42 @@ namespace Domain.Vendas
                             // This branch is entered on a non-zero ValorIcmsSt and posts
                             // ValorIcmsSt under "ICMS ST".
                             contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "ICMS ST", item.ValorIcmsSt, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraEstornoDeProvisaoDeImposto(impostos, "ICMS ST", item.ValorIcmsSt));
                         }
                         // IPI
                         if (item.ValorIpi != decimal.Zero)
                         {
                             contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "IPI", item.ValorIpi, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraEstornoDeProvisaoDeImposto(impostos, "IPI", item.ValorIpi));
                         }
                         // PIS
                         if (item.ValorPis != decimal.Zero)
                         {
                             contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "PIS", item.ValorPis, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraEstornoDeProvisaoDeImposto(impostos, "PIS", item.ValorPis));
                         }
                         // PIS ST
                         if (item.ValorPisSt != decimal.Zero)
                         {
                             contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "PIS ST", item.ValorPisSt, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraEstornoDeProvisaoDeImposto(impostos, "PIS ST", item.ValorPisSt));
                         }
                         // COFINS
                         if (item.ValorCofins != decimal.Zero)
                         {
                             contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "COFINS", item.ValorCofins, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraEstornoDeProvisaoDeImposto(impostos, "COFINS", item.ValorCofins));
                         }
                         // COFINS ST
                         if (item.ValorCofinsSt != decimal.Zero)
                         {
                             contabilidade.AdicionaPartida(geraCreditoDeImposto(impostos, "COFINS ST", item.ValorCofinsSt, item.CodificacaoDoDebito.IdUnidadeDeNegocio.Value));
+                            contabilidade.AdicionaPartida(geraEstornoDeProvisaoDeImposto(impostos, "COFINS ST", item.ValorCofinsSt));
                         }
                     }
                 }
 
-                // Tax entries here are credits, so they do not add to the entry value.
+                // The entry value is the sum of all debits, tax provision debits included.
                 contabilidade.Valor = contabilidade.Debitos.Sum(d => d.ValorDebito.Value);
 
                 contabilidade.Valida();
@@ -395,6 +403,32 @@ namespace Domain.Vendas
             {
                 IdContaContabil = imposto.IdContaContabilCredito.Value,
                 ValorCredito = valorDoImposto
+            };
+
+            return result;
+        }
+
+        /// <summary>
+        /// Looks up the tax by exact name, first match, and builds a debit on its provision
+        /// account, the mirror of geraProvisaoDeImposto for incoming notes. Throws when the name
+        /// is missing or no credit account is configured.
+        /// </summary>
+        private LancamentoContabilBO.Partida geraEstornoDeProvisaoDeImposto(IEnumerable<ImpostoBO> impostos, string nomeDoImposto, decimal valorDoImposto)
+        {
+            var imposto = impostos.FirstOrDefault(i => i.Nome == nomeDoImposto);
+            if (imposto == null)
+            {
+                throw new Exception("Imposto " + nomeDoImposto + " não encontrado!");
+            }
+            if (!imposto.IdContaContabilCredito.HasValue)
+            {
+                throw new Exception("Conta contábil para crédito da provisão não parametrizada no cadastro do imposto " + nomeDoImposto + "!");
+            }
+
+            var result = new LancamentoContabilBO.Partida()
+            {
+                IdContaContabil = imposto.IdContaContabilCredito.Value,
+                ValorDebito = valorDoImposto
             };
 
             return result;
