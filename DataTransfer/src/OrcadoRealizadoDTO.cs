@@ -1248,33 +1248,32 @@ namespace DataTransfer.DTO
 				calculaTotalRealizadoDaVerba(resultado);
 			}
 
-			// These are the rows whose total difference counts actual above budget as positive. A
+			// These are the rows whose differences count actual above budget as positive. A
 			// name matches either as the row's own description or as its Grupo.
 			List<string> grupoOuVerbasPositivos = new List<string> { "RECEITA BRUTA", "RECEITA LÍQUIDA", "RECEITAS NÃO OPERACIONAIS", "LUCRO BRUTO", "RESULTADO OPERACIONAL", "RESULTADO" };
 
 			foreach (Verba v in Verbas)
 			{
-				// For monthly differences, only RECEITA BRUTA and its detail rows take actual
-				// minus budget. Every other row takes budget minus actual. For example, a cost
-				// with budget 1000 and actual 1200 gives -200, while revenue with budget 1000 and
-				// actual 1200 gives +200.
-				v.ValorDiferenca01 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado01 - v.ValorOrcado01 : v.ValorOrcado01 - v.ValorRealizado01;
-				v.ValorDiferenca02 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado02 - v.ValorOrcado02 : v.ValorOrcado02 - v.ValorRealizado02;
-				v.ValorDiferenca03 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado03 - v.ValorOrcado03 : v.ValorOrcado03 - v.ValorRealizado03;
-				v.ValorDiferenca04 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado04 - v.ValorOrcado04 : v.ValorOrcado04 - v.ValorRealizado04;
-				v.ValorDiferenca05 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado05 - v.ValorOrcado05 : v.ValorOrcado05 - v.ValorRealizado05;
-				v.ValorDiferenca06 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado06 - v.ValorOrcado06 : v.ValorOrcado06 - v.ValorRealizado06;
-				v.ValorDiferenca07 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado07 - v.ValorOrcado07 : v.ValorOrcado07 - v.ValorRealizado07;
-				v.ValorDiferenca08 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado08 - v.ValorOrcado08 : v.ValorOrcado08 - v.ValorRealizado08;
-				v.ValorDiferenca09 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado09 - v.ValorOrcado09 : v.ValorOrcado09 - v.ValorRealizado09;
-				v.ValorDiferenca10 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado10 - v.ValorOrcado10 : v.ValorOrcado10 - v.ValorRealizado10;
-				v.ValorDiferenca11 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado11 - v.ValorOrcado11 : v.ValorOrcado11 - v.ValorRealizado11;
-				v.ValorDiferenca12 = (v.Grupo == "RECEITA BRUTA" || v.DescricaoDaConta == "RECEITA BRUTA") ? v.ValorRealizado12 - v.ValorOrcado12 : v.ValorOrcado12 - v.ValorRealizado12;
+				// For monthly differences, only the rows of grupoOuVerbasPositivos and their detail
+				// rows take actual minus budget. Every other row takes budget minus actual. For
+				// example, a cost with budget 1000 and actual 1200 gives -200, while revenue with
+				// budget 1000 and actual 1200 gives +200.
+				v.ValorDiferenca01 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado01 - v.ValorOrcado01 : v.ValorOrcado01 - v.ValorRealizado01;
+				v.ValorDiferenca02 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado02 - v.ValorOrcado02 : v.ValorOrcado02 - v.ValorRealizado02;
+				v.ValorDiferenca03 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado03 - v.ValorOrcado03 : v.ValorOrcado03 - v.ValorRealizado03;
+				v.ValorDiferenca04 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado04 - v.ValorOrcado04 : v.ValorOrcado04 - v.ValorRealizado04;
+				v.ValorDiferenca05 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado05 - v.ValorOrcado05 : v.ValorOrcado05 - v.ValorRealizado05;
+				v.ValorDiferenca06 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado06 - v.ValorOrcado06 : v.ValorOrcado06 - v.ValorRealizado06;
+				v.ValorDiferenca07 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado07 - v.ValorOrcado07 : v.ValorOrcado07 - v.ValorRealizado07;
+				v.ValorDiferenca08 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado08 - v.ValorOrcado08 : v.ValorOrcado08 - v.ValorRealizado08;
+				v.ValorDiferenca09 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado09 - v.ValorOrcado09 : v.ValorOrcado09 - v.ValorRealizado09;
+				v.ValorDiferenca10 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado10 - v.ValorOrcado10 : v.ValorOrcado10 - v.ValorRealizado10;
+				v.ValorDiferenca11 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado11 - v.ValorOrcado11 : v.ValorOrcado11 - v.ValorRealizado11;
+				v.ValorDiferenca12 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado12 - v.ValorOrcado12 : v.ValorOrcado12 - v.ValorRealizado12;
 
-				// The total difference uses the wider grupoOuVerbasPositivos list, so the result
-				// lines take actual minus budget for the total only. Their monthly columns still
-				// use budget minus actual. List.Contains accepts a null Grupo and simply returns
-				// false.
+				// The total difference uses the same grupoOuVerbasPositivos list as the months, so
+				// it is the sum of the months' differences. List.Contains accepts a null
+				// Grupo and simply returns false.
 				v.ValorDiferencaTotal = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizadoTotal - v.ValorOrcadoTotal : v.ValorOrcadoTotal - v.ValorRealizadoTotal;
 			}
 			// This runs after every total has been set above, because the total percentage reads

@@ -164,5 +164,43 @@ namespace Tests.VeldeVik
             Assert.Equal(new[] { "07/2023 Orcado", "01/2024 Orcado", "06/2024 Orcado" }, new[] { cabecalho[1], cabecalho[1 + 6 * 4], cabecalho[1 + 11 * 4] });
             Assert.Equal(new[] { "1.00", "7.00", "12.00" }, new[] { orcados[1], orcados[1 + 6 * 4], orcados[1 + 11 * 4] });
         }
+
+        [Fact]
+        public void TheMonthlyDifferencesOfANonOperatingRevenueTakeActualMinusBudgetLikeItsTotal()
+        {
+            var token = "TOKEN-ORCAMENTO-58";
+            Ambiente.NoBanco(db =>
+            {
+                var conta = new ContaContabilEntity { CodigoReduzido = 25801, Classificacao = "3.25.8", Nome = "RECEITA NAO OPERACIONAL 58", Natureza = "C", Grau = 3, Ativa = true, GrupoDoDRE = "RECEITAS NÃO OPERACIONAIS" };
+                var unidade = new UnidadeDeNegocioEntity { Nome = "UNIDADE ORCAMENTO 58" };
+                db.GetTable<ContaContabilEntity>().InsertOnSubmit(conta);
+                db.GetTable<UnidadeDeNegocioEntity>().InsertOnSubmit(unidade);
+                db.GetTable<TokenDeAutenticacaoEntity>().InsertOnSubmit(new TokenDeAutenticacaoEntity { Token = token, NomeDoBancoDeDados = BancoDeTestes.Nome });
+                db.SubmitChanges();
+                var orcamento = new OrcamentoEntity { Numero = 2458, Versao = 1, Titulo = "RECEITA NAO OPERACIONAL", DataInicial = new DateTime(2025, 1, 1), DataFinal = new DateTime(2025, 12, 31),
+                    Abrangencia = "Por unidade de negócio", IdsEmpresas = "", IdsUnidadesDeNegocio = unidade.Id.ToString(), IdsCentrosDeCustos = "" };
+                db.GetTable<OrcamentoEntity>().InsertOnSubmit(orcamento);
+                db.SubmitChanges();
+                // Nothing is realised, so the total difference (actual minus budget) is -100.
+                db.GetTable<VerbaDeOrcamentoEntity>().InsertOnSubmit(new VerbaDeOrcamentoEntity { IdOrcamento = orcamento.Id, IdConta = conta.Id, Grupo = "RECEITAS NÃO OPERACIONAIS", Valor01 = 100m });
+                return 0;
+            });
+
+            var contexto = Type.GetType("System.ServiceModel.OperationContext, System.ServiceModel, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089");
+            contexto.GetProperty("Current").SetValue(null, System.Runtime.Serialization.FormatterServices.GetUninitializedObject(contexto));
+            string csv;
+            try
+            {
+                using (var leitor = new StreamReader(new global::VeldeVik.services.IntegracaoAPIService().ListaOrcadoRealizado(token, "2458", "1")))
+                    csv = leitor.ReadToEnd();
+            }
+            finally
+            {
+                contexto.GetProperty("Current").SetValue(null, null);
+            }
+
+            var receita = csv.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).Single(l => l.Contains("RECEITA NAO OPERACIONAL 58")).Split(';');
+            Assert.Equal(new[] { "100.00", "0.00", "-100.00" }, new[] { receita[1], receita[2], receita[3] });
+        }
     }
 }
