@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -196,6 +197,29 @@ namespace Tests.VeldeVik
             log.Denormalize();
 
             Assert.Equal(contas.OrderBy(c => c.Key), log.Itens.Select(i => new System.Collections.Generic.KeyValuePair<int, string>(i.IdContaContabil, i.Classificacao)).OrderBy(c => c.Key));
+        }
+
+        [Fact]
+        public void SavingABudgetAllocationAgainKeepsEachItemInItsOwnStoredRowWithItsNewValue()
+        {
+            var servico = new global::VeldeVik.services.ContabilidadeGerencialService2();
+            servico.SalvaApropriacaoDoBudget(SessaoDeTestes.Id, new ApropriacaoDoBudgetDTO { Origem = "APROPRIACAO 60", IdOrigem = 60, Descricao = "APROPRIACAO 60", Valor = 30m,
+                Itens = new List<ApropriacaoDoBudgetDTO.Item> { new ApropriacaoDoBudgetDTO.Item { IdConta = 6001, Percentagem = 50m, Valor = 15m },
+                    new ApropriacaoDoBudgetDTO.Item { IdConta = 6002, Percentagem = 50m, Valor = 15m } } });
+            Func<string> itens = () => Ambiente.NoBanco(db =>
+            {
+                var idApropriacao = db.GetTable<ApropriacaoDoBudgetEntity>().Single(a => a.Origem == "APROPRIACAO 60" && a.IdOrigem == 60).Id;
+                return string.Join(";", db.GetTable<ItemDeApropriacaoDoBudgetEntity>().Where(i => i.IdApropriacao == idApropriacao).OrderBy(i => i.Id).ToList().Select(i => i.Id + ":" + i.IdConta + ":" + i.Valor.ToString("0.00")));
+            });
+            var antes = itens().Split(';').Select(i => i.Split(':')[0]).ToList();
+
+            // The allocation as the screen reads it back, with new values for its two items.
+            var apropriacao = servico.ConsultaApropriacaoDoBudgetPorOrigem(SessaoDeTestes.Id, "APROPRIACAO 60", 60);
+            apropriacao.Itens[0].Valor = 10m;
+            apropriacao.Itens[1].Valor = 20m;
+            servico.SalvaApropriacaoDoBudget(SessaoDeTestes.Id, apropriacao);
+
+            Assert.Equal(antes[0] + ":6001:10.00;" + antes[1] + ":6002:20.00", itens());
         }
     }
 }

@@ -126,9 +126,6 @@ namespace Domain.ContabilidadeGerencial
                 var item = itensPorId.ContainsKey(itemDTO.IdApropriacao) && itensPorId[itemDTO.IdApropriacao].Count > 0 ? itensPorId[itemDTO.IdApropriacao].Dequeue() : new Item();
                 item.Valor = itemDTO.Valor;
                 item.IdApropriacao = itemDTO.IdApropriacao;
-                // The item's Id is set to the allocation id from the DTO, the same value as
-                // IdApropriacao.
-                item.Id = itemDTO.IdApropriacao;
                 item.IdConta = itemDTO.IdConta;
                 item.Percentagem = itemDTO.Percentagem;
                 IncluiItem(item);
