@@ -424,7 +424,7 @@ namespace VeldeVik
 
                         // The watermark is set only when at least one record survived the filter.
                         var maiorFueling = fuelings.Itens.OrderByDescending(f => f.CreatedAt).FirstOrDefault();
-                        if (maiorFueling != null && (parametros.DataEHoraDoUltimoAbastecimento == null || parametros.DataEHoraDoUltimoAbastecimento < maiorFueling.StartAt))
+                        if (maiorFueling != null && (parametros.DataEHoraDoUltimoAbastecimento == null || parametros.DataEHoraDoUltimoAbastecimento < maiorFueling.CreatedAt))
                             parametros.DataEHoraDoUltimoAbastecimento = maiorFueling.CreatedAt;
 
                         repositorio.ParametrosDeIntegracaoNuntec.SalvaParametros(parametros);

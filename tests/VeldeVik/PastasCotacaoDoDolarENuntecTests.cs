@@ -6,12 +6,14 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using BusinessObjects.service;
+using DataAccess.Cache;
 using DataAccess.Context;
 using DataAccess.Entity;
 using DataAccess.Reader;
 using DataAccess.Repository;
 using Domain.Financeiro;
 using Tests.BusinessObjects;
+using Tests.DataAccess;
 using Xunit;
 
 namespace Tests.VeldeVik
@@ -109,6 +111,50 @@ namespace Tests.VeldeVik
                 {
                     processo.Kill();
                 }
+            }
+        }
+
+        [Fact]
+        public void ANuntecSyncMovesTheLastFuelingToTheCreationOfAFuelingStartedBeforeIt()
+        {
+            var livre = new TcpListener(IPAddress.Loopback, 0);
+            livre.Start();
+            var endereco = "http://localhost:" + ((IPEndPoint)livre.LocalEndpoint).Port + "/";
+            livre.Stop();
+            Ambiente.NoBanco(db =>
+            {
+                var estoque = new ContaContabilEntity { CodigoReduzido = 32730, Classificacao = "2.4.32730", Nome = "ESTOQUE DIESEL", Natureza = "DEBITO", Grau = 3, Ativa = true };
+                var consumo = new ContaContabilEntity { CodigoReduzido = 32731, Classificacao = "2.4.32731", Nome = "CONSUMO DIESEL", Natureza = "DEBITO", Grau = 3, Ativa = true };
+                var local = new LocalDeArmazenagemEntity { IdEmpresa = 1, Nome = "TANQUE 3273", IdUnidadeDeNegocio = 1, CodigoNuntec = 3273 };
+                db.GetTable<ContaContabilEntity>().InsertAllOnSubmit(new[] { estoque, consumo });
+                db.GetTable<AnoAgricolaEntity>().InsertOnSubmit(new AnoAgricolaEntity { AnoInicial = 2026, AnoFinal = 2027, AnoFormatado = "2026/2027", Ativo = true, DataInicial = new DateTime(2026, 1, 1), DataFinal = new DateTime(2027, 12, 31) });
+                db.GetTable<LocalDeArmazenagemEntity>().InsertOnSubmit(local);
+                db.GetTable<ItemDeImobilizadoEntity>().InsertOnSubmit(new ItemDeImobilizadoEntity { Codigo = "IMB-3273", CodigoDeFrota = "F-3273", Descricao = "TRATOR 3273", Ativo = true, DataDeAquisicao = new DateTime(2026, 1, 1), CodigoNuntec = 3273 });
+                if (!db.GetTable<ParametroDeSistemaEntity>().Any(p => p.Nome == "DATA_FECHAMENTO_CONTABIL"))
+                    db.GetTable<ParametroDeSistemaEntity>().InsertOnSubmit(new ParametroDeSistemaEntity { Nome = "DATA_FECHAMENTO_CONTABIL", Valor = "31/12/2025" });
+                db.SubmitChanges();
+                var grupo = new GrupoDeEstoqueEntity { Nome = "COMBUSTIVEIS 3273", Ativo = true, IdContaContabil = estoque.Id, IdCustoDespesa = consumo.Id };
+                db.GetTable<GrupoDeEstoqueEntity>().InsertOnSubmit(grupo);
+                db.SubmitChanges();
+                var diesel = new ItemDeEstoqueEntity { Nome = "DIESEL 3273", Ativo = true, IdGrupo = grupo.Id, IdUnidade = 1, CodigoNuntec = 3273 };
+                db.GetTable<ItemDeEstoqueEntity>().InsertOnSubmit(diesel);
+                db.SubmitChanges();
+                db.GetTable<global::Domain.entity.MovimentoDeEstoque>().InsertOnSubmit(new global::Domain.entity.MovimentoDeEstoque { IdItem = diesel.Id, IdLocal = local.Id, Natureza = "ENTRADA", Quantidade = 1000m, Valor = 6000m, Origem = "Compra", DataReferencia = new DateTime(2026, 3, 1), DataEHora = new DateTime(2026, 3, 1), Multiplo = 1 });
+                db.SubmitChanges();
+                return db.ExecuteCommand("DELETE FROM ParametrosDeIntegracaoNuntec; INSERT INTO ParametrosDeIntegracaoNuntec (IsIntegracaoAtiva, EnderecoDoServidor, NomeDoUsuario, Senha, IdContaContabilConsumo, DataEHoraDoUltimoAbastecimento) VALUES (1, {0}, 'nuntec', 'nuntec', {1}, '2026-11-30 12:00:00')", endereco, consumo.Id);
+            });
+            CacheProvider.RemoveCache(BancoDeTestes.Nome);
+            using (var nuntec = new global::Stubs.Nuntec.NuntecApiServer(endereco, "nuntec", "nuntec"))
+            {
+                // Started in the morning before the last stored fueling, recorded by the pump the next day.
+                nuntec.Registra(new global::Stubs.Nuntec.NuntecApiServer.Abastecimento { Id = 3273, Hourmeter = 1520, StartAt = new DateTime(2026, 11, 30, 8, 0, 0), CreatedAt = new DateTime(2026, 12, 1, 8, 5, 0), FuelId = "3273", Amount = -50m, Station = 3273, VehicleId = 3273 });
+                nuntec.Start();
+
+                var resposta = new global::VeldeVik.services.FrotaAPIService().SincronizaNuntec(SessaoDeTestes.Id, null);
+
+                Assert.True(resposta.IsSucesso, resposta.Mensagem);
+                Assert.Null(Ambiente.NoBanco(db => db.ExecuteQuery<string>("SELECT Excecoes FROM EventoNuntec ORDER BY Id DESC").First()));
+                Assert.Equal(new DateTime(2026, 12, 1, 8, 5, 0), Ambiente.NoBanco(db => db.ExecuteQuery<DateTime>("SELECT DataEHoraDoUltimoAbastecimento FROM ParametrosDeIntegracaoNuntec").First()));
             }
         }
     }
