@@ -158,6 +158,33 @@ namespace Tests.VeldeVik
         }
 
         [Fact]
+        public void ARawMaterialReceiptOfAnOrderWithoutASourceFieldReportsTheMissingCropAccount()
+        {
+            var idOrdem = Ambiente.NoBanco(db =>
+            {
+                var local = new LocalDeArmazenagemEntity { IdEmpresa = 1, Nome = "RECEPCAO R66", ArmazenaInsumos = true };
+                db.GetTable<LocalDeArmazenagemEntity>().InsertOnSubmit(local);
+                db.SubmitChanges();
+                var manga = new ItemDeEstoqueEntity { Nome = "MANGA R66", Ativo = true, IdUnidade = 1, CustoUnitarioEstimado = 1.5m };
+                var packing = new PackingHouseEntity { Nome = "PACKING R66", Sigla = "R66", Ativa = true, IdEmpresa = 1, IdUnidadeDeNegocio = 1, IdLocalDeArmazenagem = local.Id };
+                db.GetTable<ItemDeEstoqueEntity>().InsertOnSubmit(manga);
+                db.GetTable<PackingHouseEntity>().InsertOnSubmit(packing);
+                db.SubmitChanges();
+                var ordem = new OrdemDeProducaoPackingEntity { DataDeLancamento = new DateTime(2026, 3, 10), IdPackingHouse = packing.Id, IdProduto = manga.Id };
+                db.GetTable<OrdemDeProducaoPackingEntity>().InsertOnSubmit(ordem);
+                db.SubmitChanges();
+                return ordem.Id;
+            });
+
+            // The order names no source field, so there is no crop whose account the receipt could credit.
+            var resposta = new global::VeldeVik.services.PackingAPIService().SalvaEntrada(SessaoDeTestes.Id,
+                new MemoryStream(Encoding.UTF8.GetBytes($"{{\"IdOrdemDeProducao\":{idOrdem},\"PesoLiquidoTotal\":1000,\"DataDeLancamento\":\"2026-03-10T00:00:00\"}}")));
+
+            Assert.False(resposta.IsSucesso);
+            Assert.Contains("Conta contábil de culturas em formação não parametrizada!", resposta.Mensagem);
+        }
+
+        [Fact]
         public void DeletingAWeighingDeletesItsMatings()
         {
             var idPesagem = Ambiente.NoBanco(db =>

@@ -117,8 +117,8 @@ namespace Domain.Packing
                 {
                     try
                     {
-                        // An order without a source lavoura yields null and is not an error, but
-                        // ContabilizaEntradaEmEstoque then fails on Lavoura.Cultura.
+                        // An order without a source lavoura yields null and is not an error here;
+                        // ContabilizaEntradaEmEstoque then reports the crop account as missing.
                         lavoura = OrdemDeProducao.IdLavouraDeOrigem.HasValue ? repositorio.Lavouras.Consulta(OrdemDeProducao.IdLavouraDeOrigem.Value)
                                                                              : null;
                         if (lavoura != null) lavoura.Repositorio = repositorio;
@@ -291,7 +291,7 @@ namespace Domain.Packing
         public LancamentoContabilBO ContabilizaEntradaEmEstoque(MovimentoDeEstoqueBO movimentoDeEstoque)
         {
             // Validação de campos obrigatórios;
-            if (!Lavoura.Cultura.IdContaCulturasEmFormacao.HasValue) throw new Exception("Conta contábil de culturas em formação não parametrizada!");
+            if (Lavoura?.Cultura.IdContaCulturasEmFormacao == null) throw new Exception("Conta contábil de culturas em formação não parametrizada!");
             // O Lançamento contábil:
 
             var lancamento = new LancamentoContabilBO()
