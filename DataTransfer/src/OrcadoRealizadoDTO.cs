@@ -1254,27 +1254,26 @@ namespace DataTransfer.DTO
 
 			foreach (Verba v in Verbas)
 			{
-				// For monthly differences, only the rows of grupoOuVerbasPositivos and their detail
-				// rows take actual minus budget. Every other row takes budget minus actual. For
-				// example, a cost with budget 1000 and actual 1200 gives -200, while revenue with
-				// budget 1000 and actual 1200 gives +200.
-				v.ValorDiferenca01 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado01 - v.ValorOrcado01 : v.ValorOrcado01 - v.ValorRealizado01;
-				v.ValorDiferenca02 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado02 - v.ValorOrcado02 : v.ValorOrcado02 - v.ValorRealizado02;
-				v.ValorDiferenca03 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado03 - v.ValorOrcado03 : v.ValorOrcado03 - v.ValorRealizado03;
-				v.ValorDiferenca04 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado04 - v.ValorOrcado04 : v.ValorOrcado04 - v.ValorRealizado04;
-				v.ValorDiferenca05 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado05 - v.ValorOrcado05 : v.ValorOrcado05 - v.ValorRealizado05;
-				v.ValorDiferenca06 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado06 - v.ValorOrcado06 : v.ValorOrcado06 - v.ValorRealizado06;
-				v.ValorDiferenca07 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado07 - v.ValorOrcado07 : v.ValorOrcado07 - v.ValorRealizado07;
-				v.ValorDiferenca08 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado08 - v.ValorOrcado08 : v.ValorOrcado08 - v.ValorRealizado08;
-				v.ValorDiferenca09 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado09 - v.ValorOrcado09 : v.ValorOrcado09 - v.ValorRealizado09;
-				v.ValorDiferenca10 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado10 - v.ValorOrcado10 : v.ValorOrcado10 - v.ValorRealizado10;
-				v.ValorDiferenca11 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado11 - v.ValorOrcado11 : v.ValorOrcado11 - v.ValorRealizado11;
-				v.ValorDiferenca12 = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizado12 - v.ValorOrcado12 : v.ValorOrcado12 - v.ValorRealizado12;
+				// Only the rows of grupoOuVerbasPositivos and their detail rows take actual minus
+				// budget, in each month and in the total, so the total is the sum of the months'
+				// differences. Every other row takes budget minus actual. For example, a cost with
+				// budget 1000 and actual 1200 gives -200, while revenue with budget 1000 and actual
+				// 1200 gives +200. List.Contains accepts a null Grupo and simply returns false.
+				bool positiva = grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta);
+				v.ValorDiferenca01 = positiva ? v.ValorRealizado01 - v.ValorOrcado01 : v.ValorOrcado01 - v.ValorRealizado01;
+				v.ValorDiferenca02 = positiva ? v.ValorRealizado02 - v.ValorOrcado02 : v.ValorOrcado02 - v.ValorRealizado02;
+				v.ValorDiferenca03 = positiva ? v.ValorRealizado03 - v.ValorOrcado03 : v.ValorOrcado03 - v.ValorRealizado03;
+				v.ValorDiferenca04 = positiva ? v.ValorRealizado04 - v.ValorOrcado04 : v.ValorOrcado04 - v.ValorRealizado04;
+				v.ValorDiferenca05 = positiva ? v.ValorRealizado05 - v.ValorOrcado05 : v.ValorOrcado05 - v.ValorRealizado05;
+				v.ValorDiferenca06 = positiva ? v.ValorRealizado06 - v.ValorOrcado06 : v.ValorOrcado06 - v.ValorRealizado06;
+				v.ValorDiferenca07 = positiva ? v.ValorRealizado07 - v.ValorOrcado07 : v.ValorOrcado07 - v.ValorRealizado07;
+				v.ValorDiferenca08 = positiva ? v.ValorRealizado08 - v.ValorOrcado08 : v.ValorOrcado08 - v.ValorRealizado08;
+				v.ValorDiferenca09 = positiva ? v.ValorRealizado09 - v.ValorOrcado09 : v.ValorOrcado09 - v.ValorRealizado09;
+				v.ValorDiferenca10 = positiva ? v.ValorRealizado10 - v.ValorOrcado10 : v.ValorOrcado10 - v.ValorRealizado10;
+				v.ValorDiferenca11 = positiva ? v.ValorRealizado11 - v.ValorOrcado11 : v.ValorOrcado11 - v.ValorRealizado11;
+				v.ValorDiferenca12 = positiva ? v.ValorRealizado12 - v.ValorOrcado12 : v.ValorOrcado12 - v.ValorRealizado12;
 
-				// The total difference uses the same grupoOuVerbasPositivos list as the months, so
-				// it is the sum of the months' differences. List.Contains accepts a null
-				// Grupo and simply returns false.
-				v.ValorDiferencaTotal = (grupoOuVerbasPositivos.Contains(v.Grupo) || grupoOuVerbasPositivos.Contains(v.DescricaoDaConta)) ? v.ValorRealizadoTotal - v.ValorOrcadoTotal : v.ValorOrcadoTotal - v.ValorRealizadoTotal;
+				v.ValorDiferencaTotal = positiva ? v.ValorRealizadoTotal - v.ValorOrcadoTotal : v.ValorOrcadoTotal - v.ValorRealizadoTotal;
 			}
 			// This runs after every total has been set above, because the total percentage reads
 			// ValorOrcadoTotal and ValorRealizadoTotal.

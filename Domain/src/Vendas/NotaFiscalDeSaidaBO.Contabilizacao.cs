@@ -409,29 +409,16 @@ namespace Domain.Vendas
         }
 
         /// <summary>
-        /// Looks up the tax by exact name, first match, and builds a debit on its provision
-        /// account, the mirror of geraProvisaoDeImposto for incoming notes. Throws when the name
-        /// is missing or no credit account is configured.
+        /// Builds a debit on the tax's provision account, the mirror of geraProvisaoDeImposto for
+        /// incoming notes, whose lookup and checks it takes.
         /// </summary>
         private LancamentoContabilBO.Partida geraEstornoDeProvisaoDeImposto(IEnumerable<ImpostoBO> impostos, string nomeDoImposto, decimal valorDoImposto)
         {
-            var imposto = impostos.FirstOrDefault(i => i.Nome == nomeDoImposto);
-            if (imposto == null)
+            return new LancamentoContabilBO.Partida()
             {
-                throw new Exception("Imposto " + nomeDoImposto + " não encontrado!");
-            }
-            if (!imposto.IdContaContabilCredito.HasValue)
-            {
-                throw new Exception("Conta contábil para crédito da provisão não parametrizada no cadastro do imposto " + nomeDoImposto + "!");
-            }
-
-            var result = new LancamentoContabilBO.Partida()
-            {
-                IdContaContabil = imposto.IdContaContabilCredito.Value,
+                IdContaContabil = geraProvisaoDeImposto(impostos, nomeDoImposto, valorDoImposto).IdContaContabil,
                 ValorDebito = valorDoImposto
             };
-
-            return result;
         }
 
         /// <summary>
